@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.tellador.CommonTools.Utils
+{
+    /// <summary>
+    /// A marker attribute with no members.
+    /// </summary>
+    public class ReadOnlyAttribute : PropertyAttribute
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+[ActionCategory("GameObject")]
+public class GetGameObject : FsmStateAction
+{
+    [ObjectType(typeof(Component))]
+    public FsmObject component;
+
+    [RequiredField]
+    [UIHint(UIHint.Variable)]
+    public FsmGameObject storeGameObject;
+
+    public override void OnEnter()
+    {
+        // Throws if the stored object is null or not a Component.
+        GameObject gObject = ((Component)component.Value).gameObject;
+        storeGameObject.Value = gObject;
+        Finish();
+    }
+}

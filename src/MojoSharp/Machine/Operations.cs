@@ -1,0 +1,83 @@
+using MojoSharp.Context;
+using System;
+using UnityEngine;
+
+namespace MojoSharp.Machine
+{
+    /// <summary>
+    /// Math and string helpers for scripts.
+    /// </summary>
+    public class Operations : Class
+    {
+        public Operations(VirtualMachine vm, Stack stack, MojoSharp.Context.Context context, MainThreadHelper mainThread) : base(vm, stack, context, mainThread)
+        {
+        }
+
+        [ClassMethod("float", "number value, number min, number max", "The float result between the min and max values")]
+        public void Clamp()
+        {
+            // Popped in reverse order of the script arguments.
+            float max = Stack.PopNumber();
+            float min = Stack.PopNumber();
+            float value = Stack.PopNumber();
+            float result = Mathf.Clamp(value, min, max);
+            Stack.Push(result);
+        }
+
+        [ClassMethod("string", "string string1, string string2", "Adds two strings")]
+        public void Concatenate()
+        {
+            string param2 = Stack.PopString();
+            string param1 = Stack.PopString();
+            Stack.Push(param1 + param2);
+        }
+
+        [ClassMethod("float", "string point1, string point2", "Distance between two points")]
+        public void Distance()
+        {
+            string param2 = Stack.PopString();
+            string param1 = Stack.PopString();
+            Vector3 point1 = StringToVector3(param1);
+            Vector3 point2 = StringToVector3(param2);
+            Stack.Push(Vector3.Distance(point1, point2));
+        }
+
+        /// <summary>
+        /// Values are truncated toward zero; max is exclusive, as in System.Random.Next, e.g. (1,
+        /// 4) gives 1, 2 or 3.
+        /// </summary>
+        [ClassMethod("int", "number minValue, number maxValue", "Returns an integer greater than or equal to minValue and less than maxValue")]
+        public void RandomInt()
+        {
+            int max = (int)Stack.PopNumber();
+            int min = (int)Stack.PopNumber();
+
+            var seed = new System.Random();
+            Stack.Push(seed.Next(min, max));
+        }
+
+        /// <summary>
+        /// Accepts "x,y,z" with optional parentheses, e.g. "(1,2,3)"; parsing uses the current
+        /// culture.
+        /// </summary>
+        private Vector3 StringToVector3(string sVector)
+        {
+            // Remove the parentheses
+            if (sVector.StartsWith("(") && sVector.EndsWith(")"))
+            {
+                sVector = sVector.Substring(1, sVector.Length - 2);
+            }
+
+            // split the items
+            string[] sArray = sVector.Split(',');
+
+            // store as a Vector3
+            Vector3 result = new Vector3(
+                float.Parse(sArray[0]),
+                float.Parse(sArray[1]),
+                float.Parse(sArray[2]));
+
+            return result;
+        }
+    }
+}

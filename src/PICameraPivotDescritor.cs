@@ -1,0 +1,17 @@
+using UnityEngine;
+using Zenject;
+using TellaDor.Controllers.PIDrivingConditions;
+using TellaDor.Registry;
+using Sirenix.OdinInspector;
+using VehicleDynamics;
+/// <summary>
+/// Accepts any setup without validating it.
+/// </summary>
+public class PICameraPivotDescritor : CameraPivotDescritor
+{
+
+    public override bool ValidateDescriptor()
+    {
+        return true;
+    }
+}

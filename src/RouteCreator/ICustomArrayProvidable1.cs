@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace RouteCreator
+{
+    /// <summary>
+    /// Same path arrays as ICustomArrayProvidable but without node settings, for callers that need
+    /// only the paths.
+    /// </summary>
+    public interface ICustomArrayProvidable1
+    {
+        Transform[] ControlPath { get; }
+        Transform[] LineRendererPath { get; }
+    }
+}

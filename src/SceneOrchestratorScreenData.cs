@@ -1,0 +1,10 @@
+using TellaDor.Services;
+using UnityEngine;
+
+/// <summary>
+/// Asset holding a reference to a scene orchestrator.
+/// </summary>
+public class SceneOrchestratorScreenData : ScriptableObject
+{
+    public IOrchestrator SceneOrchestrator;
+}

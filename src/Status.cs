@@ -1,0 +1,9 @@
+/// <summary>
+/// SHUTDOWN is zero, so a default Status starts as SHUTDOWN.
+/// </summary>
+public enum Status {
+    SHUTDOWN,
+    NORMAL,
+    HOVER,
+    CLICKED
+}

@@ -1,0 +1,10 @@
+namespace TellaDor.Cargo
+{
+    /// <summary>
+    /// Interactive scene objects; only CONE is defined.
+    /// </summary>
+    public enum DynamicInteractuableObjects
+    {
+        CONE
+    }
+}

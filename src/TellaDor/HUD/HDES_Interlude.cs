@@ -1,0 +1,14 @@
+using UnityEngine;
+using System.Windows.Forms;
+using UnityEngine.UI;
+using Battlehub.RTHandles;
+namespace TellaDor.HUD {
+		/// <summary>
+		/// One label showing the message between stages.
+		/// </summary>
+		public class HDES_Interlude : AbstractHComponentDescriptor {
+
+		public Text messageLabel;
+
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Serialization;
+using Battlehub.RTHandles;
+
+namespace TellaDor.HUD {
+		/// <summary>
+		/// Two vehicle images and one image for each fork input.
+		/// </summary>
+		public class HDES_LP_ForkController : AbstractHComponentDescriptor {
+
+		public Image Selrozo8FGVehicle;
+
+		public Image StillFMX20Vehicle;
+
+		public Image LiftInput;
+
+		public Image TiltInput;
+
+		public Image SideShifter;
+
+		public Image ForwardShifter;
+
+	}
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Battlehub.RTHandles;
+
+namespace TellaDor.HUD {
+		/// <summary>
+		/// Wraps the LED velocimeter widget.
+		/// </summary>
+		public class HDES_LP_Velocity : AbstractHComponentDescriptor {
+		public LedLoaderVelocimeter Velocimeter;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Battlehub.RTHandles;
+
+namespace TellaDor.HUD {
+		/// <summary>
+		/// Image arrays, one per weather state and time of day.
+		/// </summary>
+		public class HDES_LSP_Weather : AbstractHComponentDescriptor {
+		public Image[] Weather;
+
+		public Image[] DayTime;
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Battlehub.RTHandles;
+
+namespace TellaDor.HUD {
+		/// <summary>
+		/// Three status lamps, one Image each.
+		/// </summary>
+		public class HDES_MSP_BeltHandbrakePreheating : AbstractHComponentDescriptor {
+
+		public Image Belt;
+		public Image Handbrake;
+		public Image Preheating;
+	}
+}

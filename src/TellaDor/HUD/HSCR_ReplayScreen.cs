@@ -1,0 +1,23 @@
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// Always placed on monitor 1, with the plain material and no background.
+    /// </summary>
+    public class HSCR_ReplayScreen : AbstractHScreen
+    {
+        public override int GetMonitorIndexForThisScreen()
+        {
+            return 1;
+        }
+
+        public override bool MustShowMonitorBackground()
+        {
+            return false;
+        }
+
+        public override string GetMaterialBackgroundName()
+        {
+            return "mat_background";
+        }
+    }
+}

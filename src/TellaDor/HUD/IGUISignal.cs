@@ -1,0 +1,10 @@
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// Integer signal carried by a GUI action.
+    /// </summary>
+    public interface IGUISignal
+    {
+        int signal { get; set; }
+    }
+}

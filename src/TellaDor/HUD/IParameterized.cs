@@ -1,0 +1,10 @@
+namespace TellaDor.HUD
+{
+        /// <summary>
+        /// Exposes drive session parameters.
+        /// </summary>
+        public interface IParameterized
+    {
+        IDriveSessionParameters GetParameters();
+    }
+}

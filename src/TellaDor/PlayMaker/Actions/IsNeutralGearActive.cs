@@ -1,0 +1,55 @@
+using HutongGames.PlayMaker;
+using VehicleDynamics;
+using Zenject;
+
+namespace TellaDor.PlayMaker.Actions
+{
+  
+    /// <summary>
+    /// Writes NeutralGear from the gearbox, where gear 0 counts as neutral. It runs once on enter,
+    /// or every frame when everyFrame is set.
+    /// </summary>
+    [ActionCategory("User Vehicle")]
+    [Tooltip("Return true if the current enganged gear is neutral")]
+    public class IsNeutralGearActive : FsmStateAction
+    {
+        IGearbox gearboxController;
+        public FsmBool NeutralGear;
+
+        [Tooltip("Repeat every frame.")] public bool everyFrame;
+
+        [Inject]
+        public void PostInject(IVehicleService vehicleService)
+        {
+            // The gearbox is looked up only once the main vehicle is ready. Until that callback
+            // runs, gearboxController stays null.
+            vehicleService.SubscribeVehicleReady(() =>
+            {
+                gearboxController = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IGearbox>();
+            });
+        }
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            DoGetNeutralGear();
+
+            if (everyFrame == false)
+            {
+                Finish();
+            }
+        }
+
+        public override void OnUpdate()
+        {
+            DoGetNeutralGear();
+        }
+
+        void DoGetNeutralGear()
+        {
+            // There is no null guard here, so entering before the vehicle is ready dereferences a
+            // null gearbox.
+            NeutralGear.Value = gearboxController.Gear() == 0;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using Assets.tellador.CommonTools.Utils;
+using EnviroSkyMgmt;
+using UnityEngine;
+
+namespace TellaDor.Services.EnvironmentService
+{
+}

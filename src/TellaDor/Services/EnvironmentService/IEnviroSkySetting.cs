@@ -1,0 +1,12 @@
+using Assets.tellador.CommonTools.Utils;
+using EnviroSkyMgmt;
+namespace TellaDor.Services.EnvironmentService
+{
+    /// <summary>
+    /// Sky weather presets keyed by weather and intensity.
+    /// </summary>
+    public interface IEnviroSkySetting
+    {
+        SerializeDictionary<WeatherIntensityKey, EnviroWeatherPreset> EnviroSkyPreset { get; }
+    }
+}

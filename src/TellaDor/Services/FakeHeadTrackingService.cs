@@ -1,0 +1,21 @@
+namespace TellaDor.Services
+{
+    public class FakeHeadTrackingService : AbstractHeadTrackingService
+    {
+        public override event IService.ServiceReady OnServiceReady;
+        public override event IService.ServiceInitializationFailed OnServiceFailed;
+
+        public override void ResetCentering()
+        {
+        }
+
+        /// <summary>
+        /// Reports ready at once, because no tracking hardware is started.
+        /// </summary>
+        public override void GlobalInitialization()
+        {
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+        }
+    }
+}

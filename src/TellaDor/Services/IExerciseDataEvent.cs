@@ -1,0 +1,12 @@
+using TellaDor.Services.Interop.Messages;
+
+namespace TellaDor.Services
+{
+	/// <summary>
+	/// Source of exercise data; subscribers get it through OnExerciseDataReceived.
+	/// </summary>
+	public interface IExerciseDataEvent
+	{
+		event ExerciseDataReceived OnExerciseDataReceived;
+	}
+}

@@ -1,0 +1,5 @@
+using TellaDor.Services;
+
+namespace TellaDor.Services.Infraction
+{
+}

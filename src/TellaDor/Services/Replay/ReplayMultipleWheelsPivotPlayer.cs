@@ -1,0 +1,64 @@
+using System.IO;
+
+using TellaDor.Services.Replay.DataTypes;
+using TellaDor.SimulatorModes;
+
+namespace TellaDor.Services.Replay {
+    /// <summary>
+    /// Applies recorded wheel pivot Y values once, then rebuilds each wheel setup through its
+    /// creator.
+    /// </summary>
+    public class ReplayMultipleWheelsPivotPlayer : ReplayBasePlayer<ReplayMultipleIntData> {
+        private WheelsPivotDescriptor[] _descriptors;
+        private WheelPivotCreator[] _creators;
+
+        private bool _firstFrame = true;
+
+        private int _length;
+
+        public override void InitPlayer() {
+            _descriptors = GetComponentsInChildren<WheelsPivotDescriptor>();
+
+            // Creators are indexed alongside descriptors in Play, so both must come in the same
+            // child order.
+            _creators = DescriptorCreators<WheelsPivotDescriptor, WheelPivotCreator>.CreateWithChildrens(gameObject);
+            foreach (WheelPivotCreator creator in _creators)
+                creator.InitializeCreator(Mode.Replay);
+        }
+
+        public override void Play(int index) {
+            if (!_firstFrame)
+                return;
+
+            var data = RecordData.Get(index);
+            for (int i = 0; i < _descriptors.Length; i++) {
+                foreach (var list in _descriptors[i].TransformPivots)
+                    list.ObjectPositionY = data.Status[i];
+                _creators[i].SetSettings();
+            }
+
+            _firstFrame = false;
+        }
+
+        public override void LoadDefaultData(BinaryReader reader) {
+            _length = reader.ReadInt16();
+        }
+
+        public override void LoadData(BinaryReader reader, int lastIndex) {
+            LoadDefaultData(reader);
+
+            // Frame index and data pairs until the -1 terminator.
+            int midex = reader.ReadInt32();
+            while (midex != -1) {
+                var data = new ReplayMultipleIntData(_length);
+                data.Read(reader);
+
+                RecordData.Add(midex, data);
+                
+                midex = reader.ReadInt32();
+            }
+
+            RecordData.FinishTimeline(lastIndex);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace TellaDor.Vehicles
+{
+    public delegate void StarterState(STARTER_STATE starterState);
+}

@@ -1,0 +1,16 @@
+using TellaDor.Services;
+using TellaDor.Util;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace TrainingManager.UI
+{
+    /// <summary>
+    /// Holds the goals list view for the dialog.
+    /// </summary>
+    public class GoalsDialog : MonoBehaviour
+    {
+        public ListViewGoals ListViewGoals;
+    }
+}

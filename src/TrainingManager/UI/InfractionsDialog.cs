@@ -1,0 +1,17 @@
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Util;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace TrainingManager.UI
+{
+    /// <summary>
+    /// Holds the infractions list view for the dialog.
+    /// </summary>
+    public class InfractionsDialog : MonoBehaviour
+    {
+        public ListViewInfractionsPraxis ListViewInfractions;
+    }
+}

@@ -1,0 +1,18 @@
+namespace UIWidgets
+{
+	/// <summary>
+	/// Template.
+	/// </summary>
+	public interface ITemplatable
+	{
+		/// <summary>
+		/// This is template?
+		/// </summary>
+		bool IsTemplate { get; set; }
+		
+		/// <summary>
+		/// Template name;
+		/// </summary>
+		string TemplateName { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component; its presence on a collider's parent marks a panel.
+/// </summary>
+public class VRUIPanel : MonoBehaviour
+{
+    
+}

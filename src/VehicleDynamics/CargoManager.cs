@@ -1,0 +1,332 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using VehiclePhysics;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// Works like CargoComponent, but gets the vehicle through SetVehiclePhysics instead of a
+    /// dependency container.
+    /// </summary>
+    [DisallowMultipleComponent]
+    public class CargoManager : MonoBehaviour, ICargo, IVehiclePhysicsReliant, ISerializedSettingsReceiver
+    {
+        public event Action OnLoadChanged;
+
+        public Cargo.Type Type {
+            get {
+                return cargo.CargoType;
+            }
+        }
+
+        private Cargo cargo;
+        private VehicleBase vehicleBase;
+        private Rigidbody vehicleRb;
+
+        private float tare;
+        private float percentage;
+        private TinyMean mean;
+        private float _meanLoadPercentage;
+
+        public bool createWhenVehicleReady;
+        public Cargo.Settings settings;
+
+        private Dictionary<Cargo.Type, Type> typeToComponent;
+
+        #region Cargo Info
+        public float Tare {
+            get {
+                return tare;
+            }
+        }
+
+        public float WholeWeight {
+            get {
+                if (vehicleRb == null) {
+                    return 0.0f;
+                }
+
+                return tare + cargo.Mass;
+            }
+        }
+
+        public float LoadingChangeTime
+        {
+            get
+            {
+                if (cargo == null)
+                {
+                    return 0.0f;
+                }
+
+                return cargo.LOAD_CHANGING_TIME;
+            }
+        }
+
+        public float LoadWeight {
+            get {
+                if (cargo == null) {
+                    return 0.0f;
+                }
+                return cargo.Mass;
+            }
+        }
+
+        public float LoadPercentage {
+            get {
+                return percentage;
+            }
+        }
+
+        public Cargo.LoadPosition LateralPosition {
+            get {
+                if (cargo == null) {
+                    return Cargo.LoadPosition.Middle;
+                }
+
+                return cargo.LateralPosition;
+            }
+        }
+
+        public Cargo.LoadPosition VerticalPosition {
+            get {
+                if (cargo == null) {
+                    return Cargo.LoadPosition.Middle;
+                }
+                return cargo.VerticalPosition;
+            }
+        }
+
+        public Cargo.LoadPosition LongitudinalPosition {
+            get {
+                if (cargo == null) {
+                    return Cargo.LoadPosition.Middle;
+                }
+                return cargo.LongitudinalPosition;
+            }
+        }
+
+        public Cargo.ViscosityMode Viscosity {
+            get {
+                return cargo.Viscosity;
+            }
+        }
+
+        public float Payload {
+            get {
+                return cargo.Payload;
+            }
+        }
+
+        public float AverageLoadPercent()
+        {
+            return _meanLoadPercentage;
+        }
+
+        public bool IsLoadChanging {
+            get {
+                return cargo.IsLoadChanging;
+            }
+        }
+        #endregion
+
+        #region Vehicle Physics Reliant
+        public void SetVehiclePhysics(VehicleBase v) {
+            vehicleBase = v;
+            vehicleRb = vehicleBase.cachedRigidbody;
+
+            // Tare is read before any cargo adds mass, so it holds the empty vehicle's mass.
+            tare = vehicleRb.mass;
+            mean = new TinyMean();
+
+            // With createWhenVehicleReady false, no cargo exists until settings arrive through
+            // ApplySettings.
+            if (createWhenVehicleReady) {
+                CreateCargo();
+            }
+        }
+        #endregion
+
+        private void CreateCargo() {
+            if (!settings.hasCargo)
+            {
+                return;
+            }
+
+            InitTypeToComponentDictionary();
+            cargo = AddOrGetComponentAndDestroyOther(settings.type);
+
+            // Init must come before ApplySettings because the backend's settings write into
+            // objects that Init creates.
+            cargo.Init(vehicleBase);
+            cargo.ApplySettings(settings);
+            cargo.OnLoadChanged += OnCargoLoadChanged;
+
+            // Reapplies the stored percentage with every position reset to Middle, so a rebuilt
+            // cargo keeps its level.
+            SetLoad(percentage, Cargo.LoadPosition.Middle, Cargo.LoadPosition.Middle, Cargo.LoadPosition.Middle);
+        }
+
+        private void InitTypeToComponentDictionary()
+        {
+            typeToComponent = new Dictionary<Cargo.Type, Type>() {
+                { Cargo.Type.Vehicle, typeof(VehicleCargo) },
+                { Cargo.Type.Liquid, typeof(LiquidCargo) },
+                { Cargo.Type.Bucket, typeof(SolidCargo)  },
+                { Cargo.Type.PhysicParticles, typeof(ParticlesCargo) }
+            };
+        }
+
+        /// <summary>
+        /// Reuses an existing backend of the same type; otherwise the old one is disabled,
+        /// destroyed and replaced.
+        /// </summary>
+        private Cargo AddOrGetComponentAndDestroyOther(Cargo.Type cargoType)
+        {
+            var toBeAdded = typeToComponent[cargoType];
+
+            var c = GetComponent<Cargo>();
+
+            if (c != null)
+            {
+                if (c.CargoType == cargoType) {
+                    return c;
+                }
+
+                // Disabling first stops the old backend from running until the end-of-frame
+                // Destroy takes effect.
+                c.enabled = false;
+                Destroy(c);
+            }
+            
+            c = gameObject.AddComponent(toBeAdded) as Cargo;
+            return c;
+        }
+
+        private void ApplySettings(Cargo.Settings s) {
+            settings = s;
+
+            CreateCargo();
+        }
+        
+        #region Command Reliant
+        public void ApplySettings(ISerializedSettings s)
+        {
+            ApplySettings(s.CargoSettings);
+        }
+
+        public void Reconfigure(Cargo.Settings s) {
+            settings = s;
+            cargo.ApplySettings(settings);
+        }
+
+        public void SetLoad(float percentage, Cargo.LoadPosition lateral, Cargo.LoadPosition vertical, Cargo.LoadPosition longitudinal)
+        {
+            if (!settings.hasCargo) {
+                return;
+            }
+
+            this.percentage = percentage;
+            cargo.SetLoad(percentage, lateral, vertical, longitudinal);
+        }
+
+        public void SetLoadPercentage(float percentage)
+        {
+            if (!settings.hasCargo) {
+                return;
+            }
+
+            // Input is clamped to 0..1. The mean is kept in percent, so 0.42 is stored as 42.
+            percentage = Mathf.Clamp01(percentage);
+            mean.Add(percentage * 100);
+            _meanLoadPercentage = mean.Mean;
+
+            // The fill is only changed when the value differs, so the same target does not restart
+            // the tween.
+            if (percentage != this.percentage) {
+                this.percentage = percentage;
+
+                cargo.SetFillLevel(percentage);
+            }
+        }
+
+        public void EmptySuddenly()
+        {
+            cargo.EmptySuddenly();
+        }
+
+        /// <summary>
+        /// The result is clamped, so from 0.9 a delta of 0.3 gives 1.
+        /// </summary>
+        public void IncreaseLoadPercentage(float delta) {
+            SetLoadPercentage(percentage + delta);
+        }
+
+        public void SetLateralPosition(Cargo.LoadPosition newPos) {
+            if (!settings.hasCargo) {
+                return;
+            }
+            cargo.SetLateralPosition(newPos);
+        }
+
+        public void SetViscosity(Cargo.ViscosityMode viscosity) {
+            if (!settings.hasCargo) {
+                return;
+            }
+            cargo.SetViscosity(viscosity);
+        }
+
+        public void Reposition(Vector3 position, Quaternion rotation) {
+            if (!settings.hasCargo) {
+                return;
+            }
+            cargo.Reposition(position, rotation);
+        }
+
+
+        public void SetVerticalPosition(Cargo.LoadPosition newPos) {
+            if (!settings.hasCargo) {
+                return;
+            }
+            cargo.SetVerticalPosition(newPos);
+        }
+
+        public void SetLongitudinalPosition(Cargo.LoadPosition newPos) {
+            if (!settings.hasCargo) {
+                return;
+            }
+            cargo.SetLongitudinalPosition(newPos);
+        }
+        #endregion
+
+        #region Cargo Info
+        public bool IsFull() {
+            return cargo.IsFull();
+        }
+
+        public bool IsEmpty() {
+            return cargo.IsEmpty();
+        }
+
+        public float FillLevel() {
+            return cargo.GetFillLevel();
+        }
+
+        #endregion
+        private void OnCargoLoadChanged()
+        {
+            OnLoadChanged?.Invoke();
+        }
+
+        /// <summary>
+        /// The handler is removed because the cargo component can outlive this manager.
+        /// </summary>
+        private void OnDestroy()
+        {
+            if (cargo != null) {
+                cargo.OnLoadChanged -= OnCargoLoadChanged;
+            }
+        }
+    }
+}

@@ -1,0 +1,65 @@
+namespace VehicleDynamics.ComponentBasedModel
+{
+    using Game_Scripts.Game.VehicleDynamics.Mechanics;
+    using TellaDor.Localization;
+    using UnityEngine;
+    using Zenject;
+    using VehicleDynamics;
+    using VehicleDynamics.Components;
+    using VehiclePhysics;
+
+    /// <summary>
+    /// Wraps the serialized gear preselector and forwards its per-frame update.
+    /// </summary>
+    public class GearboxPreselector : BaseVehicleComponent, IGearPreselector
+    {
+        [SerializeField] private GearPreselector gearPreselector;
+        private VehicleBase vehicle;
+        
+        public int PreselectedGear => gearPreselector.PreselectedGear;
+        public bool HasPreselectedGear => gearPreselector.HasPreselectedGear;
+
+        public override void InjectDependencies(IContainer container)
+        {
+            // Resolves VehicleBase directly from the container, unlike the other components, which
+            // go through Vehicle.
+            vehicle = container.GetVehicleComponent<VehicleBase>();
+        }
+        
+        public override void InitWithDependencies()
+        {
+            // Must run after injection so the preselector receives a resolved vehicle.
+            gearPreselector.SetVehiclePhysics(vehicle);
+        }
+
+        public override void OnUpdate()
+        {
+            gearPreselector.Update();
+        }
+
+        public void PreselectNeutral()
+        {
+            gearPreselector.PreselectNeutral();
+        }
+
+        public void ResetPreseletedGear()
+        {
+            gearPreselector.ResetPreseletedGear();
+        }
+
+        public void PreselectGear(int delta)
+        {
+            gearPreselector.PreselectGear(delta);
+        }
+
+        public void SetBlocked(bool isBlocked)
+        {
+            gearPreselector.SetBlocked(isBlocked);
+        }
+
+        public void SetPreselectedGearEnabled(bool isEnabled)
+        {
+            gearPreselector.SetPreselectedGearEnabled(isEnabled);
+        }
+    }
+}

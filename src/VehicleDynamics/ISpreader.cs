@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace VehicleDynamics {
+	/// <summary>
+	/// Returns the spreader Transform.
+	/// </summary>
+	public interface ISpreader
+	{
+		Transform GetSpreader();
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using VehicleSettings;
+
+namespace VehicleDynamics
+{
+    [Serializable]
+    public class VehicleSettingsRoot
+    {
+        [ConstPopup(typeof(VehicleDatabase.MenuKey))]
+        public string userVehicleId;
+
+        [UnityEngine.SerializeField]
+        public FilenameExtension.Settings fileSettings;
+
+
+    }
+}

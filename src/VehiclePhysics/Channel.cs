@@ -1,0 +1,11 @@
+namespace VehiclePhysics {
+    /// <summary>
+    /// Channel ids that say who writes a value.
+    /// </summary>
+    public struct Channel {
+        public const int Input = 0; //Written by the user Input
+        public const int Vehicle = 1; //Written by Vehicle Components
+        public const int Settings = 2; //Written by Vehicle Settings
+        public const int Custom = 3; //Written by custom vehiclle code
+    }
+}
