@@ -1,0 +1,30 @@
+// Stand-in for Unity's LayerMask: a bit mask over a 32-name layer table with Unity's builtin names.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct LayerMask
+    {
+        static readonly string[] names = new string[32];
+        static LayerMask()
+        {
+            names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
+        }
+        int m_Mask;
+        public int value { get { return m_Mask; } set { m_Mask = value; } }
+        public static implicit operator int(LayerMask mask) => mask.m_Mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
+        // Names a user layer (as the project's tag manager would); the player fills the table.
+        public static void SetLayerName(int layer, string name) { names[layer] = name; }
+        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
+        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
+        public static int GetMask(params string[] layerNames)
+        {
+            int m = 0;
+            if (layerNames != null) foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
+            return m;
+        }
+        public override string ToString() => m_Mask.ToString();
+    }
+}

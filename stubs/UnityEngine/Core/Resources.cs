@@ -1,0 +1,92 @@
+// Stand-in for Unity's Resources and TextAsset: assets come from builders that the player registers by path; prefabs stay out of the scene.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object result;
+        public Object asset => result;
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
+        public TextAsset(byte[] bytes) { data = bytes ?? new byte[0]; }
+        public string text => Encoding.UTF8.GetString(data);
+        public byte[] bytes => data;
+        public long dataSize => data.Length;
+        public override string ToString() => text;
+    }
+
+    public static class Resources
+    {
+        internal static int buildingAsset;
+        static readonly Dictionary<string, Func<Object>> builders = new Dictionary<string, Func<Object>>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+
+        static string Norm(string p) => (p ?? "").Replace('\\', '/').Trim('/');
+
+        // Registers what Resources.Load(path) returns; the builder runs once, on first load, as an asset (its GameObjects get no messages).
+        public static void Register(string path, Func<Object> builder) { path = Norm(path); builders[path] = builder; loaded.Remove(path); }
+        public static void Register(string path, Object asset) => Register(path, () => asset);
+        public static bool IsRegistered(string path) => builders.ContainsKey(Norm(path));
+
+        // Runs a builder as an asset: GameObjects made inside it are prefabs, not part of the running scene.
+        public static T BuildPrefab<T>(Func<T> builder)
+        {
+            buildingAsset++;
+            try { return builder(); }
+            finally { buildingAsset--; }
+        }
+
+        static Object Get(string path)
+        {
+            path = Norm(path);
+            if (loaded.TryGetValue(path, out var o) && Object.IsAlive(o)) return o;
+            if (!builders.TryGetValue(path, out var b)) return null;
+            o = BuildPrefab(b);
+            loaded[path] = o;
+            return o;
+        }
+
+        static Object As(Object o, Type type)
+        {
+            if (o == null || type == null || type.IsInstanceOfType(o)) return o;
+            if (o is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+            if (o is Component c && type == typeof(GameObject)) return c.gameObject;
+            return null;
+        }
+
+        public static Object Load(string path) => Get(path);
+        public static Object Load(string path, Type systemTypeInstance) => As(Get(path), systemTypeInstance);
+        public static T Load<T>(string path) where T : Object => (T)As(Get(path), typeof(T));
+        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            path = Norm(path);
+            return builders.Keys.Where(k => path == "" || k.Equals(path, StringComparison.OrdinalIgnoreCase) || k.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase))
+                .ToArray().Select(k => As(Get(k), systemTypeInstance)).Where(o => o != null).ToArray();
+        }
+        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
+        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var r = new ResourceRequest { result = As(Get(path), type) };
+            r.Complete();
+            return r;
+        }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static T GetBuiltinResource<T>(string path) where T : Object => Load<T>(path);
+        public static Object GetBuiltinResource(Type type, string path) => Load(path, type);
+        public static Object[] FindObjectsOfTypeAll(Type type) => Object.live.Where(o => type.IsInstanceOfType(o) && !o.destroyed).ToArray();
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.live.OfType<T>().Where(o => !o.destroyed).ToArray();
+    }
+}
