@@ -6,7 +6,7 @@ namespace RouteCreator
     /// Same path arrays as ICustomArrayProvidable but without node settings, for callers that need
     /// only the paths.
     /// </summary>
-    public interface ICustomArrayProvidable1
+    public interface ICustomArrayProvidable<T>
     {
         Transform[] ControlPath { get; }
         Transform[] LineRendererPath { get; }

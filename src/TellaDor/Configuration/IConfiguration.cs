@@ -6,7 +6,7 @@ namespace TellaDor.Configuration
 	/// <summary>
 	/// Interface for IConfiguration. 
 	/// </summary>
-	public interface IConfiguration
+	public partial interface IConfiguration
 	{
 		/// <summary>
 		/// Gets the default timeout for closing popups

@@ -6,12 +6,6 @@ using Object = UnityEngine.Object;
 
 namespace TellaDor.Services
 {
-    public delegate void LoadProgress(string info, float progress);
-
-    public delegate void LoadComplete();
-
-    public delegate void LoadFailed(int group, int errorCode, string reason);
-
     public class GlobalOrchestratorFromList
     {
 

@@ -4,16 +4,6 @@ using UnityEngine.Networking;
 namespace TellaDor.Services
 {
 	/// <summary>
-	/// OFFLINE is 0 and the values after it count up.
-	/// </summary>
-	public enum NETWORK_MODE : int
-	{
-		OFFLINE = 0,
-		ONLINE,
-		REPLAY
-	}
-
-	/// <summary>
 	/// Network session management on Unity HLAPI: host or client, discovery and object spawning.
 	/// </summary>
 	public interface INetworkService : IGlobalService

@@ -19,13 +19,14 @@ namespace TellaDor.Services
     }
 
     /// <summary>
-    /// Layer a logic camera renders: environment, global or passenger.
+    /// Layer a logic camera renders: environment, global, passenger or effects.
     /// </summary>
     public enum LOGIC_CAMERA_LAYER_TYPE
     {
         LAYER_ENVIRONMENT = 0,
         LAYER_GLOBAL = 1,
-        LAYER_PASSENGER = 2
+        LAYER_PASSENGER = 2,
+        EFFECTS = 3
     }
 
     public enum MDCameraType

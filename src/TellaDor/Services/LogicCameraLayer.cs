@@ -2,15 +2,6 @@ using UnityEngine;
 
 namespace TellaDor.Services
 {
-/// Logic camera layer type
-public enum LOGIC_CAMERA_LAYER_TYPE
-{
-	EFFECTS,
-	ENVIRONMENT,
-	VEHICLES,
-	REAR_VEHICLES
-}
-
 /// Logic camera layer asset. This script allows configuring specific layers to be attached to the logic camera.
 public class LogicCameraLayer : ScriptableObject
 {

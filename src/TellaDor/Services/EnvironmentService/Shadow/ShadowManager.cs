@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService.Shadow
 {
-    public enum ShadowCascades { NoCascades, TwoCascades, FourCascades };
-
     /// <summary>
     /// Maps a daytime to a shadow preset from ShadowSetting and writes it into Unity's global
     /// QualitySettings, so whichever call ran last decides the shadows for the whole scene.
