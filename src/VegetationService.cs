@@ -5,6 +5,7 @@ using AwesomeTechnologies.VegetationSystem;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Exceptions;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.VR;

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Base for the services that live on a GameObject. Keeps the readiness flag and the service
+    /// name; each service declares its own OnServiceReady / OnServiceFailed events and raises them.
+    /// </summary>
+    public abstract class MonoService : MonoBehaviour, IService
+    {
+        /// <summary>
+        /// The live instance of each service type; a destroyed instance (== null) no longer counts.
+        /// </summary>
+        private static readonly Dictionary<Type, MonoService> instances = new Dictionary<Type, MonoService>();
+
+        /// <summary>
+        /// Defaults to the full name of the service's type.
+        /// </summary>
+        public virtual string ServiceName { get { return GetType().FullName; } }
+
+        public bool IsServiceReady { get; protected set; }
+
+        public abstract event ServiceReady OnServiceReady;
+        public abstract event ServiceInitializationFailed OnServiceFailed;
+
+        /// <summary>
+        /// Registers this instance as the live one of its type. Returns true when another live
+        /// instance of the same type was registered first, or when this one already initialized
+        /// and is still ready: the service has been instanced (or initialized) twice.
+        /// </summary>
+        protected bool CheckInstance()
+        {
+            Type type = GetType();
+            MonoService registered;
+            if (instances.TryGetValue(type, out registered) && registered != null)
+            {
+                if (!ReferenceEquals(registered, this) || IsServiceReady)
+                {
+                    return true;
+                }
+            }
+            instances[type] = this;
+            return false;
+        }
+    }
+}
