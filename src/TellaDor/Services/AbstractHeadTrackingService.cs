@@ -19,7 +19,7 @@ namespace TellaDor.Services
 
         public abstract void ResetCentering();
         public abstract void GlobalInitialization();
-        public abstract event IService.ServiceReady OnServiceReady;
-        public abstract event IService.ServiceInitializationFailed OnServiceFailed;
+        public abstract event ServiceReady OnServiceReady;
+        public abstract event ServiceInitializationFailed OnServiceFailed;
     }
 }

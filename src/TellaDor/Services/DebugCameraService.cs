@@ -33,12 +33,12 @@ namespace TellaDor.Services
         public ILogicCamera MainLogicCamera { get; private set; }
 
         public bool IsServiceReady { get; private set; }
-        public event IService.ServiceReady OnServiceReady;
+        public event ServiceReady OnServiceReady;
 
         /// <summary>
         /// Subscriptions are thrown away, so this service never reports a failed start.
         /// </summary>
-        public event IService.ServiceInitializationFailed OnServiceFailed
+        public event ServiceInitializationFailed OnServiceFailed
         {
             add { }
             remove { }
@@ -117,7 +117,7 @@ namespace TellaDor.Services
         {
         }
 
-        public event IAWSCameraService.CameraPivotChanged OnCameraPivotChanged;
+        public event CameraPivotChanged OnCameraPivotChanged;
 
         public void EnableCameras(bool enable)
         {
@@ -143,7 +143,7 @@ namespace TellaDor.Services
         {
         }
 
-        public event IAWSCameraService.LogicCameraCreated OnCameraCreated;
+        public event LogicCameraCreated OnCameraCreated;
 
         public bool IsVR()
         {
@@ -155,7 +155,7 @@ namespace TellaDor.Services
         /// </summary>
         public CameraPerceptionController PerceptionController => null;
 
-        public event IAWSCameraService.CeilingChanged OnCeilingChanged;
+        public event CeilingChanged OnCeilingChanged;
 
         public void EnablePassengerCamera(bool enable)
         {

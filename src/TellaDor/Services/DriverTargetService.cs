@@ -33,8 +33,8 @@ namespace TellaDor.Services
 
         public string ServiceName => GetType().ToString();
 
-        public event IService.ServiceReady OnServiceReady;
-        public event IService.ServiceInitializationFailed OnServiceFailed;
+        public event ServiceReady OnServiceReady;
+        public event ServiceInitializationFailed OnServiceFailed;
         public event IDriverTargetService.TargetChange OnTargetChange;
 
         public bool IsServiceReady { get; private set; }

@@ -2,8 +2,8 @@ namespace TellaDor.Services
 {
     public class FakeHeadTrackingService : AbstractHeadTrackingService
     {
-        public override event IService.ServiceReady OnServiceReady;
-        public override event IService.ServiceInitializationFailed OnServiceFailed;
+        public override event ServiceReady OnServiceReady;
+        public override event ServiceInitializationFailed OnServiceFailed;
 
         public override void ResetCentering()
         {
