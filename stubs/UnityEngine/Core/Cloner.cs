@@ -1,4 +1,5 @@
 // Stand-in for Unity's Instantiate: a deep clone of a GameObject hierarchy by reflection, with references inside it remapped to the clones.
+#pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
 using System.Collections.Generic;

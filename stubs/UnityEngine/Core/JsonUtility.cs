@@ -1,4 +1,5 @@
 // Stand-in for Unity's JsonUtility: JSON of the public and [SerializeField] fields, as Unity's serializer sees them.
+#pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
 using System.Collections.Generic;
