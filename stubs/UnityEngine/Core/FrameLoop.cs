@@ -34,9 +34,9 @@ namespace UnityEngine
                 o = t.GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0;
                 orders[t] = o;
             }
-            mb.order = o;
+            mb.lcOrder = o;
             int i = behaviours.Count;
-            while (i > 0 && behaviours[i - 1].order > o) i--;
+            while (i > 0 && behaviours[i - 1].lcOrder > o) i--;
             behaviours.Insert(i, mb);
             dirty = true;
         }
@@ -54,14 +54,14 @@ namespace UnityEngine
         {
             for (int round = 0; round < 100 && pendingStart.Count > 0; round++)
             {
-                var batch = pendingStart.OrderBy(m => m.order).ToArray();
+                var batch = pendingStart.OrderBy(m => m.lcOrder).ToArray();
                 bool any = false;
                 foreach (var mb in batch)
                 {
                     if (mb.destroyed) { pendingStart.Remove(mb); continue; }
-                    if (!mb.isOn) continue;
+                    if (!mb.lcOn) continue;
                     pendingStart.Remove(mb);
-                    mb.started = true;
+                    mb.lcStarted = true;
                     any = true;
                     Messages.Call(mb, "Start");
                 }
@@ -73,7 +73,7 @@ namespace UnityEngine
         {
             foreach (var mb in Current())
             {
-                if (!mb.isOn || !mb.started || mb.destroyed) continue;
+                if (!mb.lcOn || !mb.lcStarted || mb.destroyed) continue;
                 mb.ResolveFns();
                 var a = pick(mb);
                 if (a != null) Messages.Run(a, mb);
@@ -92,17 +92,17 @@ namespace UnityEngine
             RunStarts();
             while (Time.NextFixedStep())
             {
-                Each(m => m.fixedUpdateFn);
+                Each(m => m.lcFixedUpdate);
                 Hook(OnFixedStep);
                 Coroutines.Step(CoroutinePhase.FixedUpdate);
             }
             Time.EndFixedSteps();
             RunStarts();
-            Each(m => m.updateFn);
+            Each(m => m.lcUpdate);
             Hook(OnFrameUpdate);
             Coroutines.StepInvokes();
             Coroutines.Step(CoroutinePhase.Update);
-            Each(m => m.lateUpdateFn);
+            Each(m => m.lcLateUpdate);
             Hook(OnLateUpdate);
             Coroutines.Step(CoroutinePhase.EndOfFrame);
             Hook(OnEndOfFrame);

@@ -9,10 +9,10 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, isOn, started, startQueued;
-        internal Action updateFn, fixedUpdateFn, lateUpdateFn;
-        internal bool fnsResolved;
-        internal int order;
+        internal bool lcAwoken, lcOn, lcStarted, lcStartQueued;
+        internal Action lcUpdate, lcFixedUpdate, lcLateUpdate;
+        internal bool lcResolved;
+        internal int lcOrder;
 
         public bool useGUILayout { get; set; } = true;
         public bool runInEditMode { get; set; }
@@ -20,28 +20,28 @@ namespace UnityEngine
 
         internal void ResolveFns()
         {
-            if (fnsResolved) return;
-            fnsResolved = true;
-            updateFn = Messages.Action(this, "Update");
-            fixedUpdateFn = Messages.Action(this, "FixedUpdate");
-            lateUpdateFn = Messages.Action(this, "LateUpdate");
+            if (lcResolved) return;
+            lcResolved = true;
+            lcUpdate = Messages.Action(this, "Update");
+            lcFixedUpdate = Messages.Action(this, "FixedUpdate");
+            lcLateUpdate = Messages.Action(this, "LateUpdate");
         }
 
         internal override void UpdateState()
         {
             if (destroyed || gameObject == null) return;
             bool live = gameObject.Live;
-            if (live && !awoken) { awoken = true; Messages.Call(this, "Awake"); if (destroyed || !gameObject.Live) return; }
+            if (live && !lcAwoken) { lcAwoken = true; Messages.Call(this, "Awake"); if (destroyed || !gameObject.Live) return; }
             bool on = live && enabled;
-            if (on && !isOn)
+            if (on && !lcOn)
             {
-                isOn = true;
+                lcOn = true;
                 Messages.Call(this, "OnEnable");
-                if (!startQueued) { startQueued = true; FrameLoop.QueueStart(this); }
+                if (!lcStartQueued) { lcStartQueued = true; FrameLoop.QueueStart(this); }
             }
-            else if (!on && isOn)
+            else if (!on && lcOn)
             {
-                isOn = false;
+                lcOn = false;
                 Messages.Call(this, "OnDisable");
             }
             if (!live) Coroutines.StopAll(this);
@@ -50,8 +50,8 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (destroyed) return;
-            if (isOn) { isOn = false; Messages.Call(this, "OnDisable"); }
-            if (awoken) Messages.Call(this, "OnDestroy");
+            if (lcOn) { lcOn = false; Messages.Call(this, "OnDisable"); }
+            if (lcAwoken) Messages.Call(this, "OnDestroy");
             Coroutines.StopAll(this);
             Coroutines.CancelInvoke(this, null);
             FrameLoop.Unregister(this);
@@ -63,7 +63,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (gameObject == null || !gameObject.Live)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be lcStarted because the the game object '" + name + "' is inactive!");
                 return null;
             }
             return Coroutines.Start(this, routine, null);
@@ -72,7 +72,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = Messages.Find(GetType(), methodName, value == null ? 0 : 1) ?? Messages.Find(GetType(), methodName, 1);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be lcStarted!"); return null; }
             var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
             var c = StartCoroutine(e);
             if (c != null) c.methodName = methodName;
