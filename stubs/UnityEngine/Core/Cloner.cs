@@ -35,7 +35,9 @@ namespace UnityEngine
                 root.name = go.name + "(Clone)";
                 foreach (var pair in map.ToArray())
                     if (pair.Key is Component oc) CopyFields(oc, pair.Value, map, oc.GetType(), 0);
-                var t = root.transform;
+                var t = root.transform; var ot = go.transform;
+                bool keepLocal = parent != null && !worldStays && !pos.HasValue;
+                if (!keepLocal && ot.parent != null) { t.localPosition = ot.position; t.localRotation = ot.rotation; t.localScale = ot.lossyScale; }
                 if (pos.HasValue) { t.localPosition = pos.Value; t.localRotation = rot.Value; }
                 if (parent != null)
                 {
@@ -179,7 +181,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in dict) nd[Copy(e.Key, map, depth + 1)] = Copy(e.Value, map, depth + 1);
                 return nd;
             }
-            if (t.Namespace?.StartsWith("System") == true || !(t.IsSerializable || t.Assembly == stubs)) return v;
+            if (t.Namespace?.StartsWith("System") == true || !t.IsSerializable) return v;
             var copy = New(t);
             map[v] = copy;
             CopyFields(v, copy, map, t, depth);
