@@ -47,7 +47,7 @@ namespace UnityEngine
         public static bool CanStreamedLevelBeLoaded(string levelName) => true;
         public static bool CanStreamedLevelBeLoaded(int levelIndex) => true;
         public static int levelCount => 1;
-        public static bool isQuitting { get; private set; }
+        public static bool isQuitting { get; internal set; }
 
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;

@@ -144,6 +144,7 @@ namespace UnityEngine
             Coroutines.Clear();
             Time.Reset();
             QuitRequested = false;
+            Application.isQuitting = false;
             PlayerPrefs.DeleteAll();
             Hook(OnReset);
         }

@@ -68,6 +68,8 @@ namespace UnityEngine
                 if (transform.GetType() == type) return transform;
                 return Transform.Create(this, type).ReplaceOld(transform);
             }
+            if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("AddComponent: cannot add " + type.Name + " to " + name + "."); return null; }
+            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null) { Debug.LogWarning("The component " + type.Name + " can't be added to " + name + " because it already has one."); return null; }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (req != null && GetComponent(req) == null && !req.IsAbstract) AddComponent(req);
