@@ -60,11 +60,10 @@ namespace UnityEngine
         public LogType filterLogType { get; set; } = LogType.Log;
         public bool IsLogTypeAllowed(LogType t) => logEnabled && (t == LogType.Exception || filterLogType == LogType.Exception || t <= filterLogType);
         static string S(object m) => m == null ? "Null" : m.ToString();
-        static string T(string tag, object m) => tag + ": " + S(m);
         public void Log(LogType t, object message) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, null, "{0}", S(message)); }
         public void Log(LogType t, object message, Object context) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, context, "{0}", S(message)); }
-        public void Log(LogType t, string tag, object message) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, null, "{0}", T(tag, message)); }
-        public void Log(LogType t, string tag, object message, Object context) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, context, "{0}", T(tag, message)); }
+        public void Log(LogType t, string tag, object message) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, null, "{0}: {1}", tag, S(message)); }
+        public void Log(LogType t, string tag, object message, Object context) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, context, "{0}: {1}", tag, S(message)); }
         public void Log(object message) => Log(LogType.Log, message);
         public void Log(string tag, object message) => Log(LogType.Log, tag, message);
         public void Log(string tag, object message, Object context) => Log(LogType.Log, tag, message, context);
@@ -91,7 +90,7 @@ namespace UnityEngine
         public static void LogError(object message) => unityLogger.Log(LogType.Error, message);
         public static void LogError(object message, Object context) => unityLogger.Log(LogType.Error, message, context);
         public static void LogException(Exception exception) => unityLogger.LogException(exception);
-        public static void LogException(Exception exception, Object context) => ((Logger)unityLogger).LogException(exception, context);
+        public static void LogException(Exception exception, Object context) { if (unityLogger.logEnabled) unityLogger.logHandler.LogException(exception, context); }
         public static void LogAssertion(object message) => unityLogger.Log(LogType.Assert, message);
         public static void LogFormat(string format, params object[] args) => unityLogger.LogFormat(LogType.Log, format, args);
         public static void LogFormat(Object context, string format, params object[] args) => unityLogger.LogFormat(LogType.Log, format, args);
