@@ -18,7 +18,7 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         public TextAsset(byte[] bytes) { data = bytes ?? new byte[0]; }
-        public string text => Encoding.UTF8.GetString(data);
+        public string text => data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? Encoding.UTF8.GetString(data, 3, data.Length - 3) : Encoding.UTF8.GetString(data);
         public byte[] bytes => data;
         public long dataSize => data.Length;
         public override string ToString() => text;
@@ -49,10 +49,25 @@ namespace UnityEngine
         {
             path = Norm(path);
             if (loaded.TryGetValue(path, out var o) && Object.IsAlive(o)) return o;
-            if (!builders.TryGetValue(path, out var b)) return null;
+            if (!builders.TryGetValue(path, out var b)) return LoadTextFile(path);
             o = BuildPrefab(b);
             loaded[path] = o;
             return o;
+        }
+
+        static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml", ".fnt" };
+        // An unregistered path may name a text file under <dataPath>/Resources: it loads as a TextAsset.
+        static Object LoadTextFile(string path)
+        {
+            foreach (var ext in textExtensions)
+            {
+                var file = System.IO.Path.Combine(Application.dataPath ?? "", "Resources", path + ext);
+                if (!System.IO.File.Exists(file)) continue;
+                var asset = new TextAsset(System.IO.File.ReadAllBytes(file)) { name = System.IO.Path.GetFileName(path) };
+                loaded[path] = asset;
+                return asset;
+            }
+            return null;
         }
 
         static Object As(Object o, Type type)
