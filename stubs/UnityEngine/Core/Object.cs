@@ -23,14 +23,16 @@ namespace UnityEngine
         public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => instanceId;
         public override int GetHashCode() => instanceId;
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && !IsAlive(this);
+        public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override string ToString() => (IsAlive(this) ? name : "null") + " (" + GetType().FullName + ")";
 
         internal static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static bool operator ==(Object x, Object y)
         {
-            bool ax = IsAlive(x), ay = IsAlive(y);
-            if (!ax || !ay) return ax == ay;
+            bool xn = ReferenceEquals(x, null), yn = ReferenceEquals(y, null);
+            if (xn && yn) return true;
+            if (yn) return x.destroyed;
+            if (xn) return y.destroyed;
             return ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) => !(x == y);
