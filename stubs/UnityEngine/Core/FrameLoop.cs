@@ -114,6 +114,24 @@ namespace UnityEngine
             for (int i = 0; i < frames && !QuitRequested; i++) Step();
         }
 
+        // Steps frames until the condition holds (checked before each frame); false if maxFrames ran out or quit was requested first.
+        public static bool RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !QuitRequested; i++)
+            {
+                if (condition()) return true;
+                Step();
+            }
+            return condition();
+        }
+
+        // Steps frames for the given simulated (scaled) seconds.
+        public static void RunFor(float seconds)
+        {
+            float end = Time.time + seconds;
+            while (Time.time + 1e-6f < end && !QuitRequested) Step();
+        }
+
         static void DestroyDue()
         {
             var due = pendingDestroy.Where(p => p.at <= Time.time + 1e-6f).ToArray();
