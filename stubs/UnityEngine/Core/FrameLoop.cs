@@ -125,11 +125,11 @@ namespace UnityEngine
             return condition();
         }
 
-        // Steps frames for the given simulated (scaled) seconds.
+        // Steps frames for the given simulated seconds (unscaled, so a paused game still ends).
         public static void RunFor(float seconds)
         {
-            float end = Time.time + seconds;
-            while (Time.time + 1e-6f < end && !QuitRequested) Step();
+            float end = Time.unscaledTime + seconds;
+            while (Time.unscaledTime + 1e-6f < end && !QuitRequested) Step();
         }
 
         static void DestroyDue()
