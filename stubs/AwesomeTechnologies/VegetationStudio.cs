@@ -37,7 +37,9 @@ namespace AwesomeTechnologies.VegetationStudio
     public class VegetationStudioManager : MonoBehaviour
     {
         public static VegetationStudioManager Instance { get; private set; }
+        public static Component SunDirectionalLight { get; private set; }
         private void Awake() { Instance = this; }
+        public static void SetSunDirectionalLight(Component light) { SunDirectionalLight = light; }
         public List<AwesomeTechnologies.VegetationSystem.VegetationSystemPro> VegetationSystemList = new List<AwesomeTechnologies.VegetationSystem.VegetationSystemPro>();
     }
 }

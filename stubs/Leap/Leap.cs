@@ -1,0 +1,39 @@
+// Stand-in for Leap Motion (Leap, Leap.Unity, Interaction Engine): no hand tracker is connected; the dictionary keeps its entries.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Leap
+{
+    public class Controller : IDisposable
+    {
+        public enum PolicyFlag { POLICY_DEFAULT = 0, POLICY_BACKGROUND_FRAMES = 1, OPTIMIZE_HMD = 4 }
+        public bool IsConnected => false;
+        public void ClearPolicy(PolicyFlag policy) { }
+        public void StopConnection() { }
+        public void Dispose() { }
+    }
+}
+
+namespace Leap.Unity
+{
+    [Serializable]
+    public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue> { }
+}
+
+namespace Leap.Unity.Interaction
+{
+    public abstract class InteractionController : MonoBehaviour { }
+    public class InteractionBehaviour : MonoBehaviour { }
+
+    public struct ReadonlyList<T> : IEnumerable<T>
+    {
+        private readonly IList<T> list;
+        public ReadonlyList(IList<T> list) { this.list = list; }
+        public int Count => list == null ? 0 : list.Count;
+        public T this[int index] => list[index];
+        public IEnumerator<T> GetEnumerator() => (list ?? new T[0]).GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}
