@@ -1,0 +1,289 @@
+// Stand-in for DOTween's tweens: values driven from a start to an end over time by the frame loop, with eases, loops, delays and callbacks.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DG.Tweening.Core;
+using UnityEngine;
+
+namespace DG.Tweening.Core
+{
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T pNewValue);
+}
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+    public delegate void TweenCallback<in T>(T value);
+
+    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum UpdateType { Normal, Late, Fixed, Manual }
+    public enum AutoPlay { None, AutoPlaySequences, AutoPlayTweeners, All }
+    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+
+    public abstract class Tween
+    {
+        public object id;
+        public object target;
+        public float timeScale = 1f;
+        public bool isBackwards;
+        public TweenCallback onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
+        public TweenCallback onStart;
+        internal float duration, delay, delayElapsed, position;
+        internal int loops = 1;
+        internal LoopType loopType = LoopType.Restart;
+        internal Ease ease = DOTween.defaultEaseType;
+        internal bool autoKill = DOTween.defaultAutoKill, speedBased, independentUpdate, isRelative, isFrom;
+        internal UpdateType updateType = UpdateType.Normal;
+        internal bool active = true, playing, started, complete;
+        internal Sequence parent;
+
+        public float Delay() { return delay; }
+        internal float LoopDuration => duration;
+        internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
+
+        // Captures the start value the first time the tween runs (after its delay).
+        internal virtual void Startup() { }
+        protected abstract void Render(float loopPosition, int loopIndex, bool reversed);
+
+        internal void Advance(float dt)
+        {
+            if (!active || !playing || complete) return;
+            dt *= timeScale * DOTween.timeScale;
+            if (delayElapsed < delay)
+            {
+                delayElapsed += dt;
+                if (delayElapsed < delay) return;
+                dt = delayElapsed - delay;
+                delayElapsed = delay;
+            }
+            Goto(position + (isBackwards ? -dt : dt));
+        }
+
+        internal void EnsureStarted()
+        {
+            if (started) return;
+            started = true;
+            Startup();
+            onStart?.Invoke();
+        }
+
+        // Moves the tween to a position (seconds from its start, loops included) and applies the value there.
+        internal void Goto(float to)
+        {
+            if (!active) return;
+            EnsureStarted();
+            float full = FullDuration;
+            to = Math.Max(0f, Math.Min(to, full));
+            int oldLoop = duration > 0f ? (int)(position / duration) : 0;
+            position = to;
+            int loop = duration > 0f ? (int)(to / duration) : (to >= full ? Math.Max(loops, 1) - 1 : 0);
+            float inLoop = duration > 0f ? to - loop * duration : 0f;
+            bool reachedEnd = to >= full;
+            if (reachedEnd && loop > 0 && inLoop <= 0f && duration > 0f) { loop--; inLoop = duration; }
+            if (duration <= 0f) inLoop = 0f;
+            Render(duration > 0f ? inLoop : (reachedEnd ? 1f : 0f), loop, loopType == LoopType.Yoyo && loop % 2 == 1);
+            onUpdate?.Invoke();
+            if (loop > oldLoop && !reachedEnd) onStepComplete?.Invoke();
+            if (reachedEnd && !complete)
+            {
+                complete = true;
+                playing = false;
+                onStepComplete?.Invoke();
+                onComplete?.Invoke();
+                if (autoKill && parent == null) Kill();
+            }
+        }
+
+        public void Kill(bool complete = false)
+        {
+            if (!active) return;
+            if (complete && !this.complete) Goto(FullDuration);
+            if (!active) return;
+            active = false;
+            playing = false;
+            DOTween.Remove(this);
+            onKill?.Invoke();
+        }
+    }
+
+    public class Tweener : Tween
+    {
+        private readonly Func<bool, float> startup;
+        private readonly Action<float> render;
+
+        internal Tweener(Func<bool, float> startup, Action<float> render) { this.startup = startup; this.render = render; }
+
+        internal override void Startup()
+        {
+            float distance = startup(isRelative);
+            if (speedBased) duration = duration > 0f ? distance / duration : 0f;
+        }
+
+        protected override void Render(float loopPosition, int loopIndex, bool reversed)
+        {
+            float t = duration > 0f ? loopPosition / duration : loopPosition;
+            if (reversed) t = 1f - t;
+            float e = EaseCurve.Evaluate(ease, t);
+            if (isFrom) e = 1f - e;
+            render((loopType == LoopType.Incremental ? loopIndex : 0) + e);
+        }
+    }
+
+    public sealed class Sequence : Tween
+    {
+        private readonly List<KeyValuePair<float, Tween>> items = new List<KeyValuePair<float, Tween>>();
+        private readonly List<KeyValuePair<float, TweenCallback>> callbacks = new List<KeyValuePair<float, TweenCallback>>();
+        private float lastInsert, rendered = -1f;
+        private int lastLoop;
+
+        private Sequence Add(float at, Tween t)
+        {
+            if (t == null) return this;
+            DOTween.Remove(t);
+            t.parent = this;
+            t.playing = true;
+            items.Add(new KeyValuePair<float, Tween>(at, t));
+            lastInsert = at;
+            duration = Math.Max(duration, at + t.delay + (t.loops < 0 ? t.duration : t.FullDuration));
+            return this;
+        }
+
+        public Sequence Append(Tween t) { return Add(duration, t); }
+        public Sequence Join(Tween t) { return Add(lastInsert, t); }
+        public Sequence Insert(float atPosition, Tween t) { return Add(atPosition, t); }
+        public Sequence Prepend(Tween t) { Shift(t == null ? 0f : t.delay + t.FullDuration); return Add(0f, t); }
+        public Sequence AppendInterval(float interval) { duration += interval; return this; }
+        public Sequence PrependInterval(float interval) { Shift(interval); return this; }
+        public Sequence AppendCallback(TweenCallback callback) { return InsertCallback(duration, callback); }
+        public Sequence PrependCallback(TweenCallback callback) { return InsertCallback(0f, callback); }
+        public Sequence InsertCallback(float atPosition, TweenCallback callback)
+        {
+            callbacks.Add(new KeyValuePair<float, TweenCallback>(atPosition, callback));
+            duration = Math.Max(duration, atPosition);
+            return this;
+        }
+
+        private void Shift(float by)
+        {
+            for (int i = 0; i < items.Count; i++) items[i] = new KeyValuePair<float, Tween>(items[i].Key + by, items[i].Value);
+            for (int i = 0; i < callbacks.Count; i++) callbacks[i] = new KeyValuePair<float, TweenCallback>(callbacks[i].Key + by, callbacks[i].Value);
+            duration += by;
+        }
+
+        protected override void Render(float loopPosition, int loopIndex, bool reversed)
+        {
+            float t = reversed ? duration - loopPosition : loopPosition;
+            foreach (var item in items.ToList())
+            {
+                float local = t - item.Key - item.Value.delay;
+                if (local >= 0f || item.Value.started) item.Value.Goto(Math.Max(0f, local));
+            }
+            if (loopIndex != lastLoop) { rendered = -1f; lastLoop = loopIndex; }
+            foreach (var cb in callbacks.ToList())
+                if (cb.Key > rendered && cb.Key <= t) cb.Value?.Invoke();
+            rendered = Math.Max(rendered, t);
+        }
+    }
+
+    public static class DOTween
+    {
+        private static readonly List<Tween> tweens = new List<Tween>();
+        public static AutoPlay defaultAutoPlay = AutoPlay.All;
+        public static Ease defaultEaseType = Ease.OutQuad;
+        public static LoopType defaultLoopType = LoopType.Restart;
+        public static bool defaultAutoKill = true, useSafeMode = true, defaultTimeScaleIndependent;
+        public static UpdateType defaultUpdateType = UpdateType.Normal;
+        public static float timeScale = 1f;
+        public static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
+
+        public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) { }
+        public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity) { }
+
+        private static T Register<T>(T t, bool autoPlay) where T : Tween
+        {
+            t.loopType = defaultLoopType;
+            t.updateType = defaultUpdateType;
+            t.independentUpdate = defaultTimeScaleIndependent;
+            t.playing = autoPlay;
+            lock (tweens) tweens.Add(t);
+            return t;
+        }
+
+        internal static void Remove(Tween t) { lock (tweens) tweens.Remove(t); }
+
+        private static bool AutoPlayTweeners => defaultAutoPlay == AutoPlay.All || defaultAutoPlay == AutoPlay.AutoPlayTweeners;
+
+        private static Tweener Make<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp, Func<T, T, T> add, Func<T, T, float> distance)
+        {
+            T start = default(T), end = endValue;
+            var t = new Tweener(relative => { start = getter(); if (relative) end = add(start, endValue); return distance(start, end); }, e => setter(lerp(start, end, e)));
+            t.duration = duration;
+            return Register(t, AutoPlayTweeners);
+        }
+
+        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        {
+            return Make(getter, setter, endValue, duration, (a, b, e) => a + (b - a) * e, (a, b) => a + b, (a, b) => Math.Abs(b - a));
+        }
+
+        public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
+        {
+            return Make(getter, setter, endValue, duration, (a, b, e) => (int)Math.Round(a + (b - a) * e), (a, b) => a + b, (a, b) => Math.Abs(b - a));
+        }
+
+        public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
+        {
+            return Make(getter, setter, endValue, duration, (a, b, e) => new Vector2(a.x + (b.x - a.x) * e, a.y + (b.y - a.y) * e),
+                (a, b) => new Vector2(a.x + b.x, a.y + b.y), (a, b) => (float)Math.Sqrt((b.x - a.x) * (b.x - a.x) + (b.y - a.y) * (b.y - a.y)));
+        }
+
+        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
+        {
+            return Make(getter, setter, endValue, duration, (a, b, e) => new Vector3(a.x + (b.x - a.x) * e, a.y + (b.y - a.y) * e, a.z + (b.z - a.z) * e),
+                (a, b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z),
+                (a, b) => (float)Math.Sqrt((b.x - a.x) * (b.x - a.x) + (b.y - a.y) * (b.y - a.y) + (b.z - a.z) * (b.z - a.z)));
+        }
+
+        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
+        {
+            return Make(getter, setter, endValue, duration, (a, b, e) => new Color(a.r + (b.r - a.r) * e, a.g + (b.g - a.g) * e, a.b + (b.b - a.b) * e, a.a + (b.a - a.a) * e),
+                (a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a), (a, b) => Math.Abs(b.a - a.a) + Math.Abs(b.r - a.r) + Math.Abs(b.g - a.g) + Math.Abs(b.b - a.b));
+        }
+
+        public static Sequence Sequence()
+        {
+            return Register(new Sequence(), defaultAutoPlay == AutoPlay.All || defaultAutoPlay == AutoPlay.AutoPlaySequences);
+        }
+
+        // Advances every playing tween by one frame; the frame loop calls it (update kind, scaled and unscaled seconds).
+        public static void ManualUpdate(float deltaTime, float unscaledDeltaTime) { Step(UpdateType.Manual, deltaTime, unscaledDeltaTime); }
+
+        internal static void Step(UpdateType kind, float deltaTime, float unscaledDeltaTime)
+        {
+            Tween[] list;
+            lock (tweens) list = tweens.ToArray();
+            foreach (var t in list)
+                if (t.updateType == kind && t.parent == null) t.Advance(t.independentUpdate ? unscaledDeltaTime : deltaTime);
+        }
+
+        private static IEnumerable<Tween> Matching(object targetOrId)
+        {
+            lock (tweens) return tweens.Where(t => targetOrId == null || Equals(t.id, targetOrId) || Equals(t.target, targetOrId)).ToList();
+        }
+
+        public static int Kill(object targetOrId, bool complete = false) { var l = Matching(targetOrId ?? new object()).ToList(); foreach (var t in l) t.Kill(complete); return l.Count; }
+        public static int KillAll(bool complete = false) { var l = Matching(null).ToList(); foreach (var t in l) t.Kill(complete); return l.Count; }
+        public static int Complete(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Complete(); return l.Count; }
+        public static int Pause(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Pause(); return l.Count; }
+        public static int Play(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Play(); return l.Count; }
+        public static int Restart(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Restart(); return l.Count; }
+        public static int PauseAll() { return Pause(null); }
+        public static int PlayAll() { return Play(null); }
+        public static bool IsTweening(object targetOrId) { return Matching(targetOrId).Any(t => t.playing); }
+        public static int TotalPlayingTweens() { return Matching(null).Count(t => t.playing); }
+        public static List<Tween> TweensById(object id) { lock (tweens) return tweens.Where(t => Equals(t.id, id)).ToList(); }
+        public static List<Tween> TweensByTarget(object target) { lock (tweens) return tweens.Where(t => Equals(t.target, target)).ToList(); }
+        public static void Clear(bool destroy = false) { lock (tweens) tweens.Clear(); }
+    }
+}

@@ -1,0 +1,111 @@
+// Stand-in for PlayMaker's FsmStateAction (the base of every FSM action) and the PlayMakerFSM component that runs an Fsm.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace HutongGames.PlayMaker
+{
+    public abstract class FsmStateAction
+    {
+        private string name;
+        public string Name { get { return name ?? GetType().Name; } set { name = value; } }
+        public Fsm Fsm { get; set; }
+        public FsmState State { get; set; }
+        public GameObject Owner => Fsm == null ? null : Fsm.GameObject;
+        public bool Enabled { get; set; } = true;
+        public bool Active { get; internal set; }
+        public bool Finished { get; internal set; }
+        public bool Entered { get; internal set; }
+        public bool BlocksFinish { get; set; } = true;
+        public bool IsOpen { get; set; } = true;
+
+        internal void InitAction(FsmState state)
+        {
+            State = state;
+            Fsm = state.Fsm;
+            Init(state);
+            OnPreprocess();
+            Awake();
+        }
+
+        public virtual void Init(FsmState state) { }
+        public virtual void Reset() { }
+        public virtual void OnPreprocess() { }
+        public virtual void Awake() { }
+        public virtual void OnEnter() { }
+        public virtual void OnUpdate() { }
+        public virtual void OnFixedUpdate() { }
+        public virtual void OnLateUpdate() { }
+        public virtual void OnExit() { }
+        public virtual void OnGUI() { }
+        public virtual string ErrorCheck() { return ""; }
+
+        public void Finish()
+        {
+            Active = false;
+            Finished = true;
+        }
+
+        public void Event(FsmEvent fsmEvent) { Fsm?.Event(fsmEvent); }
+    }
+
+    public class PlayMakerFSM : MonoBehaviour
+    {
+        private static readonly List<PlayMakerFSM> fsmList = new List<PlayMakerFSM>();
+        public static List<PlayMakerFSM> FsmList => fsmList.ToList();
+
+        public Fsm Fsm { get; set; }
+        public string FsmName { get { return Fsm.Name; } set { Fsm.Name = value; } }
+        public string FsmDescription { get; set; }
+        public FsmVariables FsmVariables => Fsm.Variables;
+        public FsmState[] FsmStates => Fsm.States;
+        public FsmEvent[] FsmEvents => Fsm.Events;
+        public FsmTransition[] FsmGlobalTransitions => Fsm.GlobalTransitions;
+        public string ActiveStateName => Fsm.ActiveStateName;
+
+        public PlayMakerFSM() { Fsm = new Fsm { Owner = this }; }
+
+        public static PlayMakerFSM FindFsmOnGameObject(GameObject go, string fsmName)
+        {
+            return fsmList.FirstOrDefault(f => f.gameObject == go && f.FsmName == fsmName);
+        }
+
+        public void SendEvent(string eventName) { Fsm.Event(FsmEvent.GetFsmEvent(eventName)); }
+        public void SetState(string stateName) { Fsm.SetState(stateName); }
+        public void ChangeState(string stateName) { Fsm.SetState(stateName); }
+
+        public void Awake()
+        {
+            if (!fsmList.Contains(this)) fsmList.Add(this);
+            Fsm.Init(this);
+        }
+
+        public void OnEnable()
+        {
+            if (!fsmList.Contains(this)) fsmList.Add(this);
+            if (Fsm.Started && Fsm.RestartOnEnable && Fsm.ActiveState == null) Fsm.Start();
+        }
+
+        public void Start()
+        {
+            Fsm.Init(this);
+            if (!Fsm.Started) Fsm.Start();
+        }
+
+        public void Update() { Fsm.Update(); }
+        public void FixedUpdate() { Fsm.FixedUpdate(); }
+        public void LateUpdate() { Fsm.LateUpdate(); }
+
+        public void OnDisable()
+        {
+            if (Fsm.RestartOnEnable && Fsm.Started) Fsm.Stop();
+        }
+
+        public void OnDestroy()
+        {
+            fsmList.Remove(this);
+            Fsm.Stop();
+        }
+    }
+}
