@@ -226,6 +226,15 @@ namespace HutongGames.PlayMaker
 
         public void Reinitialize() { Stop(); Start(); }
 
+        // After Instantiate copied this FSM for a cloned owner: gives it its own action instances bound to its own variables.
+        internal void Rebind(MonoBehaviour owner)
+        {
+            Owner = owner;
+            Initialized = Started = Finished = false;
+            ActiveState = null;
+            foreach (var s in states) { s.Fsm = this; s.Active = false; s.Actions = s.Actions.Select(a => a.CloneFor(this)).ToArray(); }
+        }
+
         public void Update() { Tick(0); }
         public void FixedUpdate() { Tick(1); }
         public void LateUpdate() { Tick(2); }

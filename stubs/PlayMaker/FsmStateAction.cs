@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using HutongGames.PlayMaker;
 
 namespace HutongGames.PlayMaker
 {
@@ -48,64 +50,82 @@ namespace HutongGames.PlayMaker
         }
 
         public void Event(FsmEvent fsmEvent) { Fsm?.Event(fsmEvent); }
+
+        // A copy of this action for another FSM: its FSM variables point at that FSM's variables of the same name, other values are copied.
+        internal FsmStateAction CloneFor(Fsm fsm)
+        {
+            var copy = (FsmStateAction)MemberwiseClone();
+            copy.Fsm = fsm;
+            copy.Active = copy.Finished = copy.Entered = false;
+            for (var t = GetType(); t != typeof(FsmStateAction); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var v = f.GetValue(this) as NamedVariable;
+                    if (v == null) continue;
+                    var own = v.UseVariable && fsm.Variables.Contains(v.Name) ? fsm.Variables.GetVariable(v.Name) : null;
+                    f.SetValue(copy, own != null && own.GetType() == v.GetType() ? own : v.Clone());
+                }
+            return copy;
+        }
+    }
+}
+
+// PlayMaker's component stands in the global namespace.
+public class PlayMakerFSM : MonoBehaviour
+{
+    private static readonly List<PlayMakerFSM> fsmList = new List<PlayMakerFSM>();
+    public static List<PlayMakerFSM> FsmList => fsmList.ToList();
+
+    public Fsm Fsm { get; set; }
+    public string FsmName { get { return Fsm.Name; } set { Fsm.Name = value; } }
+    public string FsmDescription { get; set; }
+    public FsmVariables FsmVariables => Fsm.Variables;
+    public FsmState[] FsmStates => Fsm.States;
+    public FsmEvent[] FsmEvents => Fsm.Events;
+    public FsmTransition[] FsmGlobalTransitions => Fsm.GlobalTransitions;
+    public string ActiveStateName => Fsm.ActiveStateName;
+
+    public PlayMakerFSM() { Fsm = new Fsm { Owner = this }; }
+
+    public static PlayMakerFSM FindFsmOnGameObject(GameObject go, string fsmName)
+    {
+        return fsmList.FirstOrDefault(f => f.gameObject == go && f.FsmName == fsmName);
     }
 
-    public class PlayMakerFSM : MonoBehaviour
+    public void SendEvent(string eventName) { Fsm.Event(FsmEvent.GetFsmEvent(eventName)); }
+    public void SetState(string stateName) { Fsm.SetState(stateName); }
+    public void ChangeState(string stateName) { Fsm.SetState(stateName); }
+
+    public void Awake()
     {
-        private static readonly List<PlayMakerFSM> fsmList = new List<PlayMakerFSM>();
-        public static List<PlayMakerFSM> FsmList => fsmList.ToList();
+        if (!fsmList.Contains(this)) fsmList.Add(this);
+        Fsm.Init(this);
+    }
 
-        public Fsm Fsm { get; set; }
-        public string FsmName { get { return Fsm.Name; } set { Fsm.Name = value; } }
-        public string FsmDescription { get; set; }
-        public FsmVariables FsmVariables => Fsm.Variables;
-        public FsmState[] FsmStates => Fsm.States;
-        public FsmEvent[] FsmEvents => Fsm.Events;
-        public FsmTransition[] FsmGlobalTransitions => Fsm.GlobalTransitions;
-        public string ActiveStateName => Fsm.ActiveStateName;
+    public void OnEnable()
+    {
+        if (!fsmList.Contains(this)) fsmList.Add(this);
+        if (Fsm.Started && Fsm.RestartOnEnable && Fsm.ActiveState == null) Fsm.Start();
+    }
 
-        public PlayMakerFSM() { Fsm = new Fsm { Owner = this }; }
+    public void Start()
+    {
+        Fsm.Init(this);
+        if (!Fsm.Started) Fsm.Start();
+    }
 
-        public static PlayMakerFSM FindFsmOnGameObject(GameObject go, string fsmName)
-        {
-            return fsmList.FirstOrDefault(f => f.gameObject == go && f.FsmName == fsmName);
-        }
+    public void Update() { Fsm.Update(); }
+    public void FixedUpdate() { Fsm.FixedUpdate(); }
+    public void LateUpdate() { Fsm.LateUpdate(); }
 
-        public void SendEvent(string eventName) { Fsm.Event(FsmEvent.GetFsmEvent(eventName)); }
-        public void SetState(string stateName) { Fsm.SetState(stateName); }
-        public void ChangeState(string stateName) { Fsm.SetState(stateName); }
+    public void OnDisable()
+    {
+        if (Fsm.RestartOnEnable && Fsm.Started) Fsm.Stop();
+    }
 
-        public void Awake()
-        {
-            if (!fsmList.Contains(this)) fsmList.Add(this);
-            Fsm.Init(this);
-        }
-
-        public void OnEnable()
-        {
-            if (!fsmList.Contains(this)) fsmList.Add(this);
-            if (Fsm.Started && Fsm.RestartOnEnable && Fsm.ActiveState == null) Fsm.Start();
-        }
-
-        public void Start()
-        {
-            Fsm.Init(this);
-            if (!Fsm.Started) Fsm.Start();
-        }
-
-        public void Update() { Fsm.Update(); }
-        public void FixedUpdate() { Fsm.FixedUpdate(); }
-        public void LateUpdate() { Fsm.LateUpdate(); }
-
-        public void OnDisable()
-        {
-            if (Fsm.RestartOnEnable && Fsm.Started) Fsm.Stop();
-        }
-
-        public void OnDestroy()
-        {
-            fsmList.Remove(this);
-            Fsm.Stop();
-        }
+    public void OnDestroy()
+    {
+        fsmList.Remove(this);
+        Fsm.Stop();
     }
 }

@@ -25,6 +25,7 @@ namespace HutongGames.PlayMaker
         public Type ObjectType { get; set; }
         public string Tooltip { get; set; }
         public override string ToString() { return RawValue == null ? "None" : RawValue.ToString(); }
+        public NamedVariable Clone() { return (NamedVariable)MemberwiseClone(); }
     }
 
     public abstract class NamedVariable<T> : NamedVariable
