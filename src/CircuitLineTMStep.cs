@@ -1,4 +1,4 @@
-using FreeRoutesInstaller;
+using static FreeRoutesInstaller;
 using RouteCreator;
 using TellaDor;
 using TellaDor.Services;

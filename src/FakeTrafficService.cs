@@ -4,6 +4,7 @@ using TellaDor;
 using TellaDor.Services;
 using UnityEngine;
 using VehicleFactory;
+using LaneInfo = TSLaneInfo;
 
 /// <summary>
 /// Stands in for traffic in scenes without it: reports ready, raises only OnServiceReady, and

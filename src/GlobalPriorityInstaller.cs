@@ -6,7 +6,7 @@ using TellaDor.Netcode.Commands;
 /// <summary>
 /// Global priority installer. Used to bind the classes that need the ExecutionOrder in 1 and that are not already installed in other installers
 /// </summary>
-public class GlobalPriorityInstaller : JALTALORMonoInstaller
+public class GlobalPriorityInstaller : TellaDor.Services.JALTALORMonoInstaller
 {
 
     /// <summary>

@@ -14,7 +14,7 @@ public class HFsmEventButton : HButton {
     public string fsmEvent;
 
     [Inject]
-    private FsmFactory playmakerFSMGameObject;
+    private TellaDor.FsmFactory playmakerFSMGameObject;
 
     protected PlayMakerFSM[] simFSM;
 

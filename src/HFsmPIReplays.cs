@@ -14,7 +14,7 @@ public class HFsmPIReplays : HWidget
 {
     public string fsmEvent;
 
-    private FsmFactory _playmakerFSMGameObject;
+    private TellaDor.FsmFactory _playmakerFSMGameObject;
 
     private IRemoteFileService _remoteFileService;
 
@@ -38,7 +38,7 @@ public class HFsmPIReplays : HWidget
 
     [Inject]
     private void Initialize(IRemoteFileService remoteFileService, IContextService contextService,
-        FsmFactory playmakerFSMGameObject, IConfiguration configuration)
+        TellaDor.FsmFactory playmakerFSMGameObject, IConfiguration configuration)
     {
         _playmakerFSMGameObject = playmakerFSMGameObject;
         _remoteFileService = remoteFileService;

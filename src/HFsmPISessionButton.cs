@@ -11,7 +11,7 @@ public class HFsmPISessionButton : HWidget {
     public string fsmEvent;
 
     [Inject]
-    private FsmFactory playmakerFSMGameObject;
+    private TellaDor.FsmFactory playmakerFSMGameObject;
 
     [Inject]
     private INetworkService networkService;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Zenject;
 
-public class LeapInteractionSystemInstaller : JALTALORMonoInstaller
+public class LeapInteractionSystemInstaller : TellaDor.Services.JALTALORMonoInstaller
 {
     public GameObject leapInteractManager;
 
@@ -16,7 +16,7 @@ public class LeapInteractionSystemInstaller : JALTALORMonoInstaller
         try
         {
             int aux;
-            if (!JALTALORMonoInstaller.Configuration.TryGetValue("Configuration_Uses_LeapMotion", out aux))
+            if (!TellaDor.Services.JALTALORMonoInstaller.Configuration.TryGetValue("Configuration_Uses_LeapMotion", out aux))
             {
                 usesLeapInteraction = false;
             }

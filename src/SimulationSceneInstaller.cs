@@ -12,7 +12,7 @@ using EventLog = TellaDor.EventLog;
 /// Zenject installer for the simulation scene; what it binds depends on the current SimMode, and
 /// the settings can narrow the service initialization order for debugging.
 /// </summary>
-public class SimulationSceneInstaller : JALTALORMonoInstaller
+public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
 {
     public GameObject spawnService;
     public GameObject spawnPointService;

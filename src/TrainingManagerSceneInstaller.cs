@@ -7,7 +7,7 @@ using Zenject;
 /// Installs training manager editor services, the route factories and the camera signals, and binds
 /// nothing outside training manager mode.
 /// </summary>
-public class TrainingManagerSceneInstaller : JALTALORMonoInstaller
+public class TrainingManagerSceneInstaller : TellaDor.Services.JALTALORMonoInstaller
 {
     [SerializeField] private GameObject _trainingManagerServicePrefab;
     [SerializeField] private GameObject _trainingManagerInputToEntitiesPrefab;

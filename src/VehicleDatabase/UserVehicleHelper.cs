@@ -9,7 +9,7 @@ using UnityEngine.Assertions;
 using VehicleDatabase.DataModel;
 using VehicleDynamics;
 using Object = UnityEngine.Object;
-using static TellaDor.Services.SceneryService;
+using TellaDor.Services.SceneryService;
 
 namespace VehicleDatabase
 {

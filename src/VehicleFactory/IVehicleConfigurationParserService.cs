@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using VehicleDatabase;
 using TellaDor.Services;
-using VehicleDynamics.Cargo;
+using static VehicleDynamics.Cargo;
 
 namespace VehicleFactory
 {

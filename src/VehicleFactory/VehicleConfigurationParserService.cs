@@ -11,7 +11,7 @@ using TellaDor.SimulatorModes;
 
 using gameEvents;
 
-using VehicleMeshDescriptor;
+using static VehicleMeshDescriptor;
 using VehiclePhysics;
 using VehicleDynamics;
 

@@ -2,6 +2,7 @@ using Perception.Stimulus;
 using TellaDor.Services;
 using UnityEngine;
 using Zenject;
+using LaneInfo = TSLaneInfo;
 
 namespace Perception.Awareness
 {

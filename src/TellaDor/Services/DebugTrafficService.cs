@@ -6,6 +6,7 @@ using VehicleDynamics;
 using VehiclePhysics;
 using VehicleFactory;
 using TMPro;
+using LaneInfo = TSLaneInfo;
 
 namespace TellaDor.Services
 {

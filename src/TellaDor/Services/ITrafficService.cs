@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 using VehicleFactory;
+using LaneInfo = TSLaneInfo;
 
 namespace TellaDor.Services
 {

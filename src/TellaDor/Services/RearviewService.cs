@@ -9,7 +9,7 @@ namespace TellaDor.Services
     using TellaDor.Configuration;
     using TellaDor.HUD;
     using TellaDor.Services.GUI;
-    using TellaDor.Services.EnvironmentService.EnvironmentInstaller.Settings;
+    using static TellaDor.Services.EnvironmentService.EnvironmentInstaller.Settings;
     using VehicleFactory;
     using EnvironmentService;
     using TellaDor.SimulatorModes;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Configuration;
-using TellaDor.Services.EnvironmentService.EnvironmentParams;
+using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 using TellaDor.Services.SceneryService;
 using TellaDor.SimulatorModes;
 using UnityEngine;

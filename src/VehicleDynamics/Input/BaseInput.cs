@@ -2,7 +2,7 @@ using System.Linq;
 using TellaDor.Services;
 using TellaDor.Vehicles;
 using UnityEngine;
-using VehicleDynamics.Utils;
+using static VehicleDynamics.Utils;
 using Zenject;
 
 namespace VehicleDynamics.Input

@@ -2,7 +2,7 @@ using JetBrains.Annotations;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using UnityEngine;
-using VehicleDynamics.Utils;
+using static VehicleDynamics.Utils;
 using Zenject;
 
 namespace VehicleDynamics.Input

@@ -7,7 +7,7 @@ namespace Assets.platform.installers
     /// <summary>
     /// Chooses the deformable terrain binding by session mode and by product configuration.
     /// </summary>
-    public class DeformableTerrainServiceInstaller : JALTALORMonoInstaller
+    public class DeformableTerrainServiceInstaller : TellaDor.Services.JALTALORMonoInstaller
     {
         [SerializeField] private GameObject _deformableTerrainServicePrefab;
         public override void InstallBindings()

@@ -7,7 +7,7 @@ namespace Assets.platform.installers
     /// <summary>
     /// Binds the scenery service and gives it the scene data set for VR or desktop.
     /// </summary>
-    public class SceneryServiceInstaller : JALTALORMonoInstaller
+    public class SceneryServiceInstaller : TellaDor.Services.JALTALORMonoInstaller
     {
         /// <summary>
         /// This is injected into the installer itself, so the VR service must be bound in a parent

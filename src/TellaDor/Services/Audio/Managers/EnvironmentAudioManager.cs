@@ -16,7 +16,7 @@ namespace TellaDor.Services.Audio.Managers
     public class EnvironmentAudioManager : BaseAudioManager
     {
         [Inject] private IEnvironmentService environmentService;
-        [Inject] IVehicleService vehicleService;
+        [Inject] VehicleDynamics.IVehicleService vehicleService;
         [Inject] private ICoroutineService coroutineService;
         [Inject] private IAWSCameraService cameraService;
         [Inject] private ISceneryService _sceneryService;

@@ -12,7 +12,7 @@ namespace TellaDor.Services.Audio.Managers
     public class MachinerySandAudioManager : BaseAudioManager
     {
         [Inject]
-        private IVehicleService _vehicleService;
+        private VehicleDynamics.IVehicleService _vehicleService;
 
         private VehiclePhysics.Specialized.ExcavatorControl _controller;
         private VehicleDynamics.IIgnitionController _ignitionController;

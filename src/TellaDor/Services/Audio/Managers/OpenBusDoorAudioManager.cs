@@ -11,7 +11,7 @@ namespace TellaDor.Services.Audio.Managers
     public class OpenBusDoorAudioManager : BaseAudioManager
     {
         [Inject]
-        private IVehicleService vehicleService;
+        private VehicleDynamics.IVehicleService vehicleService;
         [Inject]
         private IDataBusService databus;
         [Inject]

@@ -20,7 +20,7 @@ namespace TellaDor.Services.Audio.Managers
         private float _volume = -25.0f;
 
         [Inject] private IConfiguration _configuration;
-        [Inject] private IVehicleService _vehicleService;
+        [Inject] private VehicleDynamics.IVehicleService _vehicleService;
         [Inject] private IGlobalLocutionService _globalLocutionService;
 
         public AudioMixer _audioMixer;

@@ -1,5 +1,5 @@
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.EnvironmentService.EnvironmentParams;
+using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 using UnityEngine.Networking;
 
 namespace TellaDor.Services.Network.Messages

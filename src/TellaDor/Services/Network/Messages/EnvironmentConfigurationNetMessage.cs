@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.EnvironmentService.EnvironmentParams;
+using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 using UnityEngine.Networking;
 
 namespace TellaDor.Services.Network.Messages

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using VehicleDynamics.Networking;
 using Zenject;
-using static RouteCreator;
+using RouteCreator;
 
 namespace TellaDor.Services.Network.Messages
 {
