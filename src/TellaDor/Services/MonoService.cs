@@ -11,7 +11,7 @@ namespace TellaDor.Services
     public abstract class MonoService : MonoBehaviour, IService
     {
         /// <summary>
-        /// The live instance of each service type; a destroyed instance (== null) no longer counts.
+        /// The last instance of each service type that initialized.
         /// </summary>
         private static readonly Dictionary<Type, MonoService> instances = new Dictionary<Type, MonoService>();
 
@@ -26,20 +26,23 @@ namespace TellaDor.Services
         public abstract event ServiceInitializationFailed OnServiceFailed;
 
         /// <summary>
-        /// Registers this instance as the live one of its type. Returns true when another live
-        /// instance of the same type was registered first, or when this one already initialized
-        /// and is still ready: the service has been instanced (or initialized) twice.
+        /// Registers this instance as the live one of its type. Returns true when the service has
+        /// been instanced (or initialized) twice: this instance is still ready from an earlier
+        /// initialization, or another live instance of the same type is ready. An instance that has
+        /// been destroyed, or whose exercise has ended (no longer ready), does not count.
         /// </summary>
         protected bool CheckInstance()
         {
+            if (IsServiceReady)
+            {
+                return true;
+            }
             Type type = GetType();
             MonoService registered;
-            if (instances.TryGetValue(type, out registered) && registered != null)
+            if (instances.TryGetValue(type, out registered) && registered != null
+                && !ReferenceEquals(registered, this) && registered.IsServiceReady)
             {
-                if (!ReferenceEquals(registered, this) || IsServiceReady)
-                {
-                    return true;
-                }
+                return true;
             }
             instances[type] = this;
             return false;
