@@ -25,7 +25,7 @@ namespace TellaDor.Services.Infraction
         private VehicleDynamics.IVehicleService vehicleService;
          
         [Inject]
-        private SceneryService.ISceneryService _sceneryService;
+        private ISceneryService _sceneryService;
         [Inject]
         private IOrchestrator orchestrator;
         [Inject]
