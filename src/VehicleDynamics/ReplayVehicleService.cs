@@ -36,7 +36,7 @@ namespace VehicleDynamics
 
 		#region IVehicleService Interface
 
-		public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+		public void InitializeInScene(TellaDor.IExerciseConfiguration exerciseConfiguration)
 		{
 			_vehicles = new List<BaseUserVehicle>();
 

@@ -378,7 +378,7 @@ namespace VehicleDynamics
 		/// <summary>
 		/// Start function used by the flow.
 		/// </summary>
-		public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+		public void InitializeInScene(TellaDor.IExerciseConfiguration exerciseConfiguration)
 		{
 			// A second instance reports error 19 and stops before creating any vehicles.
 			if (CheckInstance())
