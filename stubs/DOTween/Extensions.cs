@@ -1,5 +1,6 @@
 // Stand-in for DOTween's tween settings and control extensions, its eases and the yield instruction that waits for a tween.
 using System;
+using UnityEngine;
 
 namespace DG.Tweening
 {
@@ -119,6 +120,19 @@ namespace DG.Tweening
         public static float Duration(this Tween t, bool includeLoops = true) { return t == null ? 0f : includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.FullDuration) : t.duration; }
         public static float Elapsed(this Tween t, bool includeLoops = true) { return t == null ? 0f : includeLoops || t.duration <= 0f ? t.position : t.position % t.duration; }
         public static float ElapsedPercentage(this Tween t, bool includeLoops = true) { float d = t.Duration(includeLoops); return d <= 0f || float.IsInfinity(d) ? 0f : t.Elapsed(includeLoops) / d; }
+        public static CustomYieldInstruction WaitForCompletion(this Tween t) { return new TweenWait(() => t.active && !t.complete); }
+        public static CustomYieldInstruction WaitForKill(this Tween t) { return new TweenWait(() => t.active); }
+        public static CustomYieldInstruction WaitForStart(this Tween t) { return new TweenWait(() => t.active && !t.started); }
+        public static CustomYieldInstruction WaitForElapsedLoops(this Tween t, int elapsedLoops) { return new TweenWait(() => t.active && t.CompletedLoops() < elapsedLoops); }
+        public static CustomYieldInstruction WaitForPosition(this Tween t, float position) { return new TweenWait(() => t.active && t.position < position); }
         public static int CompletedLoops(this Tween t) { return t == null || t.duration <= 0f ? 0 : (int)(t.position / t.duration); }
+    }
+
+    // What a coroutine yields to wait on a tween.
+    internal sealed class TweenWait : CustomYieldInstruction
+    {
+        private readonly Func<bool> waiting;
+        public TweenWait(Func<bool> waiting) { this.waiting = waiting; }
+        public override bool keepWaiting => waiting();
     }
 }

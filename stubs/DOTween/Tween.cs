@@ -197,6 +197,14 @@ namespace DG.Tweening
         public static float timeScale = 1f;
         public static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
 
+        static DOTween()
+        {
+            FrameLoop.OnFrameUpdate += () => Step(UpdateType.Normal, Time.deltaTime, Time.unscaledDeltaTime);
+            FrameLoop.OnLateUpdate += () => Step(UpdateType.Late, Time.deltaTime, Time.unscaledDeltaTime);
+            FrameLoop.OnFixedStep += () => Step(UpdateType.Fixed, Time.fixedDeltaTime, Time.fixedDeltaTime);
+            FrameLoop.OnReset += () => Clear();
+        }
+
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) { }
         public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity) { }
 

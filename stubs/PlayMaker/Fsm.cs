@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace HutongGames.PlayMaker
 {
+    [Serializable]
     public class FsmEvent
     {
         private static readonly Dictionary<string, FsmEvent> events = new Dictionary<string, FsmEvent>();
@@ -25,6 +26,7 @@ namespace HutongGames.PlayMaker
         public override string ToString() { return Name; }
     }
 
+    [Serializable]
     public class FsmTransition
     {
         public FsmEvent FsmEvent { get; set; }
@@ -35,6 +37,7 @@ namespace HutongGames.PlayMaker
 
     public enum OwnerDefaultOption { UseOwner, SpecifyGameObject }
 
+    [Serializable]
     public class FsmOwnerDefault
     {
         public OwnerDefaultOption OwnerOption { get; set; }
@@ -43,6 +46,7 @@ namespace HutongGames.PlayMaker
         public FsmOwnerDefault(GameObject target) { OwnerOption = OwnerDefaultOption.SpecifyGameObject; GameObject = target; }
     }
 
+    [Serializable]
     public class FsmEventTarget
     {
         public enum EventTarget { Self, GameObject, GameObjectFSM, FSMComponent, BroadcastAll, HostFSM, SubFSMs }
@@ -57,10 +61,10 @@ namespace HutongGames.PlayMaker
 
     public static class FsmTime
     {
-        private static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-        public static float RealtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
+        public static float RealtimeSinceStartup => Time.realtimeSinceStartup;
     }
 
+    [Serializable]
     public class FsmState
     {
         private readonly List<FsmStateAction> actions = new List<FsmStateAction>();
@@ -89,7 +93,7 @@ namespace HutongGames.PlayMaker
             return t;
         }
 
-        internal FsmTransition FindTransition(FsmEvent fsmEvent) { return transitions.FirstOrDefault(t => t.FsmEvent == fsmEvent); }
+        internal FsmTransition FindTransition(FsmEvent fsmEvent) { return transitions.FirstOrDefault(t => t.EventName == fsmEvent.Name); }
 
         internal void Enter(int epoch)
         {
@@ -131,6 +135,7 @@ namespace HutongGames.PlayMaker
         internal bool AllFinished() { return actions.All(a => !a.Active || a.Finished || !a.BlocksFinish); }
     }
 
+    [Serializable]
     public class Fsm
     {
         private const int MaxLoops = 1000;
@@ -265,7 +270,7 @@ namespace HutongGames.PlayMaker
         {
             if (fsmEvent == null || !Started || Finished) return;
             var t = ActiveState == null ? null : ActiveState.FindTransition(fsmEvent);
-            if (t == null) t = globalTransitions.FirstOrDefault(g => g.FsmEvent == fsmEvent);
+            if (t == null) t = globalTransitions.FirstOrDefault(g => g.EventName == fsmEvent.Name);
             if (t == null) return;
             var to = t.ToFsmState ?? GetState(t.ToState);
             if (to == null) return;
@@ -317,7 +322,7 @@ namespace HutongGames.PlayMaker
         {
             if (depth + 1 > MaxLoops)
             {
-                Console.Error.WriteLine("PlayMaker: loop count exceeded " + MaxLoops + " in FSM " + Name + " (state " + to.Name + ")");
+                Debug.LogError("PlayMaker: loop count exceeded " + MaxLoops + " in FSM " + Name + " (state " + to.Name + ")");
                 Stop();
                 return;
             }

@@ -1,5 +1,6 @@
 // Stand-in for PlayMaker's FsmStateAction (the base of every FSM action) and the PlayMakerFSM component that runs an Fsm.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -50,6 +51,9 @@ namespace HutongGames.PlayMaker
         }
 
         public void Event(FsmEvent fsmEvent) { Fsm?.Event(fsmEvent); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Fsm?.Owner == null ? null : Fsm.Owner.StartCoroutine(routine); }
+        public void StopCoroutine(Coroutine routine) { Fsm?.Owner?.StopCoroutine(routine); }
+        public void StopCoroutine(IEnumerator routine) { Fsm?.Owner?.StopCoroutine(routine); }
 
         // A copy of this action for another FSM: its FSM variables point at that FSM's variables of the same name, other values are copied.
         internal FsmStateAction CloneFor(Fsm fsm)
@@ -71,9 +75,10 @@ namespace HutongGames.PlayMaker
 }
 
 // PlayMaker's component stands in the global namespace.
-public class PlayMakerFSM : MonoBehaviour
+public class PlayMakerFSM : MonoBehaviour, ISerializationCallbackReceiver
 {
     private static readonly List<PlayMakerFSM> fsmList = new List<PlayMakerFSM>();
+    static PlayMakerFSM() { FrameLoop.OnReset += () => fsmList.Clear(); }
     public static List<PlayMakerFSM> FsmList => fsmList.ToList();
 
     public Fsm Fsm { get; set; }
@@ -91,6 +96,10 @@ public class PlayMakerFSM : MonoBehaviour
     {
         return fsmList.FirstOrDefault(f => f.gameObject == go && f.FsmName == fsmName);
     }
+
+    public void OnBeforeSerialize() { }
+    // Instantiate copied the FSM of the original: give the copy its own actions.
+    public void OnAfterDeserialize() { Fsm?.Rebind(this); }
 
     public void SendEvent(string eventName) { Fsm.Event(FsmEvent.GetFsmEvent(eventName)); }
     public void SetState(string stateName) { Fsm.SetState(stateName); }

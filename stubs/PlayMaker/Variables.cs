@@ -15,6 +15,7 @@ namespace HutongGames.PlayMaker
         object RawValue { get; set; }
     }
 
+    [Serializable]
     public abstract class NamedVariable : INamedVariable
     {
         public string Name { get; set; } = "";
@@ -28,6 +29,7 @@ namespace HutongGames.PlayMaker
         public NamedVariable Clone() { return (NamedVariable)MemberwiseClone(); }
     }
 
+    [Serializable]
     public abstract class NamedVariable<T> : NamedVariable
     {
         public virtual T Value { get; set; }
@@ -36,6 +38,7 @@ namespace HutongGames.PlayMaker
         protected NamedVariable(string name) { Name = name ?? ""; UseVariable = !string.IsNullOrEmpty(name); }
     }
 
+    [Serializable]
     public class FsmFloat : NamedVariable<float>
     {
         public FsmFloat() { } public FsmFloat(string name) : base(name) { }
@@ -44,6 +47,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmFloat(float value) { return new FsmFloat { Value = value }; }
     }
 
+    [Serializable]
     public class FsmInt : NamedVariable<int>
     {
         public FsmInt() { } public FsmInt(string name) : base(name) { }
@@ -52,6 +56,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmInt(int value) { return new FsmInt { Value = value }; }
     }
 
+    [Serializable]
     public class FsmBool : NamedVariable<bool>
     {
         public FsmBool() { } public FsmBool(string name) : base(name) { }
@@ -60,6 +65,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmBool(bool value) { return new FsmBool { Value = value }; }
     }
 
+    [Serializable]
     public class FsmString : NamedVariable<string>
     {
         public FsmString() { Value = ""; } public FsmString(string name) : base(name) { Value = ""; }
@@ -69,6 +75,7 @@ namespace HutongGames.PlayMaker
         public static bool IsNullOrEmpty(FsmString s) { return s == null || s.IsNone || string.IsNullOrEmpty(s.Value); }
     }
 
+    [Serializable]
     public class FsmObject : NamedVariable<UnityEngine.Object>
     {
         public FsmObject() { } public FsmObject(string name) : base(name) { }
@@ -77,6 +84,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmObject(UnityEngine.Object value) { return new FsmObject { Value = value }; }
     }
 
+    [Serializable]
     public class FsmGameObject : NamedVariable<GameObject>
     {
         public FsmGameObject() { } public FsmGameObject(string name) : base(name) { }
@@ -85,6 +93,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmGameObject(GameObject value) { return new FsmGameObject { Value = value }; }
     }
 
+    [Serializable]
     public class FsmVector2 : NamedVariable<Vector2>
     {
         public FsmVector2() { } public FsmVector2(string name) : base(name) { }
@@ -93,6 +102,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmVector2(Vector2 value) { return new FsmVector2 { Value = value }; }
     }
 
+    [Serializable]
     public class FsmVector3 : NamedVariable<Vector3>
     {
         public FsmVector3() { } public FsmVector3(string name) : base(name) { }
@@ -101,6 +111,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmVector3(Vector3 value) { return new FsmVector3 { Value = value }; }
     }
 
+    [Serializable]
     public class FsmQuaternion : NamedVariable<Quaternion>
     {
         public FsmQuaternion() { Value = new Quaternion(0f, 0f, 0f, 1f); } public FsmQuaternion(string name) : base(name) { Value = new Quaternion(0f, 0f, 0f, 1f); }
@@ -109,6 +120,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmQuaternion(Quaternion value) { return new FsmQuaternion { Value = value }; }
     }
 
+    [Serializable]
     public class FsmColor : NamedVariable<Color>
     {
         public FsmColor() { } public FsmColor(string name) : base(name) { }
@@ -117,6 +129,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmColor(Color value) { return new FsmColor { Value = value }; }
     }
 
+    [Serializable]
     public class FsmEnum : NamedVariable<Enum>
     {
         private Type enumType;
@@ -130,6 +143,7 @@ namespace HutongGames.PlayMaker
         public static implicit operator FsmEnum(Enum value) { return new FsmEnum { Value = value }; }
     }
 
+    [Serializable]
     public class FsmArray : NamedVariable<object[]>
     {
         public FsmArray() { Value = new object[0]; } public FsmArray(string name) : base(name) { Value = new object[0]; }
@@ -142,6 +156,7 @@ namespace HutongGames.PlayMaker
         public override VariableType VariableType => VariableType.Array;
     }
 
+    [Serializable]
     public class FsmVar
     {
         public string variableName = "";
@@ -151,6 +166,7 @@ namespace HutongGames.PlayMaker
         public void SetValue(object value) { if (NamedVar != null) NamedVar.RawValue = value; }
     }
 
+    [Serializable]
     public class FsmVariables
     {
         public static FsmVariables GlobalVariables { get; } = new FsmVariables();
