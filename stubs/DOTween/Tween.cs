@@ -82,6 +82,7 @@ namespace DG.Tweening
             bool reachedEnd = to >= full;
             if (reachedEnd && loop > 0 && inLoop <= 0f && duration > 0f) { loop--; inLoop = duration; }
             if (duration <= 0f) inLoop = 0f;
+            if (loop > oldLoop && duration > 0f) Render(duration, oldLoop, loopType == LoopType.Yoyo && oldLoop % 2 == 1);
             Render(duration > 0f ? inLoop : (reachedEnd ? 1f : 0f), loop, loopType == LoopType.Yoyo && loop % 2 == 1);
             onUpdate?.Invoke();
             if (loop > oldLoop && !reachedEnd) onStepComplete?.Invoke();

@@ -81,7 +81,8 @@ public class PlayMakerFSM : MonoBehaviour, ISerializationCallbackReceiver
     static PlayMakerFSM() { FrameLoop.OnReset += () => fsmList.Clear(); }
     public static List<PlayMakerFSM> FsmList => fsmList.ToList();
 
-    public Fsm Fsm { get; set; }
+    private Fsm fsm;
+    public Fsm Fsm { get { return fsm ?? (fsm = new Fsm { Owner = this }); } set { fsm = value; } }
     public string FsmName { get { return Fsm.Name; } set { Fsm.Name = value; } }
     public string FsmDescription { get; set; }
     public FsmVariables FsmVariables => Fsm.Variables;
@@ -90,7 +91,6 @@ public class PlayMakerFSM : MonoBehaviour, ISerializationCallbackReceiver
     public FsmTransition[] FsmGlobalTransitions => Fsm.GlobalTransitions;
     public string ActiveStateName => Fsm.ActiveStateName;
 
-    public PlayMakerFSM() { Fsm = new Fsm { Owner = this }; }
 
     public static PlayMakerFSM FindFsmOnGameObject(GameObject go, string fsmName)
     {
@@ -99,7 +99,7 @@ public class PlayMakerFSM : MonoBehaviour, ISerializationCallbackReceiver
 
     public void OnBeforeSerialize() { }
     // Instantiate copied the FSM of the original: give the copy its own actions.
-    public void OnAfterDeserialize() { Fsm?.Rebind(this); }
+    public void OnAfterDeserialize() { fsm?.Rebind(this); }
 
     public void SendEvent(string eventName) { Fsm.Event(FsmEvent.GetFsmEvent(eventName)); }
     public void SetState(string stateName) { Fsm.SetState(stateName); }
