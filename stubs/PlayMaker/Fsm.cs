@@ -100,7 +100,7 @@ namespace HutongGames.PlayMaker
             Active = true;
             Finished = false;
             foreach (var a in actions) { a.Finished = false; a.Active = a.Enabled; a.Entered = false; }
-            foreach (var a in actions)
+            foreach (var a in actions.ToArray())
             {
                 if (!a.Enabled) continue;
                 a.Entered = true;
@@ -112,7 +112,7 @@ namespace HutongGames.PlayMaker
 
         internal void Tick(int kind, int epoch)
         {
-            foreach (var a in actions)
+            foreach (var a in actions.ToArray())
             {
                 if (!a.Active || a.Finished) continue;
                 if (kind == 0) a.OnUpdate(); else if (kind == 1) a.OnFixedUpdate(); else a.OnLateUpdate();
@@ -123,7 +123,7 @@ namespace HutongGames.PlayMaker
 
         internal void Exit()
         {
-            foreach (var a in actions)
+            foreach (var a in actions.ToArray())
             {
                 if (a.Entered) a.OnExit();
                 a.Active = false;
