@@ -171,6 +171,8 @@ namespace HutongGames.PlayMaker
     {
         public static FsmVariables GlobalVariables { get; } = new FsmVariables();
         private readonly Dictionary<string, NamedVariable> variables = new Dictionary<string, NamedVariable>();
+        static FsmVariables() { FrameLoop.OnReset += () => GlobalVariables.Clear(); }
+        public void Clear() { variables.Clear(); }
 
         public NamedVariable[] GetAllNamedVariables() { return new List<NamedVariable>(variables.Values).ToArray(); }
         public bool Contains(string name) { return name != null && variables.ContainsKey(name); }
