@@ -241,8 +241,9 @@ namespace HutongGames.PlayMaker
         }
 
         public void Update() { Tick(0); }
-        public void FixedUpdate() { Tick(1); }
-        public void LateUpdate() { Tick(2); }
+        // As in PlayMaker, actions get OnFixedUpdate / OnLateUpdate only once something set HandleFixedUpdate / HandleLateUpdate.
+        public void FixedUpdate() { if (HandleFixedUpdate) Tick(1); }
+        public void LateUpdate() { if (HandleLateUpdate) Tick(2); }
 
         private void Tick(int kind)
         {
