@@ -1,5 +1,4 @@
 using System;
-using PlayMaker;
 using TellaDor.HUD.DataObject;
 using Zenject;
 using TellaDor.Services;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using PlayMaker;
 using TellaDor.Configuration;
 using TellaDor.HUD.DataObject;
 using UnityEngine;

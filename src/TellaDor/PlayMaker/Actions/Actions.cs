@@ -31,6 +31,7 @@ using VehicleDynamics;
 using Zenject;
 using SceneManager = TellaDor.Services.SceneManager;
 using TellaDor.Services.EnvironmentService;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

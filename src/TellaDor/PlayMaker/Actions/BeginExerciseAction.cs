@@ -5,6 +5,7 @@ using TellaDor.Singletons;
 using TellaDor.Services;
 using TellaDor.Services.Interop;
 using TellaDor.HUD;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

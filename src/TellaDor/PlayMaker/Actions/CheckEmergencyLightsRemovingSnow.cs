@@ -4,6 +4,7 @@ using UnityEngine;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using VehicleDynamics;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -5,6 +5,7 @@ using UnityEngine;
 using TellaDor.Services.EnvironmentService;
 using Perception;
 using VehicleDynamics;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -3,6 +3,7 @@ using HutongGames.PlayMaker;
 using TellaDor.Services;
 using TellaDor.Services.Interop;
 using UnityEngine;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -8,6 +8,7 @@ using Zenject;
 using System.Linq;
 using TellaDor.Configuration;
 using ModestTree;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -5,6 +5,7 @@ using TellaDor.Services;
 using VehicleDynamics;
 using Zenject;
 using UnityEngine;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -3,6 +3,7 @@ using TellaDor.HUD;
 using Zenject;
 using UnityEngine;
 using TellaDor.Services;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -4,6 +4,7 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 #endregion Namespaces
 

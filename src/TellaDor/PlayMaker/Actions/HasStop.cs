@@ -5,6 +5,7 @@ using SpeedMeterAssembly;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 #endregion Namespaces
 

@@ -2,6 +2,7 @@
 
 using HutongGames.PlayMaker;
 using UnityEngine;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 #endregion Namespaces
 

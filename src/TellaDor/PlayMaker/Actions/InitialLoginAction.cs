@@ -4,6 +4,7 @@ using TellaDor.Services;
 using TellaDor.Services.Interop;
 using UnityEngine;
 using Zenject;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

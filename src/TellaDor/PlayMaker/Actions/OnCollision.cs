@@ -2,6 +2,7 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

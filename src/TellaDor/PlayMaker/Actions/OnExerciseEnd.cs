@@ -4,6 +4,7 @@ namespace TellaDor.PlayMaker.Actions
 	using UnityEngine;
 	using Zenject;
     using TellaDor.Services;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 	[ActionCategory("Statistics")]
 	[Tooltip("Set true FsmBool when a Collision occurs")]

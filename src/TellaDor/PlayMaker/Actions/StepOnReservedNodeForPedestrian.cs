@@ -6,6 +6,7 @@ using DorneTra.Core.Util;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 #endregion Namespaces
 

@@ -10,6 +10,7 @@ using TellaDor.OperationDataArray;
 using TellaDor.OperationResult.Webservice.Wrapper;
 using Zenject;
 using TellaDor.HUD;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {
