@@ -16,9 +16,21 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
         // Names a user layer (as the project's tag manager would); the player fills the table.
-        public static void SetLayerName(int layer, string name) { names[layer] = name; }
+        public static void SetLayerName(int layer, string name)
+        {
+            for (int i = 0; i < 32; i++) if (names[i] == name) names[i] = null;
+            names[layer] = name;
+        }
         public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
+        // A name the table lacks gets the next free user layer (8..31), as if the project's tag manager had defined it.
+        public static int NameToLayer(string layerName)
+        {
+            if (string.IsNullOrEmpty(layerName)) return -1;
+            int i = Array.IndexOf(names, layerName);
+            if (i >= 0) return i;
+            for (i = 8; i < 32; i++) if (names[i] == null) { names[i] = layerName; return i; }
+            return -1;
+        }
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
