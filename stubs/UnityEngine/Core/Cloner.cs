@@ -94,8 +94,7 @@ namespace UnityEngine
                 try { return Activator.CreateInstance(t, true); } catch (Exception) { }
             }
             var o = RuntimeHelpers.GetUninitializedObject(t);
-            if (o is Object uo) Object.live.Add(uo);
-            return o;
+            return o is Object uo ? Object.Track(uo) : o;
         }
 
         static void Try(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }

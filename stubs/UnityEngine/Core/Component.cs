@@ -72,12 +72,12 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool enabledValue = true;
+        bool disabledValue;
         public bool enabled
         {
-            get { return enabledValue; }
-            set { if (enabledValue == value) return; enabledValue = value; if (gameObject != null) UpdateState(); }
+            get { return !disabledValue; }
+            set { if (disabledValue != value) return; disabledValue = !value; if (gameObject != null) UpdateState(); }
         }
-        public bool isActiveAndEnabled => enabledValue && gameObject != null && gameObject.activeInHierarchy;
+        public bool isActiveAndEnabled => !disabledValue && gameObject != null && gameObject.activeInHierarchy;
     }
 }

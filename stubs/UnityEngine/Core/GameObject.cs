@@ -87,7 +87,9 @@ namespace UnityEngine
             Component.constructing = this;
             try
             {
-                var c = (Component)Activator.CreateInstance(type, true);
+                Component c;
+                try { c = (Component)Activator.CreateInstance(type, true); }
+                catch (MissingMethodException) { c = Object.Track((Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type)); }
                 c.gameObject = this;
                 return c;
             }

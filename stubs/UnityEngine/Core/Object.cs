@@ -12,12 +12,19 @@ namespace UnityEngine
     {
         static int nextId;
         internal static readonly List<Object> live = new List<Object>();
-        readonly int instanceId = --nextId;
+        int instanceId = --nextId;
         string objName = "";
         internal bool destroyed;
         internal bool dontDestroyOnLoad;
 
         public Object() { live.Add(this); }
+
+        // Makes an object created without its constructor (RuntimeHelpers.GetUninitializedObject) a tracked live object.
+        internal static T Track<T>(T o) where T : Object
+        {
+            if (o.instanceId == 0) { o.instanceId = --nextId; o.objName = ""; live.Add(o); }
+            return o;
+        }
 
         public virtual string name { get { return objName; } set { objName = value; } }
         public HideFlags hideFlags { get; set; }
