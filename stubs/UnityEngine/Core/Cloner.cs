@@ -1,4 +1,5 @@
 // Stand-in for Unity's Instantiate: a deep clone of a GameObject hierarchy by reflection, with references inside it remapped to the clones.
+// Scripts' serialized fields are copied (stand-ins' fields all, less [NonSerialized]); arrays, lists and [Serializable] classes are copied deep, other objects shared.
 #pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
@@ -109,7 +110,7 @@ namespace UnityEngine
                 {
                     bool all = t.Assembly == stubs;
                     foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (all || IsSerialized(fi)) list.Add(fi);
+                        if (all ? !fi.IsNotSerialized : IsSerialized(fi)) list.Add(fi);
                 }
                 return fieldCache[type] = list.ToArray();
             }
