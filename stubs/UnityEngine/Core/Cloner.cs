@@ -1,5 +1,4 @@
-// Stand-in for Unity's Instantiate: a deep clone of a GameObject hierarchy by reflection, with references inside it remapped to the clones.
-// Scripts' serialized fields are copied (stand-ins' fields all, less [NonSerialized]); arrays, lists and [Serializable] classes are copied deep, other objects shared.
+// Stand-in for Unity's Instantiate: a reflection clone of a hierarchy with inner references remapped; serialized fields (stand-ins': all but [NonSerialized]) copied, arrays, lists and [Serializable] classes deep, other objects shared.
 #pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
