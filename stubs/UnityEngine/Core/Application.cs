@@ -56,6 +56,7 @@ namespace UnityEngine
         public static event Action<bool> focusChanged;
         public static event Action lowMemory;
 
+        internal static bool HasLogListeners => logMessageReceived != null || logMessageReceivedThreaded != null;
         internal static void RaiseLog(string msg, string stack, LogType type)
         {
             logMessageReceived?.Invoke(msg, stack, type);

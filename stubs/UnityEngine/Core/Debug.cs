@@ -38,7 +38,7 @@ namespace UnityEngine
         public void LogFormat(LogType logType, Object context, string format, params object[] args)
         {
             string msg = args == null || args.Length == 0 ? format : string.Format(format, args);
-            Write(logType, msg, logType == LogType.Error || logType == LogType.Exception || logType == LogType.Assert ? Environment.StackTrace : "");
+            Write(logType, msg, logType != LogType.Log && logType != LogType.Warning && Application.HasLogListeners ? Environment.StackTrace : "");
         }
         public void LogException(Exception exception, Object context)
         {
