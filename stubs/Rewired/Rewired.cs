@@ -116,6 +116,7 @@ namespace Rewired
     public class ControllerMap
     {
         public int id { get; set; }
+        public int sourceMapId { get; set; }
         public int categoryId { get; set; }
         public int layoutId { get; set; }
         public bool enabled { get; set; }
