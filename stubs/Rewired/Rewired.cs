@@ -44,7 +44,6 @@ namespace Rewired
             public IList<InputLayout> KeyboardLayouts { get; } = new List<InputLayout> { new InputLayout(0, "Default") };
             public IList<InputLayout> CustomControllerLayouts { get; } = new List<InputLayout> { new InputLayout(0, "Default") };
             public InputAction GetAction(int id) => Actions.FirstOrDefault(a => a.id == id);
-            public InputAction GetAction(string name) => Actions.FirstOrDefault(a => a.name == name);
             public int GetKeyboardLayoutId(string name) => LayoutId(KeyboardLayouts, name);
             public int GetCustomControllerLayoutId(string name) => LayoutId(CustomControllerLayouts, name);
             internal int CategoryId(string name) { InputMapCategory c = MapCategories.FirstOrDefault(x => x.name == name); return c == null ? -1 : c.id; }
