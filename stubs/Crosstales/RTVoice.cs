@@ -1,5 +1,4 @@
 // Stand-in for Crosstales RT-Voice (text to speech): no voices are installed, nothing is spoken.
-using System;
 using System.Collections.Generic;
 
 namespace Crosstales.RTVoice.Model
@@ -11,12 +10,7 @@ namespace Crosstales.RTVoice.Model
         public override string ToString() => Name + " (" + Culture + ")";
     }
 
-    public class Wrapper
-    {
-        public string Uid = Guid.NewGuid().ToString();
-        public string Text;
-        public Voice Voice;
-    }
+    public class Wrapper { }
 }
 
 namespace Crosstales.RTVoice

@@ -96,9 +96,8 @@ namespace NorvoVia
 
     public class UdpConnection
     {
-        public bool isConnected { get; private set; }
         public void StartConnection(int localPort) { }
-        public void StopConnection() { isConnected = false; }
+        public void StopConnection() { }
         public void SetDestination(string host, int port) { }
         public void SendMessageBinary(byte[] message) { }
     }

@@ -29,11 +29,5 @@ public class WMG_Axis_Graph : MonoBehaviour
 {
     public WMG_Axis xAxis = new WMG_Axis();
     public WMG_Legend legend = new WMG_Legend();
-    public List<WMG_Series> lineSeries = new List<WMG_Series>();
-    public WMG_Series addSeries()
-    {
-        WMG_Series series = new GameObject("Series" + lineSeries.Count).AddComponent<WMG_Series>();
-        lineSeries.Add(series);
-        return series;
-    }
+    public WMG_Series addSeries() => new GameObject("Series").AddComponent<WMG_Series>();
 }
