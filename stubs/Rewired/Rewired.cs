@@ -69,6 +69,7 @@ namespace Rewired
         public int id { get; set; }
         public string name { get; set; }
         public InputActionType type { get; set; }
+        public int categoryId { get; set; }
     }
 
     public struct InputActionEventData
@@ -101,6 +102,7 @@ namespace Rewired
         public int layoutId { get; set; }
         public bool enabled { get; set; }
         public ControllerType controllerType { get; set; }
+        public int controllerId { get; set; }
         public IList<ActionElementMap> ButtonMaps { get; } = new List<ActionElementMap>();
         public ActionElementMap GetFirstButtonMapWithAction(int actionId) => ButtonMaps.FirstOrDefault(m => m.actionId == actionId);
     }
