@@ -1,0 +1,204 @@
+// Stand-in for Unity's colliders, wheel colliders, character controller and collision data: values kept, no contacts.
+using System;
+
+namespace UnityEngine
+{
+    public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
+    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+
+    [Flags]
+    public enum CollisionFlags { None = 0, Sides = 1, CollidedSides = 1, Above = 2, CollidedAbove = 2, Below = 4, CollidedBelow = 4 }
+
+    public class PhysicMaterial : Object
+    {
+        public PhysicMaterial() { }
+        public PhysicMaterial(string name) { this.name = name; }
+        public float dynamicFriction { get; set; } = 0.6f;
+        public float staticFriction { get; set; } = 0.6f;
+        public float bounciness { get; set; }
+        public PhysicMaterialCombine frictionCombine { get; set; }
+        public PhysicMaterialCombine bounceCombine { get; set; }
+    }
+
+    public class Collider : Component
+    {
+        PhysicMaterial ownMaterial;
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public float contactOffset { get; set; } = 0.01f;
+        public PhysicMaterial sharedMaterial { get; set; }
+        public PhysicMaterial material
+        {
+            get { return ownMaterial ?? (ownMaterial = sharedMaterial == null ? new PhysicMaterial() : new PhysicMaterial(sharedMaterial.name + " (Instance)")); }
+            set { ownMaterial = value; sharedMaterial = value; }
+        }
+        public Rigidbody attachedRigidbody { get { return gameObject == null ? null : gameObject.GetComponentInParent<Rigidbody>(); } }
+        public virtual Bounds bounds { get { return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero); } }
+        public Vector3 ClosestPoint(Vector3 position) { return ClosestPointOnBounds(position); }
+        public Vector3 ClosestPointOnBounds(Vector3 position)
+        {
+            Bounds b = bounds;
+            Vector3 min = b.min, max = b.max;
+            return new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
+        }
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
+
+        internal Bounds Scaled(Vector3 localCenter, Vector3 localSize)
+        {
+            if (transform == null) return new Bounds(localCenter, localSize);
+            Vector3 s = transform.lossyScale;
+            return new Bounds(transform.TransformPoint(localCenter), new Vector3(Mathf.Abs(localSize.x * s.x), Mathf.Abs(localSize.y * s.y), Mathf.Abs(localSize.z * s.z)));
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        public override Bounds bounds { get { return Scaled(center, size); } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public override Bounds bounds { get { return Scaled(center, Vector3.one * (2f * radius)); } }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public int direction { get; set; } = 1;
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 s = Vector3.one * (2f * radius);
+                float h = Mathf.Max(height, 2f * radius);
+                if (direction == 0) s.x = h; else if (direction == 1) s.y = h; else s.z = h;
+                return Scaled(center, s);
+            }
+        }
+    }
+
+    public struct WheelFrictionCurve
+    {
+        public float extremumSlip { get; set; }
+        public float extremumValue { get; set; }
+        public float asymptoteSlip { get; set; }
+        public float asymptoteValue { get; set; }
+        public float stiffness { get; set; }
+    }
+
+    public struct WheelHit
+    {
+        public Collider collider { get; set; }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public Vector3 forwardDir { get; set; }
+        public Vector3 sidewaysDir { get; set; }
+        public float force { get; set; }
+        public float forwardSlip { get; set; }
+        public float sidewaysSlip { get; set; }
+    }
+
+    public class WheelCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float suspensionDistance { get; set; } = 0.3f;
+        public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000f, damper = 4500f, targetPosition = 0.5f };
+        public float forceAppPointDistance { get; set; }
+        public float mass { get; set; } = 20f;
+        public float wheelDampingRate { get; set; } = 0.25f;
+        public WheelFrictionCurve forwardFriction { get; set; }
+        public WheelFrictionCurve sidewaysFriction { get; set; }
+        public float motorTorque { get; set; }
+        public float brakeTorque { get; set; }
+        public float steerAngle { get; set; }
+        public float rpm { get; set; }
+        public float sprungMass { get; set; }
+        public bool isGrounded { get { return false; } }
+        public void ConfigureVehicleSubsteps(float speedThreshold, int stepsBelowThreshold, int stepsAboveThreshold) { }
+        public bool GetGroundHit(out WheelHit hit) { hit = default(WheelHit); return false; }
+        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
+        {
+            pos = transform != null ? transform.position : Vector3.zero;
+            quat = transform != null ? transform.rotation : Quaternion.identity;
+        }
+    }
+
+    public class CharacterController : Collider
+    {
+        public bool detectCollisions { get; set; } = true;
+        public bool enableOverlapRecovery { get; set; } = true;
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public Vector3 center { get; set; }
+        public float slopeLimit { get; set; } = 45f;
+        public float stepOffset { get; set; } = 0.3f;
+        public float skinWidth { get; set; } = 0.08f;
+        public float minMoveDistance { get; set; } = 0.001f;
+        public Vector3 velocity { get; private set; }
+        public bool isGrounded { get; private set; }
+        public CollisionFlags collisionFlags { get; private set; }
+
+        public CollisionFlags Move(Vector3 motion)
+        {
+            if (transform != null) transform.position += motion;
+            float dt = Time.deltaTime;
+            velocity = dt > 0f ? motion / dt : Vector3.zero;
+            return collisionFlags = CollisionFlags.None;
+        }
+
+        public bool SimpleMove(Vector3 speed)
+        {
+            Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime);
+            return false;
+        }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float separation { get; set; }
+        public Collider thisCollider { get; set; }
+        public Collider otherCollider { get; set; }
+    }
+
+    public class Collision
+    {
+        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+        public Collider collider { get; set; }
+        public Rigidbody rigidbody { get; set; }
+        public Vector3 impulse { get; set; }
+        public Vector3 relativeVelocity { get; set; }
+        public int contactCount { get { return contacts.Length; } }
+        public Transform transform { get { return collider != null ? collider.transform : rigidbody != null ? rigidbody.transform : null; } }
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : rigidbody != null ? rigidbody.gameObject : null; } }
+        public ContactPoint GetContact(int index) { return contacts[index]; }
+        public int GetContacts(ContactPoint[] contacts)
+        {
+            int n = Math.Min(contacts.Length, this.contacts.Length);
+            Array.Copy(this.contacts, contacts, n);
+            return n;
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; set; }
+        public Vector3 barycentricCoordinate { get; set; }
+        public int triangleIndex { get { return -1; } }
+        public Vector2 textureCoord { get { return default(Vector2); } }
+        public Vector2 lightmapCoord { get { return default(Vector2); } }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+    }
+}
