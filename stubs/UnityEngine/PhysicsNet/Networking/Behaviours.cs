@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 namespace UnityEngine.Networking
 {
     [DisallowMultipleComponent]
-    public sealed class NetworkIdentity : MonoBehaviour
+    public sealed class NetworkIdentity : MonoBehaviour, ISerializationCallbackReceiver
     {
         internal static readonly Dictionary<NetworkInstanceId, NetworkIdentity> spawned = new Dictionary<NetworkInstanceId, NetworkIdentity>();
         readonly List<NetworkConnection> observerList = new List<NetworkConnection>();
@@ -114,11 +114,15 @@ namespace UnityEngine.Networking
             isServer = false;
         }
 
+        void ISerializationCallbackReceiver.OnBeforeSerialize() { }
+        void ISerializationCallbackReceiver.OnAfterDeserialize() { ResetState(); }
+
         internal void ResetState()
         {
             netId = NetworkInstanceId.Zero;
             isServer = isClient = isLocalPlayer = hasAuthority = false;
             connectionToClient = connectionToServer = clientAuthorityOwner = null;
+            playerControllerId = -1;
             observerList.Clear();
         }
     }
