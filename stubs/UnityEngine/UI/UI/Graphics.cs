@@ -126,7 +126,7 @@ namespace UnityEngine.UI
     public class Outline : Shadow { }
     public class PositionAsUV1 : UIBehaviour { }
 
-    [RequireComponent(typeof(RectTransform))] 
+    [RequireComponent(typeof(RectTransform))]
     public class Mask : UIBehaviour
     {
         public bool showMaskGraphic { get; set; } = true;
@@ -135,7 +135,7 @@ namespace UnityEngine.UI
         public virtual bool MaskEnabled() { return IsActive() && graphic != null; }
     }
 
-    [RequireComponent(typeof(RectTransform))] 
+    [RequireComponent(typeof(RectTransform))]
     public class RectMask2D : UIBehaviour
     {
         public RectTransform rectTransform { get { return transform as RectTransform; } }
@@ -199,7 +199,7 @@ namespace UnityEngine.UI
     public interface ILayoutSelfController : ILayoutController { }
     public interface ILayoutIgnorer { bool ignoreLayout { get; } }
 
-    [RequireComponent(typeof(RectTransform))] 
+    [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour, ILayoutElement, ILayoutIgnorer
     {
         public virtual bool ignoreLayout { get; set; }
@@ -231,6 +231,31 @@ namespace UnityEngine.UI
         public virtual void CalculateLayoutInputVertical() { }
         public virtual void SetLayoutHorizontal() { }
         public virtual void SetLayoutVertical() { }
+
+        // The active children that take part in the layout.
+        protected List<RectTransform> rectChildren
+        {
+            get
+            {
+                var list = new List<RectTransform>();
+                if (transform == null) return list;
+                foreach (Transform t in transform)
+                {
+                    RectTransform r = t as RectTransform;
+                    if (r == null || !r.gameObject.activeInHierarchy) continue;
+                    ILayoutIgnorer ig = r.GetComponent<ILayoutIgnorer>();
+                    if (ig == null || !ig.ignoreLayout) list.Add(r);
+                }
+                return list;
+            }
+        }
+
+        protected static float Size(RectTransform r, int axis)
+        {
+            LayoutElement e = r.GetComponent<LayoutElement>();
+            float pref = e == null ? -1f : axis == 0 ? e.preferredWidth : e.preferredHeight;
+            return pref >= 0f ? pref : axis == 0 ? r.rect.width : r.rect.height;
+        }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -243,10 +268,45 @@ namespace UnityEngine.UI
         public bool childScaleWidth { get; set; }
         public bool childScaleHeight { get; set; }
         public bool reverseArrangement { get; set; }
+
+        // Lays the children along the axis one after another; across it they fill the inner size when controlled and expanded.
+        protected void SetChildrenAlongAxis(int axis, bool isVertical)
+        {
+            RectTransform self = rectTransform;
+            if (self == null) return;
+            List<RectTransform> kids = rectChildren;
+            if (reverseArrangement) kids.Reverse();
+            float inner = axis == 0 ? self.rect.width - padding.horizontal : self.rect.height - padding.vertical;
+            float pos = axis == 0 ? padding.left : padding.top;
+            RectTransform.Edge edge = axis == 0 ? RectTransform.Edge.Left : RectTransform.Edge.Top;
+            foreach (RectTransform r in kids)
+            {
+                float size = Size(r, axis);
+                if ((axis == 1) == isVertical)
+                {
+                    r.SetInsetAndSizeFromParentEdge(edge, pos, size);
+                    pos += size + spacing;
+                }
+                else
+                {
+                    bool fill = axis == 0 ? childControlWidth && childForceExpandWidth : childControlHeight && childForceExpandHeight;
+                    r.SetInsetAndSizeFromParentEdge(edge, pos, fill ? inner : size);
+                }
+            }
+        }
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        public override void SetLayoutHorizontal() { SetChildrenAlongAxis(0, false); }
+        public override void SetLayoutVertical() { SetChildrenAlongAxis(1, false); }
+    }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        public override void SetLayoutHorizontal() { SetChildrenAlongAxis(0, true); }
+        public override void SetLayoutVertical() { SetChildrenAlongAxis(1, true); }
+    }
 
     public class GridLayoutGroup : LayoutGroup
     {
@@ -260,9 +320,32 @@ namespace UnityEngine.UI
         public Constraint constraint { get; set; }
         int m_ConstraintCount = 2;
         public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = value < 1 ? 1 : value; } }
+
+        // Cells fill rows from the upper left.
+        int Columns(int count)
+        {
+            if (constraint == Constraint.FixedColumnCount) return m_ConstraintCount;
+            if (constraint == Constraint.FixedRowCount) return Math.Max(1, (count + m_ConstraintCount - 1) / m_ConstraintCount);
+            float w = rectTransform == null ? 0f : rectTransform.rect.width - padding.horizontal;
+            return Math.Max(1, (int)Math.Floor((w + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
+        }
+
+        public override void SetLayoutHorizontal()
+        {
+            List<RectTransform> kids = rectChildren;
+            int cols = Columns(kids.Count);
+            for (int i = 0; i < kids.Count; i++) kids[i].SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, padding.left + (i % cols) * (cellSize.x + spacing.x), cellSize.x);
+        }
+
+        public override void SetLayoutVertical()
+        {
+            List<RectTransform> kids = rectChildren;
+            int cols = Columns(kids.Count);
+            for (int i = 0; i < kids.Count; i++) kids[i].SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, padding.top + (i / cols) * (cellSize.y + spacing.y), cellSize.y);
+        }
     }
 
-    [RequireComponent(typeof(RectTransform))] 
+    [RequireComponent(typeof(RectTransform))]
     public class ContentSizeFitter : UIBehaviour, ILayoutSelfController
     {
         public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
@@ -272,7 +355,7 @@ namespace UnityEngine.UI
         public virtual void SetLayoutVertical() { }
     }
 
-    [RequireComponent(typeof(RectTransform))] 
+    [RequireComponent(typeof(RectTransform))]
     public class AspectRatioFitter : UIBehaviour, ILayoutSelfController
     {
         public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
@@ -284,7 +367,13 @@ namespace UnityEngine.UI
 
     public static class LayoutRebuilder
     {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
+        {
+            if (layoutRoot == null) return;
+            LayoutGroup[] groups = layoutRoot.GetComponentsInChildren<LayoutGroup>();
+            foreach (LayoutGroup g in groups) g.SetLayoutHorizontal();
+            foreach (LayoutGroup g in groups) g.SetLayoutVertical();
+        }
         public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }
