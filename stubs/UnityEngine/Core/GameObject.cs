@@ -32,6 +32,7 @@ namespace UnityEngine
         public bool isStatic { get; set; }
         public string tag { get { return tagValue; } set { tagValue = string.IsNullOrEmpty(value) ? "Untagged" : value; } }
         public bool CompareTag(string tag) => tagValue == tag;
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetSceneOf(this);
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => Live;
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
