@@ -1,0 +1,330 @@
+// Stand-in for Zenject's contexts (ProjectContext, SceneContext, GameObjectContext) and the kernel that initializes, ticks and disposes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Zenject
+{
+    // Calls IInitializable.Initialize once, then Tick/FixedTick/LateTick from the frame loop, then Dispose when the context goes.
+    internal class ZenKernel
+    {
+        List<ITickable> _tickables;
+        List<IFixedTickable> _fixedTickables;
+        List<ILateTickable> _lateTickables;
+        List<IDisposable> _disposables;
+        List<ILateDisposable> _lateDisposables;
+        bool _running;
+
+        public void Start(DiContainer container)
+        {
+            var initializables = container.ResolveAllLocal<IInitializable>();
+            _tickables = container.ResolveAllLocal<ITickable>().Distinct().ToList();
+            _fixedTickables = container.ResolveAllLocal<IFixedTickable>().Distinct().ToList();
+            _lateTickables = container.ResolveAllLocal<ILateTickable>().Distinct().ToList();
+            _disposables = container.ResolveAllLocal<IDisposable>().Distinct().ToList();
+            _lateDisposables = container.ResolveAllLocal<ILateDisposable>().Distinct().ToList();
+            foreach (var i in initializables.Distinct()) i.Initialize();
+            _running = true;
+            FrameLoop.OnFrameUpdate += Tick;
+            FrameLoop.OnFixedStep += FixedTick;
+            FrameLoop.OnLateUpdate += LateTick;
+        }
+
+        static void Each<T>(List<T> items, Action<T> call)
+        {
+            foreach (var item in items.ToArray())
+            {
+                try { call(item); }
+                catch (Exception e) { ZenUnity.LogException(e); }
+            }
+        }
+
+        void Tick() { Each(_tickables, t => t.Tick()); }
+        void FixedTick() { Each(_fixedTickables, t => t.FixedTick()); }
+        void LateTick() { Each(_lateTickables, t => t.LateTick()); }
+
+        public void Dispose()
+        {
+            if (!_running) return;
+            _running = false;
+            FrameLoop.OnFrameUpdate -= Tick;
+            FrameLoop.OnFixedStep -= FixedTick;
+            FrameLoop.OnLateUpdate -= LateTick;
+            Each(Enumerable.Reverse(_disposables).ToList(), d => d.Dispose());
+            Each(Enumerable.Reverse(_lateDisposables).ToList(), d => d.LateDispose());
+        }
+    }
+
+    // What every context shares: its installers, its container, installing and then resolving.
+    public abstract class RunnableContext : MonoBehaviour
+    {
+        [SerializeField] List<MonoInstaller> _monoInstallers = new List<MonoInstaller>();
+        [SerializeField] List<MonoInstaller> _installerPrefabs = new List<MonoInstaller>();
+        [SerializeField] List<ScriptableObjectInstaller> _scriptableObjectInstallers = new List<ScriptableObjectInstaller>();
+        readonly List<InstallerBase> _normalInstallers = new List<InstallerBase>();
+        readonly List<Type> _normalInstallerTypes = new List<Type>();
+        internal ZenKernel Kernel;
+
+        public abstract DiContainer Container { get; }
+        public bool Initialized { get; protected set; }
+
+        // MonoInstallers run in list order; if the list is empty, the MonoInstallers on this GameObject run in component order.
+        public List<MonoInstaller> Installers { get { return _monoInstallers; } }
+        public List<MonoInstaller> InstallerPrefabs { get { return _installerPrefabs; } }
+        public List<ScriptableObjectInstaller> ScriptableObjectInstallers { get { return _scriptableObjectInstallers; } }
+        public List<InstallerBase> NormalInstallers { get { return _normalInstallers; } }
+        public List<Type> NormalInstallerTypes { get { return _normalInstallerTypes; } }
+
+        public void AddNormalInstaller(InstallerBase installer) { _normalInstallers.Add(installer); }
+
+        protected IEnumerable<MonoInstaller> EffectiveMonoInstallers
+        {
+            get { return (_monoInstallers.Count > 0 ? _monoInstallers : gameObject.GetComponents<MonoInstaller>().ToList()).Where(i => i != null); }
+        }
+
+        protected void InstallInstallers(DiContainer container)
+        {
+            foreach (var installer in _normalInstallers)
+            {
+                container.Inject(installer);
+                installer.InstallBindings();
+            }
+            foreach (var type in _normalInstallerTypes) ((InstallerBase)container.Instantiate(type)).InstallBindings();
+            foreach (var installer in _scriptableObjectInstallers.Where(i => i != null))
+            {
+                container.Inject(installer);
+                installer.InstallBindings();
+            }
+            foreach (var installer in EffectiveMonoInstallers.Where(i => i.IsEnabled))
+            {
+                container.Inject(installer);
+                installer.InstallBindings();
+            }
+            foreach (var prefab in _installerPrefabs.Where(p => p != null))
+            {
+                var installer = ZenUnity.Clone(prefab.gameObject, transform).GetComponent<MonoInstaller>();
+                container.Inject(installer);
+                installer.InstallBindings();
+            }
+        }
+
+        // The MonoBehaviours that the context injects once installed (taken before installing, as Zenject does).
+        protected void QueueForInject(DiContainer container, IEnumerable<GameObject> roots, bool rootIsContext)
+        {
+            var skip = new HashSet<object>(EffectiveMonoInstallers.Cast<object>()) { this };
+            foreach (var root in roots)
+                foreach (var mb in ZenUnity.InjectableMonoBehaviours(root, rootIsContext && root == gameObject))
+                    if (!skip.Contains(mb) && !(mb is RunnableContext && !(mb is GameObjectContext)) && !ZenUnity.WasInjected(mb))
+                        container.QueueForInject(mb);
+        }
+
+        protected void StartKernel(DiContainer container)
+        {
+            Kernel = new ZenKernel();
+            Kernel.Start(container);
+        }
+
+        protected virtual void OnDestroy()
+        {
+            if (Kernel != null) Kernel.Dispose();
+        }
+    }
+
+    // The context of the whole run: its container is the parent of every scene's. The player sets it up in one of two ways:
+    // register a "ProjectContext" prefab in Resources (a GameObject with a ProjectContext and its MonoInstallers), or build one
+    // in code (AddComponent<ProjectContext>, add installers to Installers or as components, then Run()). Instance runs it on first use.
+    public class ProjectContext : RunnableContext
+    {
+        public const string ProjectContextResourcePath = "ProjectContext";
+        static ProjectContext _instance;
+        DiContainer _container;
+
+        public event Action PreInstall;
+        public event Action PostInstall;
+        public event Action PreResolve;
+        public event Action PostResolve;
+
+        public override DiContainer Container { get { return _container; } }
+        public static bool HasInstance { get { return _instance != null; } }
+
+        public static ProjectContext Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    var prefab = Resources.Load<GameObject>(ProjectContextResourcePath);
+                    var go = prefab != null ? UnityEngine.Object.Instantiate(prefab) : new GameObject("ProjectContext");
+                    go.name = "ProjectContext";
+                    _instance = go.GetComponent<ProjectContext>() ?? go.AddComponent<ProjectContext>();
+                }
+                if (!_instance.Initialized) _instance.Run();
+                return _instance;
+            }
+        }
+
+        // Builds a project context on a new GameObject with the given MonoInstaller types added as components, in order.
+        public static ProjectContext Create(params Type[] monoInstallerTypes)
+        {
+            var go = new GameObject("ProjectContext");
+            var context = go.AddComponent<ProjectContext>();
+            foreach (var type in monoInstallerTypes) context.Installers.Add((MonoInstaller)go.AddComponent(type));
+            return context;
+        }
+
+        protected virtual void Awake()
+        {
+            if (_instance == null) _instance = this;
+        }
+
+        public void Run()
+        {
+            if (Initialized) return;
+            Initialized = true;
+            _instance = this;
+            UnityEngine.Object.DontDestroyOnLoad(gameObject);
+            _container = new DiContainer { DefaultParent = transform };
+            _container.Bind<ProjectContext>().FromInstance(this);
+            _container.Bind<ZenjectSceneLoader>().AsSingle();
+            QueueForInject(_container, new[] { gameObject }, false);
+            if (PreInstall != null) PreInstall();
+            InstallInstallers(_container);
+            if (PostInstall != null) PostInstall();
+            if (PreResolve != null) PreResolve();
+            _container.ResolveRoots();
+            if (PostResolve != null) PostResolve();
+            StartKernel(_container);
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (_instance == this) _instance = null;
+        }
+    }
+
+    // The context of one scene: installs its installers into a child of the project container and injects the scene's objects.
+    // It runs when Run() is called, else by itself once its scene has been loaded (or at its Start, if it was built outside a scene load).
+    public class SceneContext : RunnableContext
+    {
+        // Set by ZenjectSceneLoader for the next scene context that runs.
+        public static Action<DiContainer> ExtraBindingsInstallMethod;
+        public static Action<DiContainer> ExtraBindingsLateInstallMethod;
+        public static IEnumerable<DiContainer> ParentContainersOverride;
+
+        public bool autoRun = true;
+        public bool ParentNewObjectsUnderSceneContext;
+        DiContainer _container;
+
+        public event Action PreInstall;
+        public event Action PostInstall;
+        public event Action PreResolve;
+        public event Action PostResolve;
+
+        public override DiContainer Container { get { return _container; } }
+        public bool HasInstalled { get; private set; }
+        public bool HasResolved { get; private set; }
+
+        static SceneContext()
+        {
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                foreach (var root in scene.GetRootGameObjects())
+                    foreach (var context in root.GetComponentsInChildren<SceneContext>(true))
+                        context.AutoRun();
+            };
+        }
+
+        protected virtual void Start() { AutoRun(); }
+
+        // Like Unity with a context's Awake, a failure while running by itself is logged, not thrown.
+        void AutoRun()
+        {
+            if (!autoRun || HasInstalled) return;
+            try { Run(); }
+            catch (Exception e) { ZenUnity.LogException(e); }
+        }
+
+        public void Run()
+        {
+            Install();
+            Resolve();
+        }
+
+        public void Install()
+        {
+            if (HasInstalled) return;
+            HasInstalled = true;
+            var parents = ParentContainersOverride ?? new[] { ProjectContext.Instance.Container };
+            var early = ExtraBindingsInstallMethod;
+            var late = ExtraBindingsLateInstallMethod;
+            ParentContainersOverride = null;
+            ExtraBindingsInstallMethod = ExtraBindingsLateInstallMethod = null;
+
+            _container = new DiContainer(parents) { DefaultParent = ParentNewObjectsUnderSceneContext ? transform : null };
+            _container.Bind<SceneContext>().FromInstance(this);
+            _container.Bind<RunnableContext>().FromInstance(this);
+            _container.Bind<ZenjectSceneLoader>().AsSingle();
+            QueueForInject(_container, ZenUnity.SceneRootsOf(gameObject), false);
+            if (PreInstall != null) PreInstall();
+            if (early != null) early(_container);
+            InstallInstallers(_container);
+            if (late != null) late(_container);
+            if (PostInstall != null) PostInstall();
+        }
+
+        public void Resolve()
+        {
+            if (HasResolved) return;
+            HasResolved = true;
+            if (PreResolve != null) PreResolve();
+            _container.ResolveRoots();
+            if (PostResolve != null) PostResolve();
+            Initialized = true;
+            StartKernel(_container);
+        }
+    }
+
+    // A context for one GameObject and its children, with a sub-container of the container that injects it.
+    public class GameObjectContext : RunnableContext
+    {
+        DiContainer _container;
+
+        public override DiContainer Container { get { return _container; } }
+
+        [Inject]
+        public void Construct(DiContainer parentContainer)
+        {
+            if (Initialized) return;
+            Initialized = true;
+            _container = parentContainer.CreateSubContainer();
+            _container.DefaultParent = transform;
+            _container.Bind<GameObjectContext>().FromInstance(this);
+            _container.Bind<RunnableContext>().FromInstance(this);
+            QueueForInject(_container, new[] { gameObject }, true);
+            InstallInstallers(_container);
+            _container.ResolveRoots();
+            StartKernel(_container);
+        }
+
+        internal static DiContainer CreateFromPrefab(DiContainer parent, UnityEngine.Object prefab, Transform parentTransform, string name)
+        {
+            var source = prefab as GameObject ?? (prefab as Component)?.gameObject;
+            if (source == null) throw new ZenjectException("Expected a prefab for the sub-container but got " + (prefab == null ? "null" : prefab.GetType().Name));
+            var go = ZenUnity.Clone(source, parentTransform);
+            if (name != null) go.name = name;
+            var context = go.GetComponent<GameObjectContext>();
+            if (context != null)
+            {
+                context.Construct(parent);
+                return context.Container;
+            }
+            var sub = parent.CreateSubContainer();
+            sub.DefaultParent = go.transform;
+            sub.InjectGameObject(go);
+            return sub;
+        }
+    }
+}
