@@ -110,14 +110,23 @@ namespace Zenject
             }
         }
 
-        // The MonoBehaviours that the context injects once installed (taken before installing, as Zenject does).
-        protected void QueueForInject(DiContainer container, IEnumerable<GameObject> roots, bool rootIsContext)
+        List<MonoBehaviour> _toInject = new List<MonoBehaviour>();
+
+        // The MonoBehaviours that the context injects once installed, taken before installing (as Zenject does).
+        protected void CollectInjectables(IEnumerable<GameObject> roots, bool rootIsContext)
         {
             var skip = new HashSet<object>(EffectiveMonoInstallers.Cast<object>()) { this };
-            foreach (var root in roots)
-                foreach (var mb in ZenUnity.InjectableMonoBehaviours(root, rootIsContext && root == gameObject))
-                    if (!skip.Contains(mb) && !(mb is RunnableContext && !(mb is GameObjectContext)) && !ZenUnity.WasInjected(mb))
-                        container.QueueForInject(mb);
+            _toInject = roots.SelectMany(root => ZenUnity.InjectableMonoBehaviours(root, rootIsContext && root == gameObject))
+                .Where(mb => !skip.Contains(mb) && !(mb is RunnableContext && !(mb is GameObjectContext))).ToList();
+        }
+
+        // Injects what was collected (but not what got injected meanwhile), then builds the NonLazy bindings.
+        protected void ResolveRoots(DiContainer container)
+        {
+            foreach (var mb in _toInject)
+                if (mb != null && !ZenUnity.WasInjected(mb)) container.Inject(mb);
+            _toInject.Clear();
+            container.ResolveRoots();
         }
 
         protected void StartKernel(DiContainer container)
@@ -188,12 +197,12 @@ namespace Zenject
             _container = new DiContainer { DefaultParent = transform };
             _container.Bind<ProjectContext>().FromInstance(this);
             _container.Bind<ZenjectSceneLoader>().AsSingle();
-            QueueForInject(_container, new[] { gameObject }, false);
+            CollectInjectables(new[] { gameObject }, false);
             if (PreInstall != null) PreInstall();
             InstallInstallers(_container);
             if (PostInstall != null) PostInstall();
             if (PreResolve != null) PreResolve();
-            _container.ResolveRoots();
+            ResolveRoots(_container);
             if (PostResolve != null) PostResolve();
             StartKernel(_container);
         }
@@ -267,7 +276,7 @@ namespace Zenject
             _container.Bind<SceneContext>().FromInstance(this);
             _container.Bind<RunnableContext>().FromInstance(this);
             _container.Bind<ZenjectSceneLoader>().AsSingle();
-            QueueForInject(_container, ZenUnity.SceneRootsOf(gameObject), false);
+            CollectInjectables(ZenUnity.SceneRootsOf(gameObject), false);
             if (PreInstall != null) PreInstall();
             if (early != null) early(_container);
             InstallInstallers(_container);
@@ -280,7 +289,7 @@ namespace Zenject
             if (HasResolved) return;
             HasResolved = true;
             if (PreResolve != null) PreResolve();
-            _container.ResolveRoots();
+            ResolveRoots(_container);
             if (PostResolve != null) PostResolve();
             Initialized = true;
             StartKernel(_container);
@@ -303,9 +312,9 @@ namespace Zenject
             _container.DefaultParent = transform;
             _container.Bind<GameObjectContext>().FromInstance(this);
             _container.Bind<RunnableContext>().FromInstance(this);
-            QueueForInject(_container, new[] { gameObject }, true);
+            CollectInjectables(new[] { gameObject }, true);
             InstallInstallers(_container);
-            _container.ResolveRoots();
+            ResolveRoots(_container);
             StartKernel(_container);
         }
 
