@@ -104,9 +104,11 @@ namespace Zenject
             }
             foreach (var prefab in _installerPrefabs.Where(p => p != null))
             {
-                var installer = ZenUnity.Clone(prefab.gameObject, transform).GetComponent<MonoInstaller>();
+                var clone = ZenUnity.CloneInactive(prefab.gameObject);
+                var installer = clone.GetComponent<MonoInstaller>();
                 container.Inject(installer);
                 installer.InstallBindings();
+                ZenUnity.Release(clone, transform);
             }
         }
 
@@ -322,18 +324,18 @@ namespace Zenject
         {
             var source = prefab as GameObject ?? (prefab as Component)?.gameObject;
             if (source == null) throw new ZenjectException("Expected a prefab for the sub-container but got " + (prefab == null ? "null" : prefab.GetType().Name));
-            var go = ZenUnity.Clone(source, parentTransform);
+            var go = ZenUnity.CloneInactive(source);
             if (name != null) go.name = name;
             var context = go.GetComponent<GameObjectContext>();
-            if (context != null)
+            var sub = context != null ? null : parent.CreateSubContainer();
+            if (context != null) context.Construct(parent);
+            else
             {
-                context.Construct(parent);
-                return context.Container;
+                sub.DefaultParent = go.transform;
+                sub.InjectGameObject(go);
             }
-            var sub = parent.CreateSubContainer();
-            sub.DefaultParent = go.transform;
-            sub.InjectGameObject(go);
-            return sub;
+            ZenUnity.Release(go, parentTransform);
+            return context != null ? context.Container : sub;
         }
     }
 }

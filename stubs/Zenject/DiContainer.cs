@@ -482,9 +482,12 @@ namespace Zenject
 
         internal Component AddAndInject(GameObject go, Type componentType, List<TypeValuePair> args, Action<object> onCreated)
         {
+            bool wasActive = go.activeSelf;
+            if (wasActive) go.SetActive(false);
             var component = go.AddComponent(componentType);
             if (onCreated != null) onCreated(component);
             InjectMembers(component, args, null);
+            if (wasActive) go.SetActive(true);
             return component;
         }
 
@@ -507,10 +510,11 @@ namespace Zenject
             var source = prefab as GameObject ?? (prefab is Component c ? c.gameObject : null);
             if (source == null)
                 throw new ZenjectException("Expected a prefab (GameObject or Component)" + (target == null ? "" : " for '" + target.Name + "'") + " but got " + (prefab == null ? "null" : prefab.GetType().Name));
-            var go = ZenUnity.Clone(source, parent);
+            var go = ZenUnity.CloneInactive(source);
             if (name != null) go.name = name;
             if (onCloned != null) onCloned(go);
             InjectGameObjectInternal(go, target, args, null);
+            ZenUnity.Release(go, parent);
             return go;
         }
 
@@ -556,7 +560,9 @@ namespace Zenject
 
         public GameObject InstantiatePrefab(UnityEngine.Object prefab, Vector3 position, Quaternion rotation, Transform parentTransform)
         {
-            return ClonePrefab(prefab, parentTransform, null, null, null, go => go.transform.SetPositionAndRotation(position, rotation));
+            var go = ClonePrefab(prefab, parentTransform, null, null, null, null);
+            go.transform.SetPositionAndRotation(position, rotation);
+            return go;
         }
 
         public T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab) { return (T)InstantiatePrefabForComponent(typeof(T), prefab, DefaultParent, null); }

@@ -59,11 +59,12 @@ namespace Zenject
 
         public static TDerived InstallFromResource(string resourcePath, DiContainer container, object[] extraArgs)
         {
-            var go = ZenUnity.Clone(DiContainer.LoadPrefab(resourcePath), container.DefaultParent);
+            var go = ZenUnity.CloneInactive(DiContainer.LoadPrefab(resourcePath));
             var installer = go.GetComponentInChildren<TDerived>(true);
             if (installer == null) throw new ZenjectException("No installer of type '" + typeof(TDerived).Name + "' on prefab '" + resourcePath + "'");
             container.Inject(installer, extraArgs);
             installer.InstallBindings();
+            ZenUnity.Release(go, container.DefaultParent);
             return installer;
         }
     }

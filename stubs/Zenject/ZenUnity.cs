@@ -38,10 +38,22 @@ namespace Zenject
                 if (mb != null && !(isOwnContext && mb is GameObjectContext)) result.Add(mb);
         }
 
-        public static GameObject Clone(GameObject prefab, Transform parent)
+        static GameObject _inactiveParent;
+
+        // As Zenject does, a clone is made under an inactive parent so that it is injected before its Awake and OnEnable;
+        // Release then moves it where it belongs, which wakes it up.
+        public static GameObject CloneInactive(GameObject prefab)
         {
-            return parent != null ? UnityEngine.Object.Instantiate(prefab, parent) : UnityEngine.Object.Instantiate(prefab);
+            if (_inactiveParent == null)
+            {
+                _inactiveParent = new GameObject("ZenjectPrefabParent");
+                _inactiveParent.SetActive(false);
+                UnityEngine.Object.DontDestroyOnLoad(_inactiveParent);
+            }
+            return UnityEngine.Object.Instantiate(prefab, _inactiveParent.transform);
         }
+
+        public static void Release(GameObject clone, Transform parent) { clone.transform.SetParent(parent, false); }
 
         public static GameObject NewGameObject(string name, Transform parent)
         {
