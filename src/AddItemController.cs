@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Zenject;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
-using TellaDor.UI.Core;
 
 /// <summary>
 /// Controller in charge of controlling the Add (+) button. It handles the creation of new game objects in the scene.

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using TellaDor.HUD;
 using TellaDor.Services;
-using UnityEngine.U2D;
 
 /// <summary>
 /// Carga de exercicio

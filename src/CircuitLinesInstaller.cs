@@ -1,4 +1,3 @@
-using Rewired.UI.ControlMapper;
 using RouteCreator;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;

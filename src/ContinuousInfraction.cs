@@ -1,4 +1,3 @@
-using DataAcquisitionClasses;
 using UnityEngine;
 
 /// <summary>

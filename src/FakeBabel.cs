@@ -1,4 +1,3 @@
-using Rewired.InputManagement;
 using Zenject;
 
 /// <summary>

@@ -2,7 +2,6 @@ using RouteCreator;
 using UnityEngine;
 using Zenject;
 using TellaDor.Services;
-using TellaDor.Services.Multisim;
 using TellaDor.Services.Network;
 using TellaDor.Services.Network.Messages;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zenject;
 using TellaDor;
-using TellaDor.Netcode.Commands;
 
 /// <summary>
 /// Global priority installer. Used to bind the classes that need the ExecutionOrder in 1 and that are not already installed in other installers

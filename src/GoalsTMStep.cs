@@ -1,5 +1,4 @@
 using TellaDor;
-using TellaDor.Loader;
 using TrainingManager;
 using UnityEngine;
 using Zenject;

@@ -1,5 +1,3 @@
-using Assets.Algoryx.Common.Vehicle;
-using Assets.tellador.HUD;
 using Assets.tellador.CommonTools.Utils;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using Rewired;
-using TellaDor.Device.Babel;
-using TellaDor.Utils;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using TrainingManager;
-using TellaDor.Ioc.Services;
 using TellaDor.Services;
 using UnityEngine;
 

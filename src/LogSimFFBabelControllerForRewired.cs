@@ -1,5 +1,3 @@
-using TellaDor.Device.Babel;
-using TellaDor.Utils;
 
 using UnityEngine;
 

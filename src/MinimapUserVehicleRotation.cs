@@ -1,8 +1,5 @@
-using TellaDor.Event;
 using TellaDor.Services;
-using TellaDor.VehicleResources;
 using Zenject;
-using TellaDor.Event.Priority;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using VehiclePhysics;

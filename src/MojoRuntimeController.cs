@@ -1,6 +1,5 @@
 using MojoSharp.IO;
 using MojoSharp.Parseator.Report;
-using MojoSharp.utils;
 using TellaDor.Services;
 using TMPro;
 using TrainingManager;

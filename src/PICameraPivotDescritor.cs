@@ -1,7 +1,5 @@
 using UnityEngine;
 using Zenject;
-using TellaDor.Controllers.PIDrivingConditions;
-using TellaDor.Registry;
 using Sirenix.OdinInspector;
 using VehicleDynamics;
 /// <summary>

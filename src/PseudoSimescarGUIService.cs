@@ -3,8 +3,6 @@ using Zenject;
 using TellaDor.Services;
 using TellaDor.HUD;
 using TellaDor.Configuration;
-using TellaDorCOM;
-using Babel.Core;
 /// <summary>
 /// Implementación del servicio GUI del pseudosimescar
 /// </summary>

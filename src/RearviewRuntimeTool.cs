@@ -1,4 +1,3 @@
-using TellaDor.Loading;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using TellaDor;
 using TellaDor.Services.AWSCamera;
-using TellaDor.Services.ExerciseControl.TrainingFlow;
 using TellaDor.Services.Registry;
 using TellaDor.Services.Replay;
 using TellaDor.Services.Replay.DataTypes;
-using SMK;
 using UnityEngine;
 
 public static class ReplayUtils

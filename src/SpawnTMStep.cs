@@ -1,5 +1,4 @@
 using TellaDor;
-using TellaDor.Loader;
 using TellaDor.Services;
 using TrainingManager;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using HutongGames.PlayMaker;
 using TellaDor.Services;
-using TrainingCore;
 using Zenject;
 
 /// <summary>

@@ -1,11 +1,8 @@
 using System;
 using UnityEngine;
 using Zenject;
-using TellaDor.Storage;
 using TellaDor.Configuration;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Extensions;
-using MojoSharp.Services.Service;
 using TellaDor.Services;
 
 /// <summary>

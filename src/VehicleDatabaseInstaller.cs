@@ -1,8 +1,6 @@
 using System;
 using TellaDor.Services;
-using JALTALORNet.Presets;
 using UnityEngine;
-using UnityEngine.Windows;
 using Zenject;
 
 public class VehicleDatabaseInstaller : MonoInstaller

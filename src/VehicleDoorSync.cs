@@ -1,4 +1,3 @@
-using Com.Github.UNetUserMods.Unity;
 using UnityEngine.Networking;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Rewired.UI;
 using TellaDor.Vehicles;
 using UnityEngine;
 

@@ -11,7 +11,6 @@ using TellaDor.Exceptions;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 
-using gameEvents;
 
 namespace VehicleFactory
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using MojoSharp.Context;
-using MojoSharp.Editor;
 using UnityEngine;
 using Zenject;
 

@@ -6,7 +6,6 @@ using TellaDor.SimulatorModes;
 using UnityEngine;
 using Zenject;
 using VehicleDynamics;
-using VehicleDynamics.InteriorComponents;
 
 #if UNITY_EDITOR
 using MojoSharp.Compilator;

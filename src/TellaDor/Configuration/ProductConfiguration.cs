@@ -4,7 +4,6 @@ using System.IO;
 using System.Xml.Serialization;
 using TellaDor.Services;
 using TellaDor.Exceptions;
-using TellaDor.Utils;
 using Zenject;
 
 namespace TellaDor.Configuration

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.WorkFlow;
-using TellaDor.Util;
 using Zenject;
 
 namespace TellaDor.Services

@@ -1,4 +1,3 @@
-using TellaDor.Services.Interop.Messages;
 
 namespace TellaDor.Services
 {

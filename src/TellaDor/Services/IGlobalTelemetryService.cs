@@ -1,6 +1,5 @@
 using System;
 
-using TellaDor.Services.Common;
 using TellaDor.Services.Telemetry;
 
 namespace TellaDor.Services

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TellaDor.Services.Rearview;
 
 namespace TellaDor.Services
 {

@@ -1,4 +1,3 @@
-using TellaDor.SimFleet;
 using TellaDor.Services;
 using System;
 

@@ -1,6 +1,5 @@
 namespace TellaDor.Services
 {
-    using Definitions.Vehicles;
     using global::Zenject;
     using TellaDor.Configuration;
     using TellaDor.SimulatorModes;

@@ -1,5 +1,4 @@
 using System;
-using PopupController;
 using Object = UnityEngine.Object;
 
 namespace TellaDor.Services

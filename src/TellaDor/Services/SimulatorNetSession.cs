@@ -1,4 +1,3 @@
-using Network;
 using System.Collections.Generic;
 
 namespace TellaDor.Services

@@ -1,6 +1,5 @@
 using TellaDor.Configuration;
 using TellaDor.Services.ProductService;
-using TellaDor.Util;
 using UnityEngine;
 using Zenject;
 

@@ -1,13 +1,7 @@
 using System;
-using SMKEnums;
 using Sirenix.OdinInspector;
-using SMKInterface;
-using SMKXML;
 using UnityEngine;
-using TrafficAI;
 using VehicleFactory;
-using Util;
-using Util.CoroutineUtils;
 using Math = System.Math;
 
 namespace TellaDor.Services

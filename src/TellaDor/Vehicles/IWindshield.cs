@@ -1,4 +1,3 @@
-using VehicleModel.Weather;
 
 namespace TellaDor.Vehicles
 {

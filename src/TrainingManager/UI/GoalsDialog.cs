@@ -1,5 +1,4 @@
 using TellaDor.Services;
-using TellaDor.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

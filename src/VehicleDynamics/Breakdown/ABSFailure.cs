@@ -1,6 +1,5 @@
 using TellaDor.Services;
 using System;
-using VehicleDynamics.Interiors;
 using Zenject;
 
 namespace VehicleDynamics.Breakdown

@@ -1,5 +1,4 @@
 using Zenject;
-using TellaDor.Utils;
 using TellaDor.Vehicles;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using VehicleDynamics.Utility;
 using UnityEngine;
 using TellaDor.Services.Bus;
 using TellaDor.Services;

@@ -1,14 +1,12 @@
 namespace VehicleDynamics.ComponentBasedModel
 {
     using System;
-    using TellaDor.Localization;
     using TellaDor.Services;
     using UnityEngine;
     using VehicleDynamics;
     using Zenject;
     using TellaDor.Configuration;
     using TellaDor.Services.SceneryService;
-    using TellaDor.Events.Data;
 
     /// <summary>
     /// Counts wheels whose ground physic material is not in the configured allowed list, and raises

@@ -2,7 +2,6 @@ namespace VehicleDynamics.ComponentBasedModel
 {
     using System;
     using System.Text.RegularExpressions;
-    using TellaDor.Localization;
     using TellaDor.Services;
     using TellaDor.Services.EnvironmentService;
     using TellaDor.Vehicles;

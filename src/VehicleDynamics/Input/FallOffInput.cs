@@ -1,4 +1,3 @@
-using Rewind;
 using Rewired;
 using TellaDor.Services;
 using UnityEngine;

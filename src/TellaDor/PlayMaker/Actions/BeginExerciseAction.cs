@@ -1,7 +1,6 @@
 using HutongGames.PlayMaker;
 using System;
 using UnityEngine;
-using TellaDor.Singletons;
 using TellaDor.Services;
 using TellaDor.Services.Interop;
 using TellaDor.HUD;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using Perception;
-using Tools.Attributes;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

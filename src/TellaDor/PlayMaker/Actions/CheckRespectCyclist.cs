@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using Perception;
-using Tools.Attributes;
 using VehicleDynamics;
 using Zenject;
 using TellaDor.Services;

@@ -2,7 +2,6 @@ using System;
 using HutongGames.PlayMaker;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
-using Tools.Attributes;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

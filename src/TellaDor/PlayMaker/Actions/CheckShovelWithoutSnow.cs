@@ -2,7 +2,6 @@ using HutongGames.PlayMaker;
 using Perception;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
-using Tools.Attributes;
 using VehicleDynamics;
 using Zenject;
 using ISnowPlow = VehicleDynamics.ISnowPlow;

@@ -1,6 +1,5 @@
 using HutongGames.PlayMaker;
 using Perception;
-using Tools.Attributes;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

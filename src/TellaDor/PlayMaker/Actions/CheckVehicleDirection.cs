@@ -1,7 +1,6 @@
 using HutongGames.PlayMaker;
 using Perception;
 using TellaDor.Services;
-using Tools.Attributes;
 using VehicleDynamics;
 using Zenject;
 

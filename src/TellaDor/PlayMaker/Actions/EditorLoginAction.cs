@@ -1,8 +1,6 @@
 using HutongGames.PlayMaker;
-using TellaDor.Singletons;
 using TellaDor.Services.Interop;
 using UnityEngine;
-using TellaDor.Core;
 
 namespace TellaDor.PlayMaker.Actions
 {

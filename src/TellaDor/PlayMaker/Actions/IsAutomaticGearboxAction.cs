@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Msk;
 using TellaDor.Services;
 using Zenject;
 using VehicleDynamics;

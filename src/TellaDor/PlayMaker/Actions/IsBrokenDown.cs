@@ -1,6 +1,5 @@
 using System.Linq;
 using HutongGames.PlayMaker;
-using Msk;
 using TellaDor.Services;
 using Zenject;
 using VehicleDynamics;

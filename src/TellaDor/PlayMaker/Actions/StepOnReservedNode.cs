@@ -1,8 +1,6 @@
 #region Namespaces
 
 using HutongGames.PlayMaker;
-using SpeedMeterAssembly;
-using DorneTra.Core.Util;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

@@ -1,4 +1,3 @@
-using Script.Tellador.Managers.Sound;
 using TellaDor.Services.Audio.Managers;
 
 namespace TellaDor.Services.Audio

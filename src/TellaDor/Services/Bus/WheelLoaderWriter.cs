@@ -1,4 +1,3 @@
-using TellaDor.Services.Input;
 using VehicleDynamics;
 
 using Zenject;

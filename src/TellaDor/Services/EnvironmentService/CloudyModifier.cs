@@ -1,4 +1,3 @@
-using Assets.tellador.Scripts.Services.Weather.Modifier;
 using System;
 using UnityEngine;
 

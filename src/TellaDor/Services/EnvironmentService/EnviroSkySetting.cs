@@ -1,5 +1,4 @@
 using System;
-using TellaDor.UnityComponents;
 using UnityEngine;
 using Assets.tellador.CommonTools.Utils;
 using TellaDor.Services.SceneryService;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TellaDor.Modules.VRUtils;
 using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 
 

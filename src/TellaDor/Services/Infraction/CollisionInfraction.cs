@@ -1,21 +1,11 @@
-using NodeCanvas.Tasks.Actions;
-using TellaDor.Config;
 using System;
 using System.Collections;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
-using Pixelplacement;
-using Controls;
 using System.Collections.Generic;
-using TellaDor.Config.LevelInfo;
 using Perception;
-using TellaDor.Events;
-using TellaDor.Interfaces;
-using TellaDor.Utilities;
-using TellaDor.Vehicle;
-using TellaDor.Vehicle.Trailers;
 namespace TellaDor.Services.Infraction
 {
     /// <summary>

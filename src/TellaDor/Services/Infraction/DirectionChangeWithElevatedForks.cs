@@ -1,5 +1,4 @@
 using System.Collections;
-using TellaDor.Config;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TellaDor.Logging;
 using UnityEngine.SceneManagement;
 
 namespace TellaDor.Services.Infraction

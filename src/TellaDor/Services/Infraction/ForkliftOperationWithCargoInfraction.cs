@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
-using TellaDor.Pool;
 
 namespace TellaDor.Services.Infraction
 {

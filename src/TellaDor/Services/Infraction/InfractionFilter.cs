@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TellaDor.Configuration;
-using TellaDor.Logging;
 
 namespace TellaDor.Services.Infraction
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Payload;
 using TellaDor.Configuration;
 using TellaDor.Services.Network;
 using TellaDor.Services.Network.Messages;

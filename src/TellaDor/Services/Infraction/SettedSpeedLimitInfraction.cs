@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zenject;
 using VehicleDynamics;
-using VehicleDynamics.Services;
 
 namespace TellaDor.Services.Infraction
 {

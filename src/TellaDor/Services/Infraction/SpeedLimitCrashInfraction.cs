@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VehicleDynamics;
-using VehicleDynamics.Services;
 using UnityEngine;
 using Zenject;
 using Perception;

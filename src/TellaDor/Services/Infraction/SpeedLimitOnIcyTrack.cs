@@ -1,6 +1,5 @@
 using TellaDor.Services.EnvironmentService;
 using VehicleDynamics;
-using VehicleDynamics.Services;
 using UnityEngine;
 using Zenject;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using VehicleDynamics;
-using VehicleDynamics.Services;
 using UnityEngine;
 using Zenject;
 using Perception;

@@ -1,6 +1,5 @@
 using Zenject;
 using VehicleDynamics;
-using VehicleDynamics.Services;
 
 namespace TellaDor.Services.Infraction
 {

@@ -1,5 +1,4 @@
 using VehicleDynamics;
-using VehicleDynamics.Services;
 using UnityEngine;
 using Zenject;
 

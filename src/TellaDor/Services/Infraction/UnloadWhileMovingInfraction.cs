@@ -1,5 +1,3 @@
-using VehicleDynamics.Services;
-using Orchestrator;
 using UnityEngine;
 using Zenject;
 

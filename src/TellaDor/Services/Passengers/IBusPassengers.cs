@@ -1,5 +1,4 @@
 using System;
-using PathFinding;
 using TellaDor.Services.Passengers.Managers;
 using TellaDor.Services.SceneryService;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
-using PathFinding;
 using TellaDor.Services.SceneryService;
 
 namespace TellaDor.Services.Passengers

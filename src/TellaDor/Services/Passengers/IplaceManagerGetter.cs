@@ -1,4 +1,3 @@
-using PathFinding;
 
 namespace TellaDor.Services.Passengers
 {

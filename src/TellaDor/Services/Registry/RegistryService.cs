@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Zenject;
-using TellaDor.Util;
 using UnityEngine;
 using System.Linq;
 

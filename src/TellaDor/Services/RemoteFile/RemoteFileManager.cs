@@ -1,4 +1,3 @@
-using TellaDor.Logic.Protocolo.PopUpLogic;
 using TellaDor.Services.Replay;
 using System;
 using System.Collections.Generic;

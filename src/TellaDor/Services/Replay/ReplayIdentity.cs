@@ -1,6 +1,5 @@
 using TellaDor.Services.Registry;
 using System;
-using uid;
 using UnityEngine;
 
 namespace TellaDor.Services.Replay

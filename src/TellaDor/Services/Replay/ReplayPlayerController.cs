@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using TellaDor.Services.Registry;
-using TellaDorCOM.Broker;
-using TellaDor.Core.Simulation;
 
 namespace TellaDor.Services.Replay
 {

@@ -1,7 +1,6 @@
 using Zenject;
 using System.IO;
 using TellaDor.Configuration;
-using TellaDor.Support;
 using TellaDor;
 using TellaDor.Services.Replay.DataTypes;
 

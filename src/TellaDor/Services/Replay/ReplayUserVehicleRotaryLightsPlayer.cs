@@ -1,6 +1,5 @@
 using System.IO;
 using TellaDor.Services.Replay.DataTypes;
-using Ubi.Core.PartitionedArray;
 using UnityEngine;
 using Zenject;
 

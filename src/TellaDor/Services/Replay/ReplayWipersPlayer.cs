@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using UnityEngine;
 using Zenject;
-using TellaDor.Simulation;
 using TellaDor.Services.Replay.DataTypes;
 
 namespace TellaDor.Services.Replay {

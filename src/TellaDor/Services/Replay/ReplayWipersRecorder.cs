@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Zenject;
-using TellaDor.Simulation;
 using TellaDor.Services.Replay.DataTypes;
 using TellaDor.Services.Registry;
 

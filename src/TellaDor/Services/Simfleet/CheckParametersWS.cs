@@ -5,9 +5,7 @@ using System.Runtime.InteropServices;
 
 using ContextParamKeys;
 
-using ErrorUtils;
 
-using GDNet;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
 #endregion

@@ -4,9 +4,7 @@ using System.Resources;
 
 using ContextParamKeys;
 
-using ErrorUtils;
 
-using GDNet;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
 

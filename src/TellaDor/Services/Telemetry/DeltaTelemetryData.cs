@@ -1,4 +1,3 @@
-using Babel;
 using UnityEngine;
 
 namespace TellaDor.Services.Telemetry

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Babel;
 using UnityEngine;
 
 namespace TellaDor.Services.Telemetry

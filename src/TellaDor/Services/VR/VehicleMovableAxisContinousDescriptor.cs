@@ -1,5 +1,4 @@
 using System;
-using TellaDor.Util;
 using UnityEngine;
 
 namespace TellaDor.Services.VR

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TellaDor.Util;
 using UnityEngine;
 
 namespace TellaDor.Services.VR

@@ -1,5 +1,4 @@
 using System;
-using TellaDor.Util;
 
 namespace TellaDor.Services.VR
 {

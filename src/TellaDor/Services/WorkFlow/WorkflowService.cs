@@ -1,4 +1,3 @@
-using MojoSharp.Util;
 using TellaDor.Services;
 using System;
 using UnityEngine;

@@ -1,18 +1,10 @@
 using System;
 using Zenject;
 using VehicleDynamics;
-using TellaDor.Services.Observables;
 using UnityEngine;
-using VehicleDynamics.Factory;
 using TellaDor.Services.AWSCamera;
-using TellaDor.Services.MacropointsService;
-using TellaDor.Dynamics;
-using TellaDor.Services.DatabusService;
 using VehiclePhysics;
-using TellaDor.Services.Services.ImpactService;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.AI;
-using TellaDor.Services.Services.AITrafficService;
 namespace TellaDor.Services.Audio.Managers
 {
     /// <summary>

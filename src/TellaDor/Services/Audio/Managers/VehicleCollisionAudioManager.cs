@@ -1,4 +1,3 @@
-using brivirix.Unity.General;
 using System.Collections.Generic;
 using UnityEngine;
 using VehicleDynamics;

@@ -1,4 +1,3 @@
-using brivirix.Unity.General;
 using VehicleDynamics;
 using Zenject;
 

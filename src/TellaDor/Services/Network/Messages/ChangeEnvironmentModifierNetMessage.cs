@@ -1,4 +1,3 @@
-using EnvironmentChanges.FSM;
 using TellaDor.Services.EnvironmentService;
 using UnityEngine.Networking;
 

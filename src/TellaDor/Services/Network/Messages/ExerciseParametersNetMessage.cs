@@ -1,4 +1,3 @@
-using TellaDor.Exercise.Parameters;
 using System.Collections.Generic;
 using UnityEngine.Networking;
 

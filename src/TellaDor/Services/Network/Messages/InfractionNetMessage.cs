@@ -1,4 +1,3 @@
-using TellaDor.Services.Misc;
 using UnityEngine.Networking;
 using VehicleDynamics;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using TellaDor.Backup;
 using TellaDor.HUD;
 using UnityEngine.Networking;
 using Zenject;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.HUD;
-using TellaDor.Replay;
-using TellaDor.Services.Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using static LoadFromSource;

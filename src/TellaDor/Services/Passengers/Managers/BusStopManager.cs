@@ -4,7 +4,6 @@ using System.Linq;
 using VehicleDynamics;
 using Perception;
 using UnityEngine;
-using Utils;
 using Zenject;
 
 namespace TellaDor.Services.Passengers.Managers {
