@@ -12,6 +12,10 @@ namespace MojoSharp.Machine
         public string HelpBox { get; }
         public string Parameters { get; }
         public string ReturnType { get; }
+        /// <summary>
+        /// Set on methods that are not meant to be listed for script writers.
+        /// </summary>
+        public bool HideMethod { get; set; }
 
         public ClassMethod() : this(string.Empty) { }
 

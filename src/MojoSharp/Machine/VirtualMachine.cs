@@ -4,7 +4,7 @@ using System.Threading;
 using MojoSharp.Common;
 using MojoSharp.Compilator;
 using MojoSharp.Context;
-using TellaDor.Exercises;
+using static TellaDor.Exercises;
 using UnityEngine;
 using Zenject;
 
