@@ -146,6 +146,7 @@ namespace Zenject
     // The context of the whole run: its container is the parent of every scene's. The player sets it up in one of two ways:
     // register a "ProjectContext" prefab in Resources (a GameObject with a ProjectContext and its MonoInstallers), or build one
     // in code (AddComponent<ProjectContext>, add installers to Installers or as components, then Run()). Instance runs it on first use.
+    [DefaultExecutionOrder(-9999)]
     public class ProjectContext : RunnableContext
     {
         public const string ProjectContextResourcePath = "ProjectContext";
@@ -218,6 +219,7 @@ namespace Zenject
 
     // The context of one scene: installs its installers into a child of the project container and injects the scene's objects.
     // It runs when Run() is called, else by itself once its scene has been loaded (or at its Start, if it was built outside a scene load).
+    [DefaultExecutionOrder(-9999)]
     public class SceneContext : RunnableContext
     {
         // Set by ZenjectSceneLoader for the next scene context that runs.
