@@ -25,11 +25,15 @@ namespace Zenject
             _lateTickables = container.ResolveAllLocal<ILateTickable>().Distinct().ToList();
             _disposables = container.ResolveAllLocal<IDisposable>().Distinct().ToList();
             _lateDisposables = container.ResolveAllLocal<ILateDisposable>().Distinct().ToList();
-            foreach (var i in initializables.Distinct()) i.Initialize();
             _running = true;
             FrameLoop.OnFrameUpdate += Tick;
             FrameLoop.OnFixedStep += FixedTick;
             FrameLoop.OnLateUpdate += LateTick;
+            foreach (var i in initializables.Distinct())
+            {
+                try { i.Initialize(); }
+                catch (Exception e) { throw new ZenjectException("Error occurred while initializing IInitializable with type '" + i.GetType().Name + "'", e); }
+            }
         }
 
         static void Each<T>(List<T> items, Action<T> call)
