@@ -21,7 +21,7 @@ namespace MojoSharp.Common
         {
             foreach (Type type in ReflectionUtils.GetSubTypesOfType(typeof(Class)))
             {
-                avaliableMethods[type.Name] = ReflectionUtils.GetMethodsNamesWithAttribute<ClassMethod>(type);
+                avaliableMethods[type.Name] = Utils.ReflectionUtils.GetMethodsNamesWithAttribute<ClassMethod>(type);
             }
         }
 

@@ -25,7 +25,7 @@ namespace MojoSharp.Machine
                 var obj = new ExecutableMethodHolder();
                 obj.CreateInstance(type, vm, stack, context, mainThread);
 
-                foreach (var methodInfo in ReflectionUtils.GetMethodsWithAttribute<ClassMethod>(type))
+                foreach (var methodInfo in Utils.ReflectionUtils.GetMethodsWithAttribute<ClassMethod>(type))
                 {
                     obj.Add(methodInfo);
                 }
