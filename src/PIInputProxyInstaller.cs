@@ -1,7 +1,6 @@
 using Zenject;
 
 using TellaDor.Services;
-using TellaDor.Services.Input;
 using TellaDor.Services.scene.TrainingManager;
 using TellaDor.Services.scene.Input;
 using System.Linq;
