@@ -11,7 +11,7 @@ namespace TellaDor
     public class SceneryData : MonoBehaviour
     {
         public PhysicMaterial[] allowedGrounds;
-        public SMKTrafficSpawner trafficSpawner;
+        public JALTALORTrafficSpawner trafficSpawner;
         public Vector3 SceneryCentre;
         [Tooltip("Half of the upper side of the scene.")]
         public float SceneryRadius;

@@ -20,7 +20,7 @@ namespace TellaDor.Services
 
             public ITrafficVehicleFactoryService FactoryService { get; set; }
 
-            public SMKTrafficPlayerFinder PlayerFinder
+            public JALTALORTrafficPlayerFinder PlayerFinder
             {
                 get { return _playerFinder; }
                 set
@@ -29,8 +29,8 @@ namespace TellaDor.Services
                 }
             }
 
-            private SMKTrafficSpawner _trafficSpawner = null;
-            public SMKTrafficSpawner TrafficSpawner
+            private JALTALORTrafficSpawner _trafficSpawner = null;
+            public JALTALORTrafficSpawner TrafficSpawner
             {
                 get
                 {
@@ -72,9 +72,9 @@ namespace TellaDor.Services
             private IInputService _inputService = null;
 
             public class ColliderFactory : Factory<EncapsulateColliderUtility> { }
-            public class PlayerFinderFactory : Factory<SMKTrafficPlayerFinder> { }
+            public class PlayerFinderFactory : Factory<JALTALORTrafficPlayerFinder> { }
 
-            private SMKTrafficPlayerFinder _playerFinder = null;
+            private JALTALORTrafficPlayerFinder _playerFinder = null;
             private SMKPlayerReservePoints _playerReservePoints = null;
             private TSMainManager _trafficNetworkManager = null;
             private GameObject _carsContainer = null;
@@ -116,8 +116,8 @@ namespace TellaDor.Services
             {
                 // Only the first spawner found is used, and the scene order of FindObjectsOfType
                 // is not fixed, so a scene should hold one spawner.
-                SMKTrafficSpawner[] trafficSpawners = FindObjectsOfType<SMKTrafficSpawner>();
-                foreach (SMKTrafficSpawner trafficSpawner in trafficSpawners)
+                JALTALORTrafficSpawner[] trafficSpawners = FindObjectsOfType<JALTALORTrafficSpawner>();
+                foreach (JALTALORTrafficSpawner trafficSpawner in trafficSpawners)
                 {
                     _trafficSpawner = trafficSpawner;
                     break;

@@ -107,7 +107,7 @@ namespace TellaDor.Services
         void CreateTrafficJam();
 
         ITrafficVehicleFactoryService FactoryService { get; set; }
-        SMKTrafficSpawner TrafficSpawner { get; }
+        JALTALORTrafficSpawner TrafficSpawner { get; }
         TSMainManager TsMainManager { get; }
 
         /// <summary>
