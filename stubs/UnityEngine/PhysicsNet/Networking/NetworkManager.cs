@@ -158,7 +158,10 @@ namespace UnityEngine.Networking
             if (string.IsNullOrEmpty(newSceneName)) { Debug.LogError("ServerChangeScene empty scene name"); return; }
             NetworkServer.SetAllClientsNotReady();
             networkSceneName = newSceneName;
-            FinishLoadScene(newSceneName);
+            AsyncOperation op = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(newSceneName);
+            if (op == null) return;
+            if (op.isDone) FinishLoadScene(newSceneName);
+            else op.completed += _ => FinishLoadScene(newSceneName);
         }
 
         void FinishLoadScene(string sceneName)
