@@ -16,6 +16,11 @@ namespace UnityEngine
         static readonly RaycastHit[] NoHits = new RaycastHit[0];
         static readonly Collider[] NoColliders = new Collider[0];
 
+        static Physics()
+        {
+            FrameLoop.OnReset += () => { Array.Clear(ignoredLayers); ignoredPairs.Clear(); };
+        }
+
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static float defaultContactOffset { get; set; } = 0.01f;
         public static float bounceThreshold { get; set; } = 2f;
@@ -30,8 +35,19 @@ namespace UnityEngine
         public static void Simulate(float step) { }
         public static void SyncTransforms() { }
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignore; ignoredLayers[layer2, layer1] = ignore; }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
+        static bool Layers(int layer1, int layer2)
+        {
+            if ((uint)layer1 < 32 && (uint)layer2 < 32) return true;
+            Debug.LogError("layer numbers must be between 0 and 31");
+            return false;
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (Layers(layer1, layer2)) ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore;
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return Layers(layer1, layer2) && ignoredLayers[layer1, layer2]; }
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
         {
             if (ignore) { ignoredPairs.Add((collider1, collider2)); ignoredPairs.Add((collider2, collider1)); }

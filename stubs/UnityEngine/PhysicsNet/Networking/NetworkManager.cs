@@ -51,7 +51,12 @@ namespace UnityEngine.Networking
 
         void Awake()
         {
-            if (singleton != null && singleton != this) return;
+            if (m_DontDestroyOnLoad && singleton != null && singleton != this)
+            {
+                Debug.Log("Multiple NetworkManagers detected in the scene. Only one NetworkManager can exist at a time. The duplicate NetworkManager will not be used.");
+                Destroy(gameObject);
+                return;
+            }
             singleton = this;
             if (m_DontDestroyOnLoad) DontDestroyOnLoad(gameObject);
         }
