@@ -64,6 +64,14 @@ namespace UnityEngine.Networking
             if (isLocalPlayer) Each(list, b => b.OnStartLocalPlayer());
         }
 
+        internal void StartOnLocalClient(NetworkConnection toServer)
+        {
+            if (isClient) return;
+            isClient = true;
+            connectionToServer = toServer;
+            Each(Behaviours(), b => { b.PreStartClient(); b.OnStartClient(); });
+        }
+
         internal void SetPlayer(NetworkConnection conn, short controllerId)
         {
             playerControllerId = controllerId;

@@ -433,7 +433,14 @@ namespace UnityEngine.Networking
             conn.clientOwnedObjects.Clear();
         }
 
-        public static void SetClientReady(NetworkConnection conn) { if (conn != null) conn.isReady = true; }
+        public static void SetClientReady(NetworkConnection conn)
+        {
+            if (conn == null || conn.isReady) return;
+            conn.isReady = true;
+            if (conn != localConnection) return;
+            foreach (NetworkIdentity id in new List<NetworkIdentity>(NetworkIdentity.spawned.Values))
+                if (id != null && id.isServer) id.StartOnLocalClient(ClientScene.readyConnection);
+        }
         public static void SetClientNotReady(NetworkConnection conn)
         {
             if (conn == null || !conn.isReady) return;
