@@ -4,9 +4,10 @@ using Zenject;
 namespace TellaDor.Services.VR
 {
     /// <summary>
-    /// A vehicle piece whose place can be calibrated to the real cabin in VR. On start it takes the
-    /// local position and rotation the VR service holds for its piece, unless the service has
-    /// none (INVALID_POSITION). The lock flags name the axes the calibration may not move or turn.
+    /// A vehicle piece whose place can be calibrated to the real cabin in VR. In VR it takes, once,
+    /// the local position and rotation the VR service holds for its piece, as soon as the service
+    /// has them (not INVALID_POSITION). The lock flags name the axes the calibration may not move
+    /// or turn.
     /// </summary>
     public class CalibrableObject : MonoBehaviour
     {
@@ -38,24 +39,30 @@ namespace TellaDor.Services.VR
 
         [InjectOptional] private IGlobalVRService _vrService;
 
-        private void Start()
+        private bool _calibrated;
+
+        /// <summary>
+        /// The scene's VR service loads the calibration while the scene initializes, which may be
+        /// after this piece starts, so the piece checks every frame until it has been placed once.
+        /// Outside VR nothing is moved.
+        /// </summary>
+        private void Update()
         {
-            if (_vrService == null)
+            if (_calibrated || _vrService == null || !_vrService.IsVR())
             {
                 return;
             }
 
             Vector3 position = _vrService.GetCalibratedPosition(piece);
-            if (position != INVALID_POSITION)
+            Vector3 rotation = _vrService.GetCalibratedRotation(piece);
+            if (position == INVALID_POSITION || rotation == INVALID_POSITION)
             {
-                transform.localPosition = position;
+                return;
             }
 
-            Vector3 rotation = _vrService.GetCalibratedRotation(piece);
-            if (rotation != INVALID_POSITION)
-            {
-                transform.localRotation = Quaternion.Euler(rotation);
-            }
+            transform.localPosition = position;
+            transform.localRotation = Quaternion.Euler(rotation);
+            _calibrated = true;
         }
     }
 }
