@@ -63,6 +63,11 @@ namespace TellaDor.Services
         TM_ASSET_STATUS_REQUEST = 1101,
         TM_ASSET_STATUS_RESPONSE,
 
-        PARTICLES_DATA_RESPONSE = 1204
+        PARTICLES_DATA_RESPONSE = 1204,
+
+        // The network message service's own messages.
+        EXERCISE_CONFIGURATION_REQUEST = 1301,
+        EXERCISE_CONFIGURATION_RESPONSE,
+        NET_ERROR
     }
 }
