@@ -1,0 +1,41 @@
+using Crosstales.RTVoice;
+using Crosstales.RTVoice.Model;
+
+namespace TellaDor.Services.Audio
+{
+    /// <summary>
+    /// The audio of products whose sounds go quiet while a locution is spoken
+    /// (Product_Mute_Sounds_On_Speak): it follows the speech engine and is muted from the start of
+    /// each spoken text to its end. Otherwise it is the global audio service.
+    /// </summary>
+    public class MachineryGlobalAudioService : GlobalAudioService
+    {
+        /// <summary>
+        /// True while a text is being spoken.
+        /// </summary>
+        public bool IsMuted { get; private set; }
+
+        private void OnEnable()
+        {
+            Speaker.OnSpeakStart += OnSpeakStart;
+            Speaker.OnSpeakComplete += OnSpeakComplete;
+        }
+
+        private void OnDisable()
+        {
+            Speaker.OnSpeakStart -= OnSpeakStart;
+            Speaker.OnSpeakComplete -= OnSpeakComplete;
+            IsMuted = false;
+        }
+
+        private void OnSpeakStart(Wrapper wrapper)
+        {
+            IsMuted = true;
+        }
+
+        private void OnSpeakComplete(Wrapper wrapper)
+        {
+            IsMuted = false;
+        }
+    }
+}
