@@ -254,7 +254,7 @@ public static class MathUtils
         return Mathf.Round(mult * value) / mult;
     }
 
-    public static float DistanceXZ(Vector3 a, Vector3 b)
+    public static float DistanceXZ(this Vector3 a, Vector3 b)
     {
         return Distance(a, b, false, true, false);
     }

@@ -151,7 +151,7 @@ public static class StringUtils
         return value.ToUpperInvariant();
     }
 
-    public static string RemoveNamespaceFromClassName(string className)
+    public static string RemoveNamespaceFromClassName(this string className)
     {
         return GetLastSubstring(className, '.');
     }

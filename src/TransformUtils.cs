@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class TransformUtils
 {
-    public static void AddTransformTo(Transform tranformToAdd, string nameGameObjectParent)
+    public static void AddTransformTo(this Transform tranformToAdd, string nameGameObjectParent)
     {
         // GameObject.Find sees only active objects. If no match is found, a new parent is created
         // in the transform's current parent slot.

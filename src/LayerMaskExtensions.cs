@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Layer mask helpers for the culling, perception and size checks.
+/// </summary>
+public static class LayerMaskExtensions
+{
+    /// <summary>
+    /// True when the mask has the bit of the given layer set.
+    /// </summary>
+    public static bool IsLayerInLayerMask(this LayerMask layerMask, int layer)
+    {
+        return (layerMask.value & (1 << layer)) != 0;
+    }
+}
