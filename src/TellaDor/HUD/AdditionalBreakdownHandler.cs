@@ -1,3 +1,4 @@
+using Breakdown = VehicleDynamics.Breakdown;
 using System.Collections.Generic;
 using TellaDor.Services;
 using UnityEngine;

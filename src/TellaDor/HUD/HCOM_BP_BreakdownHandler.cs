@@ -1,3 +1,4 @@
+using Breakdown = VehicleDynamics.Breakdown;
 using TellaDor;
 using VehicleDynamics;
 

@@ -1,4 +1,4 @@
-using TellaDor.VehicleDynamics;
+using Breakdown = VehicleDynamics.Breakdown;
 using Tayx.Graphy.Utils;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using TellaDor.VehicleDynamics;
+using Breakdown = VehicleDynamics.Breakdown;
 using TellaDor.Services.Telemetry;
 using UnityEngine;
 
