@@ -1,3 +1,4 @@
+using TellaDor.HUD;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

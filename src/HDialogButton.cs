@@ -1,3 +1,4 @@
+using TellaDor.HUD;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

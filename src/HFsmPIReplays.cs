@@ -1,3 +1,4 @@
+using TellaDor.HUD;
 using System.Linq;
 using TellaDor.Services;
 using HUDPICerberus;

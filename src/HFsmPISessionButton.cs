@@ -1,3 +1,4 @@
+using TellaDor.HUD;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using TellaDor.Services;
-using TellaDor.Services.DriverTargetService;
+using static TellaDor.Services.DriverTargetService;
 using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;

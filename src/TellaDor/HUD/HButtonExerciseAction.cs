@@ -1,6 +1,6 @@
 using HutongGames.PlayMaker;
 using TellaDor.Configuration;
-using TellaDor.Exercises;
+using static TellaDor.Exercises;
 using TellaDor.Localization;
 using TellaDor.Services;
 using TellaDor.TellaDorCom.Service;

@@ -1,4 +1,4 @@
-using TellaDor.Services.DriverTargetService;
+using static TellaDor.Services.DriverTargetService;
 using UnityEngine;
 
 namespace TellaDor.HUD

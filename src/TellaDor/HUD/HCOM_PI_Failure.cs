@@ -1,3 +1,4 @@
+using Breakdown = VehicleDynamics.Breakdown;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
 using System;

@@ -9,7 +9,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Zenject;
 using static TellaDor.Services.EnvironmentService.EnvironmentParams;
-using TellaDor.Services.PhysicEnvironmentService;
+using static TellaDor.Services.PhysicEnvironmentService;
 
 namespace TellaDor.HUD
 {

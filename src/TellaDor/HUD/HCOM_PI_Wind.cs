@@ -1,13 +1,12 @@
 using Invert.RenteRia;
 using UnityEngine;
 using UnityEngine.UI;
-using static TellaDor.Services.PhysicEnvironmentService.PhysicEnvironmentService;
 using TellaDor.Services.GridInflatorService;
 using Invert.GeneratorUtils;
 using TellaDor.Services;
 using Zenject;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.PhysicEnvironmentService;
+using static TellaDor.Services.PhysicEnvironmentService;
 using TellaDor.Configuration;
 using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 

@@ -1,3 +1,4 @@
+using Infraction = TellaDor.Services.Infraction;
 using DynamicIntro;
 using TellaDor.Configuration;
 using TellaDor.Languages;

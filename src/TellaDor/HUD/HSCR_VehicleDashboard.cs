@@ -167,11 +167,11 @@ namespace TellaDor.HUD
             var localConfiguration = _vehicleService.StaticInfo.MotorVehicle.SerializedSettings.DashboardSettings;
             // A configured value of 0 means "leave this axis as authored". For example, posX 0.2
             // with OffsetPosX 0.1 adds 0.3 to the authored x.
-            if (_configuration.TryGetValue("Configuration_DashboardPosX", out var pos_x) && pos_x != 0)
+            if (_configuration.TryGetValue("Configuration_DashboardPosX", out float pos_x) && pos_x != 0)
             {
                 auxPos.x += (pos_x + localConfiguration.OffsetPosX);
             }
-            if (_configuration.TryGetValue("Configuration_DashboardPosY", out var pos_y) && pos_y != 0)
+            if (_configuration.TryGetValue("Configuration_DashboardPosY", out float pos_y) && pos_y != 0)
             {
                 auxPos.y = pos_y + localConfiguration.OffsetPosY;
             }
@@ -183,7 +183,7 @@ namespace TellaDor.HUD
         {
             // A scale of 1, or no configured scale, falls back to the panel's authored LocalScale.
             // Any other value scales x and y uniformly while z stays 1.
-            if (_configuration.TryGetValue("Configuration_DashboardScale", out var config_scale) && config_scale != 1)
+            if (_configuration.TryGetValue("Configuration_DashboardScale", out float config_scale) && config_scale != 1)
             {
                 instance.transform.localScale = new Vector3(config_scale, config_scale, 1);
             }

@@ -1,7 +1,6 @@
 using System;
 using TellaDor.Services;
 using UnityEngine;
-using Exercises;
 
 namespace TellaDor.HUD
 {

@@ -1,3 +1,4 @@
+using Infraction = TellaDor.Services.Infraction;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.UI;

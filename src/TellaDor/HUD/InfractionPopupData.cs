@@ -1,3 +1,4 @@
+using Infraction = TellaDor.Services.Infraction;
 using TellaDor.Services;
 
 namespace TellaDor.HUD
