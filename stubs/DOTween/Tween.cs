@@ -82,6 +82,7 @@ namespace DG.Tweening
             bool reachedEnd = to >= full;
             if (reachedEnd && loop > 0 && inLoop <= 0f && duration > 0f) { loop--; inLoop = duration; }
             if (duration <= 0f) inLoop = 0f;
+            if (loop > oldLoop && duration > 0f) Render(duration, oldLoop, loopType == LoopType.Yoyo && oldLoop % 2 == 1);
             Render(duration > 0f ? inLoop : (reachedEnd ? 1f : 0f), loop, loopType == LoopType.Yoyo && loop % 2 == 1);
             onUpdate?.Invoke();
             if (loop > oldLoop && !reachedEnd) onStepComplete?.Invoke();
@@ -196,6 +197,14 @@ namespace DG.Tweening
         public static UpdateType defaultUpdateType = UpdateType.Normal;
         public static float timeScale = 1f;
         public static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
+
+        static DOTween()
+        {
+            FrameLoop.OnFrameUpdate += () => Step(UpdateType.Normal, Time.deltaTime, Time.unscaledDeltaTime);
+            FrameLoop.OnLateUpdate += () => Step(UpdateType.Late, Time.deltaTime, Time.unscaledDeltaTime);
+            FrameLoop.OnFixedStep += () => Step(UpdateType.Fixed, Time.fixedDeltaTime, Time.fixedDeltaTime);
+            FrameLoop.OnReset += () => Clear();
+        }
 
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) { }
         public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity) { }
