@@ -1,5 +1,4 @@
 using TellaDor.Services.Telemetry;
-using TellaDor.Services.Telemetry.TellaDor.Services.Telemetry;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using Zenject;
 using TellaDor.Services.Telemetry;
-using TellaDor.Services.Telemetry.TellaDor.Services.Telemetry;
+using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.UI;
 

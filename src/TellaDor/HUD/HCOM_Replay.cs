@@ -1,6 +1,5 @@
 using System.Collections;
 using TellaDor.Services;
-using TellaDor.Services.Telemetry.TellaDor.Services.Telemetry;
 using UnityEngine;
 using Zenject;
 

@@ -428,6 +428,7 @@ namespace TellaDor.HUD {
 			public float MinForkForwardShiftValue;
 			public float MaxForkForwardShiftValue;
 			public float MinSideImageForkForwardShifttValue;
+			public float MinSideImageForkForwardShifttValueNoMotionWheel;
 			public float MaxSideImageForkForwardShiftValue;
 			public float MinTopImageForkForwardShifttValue;
 			public float MaxTopImageForkForwardShiftValue;

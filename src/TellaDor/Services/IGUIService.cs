@@ -1,4 +1,3 @@
-using TellaDor.Services.HUD;
 using TellaDor.ZMS;
 using System;
 using System.Collections.Generic;
