@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TellaDor.Module_SMKCore;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.EventSystems;
