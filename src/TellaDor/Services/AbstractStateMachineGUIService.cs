@@ -1124,7 +1124,7 @@ namespace TellaDor.Services
 					offset += globalCameraService.Width(monitorPositions.hudPositions[i]);
 					// The RightSide or Eyes position marks the main monitor; if several positions
 					// match, the last one wins, and if none match m_MainMonitor stays null.
-					if (monitorPositions.hudPositions[i] == ScreenConfiguration.ScreenPosition.RightSide ||
+					if (monitorPositions.hudPositions[i] == ScreenConfiguration.ScreenPosition.MainRight ||
  					monitorPositions.hudPositions[i] == ScreenConfiguration.ScreenPosition.Eyes)
 					{
 						m_MainMonitor = monitor;
