@@ -143,7 +143,10 @@ namespace TMPro
         {
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
+            public OptionData(Sprite image) { this.image = image; }
+            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
             public string text { get; set; }
+            public Sprite image { get; set; }
         }
         [Serializable] public class OptionDataList { public List<OptionData> options { get; set; } = new List<OptionData>(); }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -175,10 +178,12 @@ namespace TMPro
         {
             OptionData d = m_Options.Count > 0 ? m_Options[Math.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
             if (captionText != null) captionText.text = d != null && d.text != null ? d.text : string.Empty;
+            if (captionImage != null) { captionImage.sprite = d == null ? null : d.image; captionImage.enabled = captionImage.sprite != null; }
             if (placeholder != null) placeholder.enabled = m_Options.Count == 0 || m_Value == -1;
         }
 
         public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
+        public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
         public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
         public void Show() { if (IsActive() && IsInteractable()) IsExpanded = true; }

@@ -13,6 +13,13 @@ namespace UnityEngine.UI
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; SetVerticesDirty(); } }
         public virtual bool raycastTarget { get; set; } = true;
+        Material m_Material;
+        static Material s_DefaultUI;
+        public static Material defaultGraphicMaterial { get { if (s_DefaultUI == null) s_DefaultUI = new Material((Shader)null) { name = "Default UI Material" }; return s_DefaultUI; } }
+        public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
+        public virtual Material material { get { return m_Material != null ? m_Material : defaultMaterial; } set { m_Material = value; SetMaterialDirty(); } }
+        public virtual Material materialForRendering { get { return material; } }
+        public virtual Texture mainTexture { get { return null; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public int depth { get { return -1; } }
         public Canvas canvas
@@ -78,6 +85,17 @@ namespace UnityEngine.UI
         public enum Origin360 { Bottom, Right, Top, Left }
 
         float m_FillAmount = 1f;
+        Sprite m_OverrideSprite;
+        public Sprite sprite { get; set; }
+        public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; } set { m_OverrideSprite = value; } }
+        public override Texture mainTexture { get { Sprite s = overrideSprite; return s == null ? null : s.texture; } }
+        public override void SetNativeSize()
+        {
+            Sprite s = overrideSprite;
+            if (s == null || rectTransform == null) return;
+            rectTransform.anchorMax = rectTransform.anchorMin;
+            rectTransform.sizeDelta = new Vector2(s.rect.width, s.rect.height);
+        }
         public Type type { get; set; }
         public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = value < 0f ? 0f : value > 1f ? 1f : value; } }
@@ -93,6 +111,14 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public Texture texture { get; set; }
+        public override Texture mainTexture { get { return texture; } }
+        public override void SetNativeSize()
+        {
+            if (texture == null || rectTransform == null) return;
+            rectTransform.anchorMax = rectTransform.anchorMin;
+            rectTransform.sizeDelta = new Vector2(texture.width * uvRect.width, texture.height * uvRect.height);
+        }
     }
 
     public class Text : MaskableGraphic

@@ -52,6 +52,19 @@ namespace UnityEngine.UI
         }
     }
 
+    [Serializable]
+    public struct SpriteState : IEquatable<SpriteState>
+    {
+        public Sprite highlightedSprite { get; set; }
+        public Sprite pressedSprite { get; set; }
+        public Sprite selectedSprite { get; set; }
+        public Sprite disabledSprite { get; set; }
+        public bool Equals(SpriteState other)
+        {
+            return highlightedSprite == other.highlightedSprite && pressedSprite == other.pressedSprite && selectedSprite == other.selectedSprite && disabledSprite == other.disabledSprite;
+        }
+    }
+
     [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
     public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
@@ -69,6 +82,7 @@ namespace UnityEngine.UI
         public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
         public Transition transition { get; set; } = Transition.ColorTint;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public SpriteState spriteState { get; set; }
         public Graphic targetGraphic { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public bool interactable
@@ -115,6 +129,12 @@ namespace UnityEngine.UI
 
         protected virtual void DoStateTransition(SelectionState state, bool instant)
         {
+            if (transition == Transition.SpriteSwap && image != null)
+            {
+                SpriteState s = spriteState;
+                image.overrideSprite = state == SelectionState.Disabled ? s.disabledSprite : state == SelectionState.Pressed ? s.pressedSprite
+                    : state == SelectionState.Highlighted ? s.highlightedSprite : state == SelectionState.Selected ? s.selectedSprite : null;
+            }
             if (transition != Transition.ColorTint || targetGraphic == null) return;
             ColorBlock c = colors;
             Color col = state == SelectionState.Disabled ? c.disabledColor : state == SelectionState.Pressed ? c.pressedColor
@@ -366,7 +386,10 @@ namespace UnityEngine.UI
         {
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
+            public OptionData(Sprite image) { this.image = image; }
+            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
             public string text { get; set; }
+            public Sprite image { get; set; }
         }
         [Serializable] public class OptionDataList { public List<OptionData> options { get; set; } = new List<OptionData>(); }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -397,9 +420,11 @@ namespace UnityEngine.UI
         {
             OptionData d = m_Options.Count > 0 ? m_Options[Math.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
             if (captionText != null) captionText.text = d != null && d.text != null ? d.text : string.Empty;
+            if (captionImage != null) { captionImage.sprite = d == null ? null : d.image; captionImage.enabled = captionImage.sprite != null; }
         }
 
         public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
+        public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
         public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
         public void Show() { if (IsActive() && IsInteractable()) IsExpanded = true; }
