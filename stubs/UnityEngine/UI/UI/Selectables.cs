@@ -142,10 +142,37 @@ namespace UnityEngine.UI
             targetGraphic.CrossFadeColor(new Color(col.r * c.colorMultiplier, col.g * c.colorMultiplier, col.b * c.colorMultiplier, col.a * c.colorMultiplier), instant ? 0f : c.fadeDuration, true, true);
         }
 
-        public virtual Selectable FindSelectableOnLeft() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnLeft : null; }
-        public virtual Selectable FindSelectableOnRight() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnRight : null; }
-        public virtual Selectable FindSelectableOnUp() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnUp : null; }
-        public virtual Selectable FindSelectableOnDown() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnDown : null; }
+        // Automatic navigation picks the selectable lying most nearly in the direction, nearer ones first (by world position).
+        public Selectable FindSelectable(Vector3 dir)
+        {
+            Vector3 from = transform.position;
+            Selectable best = null;
+            float bestScore = float.NegativeInfinity;
+            foreach (Selectable s in s_Selectables)
+            {
+                if (s == this || s == null || !s.IsInteractable() || s.navigation.mode == Navigation.Mode.None) continue;
+                Vector3 p = s.transform.position;
+                float dx = p.x - from.x, dy = p.y - from.y, dz = p.z - from.z;
+                float dot = dx * dir.x + dy * dir.y + dz * dir.z, sq = dx * dx + dy * dy + dz * dz;
+                if (dot <= 0f) continue;
+                float score = dot / sq;
+                if (score > bestScore) { bestScore = score; best = s; }
+            }
+            return best;
+        }
+
+        Selectable Find(Navigation.Mode axis, Selectable explicitTarget, float x, float y)
+        {
+            Navigation.Mode mode = m_Navigation.mode;
+            if (mode == Navigation.Mode.Explicit) return explicitTarget;
+            if ((mode & axis) == 0) return null;
+            return FindSelectable(transform.rotation * new Vector3(x, y, 0f));
+        }
+
+        public virtual Selectable FindSelectableOnLeft() { return Find(Navigation.Mode.Horizontal, m_Navigation.selectOnLeft, -1f, 0f); }
+        public virtual Selectable FindSelectableOnRight() { return Find(Navigation.Mode.Horizontal, m_Navigation.selectOnRight, 1f, 0f); }
+        public virtual Selectable FindSelectableOnUp() { return Find(Navigation.Mode.Vertical, m_Navigation.selectOnUp, 0f, 1f); }
+        public virtual Selectable FindSelectableOnDown() { return Find(Navigation.Mode.Vertical, m_Navigation.selectOnDown, 0f, -1f); }
 
         public virtual void OnMove(AxisEventData eventData)
         {
