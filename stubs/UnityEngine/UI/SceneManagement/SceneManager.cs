@@ -173,8 +173,15 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Load(Resolve(sceneName), mode); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Load(Resolve(sceneBuildIndex), mode); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSoon(Resolve(sceneName), mode); }
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadSoon(Resolve(sceneBuildIndex), mode); }
+
+        // As in Unity the load takes place in the frame loop (after this frame's updates); before the first frame it is done at once.
+        static void LoadSoon(int index, LoadSceneMode mode)
+        {
+            if (index < 0) return;
+            if (Time.frameCount == 0) Load(index, mode); else SceneOperation.Start(() => Load(index, mode));
+        }
         public static Scene LoadScene(string sceneName, LoadSceneParameters parameters) { return Load(Resolve(sceneName), parameters.loadSceneMode); }
         public static Scene LoadScene(int sceneBuildIndex, LoadSceneParameters parameters) { return Load(Resolve(sceneBuildIndex), parameters.loadSceneMode); }
 
