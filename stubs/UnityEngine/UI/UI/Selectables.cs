@@ -52,6 +52,19 @@ namespace UnityEngine.UI
         }
     }
 
+    [Serializable]
+    public struct SpriteState : IEquatable<SpriteState>
+    {
+        public Sprite highlightedSprite { get; set; }
+        public Sprite pressedSprite { get; set; }
+        public Sprite selectedSprite { get; set; }
+        public Sprite disabledSprite { get; set; }
+        public bool Equals(SpriteState other)
+        {
+            return highlightedSprite == other.highlightedSprite && pressedSprite == other.pressedSprite && selectedSprite == other.selectedSprite && disabledSprite == other.disabledSprite;
+        }
+    }
+
     [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
     public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
@@ -69,6 +82,7 @@ namespace UnityEngine.UI
         public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
         public Transition transition { get; set; } = Transition.ColorTint;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public SpriteState spriteState { get; set; }
         public Graphic targetGraphic { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public bool interactable
@@ -115,6 +129,12 @@ namespace UnityEngine.UI
 
         protected virtual void DoStateTransition(SelectionState state, bool instant)
         {
+            if (transition == Transition.SpriteSwap && image != null)
+            {
+                SpriteState s = spriteState;
+                image.overrideSprite = state == SelectionState.Disabled ? s.disabledSprite : state == SelectionState.Pressed ? s.pressedSprite
+                    : state == SelectionState.Highlighted ? s.highlightedSprite : state == SelectionState.Selected ? s.selectedSprite : null;
+            }
             if (transition != Transition.ColorTint || targetGraphic == null) return;
             ColorBlock c = colors;
             Color col = state == SelectionState.Disabled ? c.disabledColor : state == SelectionState.Pressed ? c.pressedColor
@@ -122,10 +142,37 @@ namespace UnityEngine.UI
             targetGraphic.CrossFadeColor(new Color(col.r * c.colorMultiplier, col.g * c.colorMultiplier, col.b * c.colorMultiplier, col.a * c.colorMultiplier), instant ? 0f : c.fadeDuration, true, true);
         }
 
-        public virtual Selectable FindSelectableOnLeft() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnLeft : null; }
-        public virtual Selectable FindSelectableOnRight() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnRight : null; }
-        public virtual Selectable FindSelectableOnUp() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnUp : null; }
-        public virtual Selectable FindSelectableOnDown() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnDown : null; }
+        // Automatic navigation picks the selectable lying most nearly in the direction, nearer ones first (by world position).
+        public Selectable FindSelectable(Vector3 dir)
+        {
+            Vector3 from = transform.position;
+            Selectable best = null;
+            float bestScore = float.NegativeInfinity;
+            foreach (Selectable s in s_Selectables)
+            {
+                if (s == this || s == null || !s.IsInteractable() || s.navigation.mode == Navigation.Mode.None) continue;
+                Vector3 p = s.transform.position;
+                float dx = p.x - from.x, dy = p.y - from.y, dz = p.z - from.z;
+                float dot = dx * dir.x + dy * dir.y + dz * dir.z, sq = dx * dx + dy * dy + dz * dz;
+                if (dot <= 0f) continue;
+                float score = dot / sq;
+                if (score > bestScore) { bestScore = score; best = s; }
+            }
+            return best;
+        }
+
+        Selectable Find(Navigation.Mode axis, Selectable explicitTarget, float x, float y)
+        {
+            Navigation.Mode mode = m_Navigation.mode;
+            if (mode == Navigation.Mode.Explicit) return explicitTarget;
+            if ((mode & axis) == 0) return null;
+            return FindSelectable(transform.rotation * new Vector3(x, y, 0f));
+        }
+
+        public virtual Selectable FindSelectableOnLeft() { return Find(Navigation.Mode.Horizontal, m_Navigation.selectOnLeft, -1f, 0f); }
+        public virtual Selectable FindSelectableOnRight() { return Find(Navigation.Mode.Horizontal, m_Navigation.selectOnRight, 1f, 0f); }
+        public virtual Selectable FindSelectableOnUp() { return Find(Navigation.Mode.Vertical, m_Navigation.selectOnUp, 0f, 1f); }
+        public virtual Selectable FindSelectableOnDown() { return Find(Navigation.Mode.Vertical, m_Navigation.selectOnDown, 0f, -1f); }
 
         public virtual void OnMove(AxisEventData eventData)
         {
@@ -366,7 +413,10 @@ namespace UnityEngine.UI
         {
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
+            public OptionData(Sprite image) { this.image = image; }
+            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
             public string text { get; set; }
+            public Sprite image { get; set; }
         }
         [Serializable] public class OptionDataList { public List<OptionData> options { get; set; } = new List<OptionData>(); }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -397,9 +447,11 @@ namespace UnityEngine.UI
         {
             OptionData d = m_Options.Count > 0 ? m_Options[Math.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
             if (captionText != null) captionText.text = d != null && d.text != null ? d.text : string.Empty;
+            if (captionImage != null) { captionImage.sprite = d == null ? null : d.image; captionImage.enabled = captionImage.sprite != null; }
         }
 
         public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
+        public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
         public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
         public void Show() { if (IsActive() && IsInteractable()) IsExpanded = true; }
