@@ -51,7 +51,12 @@ namespace UnityEngine.Networking
 
         void Awake()
         {
-            if (singleton != null && singleton != this) return;
+            if (m_DontDestroyOnLoad && singleton != null && singleton != this)
+            {
+                Debug.Log("Multiple NetworkManagers detected in the scene. Only one NetworkManager can exist at a time. The duplicate NetworkManager will not be used.");
+                Destroy(gameObject);
+                return;
+            }
             singleton = this;
             if (m_DontDestroyOnLoad) DontDestroyOnLoad(gameObject);
         }
@@ -158,7 +163,10 @@ namespace UnityEngine.Networking
             if (string.IsNullOrEmpty(newSceneName)) { Debug.LogError("ServerChangeScene empty scene name"); return; }
             NetworkServer.SetAllClientsNotReady();
             networkSceneName = newSceneName;
-            FinishLoadScene(newSceneName);
+            AsyncOperation op = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(newSceneName);
+            if (op == null) return;
+            if (op.isDone) FinishLoadScene(newSceneName);
+            else op.completed += _ => FinishLoadScene(newSceneName);
         }
 
         void FinishLoadScene(string sceneName)
