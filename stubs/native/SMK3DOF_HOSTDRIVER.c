@@ -4,7 +4,7 @@
 
 static char *copy(const char *s) { char *r = malloc(strlen(s) + 1); if (r) strcpy(r, s); return r; }
 
-int start_SMK3DOF(void) { return -1; }
+int start_SMK3DOF(void) { return -2; }  /* SocketError: no platform answers */
 void sendCommand_SMK3DOF(int command, int platform) { }
 void updateMotionParameters_SMK3DOF(int opt, int type, float speed, float acc, int platform) { }
 void updateMotion_SMK3DOF(float fp, float lp, float x, float y, float z) { }
@@ -18,7 +18,7 @@ int getMotionType_SMK3DOF(int platform) { return 0; }
 float getRumbleFreq_SMK3DOF(int platform) { return 0.0f; }
 float getRumbleIntensity_SMK3DOF(int platform) { return 0.0f; }
 int getRumbleMode_SMK3DOF(int platform) { return 0; }
-int getStatus_SMK3DOF(int platform) { return -1; }
+int getStatus_SMK3DOF(int platform) { return 0; }
 int getOptimizationType_SMK3DOF(int platform) { return 0; }
 int close_SMK3DOF(void) { return 0; }
 char *getLastCommError_SMK3DOF(void) { return copy("SMK3DOF: no platform connected"); }

@@ -4,10 +4,10 @@
 
 static char *copy(const char *s) { char *r = malloc(strlen(s) + 1); if (r) strcpy(r, s); return r; }
 
-int start_SMKBabel(void) { return -1; }
-int start_SMKBabel2(const char *base, const char *def, const char *local) { return -1; }
+int start_SMKBabel(void) { return -2; }  /* SocketError: no board answers */
+int start_SMKBabel2(const char *base, const char *def, const char *local) { return -2; }
 int close_SMKBabel(void) { return 0; }
-int getStatus_SMKBabel(void) { return -1; }
+int getStatus_SMKBabel(void) { return 0; }
 char *getLastCommError_SMKBabel(void) { return copy("SMKBABEL: no device connected"); }
 float getValue_SMKBabel(const char *signal) { return 0.0f; }
 int setValue_SMKBabel(const char *signal, float value) { return 0; }
@@ -16,7 +16,7 @@ float getAIValueForCalibration_SMKBabel(const char *signal) { return 0.0f; }
 int setModuleParameter_SMKBabel(int index, int value) { return 0; }
 /* declared twice in C#: (name) and (name, a, b); the extra float registers are ignored. */
 int setCalibration_SMKBabel(const char *signal, float a, float b) { return -1; }
-int FFB_getStatus(void) { return -1; }
+int FFB_getStatus(void) { return 0; }
 void FFB_setStrongness(float v) { }
 void FFB_setSpeed(float v) { }
 void FFB_setActive(int v) { }
