@@ -1,4 +1,4 @@
-// Stand-in for Unity's Instantiate: a deep clone of a GameObject hierarchy by reflection, with references inside it remapped to the clones.
+// Stand-in for Unity's Instantiate: a reflection clone of a hierarchy with inner references remapped; serialized fields (stand-ins': all but [NonSerialized]) copied, arrays, lists and [Serializable] classes deep, other objects shared.
 #pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
@@ -94,8 +94,7 @@ namespace UnityEngine
                 try { return Activator.CreateInstance(t, true); } catch (Exception) { }
             }
             var o = RuntimeHelpers.GetUninitializedObject(t);
-            if (o is Object uo) Object.live.Add(uo);
-            return o;
+            return o is Object uo ? Object.Track(uo) : o;
         }
 
         static void Try(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
@@ -110,7 +109,7 @@ namespace UnityEngine
                 {
                     bool all = t.Assembly == stubs;
                     foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (all || IsSerialized(fi)) list.Add(fi);
+                        if (all ? !fi.IsNotSerialized : IsSerialized(fi)) list.Add(fi);
                 }
                 return fieldCache[type] = list.ToArray();
             }
