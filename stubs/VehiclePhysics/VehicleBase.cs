@@ -1,0 +1,192 @@
+// Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages, simulates nothing.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace VehiclePhysics
+{
+    public static class InputData
+    {
+        public const int Steer = 0, Throttle = 1, Brake = 2, Handbrake = 3, Clutch = 4, ManualGear = 5, AutomaticGear = 6, Gear = 6, GearShift = 7, Retarder = 8, Key = 9;
+    }
+
+    public static class VehicleData
+    {
+        public const int Speed = 0, EngineRpm = 1, EngineStalled = 2, EngineWorking = 3, EngineStarting = 4, EngineLimiter = 5, EngineLoad = 6, EngineTorque = 7, EnginePower = 8,
+            EngineFuelRate = 9, ClutchTorque = 10, ClutchLock = 11, GearboxGear = 12, GearboxMode = 13, GearboxShifting = 14, RetarderTorque = 15, TransmissionRpm = 16,
+            AbsEngaged = 17, TcsEngaged = 18, EscEngaged = 19, AsrEngaged = 20, AidedSteer = 21, SteerInput = 22, BrakePressure = 24, IgnitionState = 25;
+    }
+
+    public static class RawData
+    {
+        public const int OverrideGear = 0, OverrideGearMode = 1;
+    }
+
+    public class DataBus
+    {
+        public const int ChannelSize = 64;
+        public const int ChannelCount = 8;
+        public readonly int[][] bus = new int[ChannelCount][];
+        public DataBus() { for (int i = 0; i < ChannelCount; i++) bus[i] = new int[ChannelSize]; }
+        public int[] Get(int channel) => bus[channel];
+        public int Get(int channel, int index) => Get(channel)[index];
+        public void Set(int channel, int index, int value) { Get(channel)[index] = value; }
+    }
+
+    public abstract class VehicleBase : MonoBehaviour
+    {
+        public enum WheelPos { Default, Left, Right }
+        public enum VehicleSleepCriteria { Disabled, Relaxed, Normal, Strict }
+
+        public class WheelState
+        {
+            public VPWheelCollider wheelCol;
+            public Wheel wheel;
+            public WheelHit hit;
+            public GroundMaterial groundMaterial;
+            public bool steerable, grounded;
+            public float steerAngle, contactDepth, suspensionCompression, suspensionLoad, contactAngle, contactSpeed, damperForce, lastContactDepth;
+            public float angularVelocity, reactionTorque, combinedTireSlip, driveTorque, brakeTorque, normalizedLoad;
+            public Vector3 wheelVelocity, surfaceForce;
+            public Vector2 localWheelVelocity, localSurfaceForce, externalTireForce, tireForce, tireSlip, lastTireForce;
+            public string wheelColName => wheelCol != null ? wheelCol.name : "?";
+        }
+
+        public VehicleSleepCriteria vehicleSleepCriteria = VehicleSleepCriteria.Normal;
+        public bool disableContactProcessing, paused;
+        public float wheelSleepVelocity = 0.2f;
+
+        public readonly DataBus data = new DataBus();
+        public WheelState[] wheelState { get; private set; } = new WheelState[0];
+        public Wheel[] wheels { get; private set; } = new Wheel[0];
+        public int wheelCount => wheels.Length;
+        public bool initialized { get; private set; }
+        public float speed { get; protected set; }
+        public Rigidbody cachedRigidbody { get; private set; }
+        public Transform cachedTransform => transform;
+        public Vector3 centerOfMass => cachedRigidbody != null ? cachedRigidbody.centerOfMass : Vector3.zero;
+        public Vector3 localImpactVelocity { get; protected set; }
+        public Vector3 localAcceleration { get; protected set; }
+        public Vector3 localImpactPosition { get; protected set; }
+        public Collider lastImpactedCollider { get; protected set; }
+        public Collider lastContactedCollider { get; protected set; }
+        public event Action onImpact;
+        public event Action onRawCollision;
+
+        private void OnEnable()
+        {
+            if (!initialized)
+            {
+                cachedRigidbody = GetComponent<Rigidbody>();
+                OnInitialize();
+                initialized = true;
+                foreach (VehicleBehaviour b in GetComponentsInChildren<VehicleBehaviour>()) b.AttachTo(this);
+            }
+            OnEnableVehicle();
+        }
+
+        private void OnDisable() { if (initialized) OnDisableVehicle(); }
+
+        private void FixedUpdate()
+        {
+            if (!initialized) return;
+            if (cachedRigidbody != null) speed = Vector3.Dot(cachedRigidbody.velocity, transform.forward);
+            DoUpdateBlocks();
+            DoUpdateData();
+        }
+
+        protected virtual void OnInitialize() { }
+        protected virtual void OnEnableVehicle() { }
+        protected virtual void OnDisableVehicle() { }
+        protected virtual void DoUpdateBlocks() { }
+        protected virtual void DoUpdateData() { data.Set(1, VehicleData.Speed, (int)(speed * 1000f)); }
+
+        protected void SetNumberOfWheels(int count)
+        {
+            wheels = new Wheel[count];
+            wheelState = new WheelState[count];
+            for (int i = 0; i < count; i++) { wheels[i] = new Wheel(); wheelState[i] = new WheelState { wheel = wheels[i] }; }
+        }
+
+        protected void ConfigureWheelData(WheelState ws, Wheel wheel, VPWheelCollider wheelCol, bool steerable = false)
+        {
+            ws.wheelCol = wheelCol;
+            ws.steerable = steerable;
+            if (wheelCol != null) { wheel.radius = wheelCol.radius; wheel.mass = wheelCol.mass; wheel.wheelColName = wheelCol.name; }
+        }
+
+        public virtual object GetInternalObject(Type type) => null;
+        public virtual int GetAxleCount() => wheels.Length / 2;
+        public virtual int GetWheelsInAxle(int axle) => axle >= 0 && axle < GetAxleCount() ? 2 : 0;
+        public virtual int GetWheelIndex(int axle, WheelPos position = WheelPos.Default)
+        {
+            int i = axle * 2 + (position == WheelPos.Right ? 1 : 0);
+            return axle >= 0 && i < wheels.Length ? i : -1;
+        }
+        public virtual bool IsEngineWorking() => data.Get(1, VehicleData.EngineWorking) != 0;
+
+        public Vector3 GetWheelLocalPosition(VPWheelCollider wheelCol) => wheelCol == null ? Vector3.zero : transform.InverseTransformPoint(wheelCol.transform.position);
+        public TireFriction GetWheelTireFriction(int wheelIndex) => wheels[wheelIndex].tireFriction;
+        public void SetWheelTireFriction(int wheelIndex, TireFriction tireFriction) { wheels[wheelIndex].tireFriction = tireFriction; }
+        public float GetWheelRadius(int wheelIndex) => wheels[wheelIndex].radius;
+        public void SetWheelRadius(int wheelIndex, float radius) { wheels[wheelIndex].radius = radius; }
+        public void AddWheelBrakeTorque(int wheelIndex, float torque) { wheels[wheelIndex].AddBrakeTorque(torque); }
+        public void NotifyCollidersChanged() { }
+        public void Reposition(Vector3 position, Quaternion rotation)
+        {
+            transform.position = position;
+            transform.rotation = rotation;
+            if (cachedRigidbody != null) { cachedRigidbody.velocity = Vector3.zero; cachedRigidbody.angularVelocity = Vector3.zero; }
+        }
+    }
+
+    public abstract class PlatformVehicleBase : VehicleBase
+    {
+        [Serializable] public class Axle { public VPWheelCollider leftWheel, rightWheel, uniqueWheel; public Steering.SteeringMode steeringMode; public Brakes.BrakeCircuit brakeCircuit; }
+        public Axle[] axles = new Axle[0];
+        protected virtual void OnDeserialized() { }
+        protected void InitializeAxles(TireFriction tireFriction, Steering steering, Brakes brakes)
+        {
+            SetNumberOfWheels(axles.Length * 2);
+            for (int i = 0; i < axles.Length; i++)
+            {
+                bool steerable = axles[i].steeringMode != Steering.SteeringMode.Disabled;
+                ConfigureWheelData(wheelState[i * 2], wheels[i * 2], axles[i].leftWheel ?? axles[i].uniqueWheel, steerable);
+                ConfigureWheelData(wheelState[i * 2 + 1], wheels[i * 2 + 1], axles[i].rightWheel ?? axles[i].uniqueWheel, steerable);
+                wheels[i * 2].tireFriction = wheels[i * 2 + 1].tireFriction = tireFriction;
+            }
+        }
+    }
+
+    public abstract class VehicleBehaviour : MonoBehaviour
+    {
+        private bool vehicleOn;
+        public VehicleBase vehicle { get; private set; }
+
+        internal void AttachTo(VehicleBase v)
+        {
+            if (vehicle == null) vehicle = v;
+            if (isActiveAndEnabled) EnableVehicle();
+        }
+
+        private void EnableVehicle() { if (!vehicleOn) { vehicleOn = true; OnEnableVehicle(); } }
+
+        private void OnEnable()
+        {
+            if (vehicle == null) { VehicleBase v = GetComponentInParent<VehicleBase>(); if (v != null && v.initialized) vehicle = v; }
+            if (vehicle != null) EnableVehicle();
+        }
+
+        private void OnDisable() { if (vehicleOn) { vehicleOn = false; OnDisableVehicle(); } }
+        private void Update() { if (vehicleOn) { UpdateVehicleInput(); UpdateVehicle(); } }
+        private void FixedUpdate() { if (vehicleOn) FixedUpdateVehicle(); }
+
+        public virtual int GetUpdateOrder() => 0;
+        public virtual void OnEnableVehicle() { }
+        public virtual void OnDisableVehicle() { }
+        public virtual void UpdateVehicleInput() { }
+        public virtual void UpdateVehicle() { }
+        public virtual void FixedUpdateVehicle() { }
+        protected void DebugLogWarning(string message) { Debug.LogWarning(GetType().Name + ": " + message); }
+    }
+}
