@@ -171,10 +171,11 @@ namespace VehiclePhysics
 
         private void EnableVehicle() { if (!vehicleOn) { vehicleOn = true; OnEnableVehicle(); } }
 
+        // The vehicle is found when the behaviour is enabled; its vehicle messages start once the vehicle is initialized.
         private void OnEnable()
         {
-            if (vehicle == null) { VehicleBase v = GetComponentInParent<VehicleBase>(); if (v != null && v.initialized) vehicle = v; }
-            if (vehicle != null) EnableVehicle();
+            if (vehicle == null) vehicle = GetComponentInParent<VehicleBase>();
+            if (vehicle != null && vehicle.initialized) EnableVehicle();
         }
 
         private void OnDisable() { if (vehicleOn) { vehicleOn = false; OnDisableVehicle(); } }
