@@ -205,16 +205,3 @@ namespace VehiclePhysics
         public abstract void RecordData();
     }
 }
-
-public static class LayerMaskExtensions
-{
-    public static LayerMask NamesToMask(params string[] names)
-    {
-        int mask = 0;
-        foreach (string n in names) { int l = LayerMask.NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-        return mask;
-    }
-    public static LayerMask Everything() => ~0;
-    public static bool IsLayerInLayerMask(this LayerMask mask, int layer) => (mask.value & (1 << layer)) != 0;
-    public static bool IsLayerInLayerMask(int mask, int layer) => (mask & (1 << layer)) != 0;
-}
