@@ -1,0 +1,69 @@
+using System.Linq;
+using MojoSharp;
+using MojoSharp.Compilator;
+using MojoSharp.Machine;
+using MojoSharp.Parseator.Report;
+using UnityEngine;
+using Xunit;
+
+namespace Simulator.Tests
+{
+    public class MojoSharpTests
+    {
+        private static MojoManager StartMachine(out VirtualMachine vm)
+        {
+            FrameLoop.Reset();
+            MojoManager manager = new GameObject("TrainingManager").AddComponent<MojoManager>();
+            vm = new VirtualMachine();
+            vm.Init();
+            return manager;
+        }
+
+        [Fact]
+        public void ScriptRunsOnTheMachineAndSetsItsGlobals()
+        {
+            MojoManager manager = StartMachine(out VirtualMachine vm);
+            string script = "global result\nglobal label\nvar x = 4\n" +
+                            "if (x.get * 2 > 7 && !false) x = x.get + 10 endif\n" +
+                            "if (x.get < 0) x = 0 endif\n" +
+                            "result = Operations.Clamp(x.get - 1, 0, 12)\n" +
+                            "label = Operations.Concatenate(\"lap \", x.get == 14)";
+
+            vm.RunUnthreaded(new Compiler().Compile(script));
+
+            Assert.Equal(12f, float.Parse(manager.Context.Variables.Get("result")));
+            Assert.Equal("lap True", manager.Context.Variables.Get("label"));
+        }
+
+        [Fact]
+        public void GlobalsKeepTheirValueAcrossScriptsAndLocalsDoNot()
+        {
+            MojoManager manager = StartMachine(out VirtualMachine vm);
+            vm.RunUnthreaded(new Compiler().Compile("global laps\nlaps = 2"));
+            vm.RunUnthreaded(new Compiler().Compile("global laps\nvar laps2 = laps.get\nlaps = laps2.get + 1"));
+
+            Assert.Equal(3f, float.Parse(manager.Context.Variables.Get("laps")));
+            Assert.False(manager.Context.Variables.Contains("laps2"));
+        }
+
+        [Fact]
+        public void ReportGivesTheUndeclaredVariablesAndTheFailingLine()
+        {
+            ParseReport undeclared = ParseReporter.Report("var x = 1\nx = y.get\nz = 2");
+            Assert.True(undeclared.CodeReport.Success);
+            Assert.Equal(new[] { "Line 2: y", "Line 3: z" }, undeclared.CodeReport.UndeclaredVariables.Select(v => v.ToString()));
+
+            ParseReport broken = ParseReporter.Report("var x = 1\nx = (3 +\nx = 2");
+            Assert.False(broken.CodeReport.Success);
+            ParseError error = Assert.Single(broken.GetAllErrors());
+            Assert.Equal(2, error.ErrorLine);
+            Assert.Contains("[*Error*]", error.ErrorText);
+        }
+
+        [Fact]
+        public void UnknownClassMethodIsASyntaxError()
+        {
+            Assert.False(ParseReporter.Report("Operations.NoSuchMethod(1)").CodeReport.Success);
+        }
+    }
+}
