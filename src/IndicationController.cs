@@ -5,6 +5,7 @@ using SimpleUI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using TrainingManager;
 
 /// <summary>
 /// Options panel for an indication, which can stand vertical above the floor or lie flat, and is

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using CodeControl;
 using MojoSharp.SmartObjects;
 using TellaDor.Configuration;
 using TellaDor.Gameplay.Loading;
@@ -18,7 +17,6 @@ using TellaDor.SimulatorModes;
 using UnityEngine;
 using UserSession;
 using Zenject;
-using EventTracker = CodeControl.EventTracker;
 using Object = UnityEngine.Object;
 
 namespace RouteCreator

@@ -19,7 +19,6 @@ using TrainingManager.Utils;
 using TrainingManager.UI;
 using TellaDor.Scripting;
 using UnityEngine.Video;
-using ProgressBar = CodeControl.ProgressBar;
 using DG.Tweening;
 using DigitalRuby.RainMaker;
 

@@ -7,6 +7,7 @@ using System;
 using UnityEngine.EventSystems;
 using TellaDor.Services.TrainingManager;
 using System.Linq;
+using TrainingManager;
 
 namespace TellaDor.HUD
 {
