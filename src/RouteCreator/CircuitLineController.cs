@@ -360,7 +360,7 @@ namespace RouteCreator
             circuitLineNode.DistancePanelInstantiate();
         }
 
-        public void InitializeCircuitLineNode(Vector3 pos,int nodeId, int routeId, TmCircuitLineNode.Settings serializedNode)
+        public void InitializeCircuitLineNode(Vector3 pos,int nodeId, int routeId, Settings serializedNode)
         {
             if (!EditionStatus) return;
 

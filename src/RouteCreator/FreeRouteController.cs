@@ -7,15 +7,10 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using MojoSharp.SmartObjects;
 using TellaDor.Configuration;
-using TellaDor.Gameplay.Loading;
-using TellaDor.Gameplay.UserEvents;
-using TellaDor.JsonMetrics.Common_metrics;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
-using TellaDor.SimulationObjects;
 using TellaDor.SimulatorModes;
 using UnityEngine;
-using UserSession;
 using Zenject;
 using Object = UnityEngine.Object;
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace RouteCreator
@@ -6,7 +7,7 @@ namespace RouteCreator
     /// Same path arrays as ICustomArrayProvidable but without node settings, for callers that need
     /// only the paths.
     /// </summary>
-    public interface ICustomArrayProvidable<T>
+    public interface ICustomArrayProvidable<T> : IEnumerable<T>
     {
         Transform[] ControlPath { get; }
         Transform[] LineRendererPath { get; }
