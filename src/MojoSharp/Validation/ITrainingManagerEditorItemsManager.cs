@@ -1,13 +1,11 @@
 namespace MojoSharp.Validation
 {
     /// <summary>
-    /// Editor manager of one kind of exercise item (T), keyed by K, working on the exercise given
-    /// to Init.
+    /// Editor manager of one kind of exercise item (T), keyed by K, working on the exercise it was
+    /// initialised with.
     /// </summary>
     public interface ITrainingManagerEditorItemsManager<T, K>
     {
-        void Init(TellaDor.ExerciseTemplate et);
-
         /// <summary>
         /// Stores the item in the exercise.
         /// </summary>
