@@ -5,7 +5,6 @@ using MojoSharp.Validation;
 using MojoSharp.Parseator.Validation;
 using MojoSharp.Parseator;
 using TrainingManager;
-using MojoSharp.VariableStore;
 using MojoSharp.Parseator.Report;
 using MojoSharp.IO;
 using MojoSharp;

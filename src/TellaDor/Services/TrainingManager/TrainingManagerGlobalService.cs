@@ -78,8 +78,8 @@ namespace TellaDor.Services.TrainingManager
         {
             ExerciseTemplateDB ExerciseDB = ExerciseTemplateDB.LoadExerciseTemplateFile(path, true);
             // The template key is the file name after the last backslash with ".tm" removed; for
-            // example C:\ex\yard.tm gives "yard". Only backslash separators are handled.
-            string key = path.Split(new char[] { '\\' }).Last().Replace(".tm", string.Empty);
+            // example C:\ex\yard.tm or /ex/yard.tm gives "yard".
+            string key = path.Split(new char[] { '\\', '/' }).Last().Replace(".tm", string.Empty);
             var ExerciseFile = ExerciseDB.GetTemplate(key);
 
             ContextService.CurrentExerciseConfiguration = new ExerciseConfiguration(ExerciseFile);
