@@ -1,4 +1,4 @@
-using MojoSharp.utils;
+using RouteCreator;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.IO;
 using System.Linq;
+using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -1,4 +1,5 @@
 using System.Collections;
+using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;

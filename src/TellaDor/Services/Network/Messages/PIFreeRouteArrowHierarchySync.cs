@@ -1,7 +1,6 @@
 using TellaDor.Services.Network;
 using UnityEngine;
 using UnityEngine.Networking;
-using VehicleDynamics.Networking;
 using Zenject;
 using RouteCreator;
 
