@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    using IVehicleReliant = VehicleDynamics.ComponentBasedModel.IVehicleReliant;
 
     /// <summary>
     /// Keeps per-door open and close-failed flags in step with the door objects, and holds the

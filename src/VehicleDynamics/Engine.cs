@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace VehicleDynamics
 {
-    using IVehiclePhysicsReliant = VehicleDynamics.ComponentBasedModel.IVehiclePhysicsReliant;
 
     public class Engine : IEngine, IVehiclePhysicsReliant, IInternalObjectReliant
     {

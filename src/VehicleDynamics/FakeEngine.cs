@@ -3,7 +3,6 @@ using VehiclePhysics.Specialized;
 
 namespace VehicleDynamics
 {
-    using IVehicleReliant = VehicleDynamics.ComponentBasedModel.IVehicleReliant;
 
     /// <summary>
     /// Engine for tracked vehicles: no torque, power or load; rpm follows track input.

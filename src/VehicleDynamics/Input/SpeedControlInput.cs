@@ -1,3 +1,4 @@
+using Rewired;
 using TellaDor.Services;
 using System;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using Rewired;
 using System;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using Rewired;
 using TellaDor.Services;
 
 namespace VehicleDynamics.Input
