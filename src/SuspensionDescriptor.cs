@@ -1,6 +1,6 @@
 using UnityEngine;
 using Zenject;
-using VehiclePhysics.VehicleBase;
+using static VehiclePhysics.VehicleBase;
 using VehicleDynamics;
 
 /// <summary>

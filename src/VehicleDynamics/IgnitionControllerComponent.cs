@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.Controller.Common;
 
 namespace VehicleDynamics
 {

@@ -2,7 +2,6 @@ using TellaDor.Services;
 using UnityEngine;
 using VehiclePhysics;
 using VehicleDynamics;
-using VehicleDynamics.AudioSystem;
 using VehicleDynamics.Sensor;
 using VehicleDynamics.Breakdown;
 using Zenject;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VehiclePhysics;
-using VehicleDynamics.AudioSystem;
 
 namespace VehicleDynamics {
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.IO;
 using UnityEngine;
-using VehicleSettings;
 using Zenject;
 using VPTwoWheelController = VehiclePhysics.VPTwoWheelController;
 using IOrchestrator = TellaDor.Services.IOrchestrator;

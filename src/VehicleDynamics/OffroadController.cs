@@ -1,4 +1,3 @@
-using Simulator.Constants;
 using TellaDor.Services.SceneryService;
 using TellaDor.Configuration;
 using TellaDor.Vehicles;

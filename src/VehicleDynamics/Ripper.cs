@@ -1,4 +1,3 @@
-using Simulator.API.Vehicles;
 using UnityEngine;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;

@@ -1,5 +1,3 @@
-using Simulator.Constants;
-using Simulator.API.Vehicles;
 using TellaDor.Vehicles;
 using System;
 using UnityEngine;

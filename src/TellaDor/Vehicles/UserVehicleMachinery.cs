@@ -1,7 +1,5 @@
-using DataPersistence;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
-using Globals = vHUB.Globals;
 using UnityEngine;
 using VehicleDynamics;
 using VehicleFactory;

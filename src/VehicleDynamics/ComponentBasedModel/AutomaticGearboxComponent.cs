@@ -1,7 +1,7 @@
 using UnityEngine;
 using VehiclePhysics;
 using VehicleDynamics.Components;
-using VehiclePhysics.Gearbox;
+using static VehiclePhysics.Gearbox;
 
 namespace VehicleDynamics.ComponentBasedModel
 {

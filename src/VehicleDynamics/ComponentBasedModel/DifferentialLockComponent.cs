@@ -4,7 +4,6 @@ namespace VehicleDynamics.ComponentBasedModel
     using UnityEngine;    
     using Zenject;
     using System;
-    using TellaDor.Localization;
     using VehicleDynamics;
 
     /// <summary>

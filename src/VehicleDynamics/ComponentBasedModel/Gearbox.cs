@@ -1,6 +1,5 @@
 namespace VehicleDynamics.ComponentBasedModel
 {
-    using TellaDor.Localization;
     using UnityEngine;    
     using Zenject;
     using System;

@@ -1,7 +1,5 @@
 namespace VehicleDynamics.ComponentBasedModel
 {
-    using Game_Scripts.Game.VehicleDynamics.Mechanics;
-    using TellaDor.Localization;
     using UnityEngine;
     using Zenject;
     using VehicleDynamics;

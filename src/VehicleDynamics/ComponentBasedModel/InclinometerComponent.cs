@@ -1,12 +1,10 @@
 namespace VehicleDynamics.ComponentBasedModel
 {
-    using TellaDor.Localization;
     using UnityEngine;
     using Zenject;
     using VehicleDynamics;
     using VehicleDynamics.Components;
     using NorvoVia;
-    using TellaDor.Events;
 
     /// <summary>
     /// Computes longitudinal slope and grade from wheel contact points, and roll and pitch from the

@@ -2,7 +2,6 @@ namespace VehicleDynamics.ComponentBasedModel
 {
     using System.Collections;
     using Input;
-    using TellaDor.Localization;
     using UnityEngine;
     using Zenject;
     using System;

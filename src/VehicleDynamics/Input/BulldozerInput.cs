@@ -1,7 +1,6 @@
 using UnityEngine;
 using Rewired;
-using VehiclePhysics.Gearbox;
-using VehiclePhysics.ODBII;
+using static VehiclePhysics.Gearbox;
 
 namespace VehicleDynamics.Input
 {

@@ -3,7 +3,6 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.Interior;
 using Zenject;
 
 namespace VehicleDynamics.Input

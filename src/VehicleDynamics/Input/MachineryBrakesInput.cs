@@ -1,9 +1,8 @@
 namespace VehicleDynamics.Input
 {
-    using CommonUtils;
     using System;
     using UnityEngine;
-    using VehiclePhysics.Gearbox;
+    using static VehiclePhysics.Gearbox;
 
     /// <summary>
     /// When the pedal is released on a stopped vehicle, applies a full brake that is also flagged

@@ -2,7 +2,6 @@ using Rewired;
 using TellaDor.Services;
 using System;
 using UnityEngine;
-using VehicleDynamics.Interiors;
 
 namespace VehicleDynamics.Input
 {

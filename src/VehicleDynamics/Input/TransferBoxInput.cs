@@ -1,6 +1,5 @@
 using Rewired;
 using TellaDor.Services;
-using VehicleDynamics.Interiors.Transfer;
 
 namespace VehicleDynamics.Input
 {

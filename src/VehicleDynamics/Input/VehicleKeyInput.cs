@@ -1,5 +1,4 @@
 using Rewired;
-using VehicleDynamics.Interiors;
 using TellaDor.Services;
 using System;
 

@@ -1,5 +1,4 @@
 using Rewired;
-using RoboticArm;
 using TellaDor.Services;
 using VehiclePhysics;
 
