@@ -12,4 +12,20 @@ public static class LayerMaskExtensions
     {
         return (layerMask.value & (1 << layer)) != 0;
     }
+
+    /// <summary>
+    /// A mask with every layer set.
+    /// </summary>
+    public static LayerMask Everything()
+    {
+        return ~0;
+    }
+
+    /// <summary>
+    /// A mask with the layers of the given names set; unknown names add nothing.
+    /// </summary>
+    public static LayerMask NamesToMask(params string[] layerNames)
+    {
+        return LayerMask.GetMask(layerNames);
+    }
 }

@@ -37,7 +37,7 @@ public class TriangleSolver
     /// <summary>
     /// Picks which side of AB point C lies on. Mathf.Sign(0) is 1.
     /// </summary>
-    public TriangleSolver(int sign)
+    public TriangleSolver(int sign = 1)
     {
         this.sign = Mathf.Sign(sign);
     }

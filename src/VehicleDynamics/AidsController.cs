@@ -121,6 +121,18 @@ namespace VehicleDynamics
 		/// Must run before any other member is used, because every aid field is null until then.
 		/// The cast throws if the vehicle is not a VPVehicleController.
 		/// </summary>
+		/// <summary>
+		/// Enabled and active are both set from the same flag of the parsed settings.
+		/// </summary>
+		public void ApplyParsedSettings(VehicleFactory.ParsedSettings parsedSettings){
+			SetAbsEnabled(parsedSettings.abs);
+			SetAbsActive(parsedSettings.abs);
+			SetAsrEnabled(parsedSettings.asr);
+			SetAsrActive(parsedSettings.asr);
+			SetEspEnabled(parsedSettings.esp);
+			SetEspActive(parsedSettings.esp);
+		}
+
 		public void SetVehiclePhysics(VehiclePhysics.VehicleBase v)
 		{
 			vehicleController = (VPVehicleController) v;

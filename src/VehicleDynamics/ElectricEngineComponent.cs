@@ -54,6 +54,22 @@ namespace VehicleDynamics
             return _vehicleBase.data.Get(idChannel, idValue);
         }
 
+        /// <summary>
+        /// An electric motor burns no fuel: the rate is 0 and the fuel controls have nothing to act on.
+        /// </summary>
+        public float GetEngineFuelRate()
+        {
+            return 0f;
+        }
+
+        public void BlockFuelFlow(bool isBlocked)
+        {
+        }
+
+        public void SetFuelRatio(float ratio)
+        {
+        }
+
         public void GetInternalObject()
         {
             electricMotor = (ElectricMotor)_vehicleBase.GetInternalObject(typeof(ElectricMotor));

@@ -157,7 +157,7 @@ namespace VehicleDynamics
 
             // Only Drive and Reverse are held back by isBlocked. Neutral and any other mode are
             // always allowed.
-            if(newMode == (int)GearboxAutomaticGear.Drive || newMode == (int)GearboxAutomaticGear.Reverse)
+            if(newMode == (int)GearboxAutomaticGear.D || newMode == (int)GearboxAutomaticGear.R)
             {
                 if (isBlocked) return false;
             }

@@ -68,7 +68,7 @@ namespace VehicleDynamics
                             tracks.SetBlocked(this, enable); // prevents tracks movement
                             excavator.SetBlocked(this, enable); // prevents excavator movement
                         }
-                        else if (vehicleLockType == ExcavatorSettings.IgnitionLockType.LockIgnition)
+                        else if (vehicleLockType == ExcavatorSettings.IgnitionLockType.NoIgnition)
                         {
                             ignitionController.SetBlocked(this, enable); // prevents engine start
                         }

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace VehicleDynamics
 {
 
-    public class ExcavatorPriorityModes : IExcavatorPriorityModes
+    public class ExcavatorPriorityModes : IExcavatorPriorityModes, IVehicleReliant
     {
 
         private IExcavator excavator;

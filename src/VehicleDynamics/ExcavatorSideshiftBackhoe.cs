@@ -7,7 +7,7 @@ namespace VehicleDynamics
     /// Backhoe that forwards joint inputs to ExcavatorControl; the speed-rate setters are empty, so
     /// rates come only from ExcavatorControl.
     /// </summary>
-    public class ExcavatorSideshiftBackhoe : Excavator, IExcavatorSideshiftBackhoe
+    public class ExcavatorSideshiftBackhoe : Excavator, IExcavatorSideshiftBackhoe, IVehicleReliant
     {
 
         private bool _aguilonMode;

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using VehiclePhysics;
 using TellaDor.Services;
+using EnvironmentService = TellaDor.Services.EnvironmentService;
 
 namespace VehicleDynamics
 {

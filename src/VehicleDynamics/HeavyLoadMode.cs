@@ -3,7 +3,7 @@ using UnityEngine;
 namespace VehicleDynamics
 {
 
-    public class HeavyLoadMode : IHeavyLoadMode
+    public class HeavyLoadMode : IHeavyLoadMode, IVehicleReliant
     {
 
         public bool IsActive { get; private set; }

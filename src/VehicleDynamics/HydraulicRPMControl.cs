@@ -4,7 +4,7 @@ using VehiclePhysics.Specialized;
 
 namespace VehicleDynamics
 {
-    public class HydraulicRPMControl : IHydraulicRPMControl
+    public class HydraulicRPMControl : IHydraulicRPMControl, IVehiclePhysicsReliant, IVehicleReliant, IInternalObjectReliant
     {
         /// <summary>
         /// acceleratorLockValue starts at 1, so a lock with no value given would hold full

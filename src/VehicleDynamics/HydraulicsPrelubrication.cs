@@ -3,7 +3,7 @@ using UnityEngine;
 namespace VehicleDynamics
 {
 
-    public class HydraulicsPrelubrication : MonoBehaviour, IHydraulicsPrelubrication
+    public class HydraulicsPrelubrication : MonoBehaviour, IHydraulicsPrelubrication, IVehicleReliant
     {
         private IIgnitionControllerWithBlocker ignitionController;
         private IEngine engine;

@@ -8,7 +8,7 @@ namespace VehicleDynamics
    /// Single-flag ignition controller that maps key position, block state and engine rpm to the
    /// status published on the vehicle bus.
    /// </summary>
-   public class IgnitionController : IIgnitionController, IInternalObjectReliant
+   public class IgnitionController : IIgnitionController, IInternalObjectReliant, IVehicleReliant
    {
       private VehicleBase vehicleBase;
       private float rpmThreshold;

@@ -7,7 +7,7 @@ namespace VehicleDynamics
    /// Ignition for vehicles with no engine model. Status comes from a three-state machine, and the
    /// bus gets the key state.
    /// </summary>
-   public class IgnitionWithoutEngine : IIgnitionController
+   public class IgnitionWithoutEngine : IIgnitionController, IVehicleReliant
    {
       private readonly IgnitionStateMachine ignitionStateMachine;
       private IgnitionState keyStatus;

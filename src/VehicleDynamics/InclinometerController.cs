@@ -9,7 +9,7 @@ namespace VehicleDynamics
     /// Derives slope and grade from the front and rear wheel contact points, and reports roll and
     /// pitch together with their maximums.
     /// </summary>
-    public class InclinometerController : MonoBehaviour, IInclinometer
+    public class InclinometerController : MonoBehaviour, IInclinometer, IVehiclePhysicsReliant
     {
         private IVehicleService _vehicleService;
         private bool _initialized;

@@ -7,7 +7,7 @@ namespace VehicleDynamics
     /// Sends grader inputs through fixed custom channel slots: 0 articulation, 1 auto-center, 2
     /// lean, 3 and 5 lift cylinders, 7 drawbar, 8 circle, 9 tip, 10 side shift.
     /// </summary>
-    public class Motograder : IMotograder
+    public class Motograder : IMotograder, IVehiclePhysicsReliant
     {
         private MotorGraderControl _motorGraderControl;
         private MotorGraderVisualElements _motorGraderVisualElements;

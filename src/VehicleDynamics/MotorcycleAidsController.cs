@@ -114,6 +114,30 @@ namespace VehicleDynamics
 		
 		public bool IsEspEngaged{ get { return false; } }
 
+		// No differential lock and no stability control on a motorcycle: these requests do nothing.
+		public void SetDifferentialLockActive(bool active){
+		}
+
+		public void SetEspActive(bool active){
+		}
+
+		public void SetEspEnabled(bool enabled){
+		}
+
+		public bool ToggleEsp(){
+			return false;
+		}
+
+		/// <summary>
+		/// Enabled and active are both set from the same flag; the ESP flag has nothing to act on.
+		/// </summary>
+		public void ApplyParsedSettings(VehicleFactory.ParsedSettings parsedSettings){
+			SetAbsEnabled(parsedSettings.abs);
+			SetAbsActive(parsedSettings.abs);
+			SetAsrEnabled(parsedSettings.asr);
+			SetAsrActive(parsedSettings.asr);
+		}
+
 
     }
 }

@@ -12,7 +12,7 @@ namespace VehicleDynamics
                                                  TellaDor.Services.IInitializeInScene
     {
         [SerializeField]
-        FilenameExtension.Settings fileSettings = null;
+        FilenameExtension.Settings fileSettings = default;
 
         public FilenameExtension filenameExtension;
         IVehicleService vehicleService;

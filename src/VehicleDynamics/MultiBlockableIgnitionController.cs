@@ -9,7 +9,7 @@ namespace VehicleDynamics
    /// Multi-blocker ignition controller. The block state can change only while the engine is not
    /// running.
    /// </summary>
-   public class MultiBlockableIgnitionController : IIgnitionControllerWithBlocker
+   public class MultiBlockableIgnitionController : IIgnitionControllerWithBlocker, IVehicleReliant
    {
       private VehicleBase vehicleBase;
       private float rpmThreshold;

@@ -37,7 +37,7 @@ namespace VehicleDynamics
             {
                 fuelRate = workingFuelRate;
             }
-            else if (ignitionController.Status == IgnitionState.Accessory || ignitionController.Status == IgnitionState.Ignite)
+            else if (ignitionController.Status == IgnitionState.On || ignitionController.Status == IgnitionState.Ignite)
             {
                 fuelRate = accesoryFuelRate;
             }

@@ -129,6 +129,18 @@ namespace VehicleDynamics
 		private bool _isAbsBlocked;
 		private bool _activeStateBackup = true;
 
+		/// <summary>
+		/// Enabled and active are both set from the same flag of the parsed settings.
+		/// </summary>
+		public void ApplyParsedSettings(VehicleFactory.ParsedSettings parsedSettings){
+			SetAbsEnabled(parsedSettings.abs);
+			SetAbsActive(parsedSettings.abs);
+			SetAsrEnabled(parsedSettings.asr);
+			SetAsrActive(parsedSettings.asr);
+			SetEspEnabled(parsedSettings.esp);
+			SetEspActive(parsedSettings.esp);
+		}
+
 		public void SetVehiclePhysics(VehiclePhysics.VehicleBase v)
 		{
 			// The cast throws if the vehicle is not a VPVehicleController.

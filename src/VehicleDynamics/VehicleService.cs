@@ -385,7 +385,7 @@ namespace VehicleDynamics
 			{
 				if (OnServiceFailed != null)
 				{
-					OnServiceFailed(this, LoadingErrorCode.Error_Code_19,
+					OnServiceFailed(this, ErrorCodes.GROUP_SERVICES,
 						1,
 						string.Format("Service {0} has been instanced twice", ServiceName));
 				}

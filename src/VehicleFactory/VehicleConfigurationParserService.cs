@@ -9,7 +9,6 @@ using TellaDor.Exceptions;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 
-using gameEvents;
 
 using static VehicleMeshDescriptor;
 using VehiclePhysics;
@@ -372,6 +371,19 @@ namespace VehicleFactory
                     }
                 }
             }
+
+            return defaultValue;
+        }
+
+        /// <summary>
+        /// The reverse of ParseKeyInArrayAndReturnIndexInOtherArray: finds the value in equivalent
+        /// and returns the option at the same index, or defaultValue when it is not there.
+        /// </summary>
+        private string ParseKeyInArrayAndReturnLoadPositionValueInString<T>(T currentValue, string[] options, IList<T> equivalent, string defaultValue)
+        {
+            int index = equivalent.IndexOf(currentValue);
+            if (index >= 0 && index < options.Length)
+                return options[index];
 
             return defaultValue;
         }

@@ -64,7 +64,7 @@ namespace TellaDor.Vehicles {
         /// The order matters: Setup supplies the factory and settings that Instantiate reads, and
         /// the behaviours are instantiated only after the hierarchy exists.
         /// </summary>
-        public virtual void Initialize(Transform transform, VehicleFactory.VehicleFactory myFactory, BaseUserVehicle frontUserVehicle, VehicleFactory.VehicleFactory frontFactory, BaseUserVehicle motorVehicle) {
+        public virtual void Initialize(Transform transform, VehicleFactory.VehicleFactory myFactory, BaseUserVehicle frontUserVehicle = null, VehicleFactory.VehicleFactory frontFactory = null, BaseUserVehicle motorVehicle = null) {
             Setup(transform, myFactory);
             Initialize();
             InstantiateInBehaviours(transform, myFactory, frontUserVehicle, frontFactory);

@@ -14,7 +14,7 @@ namespace TellaDor.Vehicles
         /// </summary>
         public virtual int Order => 0;
 
-        public virtual void Instantiate(Transform parent, VehicleFactory.VehicleFactory vehicleFactory, VehicleFactory.BaseUserVehicle frontUserVehicle, VehicleFactory.VehicleFactory frontFactory)
+        public virtual void Instantiate(Transform parent, VehicleFactory.VehicleFactory vehicleFactory, BaseUserVehicle frontUserVehicle, VehicleFactory.VehicleFactory frontFactory)
         {
 
         }

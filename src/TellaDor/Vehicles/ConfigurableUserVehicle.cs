@@ -5,6 +5,8 @@ using VehicleDynamics.Breakdown;
 using VehicleDynamics.ComponentBasedModel;
 using VehicleFactory;
 using VehiclePhysics;
+using Engine = VehiclePhysics.Engine;
+using Gearbox = VehiclePhysics.Gearbox;
 
 namespace TellaDor.Vehicles {
     /// <summary>

@@ -23,7 +23,7 @@ namespace TellaDor.Vehicles
         /// Solves the triangle formed by two fixed-length arms hinged at the bellcrank axis and the
         /// bucket axis, and points both arms at the shared joint.
         /// </summary>
-        protected void UpdateBellcrank(MachineryDescriptor.Bellcrank bellcrank, TriangleSolver triangleSolver, Vector3 up, float bellcrankRotationCorrector)
+        protected void UpdateBellcrank(MachineryDescriptor.Bellcrank bellcrank, TriangleSolver triangleSolver, Vector3 up, float bellcrankRotationCorrector = 1f)
         {
             var cylinderRoot = bellcrank.axis.position;
             var cylinderLength = bellcrank.bellcrankLength;

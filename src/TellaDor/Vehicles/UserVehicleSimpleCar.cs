@@ -3,6 +3,7 @@ using UnityEngine;
 using VehicleDynamics;
 using VehicleFactory;
 using VehiclePhysics;
+using Engine = VehiclePhysics.Engine;
 using Perception;
 
 

@@ -142,7 +142,7 @@ namespace TellaDor.Vehicles
         {
             // Repositions the joint before the body.
             joint.Reposition();
-            Dynamics.Reposition(position, rotation);
+            dynamics.Reposition(position, rotation);
         }
 
         protected override void ApplyParsedSettings()

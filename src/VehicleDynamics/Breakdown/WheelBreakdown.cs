@@ -33,7 +33,7 @@ namespace VehicleDynamics.Breakdown{
         }
 
 
-        protected int GetWheelIndex(int axleIndex, WheelPosition wheelPosition)
+        protected int GetWheelIndex(int axleIndex, WheelPosition wheelPosition = WheelPosition.Default)
         {
             int wheelIndex = vehicleBase.GetWheelIndex(axleIndex, wheelPosition.Translate2VehicleBaseWheelPos());
             return wheelIndex;

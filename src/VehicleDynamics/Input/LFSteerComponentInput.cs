@@ -56,10 +56,10 @@ namespace VehicleDynamics.Input
 			// Unless the wheel-direction mode is set, the WheelMode switch chooses the mode once
 			// at load: not held gives Only360 and held gives Only180. Later changes to the switch
 			// are ignored.
-			if (_forkLiftMode != LateralForkliftWheelMode.WheelDirectionMode)
+			if (_forkLiftMode != LateralForkliftWheelMode.Mode_Standard)
 			{
 				_mode360 = !inputService.GetButton(WheelMode);
-				_forkLiftMode = _mode360 ? LateralForkliftWheelMode.Only360 : LateralForkliftWheelMode.Only180;
+				_forkLiftMode = _mode360 ? LateralForkliftWheelMode.Mode_360 : LateralForkliftWheelMode.Mode_180;
 			}
 
 			component.WheelMode = _forkLiftMode;
@@ -70,7 +70,7 @@ namespace VehicleDynamics.Input
 			if (!isReady)
 				return;
 
-			if (_forkLiftMode == LateralForkliftWheelMode.WheelDirectionMode)
+			if (_forkLiftMode == LateralForkliftWheelMode.Mode_Standard)
 			{
 				Update_WheelMode();
 				return;

@@ -1,5 +1,6 @@
 namespace VehicleDynamics.Sensor {
     using UnityEngine;
+    using VehiclePhysics;
     using NorvoVia;
 
     [System.Serializable]
