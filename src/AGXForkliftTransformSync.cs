@@ -64,12 +64,12 @@ public class AGXForkliftTransformSync : TransformSync
             // Destroyed parts are skipped, but their index is kept so the rest still line up.
             if (ObjectUtil.IsNotNull(transformsToSync[i].transform))
             {
-                CallCmdSendTransform(i, SelectPosition(i, transformsToSync[i]), SelectRotation(i, transformsToSync[i]));
+                CmdSendTransform(i, SelectPosition(i, transformsToSync[i]), SelectRotation(i, transformsToSync[i]));
             }
         }
 
         // Always sent, even if every part was skipped, so the stream for this timestamp is closed.
-        CallCmdFinishStream(timeStamp, spawn);
+        CmdFinishStream(timeStamp, spawn);
     }
 
     protected override void DefaultConfiguration()

@@ -57,8 +57,8 @@ namespace VehicleDynamics
 
 		private void GetMaxPowerEngineSpeed()
 		{
-			Engine.EngineSpecs specs = new Engine.EngineSpecs();
-			(vehicle.GetInternalObject(typeof(Engine)) as Engine).GetEngineSpecifications(ref specs);
+			VehiclePhysics.Engine.EngineSpecs specs = new VehiclePhysics.Engine.EngineSpecs();
+			(vehicle.GetInternalObject(typeof(VehiclePhysics.Engine)) as VehiclePhysics.Engine).GetEngineSpecifications(ref specs);
 
 			// Converts rpm to rad/s: 2π/60 ≈ 0.1047.
 			maxPowerEngineSpeed = specs.maxPowerRpm * 0.10471976f;

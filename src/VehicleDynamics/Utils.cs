@@ -57,7 +57,7 @@ namespace VehicleDynamics {
 		/// rpm.
 		/// </summary>
 		public static float GetMaxRpm(VehicleBase vehicle, float defaultValue){
-			var engine = (Engine) vehicle.GetInternalObject(typeof(Engine));
+			var engine = (VehiclePhysics.Engine) vehicle.GetInternalObject(typeof(VehiclePhysics.Engine));
 			if(engine != null){
 				return engine.settings.rpmLimiter ? engine.settings.rpmLimiterMax : engine.settings.maxRpm;
 			}
@@ -65,7 +65,7 @@ namespace VehicleDynamics {
 		}
 		
 		public static float GetIdleRpm(VehicleBase vehicle, float defaultValue){
-			var engine = (Engine) vehicle.GetInternalObject(typeof(Engine));
+			var engine = (VehiclePhysics.Engine) vehicle.GetInternalObject(typeof(VehiclePhysics.Engine));
 			if(engine != null){
 				return engine.settings.idleRpm;
 			}
@@ -77,7 +77,7 @@ namespace VehicleDynamics {
 		/// bias gives 400.
 		/// </summary>
 		public static float GetMinRpm(VehicleBase vehicle, float defaultValue){
-			var engine = (Engine) vehicle.GetInternalObject(typeof(Engine));
+			var engine = (VehiclePhysics.Engine) vehicle.GetInternalObject(typeof(VehiclePhysics.Engine));
 			if(engine != null){
 				return engine.settings.idleRpm * engine.settings.stallBias;
 			}
