@@ -1,7 +1,7 @@
+using Rewired;
 using TellaDor.Services;
 using System;
 using UnityEngine;
-using VehicleDynamics.Interiors;
 
 namespace VehicleDynamics.Input
 {
