@@ -1,6 +1,5 @@
 using Perception.Stimulus;
 using UnityEngine;
-using ZenComponents;
 
 namespace Perception.Awareness
 {
