@@ -3,7 +3,6 @@ using System.IO;
 using Leap.Unity;
 using MojoSharp.IO;
 using MojoSharp.Parseator.Report;
-using MojoSharp.utils;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 using TMPro;

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using TellaDor.Localization;
 using UnityEngine;
 using Zenject;
 

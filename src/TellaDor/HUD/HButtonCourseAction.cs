@@ -1,6 +1,5 @@
 using HutongGames.PlayMaker;
 using TellaDor;
-using TellaDor.Localization;
 using TellaDor.Services;
 using Zenject;
 using UnityEngine;

@@ -1,14 +1,11 @@
 using HutongGames.PlayMaker;
 using TellaDor.Configuration;
 using static TellaDor.Exercises;
-using TellaDor.Localization;
 using TellaDor.Services;
-using TellaDor.TellaDorCom.Service;
 using Zenject;
 using UnityEngine;
 using System;
 using TMPro;
-using TellaDor.Session;
 
 namespace TellaDor.HUD
 {

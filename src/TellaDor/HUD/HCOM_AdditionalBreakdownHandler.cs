@@ -1,5 +1,4 @@
 using Breakdown = VehicleDynamics.Breakdown;
-using TellaDor.Data;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

@@ -1,5 +1,4 @@
 using Breakdown = VehicleDynamics.Breakdown;
-using Tayx.Graphy.Utils;
 using UnityEngine;
 
 namespace TellaDor.HUD

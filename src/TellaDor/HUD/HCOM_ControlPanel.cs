@@ -1,6 +1,5 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
-using TellaDor.SimulatorProject;
 using Zenject;
 
 namespace TellaDor.HUD

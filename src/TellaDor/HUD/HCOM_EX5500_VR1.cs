@@ -1,4 +1,3 @@
-using Rewired.Integration.LeapMotionVR;
 using TellaDor.Services.VR;
 using UnityEngine;
 

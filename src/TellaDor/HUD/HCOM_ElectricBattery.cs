@@ -1,6 +1,5 @@
 #region
 
-using TellaDor.Databus;
 using UnityEngine;
 using VehicleDatabase;
 

@@ -2,7 +2,6 @@ using TellaDor.Services;
 using TellaDor.Simulator.Flow;
 using UnityEngine;
 using VehicleDynamics.Components;
-using VehicleDynamics.Instructions;
 
 namespace TellaDor.HUD
 {

@@ -1,6 +1,4 @@
-using TellaDor.Database;
 using TellaDor.Services;
-using TellaDor.Utils;
 using System;
 using System.Globalization;
 using UnityEngine;

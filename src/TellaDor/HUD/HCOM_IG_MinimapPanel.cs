@@ -2,7 +2,6 @@ using Obi;
 using TellaDor.HUD;
 using TellaDor.Services;
 using UnityEngine;
-using VF.Activity;
 using Zenject;
 
 namespace TellaDor.HUD

@@ -1,6 +1,4 @@
 using System;
-using MojoSharp.DataBinding;
-using MojoSharp.Helpers;
 using MojoSharp.SmartObjects;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,4 @@
-using TellaDor.Database;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.GUIService;
-using TellaDor.Utils;
 using UnityEngine;
 using UnityEngine.U2D;
 using Zenject;

@@ -1,5 +1,4 @@
 namespace TellaDor.HUD {
-	using TellaDor.Hardware;
 	using TellaDor.Services;
 	using System.Collections;
 	using UnityEngine;

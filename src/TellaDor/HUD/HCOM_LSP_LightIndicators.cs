@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TellaDor.HUD;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils.Coroutines;
 using VehicleDynamics;
 using Zenject;
 

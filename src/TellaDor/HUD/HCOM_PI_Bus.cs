@@ -3,7 +3,6 @@ using TellaDor.Services.Passengers;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using VF.Activity;
 using VehicleDynamics;
 using Zenject;
 

@@ -3,7 +3,6 @@ using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using VF.Activity;
 using Zenject;
 
 namespace TellaDor.HUD

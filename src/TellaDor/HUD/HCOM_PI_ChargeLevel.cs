@@ -4,7 +4,6 @@ using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using VF.Activity;
 using VehicleDynamics;
 using Zenject;
 

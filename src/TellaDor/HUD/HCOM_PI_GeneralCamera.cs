@@ -1,5 +1,4 @@
 using TellaDor.Services;
-using TellaDor.Utilities.Enum;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using TellaDor.OdinSerializer;
-using TellaDor.Serialization;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine;

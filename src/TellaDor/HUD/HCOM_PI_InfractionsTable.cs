@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zenject;
 using TellaDor.SimulatorModes;
-using TellaDor.Serialization;
 using TellaDor.Services.Infraction;
 
 namespace TellaDor.HUD

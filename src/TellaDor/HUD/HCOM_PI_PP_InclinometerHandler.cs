@@ -1,4 +1,3 @@
-using Rewired.Utils;
 using TellaDor.HUD;
 using TellaDor.Services.Telemetry;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
-using TellaDor.Services.IO;
 using TellaDor.Services.Network.Messages;
 using System.Globalization;
 using System.Linq;

@@ -1,6 +1,5 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
-using TellaDor.Services.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

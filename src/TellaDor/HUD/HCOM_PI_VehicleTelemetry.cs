@@ -1,14 +1,11 @@
 using UnityEngine;
 using TellaDor.Services;
-using TellaDor.Enums.Tutorial;
 using Zenject;
 using UnityEngine.UI;
 using TellaDor.Services.Telemetry;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;
 using TellaDor.SimulatorModes;
-using VehiclePhysics.GearboxExt;
-using TPV.Signal;
 using System;
 using VehicleDynamics;
 using TellaDor.Services.Replay;

@@ -2,7 +2,6 @@ using UnityEngine;
 using TellaDor.Services;
 using Zenject;
 using UnityEngine.UI;
-using VFW;
 using System.Windows.Forms;
 using TellaDor.Configuration;
 using TellaDor.SimulatorModes;

@@ -1,8 +1,5 @@
-using Invert.RenteRia;
 using UnityEngine;
 using UnityEngine.UI;
-using TellaDor.Services.GridInflatorService;
-using Invert.GeneratorUtils;
 using TellaDor.Services;
 using Zenject;
 using TellaDor.Services.EnvironmentService;

@@ -1,7 +1,5 @@
 using Infraction = TellaDor.Services.Infraction;
-using DynamicIntro;
 using TellaDor.Configuration;
-using TellaDor.Languages;
 using TellaDor.Services;
 using TellaDor.ZMS;
 using System.Collections.Generic;

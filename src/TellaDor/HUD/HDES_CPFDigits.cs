@@ -1,4 +1,3 @@
-using TellaDor.Screens;
 using Sirenix.OdinInspector;
 using System.ComponentModel;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using Battlehub.RTHandles;
 
 namespace TellaDor.HUD {
 		/// <summary>

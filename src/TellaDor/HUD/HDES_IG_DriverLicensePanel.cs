@@ -1,5 +1,3 @@
-using TellaDor.GameWork.External;
-using TellaDor.Gameplay.Scripts.Scoring;
 using System.Collections.Generic;
 using TMPro;
 using Zenject;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Windows.Forms;
 using UnityEngine.UI;
-using Battlehub.RTHandles;
 namespace TellaDor.HUD {
 		/// <summary>
 		/// One label showing the message between stages.

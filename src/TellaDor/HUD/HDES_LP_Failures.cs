@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Serialization;
-using Battlehub.RTHandles;
 namespace TellaDor.HUD {
 		/// <summary>
 		/// One Image per failure or warning lamp on the loader panel.

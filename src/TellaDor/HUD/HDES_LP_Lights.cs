@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Serialization;
-using Battlehub.RTHandles;
 
 namespace TellaDor.HUD {
 		/// <summary>

@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Battlehub.RTHandles;
 
 namespace TellaDor.HUD {
 		/// <summary>

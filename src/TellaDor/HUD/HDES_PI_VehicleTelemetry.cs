@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Serialization;
-using Battlehub.RTHandles;
 using DG.Tweening;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Battlehub.RTHandles;
 namespace TellaDor.HUD {
 		/// <summary>
 		/// Buttons for each road condition modifier; the two GameObjects are the category title and

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Battlehub.RTHandles;
 
 namespace TellaDor.HUD {
 		/// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Battlehub.RTHandles;
 namespace TellaDor.HUD {
 		/// <summary>
 		/// Session header fields shown during a replay, plus the button that leaves it.

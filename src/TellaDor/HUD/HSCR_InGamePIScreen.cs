@@ -1,6 +1,5 @@
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.CAROUSEL;
 using Zenject;
 
 namespace TellaDor.HUD

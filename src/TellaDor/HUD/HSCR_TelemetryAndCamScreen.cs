@@ -1,4 +1,3 @@
-using NSProSimulator.Scripting;
 using VehicleDynamics;
 using Zenject;
 

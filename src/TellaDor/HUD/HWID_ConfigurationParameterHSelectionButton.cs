@@ -1,8 +1,6 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
-using TellaDor.UI;
-using UI.Controllers.ButtonModel;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Zenject;

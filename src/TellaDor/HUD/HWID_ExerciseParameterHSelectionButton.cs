@@ -1,6 +1,5 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
-using UI.Controllers.ButtonModel;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Zenject;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static ApplicationMenus;
-using static TellaDor.Physics.Statics;
 
 namespace TellaDor.HUD {
     /// <summary>

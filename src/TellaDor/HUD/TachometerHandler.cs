@@ -3,11 +3,9 @@ using Zenject;
 
 using TellaDor.Configuration;
 using TellaDor.SimulatorModes;
-using TellaDor.Services.DataBus;
 using TellaDor.Services.Telemetry;
 using System;
 using TellaDor.Services;
-using TellaDor.Services.DriverTarget;
 
 namespace TellaDor.HUD
 {

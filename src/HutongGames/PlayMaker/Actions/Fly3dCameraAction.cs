@@ -1,3 +1,4 @@
+using GLOBALDEFINES;
 using HutongGames.PlayMaker;
 using TellaDor.Services;
 

@@ -2,7 +2,6 @@ using HutongGames.PlayMaker;
 using TellaDor.Services;
 using TellaDor.Services.Passengers;
 using Zenject;
-using ObjectUtil = TellaDor.ObjectUtil;
 
 namespace TellaDor.PlayMaker.Actions
 {

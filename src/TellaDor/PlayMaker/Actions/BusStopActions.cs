@@ -1,9 +1,7 @@
 using HutongGames.PlayMaker;
 using TellaDor.Services;
-using TellaDor.Services.Stations;
 using UnityEngine;
 using Zenject;
-using ObjectUtil = TellaDor.ObjectUtil;
 
 namespace TellaDor.PlayMaker.Actions
 {

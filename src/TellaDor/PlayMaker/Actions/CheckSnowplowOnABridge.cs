@@ -2,7 +2,6 @@ using HutongGames.PlayMaker;
 using Perception;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
-using Tools.Attributes;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

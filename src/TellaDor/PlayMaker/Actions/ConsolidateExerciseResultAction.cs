@@ -1,7 +1,5 @@
 using HutongGames.PlayMaker;
-using Mojo.Data;
 using MojoSharp.Context;
-using TellaDor.Data;
 using TellaDor.EventLog;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;

@@ -1,7 +1,6 @@
 #region Namespaces
 
 using HutongGames.PlayMaker;
-using SpeedMeterAssembly;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

@@ -8,7 +8,6 @@ using TellaDor.Services.Interop;
 using TellaDor.HUD;
 using TellaDor.Services.TrainingManager;
 using Zenject;
-using TellaDor.Services.Migration.TrainingManagerSerialize;
 
 #pragma warning disable 0649
 namespace TellaDor.PlayMaker.Actions
