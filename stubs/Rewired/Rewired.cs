@@ -44,6 +44,7 @@ namespace Rewired
             public IList<InputLayout> KeyboardLayouts { get; } = new List<InputLayout> { new InputLayout(0, "Default") };
             public IList<InputLayout> CustomControllerLayouts { get; } = new List<InputLayout> { new InputLayout(0, "Default") };
             public InputAction GetAction(int id) => Actions.FirstOrDefault(a => a.id == id);
+            public InputAction GetAction(string name) => Actions.FirstOrDefault(a => a.name == name);
             public int GetKeyboardLayoutId(string name) => LayoutId(KeyboardLayouts, name);
             public int GetCustomControllerLayoutId(string name) => LayoutId(CustomControllerLayouts, name);
             internal int CategoryId(string name) { InputMapCategory c = MapCategories.FirstOrDefault(x => x.name == name); return c == null ? -1 : c.id; }
@@ -155,6 +156,9 @@ namespace Rewired
         public Player(int id, string name) { this.id = id; this.name = name; }
 
         public bool GetButton(int actionId) => false;
+        public bool GetButtonDown(int actionId) => false;
+        public bool GetButtonUp(int actionId) => false;
+        public bool GetAnyButton() => false;
         public float GetAxis(int actionId) => 0f;
 
         public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, int actionId) { }
