@@ -38,6 +38,8 @@ namespace Player
         public static void Start(string dataPath)
         {
             Application.dataPath = dataPath;
+            // The configuration under data/ is plain XML, as the project keeps it: read it as the editor's play mode does.
+            Application.isEditor = true;
             Application.streamingAssetsPath = Path.Combine(dataPath, "StreamingAssets");
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "simulator-player");
             Directory.CreateDirectory(Application.persistentDataPath);

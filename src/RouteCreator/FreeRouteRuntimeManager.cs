@@ -40,7 +40,7 @@ namespace RouteCreator
         /// ordering must match _freeRoutesList, because DistanceToUserVehicleSettings sizes those
         /// arrays from _freeRoutesList.Count and then reads _freeRoutes[i].
         /// </summary>
-        public OrderedDictionary<string, FreeRouteController> _freeRoutes = new OrderedDictionary<string, FreeRouteController>();
+        public CommonGenius.Collections.OrderedDictionary<string, FreeRouteController> _freeRoutes = new CommonGenius.Collections.OrderedDictionary<string, FreeRouteController>();
 
         [SerializeField]
         private bool _startFreeRoutes = false;

@@ -21,7 +21,8 @@ namespace UnityEngine
         public static string temporaryCachePath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-cache");
         public static string consoleLogPath { get; set; } = "";
         public static void SetDataPath(string path) { dataPath = path; }
-        public static bool isEditor => false;
+        // False in a build; the player sets it when it plays from the project's plain configuration files, as the editor does.
+        public static bool isEditor { get; set; }
         public static bool isPlaying => true;
         public static bool isBatchMode => true;
         public static bool isFocused => true;
