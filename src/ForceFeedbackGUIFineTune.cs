@@ -3,7 +3,6 @@ using VehicleDynamics.Sensor;
 using Zenject;
 using UnityEngine;
 using TellaDor.Services;
-using TellaDor.CommandsSystem;
 
 /// <summary>
 /// On-screen panel that edits force feedback filter values live on the main vehicle's sensor

@@ -109,7 +109,7 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
         }
         if (SimMode.IsReplayMode()) 
         {
-            Configuration.TryGetValue("Product_ReplayPluginsInitializationList", out var plugins);
+            Configuration.TryGetValue("Product_ReplayPluginsInitializationList", out string plugins);
             // FillTypes returns null only when the configuration key is absent, and only then does
             // the built-in replay list apply.
             return FillTypes(plugins) ?? Services.Orchestrator.Plugins.OrchestratorPluginsConfigurations.ReplayConfiguration;
@@ -119,7 +119,7 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
             return Services.Orchestrator.Plugins.OrchestratorPluginsConfigurations.TrainingManagerConfiguration;
         }
 
-        Configuration.TryGetValue("Product_ScenePluginsInitializationList", out var pluginList);
+        Configuration.TryGetValue("Product_ScenePluginsInitializationList", out string pluginList);
         return FillTypes(pluginList) ?? Services.Orchestrator.Plugins.OrchestratorPluginsConfigurations.SimulationConfiguration;
     }
 
@@ -173,22 +173,22 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
 
         if (SimMode.IsReplayMode())
         {
-            Configuration.TryGetValue("Product_ReplayInitializationList", out var servicesForReplay);
+            Configuration.TryGetValue("Product_ReplayInitializationList", out string servicesForReplay);
             result = FillTypes(servicesForReplay) ?? ServicesInitializationList.ReplaySceneInitializationOrder;
         }
         else if (SimMode.IsInstructorMode())
         {
-            Configuration.TryGetValue("Product_NetworkInitializationList", out var servicesForNetwork);
+            Configuration.TryGetValue("Product_NetworkInitializationList", out string servicesForNetwork);
             result = FillTypes(servicesForNetwork) ?? ServicesInitializationList.NetworkSceneInitializationOrder;
         }
         else if (SimMode.IsTrainingManagerMode())
         {
-            Configuration.TryGetValue("Product_TrainingManagerInitializationList", out var servicesForTrainingManager);
+            Configuration.TryGetValue("Product_TrainingManagerInitializationList", out string servicesForTrainingManager);
             result = FillTypes(servicesForTrainingManager) ?? ServicesInitializationList.TrainingManagerInitializationOrder;
         }
         else
         {
-            Configuration.TryGetValue("Product_SceneInitializationList", out var servicesForScene);
+            Configuration.TryGetValue("Product_SceneInitializationList", out string servicesForScene);
             result = FillTypes(servicesForScene) ?? ServicesInitializationList.SceneInitializationOrder;
         }
 

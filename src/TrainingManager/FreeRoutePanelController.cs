@@ -113,10 +113,10 @@ namespace TrainingManager
             UpdateEntityDropdownOptions(_underEditionRoute.character.type);
 
             string productFile;
-            configuration.TryGetValue<string>("Configuration_TMBaseProduct", out productFile);
+            configuration.TryGetValue("Configuration_TMBaseProduct", out productFile);
 
             string countryFile;
-            configuration.TryGetValue<string>("Configuration_Country", out countryFile);
+            configuration.TryGetValue("Configuration_Country", out countryFile);
 
             IProductConfig module = ProductModelFromFile.Load(productFile, countryFile);
             Param param;

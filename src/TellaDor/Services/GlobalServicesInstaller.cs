@@ -1,6 +1,5 @@
 namespace TellaDor.Services
 {
-    using TellaDor.Commands;
     using TellaDor.Configuration;
     using UnityEngine;
 

@@ -1,4 +1,3 @@
-using TellaDor.Config;
 using TellaDor.Vehicles;
 using VehicleDynamics;
 using Zenject;
