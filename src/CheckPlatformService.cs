@@ -27,7 +27,7 @@ public class CheckPlatformService : IPlatformService
     {
 		get
         {
-			return JALTALOR3DOFHandler.Init3DOFCode;
+			return SMK3DOFHandler.Init3DOFCode;
         }
     }
 

@@ -26,32 +26,32 @@ public class ForceFeedbackService : IForceFeedbackService
 	public void SetFBBActive(bool active)
 	{
         // The native calls take ints, so true is passed as 1 and false as 0.
-        JALTALORBabel.FFB_setActive(Convert.ToInt32(active));
+        SMKBabel.FFB_setActive(Convert.ToInt32(active));
 	}
 
 	public void SetFBBLock(bool locked)
 	{
-        JALTALORBabel.FFB_setLock(Convert.ToInt32(locked));
+        SMKBabel.FFB_setLock(Convert.ToInt32(locked));
     }
 	
 	public void SetVehicleStarted(bool started)
 	{
-        JALTALORBabel.FFB_setVehicleStarted(Convert.ToInt32(started));
+        SMKBabel.FFB_setVehicleStarted(Convert.ToInt32(started));
     }
 	
 	public void UpdateFBBWheel(float leftPressure, float rightPressure, float wheelType)
 	{
-        JALTALORBabel.FFB_updateWheelParameters(leftPressure, rightPressure, wheelType);
+        SMKBabel.FFB_updateWheelParameters(leftPressure, rightPressure, wheelType);
     }
    
 	public void UpdateRoad(float friction, float rugosity)
 	{
-        JALTALORBabel.FFB_updateRoadParameters(friction, rugosity);
+        SMKBabel.FFB_updateRoadParameters(friction, rugosity);
     }
 
 	public void UpdateFBBDynamic(float speed, float leftLateralForce, float leftShock, float rightLateralForce, float rightShock)
 	{
-        JALTALORBabel.FFB_updateDynamicParameters(speed, leftLateralForce, leftShock, rightLateralForce, rightShock);
+        SMKBabel.FFB_updateDynamicParameters(speed, leftLateralForce, leftShock, rightLateralForce, rightShock);
     }
     
 	public void SetWheelVibration(float intensity)

@@ -1,5 +1,6 @@
 using TellaDor.Services;
 using TellaDor.Exceptions;
+using SMKDefinitions;
 using System;
 using UnityEngine;
 using Zenject;
@@ -69,7 +70,7 @@ public class GlobalOutputInstaller : JALTALORMonoInstaller
 			}			
 
 			//Try initialize 3dof
-			if (JALTALOR3DOFHandler.Initialize3DOF ()) 
+			if (SMK3DOFHandler.Initialize3DOF ()) 
 			{
 				Install3DOFOutput ();
 			}

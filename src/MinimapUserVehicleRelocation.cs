@@ -1,7 +1,5 @@
-using TellaDor.Development;
 using TellaDor.Services;
 using Zenject;
-using TellaDor.Event.Priority;
 using TellaDor.HUD;
 using UnityEngine;
 using VehicleDynamics;
@@ -211,7 +209,7 @@ public class MinimapUserVehicleRelocation : MonoBehaviour
     private bool IsAPedestrianLane(TSLaneInfo lane)
     {
         TSLaneInfo.VehicleType b = lane.vehicleType;
-        TSLaneInfo.VehicleType a = TSLaneInfo.VehicleType.Pedestrian;
+        TSLaneInfo.VehicleType a = TSLaneInfo.VehicleType.Pedestrians;
         // vehicleType is a flag set, so any lane that allows pedestrians is skipped, even if
         // vehicles share it.
         return (a & b) > 0;

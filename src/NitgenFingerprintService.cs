@@ -4,6 +4,7 @@ using System.IO;
 using TellaDor.Services;
 using UnityEngine;
 using Zenject;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Zenject service form of the fingerprint reader: Tick polls for the reader's exit on the main

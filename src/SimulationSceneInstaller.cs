@@ -6,7 +6,6 @@ using Zenject;
 using TellaDor;
 using Services = TellaDor.Services;
 using Signals = TellaDor.Signals;
-using EventLog = TellaDor.EventLog;
 
 /// <summary>
 /// Zenject installer for the simulation scene; what it binds depends on the current SimMode, and
@@ -109,7 +108,7 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
         }
         if (SimMode.IsReplayMode()) 
         {
-            Configuration.TryGetValue("Product_ReplayPluginsInitializationList", out var plugins);
+            Configuration.TryGetValue("Product_ReplayPluginsInitializationList", out string[] plugins);
             // FillTypes returns null only when the configuration key is absent, and only then does
             // the built-in replay list apply.
             return FillTypes(plugins) ?? Services.Orchestrator.Plugins.OrchestratorPluginsConfigurations.ReplayConfiguration;
@@ -119,7 +118,7 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
             return Services.Orchestrator.Plugins.OrchestratorPluginsConfigurations.TrainingManagerConfiguration;
         }
 
-        Configuration.TryGetValue("Product_ScenePluginsInitializationList", out var pluginList);
+        Configuration.TryGetValue("Product_ScenePluginsInitializationList", out string[] pluginList);
         return FillTypes(pluginList) ?? Services.Orchestrator.Plugins.OrchestratorPluginsConfigurations.SimulationConfiguration;
     }
 
@@ -173,23 +172,23 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
 
         if (SimMode.IsReplayMode())
         {
-            Configuration.TryGetValue("Product_ReplayInitializationList", out var servicesForReplay);
-            result = FillTypes(servicesForReplay) ?? ServicesInitializationList.ReplaySceneInitializationOrder;
+            Configuration.TryGetValue("Product_ReplayInitializationList", out string[] servicesForReplay);
+            result = FillTypes(servicesForReplay) ?? Services.ServicesInitializationList.ReplaySceneInitializationOrder;
         }
         else if (SimMode.IsInstructorMode())
         {
-            Configuration.TryGetValue("Product_NetworkInitializationList", out var servicesForNetwork);
-            result = FillTypes(servicesForNetwork) ?? ServicesInitializationList.NetworkSceneInitializationOrder;
+            Configuration.TryGetValue("Product_NetworkInitializationList", out string[] servicesForNetwork);
+            result = FillTypes(servicesForNetwork) ?? Services.ServicesInitializationList.NetworkSceneInitializationOrder;
         }
         else if (SimMode.IsTrainingManagerMode())
         {
-            Configuration.TryGetValue("Product_TrainingManagerInitializationList", out var servicesForTrainingManager);
-            result = FillTypes(servicesForTrainingManager) ?? ServicesInitializationList.TrainingManagerInitializationOrder;
+            Configuration.TryGetValue("Product_TrainingManagerInitializationList", out string[] servicesForTrainingManager);
+            result = FillTypes(servicesForTrainingManager) ?? Services.ServicesInitializationList.TrainingManagerInitializationOrder;
         }
         else
         {
-            Configuration.TryGetValue("Product_SceneInitializationList", out var servicesForScene);
-            result = FillTypes(servicesForScene) ?? ServicesInitializationList.SceneInitializationOrder;
+            Configuration.TryGetValue("Product_SceneInitializationList", out string[] servicesForScene);
+            result = FillTypes(servicesForScene) ?? Services.ServicesInitializationList.SceneInitializationOrder;
         }
 
         // With useDebugList off, the mode list is returned unchanged and settings.enabledServices
@@ -249,10 +248,10 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
             return;
         }
 
-        Container.Bind<EventLog.EventHistoryLogger>().FromComponentInNewPrefab(eventHistoryLog).AsSingle();
+        Container.Bind<TellaDor.EventLog.EventHistoryLogger>().FromComponentInNewPrefab(eventHistoryLog).AsSingle();
         // The logger is also exposed as IDisposable from the same resolved instance, so the
         // container disposes it. Nothing else is bound when installHistoryLog is false.
-        Container.Bind<IDisposable>().To<EventLog.EventHistoryLogger>().FromResolve();
+        Container.Bind<IDisposable>().To<TellaDor.EventLog.EventHistoryLogger>().FromResolve();
     }
 
     private void InstallSpawnService()
@@ -375,7 +374,7 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
 
             // Existing entries and their enabled flags are discarded each time this runs.
             enabledServices.Clear();
-            foreach (var type in ServicesInitializationList.SceneInitializationOrder)
+            foreach (var type in Services.ServicesInitializationList.SceneInitializationOrder)
             {
                 var current = new ServiceEnableInfo();
                 string full = type.ToString();

@@ -1,4 +1,3 @@
-using TellaDor.Utils;
 using System;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Xml.Serialization;
-using TellaDor.Scripts.Common.Files;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -10,6 +10,7 @@ namespace TellaDor.Configuration
 		NONE,
 		ST,
 		SC,
-		ZALNODEX
+		ZALNODEX,
+		SENAT
 	}
 }

@@ -438,6 +438,14 @@ namespace TellaDor.Services
         }
 
         /// <summary>
+        /// The launcher's check sends the same CHECK_SIM_REQUEST as the simulator's.
+        /// </summary>
+        public string WriteCheckSimLauncherRequest()
+        {
+            return WriteCheckSimRequest();
+        }
+
+        /// <summary>
         /// <para>Rescata el campo AUTHENTIFICATION_TYPE y métodos relacionados: ContextParamKeys.TYPE_ID_CARD, ContextParamKeys.TYPE_BIOMETRIC, ContextParamKeys.TYPE_BIOMETRIC_AND_ID_CARD</para>
         /// </summary>
         /// <returns></returns>

@@ -1,7 +1,6 @@
 namespace TellaDor.Services
 {
-    using TellaDor.Commands;
-    using TellaDor.Configuration;
+        using TellaDor.Configuration;
     using UnityEngine;
 
     /// <summary>

@@ -30,6 +30,7 @@ namespace TellaDor.Services
 		// send messages - clients to server
 		void ClientSendMessageToServer(NetMessageType type);
         void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message);
+        void ClientSendMessageToServer<T>(NetMessageType type, T message) where T : BaseNetMessage;
 
 		// NET ERRORS - remote notification callback
 		event System.Action<NetError> onNetError;
@@ -42,6 +43,7 @@ namespace TellaDor.Services
 		void ServerSendMessageToAll(NetMessageType type, BaseNetMessage message);
         void ServerSendMessageToOthers(NetMessageType type, BaseNetMessage message);
 		void ServerSendMessageToClient(NetworkConnection client, NetMessageType type, BaseNetMessage message);
+		void ServerSendMessageToClient<T>(NetworkConnection client, NetMessageType type, T message) where T : BaseNetMessage;
 
 	}
 }

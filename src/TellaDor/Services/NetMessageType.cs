@@ -68,6 +68,8 @@ namespace TellaDor.Services
         // The network message service's own messages.
         EXERCISE_CONFIGURATION_REQUEST = 1301,
         EXERCISE_CONFIGURATION_RESPONSE,
-        NET_ERROR
+        NET_ERROR,
+        // The instructor asks the host for the scene objects once it has loaded the scene.
+        SCENE_OBJECTS_REQUEST
     }
 }

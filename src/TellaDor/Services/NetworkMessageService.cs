@@ -139,6 +139,14 @@ namespace TellaDor.Services
         /// <summary>
         /// Without a client the message is dropped and a warning logged.
         /// </summary>
+        /// <summary>
+        /// The typed form of the call below: sends the message as its base type.
+        /// </summary>
+        public void ClientSendMessageToServer<T>(NetMessageType type, T message) where T : BaseNetMessage
+        {
+            ClientSendMessageToServer(type, (BaseNetMessage)message);
+        }
+
         public void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message)
         {
             NetworkClient client = CurrentClient();
@@ -298,6 +306,14 @@ namespace TellaDor.Services
                     conn.Send((short)type, message);
                 }
             }
+        }
+
+        /// <summary>
+        /// The typed form of the call below.
+        /// </summary>
+        public void ServerSendMessageToClient<T>(NetworkConnection client, NetMessageType type, T message) where T : BaseNetMessage
+        {
+            ServerSendMessageToClient(client, type, (BaseNetMessage)message);
         }
 
         public void ServerSendMessageToClient(NetworkConnection client, NetMessageType type, BaseNetMessage message)

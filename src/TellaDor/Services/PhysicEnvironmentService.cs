@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
 using Perception;
-using TellaDor.Assets.Scripts.Vehicles.DynamicsLogic.Component.GPSlocator;
 using TellaDor.Configuration;
-using TellaDor.Services.AsyncUpdatedScene;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.SceneryService;
-using TellaDor.Utils;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;

@@ -8,13 +8,11 @@ namespace TellaDor.Services
 {
     using TellaDor.Configuration;
     using TellaDor.HUD;
-    using TellaDor.Services.GUI;
     using static TellaDor.Services.EnvironmentService.EnvironmentInstaller.Settings;
     using VehicleFactory;
     using EnvironmentService;
     using TellaDor.SimulatorModes;
     using VehicleDynamics;
-    using Core.SimuliaConfigurationSystem;
 
     /// <summary>
     /// Drives the mirror cameras of the main vehicle. In replay mode the mirrors are found already

@@ -8,7 +8,7 @@ namespace TellaDor.Services.Interop
     internal class BeginExerciseInteropResult : InterOpResult
     {
         public BeginExerciseInteropResult() : base() { }
-        public BeginExerciseInteropResult(int returnCode, string message, bool hastointerrupt) : base(returnCode, message, hastointerrupt) { }
+        public BeginExerciseInteropResult(int returnCode, string message, bool hastointerrupt = false) : base(returnCode, message, hastointerrupt) { }
     }
 
     /// <summary>
@@ -116,7 +116,7 @@ namespace TellaDor.Services.Interop
 
     public class EndResult : InterOpResult
     {
-        public EndResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt) : base(m_ReturnCode, m_Message, m_HasToInterrupt)
+        public EndResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt = false) : base(m_ReturnCode, m_Message, m_HasToInterrupt)
         { }
 
         public EndResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt, Exception m_InnerException) : base(m_ReturnCode, m_Message, m_HasToInterrupt, m_InnerException)
@@ -126,12 +126,12 @@ namespace TellaDor.Services.Interop
     internal class ExerciseInfoInteropResult : InterOpResult
     {
         public ExerciseInfoInteropResult() : base() { }
-        public ExerciseInfoInteropResult(int returnCode, string message, bool hastointerrupt) : base(returnCode, message, hastointerrupt) { }
+        public ExerciseInfoInteropResult(int returnCode, string message, bool hastointerrupt = false) : base(returnCode, message, hastointerrupt) { }
     }
 
     public class InitialLoginInteropResult : InterOpResult, IInitialLoginInteropResult
     {
-        public InitialLoginInteropResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt) : base(m_ReturnCode, m_Message, m_HasToInterrupt)
+        public InitialLoginInteropResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt = false) : base(m_ReturnCode, m_Message, m_HasToInterrupt)
         { }
 
         public InitialLoginInteropResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt, Exception m_InnerException) : base(m_ReturnCode, m_Message, m_HasToInterrupt, m_InnerException)
@@ -155,7 +155,7 @@ namespace TellaDor.Services.Interop
         public LOGIN_CODES loginCodes;
 
         public LoginInteropResult() : base() { }
-        public LoginInteropResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt) : base(m_ReturnCode, m_Message, m_HasToInterrupt)
+        public LoginInteropResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt = false) : base(m_ReturnCode, m_Message, m_HasToInterrupt)
         { }
 
         public LoginInteropResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt, Exception m_InnerException) : base(m_ReturnCode, m_Message, m_HasToInterrupt, m_InnerException)
@@ -167,7 +167,7 @@ namespace TellaDor.Services.Interop
         public LOGIN_CODES loginCodes;
 
         public LogoutInteropResult() : base() { }
-        public LogoutInteropResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt) : base(m_ReturnCode, m_Message, m_HasToInterrupt)
+        public LogoutInteropResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt = false) : base(m_ReturnCode, m_Message, m_HasToInterrupt)
         { }
 
         public LogoutInteropResult(int m_ReturnCode, string m_Message, bool m_HasToInterrupt, Exception m_InnerException) : base(m_ReturnCode, m_Message, m_HasToInterrupt, m_InnerException)

@@ -9,7 +9,7 @@ namespace TellaDor.Services.ProductService
     /// </summary>
     [Serializable]
     [CreateAssetMenu(fileName = "CameraProductSetting.asset", menuName = "ProductData/Settings/CameraProductSetting", order = 3000)]
-    public class LogicCamerasConfigurableSetting : ConfigurableSetting
+    public class LogicCamerasConfigurableSetting : global::ConfigurableSetting
     {
         #region FIELDS
         public LogicCameraSetting SimulationCameraSetting;

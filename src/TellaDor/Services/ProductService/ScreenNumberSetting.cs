@@ -7,7 +7,7 @@ namespace TellaDor.Services.ProductService
 {
     [Serializable]
     [CreateAssetMenu(fileName = "ScreenNumberSetting.asset", menuName = "ProductData/Settings/ScreenNumberSetting", order = 3000)]
-    public class ScreenNumberSetting : ConfigurableSetting
+    public class ScreenNumberSetting : global::ConfigurableSetting
     {
         public ProductParams.TScreenNumber ScreenNumber = ProductParams.TScreenNumber.THREE;
 
@@ -15,9 +15,9 @@ namespace TellaDor.Services.ProductService
         /// When an entry of this type already exists, it is lowered to this screen count, never
         /// raised. For example, existing FOUR and this THREE gives THREE.
         /// </summary>
-        public override void Write(ref Dictionary<Type, ConfigurableSetting> configurationInfo)
+        public override void Write(ref Dictionary<Type, global::ConfigurableSetting> configurationInfo)
         {
-            if (configurationInfo.TryGetValue(this.GetType(), out ConfigurableSetting setting))
+            if (configurationInfo.TryGetValue(this.GetType(), out global::ConfigurableSetting setting))
             {
                 ScreenNumberSetting screenNumberSetting = (ScreenNumberSetting)setting;
                 if(screenNumberSetting.ScreenNumber > this.ScreenNumber)
@@ -27,7 +27,7 @@ namespace TellaDor.Services.ProductService
             }
             else
             {
-                // When no entry of this type exists, the base method runs and adds nothing.
+                // When no entry of this type exists, the base method stores this setting.
                 base.Write(ref configurationInfo);
             }
 

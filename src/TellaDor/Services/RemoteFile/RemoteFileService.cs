@@ -1,6 +1,4 @@
 using TellaDor.Configuration;
-using TellaDor.Logic.Protocolo;
-using TellaDor.Logic.Protocolo.PopUpLogic;
 using TellaDor.SimulatorModes;
 using System;
 using System.Collections.Generic;

@@ -26,7 +26,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
                 yield return CoroutineUtils.WaitForTheNextFrame();
             }
 
-            netMessageService.ClientSendMessageToServer(InGameNetworkMessageType.MSG_RequestSceneObjects);
+            netMessageService.ClientSendMessageToServer(NetMessageType.SCENE_OBJECTS_REQUEST);
 
             //This wait is necesary for update the transforms of the scene objects
             yield return CoroutineUtils.WaitForSeconds(1);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using TellaDor.HUD;
-using TellaDor.Replay;
-using TellaDor.Services.GlobalEvents;
 using TellaDor.Services.Replay;
 using Zenject;
 

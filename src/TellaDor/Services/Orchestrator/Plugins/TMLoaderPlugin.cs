@@ -49,7 +49,7 @@ public class TMLoaderPlugin : BaseOrchestratorPlugin, ITMLoaderPlugin
     /// </summary>
     private void ShowDynamicObjectsInScene()
     {
-        var objects = FindObjectsOfType<Tellador.DynamicObject.Descriptors.BaseDynamicObjectDescriptor>();
+        var objects = UnityEngine.Object.FindObjectsOfType<Tellador.DynamicObject.Descriptors.BaseDynamicObjectDescriptor>();
             
         foreach(var instancedObject in objects)
         {
@@ -77,7 +77,7 @@ public class TMLoaderPlugin : BaseOrchestratorPlugin, ITMLoaderPlugin
     /// </summary>
     private void DisableObjects()
     {
-        IEnumerable<MultiTag> multiTags = FindObjectsOfType<MultiTag>().Where(multiTag => multiTag.ContainsTag(Tags.DisabledInTM));
+        IEnumerable<MultiTag> multiTags = UnityEngine.Object.FindObjectsOfType<MultiTag>().Where(multiTag => multiTag.ContainsTag(Tags.DisabledInTM));
 
         foreach (GameObject go in multiTags.Select(multitag => multitag.gameObject))
         {
@@ -132,7 +132,7 @@ public class TMLoaderPlugin : BaseOrchestratorPlugin, ITMLoaderPlugin
     private void ShowDeformableTerrains()
     {
         // Only terrains whose own GameObject is active are switched to their native terrain.
-        foreach (var terrain in from terrain in FindObjectsOfType<TellaDor.Services.DeformableTerrains.UnityTerrainWrapper>() where terrain.gameObject.activeSelf select terrain)
+        foreach (var terrain in from terrain in UnityEngine.Object.FindObjectsOfType<TellaDor.Services.DeformableTerrains.UnityTerrainWrapper>() where terrain.gameObject.activeSelf select terrain)
         {
             terrain.ShowNativeTerrain = true;
         }
@@ -150,7 +150,7 @@ public class TMLoaderPlugin : BaseOrchestratorPlugin, ITMLoaderPlugin
         var productCountry = "";
         globalConfiguration.TryGetValue("Configuration_Country", out productCountry);
 
-        ProductModel product = ProductModelFromFile.Load(productId, productCountry);
+        IProductModel product = ProductModelFromFile.Load(productId, productCountry);
 
         return product.ProductConfigParameters;
     }
