@@ -3,7 +3,6 @@ using TellaDor;
 using TellaDor.SimulatorModes;
 using TellaDor.Services;
 using TellaDor.Exceptions;
-using SMKDefinitions;
 using System;
 using UnityEngine;
 using Zenject;

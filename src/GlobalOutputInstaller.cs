@@ -1,6 +1,5 @@
 using TellaDor.Services;
 using TellaDor.Exceptions;
-using SMKDefinitions;
 using System;
 using UnityEngine;
 using Zenject;

@@ -1,6 +1,50 @@
 namespace TellaDor.Services
 {
     /// <summary>
+    /// Group codes by the kind of failure; values come from <see cref="GROUP_TAGS"/>.
+    /// </summary>
+    public static class ErrorType
+    {
+        public const int UNITIALIZED = (int)GROUP_TAGS.SERVICES;
+        public const int Input = (int)GROUP_TAGS.INPUT;
+        public const int Babel = (int)GROUP_TAGS.BABEL_SERVICE;
+    }
+
+    /// <summary>
+    /// Group codes by the module that failed.
+    /// </summary>
+    public static class MODULE
+    {
+        public const int RearviewService = (int)GROUP_TAGS.REARVIEW;
+    }
+
+    /// <summary>
+    /// Error codes of the rear-view module.
+    /// </summary>
+    public static class ERROR
+    {
+        public const int SERVICE_ALREADY_INITIALIZED = 1;
+        public const int ADD_RETROVISOR_IN_LIST = 2;
+        public const int CONFIG_RETROVISOR_CAMERA_FAILED = 3;
+    }
+
+    /// <summary>
+    /// Group codes of the vehicle services.
+    /// </summary>
+    public static class UnityResultCode
+    {
+        public const int VEHICLE_ALREADY_EXISTS = (int)GROUP_TAGS.VEHICLE_SERVICE;
+    }
+
+    /// <summary>
+    /// Error codes of the vehicle services.
+    /// </summary>
+    public static class UnityErrors
+    {
+        public const int VEHICLE_INSTANCED_TWICE = 1;
+    }
+
+    /// <summary>
     /// Error groups the scene services and the entity factory report under (see <see cref="ErrorCodes"/>).
     /// </summary>
     public enum ExceptionTypes
@@ -24,37 +68,6 @@ namespace TellaDor.Services
     public static class ErrorSeverity
     {
         public const int FATAL = ErrorCodes.CODE_SERVICES_INSTANCED_TWICE;
-    }
-}
-
-namespace TellaDor.Services
-{
-    /// <summary>
-    /// Error group of the rearview (mirrors) service and its codes.
-    /// </summary>
-    public static class MODULE
-    {
-        public const int RearviewService = ErrorCodes.GROUP_REARVIEW;
-    }
-
-    public static class ERROR
-    {
-        public const int SERVICE_ALREADY_INITIALIZED = ErrorCodes.CODE_SERVICES_INSTANCED_TWICE;
-        public const int CONFIG_RETROVISOR_CAMERA_FAILED = ErrorCodes.CODE_REARVIEW_CONF;
-        public const int ADD_RETROVISOR_IN_LIST = ErrorCodes.CODE_REARVIEW_LIST;
-    }
-
-    /// <summary>
-    /// Error group of the vehicle service and its codes.
-    /// </summary>
-    public static class UnityResultCode
-    {
-        public const int VEHICLE_ALREADY_EXISTS = ErrorCodes.GROUP_VEHICLE_SERVICE;
-    }
-
-    public static class UnityErrors
-    {
-        public const int VEHICLE_INSTANCED_TWICE = ErrorCodes.CODE_VEHICLE_SERVICE_UNEXPECTED_ERROR;
     }
 
     /// <summary>
