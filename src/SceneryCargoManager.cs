@@ -1,7 +1,5 @@
-using GLOBALDEFINES;
 using TellaDor.Services;
 using TellaDor.Services.Network;
-using TellaDor.Services.Network.NetRoutine;
 using System;
 using System.Collections;
 using System.Collections.Generic;

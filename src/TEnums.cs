@@ -15,7 +15,9 @@ public enum UnloadZone {
     SandDumper,
     RockDumper,
     SandLoadZone,
-    RockLoadZone
+    RockLoadZone,
+    SandAndRock,
+    None
 }
 
 public enum T_Reverb {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
 using VehicleFactory;
-using TellaDor.Extensions;
 
 /// <summary>
 /// Traffic events and obstacles. Their spawn distance or difficulty comes from the current obstacle

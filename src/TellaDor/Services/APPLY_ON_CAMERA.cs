@@ -7,6 +7,11 @@ namespace TellaDor.Services
     {
         PI_CAMERA,
         PO_CAMERA,
-        BOTH
+        BOTH,
+        // The names the debug buttons use: PI and PO are the instructor's and the operator's
+        // camera; cloned in PO applies on both.
+        PI = PI_CAMERA,
+        PO = PO_CAMERA,
+        PI_CLONED_IN_PO = BOTH
     }
 }

@@ -1,17 +1,11 @@
 using System.Linq;
-using ChallengeTypes.BE.VideoPageCircle;
-using ChallengeTypes.BE.VideoPageCircle.Data;
-using PDT.API.WebServices;
 using Rewired;
-using Rewired.Utils;
 using TellaDor.Services.AWSCamera;
-using Fendato.Asset.Car;
 using UnityEngine;
 using UnityEngine.XR;
 using VehicleDynamics;
 using Zenject;
 using Perception;
-using static Logic.Log;
 
 namespace TellaDor.Services
 {
@@ -114,6 +108,38 @@ namespace TellaDor.Services
         public Transform MainCamera { get; private set; }
 
         public void ChangeToCameraAndPivot(int posCamera, PIVOT_TYPE pivotType)
+        {
+        }
+
+        public void SetCamera(PIVOT_TYPE pivotType)
+        {
+        }
+
+        public void SetCamera(PIVOT_TYPE pivotType, int position)
+        {
+        }
+
+        public void SetDrivingCamera()
+        {
+        }
+
+        public void RequestConfiguration()
+        {
+        }
+
+        /// <summary>
+        /// The debug camera has no pivots of its own to cycle through.
+        /// </summary>
+        public TellaDor.Services.AWSCamera.Pivot NextPivot(PIVOT_TYPE pType)
+        {
+            return null;
+        }
+
+        public void ChangeBehaviour(CAMERA_BEHAVIOUR behaviour, GameObject target, TellaDor.Services.AWSCamera.Pivot pivot)
+        {
+        }
+
+        public void ChangeBehaviour(ICameraBehaviourData behaviourData, GameObject target, TellaDor.Services.AWSCamera.Pivot pivot)
         {
         }
 

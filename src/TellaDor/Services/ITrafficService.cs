@@ -1,4 +1,3 @@
-using SMKEnums;
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using BridgeBinding;
-using PDT.Core.Utils;
 using TellaDor.Services.Infraction;
 using TrainingManager;
 using UnityEngine;

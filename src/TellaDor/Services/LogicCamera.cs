@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using AWS_Template.StateMachine;
 using DG.Tweening;
 using HutongGames.PlayMaker;
 using Perception;
