@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using TellaDor.Services.EnvironmentService;
-using UnityEngine;
-using VehicleDynamics;
 
 namespace TellaDor.Services
 {
@@ -74,64 +71,6 @@ namespace TellaDor.Services
             values.Clear();
             primaryBySub.Clear();
             subByPrimary.Clear();
-        }
-    }
-
-    /// <summary>
-    /// Snow on the ground for the physics environment: its height at a point comes from the
-    /// deformable surface of the scene, and is 0 where there is none.
-    /// </summary>
-    public class PhysicSnowManager : MonoBehaviour
-    {
-        private IEnvironmentComponents envComponents;
-
-        /// <summary>
-        /// Takes the scene's environment components, which hold the deformable surface.
-        /// </summary>
-        public void Init(IEnvironmentComponents envComponents)
-        {
-            this.envComponents = envComponents;
-        }
-
-        /// <summary>
-        /// Starts with the components given before, if any.
-        /// </summary>
-        public void Init()
-        {
-        }
-
-        public float GetSnowHeight(Vector3 position)
-        {
-            IDeformableSurfaceEnvironment surface = envComponents != null ? envComponents.DeformableSurfaceEnvironment : null;
-            return surface != null ? surface.GetCollisionOffset(position) : 0f;
-        }
-    }
-
-    /// <summary>
-    /// Lateral adherence of the user vehicle: bad while an icy-adherence modifier is applied,
-    /// original otherwise. The component is enabled while the adherence is bad.
-    /// </summary>
-    public class PhysicAdherenceManager : MonoBehaviour
-    {
-        private IVehicleService vehicleService;
-
-        public bool IsBadAdherence { get; private set; }
-
-        public void Init(IVehicleService vehicleService)
-        {
-            this.vehicleService = vehicleService;
-        }
-
-        public void BadAdherence()
-        {
-            IsBadAdherence = true;
-            enabled = true;
-        }
-
-        public void OriginalAdhenrence()
-        {
-            IsBadAdherence = false;
-            enabled = false;
         }
     }
 }
