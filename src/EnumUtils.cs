@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// Helpers over enum types: list every value, or read a value from its name.
+/// Typed helpers over System.Enum.
 /// </summary>
 public static class EnumUtils
 {
     /// <summary>
-    /// Every declared value of the enum, in declaration order.
+    /// Every value of the enum, in declaration order.
     /// </summary>
     public static IEnumerable<T> GetValues<T>() where T : struct, Enum
     {
@@ -16,8 +16,7 @@ public static class EnumUtils
     }
 
     /// <summary>
-    /// The value named by the string. The match is case-sensitive and an unknown name throws,
-    /// as Enum.Parse does.
+    /// Parses a value name (or number) of the enum; throws ArgumentException when it is none.
     /// </summary>
     public static T ParseValue<T>(string value) where T : struct, Enum
     {

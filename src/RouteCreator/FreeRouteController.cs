@@ -5,20 +5,13 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using CodeControl;
 using MojoSharp.SmartObjects;
 using TellaDor.Configuration;
-using TellaDor.Gameplay.Loading;
-using TellaDor.Gameplay.UserEvents;
-using TellaDor.JsonMetrics.Common_metrics;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
-using TellaDor.SimulationObjects;
 using TellaDor.SimulatorModes;
 using UnityEngine;
-using UserSession;
 using Zenject;
-using EventTracker = CodeControl.EventTracker;
 using Object = UnityEngine.Object;
 
 namespace RouteCreator

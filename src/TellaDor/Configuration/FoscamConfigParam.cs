@@ -4,28 +4,20 @@ using System.Xml.Serialization;
 namespace TellaDor.Configuration
 {
     /// <summary>
-    /// One Foscam IP camera of FoscamConfigDB, looked up by key (the remote serial number).
-    /// An explicit Url takes precedence over the address built from user, password, IP and port.
+    /// Connection of one Foscam camera, keyed by the remote's serial number: either a full stream
+    /// Url, or the Ip, Port, User and Password the rtsp address is built from.
     /// </summary>
     [Serializable]
-    public class FoscamConfigParam
+    public class FoscamConfigParam : BaseParam
     {
-        [XmlAttribute("key")]
-        public string key;
+        [XmlAttribute] public string Ip { get; set; }
+        [XmlAttribute] public string Port { get; set; }
+        [XmlAttribute] public string User { get; set; }
+        [XmlAttribute] public string Password { get; set; }
 
-        [XmlElement("Url")]
-        public string Url;
-
-        [XmlElement("User")]
-        public string User;
-
-        [XmlElement("Password")]
-        public string Password;
-
-        [XmlElement("Ip")]
-        public string Ip;
-
-        [XmlElement("Port")]
-        public string Port;
+        /// <summary>
+        /// Null when absent, so the address is built from the other fields.
+        /// </summary>
+        [XmlAttribute] public string Url { get; set; }
     }
 }
