@@ -2,7 +2,7 @@ namespace TellaDor.Services.AWSCamera
 {
 	public static class PivotTypeExtensions
 	{
-		public static TCameraState Convert(PIVOT_TYPE pivot)
+		public static TCameraState Convert(this PIVOT_TYPE pivot)
 		{
 			// Any pivot type not listed below falls back to DRIVING.
 			TCameraState result = TCameraState.DRIVING;
