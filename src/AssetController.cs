@@ -1,5 +1,4 @@
 using System.Linq;
-using SimpleUI;
 using TMPro;
 using TrainingManager;
 using UnityEngine;

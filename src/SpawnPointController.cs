@@ -1,7 +1,6 @@
 using System.Linq;
 using TrainingManager;
 using MojoSharp.SmartObjects;
-using TellaDor.Core;
 using TellaDor.Services;
 using TMPro;
 using UnityEngine;

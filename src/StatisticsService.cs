@@ -225,6 +225,33 @@ public class StatisticsService : MonoService, IStatisticService
         AddStatisticsByType(vehicleStatsFilter.IdsToAdd.FindAll(id => !statists.ContainsKey(id.Id)));
     }
 
+    /// <summary>
+    /// The exercise results as far as the statistics give them: each text field whose XML name
+    /// is the header of a statist (FUEL_CONSUMPTION, SPEED, ...) gets that statist's current
+    /// response, written with the invariant culture. The other fields stay null.
+    /// </summary>
+    public ExerciseResults GetStatistics()
+    {
+        ExerciseResults results = new ExerciseResults();
+        if (statists == null)
+            return results;
+        foreach (var property in typeof(ExerciseResults).GetProperties())
+        {
+            var element = (System.Xml.Serialization.XmlElementAttribute)Attribute.GetCustomAttribute(property, typeof(System.Xml.Serialization.XmlElementAttribute));
+            if (element == null || property.PropertyType != typeof(string))
+                continue;
+            foreach (var statist in statists.Values)
+            {
+                if (statist.Header == element.ElementName)
+                {
+                    property.SetValue(results, Convert.ToString(statist.GetResponse(), CultureInfo.InvariantCulture));
+                    break;
+                }
+            }
+        }
+        return results;
+    }
+
     public ResultsParam GetResultsOfStatistics()
     {
         return resultsOfStatistics;

@@ -152,7 +152,7 @@ public class TMRuntimeDialog : MonoBehaviour, IInitializable
     public void ShowPopup(string title, string subtitle, string content, Color? titleColor = null, Sprite iconSprite = null)
     {
         gameObject.SetActive(true);
-        infoPopupController.ShowPopup(title, subtitle, content, titleColor, iconSprite);
+        infoPopupController.ShowPopup(title, subtitle, content, titleColor ?? okColor, iconSprite);
     }
 
     public void ShowDialog(string title, string subtitle, string content, Action confirm, Action cancel)

@@ -8,6 +8,15 @@ namespace TellaDor
     public static class ReflectionUtils
     {
         /// <summary>
+        /// The public static fields of T whose type is T, as the global ReflectionUtils lists them
+        /// (the id tables such as StatisticId and TelemetryId).
+        /// </summary>
+        public static List<T> GetAllPublicStaticFieldsInType<T>()
+        {
+            return global::ReflectionUtils.GetAllPublicStaticFieldsInType<T>();
+        }
+
+        /// <summary>
         /// Collects public instance fields marked with ExposedInDesignMode; only the first such
         /// attribute on a field is read.
         /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using RouteCreator;
 using TellaDor.Configuration;
-using TellaDor.Util;
 using UnityEngine;
 using Zenject;
 using Object = UnityEngine.Object;

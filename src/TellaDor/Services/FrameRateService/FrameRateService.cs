@@ -124,6 +124,11 @@ namespace TellaDor.Services.FrameRateService
     /// </summary>
     public class FrameRateService : MonoService, IFrameRateService
     {
+        /// <summary>
+        /// Error group this service reports its failures under.
+        /// </summary>
+        private const int ExceptionLevel = ErrorCodes.GROUP_SERVICES;
+
         public FrameRateSetting FrameRateSetting;
         public FPSCounter       FpsCounter;
 
