@@ -225,7 +225,7 @@ public class CrossingEntityMovement : MonoBehaviour, IInitializable
         GetComponent<Rigidbody>().useGravity = false;
         if (_configuration != null)
         {
-            transform.position = _configuration.GetSetting<SceneryService.BasicScenerySetting>().unusedAssetsPosition;
+            transform.position = _configuration.GetSetting<TellaDor.Services.SceneryService.BasicScenerySetting>().unusedAssetsPosition;
         }
         CancelInvoke(nameof(DestroyEntity));
         StopAllCoroutines();

@@ -15,6 +15,17 @@ using TellaDor.Services.SceneryService;
 
 public class TMRuntimeMenu : MonoBehaviour, IPointerClickHandler
 {
+    /// <summary>
+    /// The editor camera's input actions, as ids of <see cref="RewiredActions"/>: zoom, the fast
+    /// modifier and back to the default position.
+    /// </summary>
+    private static class InputAction
+    {
+        public const int DeviceZoom = RewiredActions.Training_Manager_Editor_Zoom;
+        public const int DeviceAxisModifier = RewiredActions.Training_Manager_Editor_FastMovement;
+        public const int DeviceDefaultCameraPosition = RewiredActions.Training_Manager_Editor_CenterCamera;
+    }
+
     public GameObject canvas;
 
     [Header("Develop")]
