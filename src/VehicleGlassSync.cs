@@ -1,5 +1,4 @@
 using System;
-using Com.Github.UNetUserMods.Unity;
 using TellaDor.Vehicles;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -70,7 +69,7 @@ public class VehicleGlassSync : NetAuthorityBehaviour
         currentGlassStatus.mudValue = _block.GetFloat(GlassHelper.MudGlassShaderProperty);
         currentGlassStatus.shotValue = _block.GetFloat(GlassHelper.RefractionShaderProperty);
         currentGlassStatus.rainRefractionIntensity = _block.GetFloat("_RainRefractionIntensity");
-        currentGlassStatus.staticRainIntensity = _block.GetFloat(JALTALORGlassHelper.StaticRainIntensityShaderProperty);
+        currentGlassStatus.staticRainIntensity = _block.GetFloat(CustomGlassHelper.StaticRainIntensityShaderProperty);
         currentGlassStatus.rainDropIntensity = _block.GetFloat("_RainDropIntensity");
         currentGlassStatus.timeSpeed = _block.GetFloat("_TimeSpeed");
         currentGlassStatus.distortion = _block.GetFloat("_Distortion");
@@ -188,7 +187,7 @@ public class VehicleGlassSync : NetAuthorityBehaviour
         _block.SetFloat(GlassHelper.MudGlassShaderProperty, status.mudValue);
         _block.SetFloat(GlassHelper.RefractionShaderProperty, status.shotValue);
         _block.SetFloat("_RainRefractionIntensity", status.rainRefractionIntensity);
-        _block.SetFloat(JALTALORGlassHelper.StaticRainIntensityShaderProperty, status.staticRainIntensity);
+        _block.SetFloat(CustomGlassHelper.StaticRainIntensityShaderProperty, status.staticRainIntensity);
         _block.SetFloat("_RainDropIntensity", status.rainDropIntensity);
         _block.SetFloat("_TimeSpeed", status.timeSpeed);
         _block.SetFloat("_Distortion", status.distortion);
