@@ -1,6 +1,6 @@
 namespace TellaDor.Services
 {
-    using TellaDor.Configuration;
+        using TellaDor.Configuration;
     using UnityEngine;
 
     /// <summary>
