@@ -700,7 +700,7 @@ namespace TellaDor.Services.DeformableTerrains
             return height;
         }
 
-        public void Cut(List<Manager.BornParticleData> pendingParticlesData, int sampleX, int sampleZ, float height,
+        public void Cut(List<Manager.BornParticleData> pendingParticlesData, int sampleX, int sampleZ, float height = 0f,
             bool isNormalized = true)
         {
             // Only cuts downward; a target at or above the current height does nothing.

@@ -173,6 +173,30 @@ namespace TellaDor.Services.DeformableTerrains
             return sceneryCargoManager;
         }
 
+        [InjectOptional] private ITrafficService _trafficService;
+
+        /// <summary>
+        /// Spawns a dumper (a heavy traffic vehicle) on the lane to carry cargo away; null when the
+        /// scene has no traffic.
+        /// </summary>
+        public TSTrafficAI SpawnCargoDumper(int laneindex)
+        {
+            if (_trafficService == null)
+                return null;
+            _trafficService.SpawnTrafficEntity(TSLaneInfo.VehicleType.Heavy, laneindex, out TSTrafficAI dumper);
+            return dumper;
+        }
+
+        /// <summary>
+        /// Takes a dumper that has done its job (the sender, a component of it) off the road.
+        /// </summary>
+        public void DisableDumper(object sender)
+        {
+            var dumper = sender as Component;
+            if (ObjectUtil.IsNotNull(dumper))
+                dumper.gameObject.SetActive(false);
+        }
+
 
         /// <summary>
         /// Disabled terrains and modifiers are ignored, so they never take part in deformation or

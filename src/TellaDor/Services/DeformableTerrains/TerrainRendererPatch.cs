@@ -89,7 +89,7 @@ namespace TellaDor.Services.DeformableTerrains
 
         public void DrawPatch(Transform transform, Material material, int layer)
         {
-            Graphics.DrawMesh(_mesh, transform.localToWorldMatrix, material, layer);
+            UnityEngine.Graphics.DrawMesh(_mesh, transform.localToWorldMatrix, material, layer);
         }
 
         public void Dispatch()

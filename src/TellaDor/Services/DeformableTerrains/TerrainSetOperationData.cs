@@ -5,6 +5,14 @@ namespace TellaDor.Services.DeformableTerrains
     /// </summary>
     public struct TerrainSetOperationData
     {
+        /// <summary>
+        /// A height operation, which leaves the sample's status alone.
+        /// </summary>
+        public TerrainSetOperationData(int _sampleX, int _sampleZ, float _value, bool _normalized)
+            : this(_sampleX, _sampleZ, _value, _normalized, default(DeformableTerrain.SampleStatus), false)
+        {
+        }
+
         public TerrainSetOperationData(int _sampleX, int _sampleZ, float _value, bool _normalized, DeformableTerrain.SampleStatus _statusFlag, bool _newStatus)
         {
             sampleX = _sampleX;

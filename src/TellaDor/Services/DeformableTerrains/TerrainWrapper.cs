@@ -29,7 +29,7 @@ namespace TellaDor.Services.DeformableTerrains
         /// Reads the pending buffer written by SetHeight, before SwapHeightBuffers.
         /// </summary>
         float GetNewHeight(int x, int z);
-        void UpdateCollider(float offset);
+        void UpdateCollider(float offset = 0f);
         Collider GetCollider();
         /// <summary>
         /// Makes the new heights the current ones; call UpdateCollider after so physics matches.

@@ -27,8 +27,8 @@ namespace TellaDor.Services.Replay {
             return;
          }
 
-         // NONE turns the snow off; every other mode turns it on.
-         bool enabled = (int)newValue != (int)ThicknessSnowMode.NONE;
+         // Snow0 turns the snow off; every other mode turns it on.
+         bool enabled = (int)newValue != (int)ThicknessSnowMode.Snow0;
 
          _envComponents.DeformableSurfaceEnvironment.OnThicknessSnow(enabled, newValue);
       }
