@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using VehicleDynamics;
+using AWSCamera = TellaDor.Services.AWSCamera;
 using Zenject;
 
 namespace Legacy.Culling

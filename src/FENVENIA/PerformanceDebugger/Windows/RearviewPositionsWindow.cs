@@ -71,7 +71,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 var rotation = rv.transform.localEulerAngles;
 
                 RuntimeOnGUIUtils.PrintTitle(rv.name.Replace("_bn", ""));
-                RuntimeOnGUIUtils.PrintSlider("Scale", rearViews[rv], 0, 2, out scaleFactor, customSize: 100);
+                RuntimeOnGUIUtils.PrintSlider("Scale", rearViews[rv], 0, 2, out scaleFactor, width: 100);
                 // The range is centred on the current position, so each frame allows at most 2
                 // units either way and repeated drags can move a mirror further.
                 RuntimeOnGUIUtils.PrintVector3Slider("Position", rv.transform.localPosition, rv.transform.localPosition + Vector3.one * -2, rv.transform.localPosition + Vector3.one * 2, out translation);

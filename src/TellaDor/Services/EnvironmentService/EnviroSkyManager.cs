@@ -6,7 +6,6 @@ using NorvoVia;
 using Perception;
 using TellaDor.Configuration;
 using TellaDor.Services.SceneryService;
-using TellaDor.UnityComponents;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

@@ -1,5 +1,4 @@
 using Assets.tellador.CommonTools.Utils;
-using EnviroSkyMgmt;
 using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService

@@ -42,7 +42,7 @@ namespace TellaDor.Services.EnvironmentService
         }
         public override void Apply(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity)
         {
-            _environmentSetting.GetSetting<EnvironmentModifier>(EnvironmentConditions.TWeatherToTModifers[weather], out EnvironmentModifier weatherModifier);
+            _environmentSetting.GetSetting(EnvironmentConditions.TWeatherToTModifers[weather], out EnvironmentModifier weatherModifier);
             // The weather resets the base temperature, and the current daytime offset is then
             // reapplied on top.
             _environmentConfigurationOverride.CurrentDegrees = weatherModifier.DefaultDegrees;

@@ -122,7 +122,7 @@ namespace TellaDor.Services.EnvironmentService
         {
             // Replies only to the connection that asked, with this station's current
             // configuration.
-            _netService.ServerSendMessageToClient<EnvironmentConfigurationNetMessage>(message.conn,
+            _netService.ServerSendMessageToClient(message.conn,
                 NetMessageType.ENVIRONMENT_CONFIGURATION,
                 new EnvironmentConfigurationNetMessage(EnvironmentConfig));
         }

@@ -65,6 +65,17 @@ namespace TellaDor.Services.Infraction
         public int EfficiencyCurrentPoints { get; private set; }
 
         private event Action<InfractionEventData> OnAnyInfraction;
+
+        /// <summary>
+        /// Every scored infraction event of the exercise, in the order they happened.
+        /// </summary>
+        private readonly List<InfractionEventData> _infractionEventDataList = new List<InfractionEventData>();
+
+        public List<InfractionEventData> GetInfractionList()
+        {
+            // A copy, so callers cannot change the stored list.
+            return new List<InfractionEventData>(_infractionEventDataList);
+        }
         private event Action<InfractionPointsData> OnInfractionPoints;
 
         private InfractionNetMessage _infractionMessage;
@@ -362,6 +373,8 @@ namespace TellaDor.Services.Infraction
             {
                 return;
             }
+
+            _infractionEventDataList.Add(eventData);
 
             // Both net messages are created once and reused. AddData is called on the same
             // instance for every event.

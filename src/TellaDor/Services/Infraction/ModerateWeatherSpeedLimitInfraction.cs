@@ -61,7 +61,7 @@ namespace TellaDor.Services.Infraction
             {
                 case EnvironmentParams.TWeather.RAINY:
                 case EnvironmentParams.TWeather.SNOW:
-                case EnvironmentParams.TWeather.HAILSTORM:
+                case EnvironmentParams.TWeather.HAIL:
                     // Only LOW and MODERATE rain, snow or hail lower the limit. Higher intensities
                     // turn the check off completely.
                     if (environmentconfiguration.CurrentIntensity == EnvironmentParams.TIntensity.MODERATE || environmentconfiguration.CurrentIntensity == EnvironmentParams.TIntensity.LOW)

@@ -29,7 +29,7 @@ namespace TellaDor.Services.Passengers
             return Create(name, root, Enumerable.Empty<PlaceDescriptor>(), null);
         }
 
-        public static PassengersSection Create(string name, Transform root, IEnumerable<PlaceDescriptor> places, Graph graph)
+        public static PassengersSection Create(string name, Transform root, IEnumerable<PlaceDescriptor> places, Graph graph = null)
         {
             GameObject go = new GameObject(name);
             PassengersSection p = go.AddComponent<PassengersSection>();

@@ -150,7 +150,7 @@ namespace TellaDor.Services.Statistics
         /// </summary>
         public static List<StatisticId> GetStatistics()
         {
-            return ReflectionUtils.GetAllPublicStaticFieldsInType<StatisticId>();
+            return global::ReflectionUtils.GetAllPublicStaticFieldsInType<StatisticId>();
         }
     }
 }

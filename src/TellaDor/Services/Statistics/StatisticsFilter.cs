@@ -13,7 +13,7 @@ namespace TellaDor.Services.Statistics
 
         private void Reset()
         {
-            IdsToAdd = ReflectionUtils.GetAllPublicStaticFieldsInType<StatisticId>();
+            IdsToAdd = global::ReflectionUtils.GetAllPublicStaticFieldsInType<StatisticId>();
         }
     }
 }

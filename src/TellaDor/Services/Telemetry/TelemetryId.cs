@@ -346,7 +346,7 @@ namespace TellaDor.Services.Telemetry {
 			// The entries are gathered from the public static fields of this type rather than
 			// listed by hand. A new entry declared as a public static TelemetryId field is
 			// therefore indexed without any change here.
-			var telemetryIdList = ReflectionUtils.GetAllPublicStaticFieldsInType<TelemetryId>();
+			var telemetryIdList = global::ReflectionUtils.GetAllPublicStaticFieldsInType<TelemetryId>();
 			foreach (var telemIdentifier in telemetryIdList) {
 				// All three dictionaries are filled in the same pass. If one Add throws part way
 				// through, the type initialiser fails as a whole, so no half-filled lookup is ever

@@ -33,7 +33,7 @@ namespace Assets.tellador.platform.VehicleDynamics.Scripts.User_Vehicle_Behaviou
                 // initialised.
                 if (ObjectUtil.IsNotNull(c))
                 {
-                    c.InitializeCreator(SimulatorModes.Mode.Simulation);
+                    c.InitializeCreator(TellaDor.SimulatorModes.Mode.Simulation);
                 }
                 else
                 {
