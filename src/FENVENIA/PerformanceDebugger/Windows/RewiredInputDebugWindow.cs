@@ -1,6 +1,5 @@
 using Rewired;
 using TellaDor.Services;
-using TellaDor.Services.Input;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

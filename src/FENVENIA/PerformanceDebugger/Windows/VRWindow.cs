@@ -1,6 +1,5 @@
 using FENVENIA.PerformanceDebugger.VR;
 using Rewired;
-using TellaDor.ExerciseDefinitions.Tracking;
 using TellaDor.Services.VR;
 using UnityEngine;
 using Zenject;
