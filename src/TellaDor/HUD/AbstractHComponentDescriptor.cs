@@ -116,11 +116,14 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
-        /// Gear readout on a UI text.
+        /// Gear readout on a UI text, with the arrows of the short and long ranges.
         /// </summary>
         [Serializable]
         public class LedGearText
         {
+            public Text Gear;
+            public Image ShortGearArrow;
+            public Image LongGearArrow;
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = GetComponent<HDES_EH5000_RPM>();
-            engine = CurrentVehicle.Instance.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IEngine>();
+            engine = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IEngine>();
 
             base.InitializeComponent(screen, descriptor);
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using FenlaTix.VE.Popups.Common;
-using FenlaTix.VE.Popups.PopupData;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
@@ -47,7 +45,7 @@ namespace TellaDor.HUD
         private void HandleOnInfraction(InfractionEventData infractionEventData)
         {
             UpdateCounterData(
-                infractionEventData.Category == InfractionCategory.Infractions
+                infractionEventData.Category == Category.Security
                     ? _descriptor.InfractionsSlot
                     : _descriptor.PraxisSlot, _infractionService.Count(infractionEventData.Category));
             

@@ -169,7 +169,7 @@ namespace TellaDor.HUD
             SetActive(_descLightIndicators.SeatBelt, isActive);
         }
 
-        private void TurtleEvent(TellaDor.Services.InputEventData inputEventData)
+        private void TurtleEvent(InputEventData inputEventData)
         {
             SetActive(_descLightIndicators.SlowSpeedMode, _keyState != IgnitionState.Off && inputEventData.GetButton());
         }

@@ -2,6 +2,7 @@ using TellaDor.Services;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
+using Gears = VehicleDynamics.GearboxAutomaticGear;
 
 namespace TellaDor.HUD
 {

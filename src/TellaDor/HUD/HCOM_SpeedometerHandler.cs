@@ -68,7 +68,7 @@ namespace TellaDor.HUD
         {
             // Standalone reads the local data bus velocity; other modes read the telemetry
             // velocity.
-            if (simMode == Mode.Standalone)
+            if (simMode == Mode.Simulation)
             {
                 _needleHandler.RegisterNeedleInBounds(needle, () => _needleHandler.NeedleValueFor(DataBusKey.Velocity));
             }

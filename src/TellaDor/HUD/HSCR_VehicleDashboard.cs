@@ -4,9 +4,8 @@ using UnityEngine;
 using Zenject;
 using TellaDor.Services;
 using TellaDor.Services.VR;
-using Remoting;
+using AWSCamera = TellaDor.Services.AWSCamera;
 using UnityEngine.Serialization;
-using ControlesVR;
 
 
 namespace TellaDor.HUD
@@ -126,7 +125,7 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
-        /// Only the MAIN, DASHBOARD2 and DASHBOARD3 panels are spawned. Other panel types in the
+        /// Only the DASHBOARD (main), DASHBOARD2 and DASHBOARD3 panels are spawned. Other panel types in the
         /// vehicle HUD data are ignored.
         /// </summary>
         private List<GameObject> SpawnDashboards()
@@ -134,7 +133,7 @@ namespace TellaDor.HUD
             List<GameObject> instantiatedDashboards = new List<GameObject>();
             foreach (KeyValuePair<HUDVehicleData.PanelType, HUDVehicleData.PanelClass> hudDataPanel in _vehicleService.StaticInfo.HudData.Panels)
             {
-                if (hudDataPanel.Key == HUDVehicleData.PanelType.MAIN ||
+                if (hudDataPanel.Key == HUDVehicleData.PanelType.DASHBOARD ||
                     hudDataPanel.Key == HUDVehicleData.PanelType.DASHBOARD2 ||
                     hudDataPanel.Key == HUDVehicleData.PanelType.DASHBOARD3)
                 {

@@ -23,7 +23,7 @@ namespace TellaDor.HUD
 			// The data must be InfractionPopupData; any other type throws InvalidCastException
 			// after the base popup is shown.
 			InfractionPopupData infractionPopupData = (InfractionPopupData)data;
-			InfractionCategoryIcon.color = ((infractionPopupData.InfractionCategory == Infraction.Category.Infraction) ? InfractionCategoryColor : PraxisCategoryColor);
+			InfractionCategoryIcon.color = ((infractionPopupData.InfractionCategory == Infraction.Category.Security) ? InfractionCategoryColor : PraxisCategoryColor);
 		}
 	}
 }

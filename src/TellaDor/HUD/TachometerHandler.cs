@@ -70,7 +70,7 @@ namespace TellaDor.HUD
         {
             // Freestyle mode reads RPM from the data bus. Every other mode reads it from
             // telemetry.
-            if (simMode == Mode.Freestyle)
+            if (simMode == Mode.Simulation)
             {
                 _needleHandler.RegisterNeedleInBounds(needle, () => _needleHandler.NeedleValueFor(DataBusKey.RPM));
             }

@@ -134,7 +134,7 @@ namespace TellaDor.PlayMaker.Actions
 
             // While approaching, only the stop is recorded; nothing is sent until the status moves
             // on.
-            if (vehiclePerception.CurrentTrafficLightStatus == Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.Ongoing)
+            if (vehiclePerception.CurrentTrafficLightStatus == Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.Seen)
             {
                 if (Mathf.Abs(speed.Value) <= tolerance)
                     stopSuccess = true;

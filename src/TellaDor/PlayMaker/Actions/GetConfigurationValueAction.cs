@@ -14,7 +14,7 @@ namespace TellaDor.PlayMaker.Actions
         {
             // The return value is ignored, so a missing key stores whatever TryGetValue writes to
             // configValue.
-            this.Configuration.TryGetValue(configurationKey, out var configValue);
+            this.Configuration.TryGetValue(configurationKey, out string configValue);
             storeConfigurationValueIn.Value = configValue;
             Finish();
         }

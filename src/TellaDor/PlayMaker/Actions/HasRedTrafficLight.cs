@@ -90,7 +90,7 @@ namespace TellaDor.PlayMaker.Actions
         #region Other Functions
 
         /// <summary>
-        /// Fires only for a red light whose intersection status is Ongoing, meaning the car is
+        /// Fires only for a red light whose intersection status is Seen, meaning the car is
         /// still approaching it.
         /// </summary>
         private void CheckTrafficLight()
@@ -98,7 +98,7 @@ namespace TellaDor.PlayMaker.Actions
             if (ObjectUtil.IsNotNull(vehiclePerception) &&
                 vehiclePerception.HasTrafficLight &&
                 vehiclePerception.TrafficLightColor == TSTrafficLight.LightType.Red &&
-                vehiclePerception.CurrentTrafficLightStatus == Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.Ongoing)
+                vehiclePerception.CurrentTrafficLightStatus == Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.Seen)
             {
                 Fsm.Event(eventTarget, sendEvent);
             }

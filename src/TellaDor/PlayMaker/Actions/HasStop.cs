@@ -82,13 +82,13 @@ namespace TellaDor.PlayMaker.Actions
         #region Other Functions
 
         /// <summary>
-        /// Fires only while the stop's status is Ongoing; Doing or Finished sends nothing.
+        /// Fires only while the stop's status is Seen (still approaching); Doing or Finished sends nothing.
         /// </summary>
         private void CheckStop()
         {
             if (ObjectUtil.IsNotNull(vehiclePerception) &&
                 vehiclePerception.HasStop &&
-                vehiclePerception.CurrentStopStatus == Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.Ongoing)
+                vehiclePerception.CurrentStopStatus == Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.Seen)
             {
                 Fsm.Event(eventTarget, sendEvent);
             }

@@ -222,7 +222,7 @@ namespace TellaDor.PlayMaker.Actions
         {
             Debug.Log(logTag + " Executing Interop Operation: " + "SavePictureAction");
             InteropService.OnInteropResult += HandleOnInteropResult;
-            InteropService.SendUserPhoto();
+            InteropService.SendUserPhoto(ContextService.CurrentStudent);
         }
         
         void HandleOnInteropResult(IInterOpResult result)

@@ -26,7 +26,7 @@ namespace TellaDor.PlayMaker.Actions
             // Any other PassengerEvent value subscribes to nothing, so the action never fires.
             switch (passengerEvent)
             {
-                case PassengerEvent.PickUp:
+                case PassengerEvent.UploadRequest:
                     passengersService.OnBoardingStart += OnPassengersRequest;
                     break;
                 case PassengerEvent.StopRequest:
@@ -56,7 +56,7 @@ namespace TellaDor.PlayMaker.Actions
             // would remove a handler that was never added and leave the real one attached.
             switch (passengerEvent)
             {
-                case PassengerEvent.PickUp:
+                case PassengerEvent.UploadRequest:
                     passengersService.OnBoardingStart -= OnPassengersRequest;
                     break;
                 case PassengerEvent.StopRequest:

@@ -42,7 +42,7 @@ namespace TellaDor.PlayMaker.Actions
 
             switch (passengerEvent)
             {
-                case PassengerEvent.PickUp:
+                case PassengerEvent.UploadRequest:
                     passengersService.OnBoardingCompleted += OnEventEnd;
                     break;
                 case PassengerEvent.StopRequest:
@@ -91,7 +91,7 @@ namespace TellaDor.PlayMaker.Actions
 
             switch (passengerEvent)
             {
-                case PassengerEvent.PickUp:
+                case PassengerEvent.UploadRequest:
                     passengersService.OnBoardingCompleted -= OnEventEnd;
                     break;
                 case PassengerEvent.StopRequest:

@@ -27,7 +27,7 @@ namespace TellaDor.PlayMaker.Actions
 
             switch (passengerEvent)
             {
-                case PassengerEvent.PickUp:
+                case PassengerEvent.UploadRequest:
                     passengersService.OnBoardingStart += OnEventStart;
                     break;
                 case PassengerEvent.StopRequest:
@@ -67,7 +67,7 @@ namespace TellaDor.PlayMaker.Actions
 
             switch (passengerEvent)
             {
-                case PassengerEvent.PickUp:
+                case PassengerEvent.UploadRequest:
                     passengersService.OnBoardingStart -= OnEventStart;
                     break;
                 case PassengerEvent.StopRequest:
