@@ -1,7 +1,6 @@
 using System.Collections;
 using System.IO;
 using UnityEngine;
-using VehicleSettings;
 using Zenject;
 using VPTwoWheelController = VehiclePhysics.VPTwoWheelController;
 using IOrchestrator = TellaDor.Services.IOrchestrator;
@@ -13,7 +12,7 @@ namespace VehicleDynamics
                                                  TellaDor.Services.IInitializeInScene
     {
         [SerializeField]
-        FilenameExtension.Settings fileSettings = null;
+        FilenameExtension.Settings fileSettings = default;
 
         public FilenameExtension filenameExtension;
         IVehicleService vehicleService;

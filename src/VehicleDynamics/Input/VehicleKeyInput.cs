@@ -1,4 +1,4 @@
-using VehicleDynamics.Interiors;
+using Rewired;
 using TellaDor.Services;
 using System;
 
