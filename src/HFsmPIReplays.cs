@@ -1,7 +1,6 @@
 using TellaDor.HUD;
 using System.Linq;
 using TellaDor.Services;
-using HUDPICerberus;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -35,7 +34,7 @@ public class HFsmPIReplays : HWidget
     public Button loadReplayButton;
     public Image backgroundImage;
 
-    public HUDPICerberus.SessionInfo _SessionInfo { get; private set; }
+    public SessionInfo _SessionInfo { get; private set; }
 
     [Inject]
     private void Initialize(IRemoteFileService remoteFileService, IContextService contextService,

@@ -1,5 +1,4 @@
 using Rewired;
-using TellaDor.VR;
 using System.Linq;
 using UnityEngine;
 using Zenject;

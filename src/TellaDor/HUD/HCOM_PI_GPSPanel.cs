@@ -110,8 +110,8 @@ namespace TellaDor.HUD
 
         private void ConfigGPSCamera()
         {
-            _descriptor.gpsCamera.cullingMask = (int)_configuration.GetSetting<SceneryService.MinimapSetting>().MinimapLayers;
-            _descriptor.gpsCamera.GetComponent<SMKSmoothFollow>().Target = _simulatorModes.Mode != Mode.Replay ? _target : _replayTarget;
+            _descriptor.gpsCamera.cullingMask = (int)_configuration.GetSetting<TellaDor.Services.SceneryService.MinimapSetting>().MinimapLayers;
+            _descriptor.gpsCamera.GetComponent<JALTALORSmoothFollow>().Target = _simulatorModes.Mode != Mode.Replay ? _target : _replayTarget;
         }
 
         private void ConfigZoomButtons()

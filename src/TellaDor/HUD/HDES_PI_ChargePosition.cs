@@ -1,10 +1,8 @@
-using TellaDor.TruckPhysics;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace TellaDor.HUD
 {
-    using Simu = NewRollingPhysics;
     /// <summary>
     /// Button groups for cargo placement on three axes, each with a parent object so the whole
     /// category can be hidden.
