@@ -130,7 +130,7 @@ public class DataBusWriter : MonoBehaviour, IInitializeInScene, IFinalizeInScene
         AddWriter(ComponentWriter<VehicleDynamics.ITransfer, TransferWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IWheelLoader, WheelLoaderWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IStabilizers, StabilizersWriter>.Create(bus, vehicleQuery));
-        AddWriter(ComponentWriter<IExcavator, ExcavatorBackhoeWriter>.Create(bus, vehicleQuery));
+        AddWriter(ComponentWriter<VehicleDynamics.IExcavator, ExcavatorBackhoeWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IRipper, RipperWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IMachineryBlade, MachineryBladeWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IBackhoeLoader, BackhoeLoaderWriter>.Create(bus, vehicleQuery));
@@ -167,7 +167,7 @@ public class DataBusWriter : MonoBehaviour, IInitializeInScene, IFinalizeInScene
         AddWriter(ComponentWriter<VehicleDynamics.IHydraulicsPrelubrication, HydraulicsPrelubricationWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IHeavyLoadMode, HeavyLoadModeWriter>.Create(bus, vehicleQuery));
         // IExcavator also feeds ExcavatorBackhoeWriter above; both are registered.
-        AddWriter(ComponentWriter<IExcavator, ExcavatorWriter>.Create(bus, vehicleQuery));
+        AddWriter(ComponentWriter<VehicleDynamics.IExcavator, ExcavatorWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IExcavatorPriorityModes, ExcavatorPriorityModesWriter>.Create(bus, vehicleQuery));
         AddWriter(MachineryInputWriter.Create(bus, vehicleQuery, input));
         AddWriter(ComponentWriter<VehicleDynamics.IMotograder, MotograderWriter>.Create(bus, vehicleQuery));

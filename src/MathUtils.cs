@@ -74,9 +74,14 @@ public static class MathUtils
     /// Maps min..max linearly onto a..b without clamping, and max must differ from min. Example: 5
     /// in 0..10 onto 0..100 gives 50, and 15 gives 150.
     /// </summary>
-    public static float Scale(float value, float min, float max, float a, float b)
+    public static float Scale(this float value, float min, float max, float a, float b)
     {
         return ((b - a) / (max - min)) * (value - min) + a;
+    }
+
+    public static float Abs(this float value)
+    {
+        return Mathf.Abs(value);
     }
 
     public static bool IsEven(int value)

@@ -26,6 +26,7 @@ public class TrafficAudioManager : BaseAudioManager
     private PlayingAudioId trafficSound = null;
     private PlayingAudioId sirenSound = null;
     private JALTALORTrafficAI trafficData;
+    [Zenject.Inject] private TellaDor.Services.IInputService inputService;
 
     [SerializeField]
     private SirenTypes sirenType;
@@ -76,7 +77,7 @@ public class TrafficAudioManager : BaseAudioManager
         // siren.
         if (!isSubscribed)
         {
-            iew.SubscribeButtonPressed(OnEmergencySirenToggle, InputID.Honk_Traffic);
+            inputService.SubscribeButtonPressed(OnEmergencySirenToggle, InputID.Honk_Traffic);
             isSubscribed = true;
         }
         trafficAudioManagers.Add(this);
@@ -169,7 +170,7 @@ public class TrafficAudioManager : BaseAudioManager
         dicInitialized = false;
         sirenToAudio.Clear();
         typeToAudio.Clear();
-        iew.UnsubscribeButtonPressed(OnEmergencySirenToggle, InputID.Honk_Traffic);
+        inputService.UnsubscribeButtonPressed(OnEmergencySirenToggle, InputID.Honk_Traffic);
         trafficAudioManagers.Clear();
         isSubscribed = false;
     }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using MojoSharp.Context;
 using MojoSharp.Machine;
 using TellaDor.Services;
-using TellaDor.Util;
 using UnityEngine;
 using Zenject;
 

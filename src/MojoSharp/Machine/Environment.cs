@@ -4,7 +4,6 @@ using MojoSharp.Context;
 using MojoSharp.Machine;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Util;
 using UnityEngine;
 using Zenject;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using Zenject;
 using RouteCreator;
 using MojoSharp.Utils;
-using RepositoryFinder.Interface;
 
 namespace MojoSharp.Machine
 {

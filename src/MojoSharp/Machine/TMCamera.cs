@@ -24,7 +24,7 @@ namespace MojoSharp.Machine
                 // The pop happens inside the main-thread callback, so it runs whenever that
                 // callback runs rather than before this method returns.
                 int cameraIndex = (int)Stack.PopNumber();
-                cameraService.SetCamera(AWSCamera.PIVOT_TYPE.EXTERNAL, cameraIndex);
+                cameraService.SetCamera(TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, cameraIndex);
             });
         }
 

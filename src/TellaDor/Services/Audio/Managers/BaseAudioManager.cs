@@ -14,7 +14,7 @@ namespace TellaDor.Services.Audio.Managers
     {
         [Inject] protected IGlobalAudioService globalAudioService;
 
-        private bool initialized;
+        protected bool initialized;
 
         [Inject]
         private void RegisterInScene([InjectOptional] ISceneAudioService sceneAudioService)
