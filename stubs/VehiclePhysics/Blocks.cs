@@ -86,11 +86,11 @@ namespace VehiclePhysics
         [Serializable] public class Settings
         {
             public float idleRpm = 600f, idleRpmTorque = 200f, peakRpm = 2000f, peakRpmTorque = 400f, maxRpm = 3000f, maxIdleThrottle = 0.3f, inertia = 0.5f, frictionTorque = 20f, stallBias = 0.2f, rpmLimiterMax = 3000f;
-            public bool rpmLimiter;
+            public bool rpmLimiter, canStall = true;
         }
         [Serializable] public class ClutchSettings { public ClutchType type; }
         public Settings settings = new Settings();
-        public float throttleInput, sensorRpm, sensorLoad, sensorPower, sensorFuelRate, sensorFlywheelTorque;
+        public float allowedFuelRatio = 1f, throttleInput, sensorRpm, sensorLoad, sensorPower, sensorFuelRate, sensorFlywheelTorque;
         public int ignitionInput;
         public bool sensorWorking, sensorStalled, sensorStarting, sensorRpmLimiter;
         protected override void Initialize() { SetOutputs(1); }
@@ -108,7 +108,7 @@ namespace VehiclePhysics
             public Type type = Type.Manual;
             public float[] forwardGearRatios = { 4f, 2.5f, 1.5f, 1f };
             public float[] reverseGearRatios = { 4f };
-            public bool autoShift, parkRequiresStopAndBrakes = true;
+            public bool autoShift, parkRequiresStopAndBrakes = true, automaticGearUpRequiresThrottle;
         }
         public Settings settings = new Settings();
         protected override void Initialize() { SetInputs(1); SetOutputs(1); }
@@ -131,7 +131,8 @@ namespace VehiclePhysics
 
     public class Retarder
     {
-        [Serializable] public class Settings { public float[] levels = new float[0]; }
+        [Serializable] public class Settings { public int levels; }
+        public Settings settings = new Settings();
     }
 
     public class Driveline

@@ -9,7 +9,7 @@ namespace VehiclePhysics
     public class TireFriction
     {
         public enum Model { Linear, Flat, Smooth, Parametric, Pacejka }
-        [Serializable] public class Settings { }
+        [Serializable] public class Settings { public float adherentFriction = 1f; }
         public Model model = Model.Flat;
         public Settings settings = new Settings();
         public TireFriction Clone() => (TireFriction)MemberwiseClone();
@@ -37,11 +37,16 @@ namespace VehiclePhysics
     {
         public GroundMaterial[] groundMaterials = new GroundMaterial[0];
         public GroundMaterial fallback = new GroundMaterial();
+        public GroundMaterial GetGroundMaterial(VPWheelCollider wheelCol, GroundMaterialHit hit)
+        {
+            foreach (GroundMaterial m in groundMaterials) if (m != null && m.physicMaterial == hit.physicMaterial) return m;
+            return fallback;
+        }
     }
 
     public class VPWheelCollider : MonoBehaviour
     {
-        public float radius = 0.4f, mass = 20f, suspensionDistance = 0.2f, springRate = 30000f, damperRate = 3000f, angularPosition;
+        public float radius = 0.4f, mass = 20f, suspensionDistance = 0.2f, springRate = 30000f, damperRate = 3000f, angularPosition, angularVelocity;
         public Transform wheelTransform, suspensionTransform, caliperTransform;
         public bool hidden;
         public WheelHit visualHit;

@@ -32,7 +32,7 @@ namespace VehiclePhysics.Specialized
     public class MotorGraderControl : VehicleBehaviour
     {
         [Serializable] public class LinearActuator { public VPVehicleJoint joint; public float position, minPosition = -1f, maxPosition = 1f; }
-        [Serializable] public class RotaryActuator { public float angle, minAngle = -45f, maxAngle = 45f; }
+        [Serializable] public class RotaryActuator { public VPVehicleJoint joint; public float angle, minAngle = -45f, maxAngle = 45f; }
         public RotaryActuator articulation = new RotaryActuator(), circleRotation = new RotaryActuator(), moldboardTip = new RotaryActuator();
         public LinearActuator drawbarShift = new LinearActuator(), moldboardSideShift = new LinearActuator();
     }

@@ -44,6 +44,7 @@ namespace VehiclePhysics
             public Wheel wheel;
             public WheelHit hit;
             public GroundMaterial groundMaterial;
+            public GroundMaterialHit lastGroundHit;
             public bool steerable, grounded;
             public float steerAngle, contactDepth, suspensionCompression, suspensionLoad, contactAngle, contactSpeed, damperForce, lastContactDepth;
             public float angularVelocity, reactionTorque, combinedTireSlip, driveTorque, brakeTorque, normalizedLoad;
@@ -64,7 +65,7 @@ namespace VehiclePhysics
         public float speed { get; protected set; }
         public Rigidbody cachedRigidbody { get; private set; }
         public Transform cachedTransform => transform;
-        public Vector3 centerOfMass => cachedRigidbody != null ? cachedRigidbody.centerOfMass : Vector3.zero;
+        public Transform centerOfMass;
         public Vector3 localImpactVelocity { get; protected set; }
         public Vector3 localAcceleration { get; protected set; }
         public Vector3 localImpactPosition { get; protected set; }

@@ -7,19 +7,19 @@ namespace TellaDor.HUD {
 		/// </summary>
 		public class HDES_PI_WeatherModifiers : AbstractHComponentDescriptor {
 
-		public Selectable FogButton;
+		public Toggle FogButton;
 
-		public Selectable OilButton;
+		public Toggle OilButton;
 
-		public Selectable AquaplaningButton;
+		public Toggle AquaplaningButton;
 
-		public Selectable DegradedAsphaltButton;
+		public Toggle DegradedAsphaltButton;
 
 		public Selectable DustCloudButton;
 
 		public Selectable ChainsSelectable;
 
-		public Selectable LatAdherenceSelectable;
+		public Toggle LatAdherenceSelectable;
 
 		public Selectable TrafficTwisterSelectable;
 

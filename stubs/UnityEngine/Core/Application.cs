@@ -44,8 +44,8 @@ namespace UnityEngine
         public static bool genuine => true;
         public static bool genuineCheckAvailable => false;
         public static bool HasProLicense() => true;
-        public static bool CanStreamedLevelBeLoaded(string levelName) => true;
-        public static bool CanStreamedLevelBeLoaded(int levelIndex) => true;
+        public static bool CanStreamedLevelBeLoaded(string levelName) => UnityEngine.SceneManagement.SceneManager.IsSceneRegistered(levelName);
+        public static bool CanStreamedLevelBeLoaded(int levelIndex) => levelIndex >= 0 && levelIndex < UnityEngine.SceneManagement.SceneManager.sceneCountInBuildSettings;
         public static int levelCount => 1;
         public static bool isQuitting { get; internal set; }
 
