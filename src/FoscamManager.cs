@@ -1,4 +1,3 @@
-using VLC;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;

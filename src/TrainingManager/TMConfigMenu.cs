@@ -14,7 +14,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Playables;
 using System.Xml.Serialization;
 using UnityEngine.Rendering.PostProcessing;
-using Rewired.UI.ControlMapper;
 using TrainingManager.Utils;
 using TrainingManager.UI;
 using TellaDor.Scripting;

@@ -22,9 +22,16 @@ namespace AwesomeTechnologies.VegetationSystem
 
     public class VegetationCell { }
 
+    public class EnvironmentSettings
+    {
+        public float SnowAmount;
+    }
+
     public class VegetationSystemPro : MonoBehaviour
     {
         public VegetationSettings VegetationSettings = new VegetationSettings();
+        public EnvironmentSettings EnvironmentSettings = new EnvironmentSettings();
+        public void RefreshMaterials() { }
         public AwesomeTechnologies.Vegetation.PersistentStorage.PersistentVegetationStorage PersistentVegetationStorage;
         public Component SelectedWindZone;
         public List<VegetationCell> VegetationCellList = new List<VegetationCell>();
@@ -40,6 +47,9 @@ namespace AwesomeTechnologies.VegetationStudio
         public static Component SunDirectionalLight { get; private set; }
         private void Awake() { Instance = this; }
         public static void SetSunDirectionalLight(Component light) { SunDirectionalLight = light; }
+        private static readonly List<Camera> cameras = new List<Camera>();
+        public static void AddCamera(Camera camera, bool noFrustumCulling = false, bool renderDirectToCamera = false) { if (!cameras.Contains(camera)) cameras.Add(camera); }
+        public static void RemoveCamera(Camera camera) { cameras.Remove(camera); }
         public List<AwesomeTechnologies.VegetationSystem.VegetationSystemPro> VegetationSystemList = new List<AwesomeTechnologies.VegetationSystem.VegetationSystemPro>();
     }
 }

@@ -8,6 +8,13 @@ public class EnviroWeatherPreset : ScriptableObject
     public string Name;
     public bool isLightningStorm;
     public float fogDensity;
+    public List<EnviroWeatherEffects> effectSystems = new List<EnviroWeatherEffects>();
+}
+
+[Serializable]
+public class EnviroWeatherEffects
+{
+    public GameObject prefab;
 }
 
 public class EnviroWeatherPrefab : MonoBehaviour

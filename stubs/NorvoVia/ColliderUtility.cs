@@ -6,7 +6,7 @@ namespace NorvoVia
 {
     public static class ColliderUtility
     {
-        public static Collider[] GetSolidColliders(Transform root, bool includeInactive) => root.GetComponentsInChildren<Collider>(includeInactive).Where(c => !c.isTrigger).ToArray();
+        public static Collider[] GetSolidColliders(Transform root, bool includeInactive = false) => root.GetComponentsInChildren<Collider>(includeInactive).Where(c => !c.isTrigger).ToArray();
         public static void DrawColliderGizmos(Collider[] colliders, Color color, bool wireframe, bool includeDisabled) { }
     }
 }

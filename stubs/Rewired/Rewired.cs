@@ -106,6 +106,7 @@ namespace Rewired
         public int controllerId { get; set; }
         public IList<ActionElementMap> ButtonMaps { get; } = new List<ActionElementMap>();
         public ActionElementMap GetFirstButtonMapWithAction(int actionId) => ButtonMaps.FirstOrDefault(m => m.actionId == actionId);
+        public bool ContainsAction(int actionId) => ButtonMaps.Any(m => m.actionId == actionId);
     }
 
     public abstract class Controller : IDisposable

@@ -133,7 +133,12 @@ namespace VehiclePhysics
 
     public class VPTelemetry : VehicleBehaviour { public bool showTelemetry, enableHotKey; }
     public class VPPerformanceDisplay : VehicleBehaviour { public PerformanceChart customChart; }
-    public class VPCameraController : MonoBehaviour { public Transform target; public Transform driver; }
+    public class VPCameraController : MonoBehaviour
+    {
+        [Serializable] public class Driver { public Transform attachTarget; }
+        public Transform target;
+        public Driver driver = new Driver();
+    }
     public class VPDynamicSuspension : VehicleBehaviour { public bool disableSuspensionUpdates; }
     public class VPAntiRollBar : VehicleBehaviour { }
     public class VPVehicleToolkit : VehicleBehaviour { }

@@ -40,8 +40,5 @@ namespace VehiclePhysics.Specialized
 
 namespace VehiclePhysics.UI
 {
-    public class SetableSlider : MonoBehaviour
-    {
-        public float value;
-    }
+    public class SetableSlider : UnityEngine.UI.Slider { }
 }

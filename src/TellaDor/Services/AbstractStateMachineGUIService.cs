@@ -6,7 +6,6 @@ using System.Linq;
 using System.Xml;
 using DG.Tweening;
 using Rewired;
-using Rewired.UI.ControlMapper;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
 using TellaDor.HUD;

@@ -3,7 +3,6 @@ using ChallengeTypes.BE.VideoPageCircle;
 using ChallengeTypes.BE.VideoPageCircle.Data;
 using PDT.API.WebServices;
 using Rewired;
-using Rewired.Utils;
 using TellaDor.Services.AWSCamera;
 using Fendato.Asset.Car;
 using UnityEngine;

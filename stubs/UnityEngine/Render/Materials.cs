@@ -123,6 +123,11 @@ namespace UnityEngine
         public IntPtr GetNativeTexturePtr() { return IntPtr.Zero; }
     }
 
+    public class Texture2DArray : Texture
+    {
+        public int depth { get; set; }
+    }
+
     public class Texture2D : Texture
     {
         Color[] pixels;

@@ -155,11 +155,20 @@ namespace UnityEngine
             public bool enabled { get { return v.other.TryGetValue(prefix + ".enabled", out object o) && (bool)o; } set { v.other[prefix + ".enabled"] = value; } }
         }
 
+        public struct TriggerModule
+        {
+            internal Values v;
+            public bool enabled { get { return v.other.TryGetValue("trigger.enabled", out object o) && (bool)o; } set { v.other["trigger.enabled"] = value; } }
+            public void SetCollider(int index, Component collider) { v.other["trigger.collider" + index] = collider; }
+            public Component GetCollider(int index) { return v.other.TryGetValue("trigger.collider" + index, out object o) ? (Component)o : null; }
+        }
+
         readonly Values values = new Values();
         int emitted;
         public MainModule main { get { return new MainModule { v = values }; } }
         public EmissionModule emission { get { return new EmissionModule { v = values }; } }
         public ShapeModule shape { get { return new ShapeModule { v = values }; } }
+        public TriggerModule trigger { get { return new TriggerModule { v = values }; } }
         public GenericModule noise { get { return new GenericModule { v = values, prefix = "noise" }; } }
         public GenericModule velocityOverLifetime { get { return new GenericModule { v = values, prefix = "velocityOverLifetime" }; } }
         public GenericModule colorOverLifetime { get { return new GenericModule { v = values, prefix = "colorOverLifetime" }; } }

@@ -1,5 +1,4 @@
 using PathFinding;
-using VehicleBehaviour;
 using VehicleDynamics;
 using Zenject;
 
