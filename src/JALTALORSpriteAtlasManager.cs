@@ -1,4 +1,3 @@
-using Babel.Core;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using Com.Github.UNetUserMods.Unity;
 using TellaDor.Vehicles;
 using UnityEngine;
 using UnityEngine.Networking;

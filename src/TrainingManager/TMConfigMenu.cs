@@ -19,7 +19,6 @@ using TrainingManager.UI;
 using TellaDor.Scripting;
 using UnityEngine.Video;
 using DG.Tweening;
-using DigitalRuby.RainMaker;
 
 namespace TrainingManager
 {

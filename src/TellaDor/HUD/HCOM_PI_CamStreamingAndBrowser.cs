@@ -4,7 +4,6 @@ using TellaDor.HUD;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.UI;
-using VF.Activity;
 using Zenject;
 
 namespace TellaDor.HUD

@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using System.Collections.Generic;
-using Unity.Jobs;
 using UnityEngine;
 
 using Obi;

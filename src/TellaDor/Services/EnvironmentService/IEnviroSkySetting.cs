@@ -1,5 +1,4 @@
 using Assets.tellador.CommonTools.Utils;
-using EnviroSkyMgmt;
 namespace TellaDor.Services.EnvironmentService
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using NodeCanvas.Tasks.Actions;
 using TellaDor.Config;
 using TellaDor.Vehicles;
 using VehicleDynamics;

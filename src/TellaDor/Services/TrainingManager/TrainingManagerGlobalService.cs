@@ -4,7 +4,6 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Linq;
-using Playmaker.ExtendedVariables;
 using TellaDor.Configuration;
 using TellaDor.Gui.Service;
 using TrainingManager;
