@@ -26,6 +26,8 @@ public class TSNavigation : MonoBehaviour
     public Queue<TSReservedPoints> reservedPoints = new Queue<TSReservedPoints>();
     public List<TSNextLaneSelection> nextLanesPath = new List<TSNextLaneSelection>();
 
+    public virtual void AddNextTrackToPath() { }
+
     public void AddNextTrackToPath(List<TSNextLaneSelection> path) { nextLanesPath.AddRange(path); }
 
     public void UnreserveAll(bool points, bool connectors) { reservedPoints.Clear(); }
