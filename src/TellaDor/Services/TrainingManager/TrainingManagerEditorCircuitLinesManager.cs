@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services;
-using TellaDor.Util;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using UnityEngine;
