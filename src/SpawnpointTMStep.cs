@@ -1,6 +1,5 @@
 using MojoSharp.SmartObjects;
 using TellaDor;
-using TellaDor.ScriptableObjects.Variables.Scripts;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using TrainingManager;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using TrainingManager;
-using TellaDor.Ioc.Services;
 using TellaDor.Services;
 using TMPro;
 using UnityEngine;

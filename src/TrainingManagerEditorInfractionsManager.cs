@@ -5,10 +5,8 @@ using MojoSharp.Validation;
 using MojoSharp.Parseator.Validation;
 using MojoSharp.Parseator;
 using TrainingManager;
-using MojoSharp.Services.Message;
 using TellaDor.Configuration;
 using TellaDor.Services;
-using MojoSharp.Extension;
 
 /// <summary>
 /// Penalty-rule manager; also holds the id-to-description table loaded from the scoring service.

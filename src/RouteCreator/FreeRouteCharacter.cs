@@ -1,5 +1,4 @@
 using Leap;
-using Rewired.Integration.UnityUI.Plugins.UGUI4;
 using TellaDor;
 using TellaDor.Graphics;
 using TellaDor.Logger;

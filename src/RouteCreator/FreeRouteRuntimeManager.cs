@@ -8,7 +8,6 @@ using VehicleDynamics;
 using CommonGenius.Collections;
 using MojoSharp.Machine;
 using DG.Tweening;
-using ObjectExtension;
 using Zenject;
 
 namespace RouteCreator

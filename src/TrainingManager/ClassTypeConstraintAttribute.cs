@@ -1,6 +1,6 @@
 namespace TrainingManager
 {
-    public enum ResourceType { Image, Other }
+    public enum ResourceType { Image, Other, Exercise, IMAGE = Image }
 
     public enum RouteEntityMode { One, Many, }
 

@@ -4,7 +4,6 @@ using TellaDor.Services;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using TellaDor.Services.Localization;
 using UIWidgets;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using TrainingManager.Behaviours;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
@@ -14,13 +13,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Playables;
 using System.Xml.Serialization;
 using UnityEngine.Rendering.PostProcessing;
-using Rewired.UI.ControlMapper;
 using TrainingManager.Utils;
 using TrainingManager.UI;
-using TellaDor.Scripting;
 using UnityEngine.Video;
 using DG.Tweening;
-using DigitalRuby.RainMaker;
 
 namespace TrainingManager
 {

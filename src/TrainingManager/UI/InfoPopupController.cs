@@ -18,12 +18,15 @@ namespace TrainingManager.UI
 
         public bool IsOpen { get; private set; }
 
-        public void ShowPopup(string titleText, string subtitleText, string contentText, Color titleColor, Sprite iconSprite)
+        public void ShowPopup(string titleText, string subtitleText, string contentText, Color? titleColor, Sprite iconSprite)
         {
             if (title != null)
             {
                 title.text = titleText;
-                title.color = titleColor;
+                if (titleColor.HasValue)
+                {
+                    title.color = titleColor.Value;
+                }
             }
             if (subtitle != null)
             {

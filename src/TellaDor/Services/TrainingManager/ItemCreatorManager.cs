@@ -5,8 +5,6 @@ using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using TellaDor.SimulatorModes;
 using System.Collections.Generic;
-using FD.VehiclePhysics;
-using FD.VehiclePhysics.Utils;
 using System;
 using TellaDor.Services.Registry;
 

@@ -1,11 +1,8 @@
 using MojoSharp;
 using MojoSharp.Context;
 using MojoSharp.SmartObjects;
-using MojoSharp.SmartObjects.Messages;
-using MojoSharp.Util;
 using TellaDor.HUD;
 using TellaDor.Services;
-using TellaDor.Services.CameraService;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Locutions;
 using TellaDor.Services.Network;

@@ -1,4 +1,3 @@
-using MojoSharp.Util;
 using System.Collections.Generic;
 using System.Linq;
 using TrainingManager;
