@@ -1,7 +1,6 @@
 using MojoSharp.IO;
 using RouteCreator;
 using TellaDor.Configuration;
-using TellaDor.UserInterface;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 using System;
@@ -118,7 +117,7 @@ namespace TrainingManager
             string countryFile;
             configuration.TryGetValue<string>("Configuration_Country", out countryFile);
 
-            IProductConfig module = ProductModelFromFile.Load(productFile, countryFile);
+            IProductModel module = ProductModelFromFile.Load(productFile, countryFile);
             Param param;
             module.ProductConfigParameters.TryGetValue("Product_Root", out param);
 
