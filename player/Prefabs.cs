@@ -4,23 +4,65 @@ using Zenject;
 namespace Player
 {
     /// <summary>
-    /// The prefabs that src/ loads by name from Resources, as their prefab files held them: a GameObject with the
-    /// components that its binding or its users need.
+    /// The prefabs that src/ loads by name from Resources, and the ones that the installers' inspector fields point at, as
+    /// their prefab files held them: a GameObject with the components that its binding or its users need.
     /// </summary>
     public static class Prefabs
     {
         public static void Register()
         {
-            Resources.Register(ProjectContext.ProjectContextResourcePath, () =>
+            Resources.Register(ProjectContext.ProjectContextResourcePath, BuildProjectContext);
+            SceneBuilder.RegisterPrefab("ObrirexCarGUIManager", "PseudoSimescarGUIService");
+            SceneBuilder.RegisterPrefab("TMGUIManager", "PseudoSimescarGUIService");
+            SceneBuilder.RegisterPrefab("NetworkManager", "TellaDor.Services.SimNetworkManager");
+            SceneBuilder.RegisterPrefab("NetworkMessages", "TellaDor.Services.NetworkMessageService");
+            SceneBuilder.RegisterPrefab("RegistryService", "TellaDor.Services.Registry.RegistryService");
+            SceneBuilder.RegisterPrefab("GlobalLocutionService", "TellaDor.Services.Locutions.GlobalLocutionService");
+            SceneBuilder.RegisterPrefab("TMRuntimeDialog", "TMRuntimeDialog");
+            SceneBuilder.RegisterPrefab("SceneryService", "TellaDor.Services.GlobalSceneryService");
+            SceneBuilder.RegisterPrefab("Orchestrator", "TellaDor.Services.OrchestratorFromList");
+            SceneBuilder.RegisterPrefab("Installers/Default/ProductInstallerPrefab", "DefaultProductInstaller");
+        }
+
+        /// <summary>
+        /// The ProjectContext with the global installers in their order (GlobalInstaller first: the others read the
+        /// configuration and mode it sets) and the prefabs their inspector fields point at.
+        /// </summary>
+        private static GameObject BuildProjectContext()
+        {
+            GameObject gameObject = new GameObject("ProjectContext");
+            ProjectContext context = gameObject.AddComponent<ProjectContext>();
+            MonoInstaller[] installers = SceneBuilder.Components<MonoInstaller>(gameObject,
+                "GlobalInstaller", "TellaDor.Services.GlobalServicesInstaller", "GlobalInputInstaller", "GlobalOutputInstaller",
+                "VehicleDatabaseInstaller", "ProductInstaller");
+            context.Installers.AddRange(installers);
+
+            Component global = SceneBuilder.Of(gameObject, "GlobalInstaller");
+            SceneBuilder.Set(global, "SessionTimeManager", SceneBuilder.Of(SceneBuilder.Prefab("SessionTimeManager", "SessionTimeManager"), "SessionTimeManager"));
+            SceneBuilder.Set(global, "LocalizationDataSetting", SceneBuilder.Asset("TellaDor.Services.LocalizationDataSetting"));
+
+            GameObject inputSystem = SceneBuilder.Prefab("InputSystem", "RewiredInputSystem", "InputMapSystem");
+            Component services = SceneBuilder.Of(gameObject, "TellaDor.Services.GlobalServicesInstaller");
+            SceneBuilder.Set(services, "loadAssetsFrom", "Prefab");
+            SceneBuilder.Set(services, "inputSystem", inputSystem);
+            SceneBuilder.Set(services, "coroutineService", SceneBuilder.Prefab("CoroutineService", "CoroutineService"));
+            SceneBuilder.Set(services, "productService", SceneBuilder.Prefab("ProductService", "TellaDor.Services.ProductService.ProductService"));
+            SceneBuilder.Set(services, "assetBundleService", SceneBuilder.Prefab("AssetBundleService", "TellaDor.Services.AssetBundleService"));
+            SceneBuilder.Set(services, "globalAudioService", SceneBuilder.Prefab("GlobalAudioService", "TellaDor.Services.Audio.GlobalAudioService"));
+            SceneBuilder.Set(services, "machineryGlobalAudioService", SceneBuilder.Prefab("MachineryGlobalAudioService", "TellaDor.Services.Audio.MachineryGlobalAudioService"));
+            SceneBuilder.Set(services, "globalCameraService", SceneBuilder.Prefab("GlobalCameraService", "TellaDor.Services.GlobalCameraService"));
+            SceneBuilder.Set(SceneBuilder.Of(gameObject, "GlobalInputInstaller"), "inputSystem", inputSystem);
+            SceneBuilder.Set(SceneBuilder.Of(gameObject, "GlobalOutputInstaller"), "outputSystem", SceneBuilder.Prefab("OutputSystem", "OutputService"));
+
+            Component database = SceneBuilder.Of(gameObject, "VehicleDatabaseInstaller");
+            if (database != null)
             {
-                GameObject gameObject = new GameObject("ProjectContext");
-                ProjectContext context = gameObject.AddComponent<ProjectContext>();
-                // GlobalInstaller first: the others read the configuration and mode it sets.
-                context.Installers.AddRange(SceneBuilder.Components<MonoInstaller>(gameObject,
-                    "GlobalInstaller", "TellaDor.Services.GlobalServicesInstaller", "GlobalInputInstaller", "GlobalOutputInstaller",
-                    "VehicleDatabaseInstaller", "ProductInstaller"));
-                return gameObject;
-            });
+                object settings = System.Activator.CreateInstance(database.GetType().GetNestedType("Settings"));
+                SceneBuilder.Set(settings, "databaseService", SceneBuilder.Of(SceneBuilder.Prefab("VehicleDatabaseService", "TellaDor.Services.VehicleDatabaseService"), "TellaDor.Services.VehicleDatabaseService"));
+                SceneBuilder.Set(database, "settings", settings);
+            }
+
+            return gameObject;
         }
     }
 }

@@ -1,16 +1,18 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Player
 {
     /// <summary>
-    /// Adds the project's components by class name, as a Unity scene or prefab file refers to its scripts. A class that
-    /// is not in the build is reported and skipped, so the scene still loads with the rest.
+    /// Adds the project's components by class name and fills their inspector fields by field name, as a Unity scene or
+    /// prefab file refers to its scripts and their serialized values. A class that is not in the build is reported and
+    /// skipped, so the scene still loads with the rest.
     /// </summary>
     public static class SceneBuilder
     {
-        private static readonly System.Reflection.Assembly Simulator = System.Reflection.Assembly.Load("Assembly-CSharp");
+        private static readonly Assembly Simulator = Assembly.Load("Assembly-CSharp");
 
         public static Type Find(string className)
         {
@@ -40,9 +42,60 @@ namespace Player
             return gameObject;
         }
 
+        /// <summary>
+        /// A prefab (built as an asset: its scripts run only in its instances) with the given components.
+        /// </summary>
+        public static GameObject Prefab(string name, params string[] classNames)
+        {
+            return Resources.BuildPrefab(() => Object(name, classNames));
+        }
+
+        public static void RegisterPrefab(string resourcePath, params string[] classNames)
+        {
+            string name = resourcePath.Substring(resourcePath.LastIndexOf('/') + 1);
+            Resources.Register(resourcePath, () => Object(name, classNames));
+        }
+
         public static T[] Components<T>(GameObject gameObject, params string[] classNames) where T : Component
         {
             return classNames.Select(c => Add(gameObject, c) as T).Where(c => c != null).ToArray();
+        }
+
+        /// <summary>
+        /// Sets an inspector field (public or [SerializeField]) of a component added by name; a missing component is skipped.
+        /// </summary>
+        public static void Set(object target, string field, object value)
+        {
+            if (target == null)
+            {
+                return;
+            }
+
+            FieldInfo info = null;
+            for (Type type = target.GetType(); info == null && type != null; type = type.BaseType)
+            {
+                info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            }
+
+            info.SetValue(target, value is string && info.FieldType.IsEnum ? Enum.Parse(info.FieldType, (string)value) : value);
+        }
+
+        /// <summary>
+        /// The component of a prefab made by Prefab, or null when its class is not in the build.
+        /// </summary>
+        public static Component Of(GameObject prefab, string className)
+        {
+            Type type = Find(className);
+            return type == null ? null : prefab.GetComponent(type);
+        }
+
+        /// <summary>
+        /// A settings asset (ScriptableObject) of the project.
+        /// </summary>
+        public static ScriptableObject Asset(string className)
+        {
+            Type type = Find(className);
+            return type == null ? null : ScriptableObject.CreateInstance(type);
         }
     }
 }
