@@ -64,8 +64,8 @@ public class CameraInstaller : JALTALORMonoInstaller
             var env = origTypes.First(x => x.Value.Equals(scene));
             if (ObjectUtil.IsNotNull(env.DebugEnvironment))
             {
-                // A DebugEnvironment of "0" means Unity. Any other value means Physx.
-                envType = (env.DebugEnvironment.Equals("0") ? EnvironmentInstaller.Settings.EnvironmentType.Unity : EnvironmentInstaller.Settings.EnvironmentType.Physx);
+                // A DebugEnvironment of "0" means Unity. Any other value means DebugUnity.
+                envType = (env.DebugEnvironment.Equals("0") ? EnvironmentInstaller.Settings.EnvironmentType.Unity : EnvironmentInstaller.Settings.EnvironmentType.DebugUnity);
             }
         }
         Container.BindInstance(envType);

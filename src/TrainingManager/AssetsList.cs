@@ -11,7 +11,7 @@ namespace TrainingManager
     public class ScriptableUI : ScriptableObject
     {
         public string Name;
-        public string Prefab;
+        public GameObject Prefab;
         public Sprite MenuIconNormal;
         public Sprite MenuIconHover;
         public bool Automotive = true;

@@ -33,6 +33,12 @@ namespace TellaDor.Configuration
     {
         [XmlAttribute] public string Title { get; set; }
         [XmlAttribute] public string Description { get; set; }
+        /// <summary>
+        /// What pressing the parameter's button does, and the program and argument it uses.
+        /// </summary>
+        [XmlAttribute] public string ButtonAction { get; set; }
+        [XmlAttribute] public string Path { get; set; }
+        [XmlAttribute] public string Argument { get; set; }
 
         [XmlArrayItem]
         public ConfigurationParamValue[] Values { get; set; } = new ConfigurationParamValue[0];

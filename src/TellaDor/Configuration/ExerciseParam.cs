@@ -20,7 +20,22 @@ namespace TellaDor.Configuration
         [XmlAttribute] public string MiniIcon { get; set; }
         [XmlAttribute] public string HeadBackground { get; set; }
         [XmlAttribute] public string Atlas { get; set; }
-        [XmlAttribute] public string AdditionalInfo { get; set; }
+        /// <summary>
+        /// Key and value rows that the parameters screen shows under a vehicle or a scene.
+        /// </summary>
+        [XmlElement("AdditionalInfo")] public BaseParam[] AdditionalInfo { get; set; } = new BaseParam[0];
+        [XmlAttribute] public string Reference { get; set; }
+        /// <summary>
+        /// Scenario values read as "1" or "0": what the scenario offers to the instructor's panels,
+        /// and "0" for the Unity environment in DebugEnvironment.
+        /// </summary>
+        [XmlAttribute] public string AllowsChains { get; set; } = "0";
+        [XmlAttribute] public string HasTrainRail { get; set; } = "0";
+        [XmlAttribute] public string HasCrossingEntities { get; set; } = "0";
+        [XmlAttribute] public string HasLateralAdherence { get; set; } = "0";
+        [XmlAttribute] public string HasWeatherModifiers { get; set; } = "0";
+        [XmlAttribute] public string HasTerrainModifiers { get; set; } = "0";
+        [XmlAttribute] public string DebugEnvironment { get; set; }
 
         /// <summary>
         /// Scenario values: "1" when the scenario has traffic, and when its weather has intensity.
@@ -32,7 +47,7 @@ namespace TellaDor.Configuration
         {
         }
 
-        public ExerciseParamValue(string id, string title, string description, string value, string showValueAs, string icon, string atlas, string additionalInfo)
+        public ExerciseParamValue(string id, string title, string description, string value, string showValueAs, string icon, string atlas, BaseParam[] additionalInfo)
         {
             ID = id;
             Title = title;
@@ -71,6 +86,7 @@ namespace TellaDor.Configuration
     {
         [XmlAttribute] public string Id { get; set; }
         [XmlAttribute] public string Title { get; set; }
+        [XmlAttribute] public string Icon { get; set; }
 
         public override bool Equals(object obj)
         {

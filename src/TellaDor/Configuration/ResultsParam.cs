@@ -21,6 +21,10 @@ namespace TellaDor.Configuration
         [XmlAttribute] public string MiniIcon { get; set; }
         [XmlAttribute] public string Atlas { get; set; }
         [XmlAttribute] public string Category { get; set; }
+        /// <summary>
+        /// HTML colour of the row's title.
+        /// </summary>
+        [XmlAttribute] public string Color { get; set; }
 
         public ResultsParamValue()
         {

@@ -14,7 +14,7 @@ namespace TellaDor.HUD
         }
 
         public RefreshParamValues(string id, string title, string description, string value, string showValueAs,
-            string icon, string miniIcon, string atlas, string additionalInfo, string headBackground)
+            string icon, string miniIcon, string atlas, BaseParam[] additionalInfo, string headBackground)
             : base(id, title, description, value, showValueAs, icon, atlas, additionalInfo)
         {
             MiniIcon = miniIcon;
