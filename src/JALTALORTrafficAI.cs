@@ -17,6 +17,12 @@ public class JALTALORTrafficAI : TSTrafficAI
     public float carWidth;
     public float carHeight;
 
+    /// <summary>
+    /// Transforms of the front wheels' colliders, which the vehicle factory links one by one: two
+    /// unless the prefab gives the car more.
+    /// </summary>
+    public Transform[] frontWheels = new Transform[2];
+
     private Rigidbody _rigidbody;
     private TSNavigation _navigation;
     private Vector3 _lastPosition;
