@@ -69,7 +69,7 @@ public class GlobalOutputInstaller : JALTALORMonoInstaller
 			}			
 
 			//Try initialize 3dof
-			if (JALTALOR3DOFHandler.Initialize3DOF ()) 
+			if (SMK3DOFHandler.Initialize3DOF ()) 
 			{
 				Install3DOFOutput ();
 			}
