@@ -1,5 +1,4 @@
 using TellaDor;
-using TellaDor.API.HUDModule;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 using System;
@@ -17,6 +16,14 @@ namespace TrainingManager
 /// </summary>
 public class TMInputToEntitiesManager : MonoBehaviour, IInitializable
 {
+    /// <summary>
+    /// The editor's mouse buttons, as ids of <see cref="RewiredActions"/>.
+    /// </summary>
+    private static class KeyboardKey
+    {
+        public const int Mouse0 = RewiredActions.Training_Manager_Editor_LeftClick;
+    }
+
     public ClickOnEditor             OnClick;
 
     [Inject] private IInputService inputService;
