@@ -45,22 +45,3 @@ namespace TellaDor.Exceptions
         public const int Warning = 1;
     }
 }
-
-namespace TellaDor.Exceptions
-{
-    /// <summary>
-    /// Error groups shared by every service.
-    /// </summary>
-    public enum CommonErrorCodes
-    {
-        NullField = 1
-    }
-
-    /// <summary>
-    /// Codes of the NullField group: what was missing.
-    /// </summary>
-    public enum NullFieldErrorCodes
-    {
-        UndefinedFile = 1
-    }
-}
