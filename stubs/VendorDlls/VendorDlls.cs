@@ -8,6 +8,7 @@ namespace SMKsocratesCOMDLL
     {
         // The server never answers: the callback is not called, so the caller's timeout decides.
         public void sendSOAPMessage(string request, Action<string> onResponse) { }
+        public string sendSOAPMessage(string request) => throw new WebException("Socrates server unreachable", WebExceptionStatus.ConnectFailure);
     }
 }
 

@@ -17,6 +17,7 @@ namespace TellaDor.Configuration
         [XmlAttribute] public string Title { get; set; }
         [XmlAttribute] public string Description { get; set; }
         [XmlAttribute] public string Value { get; set; }
+        [XmlAttribute] public string ShowValueAs { get; set; }
         [XmlAttribute] public string Icon { get; set; }
         [XmlAttribute] public string MiniIcon { get; set; }
         [XmlAttribute] public string Atlas { get; set; }
