@@ -22,10 +22,6 @@ namespace TellaDor.Configuration
         [XmlAttribute] public string MiniIcon { get; set; }
         [XmlAttribute] public string Atlas { get; set; }
         [XmlAttribute] public string Category { get; set; }
-        /// <summary>
-        /// HTML colour of the row's title.
-        /// </summary>
-        [XmlAttribute] public string Color { get; set; }
 
         public ResultsParamValue()
         {
@@ -77,6 +73,10 @@ namespace TellaDor.Configuration
         [XmlAttribute] public string Description { get; set; }
         [XmlAttribute] public string Icon { get; set; }
         [XmlAttribute] public string Category { get; set; }
+        /// <summary>
+        /// HTML colour of the row's title.
+        /// </summary>
+        [XmlAttribute] public string Color { get; set; }
 
         [XmlArrayItem]
         public ResultsParamValue[] Values { get; set; } = new ResultsParamValue[0];
