@@ -22,6 +22,7 @@ public sealed class ErrorCodes
     public const int GROUP_SERVICES = 19;
     public const int CODE_SERVICES_INSTANCED_TWICE = 1;
     public const int DuplicatedService = CODE_SERVICES_INSTANCED_TWICE;
+    public const int SIMULATION = GROUP_SERVICES;
     public const int GROUP_INPUT = 20;
     public const int CODE_INPUT_ACTION_NOT_FOUND = 1;
     public const int CODE_INPUT_BABEL_INIT_ERROR = 2;

@@ -35,7 +35,7 @@ namespace VehicleDynamics
 
         void OnVehicleReady()
         {
-            inputService.SubscribeButtonPressed(OnButtonPressed, (int)ButtonEnums.ButtonB);
+            inputService.SubscribeButtonPressed(OnButtonPressed, (int)XboxInputDefinition.XboxButton.B);
             telemetries = GetComponentsInChildren<ExtendedTelemetryGUI>(true);
             count = telemetries.Length;
         }
@@ -67,7 +67,7 @@ namespace VehicleDynamics
         void OnDestroy()
         {
             if (inputService != null) {
-                inputService.UnsubscribeButtonPressed(OnButtonPressed, (int)ButtonEnums.ButtonB);
+                inputService.UnsubscribeButtonPressed(OnButtonPressed, (int)XboxInputDefinition.XboxButton.B);
             }
         }
     }

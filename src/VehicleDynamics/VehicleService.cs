@@ -342,6 +342,11 @@ namespace VehicleDynamics
 		public override event ServiceInitializationFailed OnServiceFailed;
         #endregion
 
+        /// <summary>
+        /// Error code reported when the vehicle has no Babel telemetry mapping file.
+        /// </summary>
+        public const int SERVICE_FAIL_BABEL_NOT_FOUND = ErrorCodes.CODE_TELEMETRY_FILE_NOT_FOUND;
+
 		public VehicleDatabase.UserVehicleHelper StaticInfo { get; private set; }
 
 		public bool HasTrailers { get; private set; }

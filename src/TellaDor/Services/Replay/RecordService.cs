@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using TellaDor.Exceptions;
-using TellaDor.Exercise;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Registry;
 using TellaDor.SimulatorModes;
@@ -285,7 +284,7 @@ namespace TellaDor.Services.Replay
 
         private void WriteVersion()
         {
-            writer.Write((int)RecordVersion.V1);
+            writer.Write((int)ReplayVersion.v0);
         }
 
         private void WriteDeltaTime()

@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using TellaDor.CommonTools.Source.Utils;
-using TellaDor.CommonTools.Utils;
-using TellaDor.Orchestrator;
 using Zenject;
 using UnityEngine;
-using Assets.scriptsSMK.CommonTools.Source.Logger;
-using TellaDor.Record;
 using TellaDor.Services.Network;
-using TellaDor.Services.Output;
 using VehicleDynamics;
 
 namespace TellaDor.Services.Telemetry
