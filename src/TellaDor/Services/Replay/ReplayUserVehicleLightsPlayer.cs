@@ -67,14 +67,9 @@ namespace TellaDor.Services.Replay
 
         public override void Play(int index)
         {
-            // The replayed vehicle is looked up once, by the id the recorder wrote.
             if (ObjectUtil.IsNull(meshRenderer))
             {
-                GameObject vehicle = replayService.GetReplayObjectById(vehicleId);
-                if (ObjectUtil.IsNotNull(vehicle))
-                {
-                    meshRenderer = vehicle.GetComponentInChildren<VehicleMeshDescriptor>().mainSkinnedMesh;
-                }
+                AttachToVehicle();
             }
 
             ReplayMultipleBoolData data = RecordData.Get(index);
@@ -82,6 +77,28 @@ namespace TellaDor.Services.Replay
             {
                 ApplyLight(lights[i], data.Status[i], ShaderKeys[i]);
             }
+        }
+
+        /// <summary>
+        /// The lights object has no transform recorder: like the network lights sync, it is put
+        /// under the replayed vehicle, found by the id the recorder wrote, and the handlebar lights
+        /// are placed on the handlebar.
+        /// </summary>
+        private void AttachToVehicle()
+        {
+            GameObject vehicle = replayService.GetReplayObjectById(vehicleId);
+            if (ObjectUtil.IsNull(vehicle))
+            {
+                return;
+            }
+
+            descriptor.Vehicle = vehicle.GetComponentInChildren<VehicleMeshDescriptor>();
+            meshRenderer = descriptor.Vehicle.mainSkinnedMesh;
+            transform.SetParent(vehicle.transform);
+            transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
+            VehicleLightsUtils.PositionHandlebarLights(vehicle.GetComponent<HandlebarDescriptor>,
+                                                       descriptor.GetComponent<HandlebarElementsDescriptor>);
         }
 
         private void ApplyLight(Light[] group, bool status, string shaderKey)
