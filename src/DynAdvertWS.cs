@@ -23,7 +23,7 @@ public abstract class DynAdvertWS : WS
 
     protected override bool IsEnabled()
     {
-        if (WS.GetEnableWebServicesLevel() < 3)
+        if (GetEnableWebServicesLevel() < 3)
         {
             return false;
         }

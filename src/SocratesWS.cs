@@ -21,7 +21,7 @@ public abstract class SocratesWS : WS
 
     protected override bool IsEnabled()
     {
-        if (WS.GetEnableWebServicesLevel() < 2)
+        if (GetEnableWebServicesLevel() < 2)
         {
             return false;
         }

@@ -9,6 +9,18 @@ using UnityEngine;
 public class VehicleWiperManagerAnimation : VehicleWiperManager
 #pragma warning restore 618
 {
+    /// <summary>
+    /// Wiper intensities of the windshield shader for the forward (max) and the reverse (min)
+    /// sweep, from 0 to 1; the windshield debug window tunes them and writes them to the glass.
+    /// </summary>
+    public float _wiperMaxIntensity = 1f;
+    public float _wiperMinIntensity;
+
+    /// <summary>
+    /// Seconds the wipers rest at the stop position, tuned from the windshield debug window.
+    /// </summary>
+    public float timeSleepStop;
+
     protected override Animator FindWiperAnimator()
     {
         var descriptor = vehicleService.MainVehicle.GetComponentInVehicle<VehicleWipersDescriptor>();

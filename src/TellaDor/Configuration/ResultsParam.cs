@@ -103,6 +103,15 @@ namespace TellaDor.Configuration
         }
 
         /// <summary>
+        /// The description (a locution key) of the row with the id, or null.
+        /// </summary>
+        public string GetDescriptionById(string id)
+        {
+            ResultsParamValue row = GetValue(id);
+            return row == null ? null : row.Description;
+        }
+
+        /// <summary>
         /// Appends a row.
         /// </summary>
         public void AddValue(string id, string title, string description, string value, string icon, string miniIcon, string atlas, string category)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TellaDor.Services.DeformableTerrains;
-using TellaDor.Services.DeformableTerrains.Roads;
 
 namespace TellaDor.Services
 {

@@ -166,12 +166,12 @@ namespace TellaDor.Services
             SendNotification ();
         }
 
-        public void EndExercise (Context.IExerciseResult exerciseResults)
+        public void EndExercise (IExerciseResult exerciseResults)
         {
             SendNotification ();
         }
 
-        public void SendUserPhoto (Context.IStudent student)
+        public void SendUserPhoto (IStudent student)
         {
             SendNotification ();
         }

@@ -146,7 +146,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             {
                 ShowLoaderBucketValues();
             }
-            else if (excavator.ExcavatorType() == Excavator.ShovelType.BackHoe)
+            else if (excavator.ExcavatorType() == Excavator.ShovelType.Backhoe)
             {
                 ShowBackhoeBucketValues();
             }

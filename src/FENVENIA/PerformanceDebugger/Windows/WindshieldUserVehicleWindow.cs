@@ -3,6 +3,7 @@ using TellaDor.Services.EnvironmentService;
 using TellaDor.Vehicles;
 using UnityEngine;
 using Zenject;
+using WiperManager = VehicleWiperManager;
 
 namespace FENVENIA.PerformanceDebugger.Windows
 {

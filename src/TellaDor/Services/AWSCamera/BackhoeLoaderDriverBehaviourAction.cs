@@ -1,6 +1,5 @@
 using HutongGames.PlayMaker;
 
-using Eldera.JALTALORMachines.Library;
 
 using UnityEngine;
 

@@ -1,13 +1,9 @@
 using System.Collections;
-using TellaDor.Config;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
-using Category = TellaDor.Config.Category;
-using Interior = TellaDor.Vehicles.Interior;
 using System.Collections.Generic;
-using TellaDor.Config.LevelInfo;
 
 namespace TellaDor.Services.Infraction
 {

@@ -1,8 +1,6 @@
-using TellaDor.Config;
 using TellaDor.Vehicles;
 using VehicleDynamics;
 using Zenject;
-using Category = TellaDor.Config.Category;
 using Debug = UnityEngine.Debug;
 
 namespace TellaDor.Services.Infraction

@@ -1,4 +1,3 @@
-using VehicleDynamics.Services;
 using TellaDor.Vehicles;
 using VehicleDynamics;
 using UnityEngine;
@@ -60,7 +59,7 @@ namespace TellaDor.Services.Infraction
             if (!_initialized) return;
 
             tsCurrent = (TransferState)dataBusObject.Value;
-            if (ts == TransferState.Neutral)
+            if (ts == TransferState.TwoH)
             {
                 if (tsCurrent == TransferState.FourH)
                 {
@@ -75,7 +74,7 @@ namespace TellaDor.Services.Infraction
             }
             else if(ts == TransferState.FourH)
             {
-                if (tsCurrent == TransferState.Neutral)
+                if (tsCurrent == TransferState.TwoH)
                 {
                     infraction = vehicleRigidbody.SpeedInKilometersPerHour() > 80;
                     if (infraction)

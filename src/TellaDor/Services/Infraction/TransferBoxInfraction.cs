@@ -1,4 +1,3 @@
-using VehicleDynamics.Services;
 using TellaDor.Vehicles;
 using VehicleDynamics;
 using UnityEngine;
@@ -52,7 +51,7 @@ namespace TellaDor.Services.Infraction
             if (!_initialized) return;
 
             tsCurrent = (TransferState)dataBusObject.Value;
-            if (ts == TransferState.FourH || ts == TransferState.Neutral)
+            if (ts == TransferState.FourH || ts == TransferState.TwoH)
             {
                 if (tsCurrent == TransferState.FourL)
                 {
@@ -67,7 +66,7 @@ namespace TellaDor.Services.Infraction
             }
             else if(ts == TransferState.FourL)
             {
-                if (tsCurrent == TransferState.FourH || tsCurrent == TransferState.Neutral)
+                if (tsCurrent == TransferState.FourH || tsCurrent == TransferState.TwoH)
                 {
                     infraction = vehicleRigidbody.SpeedInKilometersPerHour() > 10;
                     if (infraction)
