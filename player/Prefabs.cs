@@ -12,8 +12,6 @@ namespace Player
         public static void Register()
         {
             Resources.Register(ProjectContext.ProjectContextResourcePath, BuildProjectContext);
-            SceneBuilder.RegisterPrefab("ObrirexCarGUIManager", "PseudoSimescarGUIService");
-            SceneBuilder.RegisterPrefab("TMGUIManager", "PseudoSimescarGUIService");
             SceneBuilder.RegisterPrefab("NetworkManager", "TellaDor.Services.SimNetworkManager");
             SceneBuilder.RegisterPrefab("NetworkMessages", "TellaDor.Services.NetworkMessageService");
             SceneBuilder.RegisterPrefab("RegistryService", "TellaDor.Services.Registry.RegistryService");
@@ -22,6 +20,10 @@ namespace Player
             SceneBuilder.RegisterPrefab("SceneryService", "TellaDor.Services.GlobalSceneryService");
             SceneBuilder.RegisterPrefab("Orchestrator", "TellaDor.Services.OrchestratorFromList");
             SceneBuilder.RegisterPrefab("Installers/Default/ProductInstallerPrefab", "DefaultProductInstaller");
+            SceneBuilder.RegisterPrefab("CullingManager", "Core.CullingSystem.CullingManager");
+            SceneBuilder.RegisterPrefab("TMRuntimeMenu", "TMRuntimeMenu");
+            Gui.Register();
+            Fsms.Register();
         }
 
         /// <summary>

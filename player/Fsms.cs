@@ -1,0 +1,232 @@
+using HutongGames.PlayMaker;
+using UnityEngine;
+using static Player.FsmBuilder;
+
+namespace Player
+{
+    /// <summary>
+    /// The PlayMaker FSM prefabs that the code instantiates by name from Resources, as their graphs held them: the
+    /// simulator FSM (config Product_SimulatorFsmPrefabName) and the login FSM (Product_LoginFsmPrefabName), made by
+    /// FsmFactory in the starting scene; "OrchestratorFsm", made by OrchestratorFromList in SimulationScene; and
+    /// "ExerciseFSM", made by the ExerciseInstantiatorPlugin at the end of the load. Their states hold the project's own
+    /// actions, wired in the order of the flow: start, licence and system checks, login, main menu, exercise choice,
+    /// begin, load of SimulationScene, exercise, results, back to the menu or quit. The HUD buttons (HFsmEventButton)
+    /// send their event names to the simulator and login FSMs; the screens of Gui.cs carry the same names.
+    /// </summary>
+    public static class Fsms
+    {
+        public const string Simulator = "SC_InitialFSM";
+        public const string Login = "SMT_Login_ES_CL";
+
+        public static void Register()
+        {
+            Resources.Register(Simulator, BuildSimulatorFsm);
+            Resources.Register(Login, BuildLoginFsm);
+            Resources.Register("OrchestratorFsm", BuildOrchestratorFsm);
+            Resources.Register("ExerciseFSM", BuildExerciseFsm);
+        }
+
+        /// <summary>
+        /// Waits for "StartSimulator" (FsmConfigurator sends it once the global services are up), then runs the checks,
+        /// the login and the menus, begins the exercise on the server and loads SimulationScene.
+        /// </summary>
+        private static GameObject BuildSimulatorFsm()
+        {
+            FsmBuilder b = new FsmBuilder(Simulator, "Simulator");
+            FsmObject result = b.Var<FsmObject>("InteropResult");
+            FsmObject screenData = b.Var<FsmObject>("ScreenData");
+            FsmBool teachingPlan = b.Var<FsmBool>("IsTeachingPlan");
+            FsmVar popup = new FsmVar { variableName = result.Name, NamedVar = result, Type = VariableType.Object };
+
+            b.State("Wait Start",
+                    Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Start"))
+                .State("Instances",
+                    Action("TellaDor.PlayMaker.Actions.InstanceControllerAction", "SimulatorExecData", result, "ExternalExecData", result,
+                        "eventError", "ERROR", "eventWarn", "ERROR"))
+                .State("Check Simulator",
+                    Action("TellaDor.PlayMaker.Actions.CheckSimAction", "eventContinue", "CONTINUE", "eventError", "ERROR",
+                        "storeSimulatorInfo", b.Var<FsmObject>("SimulatorInfo"), "storeInteropResultsIn", result))
+                .State("System Check",
+                    Action("TellaDor.PlayMaker.Actions.SystemCheckAction", "eventError", "ERROR", "storeInteropResultsIn", result))
+                .State("Initial Login",
+                    Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Login"),
+                    Action("TellaDor.PlayMaker.Actions.InitialLoginAction", "eventSendToLogin", "LOGIN", "eventSendToMainMenu", "MAIN_MENU",
+                        "eventSendToConfirmation", "CONFIRMATION", "eventError", "ERROR", "eventSendToLogout", "LOGOUT",
+                        "responseResult", b.Var<FsmInt>("LoginResult"), "LoginResponse", screenData, "storeInteropResultsIn", result,
+                        "loginResultMessage", b.Var<FsmString>("LoginResultMessage")))
+                .State("Login",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.LoginScreen, "ScreenData", b.Var<FsmObject>("NoData"),
+                        "eventSendToError", "ERROR"))
+                .State("Main Menu",
+                    Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Menu"),
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.MainMenu, "ScreenData", screenData,
+                        "eventSendToError", "ERROR"))
+                .State("Exercise Info",
+                    Action("TellaDor.PlayMaker.Actions.ExerciseInfoAction", "eventSendToConfirmation", "CONFIRMATION",
+                        "eventSendToConfiguration", "CONFIGURATION", "eventError", "ERROR", "eventDownloadTMError", "ERROR",
+                        "ExerciseMultivalueResponse", screenData, "IsTeachingPlan", teachingPlan, "storeInteropResultsIn", result))
+                .State("Select Menu",
+                    Action("TellaDor.PlayMaker.Actions.SelectConfirmMenuAction", "ShowFreePracticeScreen", "FREE_PRACTICE_SCREEN",
+                        "ShowTeachingPlanScreen", "TEACHING_PLAN_SCREEN", "IsTeachingPlan", teachingPlan))
+                .State("Free Practice",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.FreePractice, "ScreenData", screenData,
+                        "eventSendToError", "ERROR"))
+                .State("Parse Exercise",
+                    Action("TellaDor.PlayMaker.Actions.ParseExerciseAction", "SuccessEvent", "CONTINUE", "ScreenData", screenData))
+                .State("Exercise Confirmation",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.ExerciseConfirmation, "ScreenData", screenData,
+                        "eventSendToError", "ERROR"))
+                .State("Begin Exercise",
+                    Action("TellaDor.PlayMaker.Actions.BeginExerciseAction", "EventContinue", "CONTINUE", "EventError", "ERROR",
+                        "StoreInteropResultsIn", result))
+                .State("Occlusion Scene",
+                    Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "LoadSimulation"),
+                    Action("OrchestratorOnSimulationAction"),
+                    Action("TellaDor.PlayMaker.Actions.SessionTimeAction"),
+                    Action("SetOcclusionScene", "simulationSceneName", b.Var<FsmString>("SimulationScene")))
+                // PlayMaker's stock "Load Level" action: SimulationScene, additive, as LoadSimScene loads it.
+                .State("Load Simulation Scene",
+                    Action("HutongGames.PlayMaker.Actions.LoadLevel", "levelName", Scenes.Simulation, "additive", true,
+                        "loadedEvent", "LEVEL_LOADED"))
+                .State("Simulation",
+                    Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Simulation"),
+                    Action("TellaDor.PlayMaker.Actions.WaitForSessionTimeAction", "TimeUpEvent", "SESSION_TIME_UP"))
+                .State("Back To Menu",
+                    Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "ExitSimulation"),
+                    Action("OrchestratorOnMenuAction"),
+                    Action("HutongGames.PlayMaker.Actions.UnloadScene", "sceneByName", Scenes.Simulation))
+                .State("Logout",
+                    Action("TellaDor.PlayMaker.Actions.LogoutAction", "eventContinue", "CONTINUE", "eventError", "ERROR",
+                        "storeInteropResultsIn", result),
+                    Action("TellaDor.PlayMaker.Actions.ContextClear"))
+                .State("Error",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup, "popupData", popup,
+                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true))
+                .State("Quit",
+                    Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "End"),
+                    Action("TellaDor.PlayMaker.Actions.CloseLogAction"),
+                    Action("TellaDor.PlayMaker.Actions.SessionBatchAction"),
+                    Action("HutongGames.PlayMaker.Actions.ApplicationQuit"));
+
+            b.On("Wait Start", "StartSimulator", "Instances")
+                .On("Instances", "FINISHED", "Check Simulator").On("Instances", "ERROR", "Error")
+                .On("Check Simulator", "CONTINUE", "System Check").On("Check Simulator", "ERROR", "Error")
+                .On("System Check", "FINISHED", "Initial Login").On("System Check", "ERROR", "Error")
+                .On("Initial Login", "LOGIN", "Login").On("Initial Login", "MAIN_MENU", "Main Menu")
+                .On("Initial Login", "CONFIRMATION", "Exercise Confirmation").On("Initial Login", "LOGOUT", "Logout")
+                .On("Initial Login", "ERROR", "Error")
+                // The login screen's buttons drive the login FSM; once it has shown the main menu, the menu's buttons
+                // reach this FSM while it still waits here.
+                .On("Login", Gui.FreePracticeEvent, "Exercise Info").On("Login", Gui.DisconnectEvent, "Logout").On("Login", "ERROR", "Error")
+                .On("Main Menu", Gui.FreePracticeEvent, "Exercise Info").On("Main Menu", Gui.DisconnectEvent, "Logout")
+                .On("Main Menu", "ERROR", "Error")
+                .On("Exercise Info", "CONFIGURATION", "Select Menu").On("Exercise Info", "CONFIRMATION", "Exercise Confirmation")
+                .On("Exercise Info", "ERROR", "Error")
+                .On("Select Menu", "FREE_PRACTICE_SCREEN", "Free Practice").On("Select Menu", "TEACHING_PLAN_SCREEN", "Exercise Confirmation")
+                .On("Free Practice", Gui.ContinueEvent, "Parse Exercise").On("Free Practice", Gui.BackEvent, "Main Menu")
+                .On("Parse Exercise", "CONTINUE", "Exercise Confirmation")
+                .On("Exercise Confirmation", Gui.AcceptEvent, "Begin Exercise").On("Exercise Confirmation", Gui.BackEvent, "Main Menu")
+                .On("Begin Exercise", "CONTINUE", "Occlusion Scene").On("Begin Exercise", "ERROR", "Error")
+                .On("Occlusion Scene", "FINISHED", "Load Simulation Scene")
+                .On("Load Simulation Scene", "LEVEL_LOADED", "Simulation")
+                .On("Simulation", Gui.ExitEvent, "Back To Menu").On("Simulation", "SESSION_TIME_UP", "Back To Menu")
+                .On("Back To Menu", "FINISHED", "Main Menu")
+                .On("Logout", "CONTINUE", "Initial Login").On("Logout", "ERROR", "Error")
+                .On("Error", "ACCEPT", "Quit")
+                .Global(Gui.QuitEvent, "Quit");
+            return b.Start("Wait Start");
+        }
+
+        /// <summary>
+        /// The login of the country's product: the login screen's button starts the login on the server; on success it
+        /// shows the main menu with the student's exercises.
+        /// </summary>
+        private static GameObject BuildLoginFsm()
+        {
+            FsmBuilder b = new FsmBuilder(Login, "Login");
+            FsmObject response = b.Var<FsmObject>("LoginResponse");
+            FsmObject error = b.Var<FsmObject>("LoginError");
+            FsmVar popup = new FsmVar { variableName = error.Name, NamedVar = error, Type = VariableType.Object };
+
+            b.State("Idle")
+                .State("Login",
+                    Action("TellaDor.PlayMaker.Actions.LoginAction", "SuccessEvent", "LOGIN_OK", "LoginErrorEvent", "LOGIN_ERROR",
+                        "ScheduledEvent", "SCHEDULED", "LoginResponse", response, "LoginError", error,
+                        "loginResultCode", b.Var<FsmInt>("LoginResultCode"), "loginGroupErrorCode", b.Var<FsmString>("LoginGroupErrorCode"),
+                        "loginErrorCode", b.Var<FsmString>("LoginErrorCode"), "loginResultMessage", b.Var<FsmString>("LoginResultMessage")))
+                .State("Main Menu",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.MainMenu, "ScreenData", response,
+                        "eventSendToError", "LOGIN_ERROR"))
+                .State("Exercise Confirmation",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.ExerciseConfirmation, "ScreenData", response,
+                        "eventSendToError", "LOGIN_ERROR"))
+                .State("Login Error",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup, "popupData", popup,
+                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true));
+
+            b.On("Idle", Gui.LoginEvent, "Login")
+                .On("Login", "LOGIN_OK", "Main Menu").On("Login", "SCHEDULED", "Exercise Confirmation").On("Login", "LOGIN_ERROR", "Login Error")
+                .On("Main Menu", "FINISHED", "Idle").On("Exercise Confirmation", "FINISHED", "Idle")
+                .On("Login Error", "ACCEPT", "Idle");
+            return b.Start("Idle");
+        }
+
+        /// <summary>
+        /// SimulationScene's orchestrator: shows the load, waits for the plugins, runs the exercise until its time ends
+        /// or the trainee leaves, then consolidates and sends the results, shows them and finalizes the scene.
+        /// </summary>
+        private static GameObject BuildOrchestratorFsm()
+        {
+            FsmBuilder b = new FsmBuilder("OrchestratorFsm", "Orchestrator");
+            FsmObject screenData = b.Var<FsmObject>("ScreenData");
+            FsmObject exerciseResult = b.Var<FsmObject>("ExerciseResult");
+            FsmObject result = b.Var<FsmObject>("InteropResult");
+
+            b.State("Loading",
+                    Action("TellaDor.PlayMaker.Actions.OrchestratorToScreenDataAction", "ScreenData", screenData),
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.LoadingExercise, "ScreenData", screenData,
+                        "eventSendToError", "ERROR"),
+                    Action("TellaDor.PlayMaker.Actions.OrchestratorLoadExerciseAction", "StartExerciseEvent", "START_EXERCISE"))
+                .State("Exercise",
+                    Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Simulation"),
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.InGame, "ScreenData", b.Var<FsmObject>("NoData"),
+                        "eventSendToError", "ERROR"),
+                    Action("TellaDor.PlayMaker.Actions.WaitForFSMToEndAction", "TimeEndEvent", "EXERCISE_END", "EscapeEndEvent", "EXERCISE_END"))
+                .State("End Exercise",
+                    Action("TellaDor.PlayMaker.Actions.OnExerciseEnd"),
+                    Action("TellaDor.PlayMaker.Actions.ConsolidateExerciseResultAction", "ResultObject", exerciseResult))
+                .State("Send Results",
+                    Action("TellaDor.PlayMaker.Actions.EndExerciseAction", "EventContinue", "CONTINUE", "EventError", "CONTINUE",
+                        "storeInteropResultsIn", result, "ExerciseResult", exerciseResult))
+                .State("Results",
+                    Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Results"),
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.Results, "ScreenData", exerciseResult,
+                        "eventSendToError", "ERROR"),
+                    Action("TellaDor.PlayMaker.Actions.WaitForExitButtonAction", "ButtonEvent", "EXIT"))
+                .State("Finalize",
+                    Action("TellaDor.PlayMaker.Actions.OrchestratorFinalizeExerciseAction"))
+                .State("Error");
+
+            b.On("Loading", "START_EXERCISE", "Exercise").On("Loading", "ERROR", "Error")
+                .On("Exercise", "EXERCISE_END", "End Exercise")
+                .On("End Exercise", "FINISHED", "Send Results")
+                .On("Send Results", "CONTINUE", "Results")
+                .On("Results", "EXIT", "Finalize");
+            return b.Start("Loading");
+        }
+
+        /// <summary>
+        /// The exercise itself: starts when the orchestrator has loaded everything and keeps the exercise time running.
+        /// </summary>
+        private static GameObject BuildExerciseFsm()
+        {
+            FsmBuilder b = new FsmBuilder("ExerciseFSM", "Exercise");
+            b.State("Wait Load",
+                    Action("TellaDor.PlayMaker.Actions.StartExerciseAction", "startExerciseEvent", "START_EXERCISE"))
+                .State("Exercise Running",
+                    Action("TellaDor.PlayMaker.Actions.ExerciseTimeAction"));
+            b.On("Wait Load", "START_EXERCISE", "Exercise Running");
+            return b.Start("Wait Load");
+        }
+    }
+}

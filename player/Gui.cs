@@ -1,0 +1,194 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    /// <summary>
+    /// The GUI prefabs and assets that the GUI service loads from Resources, as their prefab and asset files held them:
+    /// the GUI manager (ObrirexCarGUIManager / TMGUIManager) with its HUD camera, event system and monitor prefabs, the
+    /// HUD position asset named by Product_Hud_Position_Configuration, the screens and the popup that
+    /// data/Resources/GUIManagerConfig.xml maps to their ids, and the screens' buttons (HFsmEventButton) with the FSM
+    /// event each sends.
+    /// </summary>
+    public static class Gui
+    {
+        // Screen ids of GUIManagerConfig.xml that the FSMs change to.
+        public const string LoginScreen = "LoginScreen";
+        public const string MainMenu = "MainMenu";
+        public const string FreePractice = "FreePractice";
+        public const string ExerciseConfirmation = "ExerciseConfirmation";
+        public const string LoadingExercise = "LoadingExerciseScreen";
+        public const string InGame = "InGameScreen";
+        public const string Results = "ResultsScreen";
+        public const string DefaultPopup = "DefaultBlockPopupPrefab";
+
+        // Events that the screens' buttons send to the simulator and login FSMs.
+        public const string LoginEvent = "Login";
+        public const string FreePracticeEvent = "FreePractice";
+        public const string TeachingPlanEvent = "TeachingPlan";
+        public const string DisconnectEvent = "Disconnect";
+        public const string ContinueEvent = "Continue";
+        public const string AcceptEvent = "Accept";
+        public const string BackEvent = "Back";
+        public const string ExitEvent = "Exit";
+        public const string QuitEvent = "Quit";
+
+        public static void Register()
+        {
+            Resources.Register("ObrirexCarGUIManager", () => BuildGuiManager("ObrirexCarGUIManager", false));
+            Resources.Register("TMGUIManager", () => BuildGuiManager("TMGUIManager", true));
+            Resources.Register("OneScreenHudSimulatorConfiguration", BuildHudPositions);
+
+            Resources.Register("SplashScreen", () => Screen("SplashScreen", "TellaDor.HUD.HSCR_Empty"));
+            Resources.Register("EmptyScreen", () => Screen("EmptyScreen", "TellaDor.HUD.HSCR_EmptyScreen"));
+            Resources.Register("LoadingSimulatorScreen", () => Screen("LoadingSimulatorScreen", "TellaDor.HUD.HSCR_LoadingSimulatorScreen"));
+            Resources.Register("LoginScreen", () => Screen("LoginScreen", "TellaDor.HUD.HSCR_LoginScreen",
+                Button("LoginButton", LoginEvent), Button("QuitButton", QuitEvent)));
+            Resources.Register("MainMenuScreen", BuildMainMenu);
+            Resources.Register("FreePracticeScreen", () => Screen("FreePracticeScreen", "TellaDor.HUD.HSCR_FreePractice",
+                Button("ContinueButton", ContinueEvent), Button("BackButton", BackEvent)));
+            Resources.Register("ExerciseConfirmationScreen", () => Screen("ExerciseConfirmationScreen", "TellaDor.HUD.HSCR_ExerciseConfirmation",
+                Button("AcceptButton", AcceptEvent), Button("BackButton", BackEvent)));
+            Resources.Register("InGameScreen", () => Screen("InGameScreen", "TellaDor.HUD.HSCR_InGameScreen"));
+            Resources.Register("ResultsScreen", () => Screen("ResultsScreen", "TellaDor.HUD.HSCR_ResultsScreen",
+                Button("ExitButton", ExitEvent)));
+            Resources.Register(DefaultPopup, BuildPopup);
+        }
+
+        /// <summary>
+        /// The GUI service on its root, the HUD camera, the event system under it (the service adds its input module),
+        /// and the monitor prefabs it instantiates per HUD position.
+        /// </summary>
+        private static GameObject BuildGuiManager(string name, bool isTM)
+        {
+            GameObject root = SceneBuilder.Object(name, "PseudoSimescarGUIService");
+            Component service = SceneBuilder.Of(root, "PseudoSimescarGUIService");
+
+            GameObject camera = new GameObject("HUDCamera");
+            camera.transform.SetParent(root.transform);
+            GameObject eventSystem = new GameObject("EventSystem");
+            eventSystem.AddComponent<EventSystem>();
+            eventSystem.transform.SetParent(root.transform);
+
+            SceneBuilder.Set(service, "HUDMainCamera", camera.AddComponent<Camera>());
+            SceneBuilder.Set(service, "eventSystem", eventSystem);
+            SceneBuilder.Set(service, "monoDisplayMonitor", Monitor("MonoDisplayMonitor", false));
+            SceneBuilder.Set(service, "multiDisplayMonitor", Monitor("MultiDisplayMonitor", true));
+            SceneBuilder.Set(service, "isTM", isTM);
+            return root;
+        }
+
+        private static GameObject Monitor(string name, bool multiDisplay)
+        {
+            return Resources.BuildPrefab(() =>
+            {
+                GameObject monitor = new GameObject(name);
+                monitor.AddComponent<RectTransform>();
+                if (multiDisplay)
+                {
+                    monitor.AddComponent<Camera>();
+                    monitor.AddComponent<Canvas>();
+                }
+
+                Component hud = SceneBuilder.Add(monitor, "HUDMonitor");
+                SceneBuilder.Set(hud, "m_ActiveBackground", Child(monitor, "ActiveBackground", typeof(Image)));
+                SceneBuilder.Set(hud, "m_PassiveBackground", Child(monitor, "PassiveBackground", typeof(Image)));
+                SceneBuilder.Set(hud, "m_Logo", Child(monitor, "Logo", typeof(Image)).GetComponent<Image>());
+                SceneBuilder.Set(hud, "m_LogoBackground", Child(monitor, "LogoBackground", typeof(Image)).GetComponent<Image>());
+                SceneBuilder.Set(hud, "_version", Child(monitor, "Version", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+                SceneBuilder.Set(hud, "_TMversion", Child(monitor, "TMVersion", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+                SceneBuilder.Set(hud, "Panels", Child(monitor, "Panels"));
+                SceneBuilder.Set(hud, "layerMaterials", new Material[0]);
+                return monitor;
+            });
+        }
+
+        /// <summary>
+        /// One HUD on the main monitor.
+        /// </summary>
+        private static Object BuildHudPositions()
+        {
+            HudScreenConfiguration positions = ScriptableObject.CreateInstance<HudScreenConfiguration>();
+            positions.name = "OneScreenHudSimulatorConfiguration";
+            positions.hudPositions.Add(ScreenConfiguration.ScreenPosition.MainRight);
+            return positions;
+        }
+
+        /// <summary>
+        /// The main menu: the descriptor whose buttons HCOM_MainMenu shows or hides by the login's exercises.
+        /// </summary>
+        private static GameObject BuildMainMenu()
+        {
+            GameObject screen = Screen("MainMenuScreen", "TellaDor.HUD.HSCR_Empty");
+            GameObject menu = Child(screen, "MainMenu");
+            Component descriptor = SceneBuilder.Add(menu, "TellaDor.HUD.HDES_MainMenu");
+            SceneBuilder.Set(descriptor, "FreePracticeSelectable", ButtonIn(menu, "FreePracticeButton", FreePracticeEvent));
+            SceneBuilder.Set(descriptor, "TeachingPlanSelectable", ButtonIn(menu, "TeachingPlanButton", TeachingPlanEvent));
+            SceneBuilder.Set(descriptor, "DisconnectSelectable", ButtonIn(menu, "DisconnectButton", DisconnectEvent));
+            return screen;
+        }
+
+        private static GameObject BuildPopup()
+        {
+            GameObject popup = new GameObject(DefaultPopup);
+            popup.AddComponent<RectTransform>();
+            Component component = SceneBuilder.Add(popup, "COM_Popup");
+            SceneBuilder.Set(component, "titleLabel", Child(popup, "Title", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(component, "messageLabel", Child(popup, "Message", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(component, "acceptButton", Child(popup, "AcceptButton", typeof(Button)));
+            SceneBuilder.Set(component, "cancelButton", Child(popup, "CancelButton", typeof(Button)));
+            return popup;
+        }
+
+        /// <summary>
+        /// A screen prefab: the screen class on a RectTransform root and the given children.
+        /// </summary>
+        private static GameObject Screen(string name, string screenClass, params GameObject[] children)
+        {
+            GameObject screen = new GameObject(name);
+            screen.AddComponent<RectTransform>();
+            SceneBuilder.Add(screen, screenClass);
+            foreach (GameObject child in children)
+            {
+                child.transform.SetParent(screen.transform);
+            }
+
+            return screen;
+        }
+
+        /// <summary>
+        /// A button that sends an FSM event to the simulator and login FSMs when clicked.
+        /// </summary>
+        private static GameObject Button(string name, string fsmEvent)
+        {
+            GameObject button = new GameObject(name);
+            button.AddComponent<RectTransform>();
+            button.AddComponent<Button>();
+            Component fsmButton = SceneBuilder.Add(button, "HFsmEventButton");
+            SceneBuilder.Set(fsmButton, "fsmEvent", fsmEvent);
+            return button;
+        }
+
+        private static Button ButtonIn(GameObject parent, string name, string fsmEvent)
+        {
+            GameObject button = Button(name, fsmEvent);
+            button.transform.SetParent(parent.transform);
+            return button.GetComponent<Button>();
+        }
+
+        private static GameObject Child(GameObject parent, string name, params System.Type[] components)
+        {
+            GameObject child = new GameObject(name);
+            child.AddComponent<RectTransform>();
+            foreach (System.Type type in components)
+            {
+                child.AddComponent(type);
+            }
+
+            child.transform.SetParent(parent.transform);
+            return child;
+        }
+    }
+}
