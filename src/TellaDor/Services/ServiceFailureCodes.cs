@@ -76,25 +76,6 @@ namespace TellaDor.Services
     }
 
     /// <summary>
-    /// Group codes named by the service failure.
-    /// </summary>
-    public static class ServiceFailureCode
-    {
-        public const int DuplicateServiceError = ErrorCodes.GROUP_SERVICES;
-    }
-
-    /// <summary>
-    /// Error codes paired with a ServiceFailureCode group.
-    /// </summary>
-    public static class ServiceFailureReason
-    {
-        /// <summary>
-        /// The application built the service twice.
-        /// </summary>
-        public const int ApplicationError = ErrorCodes.CODE_SERVICES_INSTANCED_TWICE;
-    }
-
-    /// <summary>
     /// Error codes of each ErrorCodes group named by word, cast to int where they are reported.
     /// </summary>
     public static class ErrorSubCodes
