@@ -138,7 +138,7 @@ public class AttachToVehicleGraphicSync : NetAuthorityBehaviour {
   protected override bool ShouldAddBehaviour() {
     // The behaviour goes only on external cameras and on objects with dust, salt spreader or
     // windshield components.
-    return name.Contains("ExtCam") || ObjectUtil.IsNotNull(GetComponent<DustCloud>()) || ObjectUtil.IsNotNull(GetComponent<SaltSpreaderHandler>()) || ObjectUtil.IsNotNull(GetComponent<WindshieldManager>());
+    return name.Contains("ExtCam") || ObjectUtil.IsNotNull(GetComponent<TellaDor.Services.EnvironmentService.DustCloudEnvironment>()) || ObjectUtil.IsNotNull(GetComponent<SaltSpreaderHandler>()) || ObjectUtil.IsNotNull(GetComponent<WindshieldManager>());
   }
   
   protected override void AddBehaviourToGameObject() {

@@ -15,7 +15,7 @@ public class PassengersSync : NetAuthorityBehaviour
     [Inject]
     private INetworkService networkService;
 
-    private struct PassengerStatus
+    public struct PassengerStatus
     {
         public bool status;
     }

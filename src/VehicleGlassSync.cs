@@ -233,7 +233,7 @@ public class VehicleGlassSync : NetAuthorityBehaviour
     /// The snapshot sent over the network. Adding a property means updating CurrentStatus,
     /// EqualStatus, NetUpdate's copy and ApplyGlassStatus together.
     /// </summary>
-    struct SyncGlass
+    public struct SyncGlass
     {
         public float brokenValue;
         public float mudValue;

@@ -313,7 +313,7 @@ public class VehicleLightsSync : NetAuthorityBehaviour
         }
     }
 
-    private struct SyncLights
+    public struct SyncLights
     {
         public NetworkInstanceId instanceId;
         public bool PositionLights;
