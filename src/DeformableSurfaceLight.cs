@@ -24,7 +24,7 @@ public class DeformableSurfaceLight : MonoBehaviour
 
 	void OnEnvConfiguration(IEnvironmentConfiguration environmentConfiguration)
 	{
-		if(environmentConfiguration.CurrentDaytime == Daytime.Day && environmentConfiguration.CurrentWeather == Weather.DRY)
+		if(environmentConfiguration.CurrentDaytime == EnvironmentParams.TDaytime.DAY && environmentConfiguration.CurrentWeather == EnvironmentParams.TWeather.SUNNY)
 		{
 			EnabledLight(true);
 		}

@@ -63,7 +63,7 @@ public class MiningParticleController : MonoBehaviour, IInitializeInScene, IFina
             {
                 if (descriptorsInVehicle[i].ParticleEmmiterType == TMiningParticleSystem.DIGGER)
                     _diggParticleDescriptors.Add(descriptorsInVehicle[i]);
-                else if (descriptorsInVehicle[i].ParticleEmmiterType == TMiningParticleSystem.THROW)
+                else if (descriptorsInVehicle[i].ParticleEmmiterType == TMiningParticleSystem.THROWER)
                     _throwParticleDescriptors.Add(descriptorsInVehicle[i]);
                 else if (descriptorsInVehicle[i].ParticleEmmiterType == TMiningParticleSystem.PUSHER)
                     _pushParticleDescriptors.Add(descriptorsInVehicle[i]);

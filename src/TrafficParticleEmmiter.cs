@@ -147,7 +147,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
     /// </summary>
     private void OnEnvironmentConfiguration(IEnvironmentConfiguration environmentConfiguration)
     {
-        if (environmentConfiguration.CurrentDaytime == Daytime.DAY && environmentConfiguration.CurrentWeather == Weather.SUNNY)
+        if (environmentConfiguration.CurrentDaytime == EnvironmentParams.TDaytime.DAY && environmentConfiguration.CurrentWeather == EnvironmentParams.TWeather.SUNNY)
         {
             _emissionAuthorized = true;
         }

@@ -545,7 +545,7 @@ namespace TellaDor.Services
             }
         }
 
-        public void SpawnCrossingEntity(TCrossingEntityType cType = TCrossingEntityType.pedestrian,
+        public void SpawnCrossingEntityByDistance(TCrossingEntityType cType = TCrossingEntityType.pedestrian,
             float distance = 50f)
             {
                 Vector3? position;
@@ -1056,7 +1056,7 @@ namespace TellaDor.Services
                     result = float.PositiveInfinity;
                 }
                 else if (_trafficNetworkManager.lanes != null &&
-                         ((_trafficNetworkManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.Pedestrian) <= 0))
+                         ((_trafficNetworkManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.Pedestrians) <= 0))
                 {
                     result = _trafficNetworkManager.lanes[lane].maxSpeed;
                 }
@@ -1089,7 +1089,7 @@ namespace TellaDor.Services
                     res = true;
                 }
                 else if (_trafficNetworkManager.lanes != null &&
-                         ((_trafficNetworkManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.Pedestrian) <= 0))
+                         ((_trafficNetworkManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.Pedestrians) <= 0))
                 {
                     // For a road lane the result is that lane's oppositeDirectionInfraction flag;
                     // unknown or pedestrian lanes give true.
@@ -1135,7 +1135,7 @@ namespace TellaDor.Services
             // _targetposition, _targetrotation, _laneindex and _pointindex are shared fields set
             // by SpawnVehicleByDistance just before the factory call; the casts here throw if this
             // callback runs after another call has reset them to null.
-            _trafficSpawner.AddCarAtPositionWithRotation(gameObject.GetComponent<SMKTrafficAI>(), (Vector3)_targetposition,(Quaternion)_targetrotation,(int)_laneindex,(int)_pointindex);
+            _trafficSpawner.AddCarAtPositionWithRotation(gameObject.GetComponent<JALTALORTrafficAI>(), (Vector3)_targetposition,(Quaternion)_targetrotation,(int)_laneindex,(int)_pointindex);
             gameObject.transform.parent = _spawnedEntitiesContainer.transform;
             gameObject.SetActive(true);
             // GetComponent returns null when the prefab lacks EmergencyCarLightsController or
@@ -1164,5 +1164,46 @@ namespace TellaDor.Services
         {
             return null;
         }
+
+        #region Lane query and requests the debug service lacks
+
+        /// <summary>
+        /// The lane the user vehicle is on, as the player finder last found it; null off the network.
+        /// </summary>
+        public LaneInfo CurrentLaneInfo()
+        {
+            int lane = _playerFinder != null ? _playerFinder.laneFound : -1;
+            if (_trafficNetworkManager == null || _trafficNetworkManager.lanes == null || lane < 0 || lane >= _trafficNetworkManager.lanes.Length)
+                return null;
+            return _trafficNetworkManager.lanes[lane];
+        }
+
+        /// <summary>
+        /// Like the other requests by difficulty here, the entity is placed at the fixed 100 ahead.
+        /// </summary>
+        public void SpawnCrossingEntityByDifficulty(TCrossingEntityType cType = TCrossingEntityType.pedestrian, TDifficulty diff = TDifficulty.Easy)
+        {
+            SpawnCrossingEntityByDistance(cType, 100);
+        }
+
+        // The requests below are not supported in the debug scene and throw, as in FakeTrafficService.
+        public void SpawnBarricadeByDifficulty(TDifficulty diff) { throw new NotImplementedException(); }
+        public void SpawnAmbushByDifficulty(TDifficulty diff) { throw new NotImplementedException(); }
+        public bool SpawnVehicleByTime(TVehicleType vType = TVehicleType.car, float time = 5f) { throw new NotImplementedException(); }
+        public void SpawnTrafficEntity(TSLaneInfo.VehicleType trafficentityType, int laneindex) { throw new NotImplementedException(); }
+        public void SpawnTrafficEntity(TSLaneInfo.VehicleType trafficentityType, int laneindex, out TSTrafficAI entity) { throw new NotImplementedException(); }
+        public void SpawnTrafficEntity(TSLaneInfo.VehicleType trafficentityType, Vector3 pos, Quaternion rot, int laneIndex, int pointIndex, out TSTrafficAI entity) { throw new NotImplementedException(); }
+        public void SpawnTrafficEntity(TSTrafficAI vehicleAi, int laneindex) { throw new NotImplementedException(); }
+        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id trafficentityType, int laneindex, CoroutineResult<TSTrafficAI> output) { throw new NotImplementedException(); }
+        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id trafficentityType, Vector3 pos, Quaternion rot, int laneindex, int pointIndex, CoroutineResult<TSTrafficAI> output) { throw new NotImplementedException(); }
+        public void ReleaseTrafficEntity(TSTrafficAI entity) { throw new NotImplementedException(); }
+        public void SpawnTrainInLevelCrossing() { throw new NotImplementedException(); }
+        public void SpawnVehicleForOvertaking(float obstacleDistance) { throw new NotImplementedException(); }
+        public void SpawnSlowVehicle(float obstacleDistance) { throw new NotImplementedException(); }
+        public void SpawnArmyExplosionEventByDifficulty(TArmyExplosionEvents cEvent = TArmyExplosionEvents.suspiciousVehicle, TDifficulty diff = TDifficulty.Easy) { throw new NotImplementedException(); }
+        public void CreateTrafficJam() { throw new NotImplementedException(); }
+        System.Collections.IEnumerator IRebootable.Reboot() { throw new NotImplementedException(); }
+
+        #endregion
         }
     }

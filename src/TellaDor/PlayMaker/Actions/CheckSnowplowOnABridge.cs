@@ -101,7 +101,7 @@ namespace TellaDor.PlayMaker.Actions
         private bool IsOnTheOuterlaneOfTheBridge()
         {
             var playerLaneInfo = _trafficService.CurrentLaneInfo();
-            if (ObjectUtil.IsNotNull(playerLaneInfo) && playerLaneInfo.Lane.laneLinkRight == -1)
+            if (ObjectUtil.IsNotNull(playerLaneInfo) && playerLaneInfo.laneLinkRight == -1)
             {
                 return true;
             }
