@@ -32,6 +32,6 @@ public class CameraToFrameRateSubscriber : MonoBehaviour
 
 	private void DoSubscribe()
 	{
-		frameRateService.SubscribeCamera (GetComponent<Camera> (), FrameRateService.Priority.HIGH);
+		frameRateService.SubscribeCamera (GetComponent<Camera> (), TellaDor.Services.FrameRateService.Priority.HIGH, null);
 	}
 }

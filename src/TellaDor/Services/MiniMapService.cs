@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zenject;
 using TellaDor.HUD;
-using TellaDor.Input;
 using VehicleDynamics;
 using minimap;
 using TellaDor.Configuration;
