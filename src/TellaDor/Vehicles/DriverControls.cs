@@ -7,7 +7,11 @@ namespace TellaDor.Vehicles
     /// </summary>
     public enum DriverControls
     {
-        /// <summary>Held to flash the lights (the police vehicle blinks its police lights).</summary>
-        V = RewiredActions.Lights_LightsBurst
+        /// <summary>
+        /// Held for the police emergency mode: the police lights blink and the siren sounds (the
+        /// police audio manager reads the same action). The motorbike's special lights button of
+        /// the hardware drives it too.
+        /// </summary>
+        V = RewiredActions.Lights_PoliceSiren
     }
 }
