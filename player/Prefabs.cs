@@ -60,7 +60,10 @@ namespace Player
             if (database != null)
             {
                 object settings = System.Activator.CreateInstance(database.GetType().GetNestedType("Settings"));
-                SceneBuilder.Set(settings, "databaseService", SceneBuilder.Of(SceneBuilder.Prefab("VehicleDatabaseService", "TellaDor.Services.VehicleDatabaseService"), "TellaDor.Services.VehicleDatabaseService"));
+                GameObject databasePrefab = SceneBuilder.Prefab("VehicleDatabaseService", "TellaDor.Services.VehicleDatabaseService", "VehicleDatabase.DataModel.DataModelManager");
+                Component databaseService = SceneBuilder.Of(databasePrefab, "TellaDor.Services.VehicleDatabaseService");
+                SceneBuilder.Set(databaseService, "dataModelManager", VehicleData.Manager(databasePrefab));
+                SceneBuilder.Set(settings, "databaseService", databaseService);
                 SceneBuilder.Set(database, "settings", settings);
             }
 
