@@ -40,6 +40,7 @@ namespace Player
             Resources.Register("ObrirexCarGUIManager", () => BuildGuiManager("ObrirexCarGUIManager", false));
             Resources.Register("TMGUIManager", () => BuildGuiManager("TMGUIManager", true));
             Resources.Register("OneScreenHudSimulatorConfiguration", BuildHudPositions);
+            Resources.Register("Default", BuildScreens);
 
             Resources.Register("SplashScreen", () => Screen("SplashScreen", "TellaDor.HUD.HSCR_Empty"));
             Resources.Register("EmptyScreen", () => Screen("EmptyScreen", "TellaDor.HUD.HSCR_EmptyScreen"));
@@ -114,6 +115,22 @@ namespace Player
             positions.name = "OneScreenHudSimulatorConfiguration";
             positions.hudPositions.Add(ScreenConfiguration.ScreenPosition.MainRight);
             return positions;
+        }
+
+        /// <summary>
+        /// The screens of the product (Product_Screens_Configuration, "Default"): one 1920x1080 screen on display 0,
+        /// the main one, where the HUD goes.
+        /// </summary>
+        private static Object BuildScreens()
+        {
+            ScreensConfiguration screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
+            screens.name = "Default";
+            screens.screens.Add(new ScreenConfiguration
+            {
+                displayIndex = 0, screenPosition = ScreenConfiguration.ScreenPosition.MainRight, name = "Main",
+                resolution = new Vector2(1920, 1080), orientation = ScreenOrientation.LandscapeLeft
+            });
+            return screens;
         }
 
         /// <summary>

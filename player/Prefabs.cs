@@ -48,7 +48,9 @@ namespace Player
             SceneBuilder.Set(services, "loadAssetsFrom", "Prefab");
             SceneBuilder.Set(services, "inputSystem", inputSystem);
             SceneBuilder.Set(services, "coroutineService", SceneBuilder.Prefab("CoroutineService", "CoroutineService"));
-            SceneBuilder.Set(services, "productService", SceneBuilder.Prefab("ProductService", "TellaDor.Services.ProductService.ProductService"));
+            GameObject productService = SceneBuilder.Prefab("ProductService", "TellaDor.Services.ProductService.ProductService");
+            SceneBuilder.Set(SceneBuilder.Of(productService, "TellaDor.Services.ProductService.ProductService"), "_productDataSetting", ProductData.Setting());
+            SceneBuilder.Set(services, "productService", productService);
             SceneBuilder.Set(services, "assetBundleService", SceneBuilder.Prefab("AssetBundleService", "TellaDor.Services.AssetBundleService"));
             SceneBuilder.Set(services, "globalAudioService", SceneBuilder.Prefab("GlobalAudioService", "TellaDor.Services.Audio.GlobalAudioService"));
             SceneBuilder.Set(services, "machineryGlobalAudioService", SceneBuilder.Prefab("MachineryGlobalAudioService", "TellaDor.Services.Audio.MachineryGlobalAudioService"));
