@@ -34,6 +34,8 @@ namespace Player
         public const string BackEvent = "Back";
         public const string ExitEvent = "Exit";
         public const string QuitEvent = "Quit";
+        public const string ConfigurationEvent = "Configuration";
+        public const string UpdateEvent = "Update";
 
         public static void Register()
         {
@@ -44,9 +46,8 @@ namespace Player
 
             Resources.Register("SplashScreen", () => Screen("SplashScreen", "TellaDor.HUD.HSCR_Empty"));
             Resources.Register("EmptyScreen", () => Screen("EmptyScreen", "TellaDor.HUD.HSCR_EmptyScreen"));
-            Resources.Register("LoadingSimulatorScreen", () => Screen("LoadingSimulatorScreen", "TellaDor.HUD.HSCR_LoadingSimulatorScreen"));
-            Resources.Register("LoginScreen", () => Screen("LoginScreen", "TellaDor.HUD.HSCR_LoginScreen",
-                Button("LoginButton", LoginEvent), Button("QuitButton", QuitEvent)));
+            Resources.Register("LoadingSimulatorScreen", BuildLoading);
+            Resources.Register("LoginScreen", BuildLogin);
             Resources.Register("MainMenuScreen", BuildMainMenu);
             Resources.Register("FreePracticeScreen", () => Screen("FreePracticeScreen", "TellaDor.HUD.HSCR_FreePractice",
                 Button("ContinueButton", ContinueEvent), Button("BackButton", BackEvent)));
@@ -144,6 +145,38 @@ namespace Player
             SceneBuilder.Set(descriptor, "FreePracticeSelectable", ButtonIn(menu, "FreePracticeButton", FreePracticeEvent));
             SceneBuilder.Set(descriptor, "TeachingPlanSelectable", ButtonIn(menu, "TeachingPlanButton", TeachingPlanEvent));
             SceneBuilder.Set(descriptor, "DisconnectSelectable", ButtonIn(menu, "DisconnectButton", DisconnectEvent));
+            return screen;
+        }
+
+        /// <summary>
+        /// The login screen: the login menu's descriptor (HCOM_LoginMenu) with its login, configuration and update
+        /// buttons; the login button starts the login FSM.
+        /// </summary>
+        private static GameObject BuildLogin()
+        {
+            GameObject screen = Screen("LoginScreen", "TellaDor.HUD.HSCR_LoginScreen", Button("QuitButton", QuitEvent));
+            GameObject menu = Child(screen, "LoginMenu");
+            Component descriptor = SceneBuilder.Add(menu, "TellaDor.HUD.HDES_LoginMenu");
+            SceneBuilder.Set(descriptor, "warningTitle", Child(menu, "WarningTitle", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "screenTitle", Child(menu, "ScreenTitle", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "statusInfoDownload", Child(menu, "StatusInfoDownload", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "loginButton", ButtonIn(menu, "LoginButton", LoginEvent));
+            SceneBuilder.Set(descriptor, "configurationButton", ButtonIn(menu, "ConfigurationButton", ConfigurationEvent));
+            SceneBuilder.Set(descriptor, "updateButton", ButtonIn(menu, "UpdateButton", UpdateEvent));
+            SceneBuilder.Set(descriptor, "configurationImage", Child(menu, "ConfigurationImage", typeof(Image)).GetComponent<Image>());
+            SceneBuilder.Set(descriptor, "timingImage", Child(menu, "TimingImage", typeof(Image)).GetComponent<Image>());
+            return screen;
+        }
+
+        /// <summary>
+        /// The loading screen (the global services, then the exercise): a progress bar and the line of what loads.
+        /// </summary>
+        private static GameObject BuildLoading()
+        {
+            GameObject screen = Screen("LoadingSimulatorScreen", "TellaDor.HUD.HSCR_LoadingSimulatorScreen");
+            Component loading = SceneBuilder.Of(screen, "TellaDor.HUD.HSCR_LoadingSimulatorScreen");
+            SceneBuilder.Set(loading, "progressBar", Child(screen, "ProgressBar", typeof(Scrollbar)).GetComponent<Scrollbar>());
+            SceneBuilder.Set(loading, "labelInformation", Child(screen, "Information", typeof(Text)).GetComponent<Text>());
             return screen;
         }
 
