@@ -22,5 +22,9 @@ public class TSTrafficLightCheck : MonoBehaviour { }
 
 public class TSSimpleCar : MonoBehaviour
 {
+    public WheelCollider[] FrontWheels = new WheelCollider[2];
+    public WheelCollider[] BackWheels = new WheelCollider[2];
+    public float maxSpeed;
+    public bool superSimplePhysics;
     public void OnAIUpdate(float steering, float throttle, float brake, bool handbrake) { }
 }
