@@ -187,8 +187,9 @@ namespace Player
             Component component = SceneBuilder.Add(popup, "COM_Popup");
             SceneBuilder.Set(component, "titleLabel", Child(popup, "Title", typeof(Text)).GetComponent<Text>());
             SceneBuilder.Set(component, "messageLabel", Child(popup, "Message", typeof(Text)).GetComponent<Text>());
-            SceneBuilder.Set(component, "acceptButton", Child(popup, "AcceptButton", typeof(Button)));
-            SceneBuilder.Set(component, "cancelButton", Child(popup, "CancelButton", typeof(Button)));
+            SceneBuilder.Set(component, "separator", Child(popup, "Separator", typeof(Image)));
+            SceneBuilder.Set(component, "acceptButton", DialogButton(popup, "AcceptButton"));
+            SceneBuilder.Set(component, "cancelButton", DialogButton(popup, "CancelButton"));
             return popup;
         }
 
@@ -218,6 +219,20 @@ namespace Player
             button.AddComponent<Button>();
             Component fsmButton = SceneBuilder.Add(button, "HFsmEventButton");
             SceneBuilder.Set(fsmButton, "fsmEvent", fsmEvent);
+            return button;
+        }
+
+        /// <summary>
+        /// A popup button: it answers the popup's callback with its dialog signal (ACCEPT, CANCEL).
+        /// </summary>
+        private static GameObject DialogButton(GameObject popup, string name)
+        {
+            GameObject button = Child(popup, name, typeof(Button));
+            Component dialogButton = SceneBuilder.Add(button, "HDialogButton");
+            Text title = Child(button, "Title", typeof(Text)).GetComponent<Text>();
+            title.text = name == "AcceptButton" ? "Aceptar" : "Cancelar";
+            SceneBuilder.Set(dialogButton, "ButtonTitle", title);
+            SceneBuilder.Set(dialogButton, "dialogSignal", name == "AcceptButton" ? "ACCEPT" : "CANCEL");
             return button;
         }
 
