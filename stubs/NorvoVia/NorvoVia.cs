@@ -4,6 +4,11 @@ using UnityEngine;
 
 namespace NorvoVia
 {
+    public class BindLocalRotation : MonoBehaviour
+    {
+        public Transform[] targets;
+    }
+
     public static class MathUtility
     {
         public enum Axis { Forward, Back, Up, Down, Right, Left }

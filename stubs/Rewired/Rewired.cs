@@ -172,12 +172,12 @@ namespace Rewired
             private readonly List<CustomController> custom = new List<CustomController>();
             public readonly MapHelper maps = new MapHelper();
             public IList<CustomController> CustomControllers => custom;
-            // A custom controller is made on first request for its tag, as if the input manager had defined it.
+            // A custom controller is made on first request for its tag, with an empty map, as if the input manager had defined both.
             public T GetControllerWithTag<T>(string tag) where T : Controller
             {
                 if (!typeof(T).IsAssignableFrom(typeof(CustomController))) return null;
                 CustomController c = custom.FirstOrDefault(x => x.tag == tag);
-                if (c == null) { c = new CustomController { id = custom.Count, name = tag, tag = tag }; custom.Add(c); }
+                if (c == null) { c = new CustomController { id = custom.Count, name = tag, tag = tag }; custom.Add(c); maps.Add(new ControllerMap { controllerType = ControllerType.Custom, controllerId = c.id, enabled = true }); }
                 return c as T;
             }
         }
@@ -186,6 +186,7 @@ namespace Rewired
         {
             private readonly List<ControllerMap> all = new List<ControllerMap>();
             private IEnumerable<ControllerMap> Where(ControllerType type, int categoryId, int layoutId) => all.Where(m => m.controllerType == type && m.categoryId == categoryId && m.layoutId == layoutId);
+            internal void Add(ControllerMap map) => all.Add(map);
             public IEnumerable<ControllerMap> GetAllMaps() => all;
             public IEnumerable<ControllerMap> GetAllMaps(ControllerType type) => all.Where(m => m.controllerType == type);
             public ControllerMap[] GetAllMapsInCategory(string categoryName) => all.Where(m => m.categoryId == ReInput.mapping.CategoryId(categoryName)).ToArray();

@@ -115,7 +115,8 @@ namespace VehiclePhysics
         [Serializable] public class EngineSettings { public float idleRpm = 600f, maxRpm = 3000f; }
         public int deviceIndex;
         public float steerInput, currentSteerInput, currentForceFactor, currentDamperFactor, configuredWheelRange = 900f, steeringNonLinearBias;
-        public float force, sineMagnitude, sineFrequency, frictionCoefficient, damperCoefficient, inertiaCoefficient, springSaturation, springSlope, springCenter;
+        public int force;
+        public float sineMagnitude, sineFrequency, frictionCoefficient, damperCoefficient, inertiaCoefficient, springSaturation, springSlope, springCenter;
         public bool enableSine, enableForce, enableSpring, enableFriction, enableDamper, enableTestEffects, enableInertia, enableRumble, stallRumbleEffect;
         public float frictionEffect, damperEffect;
         public float rumbleMinFrequency, rumbleMaxFrequency, rumbleMaxVehicleSpeed, rumbleIdleIntensity, rumbleMinIntensity, rumbleMaxIntensity, rumbleSuspensionCutSpeed, rumbleSuspensionMaxSpeed, rumbleSuspensionGain;

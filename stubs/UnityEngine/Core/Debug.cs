@@ -42,7 +42,7 @@ namespace UnityEngine
         }
         public void LogException(Exception exception, Object context)
         {
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, (exception.StackTrace ?? "") + (exception.InnerException == null ? "" : "\nInner " + exception.InnerException));
         }
         static void Write(LogType type, string msg, string stack)
         {
