@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using MojoSharp;
 using MojoSharp.Compilator;
@@ -10,12 +11,19 @@ namespace Simulator.Tests
 {
     public class MojoSharpTests
     {
+        /// <summary>
+        /// The scene injects the machine's classes; these tests run it bare, so it is kept reachable: the finalizer of
+        /// its Infractions class assumes the injection ran.
+        /// </summary>
+        private static readonly List<VirtualMachine> Machines = new List<VirtualMachine>();
+
         private static MojoManager StartMachine(out VirtualMachine vm)
         {
             FrameLoop.Reset();
             MojoManager manager = new GameObject("TrainingManager").AddComponent<MojoManager>();
             vm = new VirtualMachine();
             vm.Init();
+            Machines.Add(vm);
             return manager;
         }
 
