@@ -37,7 +37,6 @@ namespace Player
         /// </summary>
         public static void Start(string dataPath)
         {
-            Debug.unityLogger.logHandler = new CauseLogHandler(Debug.unityLogger.logHandler);
             Application.dataPath = dataPath;
             // The configuration under data/ is plain XML, as the project keeps it: read it as the editor's play mode does.
             Application.isEditor = true;
@@ -79,34 +78,6 @@ namespace Player
             }
 
             throw new DirectoryNotFoundException("data/configuration not found above " + AppContext.BaseDirectory);
-        }
-    }
-
-    /// <summary>
-    /// The player log's exception lines with their causes: a wrapped exception (an initializer's, a constructor's)
-    /// is followed by the exceptions that caused it, innermost last.
-    /// </summary>
-    internal sealed class CauseLogHandler : ILogHandler
-    {
-        private readonly ILogHandler handler;
-
-        public CauseLogHandler(ILogHandler handler)
-        {
-            this.handler = handler;
-        }
-
-        public void LogFormat(LogType logType, UnityEngine.Object context, string format, params object[] args)
-        {
-            handler.LogFormat(logType, context, format, args);
-        }
-
-        public void LogException(Exception exception, UnityEngine.Object context)
-        {
-            handler.LogException(exception, context);
-            for (Exception cause = exception.InnerException; cause != null; cause = cause.InnerException)
-            {
-                handler.LogException(cause, context);
-            }
         }
     }
 }
