@@ -31,6 +31,7 @@ namespace TellaDor.Configuration
         /// </summary>
         [XmlAttribute] public string AllowsChains { get; set; } = "0";
         [XmlAttribute] public string HasTrainRail { get; set; } = "0";
+        [XmlAttribute] public string HasLoadableDumpers { get; set; } = "0";
         [XmlAttribute] public string HasCrossingEntities { get; set; } = "0";
         [XmlAttribute] public string HasLateralAdherence { get; set; } = "0";
         [XmlAttribute] public string HasWeatherModifiers { get; set; } = "0";

@@ -112,6 +112,14 @@ namespace TellaDor.Configuration
         }
 
         /// <summary>
+        /// Removes every row.
+        /// </summary>
+        public void ClearValues()
+        {
+            Values = new ResultsParamValue[0];
+        }
+
+        /// <summary>
         /// Appends a row.
         /// </summary>
         public void AddValue(string id, string title, string description, string value, string icon, string miniIcon, string atlas, string category)

@@ -324,6 +324,14 @@ namespace TellaDor.Services
             mainCamera.EnableInstancedCameras(true);
         }
 
+        /// <summary>
+        /// A driving camera from the given setting and parameters, with no pivot behaviour.
+        /// </summary>
+        public void CreateDrivingCamera(LogicCameraSetting setting, CamParams camParams)
+        {
+            mainCamera = (LogicCamera)_cameraSystem.CreateCamera(setting, camParams);
+        }
+
         public void SetDrivingCamera()
         {
             SetCamera(PIVOT_TYPE.DRIVING);
