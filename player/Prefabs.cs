@@ -22,6 +22,7 @@ namespace Player
             SceneBuilder.RegisterPrefab("Installers/Default/ProductInstallerPrefab", "DefaultProductInstaller");
             SceneBuilder.RegisterPrefab("CullingManager", "Core.CullingSystem.CullingManager");
             SceneBuilder.RegisterPrefab("TMRuntimeMenu", "TMRuntimeMenu");
+            SceneBuilder.RegisterPrefab("Prefabs/TrainingManagerRuntimeService", "TellaDor.Services.TrainingManager.TrainingManagerSceneService");
             Gui.Register();
             Fsms.Register();
         }

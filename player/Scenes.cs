@@ -42,6 +42,20 @@ namespace Player
                 "CameraInstaller", "AWSCameraInstaller", "TellaDor.Services.InfractionInstaller",
                 "TellaDor.Services.EnvironmentService.EnvironmentInstaller", "TellaDor.Services.Passengers.PassengersSceneInstaller", "Assets.platform.installers.TrafficInstaller",
                 "Assets.platform.installers.SceneryServiceInstaller", "Assets.platform.installers.DeformableTerrainServiceInstaller", "VegetationInstaller", "StatisticInstaller"));
+
+            Component simulation = SceneBuilder.Of(context, "SimulationSceneInstaller");
+            SceneBuilder.Set(simulation, "settings", System.Activator.CreateInstance(simulation.GetType().GetNestedType("Settings")));
+            SceneBuilder.Set(simulation, "spawnService", SceneBuilder.Prefab("GameObjectCreationService", "TellaDor.Services.GameObjectCreationService"));
+            SceneBuilder.Set(simulation, "spawnPointService", SceneBuilder.Prefab("SpawnPointService", "TellaDor.Services.SpawnPointService"));
+            SceneBuilder.Set(simulation, "eventHistoryLog", SceneBuilder.Prefab("EventHistoryLogger", "TellaDor.EventLog.EventHistoryLogger"));
+            SceneBuilder.Set(simulation, "recorderService", SceneBuilder.Prefab("RecordService", "TellaDor.Services.Replay.RecordService"));
+            SceneBuilder.Set(simulation, "replayService", SceneBuilder.Prefab("ReplaySceneService", "TellaDor.Services.Replay.ReplaySceneService"));
+            SceneBuilder.Set(simulation, "specialScreenService", SceneBuilder.Prefab("SpecialScreenService", "TellaDor.Services.SpecialScreenService"));
+            Component vehicle = SceneBuilder.Of(context, "VehicleInstaller");
+            object vehicleSettings = System.Activator.CreateInstance(vehicle.GetType().GetNestedType("Settings"));
+            SceneBuilder.Set(vehicleSettings, "userVehicleManagerPrefab", SceneBuilder.Prefab("UserVehicleManager", "TellaDor.Services.ComponentBasedVehicleService"));
+            SceneBuilder.Set(vehicle, "vehicleSettings", vehicleSettings);
+            SceneBuilder.Set(simulation, "ExerciseTimeManager", SceneBuilder.Of(SceneBuilder.Prefab("ExerciseTimeManager", "ExerciseTimeManager"), "ExerciseTimeManager"));
         }
     }
 }

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Services;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The start as the player does it: the global services, the simulator FSM and its licence check, and what a run can
+    /// reach behind that check when a test puts the flow at the state that follows it.
+    /// </summary>
+    public class StartTests
+    {
+        private static PlayMakerFSM SimulatorFsm()
+        {
+            return PlayMakerFSM.FsmList.FirstOrDefault(f => f.FsmName == "Simulator");
+        }
+
+        /// <summary>
+        /// A fresh world, the player's start (scenes, prefabs, the first scene) and frames until the simulator FSM has left
+        /// the licence check.
+        /// </summary>
+        private static DiContainer StartToLicenceCheck()
+        {
+            NewWorld();
+            Player.Program.Start(Player.Program.FindDataPath());
+            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm() != null && SimulatorFsm().ActiveStateName == "Error", 600));
+            return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// Destroys what a former run left (its scripts' OnDestroy close their sockets) and resets the frame loop.
+        /// </summary>
+        private static void NewWorld()
+        {
+            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
+            {
+                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
+            }
+
+            FrameLoop.Reset();
+        }
+
+        [Fact]
+        public void SimulationStartReadiesTheGlobalServicesInOrderThenTheLicenceCheckRefuses()
+        {
+            NewWorld();
+            Player.Program.Start(Player.Program.FindDataPath());
+            DiContainer global = ProjectContext.Instance.Container;
+            Assert.True(global.Resolve<TellaDor.SimulatorModes.ISimulatorModes>().IsSimulationMode());
+
+            List<Type> order = ServicesInitializationList.GlobalInitializationOrder;
+            List<Type> ready = new List<Type>();
+            foreach (IGlobalService service in global.Resolve<List<IGlobalService>>())
+            {
+                Type role = service.GetType().GetInterfaces().FirstOrDefault(order.Contains);
+                service.OnServiceReady += s => { if (role != null && !ready.Contains(role)) ready.Add(role); };
+            }
+
+            Assert.True(FrameLoop.RunUntil(() => global.Resolve<GlobalOrchestratorFromList>().AreServiceInitialized, 600));
+            Assert.Equal(order, ready);
+
+            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Error", 600));
+            Assert.Equal("Check Simulator", SimulatorFsm().Fsm.PreviousActiveState.Name);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<COM_Popup>(), p => p.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void BehindTheLicenceCheckTheMainMenuIsShown()
+        {
+            DiContainer global = StartToLicenceCheck();
+
+            SimulatorFsm().SetState("Main Menu");
+            FrameLoop.Run(2);
+
+            IGUIService gui = global.Resolve<IGUIService>();
+            Assert.Equal("MainMenuScreen(Clone)", ((Component)gui.CurrentScreen).gameObject.name);
+            Assert.True(((Component)gui.CurrentScreen).gameObject.activeInHierarchy);
+        }
+    
+        [Fact]
+        public void BehindTheLicenceCheckAnExerciseLoadsInTheSimulationSceneAndItsTimeRuns()
+        {
+            DiContainer global = StartToLicenceCheck();
+            IContextService context = global.Resolve<IContextService>();
+            TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
+            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
+            context.ValidateParameters(template.Parameters.ToDictionary(p => p.key, p => p.value));
+
+            SimulatorFsm().SetState("Occlusion Scene");
+            Assert.True(FrameLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded, 60));
+            FrameLoop.Run(300);
+        }
+    }
+}
