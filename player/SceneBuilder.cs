@@ -16,7 +16,7 @@ namespace Player
 
         public static Type Find(string className)
         {
-            Type type = Simulator.GetType(className);
+            Type type = Simulator.GetType(className) ?? typeof(GameObject).Assembly.GetType(className) ?? typeof(EnviroSky).Assembly.GetType(className);
             if (type == null)
             {
                 Debug.LogWarning("player: " + className + " is not in the build; left out of the scene");
@@ -87,6 +87,39 @@ namespace Player
         {
             Type type = Find(className);
             return type == null ? null : prefab.GetComponent(type);
+        }
+
+        /// <summary>
+        /// Sets an inspector value given by its path ("settings.lightController"), creating the serialized classes on
+        /// the way, as the inspector shows them: a GameObject field gets a prefab with the given components, a component
+        /// field the first of them on its prefab, a ScriptableObject field an asset of that class.
+        /// </summary>
+        public static void Fill(object target, string path, params string[] classNames)
+        {
+            string[] names = path.Split('.');
+            for (int i = 0; target != null && i < names.Length; i++)
+            {
+                FieldInfo info = null;
+                for (Type type = target.GetType(); info == null && type != null; type = type.BaseType)
+                {
+                    info = type.GetField(names[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                }
+
+                object value = info.GetValue(target);
+                if (i == names.Length - 1)
+                {
+                    string name = classNames[0].Substring(classNames[0].LastIndexOf('.') + 1);
+                    GameObject prefab = info.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(info.FieldType) ? Prefab(name, classNames) : null;
+                    value = info.FieldType == typeof(GameObject) ? prefab : prefab != null ? Of(prefab, classNames[0]) : Asset(classNames[0]);
+                }
+                else if (value == null)
+                {
+                    value = Activator.CreateInstance(info.FieldType);
+                }
+
+                info.SetValue(target, value);
+                target = value;
+            }
         }
 
         /// <summary>

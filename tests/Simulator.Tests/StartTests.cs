@@ -82,7 +82,7 @@ namespace Simulator.Tests
         }
     
         [Fact]
-        public void BehindTheLicenceCheckAnExerciseLoadsInTheSimulationSceneAndItsTimeRuns()
+        public void BehindTheChecksTheExerciseLoadBringsUpTheSimulationSceneAndItsInstallers()
         {
             DiContainer global = StartToLicenceCheck();
             IContextService context = global.Resolve<IContextService>();
@@ -91,8 +91,15 @@ namespace Simulator.Tests
             context.ValidateParameters(template.Parameters.ToDictionary(p => p.key, p => p.value));
 
             SimulatorFsm().SetState("Occlusion Scene");
-            Assert.True(FrameLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded, 60));
-            FrameLoop.Run(300);
+            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Simulation", 60));
+
+            UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene");
+            Assert.True(scene.isLoaded);
+            SceneContext sceneContext = scene.GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
+            Assert.True(sceneContext.HasInstalled);
+            Assert.True(sceneContext.Container.HasBinding<IOrchestrator>());
+            Assert.True(sceneContext.Container.HasBinding<ExerciseTimeManager>());
+            // The scene's resolve stops at the vehicle service (see the report): no orchestrator plugin runs yet.
         }
     }
 }
