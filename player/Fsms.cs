@@ -82,6 +82,8 @@ namespace Player
                 .State("Occlusion Scene",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "LoadSimulation"),
                     Action("OrchestratorOnSimulationAction"),
+                    // The simulator hosts the session that the scene's net steps wait for (and an instructor station joins).
+                    Action("TellaDor.PlayMaker.Actions.StartNetAction"),
                     Action("TellaDor.PlayMaker.Actions.SessionTimeAction"),
                     Action("SetOcclusionScene", "simulationSceneName", b.Var<FsmString>("SimulationScene")))
                 // PlayMaker's stock "Load Level" action: SimulationScene, additive, as LoadSimScene loads it.
@@ -94,6 +96,7 @@ namespace Player
                 .State("Back To Menu",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "ExitSimulation"),
                     Action("OrchestratorOnMenuAction"),
+                    Action("TellaDor.PlayMaker.Actions.StopNetAction"),
                     Action("HutongGames.PlayMaker.Actions.UnloadScene", "sceneByName", Scenes.Simulation))
                 .State("Logout",
                     Action("TellaDor.PlayMaker.Actions.LogoutAction", "eventContinue", "CONTINUE", "eventError", "ERROR",

@@ -123,6 +123,25 @@ namespace Player
         }
 
         /// <summary>
+        /// An inspector value by its path.
+        /// </summary>
+        public static object Get(object target, string path)
+        {
+            foreach (string name in path.Split('.'))
+            {
+                FieldInfo info = null;
+                for (Type type = target.GetType(); info == null && type != null; type = type.BaseType)
+                {
+                    info = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                }
+
+                target = info.GetValue(target);
+            }
+
+            return target;
+        }
+
+        /// <summary>
         /// A settings asset (ScriptableObject) of the project.
         /// </summary>
         public static ScriptableObject Asset(string className)

@@ -12,11 +12,24 @@ namespace Player
     {
         public const string Starting = "StartingScene";
         public const string Simulation = "SimulationScene";
+        public const string Testland = "Testland";
 
         public static void Register()
         {
             SceneManager.RegisterScene(Starting, BuildStartingScene);
             SceneManager.RegisterScene(Simulation, BuildSimulationScene);
+            SceneManager.RegisterScene(Testland, BuildTestland);
+        }
+
+        /// <summary>
+        /// The scenery of the exercise templates (SCENARIO Testland), which the ScenesLoaderPlugin loads additively into
+        /// SimulationScene: flat ground.
+        /// </summary>
+        private static void BuildTestland(Scene scene)
+        {
+            GameObject ground = new GameObject("Ground");
+            ground.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
         /// <summary>
@@ -53,16 +66,19 @@ namespace Player
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"));
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
-                ("environmentSettings._enviroSky", "EnviroSkyMgr,EnviroSky"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService"),
+                ("environmentSettings._enviroSky", "EnviroSkyMgr,EnviroSky"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
                 ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager"));
             Fill(context, "TellaDor.Services.Passengers.PassengersSceneInstaller", ("servicePrefab", "TellaDor.Services.Passengers.PassengersService"),
                 ("basicServicePrefab", "BasicPassengersService"));
             Fill(context, "Assets.platform.installers.TrafficInstaller", ("_trafficService", "TellaDor.Services.TrafficService"),
                 ("_trafficVehiclesFactory", "TrafficVehicleFactoryService"), ("settings.encapsulateColliderPrefab", "EncapsulateColliderUtility"),
                 ("settings.PlayerFinder", "TellaDor.Services.JALTALORTrafficPlayerFinder"));
-            Fill(context, "Assets.platform.installers.SceneryServiceInstaller", ("ScenesData", "TellaDor.Services.SceneryService.ScenesDataSetting"));
+            SceneBuilder.Set(SceneBuilder.Of(context, "Assets.platform.installers.SceneryServiceInstaller"), "ScenesData", SceneryData.Setting());
             Fill(context, "VegetationInstaller", ("_vegetationServicePrefab", "VegetationService"));
             Fill(context, "StatisticInstaller", ("StatisticServicePrefab", "StatisticsService"));
+
+            Component physicEnvironment = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.physicEnvironmentServicePrefab");
+            SceneBuilder.Set(physicEnvironment, "snowManager", SceneBuilder.Of(physicEnvironment.gameObject, "TellaDor.Services.PhysicSnowManager"));
 
             Component simulation = SceneBuilder.Of(context, "SimulationSceneInstaller");
             SceneBuilder.Set(simulation, "settings", System.Activator.CreateInstance(simulation.GetType().GetNestedType("Settings")));

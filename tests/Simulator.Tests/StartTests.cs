@@ -99,7 +99,7 @@ namespace Simulator.Tests
             Assert.True(sceneContext.HasInstalled);
             Assert.True(sceneContext.Container.HasBinding<IOrchestrator>());
             Assert.True(sceneContext.Container.HasBinding<ExerciseTimeManager>());
-            // The scene's resolve stops at the vehicle service (see the report): no orchestrator plugin runs yet.
+            FrameLoop.Run(300);
         }
     }
 }

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.EnvironmentService.PostProcessing;
+using TellaDor.Services.EnvironmentService.Shadow;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// The scenery data asset of SceneryServiceInstaller (its ScenesData): the DEFAULT scenery's settings, each an asset
+    /// with its default values, and its spawn points for either circulation direction: one zone (index 1, the exercise
+    /// templates' default SPAWN_POINT) with one spawn point at the origin of the ground.
+    /// </summary>
+    public static class SceneryData
+    {
+        public static ScenesDataSetting Setting()
+        {
+            ScenesDataSetting setting = ScriptableObject.CreateInstance<ScenesDataSetting>();
+            setting.name = "ScenesDataSetting";
+            ScenesDataModifier scenery = setting.Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)];
+            scenery.BasicScenerySetting = ScriptableObject.CreateInstance<BasicScenerySetting>();
+            scenery.EnvSetting = ScriptableObject.CreateInstance<EnvironmentSetting>();
+            scenery.TrafficSetting = ScriptableObject.CreateInstance<TrafficSetting>();
+            scenery.EnviroSkySettings = ScriptableObject.CreateInstance<EnviroSkySetting>();
+            scenery.PostProcessingSetting = ScriptableObject.CreateInstance<PostProcessingSetting>();
+            scenery.ShadowSetting = ScriptableObject.CreateInstance<ShadowSetting>();
+            scenery.VegetationSetting = ScriptableObject.CreateInstance<VegetationSetting>();
+            scenery.CameraScenerySetting = ScriptableObject.CreateInstance<CameraScenerySetting>();
+            scenery.MinimapSetting = ScriptableObject.CreateInstance<MinimapSetting>();
+
+            SpawnPointSetting spawnPoints = ScriptableObject.CreateInstance<SpawnPointSetting>();
+            GameObject prefab = Resources.BuildPrefab(BuildSpawnPoints);
+            List<SpawnPointSetting.SpawnPointPackageSetting> packages = new List<SpawnPointSetting.SpawnPointPackageSetting>();
+            foreach (EnvironmentParams.TCirculationDirection direction in new[] { EnvironmentParams.TCirculationDirection.RIGHT, EnvironmentParams.TCirculationDirection.LEFT })
+            {
+                packages.Add(new SpawnPointSetting.SpawnPointPackageSetting { Name = direction.ToString(), CirculationDirectionType = direction, SpawnPointPrefab = prefab });
+            }
+
+            SceneBuilder.Set(spawnPoints, "_spawnPointSettings", packages);
+            scenery.SpawnPointSetting = spawnPoints;
+            return setting;
+        }
+
+        private static GameObject BuildSpawnPoints()
+        {
+            GameObject root = new GameObject("SpawnPoints");
+            GameObject zone = new GameObject("SpawnZone1");
+            zone.transform.SetParent(root.transform);
+            zone.AddComponent<SpawnZoneDescriptor>().spawnPointIndex = 1;
+            GameObject point = new GameObject("SpawnPoint");
+            point.transform.SetParent(zone.transform);
+            point.transform.position = new Vector3(0f, 1f, 0f);
+            point.AddComponent<SpawnPointDescriptor>();
+            return root;
+        }
+    }
+}
