@@ -42,7 +42,7 @@ namespace Player
 
             Component global = SceneBuilder.Of(gameObject, "GlobalInstaller");
             SceneBuilder.Set(global, "SessionTimeManager", SceneBuilder.Of(SceneBuilder.Prefab("SessionTimeManager", "SessionTimeManager"), "SessionTimeManager"));
-            SceneBuilder.Set(global, "LocalizationDataSetting", SceneBuilder.Asset("TellaDor.Services.LocalizationDataSetting"));
+            SceneBuilder.Set(global, "LocalizationDataSetting", LocalizationData.Setting());
 
             GameObject inputSystem = SceneBuilder.Prefab("InputSystem", "RewiredInputSystem", "InputMapSystem");
             Component services = SceneBuilder.Of(gameObject, "TellaDor.Services.GlobalServicesInstaller");
@@ -63,7 +63,7 @@ namespace Player
             if (database != null)
             {
                 object settings = System.Activator.CreateInstance(database.GetType().GetNestedType("Settings"));
-                GameObject databasePrefab = SceneBuilder.Prefab("VehicleDatabaseService", "TellaDor.Services.VehicleDatabaseService", "VehicleDatabase.DataModel.DataModelManager");
+                GameObject databasePrefab = SceneBuilder.Prefab("VehicleDatabaseService", "TellaDor.Services.VehicleDatabaseService", "VehicleDatabase.DataModel.DataModelManager", "VehicleFactory.VehiclePiecesCollection");
                 Component databaseService = SceneBuilder.Of(databasePrefab, "TellaDor.Services.VehicleDatabaseService");
                 SceneBuilder.Set(databaseService, "dataModelManager", VehicleData.Manager(databasePrefab));
                 SceneBuilder.Set(settings, "databaseService", databaseService);

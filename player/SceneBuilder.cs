@@ -28,7 +28,39 @@ namespace Player
         public static Component Add(GameObject gameObject, string className)
         {
             Type type = Find(className);
-            return type == null ? null : gameObject.AddComponent(type);
+            return type == null ? null : Serialized(gameObject.AddComponent(type));
+        }
+
+        /// <summary>
+        /// The serialized fields of a component as a scene or prefab file holds them: an array, a list or a serializable
+        /// class is always there (empty), never null.
+        /// </summary>
+        public static T Serialized<T>(T target, int depth = 0)
+        {
+            for (Type type = target?.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type fieldType = field.FieldType;
+                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false) && !field.IsInitOnly;
+                    if (!serialized || field.GetValue(target) != null || typeof(UnityEngine.Object).IsAssignableFrom(fieldType))
+                    {
+                        continue;
+                    }
+
+                    if (fieldType.IsArray)
+                    {
+                        field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                    else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)
+                        || fieldType.IsClass && fieldType.IsDefined(typeof(SerializableAttribute), false) && !fieldType.IsAbstract && fieldType.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        field.SetValue(target, depth < 5 && !fieldType.IsGenericType ? Serialized(Activator.CreateInstance(fieldType), depth + 1) : Activator.CreateInstance(fieldType));
+                    }
+                }
+            }
+
+            return target;
         }
 
         public static GameObject Object(string name, params string[] classNames)

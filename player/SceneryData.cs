@@ -21,6 +21,7 @@ namespace Player
             setting.name = "ScenesDataSetting";
             ScenesDataModifier scenery = setting.Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)];
             scenery.BasicScenerySetting = ScriptableObject.CreateInstance<BasicScenerySetting>();
+            scenery.BasicScenerySetting.allowedGrounds = new PhysicMaterial[0];
             scenery.EnvSetting = ScriptableObject.CreateInstance<EnvironmentSetting>();
             scenery.TrafficSetting = ScriptableObject.CreateInstance<TrafficSetting>();
             scenery.EnviroSkySettings = ScriptableObject.CreateInstance<EnviroSkySetting>();

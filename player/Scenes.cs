@@ -67,7 +67,7 @@ namespace Player
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"));
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
                 ("environmentSettings._enviroSky", "EnviroSkyMgr,EnviroSky"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
-                ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager"));
+                ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager,VehiclePhysics.VPGroundMaterialManager,DragForceManager"));
             Fill(context, "TellaDor.Services.Passengers.PassengersSceneInstaller", ("servicePrefab", "TellaDor.Services.Passengers.PassengersService"),
                 ("basicServicePrefab", "BasicPassengersService"));
             Fill(context, "Assets.platform.installers.TrafficInstaller", ("_trafficService", "TellaDor.Services.TrafficService"),
@@ -79,6 +79,8 @@ namespace Player
 
             Component physicEnvironment = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.physicEnvironmentServicePrefab");
             SceneBuilder.Set(physicEnvironment, "snowManager", SceneBuilder.Of(physicEnvironment.gameObject, "TellaDor.Services.PhysicSnowManager"));
+            Component ground = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.extendedGroundManagerPrefab");
+            SceneBuilder.Set(ground, "extendedGroundMaterials", new System.Collections.Generic.List<VehicleDynamics.ExtendedGroundMaterial>());
 
             Component simulation = SceneBuilder.Of(context, "SimulationSceneInstaller");
             SceneBuilder.Set(simulation, "settings", System.Activator.CreateInstance(simulation.GetType().GetNestedType("Settings")));

@@ -1,11 +1,16 @@
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using VehicleDatabase.DataModel;
+using VehicleFactory;
 
 namespace Player
 {
     /// <summary>
     /// The vehicle database asset that the VehicleDatabaseService prefab held (its DataModelManager's serialized user
-    /// data): the user vehicle that the exercise template's VEHICLE_TYPE names, under its menu key, on its motor vehicle.
+    /// data): the user vehicle that the exercise template's VEHICLE_TYPE names, under its menu key, on its motor vehicle;
+    /// and its VehiclePiecesCollection: the pieces the vehicle factories build it from (the root with the user vehicle,
+    /// the physics with the vehicle-physics integration, the 3D model), every other piece empty (InstantiateFrom.None).
     /// </summary>
     public static class VehicleData
     {
@@ -22,9 +27,83 @@ namespace Player
             UserData data = new UserData();
             MotorVehicle truck = new MotorVehicle { id = 1, name = "Truck Scania R440" };
             data.motorVehicles.Add(truck);
-            data.userVehicles.Add(new UserVehicle { id = 1, name = "Truck Scania R440", key = TruckMenuKey, motorVehicleId = truck.id });
+            UserVehicle user = new UserVehicle { id = 1, name = "Truck Scania R440", key = TruckMenuKey, motorVehicleId = truck.id };
+            data.userVehicles.Add(user);
+            // The variables the helpers read by id: the motor vehicle's serialized settings (2), the user vehicle's HUD data (8).
+            truck.values.Write(new VariableDefinition { id = 2, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
+            user.values.Write(new VariableDefinition { id = 8, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
             manager.userData = data;
+
+            VehiclePiecesCollection pieces = prefab.GetComponent<VehiclePiecesCollection>();
+            if (pieces != null)
+            {
+                UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
+                MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
+                motor.rootPrefab = Piece("Root", "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController");
+                motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
+                motor.model3DPrefab = Piece("Model3D");
+                motor.fuelTankPrefab = Piece("FuelTank", "VehicleDynamics.FuelTank");
+                motor.perceptionPrefab = Piece("Perception", "Perception.VehiclePerceptionController", "Perception.ConsciousnessController");
+                motor.cameraPivotPrefab = Piece("CameraPivot", "CameraPivotDescritor");
+                motor.windshieldPrefab = Piece("Windshield", "TellaDor.Vehicles.WindshieldManager");
+                pieces.UserVehicles = new List<UserVehiclePieceCollection> { userPieces };
+                pieces.MotorVehicles = new List<MotorVehiclePieceCollection> { motor };
+                pieces.Trailers = new List<TrailerPieceCollection>();
+            }
+
             return manager;
+        }
+
+        /// <summary>
+        /// A piece collection as the inspector serializes it: every piece present, with nothing to load.
+        /// </summary>
+        private static T Pieces<T>(T collection)
+        {
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (field.FieldType == typeof(VehiclePiece))
+                {
+                    field.SetValue(collection, new VehiclePiece());
+                }
+            }
+
+            return collection;
+        }
+
+        /// <summary>
+        /// The truck's physics: the vehicle-physics controller on a rigidbody, two axles of two wheels, and its integration
+        /// (no collider layer to change).
+        /// </summary>
+        private static GameObject BuildPhysics()
+        {
+            GameObject physics = SceneBuilder.Object("Physics", "VPPIntegration", "UnityEngine.Rigidbody");
+            VehiclePhysics.VPVehicleController controller = physics.AddComponent<VehiclePhysics.VPVehicleController>();
+            List<VehiclePhysics.PlatformVehicleBase.Axle> axles = new List<VehiclePhysics.PlatformVehicleBase.Axle>();
+            foreach (float z in new[] { 2.5f, -2.5f })
+            {
+                axles.Add(new VehiclePhysics.PlatformVehicleBase.Axle { leftWheel = Wheel(physics, -1f, z), rightWheel = Wheel(physics, 1f, z) });
+            }
+
+            controller.axles = axles.ToArray();
+            Component integration = SceneBuilder.Of(physics, "VPPIntegration");
+            SceneBuilder.Set(integration, "vehicle", controller);
+            SceneBuilder.Set(SceneBuilder.Get(integration, "layerChanger"), "changeLayers", false);
+            return physics;
+        }
+
+        private static VehiclePhysics.VPWheelCollider Wheel(GameObject physics, float x, float z)
+        {
+            GameObject wheel = new GameObject("Wheel");
+            wheel.transform.SetParent(physics.transform);
+            wheel.transform.localPosition = new Vector3(x, 0.5f, z);
+            VehiclePhysics.VPWheelCollider collider = wheel.AddComponent<VehiclePhysics.VPWheelCollider>();
+            collider.radius = 0.5f;
+            return collider;
+        }
+
+        private static VehiclePiece Piece(string name, params string[] classNames)
+        {
+            return new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = SceneBuilder.Prefab(name, classNames) };
         }
     }
 }

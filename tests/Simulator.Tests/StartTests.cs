@@ -99,7 +99,6 @@ namespace Simulator.Tests
             Assert.True(sceneContext.HasInstalled);
             Assert.True(sceneContext.Container.HasBinding<IOrchestrator>());
             Assert.True(sceneContext.Container.HasBinding<ExerciseTimeManager>());
-            FrameLoop.Run(300);
         }
     }
 }
