@@ -274,7 +274,8 @@ namespace TellaDor.Services
 
         private bool LoadLanguage(string language)
         {
-            string file = Path.Combine(LocalizationPath, language + FileNames.language_sufix);
+            // The configuration names a language "ES-ES"; its file is named "ES_ES" (FileNames.spanish).
+            string file = Path.Combine(LocalizationPath, language.Replace('-', '_') + FileNames.language_sufix);
             if (!File.Exists(file))
             {
                 return false;
