@@ -28,13 +28,26 @@ namespace Simulator.Tests
         /// <summary>
         /// A scene container under the project one with a short global order, as GlobalServicesInstaller binds it.
         /// </summary>
-        private static GlobalOrchestratorFromList Orchestrator(DiContainer project, params Type[] order)
+        private static GlobalOrchestratorFromList Orchestrator(DiContainer project, out PlayMakerFSM simulatorFsm, params Type[] order)
         {
             DiContainer scene = project.CreateSubContainer();
             scene.BindInstance(new List<Type>(order)).WithId("globalInitializationOrder").WhenInjectedInto<GlobalOrchestratorFromList>();
             scene.Bind<GlobalOrchestratorFromList>().AsSingle();
-            scene.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm();
+            simulatorFsm = scene.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
             return scene.Resolve<GlobalOrchestratorFromList>();
+        }
+
+        /// <summary>
+        /// A scene container under the project one, filled by DataBusInstaller with its bus prefab.
+        /// </summary>
+        private static DiContainer SceneContainerWithBus()
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            DataBusInstaller installer = new GameObject("SceneContext").AddComponent<DataBusInstaller>();
+            installer.dataBusService = Player.SceneBuilder.Prefab("DataBusService", "LiveDataBusService");
+            scene.Inject(installer);
+            installer.InstallBindings();
+            return scene;
         }
 
         [Fact]
@@ -55,8 +68,8 @@ namespace Simulator.Tests
         public void OrchestratorStartsTheServicesInOrderAndStopsAtAMissingOne()
         {
             DiContainer project = ProjectContainer();
-            GlobalOrchestratorFromList orchestrator = Orchestrator(project,
-                typeof(IWorkflowService), typeof(IContextService), typeof(ITrafficService), typeof(ILocalizationService));
+            GlobalOrchestratorFromList orchestrator = Orchestrator(project, out PlayMakerFSM fsm, typeof(IWorkflowService),
+                typeof(ILocalizationService), typeof(IContextService), typeof(ITrafficService), typeof(IGlobalAudioService));
             List<string> started = new List<string>();
             List<string> failed = new List<string>();
             orchestrator.OnLoadProgress += (name, progress) => started.Add(name);
@@ -64,10 +77,11 @@ namespace Simulator.Tests
 
             orchestrator.Initialize();
 
-            Assert.Equal(new[] { "", typeof(WorkflowService).ToString() }, started);
-            Assert.Equal(new[] { "30/5" }, failed);
+            Assert.Equal(new[] { "", typeof(WorkflowService).ToString(), typeof(LocalizationService).ToString() }, started);
             Assert.True(project.Resolve<IContextService>().IsServiceReady);
-            Assert.False(project.Resolve<ILocalizationService>().IsServiceReady);
+            Assert.Equal(new[] { "30/5" }, failed);
+            Assert.StartsWith("Código de error [30.5]", ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject("gLoginError").Value).message);
+            Assert.False(project.Resolve<IGlobalAudioService>().IsServiceReady);
             Assert.False(orchestrator.AreServiceInitialized);
         }
 
@@ -75,7 +89,7 @@ namespace Simulator.Tests
         public void OrchestratorCompletesWhenEveryServiceIsReady()
         {
             DiContainer project = ProjectContainer();
-            GlobalOrchestratorFromList orchestrator = Orchestrator(project, typeof(IWorkflowService), typeof(ILocalizationService));
+            GlobalOrchestratorFromList orchestrator = Orchestrator(project, out _, typeof(IWorkflowService), typeof(ILocalizationService));
             bool completed = false;
             orchestrator.OnInitializationComplete += () => completed = true;
 
@@ -98,11 +112,7 @@ namespace Simulator.Tests
         [Fact]
         public void DataBusSubscriberReadsWhatAWriterWrote()
         {
-            DiContainer scene = ProjectContainer().CreateSubContainer();
-            DataBusInstaller installer = new GameObject("SceneContext").AddComponent<DataBusInstaller>();
-            installer.dataBusService = Player.SceneBuilder.Prefab("DataBusService", "LiveDataBusService");
-            scene.Inject(installer);
-            installer.InstallBindings();
+            DiContainer scene = SceneContainerWithBus();
             IDataBusService bus = scene.Resolve<IDataBusService>();
             bus.InitializeInScene(null);
             List<object> received = new List<object>();
@@ -134,6 +144,103 @@ namespace Simulator.Tests
 
             Assert.NotNull(stopped);
             Assert.Equal(new[] { "engine:" + AkCallbackType.AK_EndOfEvent }, ended);
+        }
+
+        [Fact]
+        public void DataBusCallsChangeSubscribersOnANewValueAndWriteSubscribersOnEveryWrite()
+        {
+            IDataBusService bus = SceneContainerWithBus().Resolve<IDataBusService>();
+            bus.InitializeInScene(null);
+            List<object> changes = new List<object>();
+            List<object> writes = new List<object>();
+            Action<DataBusObject> onWrite = data => writes.Add(data.Value);
+            bus.SubscribeOnChangeValue(DataBusKey.Velocity, data => changes.Add(data.Value));
+            bus.SubscribeOnWriteValue(DataBusKey.Velocity, onWrite);
+
+            bus.Write(DataBusKey.Velocity, 10f);
+            bus.Write(DataBusKey.Velocity, 10f);
+            bus.Write(DataBusKey.Velocity, 12f);
+            bus.UnsubscribeOnWriteValue(DataBusKey.Velocity, onWrite);
+            bus.Write(DataBusKey.Velocity, 13f);
+
+            Assert.Equal(new object[] { 10f, 12f, 13f }, changes);
+            Assert.Equal(new object[] { 10f, 10f, 12f }, writes);
+        }
+
+        [Fact]
+        public void DataBusTellsAStoredDefaultAsNotFoundAndRefusesASecondLiveInstance()
+        {
+            DiContainer scene = SceneContainerWithBus();
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            bus.InitializeInScene(null);
+            bus.Write(DataBusKey.Belt, false);
+            bus.Write(DataBusKey.RPM, 900f);
+            LiveDataBusService second = scene.InstantiateComponentOnNewGameObject<LiveDataBusService>();
+            List<string> failures = new List<string>();
+            second.OnServiceFailed += (service, group, code, reason) => failures.Add(reason);
+
+            second.InitializeInScene(null);
+
+            Assert.False(bus.TryRead(DataBusKey.Belt, out bool _));
+            Assert.True(bus.TryRead(DataBusKey.RPM, out float rpm) && rpm == 900f);
+            Assert.Null(bus.Read(DataBusKey.Velocity));
+            Assert.Contains("instanced twice", Assert.Single(failures));
+        }
+
+        [Fact]
+        public void LocalizationLetsExerciseTextsOverrideAndKeysReferToOtherKeys()
+        {
+            ILocalizationService localization = ProjectContainer().Resolve<ILocalizationService>();
+            localization.GlobalInitialization();
+
+            localization.AddText("error_code", "Fallo");
+            localization.AddText("alias", "{hud_not_available_title}");
+            localization.SetCurrentLanguage("XX");
+
+            Assert.Equal("Fallo", localization.Get("error_code"));
+            Assert.Equal("No disponible", localization.Get("alias"));
+        }
+
+        [Fact]
+        public void GlobalAudioPlaysNothingBeforeItsBankLoadsAndStopAllStopsEveryEvent()
+        {
+            IGlobalAudioService audio = ProjectContainer().Resolve<IGlobalAudioService>();
+            Assert.Null(audio.PlayEvent("Play_Horn", null));
+            audio.GlobalInitialization();
+            List<string> ended = new List<string>();
+            audio.PlayEventWithCallback("Play_Horn", null, (cookie, type, info) => ended.Add("horn"));
+            audio.PlayEventWithCallback("Play_Engine", null, (cookie, type, info) => ended.Add("engine"));
+
+            audio.StopAll();
+            FrameLoop.Step();
+
+            Assert.Empty(ended);
+        }
+
+        [Fact]
+        public void TrafficIntensitySetsTheSpawnersShareUnlessLockedAndZeroTakesTheCarsOff()
+        {
+            FrameLoop.Reset();
+            JALTALORTrafficSpawner spawner = new GameObject("TrafficSpawner").AddComponent<JALTALORTrafficSpawner>();
+            JALTALORTrafficAI car = new GameObject("TrafficCar").AddComponent<JALTALORTrafficAI>();
+            spawner.trafficCars = new TSTrafficAI[] { car };
+            spawner.trafficCarsTransform = new[] { car.transform };
+            spawner.trafficCarsFarIndexes = new bool[1];
+            TrafficService traffic = new GameObject("TrafficService").AddComponent<TrafficService>();
+            Assert.Same(spawner, traffic.TrafficSpawner);
+
+            traffic.TrafficIntensity = 0.5f;
+            int half = spawner.Amount;
+            traffic.TrafficIntensityLocked = true;
+            traffic.TrafficIntensity = 0f;
+            bool onRoadWhileLocked = car.gameObject.activeSelf;
+            traffic.TrafficIntensityLocked = false;
+            traffic.TrafficIntensity = 0f;
+
+            Assert.Equal(spawner.totalAmountOfCars / 2, half);
+            Assert.True(onRoadWhileLocked);
+            Assert.False(car.gameObject.activeSelf);
+            Assert.Equal(0, spawner.Amount);
         }
     }
 }
