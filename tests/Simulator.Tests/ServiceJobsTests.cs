@@ -11,13 +11,25 @@ using Zenject;
 
 namespace Simulator.Tests
 {
-    public class ServiceJobsTests
+    public class ServiceJobsTests : IDisposable
     {
+        /// <summary>
+        /// Destroying the project context closes what its services opened (the network service's UDP port).
+        /// </summary>
+        public void Dispose()
+        {
+            if (ProjectContext.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+            }
+        }
+
         /// <summary>
         /// The project container as the player fills it: its ProjectContext prefab with the global installers in order.
         /// </summary>
-        private static DiContainer ProjectContainer()
+        private DiContainer ProjectContainer()
         {
+            Dispose();
             FrameLoop.Reset();
             Application.dataPath = Player.Program.FindDataPath();
             Application.isEditor = true;
@@ -40,7 +52,7 @@ namespace Simulator.Tests
         /// <summary>
         /// A scene container under the project one, filled by DataBusInstaller with its bus prefab.
         /// </summary>
-        private static DiContainer SceneContainerWithBus()
+        private DiContainer SceneContainerWithBus()
         {
             DiContainer scene = ProjectContainer().CreateSubContainer();
             DataBusInstaller installer = new GameObject("SceneContext").AddComponent<DataBusInstaller>();
@@ -65,7 +77,35 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void OrchestratorStartsTheServicesInOrderAndStopsAtAMissingOne()
+        public void OrchestratorBringsUpTheSimulationOrderOneServiceAfterAnother()
+        {
+            DiContainer project = ProjectContainer();
+            List<Type> ready = new List<Type>();
+            foreach (Type type in ServicesInitializationList.GlobalInitializationOrder)
+            {
+                ((IService)project.Resolve(type)).OnServiceReady += service => ready.Add(type);
+            }
+            project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm();
+            GlobalOrchestratorFromList orchestrator = project.Resolve<GlobalOrchestratorFromList>();
+            bool completed = false;
+            orchestrator.OnInitializationComplete += () => completed = true;
+            List<string> failed = new List<string>();
+            orchestrator.OnLoadFailed += (group, code, reason) => failed.Add(group + "/" + code + " " + reason);
+
+            orchestrator.Initialize();
+            // Some services get ready in a later frame (the remote file index is written by a coroutine).
+            for (int frame = 0; frame < 100 && !completed; frame++)
+            {
+                FrameLoop.Step();
+            }
+
+            Assert.Empty(failed);
+            Assert.Equal(ServicesInitializationList.GlobalInitializationOrder, ready);
+            Assert.True(completed);
+        }
+
+        [Fact]
+        public void OrchestratorStopsAtAServiceMissingFromTheMapWithError30_5()
         {
             DiContainer project = ProjectContainer();
             GlobalOrchestratorFromList orchestrator = Orchestrator(project, out PlayMakerFSM fsm, typeof(IWorkflowService),
@@ -83,20 +123,6 @@ namespace Simulator.Tests
             Assert.StartsWith("Código de error [30.5]", ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject("gLoginError").Value).message);
             Assert.False(project.Resolve<IGlobalAudioService>().IsServiceReady);
             Assert.False(orchestrator.AreServiceInitialized);
-        }
-
-        [Fact]
-        public void OrchestratorCompletesWhenEveryServiceIsReady()
-        {
-            DiContainer project = ProjectContainer();
-            GlobalOrchestratorFromList orchestrator = Orchestrator(project, out _, typeof(IWorkflowService), typeof(ILocalizationService));
-            bool completed = false;
-            orchestrator.OnInitializationComplete += () => completed = true;
-
-            orchestrator.Initialize();
-
-            Assert.True(completed);
-            Assert.True(orchestrator.AreServiceInitialized);
         }
 
         [Fact]
