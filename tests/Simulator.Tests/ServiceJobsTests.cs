@@ -126,6 +126,36 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void OrchestratorReportsTheErrorOfAServiceThatFailsAndGoesNoFurther()
+        {
+            DiContainer project = ProjectContainer();
+            GlobalOrchestratorFromList orchestrator = Orchestrator(project, out _, typeof(IWorkflowService), typeof(INetworkService), typeof(IContextService));
+            List<string> failed = new List<string>();
+            orchestrator.OnLoadFailed += (group, code, reason) => failed.Add(group + "/" + code);
+
+            // The network service listens on UDP port 7778: taken here, so it fails.
+            using (System.Net.Sockets.UdpClient taken = TakePort(7778))
+            {
+                orchestrator.Initialize();
+            }
+
+            Assert.Equal(new[] { "37/999" }, failed);
+            Assert.False(project.Resolve<IContextService>().IsServiceReady);
+        }
+
+        private static System.Net.Sockets.UdpClient TakePort(int port)
+        {
+            try
+            {
+                return new System.Net.Sockets.UdpClient(port);
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                return null; // already taken by another process
+            }
+        }
+
+        [Fact]
         public void LocalizationGivesTheTextOfTheConfiguredLanguage()
         {
             ILocalizationService localization = ProjectContainer().Resolve<ILocalizationService>();
