@@ -38,7 +38,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// A scene container under the project one with a short global order, as GlobalServicesInstaller binds it.
+        /// The orchestrator in a container under the project one that binds a short order as GlobalServicesInstaller binds
+        /// the mode's, with the simulator FSM that FsmConfigurator creates first (errors are shown through it).
         /// </summary>
         private static GlobalOrchestratorFromList Orchestrator(DiContainer project, out PlayMakerFSM simulatorFsm, params Type[] order)
         {
