@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    public class HudTests
+    {
+        /// <summary>
+        /// The GUI service of the started player, once its global services have initialized it.
+        /// </summary>
+        private static IGUIService StartedGuiService()
+        {
+            if (!ProjectContext.HasInstance)
+            {
+                Player.Program.Start(Player.Program.FindDataPath());
+            }
+
+            IGUIService gui = ProjectContext.Instance.Container.Resolve<IGUIService>();
+            for (int i = 0; i < 300 && !gui.IsServiceReady; i++)
+            {
+                FrameLoop.Step();
+            }
+
+            return gui;
+        }
+
+        /// <summary>
+        /// A screen (HSCR_Empty) with one child descriptor, injected by a container of the in-game scene that holds a live
+        /// data bus and the descriptors map of data/configuration/hud/Resources/DashboardDescriptorsToHandler.xml.
+        /// </summary>
+        private static AbstractHScreen DashboardScreen<T>(out T descriptor, out IDataBusService bus) where T : AbstractHComponentDescriptor
+        {
+            StartedGuiService();
+            DiContainer scene = ProjectContext.Instance.Container.CreateSubContainer();
+            // One live bus at a time, as one simulation scene at a time holds it.
+            Object.DestroyImmediate(GameObject.Find("DataBus"));
+            LiveDataBusService live = new GameObject("DataBus").AddComponent<LiveDataBusService>();
+            live.InitializeInScene(null);
+            bus = live;
+            scene.BindInstance<IDataBusService>(live);
+            DescriptorsToHandler map = XMLUtils.ParseMessageFromEncryptedFile<DescriptorsToHandler>(
+                Application.dataPath + "/configuration/hud/Resources/DashboardDescriptorsToHandler.xml");
+            scene.BindInstance(map.Common.ToDictionary(p => p.key, p => p.value)).WithId("descriptorsToComponents");
+
+            GameObject screen = new GameObject("DashboardScreen", typeof(RectTransform), typeof(HSCR_Empty));
+            GameObject panel = new GameObject("Panel", typeof(RectTransform));
+            panel.transform.SetParent(screen.transform);
+            descriptor = panel.AddComponent<T>();
+            scene.InjectGameObject(screen);
+            return screen.GetComponent<HSCR_Empty>();
+        }
+
+        private static T Child<T>(AbstractHComponentDescriptor parent, string name) where T : Component
+        {
+            GameObject child = new GameObject(name, typeof(RectTransform), typeof(T));
+            child.transform.SetParent(parent.transform);
+            return child.GetComponent<T>();
+        }
+
+        [Fact]
+        public void ChangeScreenShowsTheNewScreenAndHidesThePrevious()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+            AbstractHScreen login = (AbstractHScreen)gui.CurrentScreen;
+
+            gui.ChangeScreen(Player.Gui.Results);
+
+            AbstractHScreen results = Assert.IsType<HSCR_ResultsScreen>(gui.CurrentScreen);
+            Assert.True(results.gameObject.activeInHierarchy);
+            Assert.False(login.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AScreenGivesEachDescriptorTheComponentThatTheMapNames()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.MainMenu, new FreePracticeScreenData { FreeExercise = new FreeExercise { State = "0" } });
+
+            HDES_MainMenu menu = ((AbstractHScreen)gui.CurrentScreen).GetComponentInChildren<HDES_MainMenu>();
+            HCOM_MainMenu component = menu.GetComponent<HCOM_MainMenu>();
+            Assert.Same(menu, component.ComponentDescriptor);
+            Assert.True(menu.FreePracticeSelectable.gameObject.activeSelf);
+            Assert.False(menu.TeachingPlanSelectable.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ADashboardComponentLightsTheLampOfAValueWrittenOnTheDataBus()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);
+            lights.FullBeamLights = Child<Image>(lights, "FullBeam");
+            bus.Write(DataBusKey.IgnitionKey, 0);
+            screen.InitializeScreen();
+            screen.ShowScreen(null);
+            Assert.Equal(0f, lights.FullBeamLights.color.a);
+
+            bus.Write(DataBusKey.FullBeamLights, true);
+
+            Assert.Equal(1f, lights.FullBeamLights.color.a);
+        }
+
+        [Fact]
+        public void TurningTheKeyLightsEveryLampForTheLampTestThenShowsTheBusAndTheKeyOffDarkensThem()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);
+            lights.FullBeamLights = Child<Image>(lights, "FullBeam");
+            screen.InitializeScreen();
+            screen.ShowScreen(null);
+
+            bus.Write(DataBusKey.IgnitionKey, 0);
+            Assert.Equal(1f, lights.FullBeamLights.color.a);
+            FrameLoop.RunFor(2.5f);
+            Assert.Equal(0f, lights.FullBeamLights.color.a);
+            bus.Write(DataBusKey.BeamLights, true);
+            Assert.Equal(1f, lights.FullBeamLights.color.a);
+            bus.Write(DataBusKey.IgnitionKey, -1);
+            Assert.Equal(0f, lights.FullBeamLights.color.a);
+        }
+    }
+}
