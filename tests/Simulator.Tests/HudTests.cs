@@ -124,5 +124,41 @@ namespace Simulator.Tests
             bus.Write(DataBusKey.IgnitionKey, -1);
             Assert.Equal(0f, lights.FullBeamLights.color.a);
         }
+
+        [Fact]
+        public void AChangeToTheCurrentScreenShowsTheSameScreenAgain()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+            AbstractHScreen login = (AbstractHScreen)gui.CurrentScreen;
+
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+
+            Assert.Same(login, gui.CurrentScreen);
+            Assert.True(login.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void TheCallbackGivenWithAScreenDecidesTheNextChange()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.LoginScreen, null, next => next != Player.Gui.Results);
+
+            gui.ChangeScreen(Player.Gui.Results);
+            Assert.IsType<HSCR_LoginScreen>(gui.CurrentScreen);
+            gui.ChangeScreen(Player.Gui.FreePractice);
+            Assert.IsType<HSCR_FreePractice>(gui.CurrentScreen);
+        }
+
+        [Fact]
+        public void ADescriptorThatTheMapLacksGetsNoComponent()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_GP_SpeedDisplay display, out IDataBusService bus);
+            screen.InitializeScreen();
+
+            screen.ShowScreen(null);
+
+            Assert.Null(display.GetComponent<AbstractHComponent>());
+        }
     }
 }
