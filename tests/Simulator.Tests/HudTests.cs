@@ -126,6 +126,22 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AStaticScreenIsShownWithItsDataBesideTheCurrentOneUntilDestroyed()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+
+            gui.CreateStaticScreen(Player.Gui.MainMenu, new FreePracticeScreenData { FreeExercise = new FreeExercise { State = "0" } }, null);
+
+            HDES_MainMenu menu = Object.FindObjectOfType<HDES_MainMenu>();
+            Assert.True(menu.FreePracticeSelectable.gameObject.activeInHierarchy);
+            Assert.False(menu.TeachingPlanSelectable.gameObject.activeSelf);
+            Assert.IsType<HSCR_LoginScreen>(gui.CurrentScreen);
+            gui.DestroyStaticScreen(Player.Gui.MainMenu);
+            Assert.False(menu.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
         public void AChangeToTheCurrentScreenShowsTheSameScreenAgain()
         {
             IGUIService gui = StartedGuiService();

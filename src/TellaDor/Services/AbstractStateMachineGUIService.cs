@@ -484,6 +484,7 @@ namespace TellaDor.Services
 			if (result)
 			{
 				m_signalCallback = signalCallback;
+				currentScreenData = screenData;
 				ResolveScreenCreate(screenNameID);
 			}
 		}
