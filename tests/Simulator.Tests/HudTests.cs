@@ -1,9 +1,8 @@
-using System.Collections.Generic;
 using System.Linq;
 using TellaDor;
+using TellaDor.Exceptions;
 using TellaDor.HUD;
 using TellaDor.Services;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -58,11 +57,11 @@ namespace Simulator.Tests
             return screen.GetComponent<HSCR_Empty>();
         }
 
-        private static T Child<T>(AbstractHComponentDescriptor parent, string name) where T : Component
+        private static Image Lamp(AbstractHComponentDescriptor panel)
         {
-            GameObject child = new GameObject(name, typeof(RectTransform), typeof(T));
-            child.transform.SetParent(parent.transform);
-            return child.GetComponent<T>();
+            GameObject lamp = new GameObject("Lamp", typeof(RectTransform), typeof(Image));
+            lamp.transform.SetParent(panel.transform);
+            return lamp.GetComponent<Image>();
         }
 
         [Fact]
@@ -96,7 +95,7 @@ namespace Simulator.Tests
         public void ADashboardComponentLightsTheLampOfAValueWrittenOnTheDataBus()
         {
             AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);
-            lights.FullBeamLights = Child<Image>(lights, "FullBeam");
+            lights.FullBeamLights = Lamp(lights);
             bus.Write(DataBusKey.IgnitionKey, 0);
             screen.InitializeScreen();
             screen.ShowScreen(null);
@@ -111,7 +110,7 @@ namespace Simulator.Tests
         public void TurningTheKeyLightsEveryLampForTheLampTestThenShowsTheBusAndTheKeyOffDarkensThem()
         {
             AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);
-            lights.FullBeamLights = Child<Image>(lights, "FullBeam");
+            lights.FullBeamLights = Lamp(lights);
             screen.InitializeScreen();
             screen.ShowScreen(null);
 
@@ -175,6 +174,14 @@ namespace Simulator.Tests
             screen.ShowScreen(null);
 
             Assert.Null(display.GetComponent<AbstractHComponent>());
+        }
+
+        [Fact]
+        public void AWidgetTypeThatTheHudElementsMapLacksIsRefused()
+        {
+            IGUIService gui = StartedGuiService();
+
+            Assert.Throws<SMKException>(() => gui.CreateHUDElement("HButtonExerciseAction", gui.GetUIRoot()));
         }
     }
 }
