@@ -141,6 +141,25 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AStaticScreenOutlivesAChangeAndKeepsItsComponentsWhenShownAgain()
+        {
+            IGUIService gui = StartedGuiService();
+            FreePracticeScreenData data = new FreePracticeScreenData { FreeExercise = new FreeExercise { State = "0" } };
+            gui.ChangeScreen(Player.Gui.MainMenu, data);
+            AbstractHScreen menu = (AbstractHScreen)gui.CurrentScreen;
+            menu.StaticScreen = true;
+
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+            Assert.True(menu.gameObject.activeInHierarchy);
+            gui.ChangeScreen(Player.Gui.MainMenu, data);
+
+            Assert.Same(menu, gui.CurrentScreen);
+            Assert.Single(menu.GetComponentsInChildren<HCOM_MainMenu>());
+            menu.StaticScreen = false;
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+        }
+
+        [Fact]
         public void AChangeToTheCurrentScreenShowsTheSameScreenAgain()
         {
             IGUIService gui = StartedGuiService();
