@@ -8,26 +8,26 @@ using TellaDor;
 using TellaDor.Services;
 using Zenject;
 
-public abstract class BaseTrainingManagerStep
+public abstract class BaseTrainingManagerStep : TellaDor.Services.TrainingManager.BaseTrainingManagerStep
 {
     [Inject]
     protected ITrainingManagerSceneService TmService;
 
-    public abstract void InitializeInScene(IExerciseConfiguration exerciseConfiguration);
+    public abstract override void InitializeInScene(IExerciseConfiguration exerciseConfiguration);
 
-    public abstract void Update();
+    public abstract override void Update();
 
-    public abstract void FinalizeInScene();
+    public abstract override void FinalizeInScene();
 
     /// <summary>
     /// Default order is 0; subclasses override this to run earlier or later.
     /// </summary>
-    public virtual int GetOrder()
+    public override int GetOrder()
     {
         return 0;
     }
 
-    public virtual bool ShouldAddStep(IExerciseConfiguration exerciseConfiguration)
+    public override bool ShouldAddStep(IExerciseConfiguration exerciseConfiguration)
     {
         return true;
     }
