@@ -55,5 +55,95 @@ namespace Simulator.Tests
             Assert.Same(template, container.Resolve<IContextService>().CurrentExerciseConfiguration.ExerciseTemplate);
             Assert.Equal("Park in bay 3", container.Resolve<ILocalizationService>().GetFromExercise("goal_park"));
         }
+
+        /// <summary>
+        /// The simulation scene's part for a training manager exercise: the runtime service object (as its prefab holds
+        /// it: script context, smart exercise and user vehicle, audio, step manager, scene service) in a scene container
+        /// under the global one, with the services its steps are given by the simulation installers.
+        /// </summary>
+        private static TrainingManagerSceneService StartScene(DiContainer global, out DiContainer scene)
+        {
+            scene = global.CreateSubContainer();
+            GameObject runtime = new GameObject("TrainingManagerRuntimeService");
+            runtime.AddComponent<MojoSharp.MojoManager>();
+            runtime.AddComponent<MojoSharp.SmartObjects.SmartExercise>();
+            runtime.AddComponent<MojoSharp.SmartObjects.SmartUserVehicle>();
+            runtime.AddComponent<TrainingManagerScenePrefabs>();
+            TrainingManagerAudioManager audio = runtime.AddComponent<TrainingManagerAudioManager>();
+            Player.SceneBuilder.Set(audio, "audioSource", runtime.AddComponent<AudioSource>());
+            TrainingManagerStepManager steps = runtime.AddComponent<TrainingManagerStepManager>();
+            TrainingManagerSceneService service = runtime.AddComponent<TrainingManagerSceneService>();
+            Player.SceneBuilder.Set(service, "stepManager", steps);
+            Player.SceneBuilder.Set(service, "audioManager", audio);
+
+            scene.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromInstance(service);
+            scene.BindInterfacesAndSelfTo<SceneLoad>().AsSingle();
+            scene.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
+            // The vehicle part of the scene (vehicles, spawn points, spawner) is not built here: its services stand uninjected, which
+            // an exercise without spawn points never calls.
+            scene.BindInterfacesTo<SpawnPointService>().FromInstance(new GameObject("SpawnPointService").AddComponent<SpawnPointService>());
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.BindInterfacesTo<VehicleSpawnerService>().FromInstance(new VehicleSpawnerService(null, null, null, null, null));
+            scene.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.BindInterfacesTo<TellaDor.Services.Infraction.DummyInfractionService>().AsSingle();
+            scene.Bind<FreeRoutesInstaller.FreeRouteSettings>().FromInstance(new FreeRoutesInstaller.FreeRouteSettings());
+            scene.Bind<RouteCreator.FreeRouteRuntimeManager>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.BindFactory<Vector3, int, int, RouteCreator.FreeRouteNode, RouteCreator.FreeRouteNode.NodeFactory>().FromNewComponentOnNewGameObject();
+            // The user vehicle's smart object waits for the vehicle part of the scene (vehicle service and factory),
+            // which is not built here: the exercise's side is injected.
+            scene.Inject(runtime.GetComponent<MojoSharp.SmartObjects.SmartExercise>());
+            scene.Inject(steps);
+            scene.Inject(service);
+            return service;
+        }
+
+        [Fact]
+        public void StepsDeclareTheGoalsAndLoadTheScriptsOfTheExercise()
+        {
+            DiContainer global = StartGlobal();
+            ITrainingManagerGlobalService tm = global.Resolve<ITrainingManagerGlobalService>();
+            IExerciseTemplate template = tm.LoadExercise(ExercisePath());
+            global.Resolve<IContextService>().SetVariableValue("TMFilePath", ExercisePath());
+            TrainingManagerSceneService service = StartScene(global, out DiContainer scene);
+
+            service.InitializeInScene(new ExerciseConfiguration(template));
+
+            Assert.Equal(new[] { "goal_laps:0/2", "goal_park:0/1" },
+                service.MojoManager.Context.Objectives.GetAllObjectives().Select(o => o.Name + ":" + o.CurrentValue + "/" + o.GoalValue));
+            Assert.NotNull(service.GetStep<GoalsTMStep>());
+            Assert.Null(service.GetStep<RouteTMStep>());
+            scene.Resolve<SceneLoad>().Complete();
+            service.SmartExercise.Log(out _, out _, out _, out var scripts);
+            Assert.Equal(new[] { "1", "None", "OnStart" }, scripts);
+            Assert.Contains("yard_broken", service.ParsingErrors);
+        }
+
+        /// <summary>
+        /// The orchestrator's part in loading the scene (the simulation scene's orchestrator runs its plugin FSMs): it
+        /// keeps the objects that subscribe to InitializeInScene and, when the load ends, initializes them and tells the
+        /// listeners of OnLoadComplete.
+        /// </summary>
+        private class SceneLoad : IOrchestrator
+        {
+            private readonly System.Collections.Generic.List<IInitializeInScene> toInitialize = new System.Collections.Generic.List<IInitializeInScene>();
+            public bool OrchestratorReady => true;
+            public event LoadStart OnLoadStart;
+            public event LoadProgress OnLoadProgress;
+            public event LoadComplete OnLoadComplete;
+            public event System.Action<IOrchestrator> Ready;
+            public void Init() { }
+            public void InvokeFinalizeInScene(System.Action onFinish) { onFinish?.Invoke(); }
+            public void InvokeEndExercise() { }
+            public void InvokeReboot() { }
+            public void SubscribeInitializeInScene(IInitializeInScene initializeInScene) { toInitialize.Add(initializeInScene); }
+            public void SubscribeFinalizeInExercise(IFinalizeInExercise finalizeInExercise) { }
+            public void SubscribeFinalizeInScene(IFinalizeInScene finalizeInScene) { }
+
+            public void Complete()
+            {
+                toInitialize.ForEach(i => i.InitializeInScene());
+                OnLoadComplete?.Invoke();
+            }
+        }
     }
 }
