@@ -83,6 +83,18 @@ namespace Simulator.Tests
             // an exercise without spawn points never calls.
             scene.BindInterfacesTo<SpawnPointService>().FromInstance(new GameObject("SpawnPointService").AddComponent<SpawnPointService>());
             scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.Bind<IAWSCameraService>().FromInstance(new GameObject("AWSCameraService").AddComponent<AWSCameraService>());
+            scene.Bind<IDriverTargetService>().FromInstance(new DriverTargetService());
+            scene.Bind<ISpecialScreenService>().FromInstance(new GameObject("SpecialScreenService").AddComponent<SpecialScreenService>());
+            scene.Bind<IPassengersService>().FromInstance(new DummyPassengersService());
+            scene.Bind<IIsInsideTriggerHelper>().FromInstance(new IsInsideTriggerAutomotive());
+            scene.Bind<ExerciseTimeManager>().FromInstance(new GameObject("ExerciseTimeManager").AddComponent<ExerciseTimeManager>());
+            scene.BindInterfacesTo<TellaDor.Services.EnvironmentService.DebugEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.BindInterfacesTo<FakeDeformableTerrainsOperationService>().AsSingle();
+            scene.Bind<ServiceHelper>().AsSingle();
+            scene.BindInterfacesTo<DummyRearviewService>().AsSingle();
+            scene.BindInterfacesTo<TellaDor.Services.Telemetry.DummyTelemetryService>().AsSingle();
+            scene.BindInterfacesTo<FakeTrafficService>().AsSingle();
             scene.BindInterfacesTo<VehicleSpawnerService>().FromInstance(new VehicleSpawnerService(null, null, null, null, null));
             scene.BindInterfacesTo<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
             scene.BindInterfacesTo<TellaDor.Services.Infraction.DummyInfractionService>().AsSingle();

@@ -188,9 +188,8 @@ namespace TellaDor.Services.TrainingManager
         {
             string TMFilePath = context.GetVariableValue<string>("TMFilePath");
             string parentDir = Path.GetDirectoryName(TMFilePath);
-            // Only backslash separators are split, so the result is the last backslash-separated
-            // part of the parent directory.
-            return parentDir.Split('\\').Last();
+            // The last part of the parent directory, whichever separator the path uses.
+            return parentDir.Split('\\', '/').Last();
         }
 
         public string VideoPathRoot()
