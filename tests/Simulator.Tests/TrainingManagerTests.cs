@@ -109,25 +109,80 @@ namespace Simulator.Tests
             return service;
         }
 
-        [Fact]
-        public void StepsDeclareTheGoalsAndLoadTheScriptsOfTheExercise()
+        /// <summary>
+        /// The exercise as the program starts it: the .tm file chosen (TMFilePath) is loaded by the global service, then
+        /// the simulation scene's training manager service initializes it in the scene.
+        /// </summary>
+        private static TrainingManagerSceneService StartExercise(out SceneLoad load, out IContextService context)
         {
             DiContainer global = StartGlobal();
-            ITrainingManagerGlobalService tm = global.Resolve<ITrainingManagerGlobalService>();
-            IExerciseTemplate template = tm.LoadExercise(ExercisePath());
-            global.Resolve<IContextService>().SetVariableValue("TMFilePath", ExercisePath());
+            context = global.Resolve<IContextService>();
+            context.SetVariableValue("TMFilePath", ExercisePath());
+            IExerciseTemplate template = global.Resolve<ITrainingManagerGlobalService>().LoadExercise(ExercisePath());
             TrainingManagerSceneService service = StartScene(global, out DiContainer scene);
-
+            load = scene.Resolve<SceneLoad>();
             service.InitializeInScene(new ExerciseConfiguration(template));
+            return service;
+        }
 
-            Assert.Equal(new[] { "goal_laps:0/2", "goal_park:0/1" },
-                service.MojoManager.Context.Objectives.GetAllObjectives().Select(o => o.Name + ":" + o.CurrentValue + "/" + o.GoalValue));
-            Assert.NotNull(service.GetStep<GoalsTMStep>());
-            Assert.Null(service.GetStep<RouteTMStep>());
-            scene.Resolve<SceneLoad>().Complete();
+        private static string[] Goals(TrainingManagerSceneService service)
+        {
+            return service.MojoManager.Context.Objectives.GetAllObjectives()
+                .Select(o => o.Name + ":" + o.CurrentValue + "/" + o.GoalValue + (o.Accomplished() ? " reached" : "")).ToArray();
+        }
+
+        [Fact]
+        public void StepsDeclareTheGoalsAndGiveTheExerciseItsScripts()
+        {
+            TrainingManagerSceneService service = StartExercise(out SceneLoad load, out _);
+            load.Complete();
+
+            Assert.Equal(new[] { "goal_laps:0/2", "goal_park:0/1" }, Goals(service));
             service.SmartExercise.Log(out _, out _, out _, out var scripts);
             Assert.Equal(new[] { "1", "None", "OnStart" }, scripts);
-            Assert.Contains("yard_broken", service.ParsingErrors);
+        }
+
+        [Fact]
+        public void ExerciseScriptRunsAtTheStartAndCountsItsGoalsUntilReached()
+        {
+            TrainingManagerSceneService service = StartExercise(out SceneLoad load, out IContextService context);
+
+            // A .tm exercise (ExerciseType) starts when the scene has loaded. The program sets the flag before the scene
+            // loads, where it also has the vehicle spawned at the default spawn point: the vehicle part of the scene is
+            // not built here, so the flag is set once the steps are in place.
+            context.SetVariableValue("ExerciseType", true);
+            load.Complete();
+            for (int frame = 0; frame < 200 && service.MojoManager.Context.Objectives.GetValue("goal_park").CurrentValue == 0; frame++)
+            {
+                System.Threading.Thread.Sleep(5);
+                FrameLoop.Step();
+            }
+
+            Assert.Equal(new[] { "goal_laps:2/2 reached", "goal_park:1/1 reached" }, Goals(service));
+            Assert.Equal(2, service.MojoManager.Context.Objectives.GetValue("goal_laps").GoalTimes.Count);
+        }
+
+        // Rules the exercise's start rests on.
+
+        [Fact]
+        public void ScriptThatDoesNotParseIsReportedAndTheOthersStillLoad()
+        {
+            TrainingManagerSceneService service = StartExercise(out SceneLoad load, out _);
+            load.Complete();
+
+            Assert.Equal("TM exercise parsing error in script yard_broken\n\n", service.ParsingErrors);
+            service.SmartExercise.Log(out _, out _, out _, out var scripts);
+            Assert.Contains("OnStart", scripts);
+        }
+
+        [Fact]
+        public void OnlyTheStepsTheExerciseNeedsAreAddedAndFoundByTheirType()
+        {
+            TrainingManagerSceneService service = StartExercise(out SceneLoad load, out _);
+
+            Assert.NotNull(service.GetStep<GoalsTMStep>());
+            Assert.NotNull(service.GetStep<SpecialScriptsTMStep>());
+            Assert.Null(service.GetStep<RouteTMStep>());
         }
 
         /// <summary>
