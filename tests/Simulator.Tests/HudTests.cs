@@ -107,24 +107,6 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void TurningTheKeyLightsEveryLampForTheLampTestThenShowsTheBusAndTheKeyOffDarkensThem()
-        {
-            AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);
-            lights.FullBeamLights = Lamp(lights);
-            screen.InitializeScreen();
-            screen.ShowScreen(null);
-
-            bus.Write(DataBusKey.IgnitionKey, 0);
-            Assert.Equal(1f, lights.FullBeamLights.color.a);
-            FrameLoop.RunFor(2.5f);
-            Assert.Equal(0f, lights.FullBeamLights.color.a);
-            bus.Write(DataBusKey.BeamLights, true);
-            Assert.Equal(1f, lights.FullBeamLights.color.a);
-            bus.Write(DataBusKey.IgnitionKey, -1);
-            Assert.Equal(0f, lights.FullBeamLights.color.a);
-        }
-
-        [Fact]
         public void AStaticScreenIsShownWithItsDataBesideTheCurrentOneUntilDestroyed()
         {
             IGUIService gui = StartedGuiService();
@@ -140,24 +122,7 @@ namespace Simulator.Tests
             Assert.False(menu.gameObject.activeInHierarchy);
         }
 
-        [Fact]
-        public void AStaticScreenOutlivesAChangeAndKeepsItsComponentsWhenShownAgain()
-        {
-            IGUIService gui = StartedGuiService();
-            FreePracticeScreenData data = new FreePracticeScreenData { FreeExercise = new FreeExercise { State = "0" } };
-            gui.ChangeScreen(Player.Gui.MainMenu, data);
-            AbstractHScreen menu = (AbstractHScreen)gui.CurrentScreen;
-            menu.StaticScreen = true;
-
-            gui.ChangeScreen(Player.Gui.LoginScreen);
-            Assert.True(menu.gameObject.activeInHierarchy);
-            gui.ChangeScreen(Player.Gui.MainMenu, data);
-
-            Assert.Same(menu, gui.CurrentScreen);
-            Assert.Single(menu.GetComponentsInChildren<HCOM_MainMenu>());
-            menu.StaticScreen = false;
-            gui.ChangeScreen(Player.Gui.LoginScreen);
-        }
+        // The rules and error paths that the jobs above rest on.
 
         [Fact]
         public void AChangeToTheCurrentScreenShowsTheSameScreenAgain()
@@ -185,6 +150,25 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AStaticScreenOutlivesAChangeAndKeepsItsComponentsWhenShownAgain()
+        {
+            IGUIService gui = StartedGuiService();
+            FreePracticeScreenData data = new FreePracticeScreenData { FreeExercise = new FreeExercise { State = "0" } };
+            gui.ChangeScreen(Player.Gui.MainMenu, data);
+            AbstractHScreen menu = (AbstractHScreen)gui.CurrentScreen;
+            menu.StaticScreen = true;
+
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+            Assert.True(menu.gameObject.activeInHierarchy);
+            gui.ChangeScreen(Player.Gui.MainMenu, data);
+
+            Assert.Same(menu, gui.CurrentScreen);
+            Assert.Single(menu.GetComponentsInChildren<HCOM_MainMenu>());
+            menu.StaticScreen = false;
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+        }
+
+        [Fact]
         public void ADescriptorThatTheMapLacksGetsNoComponent()
         {
             AbstractHScreen screen = DashboardScreen(out HDES_GP_SpeedDisplay display, out IDataBusService bus);
@@ -193,6 +177,24 @@ namespace Simulator.Tests
             screen.ShowScreen(null);
 
             Assert.Null(display.GetComponent<AbstractHComponent>());
+        }
+
+        [Fact]
+        public void TurningTheKeyLightsEveryLampForTheLampTestThenShowsTheBusAndTheKeyOffDarkensThem()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);
+            lights.FullBeamLights = Lamp(lights);
+            screen.InitializeScreen();
+            screen.ShowScreen(null);
+
+            bus.Write(DataBusKey.IgnitionKey, 0);
+            Assert.Equal(1f, lights.FullBeamLights.color.a);
+            FrameLoop.RunFor(2.5f);
+            Assert.Equal(0f, lights.FullBeamLights.color.a);
+            bus.Write(DataBusKey.BeamLights, true);
+            Assert.Equal(1f, lights.FullBeamLights.color.a);
+            bus.Write(DataBusKey.IgnitionKey, -1);
+            Assert.Equal(0f, lights.FullBeamLights.color.a);
         }
 
         [Fact]
