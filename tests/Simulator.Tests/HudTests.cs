@@ -33,7 +33,7 @@ namespace Simulator.Tests
 
         /// <summary>
         /// A screen (HSCR_Empty) with one child descriptor, injected by a container of the in-game scene that holds a live
-        /// data bus and the descriptors map of data/configuration/hud/Resources/DashboardDescriptorsToHandler.xml.
+        /// data bus, under the global container and its descriptors map.
         /// </summary>
         private static AbstractHScreen DashboardScreen<T>(out T descriptor, out IDataBusService bus) where T : AbstractHComponentDescriptor
         {
@@ -45,9 +45,6 @@ namespace Simulator.Tests
             live.InitializeInScene(null);
             bus = live;
             scene.BindInstance<IDataBusService>(live);
-            DescriptorsToHandler map = XMLUtils.ParseMessageFromEncryptedFile<DescriptorsToHandler>(
-                Application.dataPath + "/configuration/hud/Resources/DashboardDescriptorsToHandler.xml");
-            scene.BindInstance(map.Common.ToDictionary(p => p.key, p => p.value)).WithId("descriptorsToComponents");
 
             GameObject screen = new GameObject("DashboardScreen", typeof(RectTransform), typeof(HSCR_Empty));
             GameObject panel = new GameObject("Panel", typeof(RectTransform));
