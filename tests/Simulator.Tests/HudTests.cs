@@ -1,0 +1,205 @@
+using System.Linq;
+using TellaDor;
+using TellaDor.Exceptions;
+using TellaDor.HUD;
+using TellaDor.Services;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    public class HudTests
+    {
+        /// <summary>
+        /// The GUI service of the started player, once its global services have initialized it.
+        /// </summary>
+        private static IGUIService StartedGuiService()
+        {
+            if (!ProjectContext.HasInstance)
+            {
+                Player.Program.Start(Player.Program.FindDataPath());
+            }
+
+            IGUIService gui = ProjectContext.Instance.Container.Resolve<IGUIService>();
+            for (int i = 0; i < 300 && !gui.IsServiceReady; i++)
+            {
+                FrameLoop.Step();
+            }
+
+            return gui;
+        }
+
+        /// <summary>
+        /// A screen (HSCR_Empty) with one child descriptor, injected by a container of the in-game scene that holds a live
+        /// data bus, under the global container and its descriptors map.
+        /// </summary>
+        private static AbstractHScreen DashboardScreen<T>(out T descriptor, out IDataBusService bus) where T : AbstractHComponentDescriptor
+        {
+            StartedGuiService();
+            DiContainer scene = ProjectContext.Instance.Container.CreateSubContainer();
+            // One live bus at a time, as one simulation scene at a time holds it.
+            Object.DestroyImmediate(GameObject.Find("DataBus"));
+            LiveDataBusService live = new GameObject("DataBus").AddComponent<LiveDataBusService>();
+            live.InitializeInScene(null);
+            bus = live;
+            scene.BindInstance<IDataBusService>(live);
+
+            GameObject screen = new GameObject("DashboardScreen", typeof(RectTransform), typeof(HSCR_Empty));
+            GameObject panel = new GameObject("Panel", typeof(RectTransform));
+            panel.transform.SetParent(screen.transform);
+            descriptor = panel.AddComponent<T>();
+            scene.InjectGameObject(screen);
+            return screen.GetComponent<HSCR_Empty>();
+        }
+
+        private static Image Lamp(AbstractHComponentDescriptor panel)
+        {
+            GameObject lamp = new GameObject("Lamp", typeof(RectTransform), typeof(Image));
+            lamp.transform.SetParent(panel.transform);
+            return lamp.GetComponent<Image>();
+        }
+
+        [Fact]
+        public void ChangeScreenShowsTheNewScreenAndHidesThePrevious()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+            AbstractHScreen login = (AbstractHScreen)gui.CurrentScreen;
+
+            gui.ChangeScreen(Player.Gui.Results);
+
+            AbstractHScreen results = Assert.IsType<HSCR_ResultsScreen>(gui.CurrentScreen);
+            Assert.True(results.gameObject.activeInHierarchy);
+            Assert.False(login.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AScreenGivesEachDescriptorTheComponentThatTheMapNames()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.MainMenu, new FreePracticeScreenData { FreeExercise = new FreeExercise { State = "0" } });
+
+            HDES_MainMenu menu = ((AbstractHScreen)gui.CurrentScreen).GetComponentInChildren<HDES_MainMenu>();
+            HCOM_MainMenu component = menu.GetComponent<HCOM_MainMenu>();
+            Assert.Same(menu, component.ComponentDescriptor);
+            Assert.True(menu.FreePracticeSelectable.gameObject.activeSelf);
+            Assert.False(menu.TeachingPlanSelectable.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ADashboardComponentLightsTheLampOfAValueWrittenOnTheDataBus()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);
+            lights.FullBeamLights = Lamp(lights);
+            bus.Write(DataBusKey.IgnitionKey, 0);
+            screen.InitializeScreen();
+            screen.ShowScreen(null);
+            Assert.Equal(0f, lights.FullBeamLights.color.a);
+
+            bus.Write(DataBusKey.FullBeamLights, true);
+
+            Assert.Equal(1f, lights.FullBeamLights.color.a);
+        }
+
+        [Fact]
+        public void AStaticScreenIsShownWithItsDataBesideTheCurrentOneUntilDestroyed()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+
+            gui.CreateStaticScreen(Player.Gui.MainMenu, new FreePracticeScreenData { FreeExercise = new FreeExercise { State = "0" } }, null);
+
+            HDES_MainMenu menu = Object.FindObjectOfType<HDES_MainMenu>();
+            Assert.True(menu.FreePracticeSelectable.gameObject.activeInHierarchy);
+            Assert.False(menu.TeachingPlanSelectable.gameObject.activeSelf);
+            Assert.IsType<HSCR_LoginScreen>(gui.CurrentScreen);
+            gui.DestroyStaticScreen(Player.Gui.MainMenu);
+            Assert.False(menu.gameObject.activeInHierarchy);
+        }
+
+        // The rules and error paths that the jobs above rest on.
+
+        [Fact]
+        public void AChangeToTheCurrentScreenShowsTheSameScreenAgain()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+            AbstractHScreen login = (AbstractHScreen)gui.CurrentScreen;
+
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+
+            Assert.Same(login, gui.CurrentScreen);
+            Assert.True(login.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void TheCallbackGivenWithAScreenDecidesTheNextChange()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.LoginScreen, null, next => next != Player.Gui.Results);
+
+            gui.ChangeScreen(Player.Gui.Results);
+            Assert.IsType<HSCR_LoginScreen>(gui.CurrentScreen);
+            gui.ChangeScreen(Player.Gui.FreePractice);
+            Assert.IsType<HSCR_FreePractice>(gui.CurrentScreen);
+        }
+
+        [Fact]
+        public void AStaticScreenOutlivesAChangeAndKeepsItsComponentsWhenShownAgain()
+        {
+            IGUIService gui = StartedGuiService();
+            FreePracticeScreenData data = new FreePracticeScreenData { FreeExercise = new FreeExercise { State = "0" } };
+            gui.ChangeScreen(Player.Gui.MainMenu, data);
+            AbstractHScreen menu = (AbstractHScreen)gui.CurrentScreen;
+            menu.StaticScreen = true;
+
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+            Assert.True(menu.gameObject.activeInHierarchy);
+            gui.ChangeScreen(Player.Gui.MainMenu, data);
+
+            Assert.Same(menu, gui.CurrentScreen);
+            Assert.Single(menu.GetComponentsInChildren<HCOM_MainMenu>());
+            menu.StaticScreen = false;
+            gui.ChangeScreen(Player.Gui.LoginScreen);
+        }
+
+        [Fact]
+        public void ADescriptorThatTheMapLacksGetsNoComponent()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_GP_SpeedDisplay display, out IDataBusService bus);
+            screen.InitializeScreen();
+
+            screen.ShowScreen(null);
+
+            Assert.Null(display.GetComponent<AbstractHComponent>());
+        }
+
+        [Fact]
+        public void TurningTheKeyLightsEveryLampForTheLampTestThenShowsTheBusAndTheKeyOffDarkensThem()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);
+            lights.FullBeamLights = Lamp(lights);
+            screen.InitializeScreen();
+            screen.ShowScreen(null);
+
+            bus.Write(DataBusKey.IgnitionKey, 0);
+            Assert.Equal(1f, lights.FullBeamLights.color.a);
+            FrameLoop.RunFor(2.5f);
+            Assert.Equal(0f, lights.FullBeamLights.color.a);
+            bus.Write(DataBusKey.BeamLights, true);
+            Assert.Equal(1f, lights.FullBeamLights.color.a);
+            bus.Write(DataBusKey.IgnitionKey, -1);
+            Assert.Equal(0f, lights.FullBeamLights.color.a);
+        }
+
+        [Fact]
+        public void AWidgetTypeThatTheHudElementsMapLacksIsRefused()
+        {
+            IGUIService gui = StartedGuiService();
+
+            Assert.Throws<SMKException>(() => gui.CreateHUDElement("HButtonExerciseAction", gui.GetUIRoot()));
+        }
+    }
+}
