@@ -185,6 +185,30 @@ namespace Simulator.Tests
             Assert.Null(service.GetStep<RouteTMStep>());
         }
 
+        [Fact]
+        public void ExerciseWithoutItsLocutionsFailsToLoadAfterItsGoalsAndKeepsThePreviousOptions()
+        {
+            ITrainingManagerGlobalService tm = StartGlobal().Resolve<ITrainingManagerGlobalService>();
+            tm.LoadExercise(ExercisePath());
+            string noTexts = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(ExercisePath())), "TM_NO_TEXTS", "TM_NO_TEXTS.tm");
+
+            Assert.ThrowsAny<System.Exception>(() => tm.LoadExercise(noTexts));
+
+            Assert.Equal("goal_cones", Assert.Single(tm.GetObjectives()).Alias);
+            Assert.False(tm.GetOptions().ShowGoalsAtStart);
+        }
+
+        [Fact]
+        public void FinalizingTheSceneDropsTheExerciseGoals()
+        {
+            TrainingManagerSceneService service = StartExercise(out SceneLoad load, out _);
+            load.Complete();
+
+            service.FinalizeInScene();
+
+            Assert.Empty(ProjectContext.Instance.Container.Resolve<ITrainingManagerGlobalService>().GetObjectives());
+        }
+
         /// <summary>
         /// The orchestrator's part in loading the scene (the simulation scene's orchestrator runs its plugin FSMs): it
         /// keeps the objects that subscribe to InitializeInScene and, when the load ends, initializes them and tells the
