@@ -34,18 +34,20 @@ namespace Player
         public const string BackEvent = "Back";
         public const string ExitEvent = "Exit";
         public const string QuitEvent = "Quit";
+        public const string ConfigurationEvent = "Configuration";
+        public const string UpdateEvent = "Update";
 
         public static void Register()
         {
             Resources.Register("ObrirexCarGUIManager", () => BuildGuiManager("ObrirexCarGUIManager", false));
             Resources.Register("TMGUIManager", () => BuildGuiManager("TMGUIManager", true));
             Resources.Register("OneScreenHudSimulatorConfiguration", BuildHudPositions);
+            Resources.Register("Default", BuildScreens);
 
             Resources.Register("SplashScreen", () => Screen("SplashScreen", "TellaDor.HUD.HSCR_Empty"));
             Resources.Register("EmptyScreen", () => Screen("EmptyScreen", "TellaDor.HUD.HSCR_EmptyScreen"));
-            Resources.Register("LoadingSimulatorScreen", () => Screen("LoadingSimulatorScreen", "TellaDor.HUD.HSCR_LoadingSimulatorScreen"));
-            Resources.Register("LoginScreen", () => Screen("LoginScreen", "TellaDor.HUD.HSCR_LoginScreen",
-                Button("LoginButton", LoginEvent), Button("QuitButton", QuitEvent)));
+            Resources.Register("LoadingSimulatorScreen", BuildLoading);
+            Resources.Register("LoginScreen", BuildLogin);
             Resources.Register("MainMenuScreen", BuildMainMenu);
             Resources.Register("FreePracticeScreen", () => Screen("FreePracticeScreen", "TellaDor.HUD.HSCR_FreePractice",
                 Button("ContinueButton", ContinueEvent), Button("BackButton", BackEvent)));
@@ -117,6 +119,22 @@ namespace Player
         }
 
         /// <summary>
+        /// The screens of the product (Product_Screens_Configuration, "Default"): one 1920x1080 screen on display 0,
+        /// the main one, where the HUD goes.
+        /// </summary>
+        private static Object BuildScreens()
+        {
+            ScreensConfiguration screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
+            screens.name = "Default";
+            screens.screens.Add(new ScreenConfiguration
+            {
+                displayIndex = 0, screenPosition = ScreenConfiguration.ScreenPosition.MainRight, name = "Main",
+                resolution = new Vector2(1920, 1080), orientation = ScreenOrientation.LandscapeLeft
+            });
+            return screens;
+        }
+
+        /// <summary>
         /// The main menu: the descriptor whose buttons HCOM_MainMenu shows or hides by the login's exercises.
         /// </summary>
         private static GameObject BuildMainMenu()
@@ -130,6 +148,38 @@ namespace Player
             return screen;
         }
 
+        /// <summary>
+        /// The login screen: the login menu's descriptor (HCOM_LoginMenu) with its login, configuration and update
+        /// buttons; the login button starts the login FSM.
+        /// </summary>
+        private static GameObject BuildLogin()
+        {
+            GameObject screen = Screen("LoginScreen", "TellaDor.HUD.HSCR_LoginScreen", Button("QuitButton", QuitEvent));
+            GameObject menu = Child(screen, "LoginMenu");
+            Component descriptor = SceneBuilder.Add(menu, "TellaDor.HUD.HDES_LoginMenu");
+            SceneBuilder.Set(descriptor, "warningTitle", Child(menu, "WarningTitle", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "screenTitle", Child(menu, "ScreenTitle", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "statusInfoDownload", Child(menu, "StatusInfoDownload", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "loginButton", ButtonIn(menu, "LoginButton", LoginEvent));
+            SceneBuilder.Set(descriptor, "configurationButton", ButtonIn(menu, "ConfigurationButton", ConfigurationEvent));
+            SceneBuilder.Set(descriptor, "updateButton", ButtonIn(menu, "UpdateButton", UpdateEvent));
+            SceneBuilder.Set(descriptor, "configurationImage", Child(menu, "ConfigurationImage", typeof(Image)).GetComponent<Image>());
+            SceneBuilder.Set(descriptor, "timingImage", Child(menu, "TimingImage", typeof(Image)).GetComponent<Image>());
+            return screen;
+        }
+
+        /// <summary>
+        /// The loading screen (the global services, then the exercise): a progress bar and the line of what loads.
+        /// </summary>
+        private static GameObject BuildLoading()
+        {
+            GameObject screen = Screen("LoadingSimulatorScreen", "TellaDor.HUD.HSCR_LoadingSimulatorScreen");
+            Component loading = SceneBuilder.Of(screen, "TellaDor.HUD.HSCR_LoadingSimulatorScreen");
+            SceneBuilder.Set(loading, "progressBar", Child(screen, "ProgressBar", typeof(Scrollbar)).GetComponent<Scrollbar>());
+            SceneBuilder.Set(loading, "labelInformation", Child(screen, "Information", typeof(Text)).GetComponent<Text>());
+            return screen;
+        }
+
         private static GameObject BuildPopup()
         {
             GameObject popup = new GameObject(DefaultPopup);
@@ -137,8 +187,9 @@ namespace Player
             Component component = SceneBuilder.Add(popup, "COM_Popup");
             SceneBuilder.Set(component, "titleLabel", Child(popup, "Title", typeof(Text)).GetComponent<Text>());
             SceneBuilder.Set(component, "messageLabel", Child(popup, "Message", typeof(Text)).GetComponent<Text>());
-            SceneBuilder.Set(component, "acceptButton", Child(popup, "AcceptButton", typeof(Button)));
-            SceneBuilder.Set(component, "cancelButton", Child(popup, "CancelButton", typeof(Button)));
+            SceneBuilder.Set(component, "separator", Child(popup, "Separator", typeof(Image)));
+            SceneBuilder.Set(component, "acceptButton", DialogButton(popup, "AcceptButton"));
+            SceneBuilder.Set(component, "cancelButton", DialogButton(popup, "CancelButton"));
             return popup;
         }
 
@@ -168,6 +219,20 @@ namespace Player
             button.AddComponent<Button>();
             Component fsmButton = SceneBuilder.Add(button, "HFsmEventButton");
             SceneBuilder.Set(fsmButton, "fsmEvent", fsmEvent);
+            return button;
+        }
+
+        /// <summary>
+        /// A popup button: it answers the popup's callback with its dialog signal (ACCEPT, CANCEL).
+        /// </summary>
+        private static GameObject DialogButton(GameObject popup, string name)
+        {
+            GameObject button = Child(popup, name, typeof(Button));
+            Component dialogButton = SceneBuilder.Add(button, "HDialogButton");
+            Text title = Child(button, "Title", typeof(Text)).GetComponent<Text>();
+            title.text = name == "AcceptButton" ? "Aceptar" : "Cancelar";
+            SceneBuilder.Set(dialogButton, "ButtonTitle", title);
+            SceneBuilder.Set(dialogButton, "dialogSignal", name == "AcceptButton" ? "ACCEPT" : "CANCEL");
             return button;
         }
 

@@ -22,6 +22,7 @@ namespace Player
             SceneBuilder.RegisterPrefab("Installers/Default/ProductInstallerPrefab", "DefaultProductInstaller");
             SceneBuilder.RegisterPrefab("CullingManager", "Core.CullingSystem.CullingManager");
             SceneBuilder.RegisterPrefab("TMRuntimeMenu", "TMRuntimeMenu");
+            SceneBuilder.RegisterPrefab("Prefabs/TrainingManagerRuntimeService", "TellaDor.Services.TrainingManager.TrainingManagerSceneService");
             Gui.Register();
             Fsms.Register();
         }
@@ -48,7 +49,9 @@ namespace Player
             SceneBuilder.Set(services, "loadAssetsFrom", "Prefab");
             SceneBuilder.Set(services, "inputSystem", inputSystem);
             SceneBuilder.Set(services, "coroutineService", SceneBuilder.Prefab("CoroutineService", "CoroutineService"));
-            SceneBuilder.Set(services, "productService", SceneBuilder.Prefab("ProductService", "TellaDor.Services.ProductService.ProductService"));
+            GameObject productService = SceneBuilder.Prefab("ProductService", "TellaDor.Services.ProductService.ProductService");
+            SceneBuilder.Set(SceneBuilder.Of(productService, "TellaDor.Services.ProductService.ProductService"), "_productDataSetting", ProductData.Setting());
+            SceneBuilder.Set(services, "productService", productService);
             SceneBuilder.Set(services, "assetBundleService", SceneBuilder.Prefab("AssetBundleService", "TellaDor.Services.AssetBundleService"));
             SceneBuilder.Set(services, "globalAudioService", SceneBuilder.Prefab("GlobalAudioService", "TellaDor.Services.Audio.GlobalAudioService"));
             SceneBuilder.Set(services, "machineryGlobalAudioService", SceneBuilder.Prefab("MachineryGlobalAudioService", "TellaDor.Services.Audio.MachineryGlobalAudioService"));
@@ -60,7 +63,10 @@ namespace Player
             if (database != null)
             {
                 object settings = System.Activator.CreateInstance(database.GetType().GetNestedType("Settings"));
-                SceneBuilder.Set(settings, "databaseService", SceneBuilder.Of(SceneBuilder.Prefab("VehicleDatabaseService", "TellaDor.Services.VehicleDatabaseService"), "TellaDor.Services.VehicleDatabaseService"));
+                GameObject databasePrefab = SceneBuilder.Prefab("VehicleDatabaseService", "TellaDor.Services.VehicleDatabaseService", "VehicleDatabase.DataModel.DataModelManager");
+                Component databaseService = SceneBuilder.Of(databasePrefab, "TellaDor.Services.VehicleDatabaseService");
+                SceneBuilder.Set(databaseService, "dataModelManager", VehicleData.Manager(databasePrefab));
+                SceneBuilder.Set(settings, "databaseService", databaseService);
                 SceneBuilder.Set(database, "settings", settings);
             }
 

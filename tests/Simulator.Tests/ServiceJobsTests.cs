@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.Audio;
+using TellaDor.Services.Bus;
+using TellaDor.Services.WorkFlow;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    public class ServiceJobsTests
+    {
+        /// <summary>
+        /// The project container as the player fills it: its ProjectContext prefab with the global installers in order.
+        /// </summary>
+        private static DiContainer ProjectContainer()
+        {
+            FrameLoop.Reset();
+            Application.dataPath = Player.Program.FindDataPath();
+            Application.isEditor = true;
+            Player.Prefabs.Register();
+            return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// A scene container under the project one with a short global order, as GlobalServicesInstaller binds it.
+        /// </summary>
+        private static GlobalOrchestratorFromList Orchestrator(DiContainer project, out PlayMakerFSM simulatorFsm, params Type[] order)
+        {
+            DiContainer scene = project.CreateSubContainer();
+            scene.BindInstance(new List<Type>(order)).WithId("globalInitializationOrder").WhenInjectedInto<GlobalOrchestratorFromList>();
+            scene.Bind<GlobalOrchestratorFromList>().AsSingle();
+            simulatorFsm = scene.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
+            return scene.Resolve<GlobalOrchestratorFromList>();
+        }
+
+        /// <summary>
+        /// A scene container under the project one, filled by DataBusInstaller with its bus prefab.
+        /// </summary>
+        private static DiContainer SceneContainerWithBus()
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            DataBusInstaller installer = new GameObject("SceneContext").AddComponent<DataBusInstaller>();
+            installer.dataBusService = Player.SceneBuilder.Prefab("DataBusService", "LiveDataBusService");
+            scene.Inject(installer);
+            installer.InstallBindings();
+            return scene;
+        }
+
+        [Fact]
+        public void ProjectInstallersBindEveryGlobalServiceOfTheOrderWithItsDependencies()
+        {
+            DiContainer container = ProjectContainer();
+
+            foreach (Type service in ServicesInitializationList.GlobalInitializationOrder)
+            {
+                Assert.True(container.TryResolve(service) != null, service.Name + " is not bound");
+            }
+            IGlobalAudioService audio = container.Resolve<IGlobalAudioService>();
+            audio.GlobalInitialization();
+            Assert.Equal("Common_Bank", audio.CurrentAudioBank());
+        }
+
+        [Fact]
+        public void OrchestratorStartsTheServicesInOrderAndStopsAtAMissingOne()
+        {
+            DiContainer project = ProjectContainer();
+            GlobalOrchestratorFromList orchestrator = Orchestrator(project, out PlayMakerFSM fsm, typeof(IWorkflowService),
+                typeof(ILocalizationService), typeof(IContextService), typeof(ITrafficService), typeof(IGlobalAudioService));
+            List<string> started = new List<string>();
+            List<string> failed = new List<string>();
+            orchestrator.OnLoadProgress += (name, progress) => started.Add(name);
+            orchestrator.OnLoadFailed += (group, code, reason) => failed.Add(group + "/" + code);
+
+            orchestrator.Initialize();
+
+            Assert.Equal(new[] { "", typeof(WorkflowService).ToString(), typeof(LocalizationService).ToString() }, started);
+            Assert.True(project.Resolve<IContextService>().IsServiceReady);
+            Assert.Equal(new[] { "30/5" }, failed);
+            Assert.StartsWith("Código de error [30.5]", ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject("gLoginError").Value).message);
+            Assert.False(project.Resolve<IGlobalAudioService>().IsServiceReady);
+            Assert.False(orchestrator.AreServiceInitialized);
+        }
+
+        [Fact]
+        public void OrchestratorCompletesWhenEveryServiceIsReady()
+        {
+            DiContainer project = ProjectContainer();
+            GlobalOrchestratorFromList orchestrator = Orchestrator(project, out _, typeof(IWorkflowService), typeof(ILocalizationService));
+            bool completed = false;
+            orchestrator.OnInitializationComplete += () => completed = true;
+
+            orchestrator.Initialize();
+
+            Assert.True(completed);
+            Assert.True(orchestrator.AreServiceInitialized);
+        }
+
+        [Fact]
+        public void LocalizationGivesTheTextOfTheConfiguredLanguage()
+        {
+            ILocalizationService localization = ProjectContainer().Resolve<ILocalizationService>();
+            localization.GlobalInitialization();
+
+            Assert.Equal("Código de error", localization.Get("ERROR_CODE"));
+            Assert.Equal("no_such_key", localization.Get("no_such_key"));
+        }
+
+        [Fact]
+        public void DataBusSubscriberReadsWhatAWriterWrote()
+        {
+            DiContainer scene = SceneContainerWithBus();
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            bus.InitializeInScene(null);
+            List<object> received = new List<object>();
+            bus.SubscribeOnChangeValue(DataBusKey.TimeSession, data => received.Add(data.Value));
+
+            IContextService context = scene.Resolve<IContextService>();
+            context.ValidateParameters(new Dictionary<string, string> { { "SESSION_TIME", "0" } });
+            ExerciseTimeManager time = scene.InstantiateComponentOnNewGameObject<ExerciseTimeManager>();
+            time.InitializeExercise();
+            FrameLoop.Step();
+            IBusWriter writer = TimeWriter.Create(bus, time);
+            writer.Write();
+
+            Assert.Equal(time.GetCurrentTime(), Assert.Single(received));
+            Assert.True((float)bus.Read(DataBusKey.TimeSession).Value > 0f);
+        }
+
+        [Fact]
+        public void GlobalAudioPlaysAnEventUntilItIsStopped()
+        {
+            IGlobalAudioService audio = ProjectContainer().Resolve<IGlobalAudioService>();
+            audio.GlobalInitialization();
+            List<string> ended = new List<string>();
+            PlayingAudioId stopped = audio.PlayEventWithCallback("Play_Horn", null, (cookie, type, info) => ended.Add("horn"));
+            audio.PlayEventWithCallback("Play_Engine", null, (cookie, type, info) => ended.Add("engine:" + type));
+
+            audio.StopEvent(stopped);
+            FrameLoop.Step();
+
+            Assert.NotNull(stopped);
+            Assert.Equal(new[] { "engine:" + AkCallbackType.AK_EndOfEvent }, ended);
+        }
+
+        [Fact]
+        public void DataBusCallsChangeSubscribersOnANewValueAndWriteSubscribersOnEveryWrite()
+        {
+            IDataBusService bus = SceneContainerWithBus().Resolve<IDataBusService>();
+            bus.InitializeInScene(null);
+            List<object> changes = new List<object>();
+            List<object> writes = new List<object>();
+            Action<DataBusObject> onWrite = data => writes.Add(data.Value);
+            bus.SubscribeOnChangeValue(DataBusKey.Velocity, data => changes.Add(data.Value));
+            bus.SubscribeOnWriteValue(DataBusKey.Velocity, onWrite);
+
+            bus.Write(DataBusKey.Velocity, 10f);
+            bus.Write(DataBusKey.Velocity, 10f);
+            bus.Write(DataBusKey.Velocity, 12f);
+            bus.UnsubscribeOnWriteValue(DataBusKey.Velocity, onWrite);
+            bus.Write(DataBusKey.Velocity, 13f);
+
+            Assert.Equal(new object[] { 10f, 12f, 13f }, changes);
+            Assert.Equal(new object[] { 10f, 10f, 12f }, writes);
+        }
+
+        [Fact]
+        public void DataBusTellsAStoredDefaultAsNotFoundAndRefusesASecondLiveInstance()
+        {
+            DiContainer scene = SceneContainerWithBus();
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            bus.InitializeInScene(null);
+            bus.Write(DataBusKey.Belt, false);
+            bus.Write(DataBusKey.RPM, 900f);
+            LiveDataBusService second = scene.InstantiateComponentOnNewGameObject<LiveDataBusService>();
+            List<string> failures = new List<string>();
+            second.OnServiceFailed += (service, group, code, reason) => failures.Add(reason);
+
+            second.InitializeInScene(null);
+
+            Assert.False(bus.TryRead(DataBusKey.Belt, out bool _));
+            Assert.True(bus.TryRead(DataBusKey.RPM, out float rpm) && rpm == 900f);
+            Assert.Null(bus.Read(DataBusKey.Velocity));
+            Assert.Contains("instanced twice", Assert.Single(failures));
+        }
+
+        [Fact]
+        public void LocalizationLetsExerciseTextsOverrideAndKeysReferToOtherKeys()
+        {
+            ILocalizationService localization = ProjectContainer().Resolve<ILocalizationService>();
+            localization.GlobalInitialization();
+
+            localization.AddText("error_code", "Fallo");
+            localization.AddText("alias", "{hud_not_available_title}");
+            localization.SetCurrentLanguage("XX");
+
+            Assert.Equal("Fallo", localization.Get("error_code"));
+            Assert.Equal("No disponible", localization.Get("alias"));
+        }
+
+        [Fact]
+        public void GlobalAudioPlaysNothingBeforeItsBankLoadsAndStopAllStopsEveryEvent()
+        {
+            IGlobalAudioService audio = ProjectContainer().Resolve<IGlobalAudioService>();
+            Assert.Null(audio.PlayEvent("Play_Horn", null));
+            audio.GlobalInitialization();
+            List<string> ended = new List<string>();
+            audio.PlayEventWithCallback("Play_Horn", null, (cookie, type, info) => ended.Add("horn"));
+            audio.PlayEventWithCallback("Play_Engine", null, (cookie, type, info) => ended.Add("engine"));
+
+            audio.StopAll();
+            FrameLoop.Step();
+
+            Assert.Empty(ended);
+        }
+
+        [Fact]
+        public void TrafficIntensitySetsTheSpawnersShareUnlessLockedAndZeroTakesTheCarsOff()
+        {
+            FrameLoop.Reset();
+            JALTALORTrafficSpawner spawner = new GameObject("TrafficSpawner").AddComponent<JALTALORTrafficSpawner>();
+            JALTALORTrafficAI car = new GameObject("TrafficCar").AddComponent<JALTALORTrafficAI>();
+            spawner.trafficCars = new TSTrafficAI[] { car };
+            spawner.trafficCarsTransform = new[] { car.transform };
+            spawner.trafficCarsFarIndexes = new bool[1];
+            TrafficService traffic = new GameObject("TrafficService").AddComponent<TrafficService>();
+            Assert.Same(spawner, traffic.TrafficSpawner);
+
+            traffic.TrafficIntensity = 0.5f;
+            int half = spawner.Amount;
+            traffic.TrafficIntensityLocked = true;
+            traffic.TrafficIntensity = 0f;
+            bool onRoadWhileLocked = car.gameObject.activeSelf;
+            traffic.TrafficIntensityLocked = false;
+            traffic.TrafficIntensity = 0f;
+
+            Assert.Equal(spawner.totalAmountOfCars / 2, half);
+            Assert.True(onRoadWhileLocked);
+            Assert.False(car.gameObject.activeSelf);
+            Assert.Equal(0, spawner.Amount);
+        }
+    }
+}
