@@ -24,10 +24,16 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The global container as the program builds it (the player's ProjectContext with its installers).
+        /// The global container as the program builds it (the player's ProjectContext with its installers), in a fresh
+        /// world: what a former run left is destroyed first.
         /// </summary>
         private static DiContainer StartGlobal()
         {
+            foreach (GameObject root in Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
+            {
+                try { Object.DestroyImmediate(root); } catch (System.Exception) { }
+            }
+
             FrameLoop.Reset();
             Player.Program.Start(Player.Program.FindDataPath());
             Player.Program.Run(2);
