@@ -24,10 +24,16 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The global container as the program builds it (the player's ProjectContext with its installers).
+        /// The global container as the program builds it (the player's ProjectContext with its installers), in a fresh
+        /// world: what a former run left is destroyed first.
         /// </summary>
         private static DiContainer StartGlobal()
         {
+            foreach (GameObject root in Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
+            {
+                try { Object.DestroyImmediate(root); } catch (System.Exception) { }
+            }
+
             FrameLoop.Reset();
             Player.Program.Start(Player.Program.FindDataPath());
             Player.Program.Run(2);
@@ -183,6 +189,30 @@ namespace Simulator.Tests
             Assert.NotNull(service.GetStep<GoalsTMStep>());
             Assert.NotNull(service.GetStep<SpecialScriptsTMStep>());
             Assert.Null(service.GetStep<RouteTMStep>());
+        }
+
+        [Fact]
+        public void ExerciseWithoutItsLocutionsFailsToLoadAfterItsGoalsAndKeepsThePreviousOptions()
+        {
+            ITrainingManagerGlobalService tm = StartGlobal().Resolve<ITrainingManagerGlobalService>();
+            tm.LoadExercise(ExercisePath());
+            string noTexts = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(ExercisePath())), "TM_NO_TEXTS", "TM_NO_TEXTS.tm");
+
+            Assert.ThrowsAny<System.Exception>(() => tm.LoadExercise(noTexts));
+
+            Assert.Equal("goal_cones", Assert.Single(tm.GetObjectives()).Alias);
+            Assert.False(tm.GetOptions().ShowGoalsAtStart);
+        }
+
+        [Fact]
+        public void FinalizingTheSceneDropsTheExerciseGoals()
+        {
+            TrainingManagerSceneService service = StartExercise(out SceneLoad load, out _);
+            load.Complete();
+
+            service.FinalizeInScene();
+
+            Assert.Empty(ProjectContext.Instance.Container.Resolve<ITrainingManagerGlobalService>().GetObjectives());
         }
 
         /// <summary>
