@@ -39,9 +39,9 @@ namespace Player
             {
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
-                motor.rootPrefab = Piece("Root", "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController");
+                motor.rootPrefab = Piece("Root", "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent");
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
-                motor.model3DPrefab = Piece("Model3D");
+                motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
                 motor.fuelTankPrefab = Piece("FuelTank", "VehicleDynamics.FuelTank");
                 motor.perceptionPrefab = Piece("Perception", "Perception.VehiclePerceptionController", "Perception.ConsciousnessController");
                 motor.cameraPivotPrefab = Piece("CameraPivot", "CameraPivotDescritor");
@@ -89,6 +89,18 @@ namespace Player
             SceneBuilder.Set(integration, "vehicle", controller);
             SceneBuilder.Set(SceneBuilder.Get(integration, "layerChanger"), "changeLayers", false);
             return physics;
+        }
+
+        /// <summary>
+        /// The truck's 3D model: its wheels' descriptor and its body, one skinned mesh.
+        /// </summary>
+        private static GameObject BuildModel()
+        {
+            GameObject model = SceneBuilder.Object("Model3D", "WheelsDescriptor", "VehicleMeshDescriptor");
+            GameObject body = new GameObject("Body");
+            body.transform.SetParent(model.transform);
+            SceneBuilder.Set(SceneBuilder.Of(model, "VehicleMeshDescriptor"), "mainSkinnedMesh", body.AddComponent<SkinnedMeshRenderer>());
+            return model;
         }
 
         private static VehiclePhysics.VPWheelCollider Wheel(GameObject physics, float x, float z)

@@ -84,6 +84,9 @@ namespace Simulator.Tests
         [Fact]
         public void BehindTheChecksTheExerciseLoadBringsUpTheSimulationSceneAndItsInstallers()
         {
+            // Behind the licence check and the exercise and begin requests (their servers refuse): the test's own calls put
+            // the free-practice exercise in the context, as the exercise choice stores it, and the flow at the state after
+            // the begin.
             DiContainer global = StartToLicenceCheck();
             IContextService context = global.Resolve<IContextService>();
             TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
@@ -92,6 +95,7 @@ namespace Simulator.Tests
 
             SimulatorFsm().SetState("Occlusion Scene");
             Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Simulation", 60));
+            Assert.True(global.Resolve<INetworkService>().IsConnected());
 
             UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene");
             Assert.True(scene.isLoaded);
