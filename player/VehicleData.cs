@@ -29,9 +29,12 @@ namespace Player
             data.motorVehicles.Add(truck);
             UserVehicle user = new UserVehicle { id = 1, name = "Truck Scania R440", key = TruckMenuKey, motorVehicleId = truck.id };
             data.userVehicles.Add(user);
-            // The variables the helpers read by id: the motor vehicle's serialized settings (2), the user vehicle's HUD data (8).
+            // The variables the helpers read by id: the motor vehicle's serialized settings (2); the user vehicle's HUD data (8),
+            // allowed lanes (12) and HUD parameters (13).
             truck.values.Write(new VariableDefinition { id = 2, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
             user.values.Write(new VariableDefinition { id = 8, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
+            user.values.Write(new VariableDefinition { id = 12, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
+            user.values.Write(new VariableDefinition { id = 13, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
             manager.userData = data;
 
             VehiclePiecesCollection pieces = prefab.GetComponent<VehiclePiecesCollection>();
@@ -39,7 +42,7 @@ namespace Player
             {
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
-                motor.rootPrefab = Piece("Root", "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent");
+                motor.rootPrefab = Piece("Root", "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter");
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
                 motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
                 motor.fuelTankPrefab = Piece("FuelTank", "VehicleDynamics.FuelTank");
