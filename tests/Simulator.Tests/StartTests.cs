@@ -73,6 +73,8 @@ namespace Simulator.Tests
         {
             DiContainer global = StartToLicenceCheck();
 
+            // The test's own call puts the flow at the menu. The menu's buttons depend on the login's answer (the exercises
+            // offered), which the login server's stand-in refuses, so only the screen itself is checked.
             SimulatorFsm().SetState("Main Menu");
             FrameLoop.Run(2);
 
