@@ -31,7 +31,7 @@ public class LocalizationHandler
 
     public void RemoveAllLanguageTexts()
     {
-        RemoveLanguageTexts(this.dictionaryNames);
+        RemoveLanguageTexts(new List<string>(this.dictionaryNames));
     }
 
     public void RemoveLanguageTexts(List<string> dictionaryNames)

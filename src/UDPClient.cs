@@ -31,11 +31,19 @@ public class UDPClient
 
     void Receive(IAsyncResult ar)
     {
-        // After Close the callback can still fire; it returns here without re-arming the receive.
+        // After Close the callback can still fire, the pending receive aborted; it returns here without re-arming the receive.
         if (client?.Client == null) return;
 
         IPEndPoint ip = new IPEndPoint(IPAddress.Any, listenerPort);
-        byte[] bytes = client.EndReceive(ar, ref ip);
+        byte[] bytes;
+        try
+        {
+            bytes = client.EndReceive(ar, ref ip);
+        }
+        catch (Exception e) when (e is ObjectDisposedException || e is SocketException s && s.SocketErrorCode == SocketError.OperationAborted)
+        {
+            return;
+        }
         string message = Encoding.ASCII.GetString(bytes, 0, bytes.Length);
         // Runs on a socket thread, not on Unity's main thread, so handlers must not touch Unity
         // objects directly.

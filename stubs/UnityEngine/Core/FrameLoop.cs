@@ -156,6 +156,11 @@ namespace UnityEngine
         // Forgets every object, coroutine and timer and restarts the clock (for tests).
         public static void Reset()
         {
+            // As when the player stops, the objects still alive are destroyed with their OnDisable and OnDestroy (sockets close).
+            foreach (var go in Object.live.OfType<GameObject>().Where(g => !g.destroyed && g.transform.parent == null).ToArray())
+            {
+                try { Object.DestroyImmediate(go); } catch (Exception e) { Debug.LogException(e); }
+            }
             foreach (var o in Object.live.ToArray()) o.destroyed = true;
             Object.live.Clear();
             behaviours.Clear(); pendingStart.Clear(); pendingDestroy.Clear(); dirty = true;
