@@ -14,7 +14,7 @@ namespace Player
             Resources.Register(ProjectContext.ProjectContextResourcePath, BuildProjectContext);
             SceneBuilder.RegisterPrefab("NetworkManager", "TellaDor.Services.SimNetworkManager");
             SceneBuilder.RegisterPrefab("NetworkMessages", "TellaDor.Services.NetworkMessageService");
-            SceneBuilder.RegisterPrefab("RegistryService", "TellaDor.Services.Registry.RegistryService");
+            Resources.Register("RegistryService", BuildRegistry);
             SceneBuilder.RegisterPrefab("GlobalLocutionService", "TellaDor.Services.Locutions.GlobalLocutionService");
             SceneBuilder.RegisterPrefab("TMRuntimeDialog", "TMRuntimeDialog");
             SceneBuilder.RegisterPrefab("SceneryService", "TellaDor.Services.GlobalSceneryService");
@@ -25,6 +25,16 @@ namespace Player
             SceneBuilder.RegisterPrefab("Prefabs/TrainingManagerRuntimeService", "TellaDor.Services.TrainingManager.TrainingManagerSceneService");
             Gui.Register();
             Fsms.Register();
+        }
+
+        /// <summary>
+        /// The RegistryService with its network registry: the network prefabs of the vehicle database.
+        /// </summary>
+        private static GameObject BuildRegistry()
+        {
+            GameObject gameObject = SceneBuilder.Object("RegistryService", "TellaDor.Services.Registry.RegistryService");
+            SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.Registry.RegistryService"), "NetworkRegistry", new System.Collections.Generic.List<GameObject>(VehicleData.NetworkPrefabs));
+            return gameObject;
         }
 
         /// <summary>

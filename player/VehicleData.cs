@@ -16,6 +16,17 @@ namespace Player
     {
         public const string TruckMenuKey = "TRUCK_R440";
 
+        /// <summary>
+        /// The asset names of the truck's network prefabs (the root and the 3D model): hexadecimal, as the network manager
+        /// parses each registered prefab's name into its asset id.
+        /// </summary>
+        public const string RootAsset = "7a0c3e51b9d24f6e8c1a5b7d9e2f4a60", ModelAsset = "7a0c3e51b9d24f6e8c1a5b7d9e2f4a61";
+
+        /// <summary>
+        /// The network prefabs of the last database built, which the RegistryService prefab lists.
+        /// </summary>
+        public static List<GameObject> NetworkPrefabs { get; private set; } = new List<GameObject>();
+
         public static DataModelManager Manager(GameObject prefab)
         {
             DataModelManager manager = prefab.GetComponent<DataModelManager>();
@@ -42,9 +53,10 @@ namespace Player
             {
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
-                motor.rootPrefab = Piece("Root", "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter");
+                motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter");
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
                 motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
+                NetworkPrefabs = new List<GameObject> { Networked(motor.rootPrefab.prefab), Networked(motor.model3DPrefab.prefab) };
                 motor.fuelTankPrefab = Piece("FuelTank", "VehicleDynamics.FuelTank");
                 motor.perceptionPrefab = Piece("Perception", "Perception.VehiclePerceptionController", "Perception.ConsciousnessController");
                 motor.cameraPivotPrefab = Piece("CameraPivot", "CameraPivotDescritor");
@@ -99,11 +111,21 @@ namespace Player
         /// </summary>
         private static GameObject BuildModel()
         {
-            GameObject model = SceneBuilder.Object("Model3D", "WheelsDescriptor", "VehicleMeshDescriptor");
+            GameObject model = SceneBuilder.Object(ModelAsset, "WheelsDescriptor", "VehicleMeshDescriptor");
             GameObject body = new GameObject("Body");
             body.transform.SetParent(model.transform);
             SceneBuilder.Set(SceneBuilder.Of(model, "VehicleMeshDescriptor"), "mainSkinnedMesh", body.AddComponent<SkinnedMeshRenderer>());
             return model;
+        }
+
+        /// <summary>
+        /// A prefab as a network object: its network identity, and its registrable identity marked for the network registry.
+        /// </summary>
+        private static GameObject Networked(GameObject prefab)
+        {
+            prefab.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+            ((TellaDor.Services.Registry.RegistrableIdentity)SceneBuilder.Add(prefab, "TellaDor.Services.Registry.RegistrableIdentity")).AddRegistryType(TellaDor.Services.Registry.RegistryType.Network);
+            return prefab;
         }
 
         private static VehiclePhysics.VPWheelCollider Wheel(GameObject physics, float x, float z)
