@@ -28,7 +28,9 @@ namespace Player
         private static void BuildTestland(Scene scene)
         {
             GameObject ground = new GameObject("Ground");
-            ground.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+            BoxCollider collider = ground.AddComponent<BoxCollider>();
+            collider.size = new Vector3(1000f, 1f, 1000f);
+            collider.sharedMaterial = asphalt;
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
@@ -59,7 +61,7 @@ namespace Player
             Fill(context, "VehicleAdditionalComponentsInstaller", ("settings.lightController", "VehicleLightsController"),
                 ("settings.wiperManager", "VehicleWiperManager"), ("settings.sceneAudio", "TellaDor.Services.Audio.SceneAudioService"));
             Fill(context, "DataBusInstaller", ("dataBusService", "LiveDataBusService"));
-            Fill(context, "CameraInstaller", ("frameRateService", "TellaDor.Services.FrameRateService.FrameRateService"),
+            Fill(context, "CameraInstaller", ("frameRateService", "TellaDor.Services.FrameRateService.FrameRateService,TellaDor.Services.FrameRateService.FPSCounter"),
                 ("rearviewCamera", "RearviewCameras"), ("rearviewRuntimeTool", "RearviewRuntimeTool"));
             Fill(context, "AWSCameraInstaller", ("installSettings.debugCameraService", "TellaDor.Services.DebugCameraService"), ("cameraService", "TellaDor.Services.AWSCameraService"),
                 ("logicCameraTemplate", "UnityEngine.Camera"), ("environmentCameraTemplate", "UnityEngine.Camera"), ("globalCameraTemplate", "UnityEngine.Camera"),
@@ -77,10 +79,13 @@ namespace Player
             Fill(context, "VegetationInstaller", ("_vegetationServicePrefab", "VegetationService"));
             Fill(context, "StatisticInstaller", ("StatisticServicePrefab", "StatisticsService"));
 
+            Component frameRate = SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "CameraInstaller"), "frameRateService"), "TellaDor.Services.FrameRateService.FrameRateService");
+            SceneBuilder.Set(frameRate, "FrameRateSetting", SceneBuilder.Asset("TellaDor.Services.FrameRateService.FrameRateSetting"));
+            SceneBuilder.Set(frameRate, "FpsCounter", SceneBuilder.Of(frameRate.gameObject, "TellaDor.Services.FrameRateService.FPSCounter"));
             Component physicEnvironment = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.physicEnvironmentServicePrefab");
             SceneBuilder.Set(physicEnvironment, "snowManager", SceneBuilder.Of(physicEnvironment.gameObject, "TellaDor.Services.PhysicSnowManager"));
             Component ground = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.extendedGroundManagerPrefab");
-            SceneBuilder.Set(ground, "extendedGroundMaterials", new System.Collections.Generic.List<VehicleDynamics.ExtendedGroundMaterial>());
+            SceneBuilder.Set(ground, "extendedGroundMaterials", new System.Collections.Generic.List<VehicleDynamics.ExtendedGroundMaterial> { Ground(ground, asphalt), Ground(ground, new PhysicMaterial("DegradedAsphalt")) });
 
             Component simulation = SceneBuilder.Of(context, "SimulationSceneInstaller");
             SceneBuilder.Set(simulation, "settings", System.Activator.CreateInstance(simulation.GetType().GetNestedType("Settings")));
@@ -97,6 +102,22 @@ namespace Player
             SceneBuilder.Set(simulation, "ExerciseTimeManager", SceneBuilder.Of(SceneBuilder.Prefab("ExerciseTimeManager", "ExerciseTimeManager"), "ExerciseTimeManager"));
         }
     
+        /// <summary>
+        /// The physic material of the scenery's roads, which the ground manager's "Asphalt" ground names.
+        /// </summary>
+        private static PhysicMaterial asphalt = new PhysicMaterial("Asphalt");
+
+        /// <summary>
+        /// A ground of the ground manager: the vehicle-physics ground material of a physic material and its extended
+        /// ground (a road, under the material's name, dry).
+        /// </summary>
+        private static VehicleDynamics.ExtendedGroundMaterial Ground(Component manager, PhysicMaterial material)
+        {
+            VehiclePhysics.VPGroundMaterialManager grounds = manager.GetComponent<VehiclePhysics.VPGroundMaterialManager>();
+            grounds.groundMaterials = new System.Collections.Generic.List<VehiclePhysics.GroundMaterial>(grounds.groundMaterials) { new VehiclePhysics.GroundMaterial { physicMaterial = material } }.ToArray();
+            return SceneBuilder.Serialized(new VehicleDynamics.ExtendedGroundMaterial { name = material.name, physicMaterial = material, groundCategory = VehicleDynamics.ExtendedGroundMaterial.GroundCategory.Road });
+        }
+
         /// <summary>
         /// The inspector values of an installer of the scene: each a path and the classes of what it points at.
         /// </summary>
