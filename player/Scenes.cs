@@ -23,7 +23,7 @@ namespace Player
 
         /// <summary>
         /// The scenery of the exercise templates (SCENARIO Testland), which the ScenesLoaderPlugin loads additively into
-        /// SimulationScene: flat ground.
+        /// SimulationScene: flat ground, and its traffic system (a lane manager with no lanes and the spawner).
         /// </summary>
         private static void BuildTestland(Scene scene)
         {
@@ -31,6 +31,9 @@ namespace Player
             BoxCollider collider = ground.AddComponent<BoxCollider>();
             collider.size = new Vector3(1000f, 1f, 1000f);
             collider.sharedMaterial = asphalt;
+            GameObject traffic = new GameObject("Traffic System");
+            SceneBuilder.Add(traffic, "TSMainManager");
+            SceneBuilder.Add(traffic, "JALTALORTrafficSpawner");
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 

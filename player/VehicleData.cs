@@ -107,7 +107,7 @@ namespace Player
         }
 
         /// <summary>
-        /// The truck's 3D model: its wheels' descriptor and its body, one skinned mesh.
+        /// The truck's 3D model: its wheels' descriptor, its body (one skinned mesh) and the driver's camera pivot.
         /// </summary>
         private static GameObject BuildModel()
         {
@@ -115,6 +115,10 @@ namespace Player
             GameObject body = new GameObject("Body");
             body.transform.SetParent(model.transform);
             SceneBuilder.Set(SceneBuilder.Of(model, "VehicleMeshDescriptor"), "mainSkinnedMesh", body.AddComponent<SkinnedMeshRenderer>());
+            GameObject driver = new GameObject("DrivingPivot");
+            driver.transform.SetParent(model.transform);
+            driver.transform.localPosition = new Vector3(-0.6f, 2.2f, 2f);
+            driver.AddComponent<TellaDor.Services.AWSCamera.Pivot>().Pivots.Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, true));
             return model;
         }
 
