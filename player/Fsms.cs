@@ -219,6 +219,31 @@ namespace Player
         }
 
         /// <summary>
+        /// The logic camera template (AWSCameraInstaller's logicCameraTemplate) that LogicCameraFactory instantiates: the
+        /// camera FSM with the variables LogicCamera reads (the behaviour's target, pivot and data, the input and behaviour
+        /// switches), the "Cameras" and "Canvas" children, the camera's perception (its ceiling sensor) and collider.
+        /// </summary>
+        public static GameObject LogicCamera()
+        {
+            return Resources.BuildPrefab(() =>
+            {
+                FsmBuilder b = new FsmBuilder("LogicCamera", "LogicCamera");
+                b.Var<FsmBool>("EnableInputs");
+                b.Var<FsmBool>("EnableBehaviours");
+                b.Var<FsmGameObject>("BehaviourTarget");
+                b.Var<FsmGameObject>("BehaviourPivot");
+                b.Var<FsmObject>("BehaviourData");
+                b.State("Idle");
+                new GameObject("Cameras").transform.SetParent(b.GameObject.transform);
+                new GameObject("Canvas").transform.SetParent(b.GameObject.transform);
+                b.GameObject.AddComponent<SphereCollider>();
+                SceneBuilder.Add(b.GameObject, "Perception.CameraPerceptionController");
+                SceneBuilder.Add(b.GameObject, "TellaDor.Services.LogicCamera");
+                return b.Start("Idle");
+            });
+        }
+
+        /// <summary>
         /// The exercise itself: starts when the orchestrator has loaded everything and keeps the exercise time running.
         /// </summary>
         private static GameObject BuildExerciseFsm()

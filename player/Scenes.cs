@@ -67,7 +67,7 @@ namespace Player
             Fill(context, "CameraInstaller", ("frameRateService", "TellaDor.Services.FrameRateService.FrameRateService,TellaDor.Services.FrameRateService.FPSCounter"),
                 ("rearviewCamera", "RearviewCameras"), ("rearviewRuntimeTool", "RearviewRuntimeTool"));
             Fill(context, "AWSCameraInstaller", ("installSettings.debugCameraService", "TellaDor.Services.DebugCameraService"), ("cameraService", "TellaDor.Services.AWSCameraService"),
-                ("logicCameraTemplate", "UnityEngine.Camera"), ("environmentCameraTemplate", "UnityEngine.Camera"), ("globalCameraTemplate", "UnityEngine.Camera"),
+                ("environmentCameraTemplate", "UnityEngine.Camera"), ("globalCameraTemplate", "UnityEngine.Camera"),
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"));
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
@@ -82,6 +82,12 @@ namespace Player
             Fill(context, "VegetationInstaller", ("_vegetationServicePrefab", "VegetationService"));
             Fill(context, "StatisticInstaller", ("StatisticServicePrefab", "StatisticsService"));
 
+            Component cameras = SceneBuilder.Of(context, "AWSCameraInstaller");
+            SceneBuilder.Set(cameras, "logicCameraTemplate", Fsms.LogicCamera());
+            TellaDor.Services.LogicCameraSetting driving = SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.LogicCameraSetting>());
+            driving.Id = "Main";
+            driving.ScreenConfigurations.Add(new TellaDor.Services.LogicCameraSetting.CameraScreenConfiguration { Location = ScreenConfiguration.ScreenPosition.MainRight });
+            ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).CameraSettings.Add(driving);
             Component frameRate = SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "CameraInstaller"), "frameRateService"), "TellaDor.Services.FrameRateService.FrameRateService");
             SceneBuilder.Set(frameRate, "FrameRateSetting", SceneBuilder.Asset("TellaDor.Services.FrameRateService.FrameRateSetting"));
             SceneBuilder.Set(frameRate, "FpsCounter", SceneBuilder.Of(frameRate.gameObject, "TellaDor.Services.FrameRateService.FPSCounter"));
