@@ -71,7 +71,7 @@ namespace Player
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"));
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
-                ("environmentSettings._enviroSky", "EnviroSkyMgr,EnviroSky"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
+                ("environmentSettings._enviroSky", "EnviroSkyMgr,EnviroSky"), ("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
                 ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager,VehiclePhysics.VPGroundMaterialManager,DragForceManager"));
             Fill(context, "TellaDor.Services.Passengers.PassengersSceneInstaller", ("servicePrefab", "TellaDor.Services.Passengers.PassengersService"),
                 ("basicServicePrefab", "BasicPassengersService"));
