@@ -246,6 +246,8 @@ namespace Zenject
 
         static SceneContext()
         {
+            // A load that a stopped frame loop cancelled leaves no parent or bindings for the next scene context.
+            FrameLoop.OnReset += () => { ParentContainersOverride = null; ExtraBindingsInstallMethod = ExtraBindingsLateInstallMethod = null; };
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 foreach (var root in scene.GetRootGameObjects())

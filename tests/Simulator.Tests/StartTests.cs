@@ -84,7 +84,7 @@ namespace Simulator.Tests
         }
     
         [Fact]
-        public void BehindTheChecksTheExerciseLoadBringsUpTheSimulationSceneAndItsInstallers()
+        public void BehindTheChecksTheExerciseLoadBringsUpTheSimulationSceneAndSpawnsTheVehicle()
         {
             // Behind the licence check and the exercise and begin requests (their servers refuse): the test's own calls put
             // the free-practice exercise in the context, as the exercise choice stores it, and the flow at the state after
@@ -105,6 +105,10 @@ namespace Simulator.Tests
             Assert.True(sceneContext.HasInstalled);
             Assert.True(sceneContext.Container.HasBinding<IOrchestrator>());
             Assert.True(sceneContext.Container.HasBinding<ExerciseTimeManager>());
+
+            VehicleDynamics.IVehicleService vehicles = sceneContext.Container.Resolve<VehicleDynamics.IVehicleService>();
+            Assert.True(FrameLoop.RunUntil(() => vehicles.IsServiceReady, 300));
+            Assert.False(vehicles.MainVehicle.Model3D.GetComponent<UnityEngine.Networking.NetworkIdentity>().netId.IsEmpty());
         }
     }
 }
