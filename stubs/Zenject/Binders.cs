@@ -31,6 +31,8 @@ namespace Zenject
         internal BindInfo Origin;
         internal Creator Create;
         internal object CreatorKey;
+        // The creator resolves another binding and builds nothing itself (FromResolve, FromResolveAll, FromResolveGetter).
+        internal bool Delegates;
         internal bool Multiple;
         internal Dictionary<Type, object> Cached = new Dictionary<Type, object>();
 
@@ -64,10 +66,11 @@ namespace Zenject
     {
         public ConcreteIdArgConditionCopyNonLazyBinder(BindInfo info) { Info = info; }
 
-        ConcreteIdArgConditionCopyNonLazyBinder From(Creator creator, object key)
+        ConcreteIdArgConditionCopyNonLazyBinder From(Creator creator, object key, bool delegates = false)
         {
             Info.Create = creator;
             Info.CreatorKey = key;
+            Info.Delegates = delegates;
             return this;
         }
 
@@ -108,20 +111,20 @@ namespace Zenject
 
         public ConcreteIdArgConditionCopyNonLazyBinder FromResolve(object subIdentifier)
         {
-            return From((c, t, ctx, args, done) => c.Resolve(new InjectContext { Container = c, MemberType = t, Identifier = subIdentifier, ObjectType = ctx.ObjectType, ParentContext = ctx, Optional = ctx.Optional }), Tuple.Create("resolve", subIdentifier));
+            return From((c, t, ctx, args, done) => c.Resolve(new InjectContext { Container = c, MemberType = t, Identifier = subIdentifier, ObjectType = ctx.ObjectType, ParentContext = ctx, Optional = ctx.Optional }), Tuple.Create("resolve", subIdentifier), true);
         }
 
         public ConcreteIdArgConditionCopyNonLazyBinder FromResolveAll()
         {
             Info.Multiple = true;
-            return From((c, t, ctx, args, done) => c.ResolveAll(t), "resolveAll");
+            return From((c, t, ctx, args, done) => c.ResolveAll(t), "resolveAll", true);
         }
 
         public ConcreteIdArgConditionCopyNonLazyBinder FromResolveGetter<TObj, TResult>(Func<TObj, TResult> getter) { return FromResolveGetter(null, getter); }
 
         public ConcreteIdArgConditionCopyNonLazyBinder FromResolveGetter<TObj, TResult>(object subIdentifier, Func<TObj, TResult> getter)
         {
-            return From((c, t, ctx, args, done) => getter((TObj)c.Resolve(new InjectContext(c, typeof(TObj), subIdentifier))), getter);
+            return From((c, t, ctx, args, done) => getter((TObj)c.Resolve(new InjectContext(c, typeof(TObj), subIdentifier))), getter, true);
         }
 
         public ConcreteIdArgConditionCopyNonLazyBinder FromFactory<TFactory>()

@@ -282,9 +282,9 @@ namespace Zenject
             if (info.Scope == ScopeTypes.Cached && info.Cached.TryGetValue(match.Concrete, out found)) return Yield(info, found);
             if (key != null && owner._singletons.TryGetValue(key, out found)) return Yield(info, found);
 
-            // A FromResolve binding builds nothing: the binding it resolves checks the cycle, and it may be re-entered
-            // by the field injection of the object that it is building (a service that injects its own interface).
-            if (info.CreatorKey is Tuple<string, object> creator && creator.Item1 == "resolve") return ProvideNew(match, ctx, info, owner, key);
+            // A binding that resolves another builds nothing: the binding it resolves checks the cycle, and it may be
+            // re-entered by the field injection of the object that one is building (a service that injects its own interface).
+            if (info.Delegates) return ProvideNew(match, ctx, info, owner, key);
             var building = Tuple.Create(info, match.Concrete);
             if (_providing == null) _providing = new HashSet<object>();
             if (!_providing.Add(building))
