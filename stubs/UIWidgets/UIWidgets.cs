@@ -42,8 +42,7 @@ namespace UIWidgets
         private ObservableList<TItem> dataSource = new ObservableList<TItem>();
         public ObservableList<TItem> DataSource { get => dataSource; set => dataSource = value ?? new ObservableList<TItem>(); }
         public virtual void Init() { }
-        public int SelectedIndex { get; private set; } = -1;
-        public void Select(int index) => SelectedIndex = index;
+        public void Select(int index) { }
         public void UpdateItems() { }
     }
 
