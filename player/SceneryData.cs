@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.EnvironmentService.PostProcessing;
@@ -10,7 +11,8 @@ namespace Player
 {
     /// <summary>
     /// The scenery data asset of SceneryServiceInstaller (its ScenesData): the DEFAULT scenery's settings, each an asset
-    /// with its default values, and its spawn points for either circulation direction: one zone (index 1, the exercise
+    /// with its default values (the environment setting with a preset of each modifier type, the sky setting with an Enviro weather preset for each
+    /// weather and intensity), and its spawn points for either circulation direction: one zone (index 1, the exercise
     /// templates' default SPAWN_POINT) with one spawn point at the origin of the ground.
     /// </summary>
     public static class SceneryData
@@ -23,8 +25,20 @@ namespace Player
             scenery.BasicScenerySetting = ScriptableObject.CreateInstance<BasicScenerySetting>();
             scenery.BasicScenerySetting.allowedGrounds = new PhysicMaterial[0];
             scenery.EnvSetting = ScriptableObject.CreateInstance<EnvironmentSetting>();
+            foreach (System.Type type in typeof(ModifierEnvironment).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(ModifierEnvironment)) && !t.IsAbstract))
+            {
+                ModifierEnvironment preset = SceneBuilder.Serialized((ModifierEnvironment)ScriptableObject.CreateInstance(type));
+                scenery.EnvSetting.Setting[preset.ModifierType] = new EnvironmentModifier { ModifierEnvironment = preset };
+            }
+
             scenery.TrafficSetting = ScriptableObject.CreateInstance<TrafficSetting>();
             scenery.EnviroSkySettings = ScriptableObject.CreateInstance<EnviroSkySetting>();
+            foreach (KeyValuePair<WeatherIntensityKey, EnviroSkyModifier> weather in scenery.EnviroSkySettings.Setting)
+            {
+                weather.Value.WeatherPreset = ScriptableObject.CreateInstance<EnviroWeatherPreset>();
+                weather.Value.WeatherPreset.Name = weather.Key.Id;
+            }
+
             scenery.PostProcessingSetting = ScriptableObject.CreateInstance<PostProcessingSetting>();
             scenery.ShadowSetting = ScriptableObject.CreateInstance<ShadowSetting>();
             scenery.VegetationSetting = ScriptableObject.CreateInstance<VegetationSetting>();

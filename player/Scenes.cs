@@ -49,7 +49,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The scene context with the simulation installers of the scene file.
+        /// The scene context with the simulation installers of the scene file (and its free-route settings installer: the
+        /// route runtime manager and node prefabs that the training manager's route steps are given).
         /// </summary>
         private static void BuildSimulationScene(Scene scene)
         {
@@ -59,7 +60,13 @@ namespace Player
                 "SimulationSceneInstaller", "VehicleInstaller", "VehicleAdditionalComponentsInstaller", "DataBusInstaller",
                 "CameraInstaller", "AWSCameraInstaller", "TellaDor.Services.InfractionInstaller",
                 "TellaDor.Services.EnvironmentService.EnvironmentInstaller", "TellaDor.Services.Passengers.PassengersSceneInstaller", "Assets.platform.installers.TrafficInstaller",
-                "Assets.platform.installers.SceneryServiceInstaller", "Assets.platform.installers.DeformableTerrainServiceInstaller", "VegetationInstaller", "StatisticInstaller"));
+                "Assets.platform.installers.SceneryServiceInstaller", "Assets.platform.installers.DeformableTerrainServiceInstaller", "VegetationInstaller", "StatisticInstaller",
+                "FreeRoutesInstaller"));
+            FreeRoutesSettingsInstaller freeRoutes = ScriptableObject.CreateInstance<FreeRoutesSettingsInstaller>();
+            freeRoutes.FreeRoutesInstaller = SceneBuilder.Serialized(new FreeRoutesInstaller.FreeRouteSettings());
+            SceneBuilder.Fill(freeRoutes.FreeRoutesInstaller, "freeRoutesRuntimeManager", "RouteCreator.FreeRouteRuntimeManager");
+            SceneBuilder.Fill(freeRoutes.FreeRoutesInstaller, "freeRouteNodePrefab", "RouteCreator.FreeRouteNode");
+            sceneContext.ScriptableObjectInstallers.Add(freeRoutes);
 
             Fill(context, "VehicleAdditionalComponentsInstaller", ("settings.lightController", "VehicleLightsController"),
                 ("settings.wiperManager", "VehicleWiperManager"), ("settings.sceneAudio", "TellaDor.Services.Audio.SceneAudioService"));
@@ -71,7 +78,7 @@ namespace Player
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"));
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
-                ("environmentSettings._enviroSky", "EnviroSkyMgr,EnviroSky"), ("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
+("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
                 ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager,VehiclePhysics.VPGroundMaterialManager,DragForceManager"));
             Fill(context, "TellaDor.Services.Passengers.PassengersSceneInstaller", ("servicePrefab", "TellaDor.Services.Passengers.PassengersService"),
                 ("basicServicePrefab", "BasicPassengersService"));
@@ -91,6 +98,7 @@ namespace Player
             Component frameRate = SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "CameraInstaller"), "frameRateService"), "TellaDor.Services.FrameRateService.FrameRateService");
             SceneBuilder.Set(frameRate, "FrameRateSetting", SceneBuilder.Asset("TellaDor.Services.FrameRateService.FrameRateSetting"));
             SceneBuilder.Set(frameRate, "FpsCounter", SceneBuilder.Of(frameRate.gameObject, "TellaDor.Services.FrameRateService.FPSCounter"));
+            SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings"), "_enviroSky", Resources.BuildPrefab(EnviroSky));
             Component physicEnvironment = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.physicEnvironmentServicePrefab");
             SceneBuilder.Set(physicEnvironment, "snowManager", SceneBuilder.Of(physicEnvironment.gameObject, "TellaDor.Services.PhysicSnowManager"));
             Component ground = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.extendedGroundManagerPrefab");
@@ -101,9 +109,13 @@ namespace Player
             SceneBuilder.Set(simulation, "spawnService", SceneBuilder.Prefab("GameObjectCreationService", "TellaDor.Services.GameObjectCreationService"));
             SceneBuilder.Set(simulation, "spawnPointService", SceneBuilder.Prefab("SpawnPointService", "TellaDor.Services.SpawnPointService"));
             SceneBuilder.Set(simulation, "eventHistoryLog", SceneBuilder.Prefab("EventHistoryLogger", "TellaDor.EventLog.EventHistoryLogger"));
-            SceneBuilder.Set(simulation, "recorderService", SceneBuilder.Prefab("RecordService", "TellaDor.Services.Replay.RecordService"));
+            GameObject recorder = SceneBuilder.Prefab("RecordService", "TellaDor.Services.Replay.RecordService");
+            SceneBuilder.Set(simulation, "recorderService", recorder);
+            SceneBuilder.Set(SceneBuilder.Of(recorder, "TellaDor.Services.Replay.RecordService"), "serviceRecorder", Resources.BuildPrefab(ServicesRecorder));
             SceneBuilder.Set(simulation, "replayService", SceneBuilder.Prefab("ReplaySceneService", "TellaDor.Services.Replay.ReplaySceneService"));
-            SceneBuilder.Set(simulation, "specialScreenService", SceneBuilder.Prefab("SpecialScreenService", "TellaDor.Services.SpecialScreenService"));
+            GameObject specialScreens = SceneBuilder.Prefab("SpecialScreenService", "TellaDor.Services.SpecialScreenService", "SpecialScreenManager", "UnityEngine.Canvas");
+            SceneBuilder.Fill(SceneBuilder.Of(specialScreens, "SpecialScreenManager"), "ddbb", "SpecialScreenDatabase");
+            SceneBuilder.Set(simulation, "specialScreenService", specialScreens);
             Component vehicle = SceneBuilder.Of(context, "VehicleInstaller");
             object vehicleSettings = System.Activator.CreateInstance(vehicle.GetType().GetNestedType("Settings"));
             SceneBuilder.Set(vehicleSettings, "userVehicleManagerPrefab", SceneBuilder.Prefab("UserVehicleManager", "VehicleDynamics.VehicleService"));
@@ -111,6 +123,65 @@ namespace Player
             SceneBuilder.Set(simulation, "ExerciseTimeManager", SceneBuilder.Of(SceneBuilder.Prefab("ExerciseTimeManager", "ExerciseTimeManager"), "ExerciseTimeManager"));
         }
     
+        /// <summary>
+        /// The training manager's runtime service prefab (Resources "Prefabs/TrainingManagerRuntimeService"): the script
+        /// context, the smart exercise and user vehicle, the scene prefabs, the audio manager with its audio source, the step
+        /// manager and the scene service that points at both.
+        /// </summary>
+        public static GameObject TrainingManagerRuntimeService()
+        {
+            GameObject runtime = SceneBuilder.Object("TrainingManagerRuntimeService", "MojoSharp.MojoManager", "MojoSharp.SmartObjects.SmartExercise",
+                "MojoSharp.SmartObjects.SmartUserVehicle", "TrainingManagerScenePrefabs", "TrainingManagerAudioManager", "TellaDor.Services.TrainingManager.TrainingManagerStepManager",
+                "TellaDor.Services.TrainingManager.TrainingManagerSceneService");
+            Component audio = SceneBuilder.Of(runtime, "TrainingManagerAudioManager");
+            SceneBuilder.Set(audio, "audioSource", runtime.AddComponent<AudioSource>());
+            Component service = SceneBuilder.Of(runtime, "TellaDor.Services.TrainingManager.TrainingManagerSceneService");
+            SceneBuilder.Set(service, "stepManager", SceneBuilder.Of(runtime, "TellaDor.Services.TrainingManager.TrainingManagerStepManager"));
+            SceneBuilder.Set(service, "audioManager", audio);
+            return runtime;
+        }
+
+        /// <summary>
+        /// The record service's services recorder: a replay object (its registrable identity marked for the replay registry)
+        /// described as the scene services' one, to which the replay adds the services' recorders.
+        /// </summary>
+        private static GameObject ServicesRecorder()
+        {
+            GameObject recorder = SceneBuilder.Object("ServicesRecorder", "TellaDor.Services.Replay.ReplayServicesDescriptor");
+            TellaDor.Services.Registry.RegistrableIdentity identity = recorder.AddComponent<TellaDor.Services.Registry.RegistrableIdentity>();
+            identity.GUID = "ServicesRecorder";
+            identity.AddRegistryType(TellaDor.Services.Registry.RegistryType.Replay);
+            return recorder;
+        }
+
+        /// <summary>
+        /// The environment installer's sky prefab: the Enviro manager with its lite and full sky instances, each with its
+        /// effects holder (whose "VFX" child the environment service moves with the vehicle) and the weather prefab that
+        /// Enviro keeps for its weather presets.
+        /// </summary>
+        private static GameObject EnviroSky()
+        {
+            GameObject root = new GameObject("EnviroSky");
+            EnviroSkyMgr manager = root.AddComponent<EnviroSkyMgr>();
+            manager.enviroLWInstance = Sky<EnviroSkyLite>(root, "EnviroSkyLite");
+            manager.enviroHDInstance = Sky<EnviroSky>(root, "EnviroSkyHD");
+            return root;
+        }
+
+        private static T Sky<T>(GameObject root, string name) where T : EnviroCore
+        {
+            GameObject sky = new GameObject(name);
+            sky.transform.SetParent(root.transform);
+            T core = sky.AddComponent<T>();
+            core.EffectsHolder = new GameObject("Effects");
+            core.EffectsHolder.transform.SetParent(sky.transform);
+            new GameObject("VFX").transform.SetParent(core.EffectsHolder.transform);
+            GameObject weather = new GameObject("Weather");
+            weather.transform.SetParent(core.EffectsHolder.transform);
+            core.Weather.WeatherPrefabs.Add(weather.AddComponent<EnviroWeatherPrefab>());
+            return core;
+        }
+
         /// <summary>
         /// The physic material of the scenery's roads, which the ground manager's "Asphalt" ground names.
         /// </summary>
