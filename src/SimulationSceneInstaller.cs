@@ -45,6 +45,7 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
         InstallSpawnService();
         InstallHistoryLog();
         InstallReplay();
+        InstallTelemetryService();
         InstallNetwork();
         InstallUdpListener();
         InstallSceneVrService();
@@ -280,6 +281,16 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
         }
         else if (SimMode.IsSimulationMode()) {
             Container.BindInterfacesTo<Services.Replay.RecordService>().FromComponentInNewPrefab(recorderService).AsSingle();
+        }
+    }
+
+    /// <summary>
+    /// The telemetry of the recorded session, in simulation mode, where the record service it follows is bound.
+    /// </summary>
+    private void InstallTelemetryService()
+    {
+        if (SimMode.IsSimulationMode()) {
+            Container.BindInterfacesTo<Services.Telemetry.TelemetryService>().FromNewComponentOnNewGameObject().AsSingle();
         }
     }
 
