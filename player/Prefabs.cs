@@ -22,7 +22,8 @@ namespace Player
             SceneBuilder.RegisterPrefab("Installers/Default/ProductInstallerPrefab", "DefaultProductInstaller");
             SceneBuilder.RegisterPrefab("CullingManager", "Core.CullingSystem.CullingManager");
             SceneBuilder.RegisterPrefab("TMRuntimeMenu", "TMRuntimeMenu");
-            SceneBuilder.RegisterPrefab("Prefabs/TrainingManagerRuntimeService", "TellaDor.Services.TrainingManager.TrainingManagerSceneService");
+            Resources.Register("Prefabs/TrainingManagerRuntimeService", Scenes.TrainingManagerRuntimeService);
+            Resources.Register("DefaultTelemetryToBabel", () => SceneBuilder.Serialized(SceneBuilder.Asset("TellaDor.Services.Telemetry.TelemetryToBabel")));
             Gui.Register();
             Fsms.Register();
         }
