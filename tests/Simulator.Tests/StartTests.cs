@@ -109,6 +109,17 @@ namespace Simulator.Tests
             VehicleDynamics.IVehicleService vehicles = sceneContext.Container.Resolve<VehicleDynamics.IVehicleService>();
             Assert.True(FrameLoop.RunUntil(() => vehicles.IsServiceReady, 300));
             Assert.False(vehicles.MainVehicle.Model3D.GetComponent<UnityEngine.Networking.NetworkIdentity>().netId.IsEmpty());
+
+            // The orchestrator brings up every scene service in their order (its plugins all done), then the exercise FSM
+            // starts the exercise and its time runs.
+            IOrchestrator orchestrator = sceneContext.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            ExerciseTimeManager time = sceneContext.Container.Resolve<ExerciseTimeManager>();
+            Assert.True(FrameLoop.RunUntil(() => time.GetCurrentTime() > 0f, 10));
+            float started = time.GetCurrentTime();
+            FrameLoop.Run(60);
+            Assert.Equal(1f, time.GetCurrentTime() - started, 2);
+            Assert.Equal(1800f - time.GetCurrentTime(), time.GetTime(), 2);
         }
     }
 }
