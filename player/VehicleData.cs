@@ -53,7 +53,8 @@ namespace Player
             {
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
-                motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter");
+                motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ForcefeedbackHardwareConnection");
+                Root(motor.rootPrefab.prefab);
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
                 motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
                 NetworkPrefabs = new List<GameObject> { Networked(motor.rootPrefab.prefab), Networked(motor.model3DPrefab.prefab) };
@@ -67,6 +68,18 @@ namespace Player
             }
 
             return manager;
+        }
+
+        /// <summary>
+        /// The root's inspector values: the user vehicle left disabled (it runs from its OnReady on), the rotation
+        /// sensor's full angles (the limits its inspector allows), and no fifth-wheel breakdown (the truck's dynamics hold no
+        /// fifth wheel).
+        /// </summary>
+        private static void Root(GameObject root)
+        {
+            ((Behaviour)SceneBuilder.Of(root, "TellaDor.Vehicles.ConfigurableUserVehicle")).enabled = false;
+            SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Sensor.SensorController"), "rotation"), "maxAngles", new Vector3(30f, 180f, 30f));
+            SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Breakdown.MotorVehicleBreakdownController"), "fifthWheelBroken"), "enabled", false);
         }
 
         /// <summary>

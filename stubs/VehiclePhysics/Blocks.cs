@@ -111,6 +111,7 @@ namespace VehiclePhysics
             public bool autoShift, parkRequiresStopAndBrakes = true, automaticGearUpRequiresThrottle;
         }
         public Settings settings = new Settings();
+        public int gearInput, modeInput;
         protected override void Initialize() { SetInputs(1); SetOutputs(1); }
     }
 

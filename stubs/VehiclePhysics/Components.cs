@@ -1,4 +1,4 @@
-// Stand-in for Vehicle Physics Pro's components (controllers, wheel colliders, ground materials, input, audio, cargo, telemetry): settings kept, an idle vehicle.
+// Stand-in for Vehicle Physics Pro's components (controllers, wheel colliders, ground materials, input, audio, cargo, telemetry): settings kept, the controllers answer their engine and gearbox blocks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -81,7 +81,29 @@ namespace VehiclePhysics
         public TractionControl.Settings tractionControl = new TractionControl.Settings();
         public StabilityControl.Settings stabilityControl = new StabilityControl.Settings();
         public AntiSpin.Settings antiSpin = new AntiSpin.Settings();
-        protected override void OnInitialize() { InitializeAxles(tireFriction, null, null); }
+
+        // The drivetrain's blocks, made on initialize from the settings above (which they share), as the project reads them.
+        private Engine m_engine;
+        private Gearbox m_gearbox;
+        private Retarder m_retarder;
+        private Steering m_steering;
+        private Brakes m_brakes;
+
+        protected override void OnInitialize()
+        {
+            m_engine = new Engine { settings = engine };
+            m_gearbox = new Gearbox { settings = gearbox };
+            m_retarder = new Retarder { settings = retarder };
+            m_steering = new Steering { settings = steering };
+            m_brakes = new Brakes { settings = brakes, absSettings = antiLock };
+            InitializeAxles(tireFriction, m_steering, m_brakes);
+        }
+
+        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox); }
+
+        protected override void DoUpdateData() { base.DoUpdateData(); WritePowertrainData(m_engine, m_gearbox); }
+
+        public override object GetInternalObject(Type type) => InternalBlock(type, m_engine, m_gearbox, m_retarder, m_steering, m_brakes);
     }
 
     public class VPTwoWheelController : VehicleBase
@@ -101,7 +123,15 @@ namespace VehiclePhysics
             ConfigureWheelData(wheelState[0], wheels[0], frontWheel, true);
             ConfigureWheelData(wheelState[1], wheels[1], rearWheel);
             wheels[0].tireFriction = wheels[1].tireFriction = tireFriction;
+            m_engine = new Engine { settings = engine };
+            m_gearbox = new Gearbox { settings = gearbox };
         }
+
+        private Engine m_engine;
+        private Gearbox m_gearbox;
+        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox); }
+        protected override void DoUpdateData() { base.DoUpdateData(); WritePowertrainData(m_engine, m_gearbox); }
+        public override object GetInternalObject(Type type) => InternalBlock(type, m_engine, m_gearbox);
     }
 
     public class VPStandardInput : VehicleBehaviour

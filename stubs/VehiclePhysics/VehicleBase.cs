@@ -1,4 +1,4 @@
-// Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages, simulates nothing.
+// Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages; of the drivetrain only the engine's on/off/stall and the gear asked for.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -117,6 +117,61 @@ namespace VehiclePhysics
         }
 
         public virtual object GetInternalObject(Type type) => null;
+
+        /// <summary>The controller's block of the type asked for, or null when it holds none.</summary>
+        protected static object InternalBlock(Type type, params object[] blocks)
+        {
+            foreach (object block in blocks) if (block != null && block.GetType() == type) return block;
+            return null;
+        }
+
+        /// <summary>
+        /// The engine and gearbox as the project drives them through the data bus: the ignition state that the project's
+        /// ignition publishes (Ignite starts an engine that has fuel, Off stops it), a running engine stalls when its fuel
+        /// is cut and it may stall, its rpm go from idle to the maximum with the throttle; the gearbox takes the manual gear
+        /// asked for within its gears and the automatic mode asked for.
+        /// </summary>
+        protected void UpdatePowertrain(Engine engine, Gearbox gearbox)
+        {
+            int[] input = data.Get(0);
+            int ignition = data.Get(1, VehicleData.IgnitionState);
+            engine.ignitionInput = ignition;
+            engine.throttleInput = Math.Clamp(input[InputData.Throttle] / 10000f, 0f, 1f);
+            engine.sensorStarting = false;
+            if (ignition < 0 || input[InputData.Key] < 0)
+            {
+                engine.sensorWorking = engine.sensorStalled = false;
+            }
+            else if (ignition == 1 && !engine.sensorWorking && engine.allowedFuelRatio > 0f)
+            {
+                engine.sensorWorking = engine.sensorStarting = true;
+                engine.sensorStalled = false;
+            }
+            else if (engine.sensorWorking && engine.allowedFuelRatio <= 0f && engine.settings.canStall)
+            {
+                engine.sensorWorking = false;
+                engine.sensorStalled = true;
+            }
+
+            Engine.Settings s = engine.settings;
+            engine.sensorRpm = engine.sensorWorking ? s.idleRpm + engine.throttleInput * engine.allowedFuelRatio * (s.maxRpm - s.idleRpm) : 0f;
+            int manual = Math.Clamp(input[InputData.ManualGear], -gearbox.settings.reverseGearRatios.Length, gearbox.settings.forwardGearRatios.Length);
+            gearbox.modeInput = input[InputData.AutomaticGear];
+            Gearbox.AutomaticGear mode = (Gearbox.AutomaticGear)gearbox.modeInput;
+            gearbox.gearInput = gearbox.settings.type == Gearbox.Type.Manual || mode == Gearbox.AutomaticGear.M ? manual
+                : mode == Gearbox.AutomaticGear.R ? -1 : mode == Gearbox.AutomaticGear.D || mode == Gearbox.AutomaticGear.L ? 1 : 0;
+        }
+
+        protected void WritePowertrainData(Engine engine, Gearbox gearbox)
+        {
+            int[] output = data.Get(1);
+            output[VehicleData.EngineRpm] = (int)(engine.sensorRpm * 1000f);
+            output[VehicleData.EngineWorking] = engine.sensorWorking ? 1 : 0;
+            output[VehicleData.EngineStalled] = engine.sensorStalled ? 1 : 0;
+            output[VehicleData.EngineStarting] = engine.sensorStarting ? 1 : 0;
+            output[VehicleData.GearboxGear] = gearbox.gearInput;
+            output[VehicleData.GearboxMode] = gearbox.modeInput;
+        }
         public virtual int GetAxleCount() => wheels.Length / 2;
         public virtual int GetWheelsInAxle(int axle) => axle >= 0 && axle < GetAxleCount() ? 2 : 0;
         public virtual int GetWheelIndex(int axle, WheelPos position = WheelPos.Default)
