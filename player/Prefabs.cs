@@ -12,7 +12,7 @@ namespace Player
         public static void Register()
         {
             Resources.Register(ProjectContext.ProjectContextResourcePath, BuildProjectContext);
-            SceneBuilder.RegisterPrefab("NetworkManager", "TellaDor.Services.SimNetworkManager");
+            Resources.Register("NetworkManager", BuildNetworkManager);
             SceneBuilder.RegisterPrefab("NetworkMessages", "TellaDor.Services.NetworkMessageService");
             Resources.Register("RegistryService", BuildRegistry);
             SceneBuilder.RegisterPrefab("GlobalLocutionService", "TellaDor.Services.Locutions.GlobalLocutionService");
@@ -25,6 +25,17 @@ namespace Player
             SceneBuilder.RegisterPrefab("Prefabs/TrainingManagerRuntimeService", "TellaDor.Services.TrainingManager.TrainingManagerSceneService");
             Gui.Register();
             Fsms.Register();
+        }
+
+        /// <summary>
+        /// The network manager. The project adds no player object per connection (its objects are spawned by its own
+        /// spawn messages, with client authority), so the manager creates none.
+        /// </summary>
+        private static GameObject BuildNetworkManager()
+        {
+            GameObject gameObject = SceneBuilder.Object("NetworkManager", "TellaDor.Services.SimNetworkManager");
+            SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.SimNetworkManager"), "m_AutoCreatePlayer", false);
+            return gameObject;
         }
 
         /// <summary>
