@@ -122,29 +122,54 @@ namespace Simulator.Tests
             return sceneContext;
         }
 
-        [Fact]
-        public void AnInfractionOfTheExerciseCostsItsPointsAndIsCounted()
+        /// <summary>
+        /// The scene with the exercise's infraction list and points in the context, its detectors (each one that fires
+        /// when the engine runs with the beam lights off) in the infractions prefab, brought up by the orchestrator; then
+        /// the engine runs with the lights off for 1.5 s.
+        /// </summary>
+        private IInfractionService InfractionsAfterAnEngineRunWithoutLights(InfractionData[] exercise, params (InfractionId id, Category category)[] detectors)
         {
-            DiContainer project = ProjectContainer();
-            IContextService context = project.Resolve<IContextService>();
-            context.ExerciseInfractions = new[] { new InfractionData { ID = "001", Points = "15" } };
+            IContextService context = ProjectContainer().Resolve<IContextService>();
+            context.ExerciseInfractions = exercise;
             context.ExercisePoints = new ExercisePoints { SecurityPoints = "100", EfficiencyPoints = "50" };
-            Infractions prefab = InfractionsPrefab(("TellaDor.Services.Infraction.NoLightsWhileEngineOnInfraction", InfractionId.WrongGearShift, Category.Security),
-                ("TellaDor.Services.Infraction.NoLightsWhileEngineOnInfraction", InfractionId.LightsInTunnel, Category.Security));
+            Infractions prefab = InfractionsPrefab(detectors.Select(d => ("TellaDor.Services.Infraction.NoLightsWhileEngineOnInfraction", d.id, d.category)).ToArray());
 
             SceneContext scene = Scene(prefab, typeof(IDataBusService), typeof(IInfractionService));
-            OrchestratorFromList orchestrator = (OrchestratorFromList)scene.Container.Resolve<IOrchestrator>();
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
-            IInfractionService infractions = scene.Container.Resolve<IInfractionService>();
             IDataBusService bus = scene.Container.Resolve<IDataBusService>();
             bus.Write(DataBusKey.BeamLights, false);
             bus.Write(DataBusKey.EngineRunning, true);
             FrameLoop.RunFor(1.5f);
+            return scene.Container.Resolve<IInfractionService>();
+        }
+
+        [Fact]
+        public void AnInfractionOfTheExerciseCostsItsPointsAndOneLeftOutOfTheExerciseIsNotCounted()
+        {
+            IInfractionService infractions = InfractionsAfterAnEngineRunWithoutLights(new[] { new InfractionData { ID = "001", Points = "15" } },
+                (InfractionId.WrongGearShift, Category.Security), (InfractionId.LightsInTunnel, Category.Security));
 
             InfractionEventData infraction = Assert.Single(infractions.GetInfractionList());
             Assert.Equal(InfractionId.WrongGearShift, infraction.Id);
+            Assert.Equal(15, infraction.Points);
+            Assert.Equal("Speed limit exceeded", infraction.LocutionKey);
             Assert.Equal(85, infractions.SecurityCurrentPoints);
             Assert.Equal(1, infractions.Count(Category.Security));
+            Assert.Equal(0, infractions.Count(Category.Efficiency));
+        }
+
+        [Fact]
+        public void ACollisionVariantAlsoTurnsOnTheGenericCollisionAndAnEfficiencyInfractionCostsEfficiencyPoints()
+        {
+            IInfractionService infractions = InfractionsAfterAnEngineRunWithoutLights(
+                new[] { new InfractionData { ID = "036", Points = "5" } },
+                (InfractionId.AnimalCollision, Category.Efficiency), (InfractionId.Collision, Category.Security), (InfractionId.RotaryLights, Category.Security));
+
+            Assert.Equal(new[] { InfractionId.Collision, InfractionId.AnimalCollision }, infractions.GetInfractionList().Select(i => i.Id).OrderBy(i => i));
+            Assert.Equal(45, infractions.EfficiencyCurrentPoints);
+            Assert.Equal(100, infractions.SecurityCurrentPoints);
+            Assert.Equal(1, infractions.Count(InfractionId.Collision));
         }
     }
 }
