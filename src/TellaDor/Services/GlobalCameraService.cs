@@ -113,6 +113,7 @@ namespace TellaDor.Services
 
 				cam = camHolder.AddComponent<Camera>();
 				cam.targetDisplay = index;
+				pool[index] = cam;
 				return cam;
 			}
 		}
