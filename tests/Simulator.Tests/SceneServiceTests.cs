@@ -1,0 +1,365 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Core.CullingSystem;
+using Core.CullingSystem.Behaviours;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.HardwareService;
+using TellaDor.Services.ProductService;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The jobs of the simulation scene and the global services they read: passengers, culling, cameras, scene audio,
+    /// locutions, product settings, hardware, special screens and driver targets, and the vehicle actions of the FSMs.
+    /// </summary>
+    public class SceneServiceTests : IDisposable
+    {
+        public void Dispose()
+        {
+            if (ProjectContext.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// The project container as the player fills it (its ProjectContext prefab with the global installers), in a fresh
+        /// world: what a former test left is destroyed first.
+        /// </summary>
+        private static DiContainer ProjectContainer()
+        {
+            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
+            {
+                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
+            }
+
+            FrameLoop.Reset();
+            Application.dataPath = Player.Program.FindDataPath();
+            Application.isEditor = true;
+            Player.Prefabs.Register();
+            return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// Sets configuration values as a later layer of the configuration (product, fleet or command line) does.
+        /// </summary>
+        private static void Configure(DiContainer project, params (string key, string value)[] values)
+        {
+            ((Configuration)project.Resolve<IConfiguration>()).LoadConfigurationParams(
+                values.ToDictionary(v => v.key, v => new Param(v.key, v.value)));
+        }
+
+        // 42 product settings, 43 hardware
+
+        [Fact]
+        public void ProductAndHardwarePublishTheStationsScreenSettings()
+        {
+            DiContainer project = ProjectContainer();
+            IConfiguration configuration = project.Resolve<IConfiguration>();
+
+            project.Resolve<IProductService>().GlobalInitialization();
+            IHardwareService hardware = project.Resolve<IHardwareService>();
+            hardware.GlobalInitialization();
+
+            Assert.Equal(ProductParams.TScreenNumber.ONE, configuration.GetSetting<ScreenNumberSetting>().ScreenNumber);
+            Assert.NotNull(configuration.GetSetting<LogicCamerasConfigurableSetting>());
+            Assert.NotNull(configuration.GetSetting<SpecialScreenConfigurableSetting>());
+            Assert.True(hardware.IsServiceReady);
+            Assert.Equal("NONE", ((HardwareService)hardware).HardwareConfig.GetParamByID("platformtype").DeviceName);
+        }
+
+        [Fact]
+        public void ProductPresetOverlaysTheDefaultAndTheMonitorsLowerTheScreenCount()
+        {
+            DiContainer project = ProjectContainer();
+            Configure(project, ("Product_Root", "logsim"));
+            ProductService product = (ProductService)project.Resolve<IProductService>();
+            LogicCameraSetting defaultDriving = ScriptableObject.CreateInstance<LogicCameraSetting>();
+            LogicCameraSetting defaultPI = ScriptableObject.CreateInstance<LogicCameraSetting>();
+            LogicCameraSetting logsimDriving = ScriptableObject.CreateInstance<LogicCameraSetting>();
+            LogicCamerasConfigurableSetting defaults = product._productDataSetting.GetDataModifier(ProductParams.TProduct.DEFAULT)
+                .ScreenData.GetSetting<LogicCamerasConfigurableSetting>(ProductParams.TScreenNumber.ONE);
+            defaults.SimulationCameraSetting = defaultDriving;
+            defaults.PICameraSetting = defaultPI;
+            ProductsDataModifier logsim = product._productDataSetting.GetDataModifier(ProductParams.TProduct.LogSim);
+            logsim.DefaultScreenNumber = ProductParams.TScreenNumber.ONE;
+            logsim.ScreenData = new ProductsDataModifier.ScreenDataSettings();
+            ScreenDataModifier logsimScreen = logsim.ScreenData.Setting[new ProductsDataModifier.ScreenDataKey(ProductParams.TScreenNumber.ONE)];
+            logsimScreen.ScreenNumberConfigurableSetting = ScriptableObject.CreateInstance<ScreenNumberSetting>();
+            logsimScreen.ScreenNumberConfigurableSetting.ScreenNumber = ProductParams.TScreenNumber.TWO;
+            logsimScreen.LogicCamerasConfigurableSetting = ScriptableObject.CreateInstance<LogicCamerasConfigurableSetting>();
+            logsimScreen.LogicCamerasConfigurableSetting.SimulationCameraSetting = logsimDriving;
+            logsimScreen.SpecialScreenConfigurableSetting = ScriptableObject.CreateInstance<SpecialScreenConfigurableSetting>();
+            logsimScreen.SpecialScreenConfigurableSetting.targetDisplay = 2;
+
+            product.GlobalInitialization();
+            project.Resolve<IHardwareService>().GlobalInitialization();
+
+            IConfiguration configuration = project.Resolve<IConfiguration>();
+            LogicCamerasConfigurableSetting cameras = configuration.GetSetting<LogicCamerasConfigurableSetting>();
+            Assert.Same(logsimDriving, cameras.SimulationCameraSetting);
+            Assert.Same(defaultPI, cameras.PICameraSetting);
+            Assert.Same(defaultDriving, defaults.SimulationCameraSetting);
+            Assert.Equal(2, configuration.GetSetting<SpecialScreenConfigurableSetting>().targetDisplay);
+            // The product's two screens, lowered to the station's one monitor (Configuration_AvailableMonitors).
+            Assert.Equal(ProductParams.TScreenNumber.ONE, configuration.GetSetting<ScreenNumberSetting>().ScreenNumber);
+        }
+
+        [Fact]
+        public void HardwareWithAMissingSimucubeWheelFailsAndStaysNotReady()
+        {
+            DiContainer project = ProjectContainer();
+            string station = Path.Combine(Path.GetTempPath(), "world-station-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(station, "data"));
+            File.WriteAllText(Path.Combine(station, "HardwareConfig.xml"),
+                "<HardwareConfig><Parameters><HardwareConfigParam key=\" SteeringWheelType\" deviceName=\"Simucube 2 Pro\" /></Parameters></HardwareConfig>");
+            Application.dataPath = Path.Combine(station, "data");
+            IHardwareService hardware = project.Resolve<IHardwareService>();
+            List<int> failures = new List<int>();
+            hardware.OnServiceFailed += (service, group, code, reason) => failures.Add(group);
+
+            try
+            {
+                hardware.GlobalInitialization();
+            }
+            finally
+            {
+                Application.dataPath = Player.Program.FindDataPath();
+                Directory.Delete(station, true);
+            }
+
+            Assert.Equal(new[] { DialogTexts.HardwareServiceNoSimucubeConnected }, failures);
+            Assert.False(hardware.IsServiceReady);
+            Assert.Equal("Simucube 2 Pro", hardware.SteeringWheelName);
+        }
+
+        // 36 cameras: the screen layout
+
+        [Fact]
+        public void GlobalCameraServiceLaysTheProductsScreensOut()
+        {
+            DiContainer project = ProjectContainer();
+            IGlobalCameraService cameras = project.Resolve<IGlobalCameraService>();
+            cameras.GlobalInitialization();
+            Camera camera = new GameObject("Driving").AddComponent<Camera>();
+
+            cameras.SetViewportRect(camera, ScreenConfiguration.ScreenPosition.MainRight);
+
+            Assert.True(cameras.IsServiceReady);
+            Assert.False(cameras.IsMultiDisplay);
+            Assert.Equal(1, cameras.NumLogicScreens());
+            Assert.Equal(new Rect(0, 0, 1, 1), camera.rect);
+            Assert.Equal(1920f, cameras.FullWidth(new List<ScreenConfiguration.ScreenPosition> { ScreenConfiguration.ScreenPosition.MainRight }));
+        }
+
+        private static ScreensConfiguration Screens(string name, params (ScreenConfiguration.ScreenPosition position, int display)[] screens)
+        {
+            ScreensConfiguration configuration = ScriptableObject.CreateInstance<ScreensConfiguration>();
+            configuration.name = name;
+            foreach ((ScreenConfiguration.ScreenPosition position, int display) in screens)
+            {
+                configuration.screens.Add(new ScreenConfiguration { screenPosition = position, displayIndex = display, resolution = new Vector2(1920, 1080) });
+            }
+            Resources.Register(name, () => configuration);
+            return configuration;
+        }
+
+        [Fact]
+        public void ScreensOnOneDisplaySplitItInStripsAndScreensOnSeveralTakeTheirOwnDisplay()
+        {
+            DiContainer project = ProjectContainer();
+            Screens("ThreeOnOne", (ScreenConfiguration.ScreenPosition.Left, 0), (ScreenConfiguration.ScreenPosition.Main, 0), (ScreenConfiguration.ScreenPosition.Right, 0));
+            Screens("ThreeOnThree", (ScreenConfiguration.ScreenPosition.Left, 1), (ScreenConfiguration.ScreenPosition.Main, 0), (ScreenConfiguration.ScreenPosition.Right, 2));
+            IGlobalCameraService cameras = project.Resolve<IGlobalCameraService>();
+            Camera camera = new GameObject("Driving").AddComponent<Camera>();
+
+            Configure(project, ("Product_Screens_Configuration", "ThreeOnOne"));
+            cameras.GlobalInitialization();
+            cameras.SetViewportRect(camera, ScreenConfiguration.ScreenPosition.Right);
+            Rect strip = camera.rect;
+            float fullWidth = cameras.FullWidth(new List<ScreenConfiguration.ScreenPosition> { ScreenConfiguration.ScreenPosition.Left, ScreenConfiguration.ScreenPosition.Right });
+            Configure(project, ("Product_Screens_Configuration", "ThreeOnThree"));
+            cameras.GlobalInitialization();
+            cameras.SetViewportRect(camera, ScreenConfiguration.ScreenPosition.Right);
+            cameras.SetDisplay(camera, ScreenConfiguration.ScreenPosition.Right);
+
+            Assert.Equal(2f / 3f, strip.x, 3);
+            Assert.Equal(1f / 3f, strip.width, 3);
+            Assert.Equal(3840f, fullWidth);
+            Assert.True(cameras.IsMultiDisplay);
+            Assert.Equal(new Rect(0, 0, 1, 1), camera.rect);
+            Assert.Equal(2, camera.targetDisplay);
+        }
+
+        [Fact]
+        public void GlobalCameraServiceHandsTheSameCameraForADisplayAgain()
+        {
+            IGlobalCameraService cameras = ProjectContainer().Resolve<IGlobalCameraService>();
+            cameras.GlobalInitialization();
+
+            Camera hud = cameras.GetCamera(1, MDCameraType.HUD);
+            hud.enabled = false;
+            Camera again = cameras.GetCamera(1, MDCameraType.HUD);
+            Camera game = cameras.GetCamera(1, MDCameraType.Game);
+
+            Assert.Same(hud, again);
+            Assert.True(again.enabled);
+            Assert.NotSame(hud, game);
+            Assert.Equal(1, game.targetDisplay);
+        }
+
+        // 38 locutions
+
+        [Fact]
+        public void LocutionServiceTakesTheVoiceOfTheConfiguredLanguage()
+        {
+            DiContainer project = ProjectContainer();
+            List<Crosstales.RTVoice.Model.Voice> voices = Crosstales.RTVoice.Speaker.Voices;
+            Crosstales.RTVoice.Model.Voice spanish = new Crosstales.RTVoice.Model.Voice { Name = "Helena", Culture = "es-ES" };
+            voices.Add(new Crosstales.RTVoice.Model.Voice { Name = "Hazel", Culture = "en-GB" });
+            voices.Add(spanish);
+            try
+            {
+                TellaDor.Services.Locutions.IGlobalLocutionService locutions = project.Resolve<TellaDor.Services.Locutions.IGlobalLocutionService>();
+                int completed = 0;
+                locutions.OnSpeakCompleted += () => completed++;
+
+                locutions.GlobalInitialization();
+                locutions.Speak("ERROR_CODE");
+                locutions.Stop();
+
+                Assert.True(locutions.IsServiceReady);
+                Assert.Same(spanish, ((TellaDor.Services.Locutions.GlobalLocutionService)locutions).LoadedVoice);
+                Assert.Equal(1, completed);
+            }
+            finally
+            {
+                voices.Clear();
+            }
+        }
+
+        // 35 culling
+
+        /// <summary>
+        /// A scene container under the project one with the culling part of SimulationSceneInstaller (its culling manager
+        /// prefab from Resources and the culling service).
+        /// </summary>
+        private static DiContainer CullingScene(out CullingManager manager)
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            scene.Bind<CullingManager>().FromComponentInNewPrefabResource("CullingManager").AsSingle();
+            scene.BindInterfacesTo<CullingService>().AsSingle();
+            manager = scene.Resolve<CullingManager>();
+            return scene;
+        }
+
+        /// <summary>
+        /// A culling behaviour on a child of the sphere, listed on the sphere as the scene holds it; a renderer behaviour
+        /// gets a renderer that is off.
+        /// </summary>
+        private static T Behaviour<T>(CullingSphere sphere, string name, LodLevel maxVisibleDistance) where T : BaseCullingBehaviour
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(sphere.transform);
+            if (typeof(T) == typeof(RendererCullingBehaviour))
+            {
+                child.AddComponent<MeshRenderer>().enabled = false;
+            }
+            T behaviour = child.AddComponent<T>();
+            behaviour.maxVisibleDistance = maxVisibleDistance;
+            sphere.cullingBehaviours.Add(behaviour);
+            return behaviour;
+        }
+
+        [Fact]
+        public void CullingServiceShowsWhatTheScenesCameraSees()
+        {
+            DiContainer scene = CullingScene(out CullingManager manager);
+            CullingSphere house = new GameObject("House").AddComponent<CullingSphere>();
+            house.radius = 10f;
+            RendererCullingBehaviour walls = Behaviour<RendererCullingBehaviour>(house, "Walls", LodLevel.Near);
+            DeactiveGameObjectCullingBehaviour garden = Behaviour<DeactiveGameObjectCullingBehaviour>(house, "Garden", LodLevel.VeryNear);
+            new GameObject("DrivingCamera").AddComponent<Camera>().gameObject.AddComponent<CullingCamera>();
+            ISceneService culling = scene.Resolve<ICullingService>();
+
+            culling.InitializeInScene(null);
+            bool wallsBeforeTheFrame = walls.GetComponent<Renderer>().enabled;
+            FrameLoop.Step();
+
+            Assert.True(culling.IsServiceReady);
+            Assert.Single(manager.Cameras);
+            Assert.False(wallsBeforeTheFrame);
+            Assert.True(walls.GetComponent<Renderer>().enabled);
+            Assert.True(garden.gameObject.activeSelf);
+            culling.FinalizeInScene();
+            Assert.False(manager.IsCulling);
+            Assert.Empty(manager.Cameras);
+        }
+
+        [Fact]
+        public void SphereTakesTheNearestLevelOfTheCamerasThatSeeItAndHidesWhenNoneDoes()
+        {
+            DiContainer scene = CullingScene(out CullingManager manager);
+            CullingSphere house = new GameObject("House").AddComponent<CullingSphere>();
+            RendererCullingBehaviour walls = Behaviour<RendererCullingBehaviour>(house, "Walls", LodLevel.Mid);
+            LODGameObjectCullingBehaviour lod = Behaviour<LODGameObjectCullingBehaviour>(house, "Lod", LodLevel.VeryFar);
+            lod.nearMesh = new GameObject("Near");
+            lod.midMesh = new GameObject("Mid");
+            lod.farMesh = new GameObject("Far");
+            Camera driving = new GameObject("Driving").AddComponent<Camera>();
+            Camera mirror = new GameObject("Mirror").AddComponent<Camera>();
+            scene.Resolve<ICullingService>().InitializeInScene(null);
+            Func<string> shown = () => string.Join(",", new[] { lod.nearMesh, lod.midMesh, lod.farMesh }.Where(m => m.activeSelf).Select(m => m.name))
+                + (walls.GetComponent<Renderer>().enabled ? "+walls" : "");
+
+            house.OnStateChanged(driving, true, LodLevel.Far);
+            house.OnStateChanged(mirror, false, LodLevel.VeryNear);
+            manager.Queue.Flush();
+            string farFromTheOneThatSees = shown();
+            house.OnStateChanged(mirror, true, LodLevel.MidNear);
+            manager.Queue.Flush();
+            string nearestOfBoth = shown();
+            house.OnStateChanged(driving, false, LodLevel.Far);
+            house.OnStateChanged(mirror, false, LodLevel.MidNear);
+            manager.Queue.Flush();
+
+            Assert.Equal("Far", farFromTheOneThatSees);
+            Assert.Equal("Mid+walls", nearestOfBoth);
+            Assert.Equal("", shown());
+        }
+
+        [Fact]
+        public void CullingChangesRunAFewAFrameHighPriorityFirstAndOnlyTheLatestOfEach()
+        {
+            DiContainer scene = CullingScene(out CullingManager manager);
+            manager.changesPerFrame = 1;
+            CullingSphere house = new GameObject("House").AddComponent<CullingSphere>();
+            RendererCullingBehaviour far = Behaviour<RendererCullingBehaviour>(house, "FarDetail", LodLevel.VeryFar);
+            far.useFixedPriority = true;
+            far.fixedPriority = Priority.LOW;
+            RendererCullingBehaviour near = Behaviour<RendererCullingBehaviour>(house, "NearDetail", LodLevel.VeryFar);
+            near.useFixedPriority = true;
+            near.fixedPriority = Priority.HIGH;
+            Camera driving = new GameObject("Driving").AddComponent<Camera>();
+            scene.Resolve<ICullingService>().InitializeInScene(null);
+
+            house.OnStateChanged(driving, true, LodLevel.Mid);
+            house.OnStateChanged(driving, true, LodLevel.Far);
+            int queued = manager.Queue.Count;
+            FrameLoop.Step();
+            bool[] afterOneFrame = { far.GetComponent<Renderer>().enabled, near.GetComponent<Renderer>().enabled };
+            FrameLoop.Step();
+
+            Assert.Equal(2, queued);
+            Assert.Equal(new[] { false, true }, afterOneFrame);
+            Assert.True(far.GetComponent<Renderer>().enabled);
+            Assert.Equal(0, manager.Queue.Count);
+        }
+    }
+}
