@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Core.CullingSystem;
 using Core.CullingSystem.Behaviours;
+using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.HardwareService;
@@ -360,6 +361,159 @@ namespace Simulator.Tests
             Assert.Equal(new[] { false, true }, afterOneFrame);
             Assert.True(far.GetComponent<Renderer>().enabled);
             Assert.Equal(0, manager.Queue.Count);
+        }
+            // 48 special screens, driver targets
+
+        /// <summary>
+        /// The special screen service as SimulationSceneInstaller binds it, from its prefab (the service, its screen
+        /// manager with the screen database, and the canvas the screens go on), behind the global services it reads
+        /// (the product's special screen setting and the screen layout).
+        /// </summary>
+        private static ISpecialScreenService SpecialScreens(DiContainer project, out SpecialScreenManager manager)
+        {
+            GameObject resultsScreen = Resources.BuildPrefab(() =>
+            {
+                GameObject screen = new GameObject("ResultsScreen");
+                screen.AddComponent<RectTransform>();
+                return screen;
+            });
+            GameObject prefab = Resources.BuildPrefab(() =>
+            {
+                GameObject service = new GameObject("SpecialScreenService");
+                service.AddComponent<Canvas>();
+                SpecialScreenManager screens = service.AddComponent<SpecialScreenManager>();
+                screens.ddbb = ScriptableObject.CreateInstance<SpecialScreenDatabase>();
+                screens.ddbb.specialScreens.Add(new ScreenIdValuePair { id = SpecialScreenID.Results, screenGo = resultsScreen });
+                service.AddComponent<SpecialScreenService>();
+                return service;
+            });
+            project.Resolve<IProductService>().GlobalInitialization();
+            project.Resolve<IGlobalCameraService>().GlobalInitialization();
+            DiContainer scene = project.CreateSubContainer();
+            scene.Bind<SpecialScreenService>().FromComponentInNewPrefab(prefab).AsSingle();
+            scene.Bind<ISpecialScreenService>().To<SpecialScreenService>().FromResolve();
+            ISpecialScreenService service = scene.Resolve<ISpecialScreenService>();
+            service.InitializeInScene(null);
+            manager = ((Component)service).GetComponent<SpecialScreenManager>();
+            return service;
+        }
+
+        [Fact]
+        public void SpecialScreenShowsOnceAtItsPlaceAndSizeUntilHiddenOrTheExerciseEnds()
+        {
+            ISpecialScreenService screens = SpecialScreens(ProjectContainer(), out SpecialScreenManager manager);
+
+            screens.ShowScreen(SpecialScreenID.Results, 100f, 50f, 640f, 360f);
+            screens.ShowScreen(SpecialScreenID.Results, 200f, 50f, 640f, 360f);
+            RectTransform shown = manager.GetComponentsInChildren<RectTransform>().Single(r => r.gameObject != manager.gameObject);
+            Vector2 position = shown.anchoredPosition;
+            Vector2 size = shown.sizeDelta;
+            screens.HideScreen(SpecialScreenID.Results);
+            FrameLoop.Step();
+            bool hidden = shown == null;
+            screens.ShowScreen(SpecialScreenID.Results, 100f, 50f, 640f, 360f);
+            ((ISceneService)screens).OnExerciseEndInScene();
+            FrameLoop.Step();
+
+            Assert.True(screens.IsServiceReady);
+            Assert.Equal(new Vector2(200f, 50f), position);
+            Assert.Equal(new Vector2(640f, 360f), size);
+            Assert.True(hidden);
+            Assert.Empty(manager.GetComponentsInChildren<RectTransform>().Where(r => r.gameObject != manager.gameObject));
+        }
+
+        [Fact]
+        public void SpecialScreenGoesToItsDisplayOrToItsSliceOfASharedOne()
+        {
+            DiContainer project = ProjectContainer();
+            ProductService product = (ProductService)project.Resolve<IProductService>();
+            product._productDataSetting.GetDataModifier(ProductParams.TProduct.DEFAULT).ScreenData
+                .GetSetting<SpecialScreenConfigurableSetting>(ProductParams.TScreenNumber.ONE).targetDisplay = 2;
+            Screens("ThreeOnOne", (ScreenConfiguration.ScreenPosition.Left, 0), (ScreenConfiguration.ScreenPosition.Main, 0), (ScreenConfiguration.ScreenPosition.Right, 0));
+            Screens("ThreeOnThree", (ScreenConfiguration.ScreenPosition.Left, 1), (ScreenConfiguration.ScreenPosition.Main, 0), (ScreenConfiguration.ScreenPosition.Right, 2));
+
+            Configure(project, ("Product_Screens_Configuration", "ThreeOnOne"));
+            SpecialScreens(project, out SpecialScreenManager shared).ShowScreen(SpecialScreenID.Results, 100f, 50f, 640f, 360f);
+            Configure(project, ("Product_Screens_Configuration", "ThreeOnThree"));
+            SpecialScreens(project, out SpecialScreenManager own).ShowScreen(SpecialScreenID.Results, 100f, 50f, 640f, 360f);
+
+            Assert.Equal(0, shared.GetComponent<Canvas>().targetDisplay);
+            Assert.Equal(Screen.width * 2 / 3 + 100f, shared.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x);
+            Assert.Equal(2, own.GetComponent<Canvas>().targetDisplay);
+            Assert.Equal(100f, own.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x);
+        }
+
+        private static IExerciseConfiguration YardExercise(DiContainer project)
+        {
+            string path = Path.Combine(Player.Program.FindDataPath(), "StreamingAssets", "TrainingManager", "TM_YARD", "TM_YARD.tm");
+            return new TellaDor.ExerciseConfiguration(project.Resolve<TellaDor.Services.TrainingManager.ITrainingManagerGlobalService>().LoadExercise(path));
+        }
+
+        [Fact]
+        public void DriverTargetsKeepTheExercisesLicencePointsAndTellTheTargetsSet()
+        {
+            DiContainer project = ProjectContainer();
+            DiContainer scene = project.CreateSubContainer();
+            scene.BindInterfacesTo<TellaDor.Services.Infraction.DummyInfractionService>().AsSingle();
+            scene.BindInterfacesTo<DriverTargetService>().AsSingle();
+            IDriverTargetService targets = scene.Resolve<IDriverTargetService>();
+            List<string> told = new List<string>();
+            targets.OnTargetChange += (key, value) => told.Add(key + ":" + ((RangeTargetValue)value).MaxValue);
+
+            targets.InitializeInScene(YardExercise(project));
+            targets.SetTarget(DriverTargetService.TargetKey.Tachometer, new RangeTargetValue(1500f, 2500f));
+            targets.SetTarget(DriverTargetService.TargetKey.Tachometer, new RangeTargetValue(1000f, 2000f));
+
+            Assert.True(targets.IsServiceReady);
+            Assert.Equal(12, targets.MaxPoints);
+            Assert.Equal(12, targets.CurrentPoints);
+            Assert.Equal(new[] { "Tachometer:2500", "Tachometer:2000" }, told);
+            Assert.Equal(1000f, ((RangeTargetValue)targets.GetTarget(DriverTargetService.TargetKey.Tachometer)).MinValue);
+            Assert.Null(targets.GetTarget(DriverTargetService.TargetKey.Brake));
+        }
+
+        /// <summary>
+        /// The infraction service's part that the driver target reads: the scene's infractions, told to whoever
+        /// subscribed to any infraction.
+        /// </summary>
+        private class InfractionsOfTheScene : TellaDor.Services.Infraction.DummyInfractionService, TellaDor.Services.Infraction.IInfractionService
+        {
+            private event Action<TellaDor.Services.Infraction.InfractionEventData> OnAny;
+            public new void SubscribeAnyInfraction(Action<TellaDor.Services.Infraction.InfractionEventData> callback) { OnAny += callback; }
+            public new void UnSubscribeAnyInfraction(Action<TellaDor.Services.Infraction.InfractionEventData> callback) { OnAny -= callback; }
+            public void Raise(TellaDor.Services.Infraction.InfractionId id)
+            {
+                OnAny?.Invoke(new TellaDor.Services.Infraction.InfractionEventData(id, TellaDor.Services.Infraction.Category.Security, 1, "", 0f, 0));
+            }
+        }
+
+        [Fact]
+        public void LicencePointsDropByTheExercisesPriceOfEachInfractionDownToMinus99()
+        {
+            DiContainer project = ProjectContainer();
+            DiContainer scene = project.CreateSubContainer();
+            InfractionsOfTheScene infractions = new InfractionsOfTheScene();
+            scene.BindInterfacesTo<InfractionsOfTheScene>().FromInstance(infractions);
+            scene.BindInterfacesTo<DriverTargetService>().AsSingle();
+            IDriverTargetService targets = scene.Resolve<IDriverTargetService>();
+            IExerciseConfiguration exercise = YardExercise(project);
+            exercise.ExerciseTemplate.TrainingManagerExercise.Infractions.Add(new TrainingManager.TMInfraction("3", 4));
+            exercise.ExerciseTemplate.TrainingManagerExercise.Infractions.Add(new TrainingManager.TMInfraction("17", 120));
+
+            targets.InitializeInScene(exercise);
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            int afterTheBelt = targets.CurrentPoints;
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.Stalled);
+            int afterAFreeOne = targets.CurrentPoints;
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.HandBrake);
+            int floored = targets.CurrentPoints;
+            targets.FinalizeInScene();
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+
+            Assert.Equal(8, afterTheBelt);
+            Assert.Equal(8, afterAFreeOne);
+            Assert.Equal(-99, floored);
+            Assert.Equal(-99, targets.CurrentPoints);
         }
     }
 }
