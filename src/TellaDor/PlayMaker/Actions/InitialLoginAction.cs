@@ -82,7 +82,7 @@ namespace TellaDor.PlayMaker.Actions
         {
             InteropService.OnInteropResult -= HandleOnInteropResult;
             lastInteropResult = result;
-            var lr = (InitialLoginInteropResult) result;
+            var lr = result;
 
             // Stored before any branching, so every route sees the service message.
             loginResultMessage.Value = result.Message;
