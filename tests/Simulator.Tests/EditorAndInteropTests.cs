@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.Interop;
+using TellaDor.Services.TrainingManager;
+using TMCommand;
+using TrainingManager;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The training-manager editor, the login's web-service messages and their refusal, the load cycles of the cargo
+    /// manager and the quit's session batch.
+    /// </summary>
+    public class EditorAndInteropTests : IDisposable
+    {
+        private readonly string streamingAssets = Path.Combine(Path.GetTempPath(), "editor-tests-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (ProjectContext.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+            }
+            if (Directory.Exists(streamingAssets))
+            {
+                Directory.Delete(streamingAssets, true);
+            }
+        }
+
+        /// <summary>
+        /// The project container as the player fills it (its ProjectContext prefab with the global installers), with the
+        /// streaming assets, where the editor writes its exercises, in a folder of the test's own.
+        /// </summary>
+        private DiContainer ProjectContainer()
+        {
+            if (ProjectContext.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+            }
+            FrameLoop.Reset();
+            Application.dataPath = Player.Program.FindDataPath();
+            Application.streamingAssetsPath = streamingAssets;
+            Application.isEditor = true;
+            Player.Prefabs.Register();
+            return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// The editor's global service, bound as GlobalInstaller binds it in training-manager mode, initialized as the
+        /// global orchestrator does in that mode (its order, with the simulator FSM that shows its errors).
+        /// </summary>
+        private static TrainingManagerEditorGlobalService Editor(DiContainer project)
+        {
+            DiContainer tm = project.CreateSubContainer();
+            tm.BindInterfacesAndSelfTo<TrainingManagerEditorGlobalService>().AsSingle();
+            tm.BindInstance(new List<Type>(ServicesInitializationList.GlobalTrainingManagerInitializationOrder))
+                .WithId("globalInitializationOrder").WhenInjectedInto<GlobalOrchestratorFromList>();
+            tm.Bind<GlobalOrchestratorFromList>().AsSingle();
+            tm.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm();
+            GlobalOrchestratorFromList orchestrator = tm.Resolve<GlobalOrchestratorFromList>();
+            orchestrator.Initialize();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.AreServiceInitialized, 100));
+            return tm.Resolve<TrainingManagerEditorGlobalService>();
+        }
+
+        // Job 21: the training-manager editor.
+
+        [Fact]
+        public void EditorSavesAnExerciseThatTheRuntimeLoadsBack()
+        {
+            DiContainer project = ProjectContainer();
+            TrainingManagerEditorGlobalService editor = Editor(project);
+            editor.Id = "EX1";
+            editor.CreateExerciseTemplate();
+            editor.Title = "title_ex1";
+            editor.Description = "Park in the yard";
+            editor.AddOrModifyExerciseLocution("title_ex1", "Yard drill");
+            editor.AddOrModifyExerciseLocution("goal_park", "Park in bay 3");
+            editor.AddExerciseGoal(new TMGoal { Alias = "goal_park", Repetitions = 1 });
+            editor.TMSpawnPointsManager.AddOrModify("SpawnPoint", new Vector3(4f, 0f, 2f), Vector3.zero, Vector3.one, true);
+            editor.AddExerciseParam("SCENARIO", "Testland", false);
+
+            editor.CreateExerciseFolders();
+            editor.SaveExerciseTemplate();
+
+            Assert.Equal(Path.Combine(TrainingManagerEditorGlobalService.SystemExercisePath(), "Yard drill"), editor.ExercisePath);
+            Assert.True(File.Exists(editor.ExercisePath + ".zip"));
+            IExerciseTemplate loaded = project.Resolve<ITrainingManagerGlobalService>().LoadExercise(Path.Combine(editor.ExercisePath, "EX1.tm"));
+            Assert.Equal("EX1", loaded.Id);
+            Assert.Equal(new[] { "SCENARIO=Testland", "SPAWN_POINT=1", "SESSION_TIME=1800" }.OrderBy(s => s),
+                loaded.Parameters.Select(p => p.key + "=" + p.value).OrderBy(s => s));
+            Assert.Equal("goal_park", Assert.Single(project.Resolve<ITrainingManagerGlobalService>().GetObjectives()).Alias);
+            Assert.Equal(new Vector3(4f, 0f, 2f), Assert.Single(loaded.TrainingManagerExercise.SpawnPoints).Position);
+            Assert.Equal("Park in bay 3", project.Resolve<ILocalizationService>().GetFromExercise("goal_park"));
+        }
+
+        [Fact]
+        public void ValidationGivesTheCodeOfTheFirstRuleTheExerciseBreaks()
+        {
+            TrainingManagerEditorGlobalService editor = Editor(ProjectContainer());
+            Assert.Equal(-1, editor.ValidateExercise());
+
+            editor.Id = "EX2";
+            editor.CreateExerciseTemplate();
+            int noTitle = editor.ValidateExercise();
+            editor.Title = "title_ex2";
+            int noDescription = editor.ValidateExercise();
+            editor.Description = "Cones";
+            int noSpawnPoint = editor.ValidateExercise();
+            editor.TMSpawnPointsManager.AddOrModify("SpawnPoint", Vector3.zero, Vector3.zero, Vector3.one, true);
+            editor.TMSpawnPointsManager.AddOrModify("SpawnPoint", Vector3.one, Vector3.zero, Vector3.one, true);
+            editor.AddExerciseGoal(new TMGoal { Alias = "goal_cones", Repetitions = 1 });
+            editor.AddExerciseGoal(new TMGoal { Alias = "goal_cones", Repetitions = 2 });
+            int sameGoalTwice = editor.ValidateExercise();
+            editor.TMSpawnPointsManager.SwapLastToFirstAndSetAsInitial(Vector3.zero);
+            int twoInitialSpawnPoints = editor.ValidateExercise();
+
+            Assert.Equal(new[] { 2, 3, 6, 11, 5 }, new[] { noTitle, noDescription, noSpawnPoint, sameGoalTwice, twoInitialSpawnPoints });
+            Assert.Equal(new[] { "SpawnPoint_0", "SpawnPoint_1" }, editor.Exercise.TrainingManagerExercise.SpawnPoints.Select(s => s.Name).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void UndoPutsTheItemBackAndANewEditDropsWhatWasUndone()
+        {
+            FrameLoop.Reset();
+            GameObject item = new GameObject("Cone_1");
+            item.transform.position = new Vector3(1f, 0f, 1f);
+            CommandManager commands = new GameObject("TrainingManagerEditorSceneService").AddComponent<CommandManager>();
+
+            commands.Execute(new MoveItemCommand(item, item.transform.position, new Vector3(5f, 0f, 5f)));
+            commands.Execute(new RotateItemCommand(item, item.transform.rotation, Quaternion.Euler(0f, 90f, 0f)));
+            commands.Execute(new DeleteItemCommand(item));
+            bool hiddenByDelete = !item.activeSelf;
+            commands.Undo();
+            commands.Undo();
+            commands.Undo();
+            Vector3 placeAfterUndo = item.transform.position;
+            commands.Redo();
+            commands.Execute(new ScaleItemCommand(item, item.transform.localScale, new Vector3(2f, 2f, 2f)));
+            commands.Redo();
+
+            Assert.True(hiddenByDelete);
+            Assert.True(item.activeSelf);
+            Assert.Equal(new Vector3(1f, 0f, 1f), placeAfterUndo);
+            Assert.Equal(new Vector3(5f, 0f, 5f), item.transform.position);
+            Assert.Equal(Quaternion.identity, item.transform.rotation);
+            Assert.Equal(new Vector3(2f, 2f, 2f), item.transform.localScale);
+        }
+
+        // Job 6: login and the web services.
+
+        /// <summary>
+        /// The simulator FSM as FsmConfigurator creates it, with the context as the licence step leaves it (the station's
+        /// identity), put at the initial login by the test's own call.
+        /// </summary>
+        [Fact]
+        public void InitialLoginThatTheServerNeverAnswersEndsInTheErrorPopup()
+        {
+            DiContainer project = ProjectContainer();
+            project.Resolve<IInteropService>().GlobalInitialization();
+            project.Resolve<IContextService>().CurrentSimulatorInfo = ScriptableObject.CreateInstance<SimulatorInfo>();
+            PlayMakerFSM fsm = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
+
+            FrameLoop.Step();
+            fsm.SetState("Initial Login");
+            bool waiting = FrameLoop.RunUntil(() => fsm.ActiveStateName != "Initial Login", 60);
+            Assert.True(FrameLoop.RunUntil(() => fsm.ActiveStateName != "Initial Login", 60 * 40));
+
+            Assert.False(waiting);
+            Assert.Equal("Error", fsm.ActiveStateName);
+            Assert.StartsWith("Error [31.5115]", ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject("InteropResult").Value).message);
+        }
+    }
+}
