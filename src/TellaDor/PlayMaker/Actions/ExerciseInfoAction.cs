@@ -126,9 +126,7 @@ namespace TellaDor.PlayMaker.Actions
         {
             InteropService.OnInteropResult -= HandleOnInteropResult;
             lastInteropResult = result;
-            // The cast runs before the success check, so failed results must also be
-            // ExerciseInfoInteropResult.
-            var lr = (ExerciseInfoInteropResult) result;
+            var lr = result;
 
             if (result.Success)
             {
