@@ -158,24 +158,34 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulator FSM as FsmConfigurator creates it, with the context as the licence step leaves it (the station's
-        /// identity), put at the initial login by the test's own call.
+        /// identity), put at each request's state by the test's own call. The Socrates server's stand-in never answers, so
+        /// the interop service reports a timeout once Configuration_WebserviceTimeOut (30 s) has passed.
         /// </summary>
         [Fact]
-        public void InitialLoginThatTheServerNeverAnswersEndsInTheErrorPopup()
+        public void RequestsTheServerNeverAnswersEndInTheErrorPopupAfterTheTimeout()
         {
             DiContainer project = ProjectContainer();
             project.Resolve<IInteropService>().GlobalInitialization();
             project.Resolve<IContextService>().CurrentSimulatorInfo = ScriptableObject.CreateInstance<SimulatorInfo>();
             PlayMakerFSM fsm = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
-
             FrameLoop.Step();
-            fsm.SetState("Initial Login");
-            bool waiting = FrameLoop.RunUntil(() => fsm.ActiveStateName != "Initial Login", 60);
-            Assert.True(FrameLoop.RunUntil(() => fsm.ActiveStateName != "Initial Login", 60 * 40));
 
-            Assert.False(waiting);
-            Assert.Equal("Error", fsm.ActiveStateName);
-            Assert.StartsWith("Error [31.5115]", ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject("InteropResult").Value).message);
+            List<string> ends = new List<string>();
+            foreach (string request in new[] { "Initial Login", "Exercise Info", "Begin Exercise" })
+            {
+                fsm.SetState(request);
+                float sent = Time.time;
+                FrameLoop.RunUntil(() => fsm.ActiveStateName != request, 60 * 40);
+                string popup = ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject("InteropResult").Value).message;
+                ends.Add(request + " -> " + fsm.ActiveStateName + " after " + (Time.time - sent >= 30f ? "30 s" : "less") + ": " + popup.Substring(0, 15));
+            }
+
+            Assert.Equal(new[]
+            {
+                "Initial Login -> Error after 30 s: Error [31.5115]",
+                "Exercise Info -> Error after 30 s: Error [31.5215]",
+                "Begin Exercise -> Error after 30 s: Error [31.5215]"
+            }, ends);
         }
     }
 }
