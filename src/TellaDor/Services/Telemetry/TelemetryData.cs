@@ -66,12 +66,15 @@ namespace TellaDor.Services.Telemetry
         }
 
         /// <summary>
-        /// Runs on the finaliser thread and unsubscribes only the single key; subclasses keep their
-        /// own finalisers for their keys.
+        /// Runs on the finaliser thread and unsubscribes only the single key; subclasses, made
+        /// without one, keep their own finalisers for their keys.
         /// </summary>
         ~TelemetryData()
         {
-            busService.UnsubscribeOnChangeValue(key, OnValueChanged);
+            if (ObjectUtil.IsNotNull(key))
+            {
+                busService.UnsubscribeOnChangeValue(key, OnValueChanged);
+            }
         }
 
         public virtual string ToHeaderString() => headerName;
