@@ -83,25 +83,33 @@ namespace Simulator.Tests
             Assert.True(((Component)gui.CurrentScreen).gameObject.activeInHierarchy);
         }
     
-        [Fact]
-        public void BehindTheChecksTheExerciseLoadBringsUpTheSimulationSceneAndSpawnsTheVehicle()
+        /// <summary>
+        /// Behind the licence check and the exercise and begin requests (their servers refuse): the test's own calls put the
+        /// free-practice exercise in the context with its options (as the exercise choice stores them, with the given
+        /// exercise time) and the flow at the state after the begin; frames until SimulationScene has loaded.
+        /// </summary>
+        private static SceneContext LoadExercise(DiContainer global, string sessionTime)
         {
-            // Behind the licence check and the exercise and begin requests (their servers refuse): the test's own calls put
-            // the free-practice exercise in the context, as the exercise choice stores it, and the flow at the state after
-            // the begin.
-            DiContainer global = StartToLicenceCheck();
             IContextService context = global.Resolve<IContextService>();
             TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
             context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
-            context.ValidateParameters(template.Parameters.ToDictionary(p => p.key, p => p.value));
+            Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
+            options["SESSION_TIME"] = sessionTime;
+            context.ValidateParameters(options);
 
             SimulatorFsm().SetState("Occlusion Scene");
             Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Simulation", 60));
-            Assert.True(global.Resolve<INetworkService>().IsConnected());
-
             UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene");
             Assert.True(scene.isLoaded);
-            SceneContext sceneContext = scene.GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
+            return scene.GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
+        }
+
+        [Fact]
+        public void BehindTheChecksTheExerciseLoadBringsUpTheSimulationSceneAndSpawnsTheVehicle()
+        {
+            DiContainer global = StartToLicenceCheck();
+            SceneContext sceneContext = LoadExercise(global, "1800");
+            Assert.True(global.Resolve<INetworkService>().IsConnected());
             Assert.True(sceneContext.HasInstalled);
             Assert.True(sceneContext.Container.HasBinding<IOrchestrator>());
             Assert.True(sceneContext.Container.HasBinding<ExerciseTimeManager>());
@@ -120,6 +128,26 @@ namespace Simulator.Tests
             FrameLoop.Run(60);
             Assert.Equal(1f, time.GetCurrentTime() - started, 2);
             Assert.Equal(1800f - time.GetCurrentTime(), time.GetTime(), 2);
+        }
+
+        [Fact]
+        public void AShortExerciseEndsWhenItsTimeIsUpAndShowsItsResultsOnceTheResultsServerTimesOut()
+        {
+            DiContainer global = StartToLicenceCheck();
+            SceneContext sceneContext = LoadExercise(global, "1");
+            ExerciseTimeManager time = sceneContext.Container.Resolve<ExerciseTimeManager>();
+            bool timeUp = false;
+            time.OnExerciseCompleted += () => timeUp = true;
+            Assert.True(FrameLoop.RunUntil(() => timeUp, 600));
+
+            // The end of the exercise reaches the scene services (the statistics give their values), then the results go
+            // to the server, whose stand-in never answers: after the configured web-service timeout (30 s) the results
+            // screen is shown.
+            IStatisticService statistics = sceneContext.Container.Resolve<IStatisticService>();
+            Assert.True(FrameLoop.RunUntil(() => !statistics.IsServiceReady, 10));
+            IGUIService gui = global.Resolve<IGUIService>();
+            Assert.Equal("InGameScreen(Clone)", ((Component)gui.CurrentScreen).gameObject.name);
+            Assert.True(FrameLoop.RunUntil(() => ((Component)gui.CurrentScreen).gameObject.name == "ResultsScreen(Clone)", 31 * 60));
         }
     }
 }
