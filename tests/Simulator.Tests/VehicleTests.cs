@@ -33,6 +33,7 @@ namespace Simulator.Tests
 
         private static IVehicleService vehicles;
         private static SceneContext scene;
+        private static bool started;
 
         private static PlayMakerFSM SimulatorFsm()
         {
@@ -49,18 +50,21 @@ namespace Simulator.Tests
             FrameLoop.Reset();
             vehicles = null;
             scene = null;
+            started = false;
         }
 
         /// <summary>
-        /// The global services as the player's start readies them, up to the licence check (which refuses).
+        /// The global services as the player's start readies them, up to the licence check (which refuses); started anew
+        /// for the class, over what another class left.
         /// </summary>
         private static DiContainer Global()
         {
-            if (!ProjectContext.HasInstance || SimulatorFsm() == null)
+            if (!started || !ProjectContext.HasInstance)
             {
                 NewWorld();
                 Player.Program.Start(Player.Program.FindDataPath());
                 Assert.True(FrameLoop.RunUntil(() => SimulatorFsm() != null && SimulatorFsm().ActiveStateName == "Error", 600));
+                started = true;
             }
 
             return ProjectContext.Instance.Container;
