@@ -1,0 +1,327 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TellaDor.EventLog;
+using TellaDor.Log;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Network.Messages;
+using TellaDor.Services.Registry;
+using TellaDor.Services.RemoteFile;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The network between the simulator and an instructor station (the host's in-process loopback), the registry of
+    /// network objects, the remote replay files and the logs. The network service listens on UDP port 7778: run this
+    /// class under `flock /tmp/port7778.lock`.
+    /// </summary>
+    public class NetworkTests : IDisposable
+    {
+        private readonly string _directory = Environment.CurrentDirectory;
+        private readonly ILogHandler _logHandler = Debug.unityLogger.logHandler;
+
+        /// <summary>
+        /// Destroying the project context closes what its services opened (the network service's UDP port).
+        /// </summary>
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = _directory;
+            Debug.unityLogger.logHandler = _logHandler;
+            if (ProjectContext.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// The project container as the player fills it: its ProjectContext prefab with the global installers in order.
+        /// </summary>
+        private DiContainer ProjectContainer()
+        {
+            Dispose();
+            FrameLoop.Reset();
+            Application.dataPath = Player.Program.FindDataPath();
+            Application.isEditor = true;
+            Player.Prefabs.Register();
+            return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// The simulator's network as its global services start it (the network service, then the message service) and as
+        /// the exercise load starts it: the host, with its own client connected.
+        /// </summary>
+        private DiContainer Host(out INetworkService net, out INetworkMessageService messages)
+        {
+            DiContainer project = ProjectContainer();
+            net = project.Resolve<INetworkService>();
+            messages = project.Resolve<INetworkMessageService>();
+            net.GlobalInitialization();
+            messages.GlobalInitialization();
+            net.StartNetwork();
+            Assert.True(net.IsHost() && net.IsConnected());
+            return project;
+        }
+
+        /// <summary>
+        /// An instructor station joining the host, as the other end of the link (its own process in a classroom).
+        /// </summary>
+        private static NetworkClient Instructor(INetworkService net)
+        {
+            NetworkClient instructor = new NetworkClient();
+            instructor.Connect("127.0.0.1", ((NetworkManager)net).networkPort);
+            Assert.True(instructor.isConnected);
+            return instructor;
+        }
+
+        [Fact]
+        public void HostAnswersTheExerciseRequestWithTheConfigurationAndParameters()
+        {
+            DiContainer project = Host(out INetworkService net, out INetworkMessageService messages);
+            IContextService context = project.Resolve<IContextService>();
+            TellaDor.ExerciseTemplate template = project.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
+            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template) { Id = "E1", Title = "Free", Description = "" };
+            context.ValidateParameters(new Dictionary<string, string> { { "SESSION_TIME", "1800" }, { "VEHICLE_TYPE", "TRUCK_R440" } });
+
+            TellaDor.IExerciseConfiguration received = null;
+            Dictionary<string, string> parameters = null;
+            messages.RequestExerciseConfiguration((configuration, values) => { received = configuration; parameters = values; });
+
+            Assert.Equal(template.Id, received.ExerciseTemplate.Id);
+            Assert.Equal(("E1", "Free"), (received.Id, received.Title));
+            Assert.Equal(context.OriginalExerciseParameteres, parameters);
+            Assert.NotSame(context.OriginalExerciseParameteres, parameters);
+        }
+
+        [Fact]
+        public void ErrorsAndMessagesForTheOthersSkipTheStationThatSentThem()
+        {
+            Host(out INetworkService net, out INetworkMessageService messages);
+            NetworkClient instructor = Instructor(net);
+            List<string> atInstructor = new List<string>();
+            instructor.RegisterHandler((short)NetMessageType.NET_ERROR, m => atInstructor.Add("error " + m.ReadMessage<ErrorNetMessage>().errorId));
+            instructor.RegisterHandler((short)NetMessageType.TELEMETRY, m => atInstructor.Add("telemetry " + m.ReadMessage<TelemetryNetMessage>().GetData()[7]));
+            List<string> atHost = new List<string>();
+            messages.onNetError += error => atHost.Add("error " + error);
+            messages.RegisterClientMessageHandler<TelemetryNetMessage>(NetMessageType.TELEMETRY, m => atHost.Add("telemetry"));
+
+            messages.ClientSendErrorMessage(NetError.TRAFFIC);
+            instructor.Send((short)NetMessageType.NET_ERROR, new ErrorNetMessage(NetError.ENVIRONMENT));
+            TelemetryNetMessage telemetry = new TelemetryNetMessage();
+            telemetry.AddData(7, 42.5f);
+            messages.ServerSendMessageToOthers(NetMessageType.TELEMETRY, telemetry);
+
+            Assert.Equal(new[] { "error TRAFFIC", "telemetry 42.5" }, atInstructor);
+            Assert.Equal(new[] { "error ENVIRONMENT" }, atHost);
+        }
+
+        [Fact]
+        public void HandlersOfATypeShareEachMessageAndFollowTheClientAcrossANetworkRestart()
+        {
+            Host(out INetworkService net, out INetworkMessageService messages);
+            List<string> received = new List<string>();
+            NetworkMessageID first = messages.RegisterClientMessageHandler<FloatNetMessage>(NetMessageType.SESSIONTIME_RESPONSE, m => received.Add("first " + ((FloatNetMessage)m).value));
+            messages.RegisterClientMessageHandler<FloatNetMessage>(NetMessageType.SESSIONTIME_RESPONSE, m => received.Add("second " + ((FloatNetMessage)m).value));
+            List<NetError> errors = new List<NetError>();
+            messages.onNetError += errors.Add;
+
+            messages.ServerSendMessageToAll(NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(10f));
+            messages.UnRegisterClientMessageHandler(first);
+            messages.ServerSendMessageToAll(NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(20f));
+            net.StopNetwork();
+            FrameLoop.Run(3);
+            net.StartNetwork();
+            Assert.True(net.IsConnected());
+            messages.ServerSendMessageToAll(NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(30f));
+            Assert.Equal(new[] { "first 10", "second 10", "second 20", "second 30" }, received);
+
+            // Leaving the exercise removes the scene's handlers; the service's own (errors) stay.
+            messages.UnregisterRemainingMessages();
+            messages.ServerSendMessageToAll(NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(40f));
+            messages.ServerSendMessageToAll(NetMessageType.NET_ERROR, new ErrorNetMessage(NetError.PASSENGERS));
+            Assert.Equal(4, received.Count);
+            Assert.Equal(new[] { NetError.PASSENGERS }, errors);
+        }
+
+        [Fact]
+        public void InstructorGetsTheTimeLeftFromTheSimulatorsExerciseClock()
+        {
+            DiContainer project = Host(out INetworkService net, out _);
+            project.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { { "SESSION_TIME", "1800" } });
+            ExerciseTimeManager clock = project.CreateSubContainer().InstantiateComponentOnNewGameObject<ExerciseTimeManager>();
+            clock.InitializeExercise();
+            FrameLoop.RunFor(60f);
+            NetworkClient instructor = Instructor(net);
+            List<float> times = new List<float>();
+            instructor.RegisterHandler((short)NetMessageType.SESSIONTIME_RESPONSE, m => times.Add(m.ReadMessage<FloatNetMessage>().value));
+
+            instructor.Send((short)NetMessageType.SESSIONTIME_REQUEST, new EmptyNetMessage());
+
+            Assert.Equal(1740f, Assert.Single(times), 0);
+        }
+
+        [Fact]
+        public void NetworkPrefabsOfTheRegistryAreSpawnedForAClientThatAsksForThem()
+        {
+            DiContainer project = ProjectContainer();
+            IRegistryService registry = project.Resolve<IRegistryService>();
+            List<GameObject> prefabs = ((RegistryService)registry).NetworkRegistry;
+            GameObject prefab = prefabs.Last();
+            GameObject plain = new GameObject("NotNetworked");
+            ((RegistryService)registry).Add(plain, RegistryType.Network);
+            registry.GlobalInitialization();
+            INetworkService net = project.Resolve<INetworkService>();
+            INetworkMessageService messages = project.Resolve<INetworkMessageService>();
+            net.GlobalInitialization();
+            messages.GlobalInitialization();
+            net.StartNetwork();
+
+            NetworkHash128 assetId = prefab.GetComponent<NetworkIdentity>().assetId;
+            Assert.Same(prefab, net.GetRegisteredGameObject(assetId));
+            Assert.Same(prefab, ClientScene.prefabs[assetId]);
+            Assert.DoesNotContain(plain, ((NetworkManager)net).spawnPrefabs);
+
+            GameObjectCreationService creation = project.CreateSubContainer().InstantiateComponentOnNewGameObject<GameObjectCreationService>();
+            creation.OnServiceReady += s => { };
+            creation.InitializeInScene(null);
+            GameObject spawned = null;
+            creation.NetCreate(prefab, go => spawned = go);
+
+            Assert.NotNull(spawned);
+            Assert.NotSame(prefab, spawned);
+            NetworkIdentity identity = spawned.GetComponent<NetworkIdentity>();
+            Assert.Equal(assetId, identity.assetId);
+            Assert.Same(spawned, ClientScene.FindLocalObject(identity.netId));
+        }
+
+        [Fact]
+        public void RegistryKeepsAnObjectOncePerListAndDropsItsIdentityWithTheLastType()
+        {
+            RegistryService registry = (RegistryService)ProjectContainer().Resolve<IRegistryService>();
+            GameObject cone = new GameObject("Cone");
+
+            Assert.True(registry.Add(cone, RegistryType.Network));
+            Assert.False(registry.Add(cone, RegistryType.Network));
+            Assert.True(registry.Add(cone, RegistryType.Replay));
+            RegistrableIdentity identity = cone.GetComponent<RegistrableIdentity>();
+            identity.GUID = "cone-1";
+            Assert.Equal(new[] { RegistryType.Network, RegistryType.Replay }, identity.Types);
+            Assert.Same(cone, registry.GetGameObjectByGUID("cone-1", RegistryType.Replay));
+            Assert.Null(registry.GetGameObjectByGUID("cone-1", RegistryType.TrainingManager));
+
+            registry.Remove(cone, RegistryType.Network);
+            Assert.DoesNotContain(cone, registry.NetworkRegistry);
+            Assert.Contains(cone, registry.ReplayRegistry);
+            Assert.NotNull(cone.GetComponent<RegistrableIdentity>());
+            registry.Remove(cone, RegistryType.Replay);
+            Assert.DoesNotContain(cone, registry.ReplayRegistry);
+            Assert.Null(cone.GetComponent<RegistrableIdentity>());
+        }
+
+        [Fact]
+        public void InstructorListsAStationsSessionsAndDownloadsTheFilesOfOne()
+        {
+            DiContainer project = ProjectContainer();
+            IRemoteFileService remote = project.Resolve<IRemoteFileService>();
+            RemoteFileManager files = project.Resolve<RemoteFileManager>();
+            string work = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "net-remote-" + Guid.NewGuid().ToString("N"))).FullName;
+            Environment.CurrentDirectory = work;
+            string station = Directory.CreateDirectory(files.GetDirectoryPath("10.1.2.3")).FullName;
+            File.WriteAllLines(Path.Combine(station, "Info.txt"), new[] { "S42;01/02/2026;10:30;Ana;TESTLAND;TRUCK_R440", "S7;broken line" });
+            File.WriteAllText(Path.Combine(station, "replay_S42.smkrz"), "replay");
+            File.WriteAllText(Path.Combine(station, "telemetry_S42.csv"), "telemetry");
+            File.WriteAllText(Path.Combine(station, "replay_S7.smkrz"), "other");
+            Directory.CreateDirectory(RemoteFileConstants.COPY_PATH);
+            string copy = RemoteFileConstants.COPY_PATH + "replay_S42.smkrz";
+            string telemetryCopy = RemoteFileConstants.COPY_PATH + "telemetry_S42.csv";
+            try
+            {
+                SessionInfo session = Assert.Single(remote.GetAllRemoteReplays("10.1.2.3"));
+                Assert.Equal(("S42", "01/02/2026", "10:30", "Ana", "TESTLAND", "TRUCK_R440"),
+                    (session.SessionId, session.Date, session.Hour, session.StudentName, session.Scenery, session.Vehicle));
+
+                RemoteFileDownloadPaths paths = remote.DownloadRemoteReplay("10.1.2.3", "S42");
+                Assert.Equal((copy, telemetryCopy), (paths.ReplayPath, paths.TelemetryPath));
+                Assert.Equal("replay", File.ReadAllText(copy));
+                Assert.False(File.Exists(RemoteFileConstants.COPY_PATH + "replay_S7.smkrz"));
+
+                // A session already downloaded is not fetched again.
+                File.WriteAllText(Path.Combine(station, "replay_S42.smkrz"), "changed");
+                remote.DownloadRemoteReplay("10.1.2.3", "S42");
+                Assert.Equal("replay", File.ReadAllText(copy));
+            }
+            finally
+            {
+                File.Delete(copy);
+                File.Delete(telemetryCopy);
+                Environment.CurrentDirectory = _directory;
+                Directory.Delete(work, true);
+            }
+        }
+
+        [Fact]
+        public void TheSessionLogGetsEveryLineAndCloseNamesItAfterTheStation()
+        {
+            string work = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "net-log-" + Guid.NewGuid().ToString("N"))).FullName;
+            Directory.CreateDirectory(Path.Combine(work, "Temp"));
+            Environment.CurrentDirectory = work;
+            string dataPath = Application.dataPath;
+            Application.dataPath = work + "/Assets";
+            try
+            {
+                FileLogHandler log = new FileLogHandler { HWID = "HW-1" };
+                Debug.Log("Session started");
+                Debug.unityLogger.Log(LogType.Warning, "Net", "no client");
+                Debug.LogError("Spawn failed");
+                Assert.Single(Directory.GetFiles(FileLogHandler.TempLogPath(), "simuplatform_*.tmplog"));
+                log.Close();
+                Debug.unityLogger.logHandler = _logHandler;
+
+                Assert.Empty(Directory.GetFiles(FileLogHandler.TempLogPath()));
+                string[] lines = File.ReadAllLines(Assert.Single(Directory.GetFiles(Path.Combine(work, "Temp"), "HW-1_*.smklog")));
+                Assert.Equal(5, lines.Length);
+                Assert.EndsWith("] [Log] Session started", lines[0]);
+                Assert.EndsWith("] [Warning] [Net] no client", lines[1]);
+                Assert.EndsWith("**************** Error", lines[2]);
+                Assert.EndsWith("] [Error] Spawn failed", lines[3]);
+                Assert.Contains("] [Log] Moving [", lines[4]);
+            }
+            finally
+            {
+                Debug.unityLogger.logHandler = _logHandler;
+                Application.dataPath = dataPath;
+                Environment.CurrentDirectory = _directory;
+                Directory.Delete(work, true);
+            }
+        }
+
+        [Fact]
+        public void ExerciseHistoryKeepsTheWindChangesAtTheirExerciseTimeUntilItIsDisposed()
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            scene.Resolve<ILocalizationService>().GlobalInitialization();
+            scene.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { { "SESSION_TIME", "0" } });
+            scene.Bind<IEnvironmentService>().To<DebugEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.Bind<ExerciseTimeManager>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.Bind<EventHistoryLogger>().FromComponentInNewPrefab(Player.SceneBuilder.Prefab("EventHistoryLogger", "TellaDor.EventLog.EventHistoryLogger")).AsSingle();
+            IEnvironmentService environment = scene.Resolve<IEnvironmentService>();
+            environment.InitializeInScene(null);
+            scene.Resolve<ExerciseTimeManager>().InitializeExercise();
+            EventHistoryLogger history = scene.Resolve<EventHistoryLogger>();
+
+            FrameLoop.RunFor(65.5f);
+            environment.SetWindIntensity(EnvironmentParams.TIntensity.HIGH);
+            environment.SetWindDirection(EnvironmentParams.TDirection.EAST);
+            history.Dispose();
+            environment.SetWindDirection(EnvironmentParams.TDirection.WEST);
+
+            Assert.Equal(new[] { "253 01:05 WIND_NORTH_HIGH", "253 01:05 WIND_EAST_HIGH" },
+                history.eventHistoryLog.Select(e => e.Id + " " + e.Time + " " + e.Body));
+        }
+    }
+}
