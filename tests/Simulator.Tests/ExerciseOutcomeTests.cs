@@ -81,7 +81,7 @@ namespace Simulator.Tests
         /// them, and the simulation installer's part for them (the orchestrator with its exercise configuration and services
         /// plugins, the service helper, the exercise time): the orchestrator brings up the given services in order.
         /// </summary>
-        private static SceneContext Scene(Infractions infractionsPrefab, params Type[] order)
+        private static SceneContext Scene(Infractions infractionsPrefab, Action<DiContainer> extraBindings, params Type[] order)
         {
             GameObject context = new GameObject("SceneContext");
             context.SetActive(false);
@@ -116,6 +116,7 @@ namespace Simulator.Tests
                 // In the scene the network session manager (non-lazy) brings the orchestrator up as the context resolves.
                 container.BindInterfacesTo<OrchestratorFromList>().FromComponentInNewPrefabResource("Orchestrator").AsSingle().NonLazy();
                 container.Bind<ExerciseTimeManager>().FromNewComponentOnNewGameObject().AsSingle();
+                extraBindings?.Invoke(container);
             };
             context.SetActive(true);
             sceneContext.Run();
@@ -134,7 +135,7 @@ namespace Simulator.Tests
             context.ExercisePoints = new ExercisePoints { SecurityPoints = "100", EfficiencyPoints = "50" };
             Infractions prefab = InfractionsPrefab(detectors.Select(d => ("TellaDor.Services.Infraction.NoLightsWhileEngineOnInfraction", d.id, d.category)).ToArray());
 
-            SceneContext scene = Scene(prefab, typeof(IDataBusService), typeof(IInfractionService));
+            SceneContext scene = Scene(prefab, null, typeof(IDataBusService), typeof(IInfractionService));
             IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
             IDataBusService bus = scene.Container.Resolve<IDataBusService>();
@@ -170,6 +171,47 @@ namespace Simulator.Tests
             Assert.Equal(45, infractions.EfficiencyCurrentPoints);
             Assert.Equal(100, infractions.SecurityCurrentPoints);
             Assert.Equal(1, infractions.Count(InfractionId.Collision));
+        }
+
+        [Fact]
+        public void ReplayFileOfTheSessionReadsBackItsHeaderExerciseAndLastFrame()
+        {
+            DiContainer project = ProjectContainer(("SCENARIO", "Testland"), ("VEHICLE_TYPE", "TRUCK_R440"));
+            IContextService context = project.Resolve<IContextService>();
+            context.SetVariableValue("SessionID", "outcome");
+            context.CurrentStudent.Name = "Ana";
+            // The station's install folder holds Temp/, where the replay is written; Windows names it in %Temp%, where the
+            // compressed replay is unpacked to be read.
+            System.IO.Directory.CreateDirectory("Temp");
+            Environment.SetEnvironmentVariable("Temp", System.IO.Path.GetFullPath("Temp"));
+            GameObject recorder = Player.SceneBuilder.Prefab("RecordService", "TellaDor.Services.Replay.RecordService");
+            Player.SceneBuilder.Set(recorder.GetComponent<TellaDor.Services.Replay.RecordService>(), "serviceRecorder", Player.SceneBuilder.Prefab("ServiceRecorder"));
+            SceneContext scene = Scene(InfractionsPrefab(), container =>
+            {
+                container.BindInterfacesTo<NetInitializeSecondStepPlugin>().AsSingle();
+                container.BindInterfacesTo<TellaDor.Services.Replay.RecordService>().FromComponentInNewPrefab(recorder).AsSingle();
+            }, typeof(IDataBusService), typeof(IRecordService));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            IRecordService record = scene.Container.Resolve<IRecordService>();
+            FrameLoop.Run(10);
+            int lastFrame = record.CurrentIndex;
+            bool finalized = false;
+            orchestrator.InvokeFinalizeInScene(() => finalized = true);
+            FrameLoop.RunUntil(() => finalized, 600);
+
+            TellaDor.Services.Replay.ReplayFileManager replay = project.Resolve<TellaDor.Services.Replay.ReplayFileManager>();
+            Assert.False(System.IO.File.Exists("Temp/replay_outcome.smkr"));
+            Assert.True(replay.ReadTopFileInformationAndClose("Temp/replay_outcome.smkrz", out TellaDor.Services.Replay.ReplayTopInformation top));
+            Assert.Equal(TellaDor.Services.Replay.ReplayVersion.v0, top.version);
+            Assert.Equal(new[] { "Ana", "Testland", "TRUCK_R440" }, new[] { top.header.StudentName, top.header.Scenery, top.header.Vehicle });
+            Assert.Equal("FREE_PRACTICE", top.exercise.exerciseConfiguration.ExerciseTemplate.Id);
+            Assert.Equal("TRUCK_R440", top.exercise.ExerciseParams["VEHICLE_TYPE"]);
+            Assert.True(replay.SetReaderToObjectsAndKeepOpen("Temp/replay_outcome.smkrz"));
+            Assert.Equal(Time.fixedDeltaTime, replay.Reader.ReadSingle());
+            Assert.True(lastFrame > 0);
+            Assert.Equal(lastFrame, replay.Reader.ReadInt32());
+            replay.CloseFile();
         }
     }
 }
