@@ -213,5 +213,63 @@ namespace Simulator.Tests
             Assert.Equal(lastFrame, replay.Reader.ReadInt32());
             replay.CloseFile();
         }
+
+        [Fact]
+        public void ExerciseTimeCountsDownToTheExerciseEndOrUpWhenTheExerciseHasNoLimit()
+        {
+            DiContainer project = ProjectContainer(("SESSION_TIME", "2"));
+            IContextService context = project.Resolve<IContextService>();
+            SceneContext scene = Scene(InfractionsPrefab(), null, typeof(IDataBusService));
+            ExerciseTimeManager time = scene.Container.Resolve<ExerciseTimeManager>();
+            int completed = 0;
+            time.OnExerciseCompleted += () => completed++;
+
+            time.InitializeExercise();
+            FrameLoop.RunFor(1f);
+            float left = time.GetTime();
+            FrameLoop.RunFor(3f);
+            int completedInTime = completed;
+            time.FinalizeExercise();
+            context.OriginalExerciseParameteres["SESSION_TIME"] = "0";
+            time.InitializeExercise();
+            FrameLoop.RunFor(4f);
+
+            Assert.InRange(left, 0.9f, 1.1f);
+            Assert.Equal(1, completedInTime);
+            Assert.True(time.IsInfinite);
+            Assert.InRange(time.GetTime(), 3.9f, 4.1f);
+            Assert.Equal(1, completed);
+        }
+
+        [Fact]
+        public void SessionTimeRunningOutTakesTheSimulatorBackFromTheSimulation()
+        {
+            DiContainer project = ProjectContainer();
+            PlayMakerFSM simulator = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
+            SessionTimeManager session = project.Resolve<SessionTimeManager>();
+            FrameLoop.Step();
+            simulator.SetState("Simulation");
+            // What the loading state's SessionTimeAction does before the scene loads.
+            session.InitializeSession();
+            float start = session.GetTime();
+            float frame = FrameLoop.DeltaTime;
+            try
+            {
+                // Frames of ten simulated seconds, so that the hour of Configuration_SessionTime runs out.
+                FrameLoop.DeltaTime = 10f;
+                FrameLoop.RunFor(3500f);
+                Assert.Equal("Simulation", simulator.ActiveStateName);
+                FrameLoop.RunFor(300f);
+            }
+            finally
+            {
+                FrameLoop.DeltaTime = frame;
+            }
+
+            Assert.Equal(3600f, start);
+            // The simulation state is left only by the exit button or the end of the session.
+            Assert.NotEqual("Simulation", simulator.ActiveStateName);
+            Assert.True(session.GetTime() < 0f);
+        }
     }
 }
