@@ -232,6 +232,9 @@ namespace Zenject
                 value = null;
                 return false;
             }
+            // Of several bindings found at one level, those with a condition (WhenInjectedInto, When) win over those without.
+            if (matches.Count > 1 && matches.Any(m => m.Info.Conditions.Count > 0))
+                matches = matches.Where(m => m.Info.Conditions.Count > 0).ToList();
             if (matches.Count > 1 && matches.Any(m => !m.Info.Multiple))
                 throw new ZenjectException("Found multiple matches when only one was expected for " + ctx);
             value = Provide(matches[0], ctx).FirstOrDefault();
