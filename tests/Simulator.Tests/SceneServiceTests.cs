@@ -515,5 +515,107 @@ namespace Simulator.Tests
             Assert.Equal(-99, floored);
             Assert.Equal(-99, targets.CurrentPoints);
         }
+            // 36 cameras: the logic camera factory and the pivots
+
+        /// <summary>
+        /// A scene container under the project one, filled by AWSCameraInstaller with the inspector values of the
+        /// simulation scene (the player's logic camera template and camera prefabs), with the scene services its cameras
+        /// and pivots are given by the other simulation installers (object creation, vehicle, environment).
+        /// </summary>
+        private static DiContainer CameraScene(DiContainer project)
+        {
+            DiContainer scene = project.CreateSubContainer();
+            GameObject context = new GameObject("SceneContext");
+            Component installer = Player.SceneBuilder.Add(context, "AWSCameraInstaller");
+            Player.SceneBuilder.Fill(installer, "installSettings.debugCameraService", "TellaDor.Services.DebugCameraService");
+            Player.SceneBuilder.Fill(installer, "cameraService", "TellaDor.Services.AWSCameraService");
+            Player.SceneBuilder.Fill(installer, "environmentCameraTemplate", "UnityEngine.Camera");
+            Player.SceneBuilder.Fill(installer, "globalCameraTemplate", "UnityEngine.Camera");
+            Player.SceneBuilder.Fill(installer, "passengerCameraTemplate", "UnityEngine.Camera");
+            Player.SceneBuilder.Fill(installer, "cameraSettings", "VehicleCameraSettings");
+            Player.SceneBuilder.Set(installer, "logicCameraTemplate", Player.Fsms.LogicCamera());
+            scene.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.BindInterfacesTo<TellaDor.Services.EnvironmentService.DebugEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.Inject(installer);
+            ((MonoInstaller)installer).InstallBindings();
+            return scene;
+        }
+
+        private static LogicCameraSetting CameraSetting(string id, ScreenConfiguration.ScreenPosition location)
+        {
+            LogicCameraSetting setting = Player.SceneBuilder.Serialized(ScriptableObject.CreateInstance<LogicCameraSetting>());
+            setting.Id = id;
+            setting.ScreenConfigurations.Add(new LogicCameraSetting.CameraScreenConfiguration { Location = location });
+            return setting;
+        }
+
+        [Fact]
+        public void CameraFactoryBuildsEachLogicCameraFromTheTemplateWithItsOwnSetting()
+        {
+            DiContainer project = ProjectContainer();
+            project.Resolve<IGlobalCameraService>().GlobalInitialization();
+            IFactory<LogicCameraSetting, CamParams, ILogicCamera> factory = CameraScene(project).Resolve<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>();
+            LogicCameraSetting main = CameraSetting(" Main ", ScreenConfiguration.ScreenPosition.MainRight);
+            LogicCameraSetting mirror = CameraSetting("Mirror", ScreenConfiguration.ScreenPosition.MainRight);
+
+            ILogicCamera driving = factory.Create(main, new CamParams());
+            ILogicCamera rear = factory.Create(mirror, new CamParams());
+
+            Assert.Same(main, driving.Setting);
+            Assert.Same(mirror, rear.Setting);
+            Assert.Equal("LogicCamera [Main]", driving.CameraGameObject.name);
+            Assert.Equal("LogicCamera [Mirror]", rear.CameraGameObject.name);
+            Assert.NotSame(driving.CameraGameObject, rear.CameraGameObject);
+        }
+
+        /// <summary>
+        /// A vehicle prefab with its camera pivot, of the given pivot types (each with its active flag).
+        /// </summary>
+        private static GameObject PivotPrefab(string name, params (TellaDor.Services.AWSCamera.PIVOT_TYPE type, bool active)[] types)
+        {
+            return Resources.BuildPrefab(() =>
+            {
+                GameObject vehicle = new GameObject(name);
+                GameObject pivotObject = new GameObject("Pivot");
+                pivotObject.transform.SetParent(vehicle.transform);
+                TellaDor.Services.AWSCamera.Pivot pivot = pivotObject.AddComponent<TellaDor.Services.AWSCamera.Pivot>();
+                foreach ((TellaDor.Services.AWSCamera.PIVOT_TYPE type, bool active) in types)
+                {
+                    pivot.Pivots.Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(type, active));
+                }
+                return vehicle;
+            });
+        }
+
+        [Fact]
+        public void PivotsOfSpawnedVehiclesAreCycledPerMonitorWrappingAround()
+        {
+            DiContainer scene = CameraScene(ProjectContainer());
+            PivotHandler pivots = scene.Resolve<PivotHandler>();
+            IGameObjectCreationService creation = scene.Resolve<IGameObjectCreationService>();
+            var driving = TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING;
+            var external = TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL;
+
+            creation.Create(PivotPrefab("Truck", (driving, true), (external, true)));
+            creation.Create(PivotPrefab("Trailer", (driving, false), (external, true)));
+            creation.Create(PivotPrefab("Bus", (driving, true), (external, true)));
+            creation.Create(PivotPrefab("Car", (driving, true), (external, false)));
+            Func<APPLY_ON_CAMERA, string> next = on =>
+            {
+                pivots.NextPivot(PIVOT_SOURCE.LOCAL, external, on, out List<TellaDor.Services.AWSCamera.Pivot> shown);
+                return string.Join("/", shown.Select(p => p == null ? "-" : p.transform.parent.name.Replace("(Clone)", "")));
+            };
+
+            string[] onInstructor = { next(APPLY_ON_CAMERA.PI_CAMERA), next(APPLY_ON_CAMERA.PI_CAMERA), next(APPLY_ON_CAMERA.PI_CAMERA) };
+            string onOperator = next(APPLY_ON_CAMERA.PO_CAMERA);
+            string onBoth = next(APPLY_ON_CAMERA.BOTH);
+
+            Assert.Equal(3, pivots.Pivots.Length);
+            Assert.Equal(new[] { "Truck/-", "Bus/-", "Truck/-" }, onInstructor);
+            Assert.Equal("-/Truck", onOperator);
+            Assert.Equal("Bus/Bus", onBoth);
+            Assert.Null(pivots.GetPivotsByType(PIVOT_SOURCE.REMOTE, external));
+        }
     }
 }
