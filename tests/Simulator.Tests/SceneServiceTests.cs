@@ -617,5 +617,82 @@ namespace Simulator.Tests
             Assert.Equal("Bus/Bus", onBoth);
             Assert.Null(pivots.GetPivotsByType(PIVOT_SOURCE.REMOTE, external));
         }
+            // 30 passengers and bus stops
+
+        [Fact]
+        public void PassengersInstallerGivesTheTruckTheBasicServiceWhichTheSceneReadies()
+        {
+            DiContainer project = ProjectContainer();
+            project.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            project.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { { "VEHICLE_TYPE", Player.VehicleData.TruckMenuKey } });
+            DiContainer scene = project.CreateSubContainer();
+            GameObject context = new GameObject("SceneContext");
+            Component installer = Player.SceneBuilder.Add(context, "TellaDor.Services.Passengers.PassengersSceneInstaller");
+            Player.SceneBuilder.Fill(installer, "servicePrefab", "TellaDor.Services.Passengers.PassengersService");
+            Player.SceneBuilder.Fill(installer, "basicServicePrefab", "BasicPassengersService");
+            scene.Inject(installer);
+            ((MonoInstaller)installer).InstallBindings();
+
+            IPassengersService passengers = scene.Resolve<IPassengersService>();
+            ((ISceneService)passengers).InitializeInScene(null);
+
+            Assert.IsType<BasicPassengersService>(passengers);
+            Assert.Same(passengers, scene.Resolve<ISceneService>());
+            Assert.True(passengers.IsServiceReady);
+            Assert.False(passengers.AnyRequest());
+        }
+
+        [Fact]
+        public void PassengerTakesTheNearestFreeSeatBeforeAnyStandingPlace()
+        {
+            ProjectContainer();
+            Transform bus = new GameObject("Bus").transform;
+            Func<string, TellaDor.Services.Passengers.Pose, Vector3, TellaDor.Services.Passengers.PlaceDescriptor> place = (name, pose, at) =>
+            {
+                TellaDor.Services.Passengers.PlaceDescriptor descriptor = new GameObject(name).AddComponent<TellaDor.Services.Passengers.PlaceDescriptor>();
+                descriptor.pose = pose;
+                descriptor.transform.position = at;
+                return descriptor;
+            };
+            TellaDor.Services.Passengers.PlaceManager places = TellaDor.Services.Passengers.PlaceManager.Create("Places", bus, new[]
+            {
+                place("RearSeat", TellaDor.Services.Passengers.Pose.Seat, new Vector3(0f, 0f, 10f)),
+                place("Standing", TellaDor.Services.Passengers.Pose.Stand, new Vector3(0f, 0f, 0.5f)),
+                place("FrontSeat", TellaDor.Services.Passengers.Pose.Seat, new Vector3(0f, 0f, 1f)),
+            });
+            List<float> taken = new List<float>();
+
+            for (TellaDor.Services.Passengers.Place free = places.GetBetterPlace(Vector3.zero); free != null; free = places.GetBetterPlace(Vector3.zero))
+            {
+                taken.Add(free.Postion.z);
+                free.Reserve();
+            }
+            int freeWhenFull = places.CountFreePlaces();
+            bool anyWhenFull = places.GetFreePlace() != null;
+            places.Single(p => p.Postion.z == 10f).Release();
+            places.Single(p => p.Postion.z == 0.5f).Release();
+
+            Assert.Equal(new[] { 1f, 10f, 0.5f }, taken);
+            Assert.Equal(0, freeWhenFull);
+            Assert.False(anyWhenFull);
+            Assert.Equal(10f, places.GetClosestPlace(new Vector3(0f, 50f, 9f)).Postion.z);
+            Assert.Equal(2, places.CountFreePlaces());
+        }
+
+        [Fact]
+        public void StopRequestsWithNoBusStopSelectedAreHeldPerPassengerType()
+        {
+            ProjectContainer();
+            TellaDor.Services.Passengers.BusStopPassengersManager stops = new GameObject("BusStops").AddComponent<TellaDor.Services.Passengers.BusStopPassengersManager>();
+            stops.Init(new TellaDor.Services.Passengers.BusStopPassengersDescriptor[0]);
+
+            stops.RequestStop(TellaDor.Services.Passengers.PassengerType.Handicapped);
+            bool[] requested = { stops.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common), stops.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Handicapped), stops.AnyRequest() };
+            stops.ClearRequest(TellaDor.Services.Passengers.PassengerType.Handicapped);
+
+            Assert.Equal(new[] { false, true, true }, requested);
+            Assert.False(stops.AnyRequest());
+            stops.Finish();
+        }
     }
 }
