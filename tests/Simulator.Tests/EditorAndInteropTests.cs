@@ -187,5 +187,43 @@ namespace Simulator.Tests
                 "Begin Exercise -> Error after 30 s: Error [31.5215]"
             }, ends);
         }
+
+        [Fact]
+        public void LoginAndSessionEndMessagesCarryTheStationTheSessionAndTheResults()
+        {
+            DiContainer project = ProjectContainer();
+            IInteropService interop = project.Resolve<IInteropService>();
+            IContextService context = project.Resolve<IContextService>();
+            context.CurrentSimulatorInfo = ScriptableObject.CreateInstance<SimulatorInfo>();
+            context.SetVariableValue("SessionID", "S-42");
+            ExerciseResult results = ScriptableObject.CreateInstance<ExerciseResult>();
+            results.Statistics = new Dictionary<string, string> { { TellaDor.Services.Statistics.StatisticId.DistanceTraveled.Header, "12.5" } };
+            results.CargoCycles = new List<MachineryCargoCycle> { new MachineryCargoCycle { CycleId = 1, CargoUnloaded = 3000f } };
+            List<System.Xml.Linq.XElement> sent = new List<System.Xml.Linq.XElement>();
+            Application.LogCallback capture = (message, stack, type) =>
+            {
+                int xml = message.IndexOf("<?xml", StringComparison.Ordinal);
+                if (xml >= 0) sent.Add(System.Xml.Linq.XElement.Parse(message.Substring(message.IndexOf('<', xml + 1)).TrimEnd(']')));
+            };
+
+            Application.logMessageReceived += capture;
+            try
+            {
+                interop.InitialLogin();
+                interop.EndExercise(results);
+            }
+            finally
+            {
+                Application.logMessageReceived -= capture;
+            }
+
+            System.Xml.Linq.XElement login = sent.Single(m => m.Name == "LOGIN_REQUEST");
+            Assert.Equal(new[] { "XXXX", "YYYY", "0.0.0.0" }, login.Element("SIM_INFO").Elements().Where(e => e.Name != "name" && e.Name != "hideFlags").Select(e => e.Value));
+            Assert.Equal("SIM", (string)login.Element("PRODUCT_TYPE"));
+            System.Xml.Linq.XElement end = sent.Single(m => m.Name == "SESSION_END_REQUEST");
+            Assert.Equal("S-42", (string)end.Element("SESSION_ID"));
+            Assert.Equal("12.5", (string)end.Element("EXERCISE_RESULT").Element("DISTANCE_TRAVELED"));
+            Assert.Equal("3000", (string)end.Element("EXERCISE_RESULT").Descendants("CYCLE_CARGO_UNLOADED").Single());
+        }
     }
 }
