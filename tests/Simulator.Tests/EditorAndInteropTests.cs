@@ -225,5 +225,47 @@ namespace Simulator.Tests
             Assert.Equal("12.5", (string)end.Element("EXERCISE_RESULT").Element("DISTANCE_TRAVELED"));
             Assert.Equal("3000", (string)end.Element("EXERCISE_RESULT").Descendants("CYCLE_CARGO_UNLOADED").Single());
         }
+
+        // Job 33: the cargo manager of the deformable terrain service.
+
+        private static UnloadZoneContainer Zone(UnloadZone kind, float maxCargo)
+        {
+            UnloadZoneContainer zone = new GameObject(kind + "Zone").AddComponent<UnloadZoneContainer>();
+            zone._unloadZone = kind;
+            zone.zoneMaxCargo = maxCargo;
+            return zone;
+        }
+
+        /// <summary>
+        /// The scenery's unload zones and the cargo manager on the deformable terrain service's object, handed the
+        /// network message service as the service hands it on the simulator.
+        /// </summary>
+        [Fact]
+        public void CargoManagerCountsWhatTheTraineeUnloadsInEachZoneButNotLevelsSetByTheInstructor()
+        {
+            DiContainer project = ProjectContainer();
+            UnloadZoneContainer crusher = Zone(UnloadZone.Crusher, 0f);
+            UnloadZoneContainer rockDumper = Zone(UnloadZone.RockDumper, 10000f);
+            UnloadZoneContainer rocks = Zone(UnloadZone.Rocks, 10000f);
+            SceneryCargoManager cargo = new GameObject("DeformableTerrainService").AddComponent<SceneryCargoManager>();
+            FrameLoop.Step();
+            cargo.InitializedByService(null, project.Resolve<INetworkMessageService>(), true);
+            List<float[]> clearedLevels = new List<float[]>();
+            cargo.OnUserClearDumpersLoad += clearedLevels.Add;
+
+            crusher.AddCargo(2000f, CargoType.ROCK);
+            rockDumper.AddCargo(1500f, CargoType.ROCK);
+            rocks.AddCargo(500f, CargoType.SAND);
+            rocks.AddCargo(700f, CargoType.ROCK);
+            cargo.SetDumpersLoadLevel50();
+            float dumperAtHalf = rockDumper.GetCargo();
+            cargo.SetDumpersEmptyFromUser();
+
+            Assert.Equal(new[] { 2f, 1.5f, 0.7f }, new[] { cargo.MaterialUnloadedOnCrusher, cargo.RocksUnloadedOnDumper, cargo.RocksUnloadedOnGround });
+            Assert.Equal(5000f, dumperAtHalf);
+            Assert.Equal(0.5f, Assert.Single(clearedLevels)[Array.IndexOf(cargo.GetUnloadZoneContainers.ToArray(), rockDumper)]);
+            Assert.Equal(0f, rockDumper.GetCargo());
+            Assert.Equal(0, cargo.LoadCyclesCounter);
+        }
     }
 }
