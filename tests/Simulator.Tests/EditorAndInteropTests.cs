@@ -267,5 +267,24 @@ namespace Simulator.Tests
             Assert.Equal(0f, rockDumper.GetCargo());
             Assert.Equal(0, cargo.LoadCyclesCounter);
         }
+
+        // Job 51: the session batch at the quit. The batch files themselves are started only by a built player (they are
+        // skipped where Application.isEditor is set, as the player runs), so what is asserted is the quit that holds them.
+
+        [Fact]
+        public void RestartEndsTheProgramOnlyAfterItsFinalBatchStep()
+        {
+            DiContainer project = ProjectContainer();
+            ICoroutineService coroutines = project.Resolve<ICoroutineService>();
+            coroutines.OnServiceReady += service => { };
+            coroutines.GlobalInitialization();
+
+            AppQuit.RestartApp(coroutines);
+            bool quitAtOnce = FrameLoop.QuitRequested;
+            FrameLoop.Run(10);
+
+            Assert.False(quitAtOnce);
+            Assert.True(FrameLoop.QuitRequested);
+        }
     }
 }
