@@ -187,5 +187,104 @@ namespace Simulator.Tests
                 "Begin Exercise -> Error after 30 s: Error [31.5215]"
             }, ends);
         }
+
+        [Fact]
+        public void LoginAndSessionEndMessagesCarryTheStationTheSessionAndTheResults()
+        {
+            DiContainer project = ProjectContainer();
+            IInteropService interop = project.Resolve<IInteropService>();
+            IContextService context = project.Resolve<IContextService>();
+            context.CurrentSimulatorInfo = ScriptableObject.CreateInstance<SimulatorInfo>();
+            context.SetVariableValue("SessionID", "S-42");
+            ExerciseResult results = ScriptableObject.CreateInstance<ExerciseResult>();
+            results.Statistics = new Dictionary<string, string> { { TellaDor.Services.Statistics.StatisticId.DistanceTraveled.Header, "12.5" } };
+            results.CargoCycles = new List<MachineryCargoCycle> { new MachineryCargoCycle { CycleId = 1, CargoUnloaded = 3000f } };
+            List<System.Xml.Linq.XElement> sent = new List<System.Xml.Linq.XElement>();
+            Application.LogCallback capture = (message, stack, type) =>
+            {
+                int xml = message.IndexOf("<?xml", StringComparison.Ordinal);
+                if (xml >= 0) sent.Add(System.Xml.Linq.XElement.Parse(message.Substring(message.IndexOf('<', xml + 1)).TrimEnd(']')));
+            };
+
+            Application.logMessageReceived += capture;
+            try
+            {
+                interop.InitialLogin();
+                interop.EndExercise(results);
+            }
+            finally
+            {
+                Application.logMessageReceived -= capture;
+            }
+
+            System.Xml.Linq.XElement login = sent.Single(m => m.Name == "LOGIN_REQUEST");
+            Assert.Equal(new[] { "XXXX", "YYYY", "0.0.0.0" }, login.Element("SIM_INFO").Elements().Where(e => e.Name != "name" && e.Name != "hideFlags").Select(e => e.Value));
+            Assert.Equal("SIM", (string)login.Element("PRODUCT_TYPE"));
+            System.Xml.Linq.XElement end = sent.Single(m => m.Name == "SESSION_END_REQUEST");
+            Assert.Equal("S-42", (string)end.Element("SESSION_ID"));
+            Assert.Equal("12.5", (string)end.Element("EXERCISE_RESULT").Element("DISTANCE_TRAVELED"));
+            Assert.Equal("3000", (string)end.Element("EXERCISE_RESULT").Descendants("CYCLE_CARGO_UNLOADED").Single());
+        }
+
+        // Job 33: the cargo manager of the deformable terrain service.
+
+        private static UnloadZoneContainer Zone(UnloadZone kind, float maxCargo)
+        {
+            UnloadZoneContainer zone = new GameObject(kind + "Zone").AddComponent<UnloadZoneContainer>();
+            zone._unloadZone = kind;
+            zone.zoneMaxCargo = maxCargo;
+            return zone;
+        }
+
+        /// <summary>
+        /// The scenery's unload zones and the cargo manager on the deformable terrain service's object, handed the
+        /// network message service as the service hands it on the simulator.
+        /// </summary>
+        [Fact]
+        public void CargoManagerCountsWhatTheTraineeUnloadsInEachZoneButNotLevelsSetByTheInstructor()
+        {
+            DiContainer project = ProjectContainer();
+            UnloadZoneContainer crusher = Zone(UnloadZone.Crusher, 0f);
+            UnloadZoneContainer rockDumper = Zone(UnloadZone.RockDumper, 10000f);
+            UnloadZoneContainer rocks = Zone(UnloadZone.Rocks, 10000f);
+            SceneryCargoManager cargo = new GameObject("DeformableTerrainService").AddComponent<SceneryCargoManager>();
+            FrameLoop.Step();
+            cargo.InitializedByService(null, project.Resolve<INetworkMessageService>(), true);
+            List<float[]> clearedLevels = new List<float[]>();
+            cargo.OnUserClearDumpersLoad += clearedLevels.Add;
+
+            crusher.AddCargo(2000f, CargoType.ROCK);
+            rockDumper.AddCargo(1500f, CargoType.ROCK);
+            rocks.AddCargo(500f, CargoType.SAND);
+            rocks.AddCargo(700f, CargoType.ROCK);
+            cargo.SetDumpersLoadLevel50();
+            float dumperAtHalf = rockDumper.GetCargo();
+            cargo.SetDumpersEmptyFromUser();
+
+            Assert.Equal(new[] { 2f, 1.5f, 0.7f }, new[] { cargo.MaterialUnloadedOnCrusher, cargo.RocksUnloadedOnDumper, cargo.RocksUnloadedOnGround });
+            Assert.Equal(5000f, dumperAtHalf);
+            Assert.Equal(0.5f, Assert.Single(clearedLevels)[Array.IndexOf(cargo.GetUnloadZoneContainers.ToArray(), rockDumper)]);
+            Assert.Equal(0f, rockDumper.GetCargo());
+            Assert.Equal(0, cargo.LoadCyclesCounter);
+        }
+
+        // Job 51: the session batch at the quit. The batch files themselves are started only by a built player (they are
+        // skipped where Application.isEditor is set, as the player runs), so what is asserted is the quit that holds them.
+
+        [Fact]
+        public void RestartEndsTheProgramOnlyAfterItsFinalBatchStep()
+        {
+            DiContainer project = ProjectContainer();
+            ICoroutineService coroutines = project.Resolve<ICoroutineService>();
+            coroutines.OnServiceReady += service => { };
+            coroutines.GlobalInitialization();
+
+            AppQuit.RestartApp(coroutines);
+            bool quitAtOnce = FrameLoop.QuitRequested;
+            FrameLoop.Run(10);
+
+            Assert.False(quitAtOnce);
+            Assert.True(FrameLoop.QuitRequested);
+        }
     }
 }
