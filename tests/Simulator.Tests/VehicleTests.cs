@@ -404,7 +404,35 @@ namespace Simulator.Tests
             Assert.Throws<KeyNotFoundException>(() => breakdowns.Break(Id.FifthWheelBroken));
         }
 
-        // ---- 31: perception
+        // ---- 31: perception and the vehicle's sensors
+
+        [Fact]
+        public void TruckSensorsReadItsPitchAsAnAngleRatioAndASlopeCappedAtOneRadian()
+        {
+            IUserVehicle truck = Truck();
+            VehicleDynamics.Sensor.ISensorController sensors = truck.Dynamics.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
+            Transform body = truck.Dynamics.VehicleBase.transform;
+            Quaternion level = body.localRotation;
+            try
+            {
+                // Nose up by 10°: read as -10° (350° mapped below 180°), a third of the sensor's 30°, a 17.6% slope.
+                body.localRotation = Quaternion.Euler(-10f, 0f, 0f);
+                FrameLoop.Run(1);
+                Assert.Equal(-10f, sensors.RotationRaw.x, 3);
+                Assert.Equal(-1f / 3f, sensors.RotationNormalized.x, 3);
+                Assert.Equal(Mathf.Tan(10f * Mathf.Deg2Rad), sensors.SlopePercentage, 3);
+
+                body.localRotation = Quaternion.Euler(80f, 0f, 0f);
+                FrameLoop.Run(1);
+                Assert.Equal(1f, sensors.RotationNormalized.x, 3);
+                Assert.Equal(Mathf.Tan(1f), sensors.SlopePercentage, 3);
+            }
+            finally
+            {
+                body.localRotation = level;
+                FrameLoop.Run(1);
+            }
+        }
 
         [Fact]
         public void ParkingSensorWatchesBehindOnlyInReverseWithTheEngineRunning()
