@@ -163,6 +163,28 @@ namespace Simulator.Tests
             Assert.True(truck.Dynamics.GetInteriorComponent<IGearbox>().IsAutomatic());
         }
 
+        [Fact]
+        public void FactoryGivesTheSpawnedNetworkPieceEachTimeANewCopyOfAPlainPieceAndNothingForAnEmptyOne()
+        {
+            IUserVehicle truck = Truck();
+            MotorVehicleFactory factory = scene.Container.Resolve<IVehicleFactoryService>().MotorVehicleFactory;
+
+            Assert.True(factory.IsReady());
+            Assert.Same(truck, factory.InstantiateRoot());
+            VehicleDynamics.BaseFuelTank first = factory.InstantiateFuelTank(), second = factory.InstantiateFuelTank();
+            try
+            {
+                Assert.NotNull(first);
+                Assert.NotSame(first, second);
+                Assert.Null(factory.InstantiateLights());
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(first.gameObject);
+                UnityEngine.Object.DestroyImmediate(second.gameObject);
+            }
+        }
+
         /// <summary>
         /// A parser as VehicleInstaller binds it, over a context of its own that holds the given exercise parameters.
         /// </summary>
