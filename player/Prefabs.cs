@@ -28,12 +28,14 @@ namespace Player
         }
 
         /// <summary>
-        /// The network manager. The project adds no player object per connection (its objects are spawned by its own
-        /// spawn messages, with client authority), so the manager creates none.
+        /// The network manager with the discovery it announces the session through (SimNetworkManager takes it in
+        /// Awake). The project adds no player object per connection (its objects are spawned by its own spawn
+        /// messages, with client authority), so the manager creates none.
         /// </summary>
         private static GameObject BuildNetworkManager()
         {
-            GameObject gameObject = SceneBuilder.Object("NetworkManager", "TellaDor.Services.SimNetworkManager");
+            GameObject gameObject = SceneBuilder.Object("NetworkManager", "TellaDor.Services.SimNetworkDiscovery.SimNetworkDiscovery",
+                "TellaDor.Services.SimNetworkManager");
             SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.SimNetworkManager"), "m_AutoCreatePlayer", false);
             return gameObject;
         }
