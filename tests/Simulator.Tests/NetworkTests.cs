@@ -166,6 +166,35 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AnInstructorListsTheSessionTheSimulatorAnnouncesAndDropsItWhenTheAnnouncementsStop()
+        {
+            DiContainer project = ProjectContainer();
+            project.Resolve<ILocalizationService>().GlobalInitialization();
+            SimNetworkManager net = (SimNetworkManager)project.Resolve<INetworkService>();
+            net.GlobalInitialization();
+            // The instructor station's discovery, listening (its own process in a classroom).
+            TellaDor.Services.SimNetworkDiscovery.SimNetworkDiscovery instructor =
+                project.InstantiateComponentOnNewGameObject<TellaDor.Services.SimNetworkDiscovery.SimNetworkDiscovery>();
+            instructor.Initialize();
+            instructor.StartAsClient();
+            List<string> deleted = new List<string>();
+            net.OnSimulationSessionDeleted += deleted.Add;
+
+            net.StartDiscovery("Ana Lopez", "Simulation", "SN-0042");
+            FrameLoop.RunFor(1.5f);
+
+            SimulatorNetSession session = Assert.Single(net.Sessions.Values);
+            Assert.Equal((net.networkAddress, "7777", "Ana Lopez", "Simulation", "SN-0042"),
+                (session.Address, session.Port, session.Student.Name, session.Status, session.SerialNumber));
+
+            // The simulator's announcements stop (it went away): the session goes at the next check.
+            net.GetComponent<NetworkDiscovery>().StopBroadcast();
+            FrameLoop.RunFor(3f);
+            Assert.Empty(net.Sessions);
+            Assert.Equal(new[] { net.networkAddress }, deleted);
+        }
+
+        [Fact]
         public void NetworkPrefabsOfTheRegistryAreSpawnedForAClientThatAsksForThem()
         {
             DiContainer project = ProjectContainer();

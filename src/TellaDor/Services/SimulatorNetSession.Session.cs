@@ -7,7 +7,7 @@ namespace TellaDor.Services
     /// </summary>
     public class SimulatorNetSession
     {
-        public SimulatorNetSession(string address, string port, IStudent student, string serialNumber, string status)
+        public SimulatorNetSession(string address, string port, IStudent student, string status, string serialNumber)
         {
             Address = address;
             Port = port;
