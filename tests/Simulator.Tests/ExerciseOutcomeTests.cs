@@ -5,6 +5,7 @@ using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator.Plugins;
+using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -21,6 +22,11 @@ namespace Simulator.Tests
         /// </summary>
         public void Dispose()
         {
+            NewWorld();
+        }
+
+        internal static void NewWorld()
+        {
             foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
             {
                 try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
@@ -31,9 +37,9 @@ namespace Simulator.Tests
         /// The project container as the player fills it (its ProjectContext prefab with the global installers), in a fresh
         /// world, with the free-practice exercise in the context as the exercise choice stores it.
         /// </summary>
-        private DiContainer ProjectContainer(params (string key, string value)[] parameters)
+        internal static DiContainer ProjectContainer(params (string key, string value)[] parameters)
         {
-            Dispose();
+            NewWorld();
             FrameLoop.Reset();
             Application.dataPath = Player.Program.FindDataPath();
             Application.isEditor = true;
@@ -57,7 +63,7 @@ namespace Simulator.Tests
         /// The infractions prefab of the scene (InfractionInstaller's infractionServicePrefab): the Infractions root and one
         /// child a detector, each with its id and category as the inspector holds them.
         /// </summary>
-        private static Infractions InfractionsPrefab(params (string type, InfractionId id, Category category)[] detectors)
+        internal static Infractions InfractionsPrefab(params (string type, InfractionId id, Category category)[] detectors)
         {
             return Resources.BuildPrefab(() =>
             {
@@ -81,7 +87,16 @@ namespace Simulator.Tests
         /// them, and the simulation installer's part for them (the orchestrator with its exercise configuration and services
         /// plugins, the service helper, the exercise time): the orchestrator brings up the given services in order.
         /// </summary>
-        private static SceneContext Scene(Infractions infractionsPrefab, Action<DiContainer> extraBindings, params Type[] order)
+        internal static SceneContext Scene(Infractions infractionsPrefab, Action<DiContainer> extraBindings, params Type[] order)
+        {
+            return Scene(infractionsPrefab, extraBindings, () => new GameObject("OrchestratorFsm").AddComponent<FsmInjector>().gameObject, order);
+        }
+
+        /// <summary>
+        /// The scene, with the orchestrator's FSM given (in place of the player's, whose load, results and interop states
+        /// need the whole scene and its servers).
+        /// </summary>
+        internal static SceneContext Scene(Infractions infractionsPrefab, Action<DiContainer> extraBindings, Func<GameObject> orchestratorFsm, params Type[] order)
         {
             GameObject context = new GameObject("SceneContext");
             context.SetActive(false);
@@ -100,8 +115,7 @@ namespace Simulator.Tests
             Player.SceneBuilder.Set(((TellaDor.Services.InfractionInstaller)Player.SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller")).settings, "infractionServicePrefab", infractionsPrefab);
             Player.SceneBuilder.Fill(Player.SceneBuilder.Of(context, "StatisticInstaller"), "StatisticServicePrefab", "StatisticsService");
 
-            // The orchestrator's FSM (the load screen, the exercise and the results flow) is left out: an empty one in its place.
-            Resources.Register("OrchestratorFsm", () => new GameObject("OrchestratorFsm").AddComponent<FsmInjector>().gameObject);
+            Resources.Register("OrchestratorFsm", orchestratorFsm);
             SceneContext.ExtraBindingsLateInstallMethod = container =>
             {
                 container.Bind<ServiceHelper>().AsSingle();
@@ -128,7 +142,7 @@ namespace Simulator.Tests
         /// when the engine runs with the beam lights off) in the infractions prefab, brought up by the orchestrator; then
         /// the engine runs with the lights off for 1.5 s.
         /// </summary>
-        private IInfractionService InfractionsAfterAnEngineRunWithoutLights(InfractionData[] exercise, params (InfractionId id, Category category)[] detectors)
+        private static IInfractionService InfractionsAfterAnEngineRunWithoutLights(InfractionData[] exercise, params (InfractionId id, Category category)[] detectors)
         {
             IContextService context = ProjectContainer().Resolve<IContextService>();
             context.ExerciseInfractions = exercise;
@@ -270,6 +284,58 @@ namespace Simulator.Tests
             // The simulation state is left only by the exit button or the end of the session.
             Assert.NotEqual("Simulation", simulator.ActiveStateName);
             Assert.True(session.GetTime() < 0f);
+        }
+
+        /// <summary>
+        /// The orchestrator FSM's end of the exercise, as the player's holds it: the exercise runs until its end event, then
+        /// the services end the exercise and its result is consolidated.
+        /// </summary>
+        private static GameObject EndOfExerciseFsm()
+        {
+            Player.FsmBuilder b = new Player.FsmBuilder("OrchestratorFsm", "Orchestrator");
+            FsmObject result = b.Var<FsmObject>("ExerciseResult");
+            b.State("Exercise")
+                .State("End Exercise",
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.OnExerciseEnd"),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.ConsolidateExerciseResultAction", "ResultObject", result))
+                .State("Send Results");
+            b.On("Exercise", "EXERCISE_END", "End Exercise").On("End Exercise", "FINISHED", "Send Results");
+            return b.Start("Exercise");
+        }
+
+        [Fact]
+        public void ExerciseEndConsolidatesTheLoggedInfractionsAndTheStatisticsIntoTheResult()
+        {
+            DiContainer project = ProjectContainer();
+            project.Resolve<ILocalizationService>().GlobalInitialization();
+            IContextService context = project.Resolve<IContextService>();
+            context.ExerciseInfractions = new[] { new InfractionData { ID = "001", Points = "15" } };
+            context.ExercisePoints = new ExercisePoints { SecurityPoints = "100", EfficiencyPoints = "50" };
+            SceneContext scene = Scene(InfractionsPrefab(("TellaDor.Services.Infraction.NoLightsWhileEngineOnInfraction", InfractionId.WrongGearShift, Category.Security)),
+                container =>
+                {
+                    container.Bind<TellaDor.EventLog.EventHistoryLogger>().FromComponentInNewPrefab(Player.SceneBuilder.Prefab("EventHistoryLogger", "TellaDor.EventLog.EventHistoryLogger")).AsSingle();
+                    container.BindInterfacesTo<DriverTargetService>().AsSingle();
+                }, EndOfExerciseFsm, typeof(IDataBusService), typeof(IInfractionService), typeof(IDriverTargetService));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            IDataBusService bus = scene.Container.Resolve<IDataBusService>();
+            bus.Write(DataBusKey.BeamLights, false);
+            bus.Write(DataBusKey.EngineRunning, true);
+            FrameLoop.RunFor(1.5f);
+            context.CurrentExerciseStatistics["DISTANCE_TRAVELED"] = "12.5";
+            PlayMakerFSM fsm = PlayMakerFSM.FsmList.Single(f => f.FsmName == "Orchestrator");
+
+            fsm.SendEvent("EXERCISE_END");
+            FrameLoop.Run(2);
+
+            Assert.Equal("Send Results", fsm.ActiveStateName);
+            ExerciseResult result = context.GetVariableValue<ExerciseResult>("ExerciseResults");
+            Assert.Same(result, fsm.FsmVariables.GetFsmObject("ExerciseResult").Value);
+            HistoryLog infraction = Assert.Single(result.Infractions);
+            Assert.IsType<SecurityHistoryLog>(infraction);
+            Assert.Equal("12.5", result.Statistics["DISTANCE_TRAVELED"]);
+            Assert.Null(result.Goals);
         }
     }
 }
