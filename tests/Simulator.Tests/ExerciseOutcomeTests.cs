@@ -304,11 +304,15 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void ExerciseEndConsolidatesTheLoggedInfractionsAndTheStatisticsIntoTheResult()
+        public void ExerciseEndConsolidatesTheLoggedInfractionsStatisticsAndLicencePointsNeverBelowTheFloor()
         {
             DiContainer project = ProjectContainer();
             project.Resolve<ILocalizationService>().GlobalInitialization();
             IContextService context = project.Resolve<IContextService>();
+            // The exercise's licence: 8 points, and the infraction costs 120 of them.
+            TrainingManager.TmExercise licence = context.CurrentExerciseConfiguration.ExerciseTemplate.TrainingManagerExercise;
+            licence.TotalLicensePoints = 8;
+            licence.Infractions.Add(new TrainingManager.TMInfraction { Id = "1", Points = 120 });
             context.ExerciseInfractions = new[] { new InfractionData { ID = "001", Points = "15" } };
             context.ExercisePoints = new ExercisePoints { SecurityPoints = "100", EfficiencyPoints = "50" };
             SceneContext scene = Scene(InfractionsPrefab(("TellaDor.Services.Infraction.NoLightsWhileEngineOnInfraction", InfractionId.WrongGearShift, Category.Security)),
@@ -336,6 +340,7 @@ namespace Simulator.Tests
             Assert.IsType<SecurityHistoryLog>(infraction);
             Assert.Equal("12.5", result.Statistics["DISTANCE_TRAVELED"]);
             Assert.Null(result.Goals);
+            Assert.Equal((8, -99), (result.StartingPoints, result.EndPoints));
         }
     }
 }
