@@ -5,6 +5,7 @@ using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.Statistics;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
@@ -341,6 +342,56 @@ namespace Simulator.Tests
             Assert.Equal("12.5", result.Statistics["DISTANCE_TRAVELED"]);
             Assert.Null(result.Goals);
             Assert.Equal((8, -99), (result.StartingPoints, result.EndPoints));
+        }
+
+        /// <summary>
+        /// The statistics service cannot start without a spawned vehicle (it reads the vehicle's statistics filter), so its
+        /// statists are made as it makes them from their ids, on the scene's bus.
+        /// </summary>
+        [Fact]
+        public void StatisticsCountPressesAndGearChangesAndTimeEachStateUpToTheExerciseEnd()
+        {
+            ProjectContainer();
+            SceneContext scene = Scene(InfractionsPrefab(), null, typeof(IDataBusService));
+            IDataBusService bus = scene.Container.Resolve<IDataBusService>();
+            Assert.True(FrameLoop.RunUntil(() => bus.IsServiceReady, 600));
+            StatisticId clutches = StatisticId.Clutches, gears = StatisticId.GearNumberOfChanges, brake = StatisticId.BrakeTime,
+                secondGear = StatisticId.Gear2Time, distance = StatisticId.DistanceTraveled;
+            Statist[] statists =
+            {
+                new StatistActiveCounter(clutches.Header, clutches.DataBusId), new StatistCounter(gears.Header, gears.DataBusId),
+                new StatistActiveTimer(brake.Header, brake.DataBusId), new StatistValueTimer(secondGear.Header, secondGear.DataBusId, secondGear.GearId),
+                new EndExerciseStatist(distance.Header, distance.DataBusId, distance.LocutionKey)
+            };
+            foreach (Statist statist in statists)
+            {
+                statist.SubscribeBus(bus);
+            }
+
+            foreach (float clutch in new[] { 0f, 1f, 0.5f, 0f, 1f })
+            {
+                bus.Write(DataBusKey.ClutchPedal, clutch);
+            }
+            bus.Write(DataBusKey.Gear, 1);
+            bus.Write(DataBusKey.Gear, 2);
+            bus.Write(DataBusKey.BrakePedal, 0.8f);
+            FrameLoop.RunFor(1f);
+            bus.Write(DataBusKey.BrakePedal, 0f);
+            bus.Write(DataBusKey.Gear, 0);
+            bus.Write(DataBusKey.Gear, 2);
+            bus.Write(DataBusKey.BrakePedal, true);
+            FrameLoop.RunFor(0.5f);
+            bus.Write(DataBusKey.DistanceTraveled, 3.25f);
+            foreach (Statist statist in statists)
+            {
+                statist.OnFinalValue();
+            }
+
+            Assert.Equal(2, statists[0].GetResponse());
+            Assert.Equal(3, statists[1].GetResponse());
+            Assert.InRange((float)statists[2].GetResponse(), 1.45f, 1.55f);
+            Assert.InRange((float)statists[3].GetResponse(), 1.45f, 1.55f);
+            Assert.Equal("<DISTANCE_TRAVELED>3.25</DISTANCE_TRAVELED>", statists[4].BuildXmlNode());
         }
     }
 }
