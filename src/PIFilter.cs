@@ -50,8 +50,8 @@ public class PIFilter : InputServiceDecorator
 
         CheckLights();
 
-        // Runs after the toggle pass, so a press that turned 29 off in this frame is set back on
-        // while its axis is above 0.5.
+        // Runs after the toggle pass, so a lever pulled in the frame of a press that turned 29 off
+        // sets it back on.
         FlankHandbrake();
     }
 
@@ -126,14 +126,14 @@ public class PIFilter : InputServiceDecorator
 
     private void FlankHandbrake()
     {
-        // GetAxis(29) returns the toggle state, 1 or 0, so once 29 is on the latch only resets
-        // after it is toggled off.
-        if (GetAxis(29) > 0.5f && canChange)
+        // The lever's own axis, not this filter's toggle state: a pull sets the handbrake once,
+        // and the latch resets when the lever goes back below 0.5.
+        if (base.GetAxis(29) > 0.5f && canChange)
         {
             flankedDict[29] = true;
             canChange = false;
         }
-        if (GetAxis(29) < 0.5f)
+        if (base.GetAxis(29) < 0.5f)
         {
             canChange = true;
         }

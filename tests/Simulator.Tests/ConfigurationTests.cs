@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using HutongGames.PlayMaker;
+using ResourceSystem.AssetBundleSystem;
 using ResourceSystem.AssetBundleSystem.Tellador;
 using TellaDor;
 using TellaDor.Configuration;
@@ -269,6 +270,48 @@ namespace Simulator.Tests
             parser.Parse();
 
             Assert.Equal(new[] { "es_xx_sim", "xx_xx_sim", "es_xx_xx", "xx_xx_xx" }, parser.Variants);
+        }
+
+        [Fact]
+        public void BundleMapKeepsThePreferredVariantOfEachBundleAndFindsItsAssetsAndScenesByName()
+        {
+            string data = StationData(("Application.xml", Params("Configuration", "Configuration_ProductModel=SIM", "Configuration_Country=ES",
+                "Configuration_BundleManifest_Path=[Bundles]")));
+            string bundles = Path.GetFullPath(Path.Combine(data, "..", "..", "Bundles"));
+            Directory.CreateDirectory(bundles);
+            AssetBundle.Register(Path.Combine(bundles, "Bundles"), new AssetBundle().AddAsset("AssetBundleManifest", new AssetBundleManifest()
+                .AddBundle("vehicles.xx_xx_xx").AddBundle("vehicles.es_xx_sim").AddBundle("signs.fr_xx_xx").AddBundle("testland")));
+            AssetBundle.Register(Path.Combine(bundles, "vehicles.xx_xx_xx"), new AssetBundle().AddAsset("assets/vehicles/truck.prefab", new GameObject("truck")));
+            AssetBundle.Register(Path.Combine(bundles, "vehicles.es_xx_sim"), new AssetBundle().AddAsset("assets/vehicles/truck.prefab", new GameObject("truck")));
+            AssetBundle.Register(Path.Combine(bundles, "signs.fr_xx_xx"), new AssetBundle().AddAsset("assets/signs/stop.prefab", new GameObject("stop")));
+            AssetBundle.Register(Path.Combine(bundles, "testland"), new AssetBundle().AddScene("assets/scenes/testland.unity"));
+            DiContainer container = new DiContainer();
+            container.BindInstance<IConfiguration>(Initialized());
+            GameObject system = new GameObject("AssetBundleSystem");
+            foreach (Component manager in new Component[] { system.AddComponent<AssetBundleLoaderRaw>(), system.AddComponent<ManifestManager>(),
+                system.AddComponent<VariantManager>(), system.AddComponent<AssetBundleMap>() })
+            {
+                container.BindInterfacesAndSelfTo(manager.GetType()).FromInstance(manager);
+            }
+            TelladorAssetBundleTranslator translator = system.AddComponent<TelladorAssetBundleTranslator>();
+            container.InjectGameObject(system);
+            VariantManager variants = system.GetComponent<VariantManager>();
+            AssetBundleMap map = system.GetComponent<AssetBundleMap>();
+
+            translator.Configure();
+            system.GetComponent<ManifestManager>().Init();
+            variants.Init();
+            map.Init();
+
+            Assert.Equal(bundles, system.GetComponent<AssetBundleLoaderRaw>().BundlePath);
+            Assert.Equal("vehicles.es_xx_sim", map.GetBundleContainingAsset("Truck.prefab"));
+            Assert.Equal("vehicles.es_xx_sim", map.GetBundleContainingAsset("assets/vehicles/truck.prefab"));
+            Assert.Equal(string.Empty, map.GetBundleContainingAsset("stop"));
+            Assert.Equal("testland", map.GetBundleContainingScene("testland"));
+            Assert.Equal("vehicles.es_xx_sim", variants.RemapVariantName("vehicles"));
+            Assert.Equal("signs.fr_xx_xx", variants.RemapVariantName("signs"));
+            Assert.False(variants.HasVariantAvailable("signs.fr_xx_xx"));
+            Assert.True(File.Exists(Path.Combine(bundles, "assetBundleMap.json")));
         }
     }
 }

@@ -6,6 +6,7 @@ using FENVENIA.PerformanceDebugger.FileManagers;
 using Rewired;
 using TellaDor.Services;
 using TellaDor.Services.Replay.DataTypes;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -51,6 +52,7 @@ namespace Simulator.Tests
         {
             public readonly Dictionary<int, bool> Buttons = new Dictionary<int, bool>();
             public readonly Dictionary<int, bool> Released = new Dictionary<int, bool>();
+            public readonly HashSet<int> Down = new HashSet<int>();
             public readonly Dictionary<int, float> Axes = new Dictionary<int, float>();
             private readonly Dictionary<int, Action<InputEventData>> pressed = new Dictionary<int, Action<InputEventData>>();
 
@@ -73,7 +75,7 @@ namespace Simulator.Tests
             public bool GetAnyButton() => false;
             public bool GetButton(int id) => Buttons.TryGetValue(id, out bool down) && down;
             public bool GetButtonUp(int id) => Released.TryGetValue(id, out bool up) && up;
-            public bool GetButtonDown(int id) => false;
+            public bool GetButtonDown(int id) => Down.Contains(id);
             public double GetButtonTimePressed(int id) => 0;
             public bool GetButtonTimedPressUp(int id, float time, float maxTime) => false;
             public bool GetButtonTimedPressDown(int id, float pressedTime) => false;
@@ -90,10 +92,10 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The input that GlobalInputInstaller installs for a simulator started while another instance holds the
-        /// hardware: the filter chain over Rewired, in a context under the project one (its kernel initializes and ticks
-        /// the filters with the frame loop).
+        /// hardware (the filter chain over Rewired), or for the installation mode given (the instructor's PI filter), in a
+        /// context under the project one (its kernel initializes and ticks the filters with the frame loop).
         /// </summary>
-        private IInputService FilteredInput()
+        private IInputService FilteredInput(Mode mode = Mode.Simulation)
         {
             DiContainer project = ProjectContainer();
             GameObject inputContext = new GameObject("InputContext");
@@ -102,6 +104,7 @@ namespace Simulator.Tests
             Player.SceneBuilder.Set(installer, "inputSystem", Player.SceneBuilder.Prefab("InputSystem", "RewiredInputSystem", "InputMapSystem"));
             context.Installers.Add(installer);
             JALTALORMonoInstaller.Configuration.IsOtherSimulatorInstanceRunning = true;
+            JALTALORMonoInstaller.SimMode.InstallationMode = mode;
             try
             {
                 context.Construct(project);
@@ -109,6 +112,7 @@ namespace Simulator.Tests
             finally
             {
                 JALTALORMonoInstaller.Configuration.IsOtherSimulatorInstanceRunning = false;
+                JALTALORMonoInstaller.SimMode.InstallationMode = Mode.Simulation;
             }
             return context.Container.Resolve<IInputService>();
         }
@@ -181,6 +185,40 @@ namespace Simulator.Tests
             Assert.False(beltBefore);
             Assert.True(input.GetButton(RewiredActions.Vehicle_Belt));
             Assert.True(input.GetButton(RewiredActions.Menu_Menu_Up));
+        }
+
+        [Fact]
+        public void InstructorInputTogglesOnPressesStepsTheLightsAndPullingTheHandbrakeLeverSetsItOncePerPull()
+        {
+            Controls controls = new Controls();
+            PIFilter input = Assert.IsType<PIFilter>(FilteredInput(Mode.Instructor));
+            input.decoratedService = controls;
+            input.GlobalInitialization();
+            List<bool> handbrake = new List<bool>();
+            void Frame(float lever, params int[] down)
+            {
+                controls.Axes[29] = lever;
+                controls.Down.Clear();
+                controls.Down.UnionWith(down);
+                FrameLoop.Step();
+                handbrake.Add(input.GetButton(29));
+            }
+
+            Frame(1f);
+            Frame(1f, 29);
+            Frame(1f);
+            Frame(0f);
+            Frame(1f);
+            Frame(1f, 120);
+            Frame(1f, 120);
+            Frame(1f, 121);
+            controls.Buttons[30] = true;
+
+            Assert.Equal(new[] { true, false, false, false, true, true, true, true }, handbrake);
+            Assert.True(input.GetButton(8));
+            Assert.False(input.GetButton(9));
+            Assert.False(input.GetButton(30));
+            Assert.True(input.GetButton(32));
         }
 
         [Fact]
