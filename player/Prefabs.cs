@@ -12,7 +12,7 @@ namespace Player
         public static void Register()
         {
             Resources.Register(ProjectContext.ProjectContextResourcePath, BuildProjectContext);
-            SceneBuilder.RegisterPrefab("NetworkManager", "TellaDor.Services.SimNetworkManager");
+            Resources.Register("NetworkManager", BuildNetworkManager);
             SceneBuilder.RegisterPrefab("NetworkMessages", "TellaDor.Services.NetworkMessageService");
             Resources.Register("RegistryService", BuildRegistry);
             SceneBuilder.RegisterPrefab("GlobalLocutionService", "TellaDor.Services.Locutions.GlobalLocutionService");
@@ -22,9 +22,21 @@ namespace Player
             SceneBuilder.RegisterPrefab("Installers/Default/ProductInstallerPrefab", "DefaultProductInstaller");
             SceneBuilder.RegisterPrefab("CullingManager", "Core.CullingSystem.CullingManager");
             SceneBuilder.RegisterPrefab("TMRuntimeMenu", "TMRuntimeMenu");
-            SceneBuilder.RegisterPrefab("Prefabs/TrainingManagerRuntimeService", "TellaDor.Services.TrainingManager.TrainingManagerSceneService");
+            Resources.Register("Prefabs/TrainingManagerRuntimeService", Scenes.TrainingManagerRuntimeService);
+            Resources.Register("DefaultTelemetryToBabel", () => SceneBuilder.Serialized(SceneBuilder.Asset("TellaDor.Services.Telemetry.TelemetryToBabel")));
             Gui.Register();
             Fsms.Register();
+        }
+
+        /// <summary>
+        /// The network manager. The project adds no player object per connection (its objects are spawned by its own
+        /// spawn messages, with client authority), so the manager creates none.
+        /// </summary>
+        private static GameObject BuildNetworkManager()
+        {
+            GameObject gameObject = SceneBuilder.Object("NetworkManager", "TellaDor.Services.SimNetworkManager");
+            SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.SimNetworkManager"), "m_AutoCreatePlayer", false);
+            return gameObject;
         }
 
         /// <summary>

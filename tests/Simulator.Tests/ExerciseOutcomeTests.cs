@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using TellaDor.Services.Orchestrator.Plugins;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// What an exercise leaves behind: its infractions and points, statistics, results and times.
+    /// </summary>
+    public class ExerciseOutcomeTests : IDisposable
+    {
+        /// <summary>
+        /// Destroys what a former test left (the project context and the scene's objects).
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
+            {
+                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
+            }
+        }
+
+        /// <summary>
+        /// The project container as the player fills it (its ProjectContext prefab with the global installers), in a fresh
+        /// world, with the free-practice exercise in the context as the exercise choice stores it.
+        /// </summary>
+        private DiContainer ProjectContainer(params (string key, string value)[] parameters)
+        {
+            Dispose();
+            FrameLoop.Reset();
+            Application.dataPath = Player.Program.FindDataPath();
+            Application.isEditor = true;
+            Player.Prefabs.Register();
+            Player.Scenes.Register();
+            DiContainer project = ProjectContext.Instance.Container;
+            project.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            IContextService context = project.Resolve<IContextService>();
+            ExerciseTemplate template = project.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
+            context.CurrentExerciseConfiguration = new ExerciseConfiguration(template);
+            Dictionary<string, string> values = template.Parameters.ToDictionary(p => p.key, p => p.value);
+            foreach ((string key, string value) in parameters)
+            {
+                values[key] = value;
+            }
+            context.ValidateParameters(values);
+            return project;
+        }
+
+        /// <summary>
+        /// The infractions prefab of the scene (InfractionInstaller's infractionServicePrefab): the Infractions root and one
+        /// child a detector, each with its id and category as the inspector holds them.
+        /// </summary>
+        private static Infractions InfractionsPrefab(params (string type, InfractionId id, Category category)[] detectors)
+        {
+            return Resources.BuildPrefab(() =>
+            {
+                GameObject root = new GameObject("Infractions");
+                Infractions infractions = root.AddComponent<Infractions>();
+                foreach ((string type, InfractionId id, Category category) in detectors)
+                {
+                    GameObject child = new GameObject(id.ToString());
+                    child.transform.SetParent(root.transform);
+                    Component detector = Player.SceneBuilder.Add(child, type);
+                    Player.SceneBuilder.Set(detector, "id", id);
+                    Player.SceneBuilder.Set(detector, "category", category);
+                    child.SetActive(false);
+                }
+                return infractions;
+            });
+        }
+
+        /// <summary>
+        /// SimulationScene's context with the installers of the scene file that these jobs need, filled as the player fills
+        /// them, and the simulation installer's part for them (the orchestrator with its exercise configuration and services
+        /// plugins, the service helper, the exercise time): the orchestrator brings up the given services in order.
+        /// </summary>
+        private static SceneContext Scene(Infractions infractionsPrefab, Action<DiContainer> extraBindings, params Type[] order)
+        {
+            GameObject context = new GameObject("SceneContext");
+            context.SetActive(false);
+            SceneContext sceneContext = context.AddComponent<SceneContext>();
+            sceneContext.autoRun = false;
+            sceneContext.Installers.AddRange(Player.SceneBuilder.Components<MonoInstaller>(context,
+                "VehicleInstaller", "DataBusInstaller", "TellaDor.Services.InfractionInstaller", "Assets.platform.installers.SceneryServiceInstaller",
+                "StatisticInstaller"));
+            Player.SceneBuilder.Set(Player.SceneBuilder.Of(context, "Assets.platform.installers.SceneryServiceInstaller"), "ScenesData", Player.SceneryData.Setting());
+            Component vehicle = Player.SceneBuilder.Of(context, "VehicleInstaller");
+            object vehicleSettings = Activator.CreateInstance(vehicle.GetType().GetNestedType("Settings"));
+            Player.SceneBuilder.Set(vehicleSettings, "userVehicleManagerPrefab", Player.SceneBuilder.Prefab("UserVehicleManager", "VehicleDynamics.VehicleService"));
+            Player.SceneBuilder.Set(vehicle, "vehicleSettings", vehicleSettings);
+            Player.SceneBuilder.Fill(Player.SceneBuilder.Of(context, "DataBusInstaller"), "dataBusService", "LiveDataBusService");
+            Player.SceneBuilder.Fill(Player.SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.infractionServicePrefab", "TellaDor.Services.Infractions");
+            Player.SceneBuilder.Set(((TellaDor.Services.InfractionInstaller)Player.SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller")).settings, "infractionServicePrefab", infractionsPrefab);
+            Player.SceneBuilder.Fill(Player.SceneBuilder.Of(context, "StatisticInstaller"), "StatisticServicePrefab", "StatisticsService");
+
+            // The orchestrator's FSM (the load screen, the exercise and the results flow) is left out: an empty one in its place.
+            Resources.Register("OrchestratorFsm", () => new GameObject("OrchestratorFsm").AddComponent<FsmInjector>().gameObject);
+            SceneContext.ExtraBindingsLateInstallMethod = container =>
+            {
+                container.Bind<ServiceHelper>().AsSingle();
+                container.BindInterfacesTo<GameObjectCreationService>().FromComponentInNewPrefab(Player.SceneBuilder.Prefab("GameObjectCreationService", "TellaDor.Services.GameObjectCreationService")).AsSingle();
+                container.DeclareSignal<TellaDor.Signals.SpawnRequestedSignalByTransform>();
+                container.DeclareSignal<TellaDor.Signals.SpawnRequestedSignalByVectorQuaternion>();
+                container.BindInterfacesTo<SimExerciseConfigurationPlugin>().AsSingle();
+                container.BindInterfacesTo<ServicesLoaderPlugin>().AsSingle();
+                container.BindInstance(new List<Type>(order)).WithId("initializationOrder").WhenInjectedInto<ServicesLoaderPlugin>();
+                container.BindInstance(new List<Type> { typeof(IExerciseConfigurationPlugin), typeof(IServicesLoaderPlugin) })
+                    .WithId("pluginConfiguration").WhenInjectedInto<OrchestratorFromList>();
+                // In the scene the network session manager (non-lazy) brings the orchestrator up as the context resolves.
+                container.BindInterfacesTo<OrchestratorFromList>().FromComponentInNewPrefabResource("Orchestrator").AsSingle().NonLazy();
+                container.Bind<ExerciseTimeManager>().FromNewComponentOnNewGameObject().AsSingle();
+                extraBindings?.Invoke(container);
+            };
+            context.SetActive(true);
+            sceneContext.Run();
+            return sceneContext;
+        }
+
+        /// <summary>
+        /// The scene with the exercise's infraction list and points in the context, its detectors (each one that fires
+        /// when the engine runs with the beam lights off) in the infractions prefab, brought up by the orchestrator; then
+        /// the engine runs with the lights off for 1.5 s.
+        /// </summary>
+        private IInfractionService InfractionsAfterAnEngineRunWithoutLights(InfractionData[] exercise, params (InfractionId id, Category category)[] detectors)
+        {
+            IContextService context = ProjectContainer().Resolve<IContextService>();
+            context.ExerciseInfractions = exercise;
+            context.ExercisePoints = new ExercisePoints { SecurityPoints = "100", EfficiencyPoints = "50" };
+            Infractions prefab = InfractionsPrefab(detectors.Select(d => ("TellaDor.Services.Infraction.NoLightsWhileEngineOnInfraction", d.id, d.category)).ToArray());
+
+            SceneContext scene = Scene(prefab, null, typeof(IDataBusService), typeof(IInfractionService));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            IDataBusService bus = scene.Container.Resolve<IDataBusService>();
+            bus.Write(DataBusKey.BeamLights, false);
+            bus.Write(DataBusKey.EngineRunning, true);
+            FrameLoop.RunFor(1.5f);
+            return scene.Container.Resolve<IInfractionService>();
+        }
+
+        [Fact]
+        public void AnInfractionOfTheExerciseCostsItsPointsAndOneLeftOutOfTheExerciseIsNotCounted()
+        {
+            IInfractionService infractions = InfractionsAfterAnEngineRunWithoutLights(new[] { new InfractionData { ID = "001", Points = "15" } },
+                (InfractionId.WrongGearShift, Category.Security), (InfractionId.LightsInTunnel, Category.Security));
+
+            InfractionEventData infraction = Assert.Single(infractions.GetInfractionList());
+            Assert.Equal(InfractionId.WrongGearShift, infraction.Id);
+            Assert.Equal(15, infraction.Points);
+            Assert.Equal("Speed limit exceeded", infraction.LocutionKey);
+            Assert.Equal(85, infractions.SecurityCurrentPoints);
+            Assert.Equal(1, infractions.Count(Category.Security));
+            Assert.Equal(0, infractions.Count(Category.Efficiency));
+        }
+
+        [Fact]
+        public void ACollisionVariantAlsoTurnsOnTheGenericCollisionAndAnEfficiencyInfractionCostsEfficiencyPoints()
+        {
+            IInfractionService infractions = InfractionsAfterAnEngineRunWithoutLights(
+                new[] { new InfractionData { ID = "036", Points = "5" } },
+                (InfractionId.AnimalCollision, Category.Efficiency), (InfractionId.Collision, Category.Security), (InfractionId.RotaryLights, Category.Security));
+
+            Assert.Equal(new[] { InfractionId.Collision, InfractionId.AnimalCollision }, infractions.GetInfractionList().Select(i => i.Id).OrderBy(i => i));
+            Assert.Equal(45, infractions.EfficiencyCurrentPoints);
+            Assert.Equal(100, infractions.SecurityCurrentPoints);
+            Assert.Equal(1, infractions.Count(InfractionId.Collision));
+        }
+
+        [Fact]
+        public void ReplayFileOfTheSessionReadsBackItsHeaderExerciseAndLastFrame()
+        {
+            DiContainer project = ProjectContainer(("SCENARIO", "Testland"), ("VEHICLE_TYPE", "TRUCK_R440"));
+            IContextService context = project.Resolve<IContextService>();
+            context.SetVariableValue("SessionID", "outcome");
+            context.CurrentStudent.Name = "Ana";
+            // The station's install folder holds Temp/, where the replay is written; Windows names it in %Temp%, where the
+            // compressed replay is unpacked to be read.
+            System.IO.Directory.CreateDirectory("Temp");
+            Environment.SetEnvironmentVariable("Temp", System.IO.Path.GetFullPath("Temp"));
+            GameObject recorder = Player.SceneBuilder.Prefab("RecordService", "TellaDor.Services.Replay.RecordService");
+            Player.SceneBuilder.Set(recorder.GetComponent<TellaDor.Services.Replay.RecordService>(), "serviceRecorder", Player.SceneBuilder.Prefab("ServiceRecorder"));
+            SceneContext scene = Scene(InfractionsPrefab(), container =>
+            {
+                container.BindInterfacesTo<NetInitializeSecondStepPlugin>().AsSingle();
+                container.BindInterfacesTo<TellaDor.Services.Replay.RecordService>().FromComponentInNewPrefab(recorder).AsSingle();
+            }, typeof(IDataBusService), typeof(IRecordService));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            IRecordService record = scene.Container.Resolve<IRecordService>();
+            FrameLoop.Run(10);
+            int lastFrame = record.CurrentIndex;
+            bool finalized = false;
+            orchestrator.InvokeFinalizeInScene(() => finalized = true);
+            FrameLoop.RunUntil(() => finalized, 600);
+
+            TellaDor.Services.Replay.ReplayFileManager replay = project.Resolve<TellaDor.Services.Replay.ReplayFileManager>();
+            Assert.False(System.IO.File.Exists("Temp/replay_outcome.smkr"));
+            Assert.True(replay.ReadTopFileInformationAndClose("Temp/replay_outcome.smkrz", out TellaDor.Services.Replay.ReplayTopInformation top));
+            Assert.Equal(TellaDor.Services.Replay.ReplayVersion.v0, top.version);
+            Assert.Equal(new[] { "Ana", "Testland", "TRUCK_R440" }, new[] { top.header.StudentName, top.header.Scenery, top.header.Vehicle });
+            Assert.Equal("FREE_PRACTICE", top.exercise.exerciseConfiguration.ExerciseTemplate.Id);
+            Assert.Equal("TRUCK_R440", top.exercise.ExerciseParams["VEHICLE_TYPE"]);
+            Assert.True(replay.SetReaderToObjectsAndKeepOpen("Temp/replay_outcome.smkrz"));
+            Assert.Equal(Time.fixedDeltaTime, replay.Reader.ReadSingle());
+            Assert.True(lastFrame > 0);
+            Assert.Equal(lastFrame, replay.Reader.ReadInt32());
+            replay.CloseFile();
+        }
+
+        [Fact]
+        public void ExerciseTimeCountsDownToTheExerciseEndOrUpWhenTheExerciseHasNoLimit()
+        {
+            DiContainer project = ProjectContainer(("SESSION_TIME", "2"));
+            IContextService context = project.Resolve<IContextService>();
+            SceneContext scene = Scene(InfractionsPrefab(), null, typeof(IDataBusService));
+            ExerciseTimeManager time = scene.Container.Resolve<ExerciseTimeManager>();
+            int completed = 0;
+            time.OnExerciseCompleted += () => completed++;
+
+            time.InitializeExercise();
+            FrameLoop.RunFor(1f);
+            float left = time.GetTime();
+            FrameLoop.RunFor(3f);
+            int completedInTime = completed;
+            time.FinalizeExercise();
+            context.OriginalExerciseParameteres["SESSION_TIME"] = "0";
+            time.InitializeExercise();
+            FrameLoop.RunFor(4f);
+
+            Assert.InRange(left, 0.9f, 1.1f);
+            Assert.Equal(1, completedInTime);
+            Assert.True(time.IsInfinite);
+            Assert.InRange(time.GetTime(), 3.9f, 4.1f);
+            Assert.Equal(1, completed);
+        }
+
+        [Fact]
+        public void SessionTimeRunningOutTakesTheSimulatorBackFromTheSimulation()
+        {
+            DiContainer project = ProjectContainer();
+            PlayMakerFSM simulator = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
+            SessionTimeManager session = project.Resolve<SessionTimeManager>();
+            FrameLoop.Step();
+            simulator.SetState("Simulation");
+            // What the loading state's SessionTimeAction does before the scene loads.
+            session.InitializeSession();
+            float start = session.GetTime();
+            float frame = FrameLoop.DeltaTime;
+            try
+            {
+                // Frames of ten simulated seconds, so that the hour of Configuration_SessionTime runs out.
+                FrameLoop.DeltaTime = 10f;
+                FrameLoop.RunFor(3500f);
+                Assert.Equal("Simulation", simulator.ActiveStateName);
+                FrameLoop.RunFor(300f);
+            }
+            finally
+            {
+                FrameLoop.DeltaTime = frame;
+            }
+
+            Assert.Equal(3600f, start);
+            // The simulation state is left only by the exit button or the end of the session.
+            Assert.NotEqual("Simulation", simulator.ActiveStateName);
+            Assert.True(session.GetTime() < 0f);
+        }
+    }
+}
