@@ -313,5 +313,39 @@ namespace Simulator.Tests
             Assert.False(variants.HasVariantAvailable("signs.fr_xx_xx"));
             Assert.True(File.Exists(Path.Combine(bundles, "assetBundleMap.json")));
         }
+
+        [Fact]
+        public void SceneryLoaderTakesTheExercisesScenarioOverTheTemplateLoadsItsLightingLastAndSkipsOcclusion()
+        {
+            DiContainer project = ProjectContainer();
+            List<string> loaded = new List<string>();
+            foreach (string name in new[] { "Quarry", "Quarry_oc", "Quarry_lighting" })
+            {
+                UnityEngine.SceneManagement.SceneManager.RegisterScene(name, built => loaded.Add(built.name));
+            }
+            IContextService context = project.Resolve<IContextService>();
+            context.CurrentExerciseConfiguration = new ExerciseConfiguration(project.Resolve<IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"]);
+            context.OriginalExerciseParameteres["SCENARIO"] = "Quarry";
+            // The scene context of SimulationScene, with the bindings of SimulationSceneInstaller that the loader uses.
+            SceneContext.ExtraBindingsInstallMethod = container =>
+            {
+                container.BindInterfacesTo<GlobalSceneryService>().FromComponentInNewPrefabResource("SceneryService").AsSingle();
+                container.BindInterfacesTo<SimExerciseConfigurationPlugin>().AsSingle();
+                container.BindInterfacesTo<ScenesLoaderPlugin>().AsSingle();
+            };
+            SceneContext sceneContext = new GameObject("SceneContext").AddComponent<SceneContext>();
+            sceneContext.Run();
+            DiContainer scene = sceneContext.Container;
+            scene.Resolve<IExerciseConfigurationPlugin>().Initialize(new TellaDor.Simulator.Flow.BasicMessageData());
+            IScenesLoaderPlugin loader = scene.Resolve<IScenesLoaderPlugin>();
+            bool initialized = false;
+            loader.OnPluginInitialized += p => initialized = true;
+
+            loader.Initialize(new TellaDor.Simulator.Flow.BasicMessageData());
+            FrameLoop.RunUntil(() => initialized, 300);
+
+            Assert.True(initialized);
+            Assert.Equal(new[] { "Quarry", "Quarry_lighting" }, loaded);
+        }
     }
 }
