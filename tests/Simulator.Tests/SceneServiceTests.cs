@@ -694,5 +694,88 @@ namespace Simulator.Tests
             Assert.False(stops.AnyRequest());
             stops.Finish();
         }
+            // 37 scene audio
+
+        /// <summary>
+        /// A scene container under the project one with the data bus (DataBusInstaller and its bus prefab), the scene's
+        /// infractions and the scene audio service as VehicleAdditionalComponentsInstaller binds it, from its prefab with
+        /// the seat belt alarm (its manager and audio source) under it.
+        /// </summary>
+        private static DiContainer AudioScene(out InfractionsOfTheScene infractions)
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            DataBusInstaller bus = new GameObject("SceneContext").AddComponent<DataBusInstaller>();
+            bus.dataBusService = Player.SceneBuilder.Prefab("DataBusService", "LiveDataBusService");
+            scene.Inject(bus);
+            bus.InstallBindings();
+            infractions = new InfractionsOfTheScene();
+            scene.BindInterfacesTo<InfractionsOfTheScene>().FromInstance(infractions);
+            GameObject sceneAudio = Resources.BuildPrefab(() =>
+            {
+                GameObject audio = new GameObject("SceneAudio");
+                audio.AddComponent<TellaDor.Services.Audio.SceneAudioService>();
+                SeatBelt(audio.transform);
+                return audio;
+            });
+            scene.BindInterfacesTo<TellaDor.Services.Audio.SceneAudioService>().FromComponentInNewPrefab(sceneAudio).AsSingle();
+            return scene;
+        }
+
+        private static TellaDor.Services.Audio.Managers.SeatBeltAudioManager SeatBelt(Transform parent)
+        {
+            GameObject alarm = new GameObject("SeatBeltAlarm");
+            alarm.transform.SetParent(parent);
+            TellaDor.Services.Audio.Managers.SeatBeltAudioManager manager = alarm.AddComponent<TellaDor.Services.Audio.Managers.SeatBeltAudioManager>();
+            manager.seatBeltAudio = alarm.AddComponent<AudioSource>();
+            return manager;
+        }
+
+        [Fact]
+        public void SeatBeltAlarmSoundsOnTheBeltInfractionUntilTheBeltIsFastenedOrTheKeyTurnedOff()
+        {
+            DiContainer scene = AudioScene(out InfractionsOfTheScene infractions);
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            bus.InitializeInScene(null);
+            infractions.InitializeInScene(null);
+            TellaDor.Services.Audio.ISceneAudioService audio = scene.Resolve<TellaDor.Services.Audio.ISceneAudioService>();
+            AudioSource alarm = ((Component)audio).GetComponentInChildren<AudioSource>();
+
+            audio.InitializeInScene(null);
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.Stalled);
+            bool onAnotherInfraction = alarm.isPlaying;
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            bool onTheBelt = alarm.isPlaying;
+            bus.Write(DataBusKey.Belt, true);
+            bool fastened = alarm.isPlaying;
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            bus.Write(DataBusKey.IgnitionKey, -1);
+
+            Assert.True(audio.IsServiceReady);
+            Assert.False(onAnotherInfraction);
+            Assert.True(onTheBelt);
+            Assert.False(fastened);
+            Assert.False(alarm.isPlaying);
+        }
+
+        [Fact]
+        public void AudioManagerAddedAfterTheSceneStartedOrWhoseServicesGetReadyLaterStillReacts()
+        {
+            DiContainer scene = AudioScene(out InfractionsOfTheScene infractions);
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            TellaDor.Services.Audio.ISceneAudioService audio = scene.Resolve<TellaDor.Services.Audio.ISceneAudioService>();
+            audio.InitializeInScene(null);
+            TellaDor.Services.Audio.Managers.SeatBeltAudioManager late = SeatBelt(new GameObject("Cabin").transform);
+            scene.InjectGameObject(late.gameObject);
+
+            bus.InitializeInScene(null);
+            infractions.InitializeInScene(null);
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            bool lateSounds = late.seatBeltAudio.isPlaying;
+            bus.Write(DataBusKey.Belt, true);
+
+            Assert.True(lateSounds);
+            Assert.False(late.seatBeltAudio.isPlaying);
+            Assert.False(((Component)audio).GetComponentInChildren<AudioSource>().isPlaying);
+        }
     }
 }
