@@ -777,5 +777,40 @@ namespace Simulator.Tests
             Assert.False(late.seatBeltAudio.isPlaying);
             Assert.False(((Component)audio).GetComponentInChildren<AudioSource>().isPlaying);
         }
+            // 53 the PlayMaker action library
+
+        [Fact]
+        public void FsmOfTheProjectsActionsReadsTheContextAndBranchesOnTheStudent()
+        {
+            DiContainer project = ProjectContainer();
+            IContextService context = project.Resolve<IContextService>();
+            context.CurrentStudent.ID = "-3";
+            DiContainer scene = project.CreateSubContainer();
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            Player.FsmBuilder b = new Player.FsmBuilder("ExerciseChecks", "Checks");
+            HutongGames.PlayMaker.FsmFloat speed = b.Var<HutongGames.PlayMaker.FsmFloat>("speed");
+            speed.Value = 42f;
+            b.State("Read",
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.GetConfigurationValueAction", "configurationKey", "Product_Root", "storeConfigurationValueIn", b.Var<HutongGames.PlayMaker.FsmString>("root")),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetContextStringVariableAction", "variableName", "Plate", "variableValue", "1234-ABC"),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.GetSpeed", "speedInKmPerHour", speed),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.CheckStudentIdAction", "NewStudentEvent", "NEW", "RegisteredStudentEvent", "REGISTERED", "GuestStudentEvent", "GUEST"))
+                .State("Guest",
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.GetContextStringVariableAction", "variableName", "Plate", "variableValue", b.Var<HutongGames.PlayMaker.FsmString>("plate")))
+                .State("Registered")
+                .State("New");
+            b.On("Read", "GUEST", "Guest").On("Read", "REGISTERED", "Registered").On("Read", "NEW", "New");
+            GameObject fsm = b.Start("Read");
+            scene.InjectGameObject(fsm);
+            fsm.GetComponent<FsmInjector>().InjectFsmActions();
+
+            FrameLoop.Run(2);
+
+            Assert.Equal("Guest", fsm.GetComponent<PlayMakerFSM>().ActiveStateName);
+            Assert.Equal("SIM", b.Var<HutongGames.PlayMaker.FsmString>("root").Value);
+            Assert.Equal("1234-ABC", b.Var<HutongGames.PlayMaker.FsmString>("plate").Value);
+            Assert.Equal("1234-ABC", context.GetVariableValue<string>("Plate"));
+            Assert.Equal(0f, speed.Value);
+        }
     }
 }
