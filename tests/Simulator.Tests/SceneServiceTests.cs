@@ -812,5 +812,46 @@ namespace Simulator.Tests
             Assert.Equal("1234-ABC", context.GetVariableValue<string>("Plate"));
             Assert.Equal(0f, speed.Value);
         }
+            // 43 frame rate
+
+        [Fact]
+        public void FrameRateServiceMeasuresTheFramesASecondAndTakesTheMirrorCamerasOver()
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            GameObject prefab = Resources.BuildPrefab(() =>
+            {
+                GameObject service = new GameObject("FrameRateService");
+                TellaDor.Services.FrameRateService.FrameRateService frameRate = service.AddComponent<TellaDor.Services.FrameRateService.FrameRateService>();
+                frameRate.FrameRateSetting = ScriptableObject.CreateInstance<TellaDor.Services.FrameRateService.FrameRateSetting>();
+                frameRate.FpsCounter = service.AddComponent<TellaDor.Services.FrameRateService.FPSCounter>();
+                return service;
+            });
+            scene.BindInterfacesTo<TellaDor.Services.FrameRateService.FrameRateService>().FromComponentInNewPrefab(prefab).AsSingle();
+            scene.Bind<IAWSCameraService>().FromInstance(new GameObject("AWSCameraService").AddComponent<AWSCameraService>());
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.BindInterfacesTo<TellaDor.Services.EnvironmentService.DebugEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            IFrameRateService frameRates = scene.Resolve<IFrameRateService>();
+            Camera mirror = new GameObject("RearviewMirror").AddComponent<Camera>();
+            float step = FrameLoop.DeltaTime;
+            try
+            {
+                frameRates.InitializeInScene(null);
+                frameRates.SubscribeCamera(mirror, TellaDor.Services.FrameRateService.Priority.MID_LOW, null);
+                FrameLoop.RunFor(1.01f);
+                int atSixty = frameRates.CurrentFps;
+                FrameLoop.DeltaTime = 1f / 20f;
+                FrameLoop.RunFor(1.01f);
+
+                Assert.True(frameRates.IsServiceReady);
+                Assert.InRange(atSixty, 58, 62);
+                Assert.InRange(frameRates.CurrentFps, 18, 22);
+                Assert.False(mirror.enabled);
+                Assert.Throws<ArgumentOutOfRangeException>(() => { frameRates.SubscribeCamera(mirror, (TellaDor.Services.FrameRateService.Priority)7, null); });
+            }
+            finally
+            {
+                FrameLoop.DeltaTime = step;
+            }
+        }
     }
 }
