@@ -362,7 +362,36 @@ namespace Simulator.Tests
             Assert.True(far.GetComponent<Renderer>().enabled);
             Assert.Equal(0, manager.Queue.Count);
         }
-            // 48 special screens, driver targets
+            [Fact]
+        public void TunnelShowsItsInsideOnlyWhileACullingCameraIsInIt()
+        {
+            DiContainer scene = CullingScene(out CullingManager manager);
+            CullingVolume tunnel = new GameObject("Tunnel").AddComponent<CullingVolume>();
+            tunnel.transform.position = new Vector3(0f, 0f, 100f);
+            tunnel.size = new Vector3(10f, 10f, 50f);
+            RendererVolumeBehaviour lights = new GameObject("TunnelLights").AddComponent<RendererVolumeBehaviour>();
+            lights.transform.SetParent(tunnel.transform);
+            lights.CulledRenderer = lights.gameObject.AddComponent<MeshRenderer>();
+            tunnel.volumeBehaviours.Add(lights);
+            Camera driving = new GameObject("Driving").AddComponent<Camera>();
+            driving.gameObject.AddComponent<CullingCamera>();
+            scene.Resolve<ICullingService>().InitializeInScene(null);
+
+            FrameLoop.RunFor(0.5f);
+            bool outside = lights.CulledRenderer.enabled;
+            driving.transform.position = new Vector3(0f, 1f, 90f);
+            FrameLoop.RunFor(0.5f);
+            bool inside = lights.CulledRenderer.enabled;
+            driving.transform.position = new Vector3(0f, 1f, 200f);
+            FrameLoop.RunFor(0.5f);
+
+            Assert.False(outside);
+            Assert.True(inside);
+            Assert.False(tunnel.Status.isInsideVolume);
+            Assert.False(lights.CulledRenderer.enabled);
+        }
+
+        // 48 special screens, driver targets
 
         /// <summary>
         /// The special screen service as SimulationSceneInstaller binds it, from its prefab (the service, its screen
