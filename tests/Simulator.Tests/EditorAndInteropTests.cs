@@ -102,6 +102,38 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void EditorReopensItsSavedExerciseAndASecondExerciseOfTheSameNameGetsItsOwnFolder()
+        {
+            DiContainer project = ProjectContainer();
+            TrainingManagerEditorGlobalService editor = Editor(project);
+            string first = SaveNew(editor, "EX3");
+            string second = SaveNew(editor, "EX4");
+
+            editor.LoadExerciseTemplate(Path.Combine(first, "EX3.tm"));
+
+            Assert.Equal(first + "_0", second);
+            Assert.Equal(first, editor.ExercisePath);
+            Assert.Equal("EX3", editor.Exercise.Id);
+            Assert.Equal("Park in bay 3", Assert.Single(editor.Exercise.TrainingManagerExercise.Goals).Text);
+            Assert.Equal("Yard drill", editor.GetLocution("title_ex").Text);
+            Assert.Equal(new[] { "EX3.loc" }, Directory.GetFiles(Path.Combine(first, "locutions")).Select(Path.GetFileName));
+        }
+
+        private static string SaveNew(TrainingManagerEditorGlobalService editor, string id)
+        {
+            editor.Id = id;
+            editor.CreateExerciseTemplate();
+            editor.Title = "title_ex";
+            editor.Description = "Park";
+            editor.AddOrModifyExerciseLocution("title_ex", "Yard drill");
+            editor.AddOrModifyExerciseLocution("goal_park", "Park in bay 3");
+            editor.AddExerciseGoal(new TMGoal { Alias = "goal_park", Repetitions = 1 });
+            editor.CreateExerciseFolders();
+            editor.SaveExerciseTemplate();
+            return editor.ExercisePath;
+        }
+
+        [Fact]
         public void ValidationGivesTheCodeOfTheFirstRuleTheExerciseBreaks()
         {
             TrainingManagerEditorGlobalService editor = Editor(ProjectContainer());
