@@ -190,7 +190,7 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulator FSM as FsmConfigurator creates it, with the context as the licence step leaves it (the station's
-        /// identity), put at each request's state by the test's own call. The Socrates server's stand-in never answers, so
+        /// identity), put at each request's state by the test's own call, and the login FSM sent its "Login". The Socrates server's stand-in never answers, so
         /// the interop service reports a timeout once Configuration_WebserviceTimeOut (30 s) has passed.
         /// </summary>
         [Fact]
@@ -199,24 +199,31 @@ namespace Simulator.Tests
             DiContainer project = ProjectContainer();
             project.Resolve<IInteropService>().GlobalInitialization();
             project.Resolve<IContextService>().CurrentSimulatorInfo = ScriptableObject.CreateInstance<SimulatorInfo>();
-            PlayMakerFSM fsm = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
+            PlayMakerFSM simulator = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
+            PlayMakerFSM login = project.Resolve<FsmFactory>().CreateAndInjectLoginFsm().GetComponent<PlayMakerFSM>();
             FrameLoop.Step();
-
             List<string> ends = new List<string>();
-            foreach (string request in new[] { "Initial Login", "Exercise Info", "Begin Exercise" })
+            void Request(PlayMakerFSM fsm, string state, Action send, string popupVariable)
             {
-                fsm.SetState(request);
+                send();
                 float sent = Time.time;
-                FrameLoop.RunUntil(() => fsm.ActiveStateName != request, 60 * 40);
-                string popup = ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject("InteropResult").Value).message;
-                ends.Add(request + " -> " + fsm.ActiveStateName + " after " + (Time.time - sent >= 30f ? "30 s" : "less") + ": " + popup.Substring(0, 15));
+                FrameLoop.RunUntil(() => fsm.ActiveStateName != state, 60 * 40);
+                string popup = ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject(popupVariable).Value).message;
+                ends.Add(state + " -> " + fsm.ActiveStateName + " after " + (Time.time - sent >= 30f ? "30 s" : "less") + ": " + popup.Substring(0, 15));
             }
+
+            foreach (string state in new[] { "Initial Login", "Exercise Info", "Begin Exercise" })
+            {
+                Request(simulator, state, () => simulator.SetState(state), "InteropResult");
+            }
+            Request(login, "Login", () => login.SendEvent("Login"), "LoginError");
 
             Assert.Equal(new[]
             {
                 "Initial Login -> Error after 30 s: Error [31.5115]",
                 "Exercise Info -> Error after 30 s: Error [31.5215]",
-                "Begin Exercise -> Error after 30 s: Error [31.5215]"
+                "Begin Exercise -> Error after 30 s: Error [31.5215]",
+                "Login -> Login Error after 30 s: Error [31.5115]"
             }, ends);
         }
 
