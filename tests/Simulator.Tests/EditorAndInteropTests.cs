@@ -102,12 +102,14 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void EditorReopensItsSavedExerciseAndASecondExerciseOfTheSameNameGetsItsOwnFolder()
+        public void EditorReopensItsSavedExerciseWithItsPictureAndASecondOfTheSameNameGetsItsOwnFolder()
         {
             DiContainer project = ProjectContainer();
             TrainingManagerEditorGlobalService editor = Editor(project);
-            string first = SaveNew(editor, "EX3");
-            string second = SaveNew(editor, "EX4");
+            string picture = Path.Combine(streamingAssets, "yard.png");
+            File.WriteAllBytes(picture, new byte[] { 1, 2, 3 });
+            string first = SaveNew(editor, "EX3", picture);
+            string second = SaveNew(editor, "EX4", null);
 
             editor.LoadExerciseTemplate(Path.Combine(first, "EX3.tm"));
 
@@ -117,9 +119,10 @@ namespace Simulator.Tests
             Assert.Equal("Park in bay 3", Assert.Single(editor.Exercise.TrainingManagerExercise.Goals).Text);
             Assert.Equal("Yard drill", editor.GetLocution("title_ex").Text);
             Assert.Equal(new[] { "EX3.loc" }, Directory.GetFiles(Path.Combine(first, "locutions")).Select(Path.GetFileName));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(editor.GetImagePath()));
         }
 
-        private static string SaveNew(TrainingManagerEditorGlobalService editor, string id)
+        private static string SaveNew(TrainingManagerEditorGlobalService editor, string id, string picture)
         {
             editor.Id = id;
             editor.CreateExerciseTemplate();
@@ -128,6 +131,10 @@ namespace Simulator.Tests
             editor.AddOrModifyExerciseLocution("title_ex", "Yard drill");
             editor.AddOrModifyExerciseLocution("goal_park", "Park in bay 3");
             editor.AddExerciseGoal(new TMGoal { Alias = "goal_park", Repetitions = 1 });
+            if (picture != null)
+            {
+                editor.CopyResource(picture, ResourceType.IMAGE, true);
+            }
             editor.CreateExerciseFolders();
             editor.SaveExerciseTemplate();
             return editor.ExercisePath;
