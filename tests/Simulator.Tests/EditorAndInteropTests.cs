@@ -77,18 +77,11 @@ namespace Simulator.Tests
         {
             DiContainer project = ProjectContainer();
             TrainingManagerEditorGlobalService editor = Editor(project);
-            editor.Id = "EX1";
-            editor.CreateExerciseTemplate();
-            editor.Title = "title_ex1";
-            editor.Description = "Park in the yard";
-            editor.AddOrModifyExerciseLocution("title_ex1", "Yard drill");
-            editor.AddOrModifyExerciseLocution("goal_park", "Park in bay 3");
-            editor.AddExerciseGoal(new TMGoal { Alias = "goal_park", Repetitions = 1 });
-            editor.TMSpawnPointsManager.AddOrModify("SpawnPoint", new Vector3(4f, 0f, 2f), Vector3.zero, Vector3.one, true);
-            editor.AddExerciseParam("SCENARIO", "Testland", false);
-
-            editor.CreateExerciseFolders();
-            editor.SaveExerciseTemplate();
+            SaveNew(editor, "EX1", e =>
+            {
+                e.TMSpawnPointsManager.AddOrModify("SpawnPoint", new Vector3(4f, 0f, 2f), Vector3.zero, Vector3.one, true);
+                e.AddExerciseParam("SCENARIO", "Testland", false);
+            });
 
             Assert.Equal(Path.Combine(TrainingManagerEditorGlobalService.SystemExercisePath(), "Yard drill"), editor.ExercisePath);
             Assert.True(File.Exists(editor.ExercisePath + ".zip"));
@@ -108,8 +101,8 @@ namespace Simulator.Tests
             TrainingManagerEditorGlobalService editor = Editor(project);
             string picture = Path.Combine(streamingAssets, "yard.png");
             File.WriteAllBytes(picture, new byte[] { 1, 2, 3 });
-            string first = SaveNew(editor, "EX3", picture);
-            string second = SaveNew(editor, "EX4", null);
+            string first = SaveNew(editor, "EX3", e => e.CopyResource(picture, ResourceType.IMAGE, true));
+            string second = SaveNew(editor, "EX4", e => { });
 
             editor.LoadExerciseTemplate(Path.Combine(first, "EX3.tm"));
 
@@ -122,7 +115,11 @@ namespace Simulator.Tests
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(editor.GetImagePath()));
         }
 
-        private static string SaveNew(TrainingManagerEditorGlobalService editor, string id, string picture)
+        /// <summary>
+        /// A new exercise as the editor's menus make it (an id, then the exercise, its title and description, texts and
+        /// a goal, what the test adds), its folders and its save.
+        /// </summary>
+        private static string SaveNew(TrainingManagerEditorGlobalService editor, string id, Action<TrainingManagerEditorGlobalService> more)
         {
             editor.Id = id;
             editor.CreateExerciseTemplate();
@@ -131,10 +128,7 @@ namespace Simulator.Tests
             editor.AddOrModifyExerciseLocution("title_ex", "Yard drill");
             editor.AddOrModifyExerciseLocution("goal_park", "Park in bay 3");
             editor.AddExerciseGoal(new TMGoal { Alias = "goal_park", Repetitions = 1 });
-            if (picture != null)
-            {
-                editor.CopyResource(picture, ResourceType.IMAGE, true);
-            }
+            more(editor);
             editor.CreateExerciseFolders();
             editor.SaveExerciseTemplate();
             return editor.ExercisePath;
@@ -165,6 +159,10 @@ namespace Simulator.Tests
             Assert.Equal(new[] { "SpawnPoint_0", "SpawnPoint_1" }, editor.Exercise.TrainingManagerExercise.SpawnPoints.Select(s => s.Name).OrderBy(n => n));
         }
 
+        /// <summary>
+        /// The editor scene service's command manager (it adds one to itself and runs each gizmo edit and deletion through
+        /// it as a command), with an item of the scene.
+        /// </summary>
         [Fact]
         public void UndoPutsTheItemBackAndANewEditDropsWhatWasUndone()
         {
@@ -197,8 +195,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulator FSM as FsmConfigurator creates it, with the context as the licence step leaves it (the station's
-        /// identity), put at each request's state by the test's own call, and the login FSM sent its "Login". The Socrates server's stand-in never answers, so
-        /// the interop service reports a timeout once Configuration_WebserviceTimeOut (30 s) has passed.
+        /// identity), put at each request's state by the test's own call, and the login FSM sent its "Login". The Socrates
+        /// server's stand-in never answers, so the interop service reports a timeout once Configuration_WebserviceTimeOut
+        /// (30 s) has passed.
         /// </summary>
         [Fact]
         public void RequestsTheServerNeverAnswersEndInTheErrorPopupAfterTheTimeout()
