@@ -151,7 +151,7 @@ namespace Zenject
         public ConcreteIdArgConditionCopyNonLazyBinder FromNewComponentOnNewGameObject()
         {
             var info = Info;
-            return From((c, t, ctx, args, done) => c.AddAndInject(ZenUnity.NewGameObject(info.GameObjectName ?? t.Name, c.ParentFor(info, ctx)), t, args, done), "newGameObject");
+            return From((c, t, ctx, args, done) => c.AddAndInject(c.ToContextScene(ZenUnity.NewGameObject(info.GameObjectName ?? t.Name, c.ParentFor(info, ctx))), t, args, done), "newGameObject");
         }
 
         public ConcreteIdArgConditionCopyNonLazyBinder FromNewComponentOn(GameObject gameObject) { return FromNewComponentOn(ctx => gameObject); }

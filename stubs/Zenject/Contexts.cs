@@ -282,7 +282,7 @@ namespace Zenject
             ParentContainersOverride = null;
             ExtraBindingsInstallMethod = ExtraBindingsLateInstallMethod = null;
 
-            _container = new DiContainer(parents) { DefaultParent = ParentNewObjectsUnderSceneContext ? transform : null };
+            _container = new DiContainer(parents) { DefaultParent = ParentNewObjectsUnderSceneContext ? transform : null, ContextTransform = transform };
             _container.Bind<SceneContext>().FromInstance(this);
             _container.Bind<RunnableContext>().FromInstance(this);
             _container.Bind<ZenjectSceneLoader>().AsSingle();
@@ -343,6 +343,7 @@ namespace Zenject
                 sub.InjectGameObject(go);
             }
             ZenUnity.Release(go, parentTransform);
+            parent.ToContextScene(go);
             return context != null ? context.Container : sub;
         }
     }

@@ -46,7 +46,7 @@ namespace Zenject
         {
             if (parentContainers == null) return;
             _parents.AddRange(parentContainers.Where(p => p != null));
-            if (_parents.Count > 0) DefaultParent = _parents[0].DefaultParent;
+            if (_parents.Count > 0) { DefaultParent = _parents[0].DefaultParent; ContextTransform = _parents[0].ContextTransform; }
             var copied = new HashSet<BindInfo>();
             foreach (var info in AncestorContainers.SelectMany(a => a._registrations).Select(r => r.Info).Where(i => i.CopyIntoSubContainers).ToList())
                 if (copied.Add(info.Origin ?? info)) Register(info.CloneForSubContainer(this));
@@ -61,6 +61,16 @@ namespace Zenject
 
         // Where prefabs and new game objects go when no parent is given (the project context keeps its objects under itself).
         public Transform DefaultParent { get; set; }
+
+        // The scene context's transform: an object made with no parent goes to that context's scene, not the active one.
+        internal Transform ContextTransform { get; set; }
+
+        internal GameObject ToContextScene(GameObject go)
+        {
+            if (go.transform.parent == null && ContextTransform != null && ContextTransform.gameObject.scene.isLoaded)
+                UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(go, ContextTransform.gameObject.scene);
+            return go;
+        }
 
         public bool IsValidating { get { return false; } }
 
@@ -450,7 +460,7 @@ namespace Zenject
         {
             if (typeof(Component).IsAssignableFrom(concrete))
             {
-                var go = ZenUnity.NewGameObject(info != null && info.GameObjectName != null ? info.GameObjectName : concrete.Name, ParentFor(info, ctx));
+                var go = ToContextScene(ZenUnity.NewGameObject(info != null && info.GameObjectName != null ? info.GameObjectName : concrete.Name, ParentFor(info, ctx)));
                 return AddAndInject(go, concrete, args, onCreated);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(concrete))
@@ -504,7 +514,7 @@ namespace Zenject
             {
                 Transform group;
                 if (!_groups.TryGetValue(info.GroupName, out group) || group == null)
-                    _groups[info.GroupName] = group = ZenUnity.NewGameObject(info.GroupName, DefaultParent).transform;
+                    _groups[info.GroupName] = group = ToContextScene(ZenUnity.NewGameObject(info.GroupName, DefaultParent)).transform;
                 return group;
             }
             return DefaultParent;
@@ -521,7 +531,7 @@ namespace Zenject
             if (onCloned != null) onCloned(go);
             InjectGameObjectInternal(go, target, args, null);
             ZenUnity.Release(go, parent);
-            return go;
+            return ToContextScene(go);
         }
 
         internal static GameObject LoadPrefab(string resourcePath)
@@ -554,7 +564,7 @@ namespace Zenject
 
         public T InstantiateComponentOnNewGameObject<T>(string gameObjectName = null, IEnumerable<object> extraArgs = null) where T : Component
         {
-            return (T)AddAndInject(ZenUnity.NewGameObject(gameObjectName ?? typeof(T).Name, DefaultParent), typeof(T), InjectUtil.CreateArgList(extraArgs), null);
+            return (T)AddAndInject(ToContextScene(ZenUnity.NewGameObject(gameObjectName ?? typeof(T).Name, DefaultParent)), typeof(T), InjectUtil.CreateArgList(extraArgs), null);
         }
 
         public GameObject InstantiatePrefab(UnityEngine.Object prefab) { return InstantiatePrefab(prefab, DefaultParent); }
