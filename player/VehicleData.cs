@@ -59,6 +59,7 @@ namespace Player
                 motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
                 NetworkPrefabs = new List<GameObject> { Networked(motor.rootPrefab.prefab), Networked(motor.model3DPrefab.prefab) };
                 motor.fuelTankPrefab = Piece("FuelTank", "VehicleDynamics.FuelTank");
+                FuelTank(motor.fuelTankPrefab.prefab);
                 motor.perceptionPrefab = Piece("Perception", "Perception.VehiclePerceptionController", "Perception.ConsciousnessController");
                 motor.cameraPivotPrefab = Piece("CameraPivot", "CameraPivotDescritor");
                 motor.windshieldPrefab = Piece("Windshield", "TellaDor.Vehicles.WindshieldManager");
@@ -80,6 +81,23 @@ namespace Player
             ((Behaviour)SceneBuilder.Of(root, "TellaDor.Vehicles.ConfigurableUserVehicle")).enabled = false;
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Sensor.SensorController"), "rotation"), "maxAngles", new Vector3(30f, 180f, 30f));
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Breakdown.MotorVehicleBreakdownController"), "fifthWheelBroken"), "enabled", false);
+        }
+
+        /// <summary>
+        /// The fuel tank's inspector values: a full 400 l tank of diesel (its density in kg/l, its stoichiometric air-fuel
+        /// ratio, its kg of CO2 a litre), its reserve at a tenth.
+        /// </summary>
+        private static void FuelTank(GameObject tank)
+        {
+            VehicleDynamics.Fuel diesel = ScriptableObject.CreateInstance<VehicleDynamics.Fuel>();
+            SceneBuilder.Set(diesel, "density", 0.832f);
+            SceneBuilder.Set(diesel, "airFuelRatio", 14.5f);
+            SceneBuilder.Set(diesel, "co2", 2.68f);
+            Component component = SceneBuilder.Of(tank, "VehicleDynamics.FuelTank");
+            SceneBuilder.Set(component, "fuel", diesel);
+            SceneBuilder.Set(component, "capacity", 400f);
+            SceneBuilder.Set(component, "quantity", 400f);
+            SceneBuilder.Set(component, "reserveRate", 0.1f);
         }
 
         /// <summary>
