@@ -172,6 +172,7 @@ namespace VehiclePhysics
             output[VehicleData.GearboxGear] = gearbox.gearInput;
             output[VehicleData.GearboxMode] = gearbox.modeInput;
         }
+
         public virtual int GetAxleCount() => wheels.Length / 2;
         public virtual int GetWheelsInAxle(int axle) => axle >= 0 && axle < GetAxleCount() ? 2 : 0;
         public virtual int GetWheelIndex(int axle, WheelPos position = WheelPos.Default)

@@ -422,6 +422,11 @@ namespace Simulator.Tests
             Assert.Empty(breakdowns.GetBrokendowns());
             Assert.Equal(radius, physics.GetWheelRadius(0));
 
+            // The truck's gearbox is automatic: it has no clutch to break.
+            breakdowns.Break(Id.ClutchBroken);
+            Assert.Empty(breakdowns.GetBrokendowns());
+            Assert.False(truck.Dynamics.GetInteriorComponent<IGearbox>().IsBlocked);
+
             Assert.DoesNotContain(Id.FifthWheelBroken, breakdowns.GetAllIdVehicleBreakdowns());
             Assert.Throws<KeyNotFoundException>(() => breakdowns.Break(Id.FifthWheelBroken));
         }
