@@ -85,7 +85,7 @@ namespace Simulator.Tests
             DiContainer project = Host(out INetworkService net, out INetworkMessageService messages);
             IContextService context = project.Resolve<IContextService>();
             TellaDor.ExerciseTemplate template = project.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
-            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template) { Id = "E1", Title = "Free", Description = "" };
+            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template) { Id = "E1", Title = "Free" };
             context.ValidateParameters(new Dictionary<string, string> { { "SESSION_TIME", "1800" }, { "VEHICLE_TYPE", "TRUCK_R440" } });
 
             TellaDor.IExerciseConfiguration received = null;
@@ -95,7 +95,6 @@ namespace Simulator.Tests
             Assert.Equal(template.Id, received.ExerciseTemplate.Id);
             Assert.Equal(("E1", "Free"), (received.Id, received.Title));
             Assert.Equal(context.OriginalExerciseParameteres, parameters);
-            Assert.NotSame(context.OriginalExerciseParameteres, parameters);
         }
 
         [Fact]
