@@ -165,6 +165,30 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void SimulatorHearsTheInstructorOnItsUdpPortAndAnswersOnTheInstructorsPort()
+        {
+            SimNetworkManager net = (SimNetworkManager)ProjectContainer().Resolve<INetworkService>();
+            net.GlobalInitialization();
+            List<(string, string)> heard = new List<(string, string)>();
+            net.OnUdpMessageReceived += (message, ip) => { lock (heard) heard.Add((message, ip)); };
+
+            // The instructor station's socket: it listens on its own port and writes to the simulator's.
+            using (System.Net.Sockets.UdpClient instructor = new System.Net.Sockets.UdpClient(7779))
+            {
+                instructor.Client.ReceiveTimeout = 5000;
+                byte[] ask = System.Text.Encoding.ASCII.GetBytes("10.0.0.9;SCENARIO");
+                instructor.Send(ask, ask.Length, "127.0.0.1", 7778);
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (heard) return heard.Count > 0; }, 5000));
+                Assert.Equal(("SCENARIO", "10.0.0.9"), heard[0]);
+
+                net.SendUdpMessage("TESTLAND", "127.0.0.1");
+                System.Net.IPEndPoint from = null;
+                string answer = System.Text.Encoding.ASCII.GetString(instructor.Receive(ref from));
+                Assert.Equal(NetUtils.GetLocalIPAddress() + ";TESTLAND", answer);
+            }
+        }
+
+        [Fact]
         public void AnInstructorListsTheSessionTheSimulatorAnnouncesAndDropsItWhenTheAnnouncementsStop()
         {
             DiContainer project = ProjectContainer();
