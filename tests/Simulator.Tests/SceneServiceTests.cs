@@ -362,7 +362,36 @@ namespace Simulator.Tests
             Assert.True(far.GetComponent<Renderer>().enabled);
             Assert.Equal(0, manager.Queue.Count);
         }
-            // 48 special screens, driver targets
+            [Fact]
+        public void TunnelShowsItsInsideOnlyWhileACullingCameraIsInIt()
+        {
+            DiContainer scene = CullingScene(out CullingManager manager);
+            CullingVolume tunnel = new GameObject("Tunnel").AddComponent<CullingVolume>();
+            tunnel.transform.position = new Vector3(0f, 0f, 100f);
+            tunnel.size = new Vector3(10f, 10f, 50f);
+            RendererVolumeBehaviour lights = new GameObject("TunnelLights").AddComponent<RendererVolumeBehaviour>();
+            lights.transform.SetParent(tunnel.transform);
+            lights.CulledRenderer = lights.gameObject.AddComponent<MeshRenderer>();
+            tunnel.volumeBehaviours.Add(lights);
+            Camera driving = new GameObject("Driving").AddComponent<Camera>();
+            driving.gameObject.AddComponent<CullingCamera>();
+            scene.Resolve<ICullingService>().InitializeInScene(null);
+
+            FrameLoop.RunFor(0.5f);
+            bool outside = lights.CulledRenderer.enabled;
+            driving.transform.position = new Vector3(0f, 1f, 90f);
+            FrameLoop.RunFor(0.5f);
+            bool inside = lights.CulledRenderer.enabled;
+            driving.transform.position = new Vector3(0f, 1f, 200f);
+            FrameLoop.RunFor(0.5f);
+
+            Assert.False(outside);
+            Assert.True(inside);
+            Assert.False(tunnel.Status.isInsideVolume);
+            Assert.False(lights.CulledRenderer.enabled);
+        }
+
+        // 48 special screens, driver targets
 
         /// <summary>
         /// The special screen service as SimulationSceneInstaller binds it, from its prefab (the service, its screen
@@ -693,6 +722,165 @@ namespace Simulator.Tests
             Assert.Equal(new[] { false, true, true }, requested);
             Assert.False(stops.AnyRequest());
             stops.Finish();
+        }
+            // 37 scene audio
+
+        /// <summary>
+        /// A scene container under the project one with the data bus (DataBusInstaller and its bus prefab), the scene's
+        /// infractions and the scene audio service as VehicleAdditionalComponentsInstaller binds it, from its prefab with
+        /// the seat belt alarm (its manager and audio source) under it.
+        /// </summary>
+        private static DiContainer AudioScene(out InfractionsOfTheScene infractions)
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            DataBusInstaller bus = new GameObject("SceneContext").AddComponent<DataBusInstaller>();
+            bus.dataBusService = Player.SceneBuilder.Prefab("DataBusService", "LiveDataBusService");
+            scene.Inject(bus);
+            bus.InstallBindings();
+            infractions = new InfractionsOfTheScene();
+            scene.BindInterfacesTo<InfractionsOfTheScene>().FromInstance(infractions);
+            GameObject sceneAudio = Resources.BuildPrefab(() =>
+            {
+                GameObject audio = new GameObject("SceneAudio");
+                audio.AddComponent<TellaDor.Services.Audio.SceneAudioService>();
+                SeatBelt(audio.transform);
+                return audio;
+            });
+            scene.BindInterfacesTo<TellaDor.Services.Audio.SceneAudioService>().FromComponentInNewPrefab(sceneAudio).AsSingle();
+            return scene;
+        }
+
+        private static TellaDor.Services.Audio.Managers.SeatBeltAudioManager SeatBelt(Transform parent)
+        {
+            GameObject alarm = new GameObject("SeatBeltAlarm");
+            alarm.transform.SetParent(parent);
+            TellaDor.Services.Audio.Managers.SeatBeltAudioManager manager = alarm.AddComponent<TellaDor.Services.Audio.Managers.SeatBeltAudioManager>();
+            manager.seatBeltAudio = alarm.AddComponent<AudioSource>();
+            return manager;
+        }
+
+        [Fact]
+        public void SeatBeltAlarmSoundsOnTheBeltInfractionUntilTheBeltIsFastenedOrTheKeyTurnedOff()
+        {
+            DiContainer scene = AudioScene(out InfractionsOfTheScene infractions);
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            bus.InitializeInScene(null);
+            infractions.InitializeInScene(null);
+            TellaDor.Services.Audio.ISceneAudioService audio = scene.Resolve<TellaDor.Services.Audio.ISceneAudioService>();
+            AudioSource alarm = ((Component)audio).GetComponentInChildren<AudioSource>();
+
+            audio.InitializeInScene(null);
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.Stalled);
+            bool onAnotherInfraction = alarm.isPlaying;
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            bool onTheBelt = alarm.isPlaying;
+            bus.Write(DataBusKey.Belt, true);
+            bool fastened = alarm.isPlaying;
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            bus.Write(DataBusKey.IgnitionKey, -1);
+
+            Assert.True(audio.IsServiceReady);
+            Assert.False(onAnotherInfraction);
+            Assert.True(onTheBelt);
+            Assert.False(fastened);
+            Assert.False(alarm.isPlaying);
+        }
+
+        [Fact]
+        public void AudioManagerAddedAfterTheSceneStartedOrWhoseServicesGetReadyLaterStillReacts()
+        {
+            DiContainer scene = AudioScene(out InfractionsOfTheScene infractions);
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            TellaDor.Services.Audio.ISceneAudioService audio = scene.Resolve<TellaDor.Services.Audio.ISceneAudioService>();
+            audio.InitializeInScene(null);
+            TellaDor.Services.Audio.Managers.SeatBeltAudioManager late = SeatBelt(new GameObject("Cabin").transform);
+            scene.InjectGameObject(late.gameObject);
+
+            bus.InitializeInScene(null);
+            infractions.InitializeInScene(null);
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            bool lateSounds = late.seatBeltAudio.isPlaying;
+            bus.Write(DataBusKey.Belt, true);
+
+            Assert.True(lateSounds);
+            Assert.False(late.seatBeltAudio.isPlaying);
+            Assert.False(((Component)audio).GetComponentInChildren<AudioSource>().isPlaying);
+        }
+            // 53 the PlayMaker action library
+
+        [Fact]
+        public void FsmOfTheProjectsActionsReadsTheContextAndBranchesOnTheStudent()
+        {
+            DiContainer project = ProjectContainer();
+            IContextService context = project.Resolve<IContextService>();
+            context.CurrentStudent.ID = "-3";
+            DiContainer scene = project.CreateSubContainer();
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            Player.FsmBuilder b = new Player.FsmBuilder("ExerciseChecks", "Checks");
+            HutongGames.PlayMaker.FsmFloat speed = b.Var<HutongGames.PlayMaker.FsmFloat>("speed");
+            speed.Value = 42f;
+            b.State("Read",
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.GetConfigurationValueAction", "configurationKey", "Product_Root", "storeConfigurationValueIn", b.Var<HutongGames.PlayMaker.FsmString>("root")),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetContextStringVariableAction", "variableName", "Plate", "variableValue", "1234-ABC"),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.GetSpeed", "speedInKmPerHour", speed),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.CheckStudentIdAction", "NewStudentEvent", "NEW", "RegisteredStudentEvent", "REGISTERED", "GuestStudentEvent", "GUEST"))
+                .State("Guest",
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.GetContextStringVariableAction", "variableName", "Plate", "variableValue", b.Var<HutongGames.PlayMaker.FsmString>("plate")))
+                .State("Registered")
+                .State("New");
+            b.On("Read", "GUEST", "Guest").On("Read", "REGISTERED", "Registered").On("Read", "NEW", "New");
+            GameObject fsm = b.Start("Read");
+            scene.InjectGameObject(fsm);
+            fsm.GetComponent<FsmInjector>().InjectFsmActions();
+
+            FrameLoop.Run(2);
+
+            Assert.Equal("Guest", fsm.GetComponent<PlayMakerFSM>().ActiveStateName);
+            Assert.Equal("SIM", b.Var<HutongGames.PlayMaker.FsmString>("root").Value);
+            Assert.Equal("1234-ABC", b.Var<HutongGames.PlayMaker.FsmString>("plate").Value);
+            Assert.Equal("1234-ABC", context.GetVariableValue<string>("Plate"));
+            Assert.Equal(0f, speed.Value);
+        }
+            // 43 frame rate
+
+        [Fact]
+        public void FrameRateServiceMeasuresTheFramesASecondAndTakesTheMirrorCamerasOver()
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            GameObject prefab = Resources.BuildPrefab(() =>
+            {
+                GameObject service = new GameObject("FrameRateService");
+                TellaDor.Services.FrameRateService.FrameRateService frameRate = service.AddComponent<TellaDor.Services.FrameRateService.FrameRateService>();
+                frameRate.FrameRateSetting = ScriptableObject.CreateInstance<TellaDor.Services.FrameRateService.FrameRateSetting>();
+                frameRate.FpsCounter = service.AddComponent<TellaDor.Services.FrameRateService.FPSCounter>();
+                return service;
+            });
+            scene.BindInterfacesTo<TellaDor.Services.FrameRateService.FrameRateService>().FromComponentInNewPrefab(prefab).AsSingle();
+            scene.Bind<IAWSCameraService>().FromInstance(new GameObject("AWSCameraService").AddComponent<AWSCameraService>());
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.BindInterfacesTo<TellaDor.Services.EnvironmentService.DebugEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            IFrameRateService frameRates = scene.Resolve<IFrameRateService>();
+            Camera mirror = new GameObject("RearviewMirror").AddComponent<Camera>();
+            float step = FrameLoop.DeltaTime;
+            try
+            {
+                frameRates.InitializeInScene(null);
+                frameRates.SubscribeCamera(mirror, TellaDor.Services.FrameRateService.Priority.MID_LOW, null);
+                FrameLoop.RunFor(1.01f);
+                int atSixty = frameRates.CurrentFps;
+                FrameLoop.DeltaTime = 1f / 20f;
+                FrameLoop.RunFor(1.01f);
+
+                Assert.True(frameRates.IsServiceReady);
+                Assert.InRange(atSixty, 58, 62);
+                Assert.InRange(frameRates.CurrentFps, 18, 22);
+                Assert.False(mirror.enabled);
+                Assert.Throws<ArgumentOutOfRangeException>(() => { frameRates.SubscribeCamera(mirror, (TellaDor.Services.FrameRateService.Priority)7, null); });
+            }
+            finally
+            {
+                FrameLoop.DeltaTime = step;
+            }
         }
     }
 }
