@@ -84,12 +84,14 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// SimulationScene's context with the installers of the scene file that these jobs need, filled as the player fills
-        /// them, and the simulation installer's part for them (the orchestrator with its exercise configuration and services
-        /// plugins, the service helper, the exercise time): the orchestrator brings up the given services in order.
+        /// SimulationScene's context as the player builds it (the scene file's installers, filled), with the given infractions
+        /// prefab and, in place of its simulation installer, that installer's part for these jobs (the orchestrator with its
+        /// exercise configuration and services plugins, the service helper, the spawner, the exercise time, the event log and
+        /// the driver target): the orchestrator brings up the given services in order.
         /// </summary>
-        internal static SceneContext Scene(Infractions infractionsPrefab, Action<DiContainer> extraBindings, params Type[] order)
+        internal static SceneContext Scene(Infractions infractionsPrefab, Action<DiContainer, SimulationSceneInstaller> extraBindings, params Type[] order)
         {
+            // The orchestrator's FSM (the load screen, the exercise and the results flow) is left out: an empty one in its place.
             return Scene(infractionsPrefab, extraBindings, () => new GameObject("OrchestratorFsm").AddComponent<FsmInjector>().gameObject, order);
         }
 
@@ -97,30 +99,23 @@ namespace Simulator.Tests
         /// The scene, with the orchestrator's FSM given (in place of the player's, whose load, results and interop states
         /// need the whole scene and its servers).
         /// </summary>
-        internal static SceneContext Scene(Infractions infractionsPrefab, Action<DiContainer> extraBindings, Func<GameObject> orchestratorFsm, params Type[] order)
+        internal static SceneContext Scene(Infractions infractionsPrefab, Action<DiContainer, SimulationSceneInstaller> extraBindings, Func<GameObject> orchestratorFsm, params Type[] order)
         {
-            GameObject context = new GameObject("SceneContext");
-            context.SetActive(false);
-            SceneContext sceneContext = context.AddComponent<SceneContext>();
+            // SimulationScene as the player builds it; its SimulationSceneInstaller (which also brings up the network session
+            // and its UDP listener) is replaced by the parts of it that these jobs use.
+            typeof(Player.Scenes).GetMethod("BuildSimulationScene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { default(UnityEngine.SceneManagement.Scene) });
+            SceneContext sceneContext = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(c => !c.HasInstalled);
             sceneContext.autoRun = false;
-            sceneContext.Installers.AddRange(Player.SceneBuilder.Components<MonoInstaller>(context,
-                "VehicleInstaller", "DataBusInstaller", "TellaDor.Services.InfractionInstaller", "Assets.platform.installers.SceneryServiceInstaller",
-                "StatisticInstaller"));
-            Player.SceneBuilder.Set(Player.SceneBuilder.Of(context, "Assets.platform.installers.SceneryServiceInstaller"), "ScenesData", Player.SceneryData.Setting());
-            Component vehicle = Player.SceneBuilder.Of(context, "VehicleInstaller");
-            object vehicleSettings = Activator.CreateInstance(vehicle.GetType().GetNestedType("Settings"));
-            Player.SceneBuilder.Set(vehicleSettings, "userVehicleManagerPrefab", Player.SceneBuilder.Prefab("UserVehicleManager", "VehicleDynamics.VehicleService"));
-            Player.SceneBuilder.Set(vehicle, "vehicleSettings", vehicleSettings);
-            Player.SceneBuilder.Fill(Player.SceneBuilder.Of(context, "DataBusInstaller"), "dataBusService", "LiveDataBusService");
-            Player.SceneBuilder.Fill(Player.SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.infractionServicePrefab", "TellaDor.Services.Infractions");
-            Player.SceneBuilder.Set(((TellaDor.Services.InfractionInstaller)Player.SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller")).settings, "infractionServicePrefab", infractionsPrefab);
-            Player.SceneBuilder.Fill(Player.SceneBuilder.Of(context, "StatisticInstaller"), "StatisticServicePrefab", "StatisticsService");
-
+            SimulationSceneInstaller simulation = sceneContext.GetComponent<SimulationSceneInstaller>();
+            sceneContext.Installers.Remove(simulation);
+            TellaDor.Services.InfractionInstaller infractions = sceneContext.GetComponent<TellaDor.Services.InfractionInstaller>();
+            infractions.settings.infractionServicePrefab = infractionsPrefab;
             Resources.Register("OrchestratorFsm", orchestratorFsm);
-            SceneContext.ExtraBindingsLateInstallMethod = container =>
+            SceneContext.ExtraBindingsInstallMethod = container =>
             {
                 container.Bind<ServiceHelper>().AsSingle();
-                container.BindInterfacesTo<GameObjectCreationService>().FromComponentInNewPrefab(Player.SceneBuilder.Prefab("GameObjectCreationService", "TellaDor.Services.GameObjectCreationService")).AsSingle();
+                container.BindInterfacesTo<GameObjectCreationService>().FromComponentInNewPrefab(simulation.spawnService).AsSingle();
                 container.DeclareSignal<TellaDor.Signals.SpawnRequestedSignalByTransform>();
                 container.DeclareSignal<TellaDor.Signals.SpawnRequestedSignalByVectorQuaternion>();
                 container.BindInterfacesTo<SimExerciseConfigurationPlugin>().AsSingle();
@@ -130,10 +125,11 @@ namespace Simulator.Tests
                     .WithId("pluginConfiguration").WhenInjectedInto<OrchestratorFromList>();
                 // In the scene the network session manager (non-lazy) brings the orchestrator up as the context resolves.
                 container.BindInterfacesTo<OrchestratorFromList>().FromComponentInNewPrefabResource("Orchestrator").AsSingle().NonLazy();
-                container.Bind<ExerciseTimeManager>().FromNewComponentOnNewGameObject().AsSingle();
-                extraBindings?.Invoke(container);
+                container.Bind<ExerciseTimeManager>().FromComponentInNewPrefab(simulation.ExerciseTimeManager).AsSingle();
+                container.Bind<TellaDor.EventLog.EventHistoryLogger>().FromComponentInNewPrefab(simulation.eventHistoryLog).AsSingle();
+                container.BindInterfacesTo<DriverTargetService>().AsSingle();
+                extraBindings?.Invoke(container, simulation);
             };
-            context.SetActive(true);
             sceneContext.Run();
             return sceneContext;
         }
@@ -199,9 +195,11 @@ namespace Simulator.Tests
             // compressed replay is unpacked to be read.
             System.IO.Directory.CreateDirectory("Temp");
             Environment.SetEnvironmentVariable("Temp", System.IO.Path.GetFullPath("Temp"));
+            // No vehicle is spawned here, so the record service's services object (whose recorders record the vehicle's
+            // graphics, the environment and the infractions) holds none.
             GameObject recorder = Player.SceneBuilder.Prefab("RecordService", "TellaDor.Services.Replay.RecordService");
-            Player.SceneBuilder.Set(recorder.GetComponent<TellaDor.Services.Replay.RecordService>(), "serviceRecorder", Player.SceneBuilder.Prefab("ServiceRecorder"));
-            SceneContext scene = Scene(InfractionsPrefab(), container =>
+            Player.SceneBuilder.Set(recorder.GetComponent<TellaDor.Services.Replay.RecordService>(), "serviceRecorder", Player.SceneBuilder.Prefab("ServicesRecorder"));
+            SceneContext scene = Scene(InfractionsPrefab(), (container, simulation) =>
             {
                 container.BindInterfacesTo<NetInitializeSecondStepPlugin>().AsSingle();
                 container.BindInterfacesTo<TellaDor.Services.Replay.RecordService>().FromComponentInNewPrefab(recorder).AsSingle();
@@ -213,7 +211,7 @@ namespace Simulator.Tests
             int lastFrame = record.CurrentIndex;
             bool finalized = false;
             orchestrator.InvokeFinalizeInScene(() => finalized = true);
-            FrameLoop.RunUntil(() => finalized, 600);
+            Assert.True(FrameLoop.RunUntil(() => finalized, 600));
 
             TellaDor.Services.Replay.ReplayFileManager replay = project.Resolve<TellaDor.Services.Replay.ReplayFileManager>();
             Assert.False(System.IO.File.Exists("Temp/replay_outcome.smkr"));
@@ -317,11 +315,7 @@ namespace Simulator.Tests
             context.ExerciseInfractions = new[] { new InfractionData { ID = "001", Points = "15" } };
             context.ExercisePoints = new ExercisePoints { SecurityPoints = "100", EfficiencyPoints = "50" };
             SceneContext scene = Scene(InfractionsPrefab(("TellaDor.Services.Infraction.NoLightsWhileEngineOnInfraction", InfractionId.WrongGearShift, Category.Security)),
-                container =>
-                {
-                    container.Bind<TellaDor.EventLog.EventHistoryLogger>().FromComponentInNewPrefab(Player.SceneBuilder.Prefab("EventHistoryLogger", "TellaDor.EventLog.EventHistoryLogger")).AsSingle();
-                    container.BindInterfacesTo<DriverTargetService>().AsSingle();
-                }, EndOfExerciseFsm, typeof(IDataBusService), typeof(IInfractionService), typeof(IDriverTargetService));
+                null, EndOfExerciseFsm, typeof(IDataBusService), typeof(IInfractionService), typeof(IDriverTargetService));
             IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
             IDataBusService bus = scene.Container.Resolve<IDataBusService>();
