@@ -108,5 +108,49 @@ namespace Simulator.Tests
             Assert.Equal(new Vector3(5f, 0f, 5f), placed);
             Assert.False(replayed.activeSelf);
         }
+
+        /// <summary>
+        /// A replay file as an older recorder left it: the version, then straight the exercise (no session header).
+        /// </summary>
+        private static void WriteReplayWithoutSessionHeader(string path)
+        {
+            using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(System.IO.File.Create(path), System.Text.Encoding.ASCII))
+            {
+                writer.Write((int)ReplayVersion.v0);
+                foreach (string value in new[] { "FREE_PRACTICE", "7", "Free practice", "" })
+                {
+                    writer.Write(value);
+                }
+                writer.Write((short)2);
+                foreach (string value in new[] { "VEHICLE_TYPE", "TRUCK_R440", "SCENARIO", "Testland" })
+                {
+                    writer.Write(value);
+                }
+            }
+        }
+
+        [Fact]
+        public void ReplayFileWithoutSessionHeaderStillGivesItsExerciseAndADamagedOneIsRefused()
+        {
+            ReplayFileManager file = ExerciseOutcomeTests.ProjectContainer().Resolve<ReplayFileManager>();
+            System.IO.Directory.CreateDirectory("Temp");
+            Environment.SetEnvironmentVariable("Temp", System.IO.Path.GetFullPath("Temp"));
+            WriteReplayWithoutSessionHeader("Temp/older.smkr");
+            System.IO.File.WriteAllBytes("Temp/damaged.smkr", BitConverter.GetBytes((int)ReplayVersion.v0));
+            System.IO.File.WriteAllText("Temp/unpacked.smkrz", "not a packed replay");
+
+            bool older = file.ReadTopFileInformationAndClose("Temp/older.smkr", out ReplayTopInformation top);
+            bool damaged = file.ReadHeaderAndClose("Temp/damaged.smkr", out SessionInfo damagedHeader);
+            bool unpacked = file.ReadHeaderAndClose("Temp/unpacked.smkrz", out SessionInfo unpackedHeader);
+
+            Assert.True(older);
+            Assert.Equal(SessionInfo.EmptyValue, top.header.StudentName);
+            Assert.Equal(("FREE_PRACTICE", "7", "Free practice"), (top.exercise.exerciseConfiguration.ExerciseTemplate.Id, top.exercise.exerciseConfiguration.Id, top.exercise.exerciseConfiguration.Title));
+            Assert.Equal("Testland", top.exercise.ExerciseParams["SCENARIO"]);
+            Assert.False(damaged);
+            Assert.Equal(SessionInfo.EmptyValue, damagedHeader.Scenery);
+            Assert.False(unpacked);
+            Assert.Equal(SessionInfo.EmptyValue, unpackedHeader.Vehicle);
+        }
     }
 }
