@@ -77,18 +77,11 @@ namespace Simulator.Tests
         {
             DiContainer project = ProjectContainer();
             TrainingManagerEditorGlobalService editor = Editor(project);
-            editor.Id = "EX1";
-            editor.CreateExerciseTemplate();
-            editor.Title = "title_ex1";
-            editor.Description = "Park in the yard";
-            editor.AddOrModifyExerciseLocution("title_ex1", "Yard drill");
-            editor.AddOrModifyExerciseLocution("goal_park", "Park in bay 3");
-            editor.AddExerciseGoal(new TMGoal { Alias = "goal_park", Repetitions = 1 });
-            editor.TMSpawnPointsManager.AddOrModify("SpawnPoint", new Vector3(4f, 0f, 2f), Vector3.zero, Vector3.one, true);
-            editor.AddExerciseParam("SCENARIO", "Testland", false);
-
-            editor.CreateExerciseFolders();
-            editor.SaveExerciseTemplate();
+            SaveNew(editor, "EX1", e =>
+            {
+                e.TMSpawnPointsManager.AddOrModify("SpawnPoint", new Vector3(4f, 0f, 2f), Vector3.zero, Vector3.one, true);
+                e.AddExerciseParam("SCENARIO", "Testland", false);
+            });
 
             Assert.Equal(Path.Combine(TrainingManagerEditorGlobalService.SystemExercisePath(), "Yard drill"), editor.ExercisePath);
             Assert.True(File.Exists(editor.ExercisePath + ".zip"));
@@ -99,6 +92,46 @@ namespace Simulator.Tests
             Assert.Equal("goal_park", Assert.Single(project.Resolve<ITrainingManagerGlobalService>().GetObjectives()).Alias);
             Assert.Equal(new Vector3(4f, 0f, 2f), Assert.Single(loaded.TrainingManagerExercise.SpawnPoints).Position);
             Assert.Equal("Park in bay 3", project.Resolve<ILocalizationService>().GetFromExercise("goal_park"));
+        }
+
+        [Fact]
+        public void EditorReopensItsSavedExerciseWithItsPictureAndASecondOfTheSameNameGetsItsOwnFolder()
+        {
+            DiContainer project = ProjectContainer();
+            TrainingManagerEditorGlobalService editor = Editor(project);
+            string picture = Path.Combine(streamingAssets, "yard.png");
+            File.WriteAllBytes(picture, new byte[] { 1, 2, 3 });
+            string first = SaveNew(editor, "EX3", e => e.CopyResource(picture, ResourceType.IMAGE, true));
+            string second = SaveNew(editor, "EX4", e => { });
+
+            editor.LoadExerciseTemplate(Path.Combine(first, "EX3.tm"));
+
+            Assert.Equal(first + "_0", second);
+            Assert.Equal(first, editor.ExercisePath);
+            Assert.Equal("EX3", editor.Exercise.Id);
+            Assert.Equal("Park in bay 3", Assert.Single(editor.Exercise.TrainingManagerExercise.Goals).Text);
+            Assert.Equal("Yard drill", editor.GetLocution("title_ex").Text);
+            Assert.Equal(new[] { "EX3.loc" }, Directory.GetFiles(Path.Combine(first, "locutions")).Select(Path.GetFileName));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(editor.GetImagePath()));
+        }
+
+        /// <summary>
+        /// A new exercise as the editor's menus make it (an id, then the exercise, its title and description, texts and
+        /// a goal, what the test adds), its folders and its save.
+        /// </summary>
+        private static string SaveNew(TrainingManagerEditorGlobalService editor, string id, Action<TrainingManagerEditorGlobalService> more)
+        {
+            editor.Id = id;
+            editor.CreateExerciseTemplate();
+            editor.Title = "title_ex";
+            editor.Description = "Park";
+            editor.AddOrModifyExerciseLocution("title_ex", "Yard drill");
+            editor.AddOrModifyExerciseLocution("goal_park", "Park in bay 3");
+            editor.AddExerciseGoal(new TMGoal { Alias = "goal_park", Repetitions = 1 });
+            more(editor);
+            editor.CreateExerciseFolders();
+            editor.SaveExerciseTemplate();
+            return editor.ExercisePath;
         }
 
         [Fact]
@@ -126,6 +159,10 @@ namespace Simulator.Tests
             Assert.Equal(new[] { "SpawnPoint_0", "SpawnPoint_1" }, editor.Exercise.TrainingManagerExercise.SpawnPoints.Select(s => s.Name).OrderBy(n => n));
         }
 
+        /// <summary>
+        /// The editor scene service's command manager (it adds one to itself and runs each gizmo edit and deletion through
+        /// it as a command), with an item of the scene.
+        /// </summary>
         [Fact]
         public void UndoPutsTheItemBackAndANewEditDropsWhatWasUndone()
         {
@@ -158,8 +195,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulator FSM as FsmConfigurator creates it, with the context as the licence step leaves it (the station's
-        /// identity), put at each request's state by the test's own call. The Socrates server's stand-in never answers, so
-        /// the interop service reports a timeout once Configuration_WebserviceTimeOut (30 s) has passed.
+        /// identity), put at each request's state by the test's own call, and the login FSM sent its "Login". The Socrates
+        /// server's stand-in never answers, so the interop service reports a timeout once Configuration_WebserviceTimeOut
+        /// (30 s) has passed.
         /// </summary>
         [Fact]
         public void RequestsTheServerNeverAnswersEndInTheErrorPopupAfterTheTimeout()
@@ -167,24 +205,31 @@ namespace Simulator.Tests
             DiContainer project = ProjectContainer();
             project.Resolve<IInteropService>().GlobalInitialization();
             project.Resolve<IContextService>().CurrentSimulatorInfo = ScriptableObject.CreateInstance<SimulatorInfo>();
-            PlayMakerFSM fsm = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
+            PlayMakerFSM simulator = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
+            PlayMakerFSM login = project.Resolve<FsmFactory>().CreateAndInjectLoginFsm().GetComponent<PlayMakerFSM>();
             FrameLoop.Step();
-
             List<string> ends = new List<string>();
-            foreach (string request in new[] { "Initial Login", "Exercise Info", "Begin Exercise" })
+            void Request(PlayMakerFSM fsm, string state, Action send, string popupVariable)
             {
-                fsm.SetState(request);
+                send();
                 float sent = Time.time;
-                FrameLoop.RunUntil(() => fsm.ActiveStateName != request, 60 * 40);
-                string popup = ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject("InteropResult").Value).message;
-                ends.Add(request + " -> " + fsm.ActiveStateName + " after " + (Time.time - sent >= 30f ? "30 s" : "less") + ": " + popup.Substring(0, 15));
+                FrameLoop.RunUntil(() => fsm.ActiveStateName != state, 60 * 40);
+                string popup = ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject(popupVariable).Value).message;
+                ends.Add(state + " -> " + fsm.ActiveStateName + " after " + (Time.time - sent >= 30f ? "30 s" : "less") + ": " + popup.Substring(0, 15));
             }
+
+            foreach (string state in new[] { "Initial Login", "Exercise Info", "Begin Exercise" })
+            {
+                Request(simulator, state, () => simulator.SetState(state), "InteropResult");
+            }
+            Request(login, "Login", () => login.SendEvent("Login"), "LoginError");
 
             Assert.Equal(new[]
             {
                 "Initial Login -> Error after 30 s: Error [31.5115]",
                 "Exercise Info -> Error after 30 s: Error [31.5215]",
-                "Begin Exercise -> Error after 30 s: Error [31.5215]"
+                "Begin Exercise -> Error after 30 s: Error [31.5215]",
+                "Login -> Login Error after 30 s: Error [31.5115]"
             }, ends);
         }
 
