@@ -168,10 +168,12 @@ namespace Simulator.Tests
         [Fact]
         public void ProductRootTakesTheInstructorBranchOrTheTrainingManagersBaseProduct()
         {
-            StationData(
+            string instructorData = StationData(
                 ("Application.xml", Params("Configuration", "Configuration_ProductModel=CARPI", "Configuration_Country=ES")),
                 ("products/product_config_CARPI.xml", Params("product", "Product_Root=CARPI", "Product_AvailableExercises=[FREE_PRACTICE]",
                     "Product_InstVehicle_Transmission=MANUAL", "Product_InstVehicle_Billboard=ST")));
+            // An instructor station that the fleet has pushed nothing to: no fleet file at all.
+            File.Delete(Path.Combine(instructorData, "configuration", "products", "SimFleetConfig.xml"));
             IConfiguration instructor = Initialized();
             Dispose();
             StationData(

@@ -273,7 +273,7 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void SignalFiltersSmoothFollowTheTrendAverageAndIntegrate()
+        public void SignalFiltersSmoothFollowTheTrendAverageIntegrateAndDropTheDeadband()
         {
             Vector3Smoothing smoothing = new Vector3Smoothing { smoothingFactor = 0.5f, trendSmoothingFactor = 0.5f };
             smoothing.Init();
@@ -298,6 +298,7 @@ namespace Simulator.Tests
             Assert.Equal(3, mean.Count);
             Assert.Equal(2f, area.DeltaArea, 5);
             Assert.Equal(3.5f, area.SumArea, 5);
+            Assert.Equal(new Vector3(0f, 0.2f, -0.3f), DeadbandFilter.Filter(new Vector3(0.1f, 0.2f, -0.3f), 0.1f));
         }
 
         [Fact]
