@@ -166,6 +166,29 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void VersionIsThePublicPartOfTheStationsVersionFileOrSaysNoneWasFound()
+        {
+            string data = StationData();
+            string saved = VersionReader.VersionFile;
+            VersionReader.VersionFile = Path.Combine(data, "SMKVersion.txt");
+            VersionReader.publicversion = VersionReader.internalversion = string.Empty;
+            try
+            {
+                string none = Initialized().Version;
+                File.WriteAllText(VersionReader.VersionFile, "2.7.1_20260412\r\nnotes\r\n");
+
+                Assert.Equal("NOT VERSION FOUND", none);
+                Assert.Equal("2.7.1", Initialized().Version);
+                Assert.Equal("20260412", VersionReader.GetInternalVersion());
+            }
+            finally
+            {
+                VersionReader.VersionFile = saved;
+                VersionReader.publicversion = VersionReader.internalversion = string.Empty;
+            }
+        }
+
+        [Fact]
         public void ProductRootTakesTheInstructorBranchOrTheTrainingManagersBaseProduct()
         {
             string instructorData = StationData(
