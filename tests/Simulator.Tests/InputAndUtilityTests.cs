@@ -197,28 +197,28 @@ namespace Simulator.Tests
             List<bool> handbrake = new List<bool>();
             void Frame(float lever, params int[] down)
             {
-                controls.Axes[29] = lever;
+                controls.Axes[RewiredActions.Vehicle_Handbrake] = lever;
                 controls.Down.Clear();
                 controls.Down.UnionWith(down);
                 FrameLoop.Step();
-                handbrake.Add(input.GetButton(29));
+                handbrake.Add(input.GetButton(RewiredActions.Vehicle_Handbrake));
             }
 
             Frame(1f);
-            Frame(1f, 29);
+            Frame(1f, RewiredActions.Vehicle_Handbrake);
             Frame(1f);
             Frame(0f);
             Frame(1f);
-            Frame(1f, 120);
-            Frame(1f, 120);
-            Frame(1f, 121);
-            controls.Buttons[30] = true;
+            Frame(1f, RewiredActions.Lights_NextLight);
+            Frame(1f, RewiredActions.Lights_NextLight);
+            Frame(1f, RewiredActions.Lights_PreviousLight);
+            controls.Buttons[RewiredActions.Vehicle_Key1] = true;
 
             Assert.Equal(new[] { true, false, false, false, true, true, true, true }, handbrake);
-            Assert.True(input.GetButton(8));
-            Assert.False(input.GetButton(9));
-            Assert.False(input.GetButton(30));
-            Assert.True(input.GetButton(32));
+            Assert.True(input.GetButton(RewiredActions.Lights_Sidelight));
+            Assert.False(input.GetButton(RewiredActions.Lights_Dipped_Beam_Headlights));
+            Assert.False(input.GetButton(RewiredActions.Vehicle_Key1));
+            Assert.True(input.GetButton(RewiredActions.Vehicle_Belt));
         }
 
         [Fact]
