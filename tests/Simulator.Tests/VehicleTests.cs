@@ -163,6 +163,28 @@ namespace Simulator.Tests
             Assert.True(truck.Dynamics.GetInteriorComponent<IGearbox>().IsAutomatic());
         }
 
+        [Fact]
+        public void FactoryGivesTheSpawnedNetworkPieceEachTimeANewCopyOfAPlainPieceAndNothingForAnEmptyOne()
+        {
+            IUserVehicle truck = Truck();
+            MotorVehicleFactory factory = scene.Container.Resolve<IVehicleFactoryService>().MotorVehicleFactory;
+
+            Assert.True(factory.IsReady());
+            Assert.Same(truck, factory.InstantiateRoot());
+            VehicleDynamics.BaseFuelTank first = factory.InstantiateFuelTank(), second = factory.InstantiateFuelTank();
+            try
+            {
+                Assert.NotNull(first);
+                Assert.NotSame(first, second);
+                Assert.Null(factory.InstantiateLights());
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(first.gameObject);
+                UnityEngine.Object.DestroyImmediate(second.gameObject);
+            }
+        }
+
         /// <summary>
         /// A parser as VehicleInstaller binds it, over a context of its own that holds the given exercise parameters.
         /// </summary>
@@ -404,7 +426,35 @@ namespace Simulator.Tests
             Assert.Throws<KeyNotFoundException>(() => breakdowns.Break(Id.FifthWheelBroken));
         }
 
-        // ---- 31: perception
+        // ---- 31: perception and the vehicle's sensors
+
+        [Fact]
+        public void TruckSensorsReadItsPitchAsAnAngleRatioAndASlopeCappedAtOneRadian()
+        {
+            IUserVehicle truck = Truck();
+            VehicleDynamics.Sensor.ISensorController sensors = truck.Dynamics.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
+            Transform body = truck.Dynamics.VehicleBase.transform;
+            Quaternion level = body.localRotation;
+            try
+            {
+                // Nose up by 10°: read as -10° (350° mapped below 180°), a third of the sensor's 30°, a 17.6% slope.
+                body.localRotation = Quaternion.Euler(-10f, 0f, 0f);
+                FrameLoop.Run(1);
+                Assert.Equal(-10f, sensors.RotationRaw.x, 3);
+                Assert.Equal(-1f / 3f, sensors.RotationNormalized.x, 3);
+                Assert.Equal(Mathf.Tan(10f * Mathf.Deg2Rad), sensors.SlopePercentage, 3);
+
+                body.localRotation = Quaternion.Euler(80f, 0f, 0f);
+                FrameLoop.Run(1);
+                Assert.Equal(1f, sensors.RotationNormalized.x, 3);
+                Assert.Equal(Mathf.Tan(1f), sensors.SlopePercentage, 3);
+            }
+            finally
+            {
+                body.localRotation = level;
+                FrameLoop.Run(1);
+            }
+        }
 
         [Fact]
         public void ParkingSensorWatchesBehindOnlyInReverseWithTheEngineRunning()
