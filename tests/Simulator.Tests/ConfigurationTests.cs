@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using HutongGames.PlayMaker;
 using ResourceSystem.AssetBundleSystem;
 using ResourceSystem.AssetBundleSystem.Tellador;
 using TellaDor;
