@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using HutongGames.PlayMaker;
 using ResourceSystem.AssetBundleSystem;
 using ResourceSystem.AssetBundleSystem.Tellador;
 using TellaDor;
@@ -166,12 +165,37 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void VersionIsThePublicPartOfTheStationsVersionFileOrSaysNoneWasFound()
+        {
+            string data = StationData();
+            string saved = VersionReader.VersionFile;
+            VersionReader.VersionFile = Path.Combine(data, "SMKVersion.txt");
+            VersionReader.publicversion = VersionReader.internalversion = string.Empty;
+            try
+            {
+                string none = Initialized().Version;
+                File.WriteAllText(VersionReader.VersionFile, "2.7.1_20260412\r\nnotes\r\n");
+
+                Assert.Equal("NOT VERSION FOUND", none);
+                Assert.Equal("2.7.1", Initialized().Version);
+                Assert.Equal("20260412", VersionReader.GetInternalVersion());
+            }
+            finally
+            {
+                VersionReader.VersionFile = saved;
+                VersionReader.publicversion = VersionReader.internalversion = string.Empty;
+            }
+        }
+
+        [Fact]
         public void ProductRootTakesTheInstructorBranchOrTheTrainingManagersBaseProduct()
         {
-            StationData(
+            string instructorData = StationData(
                 ("Application.xml", Params("Configuration", "Configuration_ProductModel=CARPI", "Configuration_Country=ES")),
                 ("products/product_config_CARPI.xml", Params("product", "Product_Root=CARPI", "Product_AvailableExercises=[FREE_PRACTICE]",
                     "Product_InstVehicle_Transmission=MANUAL", "Product_InstVehicle_Billboard=ST")));
+            // An instructor station that the fleet has pushed nothing to: no fleet file at all.
+            File.Delete(Path.Combine(instructorData, "configuration", "products", "SimFleetConfig.xml"));
             IConfiguration instructor = Initialized();
             Dispose();
             StationData(
