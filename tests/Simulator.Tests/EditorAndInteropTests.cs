@@ -331,5 +331,34 @@ namespace Simulator.Tests
             Assert.False(quitAtOnce);
             Assert.True(FrameLoop.QuitRequested);
         }
+
+        [Fact]
+        public void RestartOfABuiltPlayerStillQuitsWhenItsFinalBatchCannotStart()
+        {
+            DiContainer project = ProjectContainer();
+            ICoroutineService coroutines = project.Resolve<ICoroutineService>();
+            coroutines.OnServiceReady += service => { };
+            coroutines.GlobalInitialization();
+            List<string> errors = new List<string>();
+            Application.LogCallback capture = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+
+            // A built player runs the batch from the application's folder, written the Windows way, which this station
+            // does not have: the start fails before anything runs.
+            Application.isEditor = false;
+            Application.logMessageReceived += capture;
+            try
+            {
+                AppQuit.RestartApp(coroutines);
+                FrameLoop.Run(10);
+            }
+            finally
+            {
+                Application.logMessageReceived -= capture;
+                Application.isEditor = true;
+            }
+
+            Assert.Contains(errors, e => e.StartsWith("SMKsessionBatch Error running FinalBatch", StringComparison.Ordinal));
+            Assert.True(FrameLoop.QuitRequested);
+        }
     }
 }
