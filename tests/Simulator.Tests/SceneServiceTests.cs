@@ -362,7 +362,36 @@ namespace Simulator.Tests
             Assert.True(far.GetComponent<Renderer>().enabled);
             Assert.Equal(0, manager.Queue.Count);
         }
-            // 48 special screens, driver targets
+            [Fact]
+        public void TunnelShowsItsInsideOnlyWhileACullingCameraIsInIt()
+        {
+            DiContainer scene = CullingScene(out CullingManager manager);
+            CullingVolume tunnel = new GameObject("Tunnel").AddComponent<CullingVolume>();
+            tunnel.transform.position = new Vector3(0f, 0f, 100f);
+            tunnel.size = new Vector3(10f, 10f, 50f);
+            RendererVolumeBehaviour lights = new GameObject("TunnelLights").AddComponent<RendererVolumeBehaviour>();
+            lights.transform.SetParent(tunnel.transform);
+            lights.CulledRenderer = lights.gameObject.AddComponent<MeshRenderer>();
+            tunnel.volumeBehaviours.Add(lights);
+            Camera driving = new GameObject("Driving").AddComponent<Camera>();
+            driving.gameObject.AddComponent<CullingCamera>();
+            scene.Resolve<ICullingService>().InitializeInScene(null);
+
+            FrameLoop.RunFor(0.5f);
+            bool outside = lights.CulledRenderer.enabled;
+            driving.transform.position = new Vector3(0f, 1f, 90f);
+            FrameLoop.RunFor(0.5f);
+            bool inside = lights.CulledRenderer.enabled;
+            driving.transform.position = new Vector3(0f, 1f, 200f);
+            FrameLoop.RunFor(0.5f);
+
+            Assert.False(outside);
+            Assert.True(inside);
+            Assert.False(tunnel.Status.isInsideVolume);
+            Assert.False(lights.CulledRenderer.enabled);
+        }
+
+        // 48 special screens, driver targets
 
         /// <summary>
         /// The special screen service as SimulationSceneInstaller binds it, from its prefab (the service, its screen
@@ -514,6 +543,344 @@ namespace Simulator.Tests
             Assert.Equal(8, afterAFreeOne);
             Assert.Equal(-99, floored);
             Assert.Equal(-99, targets.CurrentPoints);
+        }
+            // 36 cameras: the logic camera factory and the pivots
+
+        /// <summary>
+        /// A scene container under the project one, filled by AWSCameraInstaller with the inspector values of the
+        /// simulation scene (the player's logic camera template and camera prefabs), with the scene services its cameras
+        /// and pivots are given by the other simulation installers (object creation, vehicle, environment).
+        /// </summary>
+        private static DiContainer CameraScene(DiContainer project)
+        {
+            DiContainer scene = project.CreateSubContainer();
+            GameObject context = new GameObject("SceneContext");
+            Component installer = Player.SceneBuilder.Add(context, "AWSCameraInstaller");
+            Player.SceneBuilder.Fill(installer, "installSettings.debugCameraService", "TellaDor.Services.DebugCameraService");
+            Player.SceneBuilder.Fill(installer, "cameraService", "TellaDor.Services.AWSCameraService");
+            Player.SceneBuilder.Fill(installer, "environmentCameraTemplate", "UnityEngine.Camera");
+            Player.SceneBuilder.Fill(installer, "globalCameraTemplate", "UnityEngine.Camera");
+            Player.SceneBuilder.Fill(installer, "passengerCameraTemplate", "UnityEngine.Camera");
+            Player.SceneBuilder.Fill(installer, "cameraSettings", "VehicleCameraSettings");
+            Player.SceneBuilder.Set(installer, "logicCameraTemplate", Player.Fsms.LogicCamera());
+            scene.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.BindInterfacesTo<TellaDor.Services.EnvironmentService.DebugEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.Inject(installer);
+            ((MonoInstaller)installer).InstallBindings();
+            return scene;
+        }
+
+        private static LogicCameraSetting CameraSetting(string id, ScreenConfiguration.ScreenPosition location)
+        {
+            LogicCameraSetting setting = Player.SceneBuilder.Serialized(ScriptableObject.CreateInstance<LogicCameraSetting>());
+            setting.Id = id;
+            setting.ScreenConfigurations.Add(new LogicCameraSetting.CameraScreenConfiguration { Location = location });
+            return setting;
+        }
+
+        [Fact]
+        public void CameraFactoryBuildsEachLogicCameraFromTheTemplateWithItsOwnSetting()
+        {
+            DiContainer project = ProjectContainer();
+            project.Resolve<IGlobalCameraService>().GlobalInitialization();
+            IFactory<LogicCameraSetting, CamParams, ILogicCamera> factory = CameraScene(project).Resolve<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>();
+            LogicCameraSetting main = CameraSetting(" Main ", ScreenConfiguration.ScreenPosition.MainRight);
+            LogicCameraSetting mirror = CameraSetting("Mirror", ScreenConfiguration.ScreenPosition.MainRight);
+
+            ILogicCamera driving = factory.Create(main, new CamParams());
+            ILogicCamera rear = factory.Create(mirror, new CamParams());
+
+            Assert.Same(main, driving.Setting);
+            Assert.Same(mirror, rear.Setting);
+            Assert.Equal("LogicCamera [Main]", driving.CameraGameObject.name);
+            Assert.Equal("LogicCamera [Mirror]", rear.CameraGameObject.name);
+            Assert.NotSame(driving.CameraGameObject, rear.CameraGameObject);
+        }
+
+        /// <summary>
+        /// A vehicle prefab with its camera pivot, of the given pivot types (each with its active flag).
+        /// </summary>
+        private static GameObject PivotPrefab(string name, params (TellaDor.Services.AWSCamera.PIVOT_TYPE type, bool active)[] types)
+        {
+            return Resources.BuildPrefab(() =>
+            {
+                GameObject vehicle = new GameObject(name);
+                GameObject pivotObject = new GameObject("Pivot");
+                pivotObject.transform.SetParent(vehicle.transform);
+                TellaDor.Services.AWSCamera.Pivot pivot = pivotObject.AddComponent<TellaDor.Services.AWSCamera.Pivot>();
+                foreach ((TellaDor.Services.AWSCamera.PIVOT_TYPE type, bool active) in types)
+                {
+                    pivot.Pivots.Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(type, active));
+                }
+                return vehicle;
+            });
+        }
+
+        [Fact]
+        public void PivotsOfSpawnedVehiclesAreCycledPerMonitorWrappingAround()
+        {
+            DiContainer scene = CameraScene(ProjectContainer());
+            PivotHandler pivots = scene.Resolve<PivotHandler>();
+            IGameObjectCreationService creation = scene.Resolve<IGameObjectCreationService>();
+            var driving = TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING;
+            var external = TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL;
+
+            creation.Create(PivotPrefab("Truck", (driving, true), (external, true)));
+            creation.Create(PivotPrefab("Trailer", (driving, false), (external, true)));
+            creation.Create(PivotPrefab("Bus", (driving, true), (external, true)));
+            creation.Create(PivotPrefab("Car", (driving, true), (external, false)));
+            Func<APPLY_ON_CAMERA, string> next = on =>
+            {
+                pivots.NextPivot(PIVOT_SOURCE.LOCAL, external, on, out List<TellaDor.Services.AWSCamera.Pivot> shown);
+                return string.Join("/", shown.Select(p => p == null ? "-" : p.transform.parent.name.Replace("(Clone)", "")));
+            };
+
+            string[] onInstructor = { next(APPLY_ON_CAMERA.PI_CAMERA), next(APPLY_ON_CAMERA.PI_CAMERA), next(APPLY_ON_CAMERA.PI_CAMERA) };
+            string onOperator = next(APPLY_ON_CAMERA.PO_CAMERA);
+            string onBoth = next(APPLY_ON_CAMERA.BOTH);
+
+            Assert.Equal(3, pivots.Pivots.Length);
+            Assert.Equal(new[] { "Truck/-", "Bus/-", "Truck/-" }, onInstructor);
+            Assert.Equal("-/Truck", onOperator);
+            Assert.Equal("Bus/Bus", onBoth);
+            Assert.Null(pivots.GetPivotsByType(PIVOT_SOURCE.REMOTE, external));
+        }
+            // 30 passengers and bus stops
+
+        [Fact]
+        public void PassengersInstallerGivesTheTruckTheBasicServiceWhichTheSceneReadies()
+        {
+            DiContainer project = ProjectContainer();
+            project.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            project.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { { "VEHICLE_TYPE", Player.VehicleData.TruckMenuKey } });
+            DiContainer scene = project.CreateSubContainer();
+            GameObject context = new GameObject("SceneContext");
+            Component installer = Player.SceneBuilder.Add(context, "TellaDor.Services.Passengers.PassengersSceneInstaller");
+            Player.SceneBuilder.Fill(installer, "servicePrefab", "TellaDor.Services.Passengers.PassengersService");
+            Player.SceneBuilder.Fill(installer, "basicServicePrefab", "BasicPassengersService");
+            scene.Inject(installer);
+            ((MonoInstaller)installer).InstallBindings();
+
+            IPassengersService passengers = scene.Resolve<IPassengersService>();
+            ((ISceneService)passengers).InitializeInScene(null);
+
+            Assert.IsType<BasicPassengersService>(passengers);
+            Assert.Same(passengers, scene.Resolve<ISceneService>());
+            Assert.True(passengers.IsServiceReady);
+            Assert.False(passengers.AnyRequest());
+        }
+
+        [Fact]
+        public void PassengerTakesTheNearestFreeSeatBeforeAnyStandingPlace()
+        {
+            ProjectContainer();
+            Transform bus = new GameObject("Bus").transform;
+            Func<string, TellaDor.Services.Passengers.Pose, Vector3, TellaDor.Services.Passengers.PlaceDescriptor> place = (name, pose, at) =>
+            {
+                TellaDor.Services.Passengers.PlaceDescriptor descriptor = new GameObject(name).AddComponent<TellaDor.Services.Passengers.PlaceDescriptor>();
+                descriptor.pose = pose;
+                descriptor.transform.position = at;
+                return descriptor;
+            };
+            TellaDor.Services.Passengers.PlaceManager places = TellaDor.Services.Passengers.PlaceManager.Create("Places", bus, new[]
+            {
+                place("RearSeat", TellaDor.Services.Passengers.Pose.Seat, new Vector3(0f, 0f, 10f)),
+                place("Standing", TellaDor.Services.Passengers.Pose.Stand, new Vector3(0f, 0f, 0.5f)),
+                place("FrontSeat", TellaDor.Services.Passengers.Pose.Seat, new Vector3(0f, 0f, 1f)),
+            });
+            List<float> taken = new List<float>();
+
+            for (TellaDor.Services.Passengers.Place free = places.GetBetterPlace(Vector3.zero); free != null; free = places.GetBetterPlace(Vector3.zero))
+            {
+                taken.Add(free.Postion.z);
+                free.Reserve();
+            }
+            int freeWhenFull = places.CountFreePlaces();
+            bool anyWhenFull = places.GetFreePlace() != null;
+            places.Single(p => p.Postion.z == 10f).Release();
+            places.Single(p => p.Postion.z == 0.5f).Release();
+
+            Assert.Equal(new[] { 1f, 10f, 0.5f }, taken);
+            Assert.Equal(0, freeWhenFull);
+            Assert.False(anyWhenFull);
+            Assert.Equal(10f, places.GetClosestPlace(new Vector3(0f, 50f, 9f)).Postion.z);
+            Assert.Equal(2, places.CountFreePlaces());
+        }
+
+        [Fact]
+        public void StopRequestsWithNoBusStopSelectedAreHeldPerPassengerType()
+        {
+            ProjectContainer();
+            TellaDor.Services.Passengers.BusStopPassengersManager stops = new GameObject("BusStops").AddComponent<TellaDor.Services.Passengers.BusStopPassengersManager>();
+            stops.Init(new TellaDor.Services.Passengers.BusStopPassengersDescriptor[0]);
+
+            stops.RequestStop(TellaDor.Services.Passengers.PassengerType.Handicapped);
+            bool[] requested = { stops.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common), stops.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Handicapped), stops.AnyRequest() };
+            stops.ClearRequest(TellaDor.Services.Passengers.PassengerType.Handicapped);
+
+            Assert.Equal(new[] { false, true, true }, requested);
+            Assert.False(stops.AnyRequest());
+            stops.Finish();
+        }
+            // 37 scene audio
+
+        /// <summary>
+        /// A scene container under the project one with the data bus (DataBusInstaller and its bus prefab), the scene's
+        /// infractions and the scene audio service as VehicleAdditionalComponentsInstaller binds it, from its prefab with
+        /// the seat belt alarm (its manager and audio source) under it.
+        /// </summary>
+        private static DiContainer AudioScene(out InfractionsOfTheScene infractions)
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            DataBusInstaller bus = new GameObject("SceneContext").AddComponent<DataBusInstaller>();
+            bus.dataBusService = Player.SceneBuilder.Prefab("DataBusService", "LiveDataBusService");
+            scene.Inject(bus);
+            bus.InstallBindings();
+            infractions = new InfractionsOfTheScene();
+            scene.BindInterfacesTo<InfractionsOfTheScene>().FromInstance(infractions);
+            GameObject sceneAudio = Resources.BuildPrefab(() =>
+            {
+                GameObject audio = new GameObject("SceneAudio");
+                audio.AddComponent<TellaDor.Services.Audio.SceneAudioService>();
+                SeatBelt(audio.transform);
+                return audio;
+            });
+            scene.BindInterfacesTo<TellaDor.Services.Audio.SceneAudioService>().FromComponentInNewPrefab(sceneAudio).AsSingle();
+            return scene;
+        }
+
+        private static TellaDor.Services.Audio.Managers.SeatBeltAudioManager SeatBelt(Transform parent)
+        {
+            GameObject alarm = new GameObject("SeatBeltAlarm");
+            alarm.transform.SetParent(parent);
+            TellaDor.Services.Audio.Managers.SeatBeltAudioManager manager = alarm.AddComponent<TellaDor.Services.Audio.Managers.SeatBeltAudioManager>();
+            manager.seatBeltAudio = alarm.AddComponent<AudioSource>();
+            return manager;
+        }
+
+        [Fact]
+        public void SeatBeltAlarmSoundsOnTheBeltInfractionUntilTheBeltIsFastenedOrTheKeyTurnedOff()
+        {
+            DiContainer scene = AudioScene(out InfractionsOfTheScene infractions);
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            bus.InitializeInScene(null);
+            infractions.InitializeInScene(null);
+            TellaDor.Services.Audio.ISceneAudioService audio = scene.Resolve<TellaDor.Services.Audio.ISceneAudioService>();
+            AudioSource alarm = ((Component)audio).GetComponentInChildren<AudioSource>();
+
+            audio.InitializeInScene(null);
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.Stalled);
+            bool onAnotherInfraction = alarm.isPlaying;
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            bool onTheBelt = alarm.isPlaying;
+            bus.Write(DataBusKey.Belt, true);
+            bool fastened = alarm.isPlaying;
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            bus.Write(DataBusKey.IgnitionKey, -1);
+
+            Assert.True(audio.IsServiceReady);
+            Assert.False(onAnotherInfraction);
+            Assert.True(onTheBelt);
+            Assert.False(fastened);
+            Assert.False(alarm.isPlaying);
+        }
+
+        [Fact]
+        public void AudioManagerAddedAfterTheSceneStartedOrWhoseServicesGetReadyLaterStillReacts()
+        {
+            DiContainer scene = AudioScene(out InfractionsOfTheScene infractions);
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            TellaDor.Services.Audio.ISceneAudioService audio = scene.Resolve<TellaDor.Services.Audio.ISceneAudioService>();
+            audio.InitializeInScene(null);
+            TellaDor.Services.Audio.Managers.SeatBeltAudioManager late = SeatBelt(new GameObject("Cabin").transform);
+            scene.InjectGameObject(late.gameObject);
+
+            bus.InitializeInScene(null);
+            infractions.InitializeInScene(null);
+            infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
+            bool lateSounds = late.seatBeltAudio.isPlaying;
+            bus.Write(DataBusKey.Belt, true);
+
+            Assert.True(lateSounds);
+            Assert.False(late.seatBeltAudio.isPlaying);
+            Assert.False(((Component)audio).GetComponentInChildren<AudioSource>().isPlaying);
+        }
+            // 53 the PlayMaker action library
+
+        [Fact]
+        public void FsmOfTheProjectsActionsReadsTheContextAndBranchesOnTheStudent()
+        {
+            DiContainer project = ProjectContainer();
+            IContextService context = project.Resolve<IContextService>();
+            context.CurrentStudent.ID = "-3";
+            DiContainer scene = project.CreateSubContainer();
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            Player.FsmBuilder b = new Player.FsmBuilder("ExerciseChecks", "Checks");
+            HutongGames.PlayMaker.FsmFloat speed = b.Var<HutongGames.PlayMaker.FsmFloat>("speed");
+            speed.Value = 42f;
+            b.State("Read",
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.GetConfigurationValueAction", "configurationKey", "Product_Root", "storeConfigurationValueIn", b.Var<HutongGames.PlayMaker.FsmString>("root")),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetContextStringVariableAction", "variableName", "Plate", "variableValue", "1234-ABC"),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.GetSpeed", "speedInKmPerHour", speed),
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.CheckStudentIdAction", "NewStudentEvent", "NEW", "RegisteredStudentEvent", "REGISTERED", "GuestStudentEvent", "GUEST"))
+                .State("Guest",
+                    Player.FsmBuilder.Action("TellaDor.PlayMaker.Actions.GetContextStringVariableAction", "variableName", "Plate", "variableValue", b.Var<HutongGames.PlayMaker.FsmString>("plate")))
+                .State("Registered")
+                .State("New");
+            b.On("Read", "GUEST", "Guest").On("Read", "REGISTERED", "Registered").On("Read", "NEW", "New");
+            GameObject fsm = b.Start("Read");
+            scene.InjectGameObject(fsm);
+            fsm.GetComponent<FsmInjector>().InjectFsmActions();
+
+            FrameLoop.Run(2);
+
+            Assert.Equal("Guest", fsm.GetComponent<PlayMakerFSM>().ActiveStateName);
+            Assert.Equal("SIM", b.Var<HutongGames.PlayMaker.FsmString>("root").Value);
+            Assert.Equal("1234-ABC", b.Var<HutongGames.PlayMaker.FsmString>("plate").Value);
+            Assert.Equal("1234-ABC", context.GetVariableValue<string>("Plate"));
+            Assert.Equal(0f, speed.Value);
+        }
+            // 43 frame rate
+
+        [Fact]
+        public void FrameRateServiceMeasuresTheFramesASecondAndTakesTheMirrorCamerasOver()
+        {
+            DiContainer scene = ProjectContainer().CreateSubContainer();
+            GameObject prefab = Resources.BuildPrefab(() =>
+            {
+                GameObject service = new GameObject("FrameRateService");
+                TellaDor.Services.FrameRateService.FrameRateService frameRate = service.AddComponent<TellaDor.Services.FrameRateService.FrameRateService>();
+                frameRate.FrameRateSetting = ScriptableObject.CreateInstance<TellaDor.Services.FrameRateService.FrameRateSetting>();
+                frameRate.FpsCounter = service.AddComponent<TellaDor.Services.FrameRateService.FPSCounter>();
+                return service;
+            });
+            scene.BindInterfacesTo<TellaDor.Services.FrameRateService.FrameRateService>().FromComponentInNewPrefab(prefab).AsSingle();
+            scene.Bind<IAWSCameraService>().FromInstance(new GameObject("AWSCameraService").AddComponent<AWSCameraService>());
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.BindInterfacesTo<TellaDor.Services.EnvironmentService.DebugEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            IFrameRateService frameRates = scene.Resolve<IFrameRateService>();
+            Camera mirror = new GameObject("RearviewMirror").AddComponent<Camera>();
+            float step = FrameLoop.DeltaTime;
+            try
+            {
+                frameRates.InitializeInScene(null);
+                frameRates.SubscribeCamera(mirror, TellaDor.Services.FrameRateService.Priority.MID_LOW, null);
+                FrameLoop.RunFor(1.01f);
+                int atSixty = frameRates.CurrentFps;
+                FrameLoop.DeltaTime = 1f / 20f;
+                FrameLoop.RunFor(1.01f);
+
+                Assert.True(frameRates.IsServiceReady);
+                Assert.InRange(atSixty, 58, 62);
+                Assert.InRange(frameRates.CurrentFps, 18, 22);
+                Assert.False(mirror.enabled);
+                Assert.Throws<ArgumentOutOfRangeException>(() => { frameRates.SubscribeCamera(mirror, (TellaDor.Services.FrameRateService.Priority)7, null); });
+            }
+            finally
+            {
+                FrameLoop.DeltaTime = step;
+            }
         }
     }
 }
