@@ -15,8 +15,8 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The training-manager editor, the login's web-service messages and their refusal, the load cycles of the cargo
-    /// manager and the quit's session batch.
+    /// The training-manager editor, the login's web-service messages and their refusal, the cargo manager's counting and
+    /// the quit's session batch.
     /// </summary>
     public class EditorAndInteropTests : IDisposable
     {
@@ -269,6 +269,26 @@ namespace Simulator.Tests
             Assert.Equal("S-42", (string)end.Element("SESSION_ID"));
             Assert.Equal("12.5", (string)end.Element("EXERCISE_RESULT").Element("DISTANCE_TRAVELED"));
             Assert.Equal("3000", (string)end.Element("EXERCISE_RESULT").Descendants("CYCLE_CARGO_UNLOADED").Single());
+        }
+
+        /// <summary>
+        /// The server names a scheduled exercise's settings by number; the login and exercise-info actions put them in the
+        /// context under the simulator's names (reachable only with a server that answers, so the rule is taken alone).
+        /// </summary>
+        [Fact]
+        public void ScheduledSettingsFromTheServerBecomeTheSimulatorsNamesAndNamesPassThrough()
+        {
+            Assert.Equal(new[] { "Testland", "Mineland", "Testland", "MountainPass" },
+                new[] { "2", "5", "9", "MountainPass" }.Select(SocratesParametersTranslator.TranslateScenarioToSim));
+            Assert.Equal(new[] { "DAWN", "DAY", "DAY", "DUSK", "NIGHT" },
+                new[] { "7", "8", "18", "19", "22" }.Select(SocratesParametersTranslator.TranslateDayTimeToSim));
+            Assert.Equal(new[] { "SUNNY", "RAINY", "AUTOMATIC", "MANUAL", "FRONT", "7" }, new[]
+            {
+                SocratesParametersTranslator.TranslateWeatherTypeToSim("0"), SocratesParametersTranslator.TranslateWeatherTypeToSim("3"),
+                SocratesParametersTranslator.TranslateTransmissionTypeToSim("2"), SocratesParametersTranslator.TranslateTransmissionTypeToSim("1"),
+                SocratesParametersTranslator.TranslatePayLoadDistributionToSim("1"), SocratesParametersTranslator.TranslatePayLoadDistributionToSim("7")
+            });
+            Assert.Equal(12.5f, float.Parse(SocratesParametersTranslator.TranslatePayLoadSizeToSim("1250")));
         }
 
         // Job 33: the cargo manager of the deformable terrain service.
