@@ -18,6 +18,9 @@ namespace Player
         public const string Simulator = "SC_InitialFSM";
         public const string Login = "SMT_Login_ES_CL";
 
+        /// <summary>An event sent to every FSM, as PlayMaker's Send Event with the "Broadcast All" target.</summary>
+        private static FsmEventTarget Broadcast => new FsmEventTarget { target = FsmEventTarget.EventTarget.BroadcastAll };
+
         public static void Register()
         {
             Resources.Register(Simulator, BuildSimulatorFsm);
@@ -93,6 +96,9 @@ namespace Player
                 .State("Simulation",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Simulation"),
                     Action("TellaDor.PlayMaker.Actions.WaitForSessionTimeAction", "TimeUpEvent", "SESSION_TIME_UP"))
+                // The results' exit: the orchestrator FSM finalizes the exercise in the scene before the scene goes.
+                .State("Finalize Exercise",
+                    Action("HutongGames.PlayMaker.Actions.SendEvent", "eventTarget", Broadcast, "sendEvent", "EXIT"))
                 .State("Back To Menu",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "ExitSimulation"),
                     Action("OrchestratorOnMenuAction"),
@@ -132,7 +138,7 @@ namespace Player
                 .On("Begin Exercise", "CONTINUE", "Occlusion Scene").On("Begin Exercise", "ERROR", "Error")
                 .On("Occlusion Scene", "FINISHED", "Load Simulation Scene")
                 .On("Load Simulation Scene", "LEVEL_LOADED", "Simulation")
-                .On("Simulation", Gui.ExitEvent, "Back To Menu").On("Simulation", "SESSION_TIME_UP", "Back To Menu")
+                .On("Simulation", Gui.ExitEvent, "Finalize Exercise").On("Finalize Exercise", "EXERCISE_FINALIZED", "Back To Menu").On("Simulation", "SESSION_TIME_UP", "Back To Menu")
                 .On("Back To Menu", "FINISHED", "Main Menu")
                 .On("Logout", "CONTINUE", "Initial Login").On("Logout", "ERROR", "Error")
                 .On("Error", "ACCEPT", "Quit")
@@ -208,13 +214,16 @@ namespace Player
                     Action("TellaDor.PlayMaker.Actions.WaitForExitButtonAction", "ButtonEvent", "EXIT"))
                 .State("Finalize",
                     Action("TellaDor.PlayMaker.Actions.OrchestratorFinalizeExerciseAction"))
+                .State("Finalized",
+                    Action("HutongGames.PlayMaker.Actions.SendEvent", "eventTarget", Broadcast, "sendEvent", "EXERCISE_FINALIZED"))
                 .State("Error");
 
             b.On("Loading", "START_EXERCISE", "Exercise").On("Loading", "ERROR", "Error")
                 .On("Exercise", "EXERCISE_END", "End Exercise")
                 .On("End Exercise", "FINISHED", "Send Results")
                 .On("Send Results", "CONTINUE", "Results")
-                .On("Results", "EXIT", "Finalize");
+                .On("Results", "EXIT", "Finalize")
+                .On("Finalize", "FINISHED", "Finalized");
             return b.Start("Loading");
         }
 

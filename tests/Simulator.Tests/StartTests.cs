@@ -131,7 +131,7 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void AShortExerciseEndsWhenItsTimeIsUpAndShowsItsResultsOnceTheResultsServerTimesOut()
+        public void AShortExerciseEndsWhenItsTimeIsUpShowsItsResultsOnceTheResultsServerTimesOutAndTheirExitUnloadsTheScene()
         {
             DiContainer global = StartToLicenceCheck();
             SceneContext sceneContext = LoadExercise(global, "1");
@@ -148,6 +148,14 @@ namespace Simulator.Tests
             IGUIService gui = global.Resolve<IGUIService>();
             Assert.Equal("InGameScreen(Clone)", ((Component)gui.CurrentScreen).gameObject.name);
             Assert.True(FrameLoop.RunUntil(() => ((Component)gui.CurrentScreen).gameObject.name == "ResultsScreen(Clone)", 31 * 60));
+
+            // The results' exit: the orchestrator finalizes the exercise in the scene, then the simulator FSM unloads the
+            // scene with what its container made.
+            HFsmEventButton exit = UnityEngine.Object.FindObjectsOfType<HFsmEventButton>().First(b => b.name == "ExitButton" && b.gameObject.activeInHierarchy);
+            ((UnityEngine.EventSystems.IPointerClickHandler)exit).OnPointerClick(null);
+            Assert.True(FrameLoop.RunUntil(() => !sceneContext.gameObject.scene.isLoaded, 600));
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<OrchestratorFromList>());
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<VehicleDynamics.VehicleService>());
         }
     }
 }

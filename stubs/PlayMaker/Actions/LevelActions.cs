@@ -1,4 +1,4 @@
-// Stand-in for PlayMaker's stock Level and Application actions: Load Level, Unload Scene and Application Quit, through the SceneManager and Application stand-ins.
+// Stand-in for PlayMaker's stock Level, Application and State Machine actions: Load Level, Unload Scene, Application Quit (through the SceneManager and Application stand-ins) and Send Event.
 using HutongGames.PlayMaker;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -57,6 +57,21 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             Application.Quit();
+            Finish();
+        }
+    }
+
+    [ActionCategory(ActionCategory.StateMachine)]
+    public class SendEvent : FsmStateAction
+    {
+        public FsmEventTarget eventTarget;
+        [RequiredField] public FsmEvent sendEvent;
+
+        public override void Reset() { eventTarget = null; sendEvent = null; }
+
+        public override void OnEnter()
+        {
+            Fsm.Event(eventTarget, sendEvent);
             Finish();
         }
     }
