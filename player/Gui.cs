@@ -57,6 +57,31 @@ namespace Player
             Resources.Register("ResultsScreen", () => Screen("ResultsScreen", "TellaDor.HUD.HSCR_ResultsScreen",
                 Button("ExitButton", ExitEvent)));
             Resources.Register(DefaultPopup, BuildPopup);
+            Resources.Register("TMRuntimeDialog", BuildTMRuntimeDialog);
+        }
+
+        /// <summary>
+        /// The training-manager editor's dialog: its information popup (title, subtitle, content, icon), the row of
+        /// options with the confirm and cancel buttons, and the close button.
+        /// </summary>
+        private static GameObject BuildTMRuntimeDialog()
+        {
+            GameObject dialog = new GameObject("TMRuntimeDialog");
+            dialog.AddComponent<RectTransform>();
+            Component component = SceneBuilder.Add(dialog, "TMRuntimeDialog");
+            GameObject popup = Child(dialog, "InfoPopup");
+            Component info = SceneBuilder.Add(popup, "TrainingManager.UI.InfoPopupController");
+            SceneBuilder.Set(info, "title", Child(popup, "Title", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            SceneBuilder.Set(info, "subtitle", Child(popup, "Subtitle", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            SceneBuilder.Set(info, "content", Child(popup, "Content", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            SceneBuilder.Set(info, "icon", Child(popup, "Icon", typeof(Image)).GetComponent<Image>());
+            GameObject options = Child(dialog, "Options");
+            SceneBuilder.Set(component, "infoPopupController", info);
+            SceneBuilder.Set(component, "options", options);
+            SceneBuilder.Set(component, "confirmButton", Child(options, "ConfirmButton", typeof(Button)).GetComponent<Button>());
+            SceneBuilder.Set(component, "cancelButton", Child(options, "CancelButton", typeof(Button)).GetComponent<Button>());
+            SceneBuilder.Set(component, "closeButton", Child(dialog, "CloseButton", typeof(Button)).GetComponent<Button>());
+            return dialog;
         }
 
         /// <summary>

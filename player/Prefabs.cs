@@ -16,7 +16,6 @@ namespace Player
             SceneBuilder.RegisterPrefab("NetworkMessages", "TellaDor.Services.NetworkMessageService");
             Resources.Register("RegistryService", BuildRegistry);
             SceneBuilder.RegisterPrefab("GlobalLocutionService", "TellaDor.Services.Locutions.GlobalLocutionService");
-            SceneBuilder.RegisterPrefab("TMRuntimeDialog", "TMRuntimeDialog");
             SceneBuilder.RegisterPrefab("SceneryService", "TellaDor.Services.GlobalSceneryService");
             SceneBuilder.RegisterPrefab("Orchestrator", "TellaDor.Services.OrchestratorFromList");
             SceneBuilder.RegisterPrefab("Installers/Default/ProductInstallerPrefab", "DefaultProductInstaller");
@@ -26,6 +25,27 @@ namespace Player
             Resources.Register("DefaultTelemetryToBabel", () => SceneBuilder.Serialized(SceneBuilder.Asset("TellaDor.Services.Telemetry.TelemetryToBabel")));
             Gui.Register();
             Fsms.Register();
+            Resources.Register(TrainingManagerFsm, BuildTrainingManagerFsm);
+        }
+
+        /// <summary>The simulator FSM of the training-manager product (its Product_SimulatorFsmPrefabName).</summary>
+        public const string TrainingManagerFsm = "SC_TrainingManagerFSM";
+
+        /// <summary>
+        /// The training-manager product's simulator FSM: on "StartSimulator" (sent once the editor's global services are
+        /// up) it sets the flow to the menu and waits there for the editor's user. It holds none of the simulator's
+        /// states: their checks and exercise actions take the services (SimFleet, interop, the runtime training manager)
+        /// that this mode neither starts nor installs.
+        /// </summary>
+        private static GameObject BuildTrainingManagerFsm()
+        {
+            FsmBuilder b = new FsmBuilder(TrainingManagerFsm, "Simulator");
+            b.State("Wait Start",
+                    FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Start"))
+                .State("Editor Menu",
+                    FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Menu"));
+            b.On("Wait Start", "StartSimulator", "Editor Menu");
+            return b.Start("Wait Start");
         }
 
         /// <summary>
