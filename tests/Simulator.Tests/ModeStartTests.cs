@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TellaDor.Services;
+using TellaDor.Services.WorkFlow;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The player's start with the product model of another mode on its command line (-Configuration_ProductModel): the
+    /// instructor station and the training-manager editor ready their own global services in their own order and reach
+    /// the point where their flow stops or waits.
+    /// </summary>
+    public class ModeStartTests : IDisposable
+    {
+        private static readonly FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static);
+        private readonly string[] processCommandLine = Environment.GetCommandLineArgs();
+
+        public void Dispose()
+        {
+            NewWorld();
+            CommandLine.SetValue(null, processCommandLine);
+        }
+
+        private static void NewWorld()
+        {
+            if (ProjectContext.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+            }
+            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
+            {
+                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
+            }
+
+            FrameLoop.Reset();
+        }
+
+        private static PlayMakerFSM SimulatorFsm()
+        {
+            return PlayMakerFSM.FsmList.FirstOrDefault(f => f.FsmName == "Simulator");
+        }
+
+        /// <summary>
+        /// The player's start as "player -Configuration_ProductModel model"; frames until the orchestrator has readied the
+        /// global services, which must have come up in the given order.
+        /// </summary>
+        private static DiContainer StartWithProductModel(string model, List<Type> order)
+        {
+            NewWorld();
+            CommandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", model });
+            Player.Program.Start(Player.Program.FindDataPath());
+            DiContainer global = ProjectContext.Instance.Container;
+
+            List<Type> ready = new List<Type>();
+            foreach (IGlobalService service in global.Resolve<List<IGlobalService>>())
+            {
+                Type role = service.GetType().GetInterfaces().FirstOrDefault(order.Contains);
+                service.OnServiceReady += s => { if (role != null && !ready.Contains(role)) ready.Add(role); };
+            }
+
+            Assert.True(FrameLoop.RunUntil(() => global.Resolve<GlobalOrchestratorFromList>().AreServiceInitialized, 600));
+            Assert.Equal(order, ready);
+            return global;
+        }
+
+        [Fact]
+        public void InstructorStartReadiesTheNetworkOrderThenTheLicenceCheckRefuses()
+        {
+            DiContainer global = StartWithProductModel("PI", ServicesInitializationList.GlobalNetworkInitializationOrder);
+            Assert.True(global.Resolve<ISimulatorModes>().IsInstructorMode());
+            Assert.IsType<TellaDor.Services.HardwareService.PIHardwareService>(global.Resolve<TellaDor.Services.HardwareService.IHardwareService>());
+            Assert.NotNull(global.Resolve<TellaDor.Configuration.IConfiguration>().ConfigurationInstructor);
+
+            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Error", 600));
+            Assert.Equal("Check Simulator", SimulatorFsm().Fsm.PreviousActiveState.Name);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<COM_Popup>(), p => p.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void TrainingManagerStartReadiesTheEditorOrderThenWaitsAtTheEditorMenu()
+        {
+            DiContainer global = StartWithProductModel("TM", ServicesInitializationList.GlobalTrainingManagerInitializationOrder);
+            Assert.True(global.Resolve<ISimulatorModes>().IsTrainingManagerMode());
+            Assert.Equal("TMGUIManager(Clone)", ((Component)global.Resolve<IGUIService>()).gameObject.name);
+            // The editor's exercises are its base product's (Configuration_TMBaseProduct).
+            Assert.Equal(new[] { "FREE_PRACTICE" }, global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB.Keys);
+
+            FrameLoop.Run(5);
+            Assert.Equal("Editor Menu", SimulatorFsm().ActiveStateName);
+            Assert.Equal(WorkflowStatus.Menu, global.Resolve<IWorkflowService>().CurrentFlowStatus);
+            // The editor's dialog is made and closed until something shows it.
+            Assert.False(global.Resolve<TMRuntimeDialog>().gameObject.activeSelf);
+        }
+    }
+}
