@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
-using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -18,20 +18,22 @@ namespace Simulator.Tests
     /// </summary>
     public class ExerciseOutcomeTests : IDisposable
     {
-        /// <summary>
-        /// Destroys what a former test left (the project context and the scene's objects).
-        /// </summary>
         public void Dispose()
         {
             NewWorld();
         }
 
+        /// <summary>
+        /// Destroys what a test left (the project context and the scene's objects) and gives the player's prefabs back (the
+        /// orchestrator's FSM that a scene here replaces).
+        /// </summary>
         internal static void NewWorld()
         {
             foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
             {
                 try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
             }
+            Player.Prefabs.Register();
         }
 
         /// <summary>
@@ -182,49 +184,6 @@ namespace Simulator.Tests
             Assert.Equal(45, infractions.EfficiencyCurrentPoints);
             Assert.Equal(100, infractions.SecurityCurrentPoints);
             Assert.Equal(1, infractions.Count(InfractionId.Collision));
-        }
-
-        [Fact]
-        public void ReplayFileOfTheSessionReadsBackItsHeaderExerciseAndLastFrame()
-        {
-            DiContainer project = ProjectContainer(("SCENARIO", "Testland"), ("VEHICLE_TYPE", "TRUCK_R440"));
-            IContextService context = project.Resolve<IContextService>();
-            context.SetVariableValue("SessionID", "outcome");
-            context.CurrentStudent.Name = "Ana";
-            // The station's install folder holds Temp/, where the replay is written; Windows names it in %Temp%, where the
-            // compressed replay is unpacked to be read.
-            System.IO.Directory.CreateDirectory("Temp");
-            Environment.SetEnvironmentVariable("Temp", System.IO.Path.GetFullPath("Temp"));
-            // No vehicle is spawned here, so the record service's services object (whose recorders record the vehicle's
-            // graphics, the environment and the infractions) holds none.
-            GameObject recorder = Player.SceneBuilder.Prefab("RecordService", "TellaDor.Services.Replay.RecordService");
-            Player.SceneBuilder.Set(recorder.GetComponent<TellaDor.Services.Replay.RecordService>(), "serviceRecorder", Player.SceneBuilder.Prefab("ServicesRecorder"));
-            SceneContext scene = Scene(InfractionsPrefab(), (container, simulation) =>
-            {
-                container.BindInterfacesTo<NetInitializeSecondStepPlugin>().AsSingle();
-                container.BindInterfacesTo<TellaDor.Services.Replay.RecordService>().FromComponentInNewPrefab(recorder).AsSingle();
-            }, typeof(IDataBusService), typeof(IRecordService));
-            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
-            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
-            IRecordService record = scene.Container.Resolve<IRecordService>();
-            FrameLoop.Run(10);
-            int lastFrame = record.CurrentIndex;
-            bool finalized = false;
-            orchestrator.InvokeFinalizeInScene(() => finalized = true);
-            Assert.True(FrameLoop.RunUntil(() => finalized, 600));
-
-            TellaDor.Services.Replay.ReplayFileManager replay = project.Resolve<TellaDor.Services.Replay.ReplayFileManager>();
-            Assert.False(System.IO.File.Exists("Temp/replay_outcome.smkr"));
-            Assert.True(replay.ReadTopFileInformationAndClose("Temp/replay_outcome.smkrz", out TellaDor.Services.Replay.ReplayTopInformation top));
-            Assert.Equal(TellaDor.Services.Replay.ReplayVersion.v0, top.version);
-            Assert.Equal(new[] { "Ana", "Testland", "TRUCK_R440" }, new[] { top.header.StudentName, top.header.Scenery, top.header.Vehicle });
-            Assert.Equal("FREE_PRACTICE", top.exercise.exerciseConfiguration.ExerciseTemplate.Id);
-            Assert.Equal("TRUCK_R440", top.exercise.ExerciseParams["VEHICLE_TYPE"]);
-            Assert.True(replay.SetReaderToObjectsAndKeepOpen("Temp/replay_outcome.smkrz"));
-            Assert.Equal(Time.fixedDeltaTime, replay.Reader.ReadSingle());
-            Assert.True(lastFrame > 0);
-            Assert.Equal(lastFrame, replay.Reader.ReadInt32());
-            replay.CloseFile();
         }
 
         [Fact]

@@ -52,6 +52,49 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void ReplayFileOfTheSessionReadsBackItsHeaderExerciseAndLastFrame()
+        {
+            DiContainer project = ExerciseOutcomeTests.ProjectContainer(("SCENARIO", "Testland"), ("VEHICLE_TYPE", "TRUCK_R440"));
+            IContextService context = project.Resolve<IContextService>();
+            context.SetVariableValue("SessionID", "outcome");
+            context.CurrentStudent.Name = "Ana";
+            // The station's install folder holds Temp/, where the replay is written; Windows names it in %Temp%, where the
+            // compressed replay is unpacked to be read.
+            System.IO.Directory.CreateDirectory("Temp");
+            Environment.SetEnvironmentVariable("Temp", System.IO.Path.GetFullPath("Temp"));
+            // No vehicle is spawned here, so the record service's services object (whose recorders record the vehicle's
+            // graphics, the environment and the infractions) holds none.
+            GameObject recorder = Player.SceneBuilder.Prefab("RecordService", "TellaDor.Services.Replay.RecordService");
+            Player.SceneBuilder.Set(recorder.GetComponent<RecordService>(), "serviceRecorder", Player.SceneBuilder.Prefab("ServicesRecorder"));
+            SceneContext scene = ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(), (container, simulation) =>
+            {
+                container.BindInterfacesTo<NetInitializeSecondStepPlugin>().AsSingle();
+                container.BindInterfacesTo<RecordService>().FromComponentInNewPrefab(recorder).AsSingle();
+            }, typeof(IDataBusService), typeof(IRecordService));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            IRecordService record = scene.Container.Resolve<IRecordService>();
+            FrameLoop.Run(10);
+            int lastFrame = record.CurrentIndex;
+            bool finalized = false;
+            orchestrator.InvokeFinalizeInScene(() => finalized = true);
+            Assert.True(FrameLoop.RunUntil(() => finalized, 600));
+
+            ReplayFileManager replay = project.Resolve<ReplayFileManager>();
+            Assert.False(System.IO.File.Exists("Temp/replay_outcome.smkr"));
+            Assert.True(replay.ReadTopFileInformationAndClose("Temp/replay_outcome.smkrz", out ReplayTopInformation top));
+            Assert.Equal(ReplayVersion.v0, top.version);
+            Assert.Equal(new[] { "Ana", "Testland", "TRUCK_R440" }, new[] { top.header.StudentName, top.header.Scenery, top.header.Vehicle });
+            Assert.Equal("FREE_PRACTICE", top.exercise.exerciseConfiguration.ExerciseTemplate.Id);
+            Assert.Equal("TRUCK_R440", top.exercise.ExerciseParams["VEHICLE_TYPE"]);
+            Assert.True(replay.SetReaderToObjectsAndKeepOpen("Temp/replay_outcome.smkrz"));
+            Assert.Equal(Time.fixedDeltaTime, replay.Reader.ReadSingle());
+            Assert.True(lastFrame > 0);
+            Assert.Equal(lastFrame, replay.Reader.ReadInt32());
+            replay.CloseFile();
+        }
+
+        [Fact]
         public void ReplayShowsAnObjectWhereAndWhileTheSessionRecordedIt()
         {
             DiContainer project = ExerciseOutcomeTests.ProjectContainer(("SCENARIO", "Testland"), ("VEHICLE_TYPE", "TRUCK_R440"));
