@@ -7,6 +7,7 @@ using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
+using TellaDor.Services.Telemetry;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -345,6 +346,37 @@ namespace Simulator.Tests
             Assert.InRange((float)statists[2].GetResponse(), 1.45f, 1.55f);
             Assert.InRange((float)statists[3].GetResponse(), 1.45f, 1.55f);
             Assert.Equal("<DISTANCE_TRAVELED>3.25</DISTANCE_TRAVELED>", statists[4].BuildXmlNode());
+        }
+
+        /// <summary>
+        /// The scene's telemetry service samples what the vehicle's telemetry filter names (its LoadData asks the spawned
+        /// vehicle for the filter, so it does not start here): the signals it is given, read from the scene's bus.
+        /// </summary>
+        [Fact]
+        public void TelemetryFilterPicksTheSampledSignalsAndEachReadsTheBusAndNoSceneTelemetryReadsNothing()
+        {
+            DiContainer project = ProjectContainer();
+            IGlobalTelemetryService global = project.Resolve<IGlobalTelemetryService>();
+            SceneContext scene = Scene(InfractionsPrefab(), null, typeof(IDataBusService));
+            IDataBusService bus = scene.Container.Resolve<IDataBusService>();
+            Assert.True(FrameLoop.RunUntil(() => bus.IsServiceReady, 600));
+            TelemetryFilter filter = ScriptableObject.CreateInstance<TelemetryFilter>();
+            filter.idsToAdd = new List<int> { TelemetryId.RPM.Id, TelemetryId.Velocity.Id, 9999, TelemetryId.Velocity.Id };
+            TelemetryToBabel babel = ScriptableObject.CreateInstance<TelemetryToBabel>();
+            babel.idsToSend = new List<int> { TelemetryId.Belt.Id };
+
+            TelemetryConfig.GetConfig(bus, filter, babel, out IEnumerable<TelemetryData> sampled, out IEnumerable<TelemetryData> output);
+            bus.Write(DataBusKey.Velocity, 42.5f);
+            bus.Write(DataBusKey.RPM, 900f);
+            bus.Write(DataBusKey.Belt, true);
+
+            Assert.Equal(new[] { "Speed", "RPM" }, sampled.Select(d => d.ToHeaderString()));
+            // The telemetry file's columns are split by ';' and write their numbers as the Spanish station reads them.
+            Assert.Equal(new[] { "42,5", "900" }, sampled.Select(d => d.ToValueString()));
+            TelemetryData belt = Assert.Single(output);
+            Assert.Equal((1f, BabelSignal.BeltLed), (belt.ToValueFloat(), belt.ToBabelSignal()));
+            Assert.False(global.TryGetValue(TelemetryId.Velocity, out float none));
+            Assert.Equal(0f, global.GetValue(TelemetryId.Velocity));
         }
     }
 }
