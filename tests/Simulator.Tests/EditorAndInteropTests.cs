@@ -15,8 +15,8 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The training-manager editor, the login's web-service messages and their refusal, the load cycles of the cargo
-    /// manager and the quit's session batch.
+    /// The training-manager editor, the login's web-service messages and their refusal, the cargo manager's counting and
+    /// the quit's session batch.
     /// </summary>
     public class EditorAndInteropTests : IDisposable
     {
@@ -271,6 +271,26 @@ namespace Simulator.Tests
             Assert.Equal("3000", (string)end.Element("EXERCISE_RESULT").Descendants("CYCLE_CARGO_UNLOADED").Single());
         }
 
+        /// <summary>
+        /// The server names a scheduled exercise's settings by number; the login and exercise-info actions put them in the
+        /// context under the simulator's names (reachable only with a server that answers, so the rule is taken alone).
+        /// </summary>
+        [Fact]
+        public void ScheduledSettingsFromTheServerBecomeTheSimulatorsNamesAndNamesPassThrough()
+        {
+            Assert.Equal(new[] { "Testland", "Mineland", "Testland", "MountainPass" },
+                new[] { "2", "5", "9", "MountainPass" }.Select(SocratesParametersTranslator.TranslateScenarioToSim));
+            Assert.Equal(new[] { "DAWN", "DAY", "DAY", "DUSK", "NIGHT" },
+                new[] { "7", "8", "18", "19", "22" }.Select(SocratesParametersTranslator.TranslateDayTimeToSim));
+            Assert.Equal(new[] { "SUNNY", "RAINY", "AUTOMATIC", "MANUAL", "FRONT", "7" }, new[]
+            {
+                SocratesParametersTranslator.TranslateWeatherTypeToSim("0"), SocratesParametersTranslator.TranslateWeatherTypeToSim("3"),
+                SocratesParametersTranslator.TranslateTransmissionTypeToSim("2"), SocratesParametersTranslator.TranslateTransmissionTypeToSim("1"),
+                SocratesParametersTranslator.TranslatePayLoadDistributionToSim("1"), SocratesParametersTranslator.TranslatePayLoadDistributionToSim("7")
+            });
+            Assert.Equal(12.5f, float.Parse(SocratesParametersTranslator.TranslatePayLoadSizeToSim("1250")));
+        }
+
         // Job 33: the cargo manager of the deformable terrain service.
 
         private static UnloadZoneContainer Zone(UnloadZone kind, float maxCargo)
@@ -329,6 +349,35 @@ namespace Simulator.Tests
             FrameLoop.Run(10);
 
             Assert.False(quitAtOnce);
+            Assert.True(FrameLoop.QuitRequested);
+        }
+
+        [Fact]
+        public void RestartOfABuiltPlayerStillQuitsWhenItsFinalBatchCannotStart()
+        {
+            DiContainer project = ProjectContainer();
+            ICoroutineService coroutines = project.Resolve<ICoroutineService>();
+            coroutines.OnServiceReady += service => { };
+            coroutines.GlobalInitialization();
+            List<string> errors = new List<string>();
+            Application.LogCallback capture = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+
+            // A built player runs the batch from the application's folder, written the Windows way, which this station
+            // does not have: the start fails before anything runs.
+            Application.isEditor = false;
+            Application.logMessageReceived += capture;
+            try
+            {
+                AppQuit.RestartApp(coroutines);
+                FrameLoop.Run(10);
+            }
+            finally
+            {
+                Application.logMessageReceived -= capture;
+                Application.isEditor = true;
+            }
+
+            Assert.Contains(errors, e => e.StartsWith("SMKsessionBatch Error running FinalBatch", StringComparison.Ordinal));
             Assert.True(FrameLoop.QuitRequested);
         }
     }

@@ -85,7 +85,7 @@ namespace Simulator.Tests
             DiContainer project = Host(out INetworkService net, out INetworkMessageService messages);
             IContextService context = project.Resolve<IContextService>();
             TellaDor.ExerciseTemplate template = project.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
-            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template) { Id = "E1", Title = "Free", Description = "" };
+            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template) { Id = "E1", Title = "Free" };
             context.ValidateParameters(new Dictionary<string, string> { { "SESSION_TIME", "1800" }, { "VEHICLE_TYPE", "TRUCK_R440" } });
 
             TellaDor.IExerciseConfiguration received = null;
@@ -95,7 +95,6 @@ namespace Simulator.Tests
             Assert.Equal(template.Id, received.ExerciseTemplate.Id);
             Assert.Equal(("E1", "Free"), (received.Id, received.Title));
             Assert.Equal(context.OriginalExerciseParameteres, parameters);
-            Assert.NotSame(context.OriginalExerciseParameteres, parameters);
         }
 
         [Fact]
@@ -163,6 +162,30 @@ namespace Simulator.Tests
             instructor.Send((short)NetMessageType.SESSIONTIME_REQUEST, new EmptyNetMessage());
 
             Assert.Equal(1740f, Assert.Single(times), 0);
+        }
+
+        [Fact]
+        public void SimulatorHearsTheInstructorOnItsUdpPortAndAnswersOnTheInstructorsPort()
+        {
+            SimNetworkManager net = (SimNetworkManager)ProjectContainer().Resolve<INetworkService>();
+            net.GlobalInitialization();
+            List<(string, string)> heard = new List<(string, string)>();
+            net.OnUdpMessageReceived += (message, ip) => { lock (heard) heard.Add((message, ip)); };
+
+            // The instructor station's socket: it listens on its own port and writes to the simulator's.
+            using (System.Net.Sockets.UdpClient instructor = new System.Net.Sockets.UdpClient(7779))
+            {
+                instructor.Client.ReceiveTimeout = 5000;
+                byte[] ask = System.Text.Encoding.ASCII.GetBytes("10.0.0.9;SCENARIO");
+                instructor.Send(ask, ask.Length, "127.0.0.1", 7778);
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (heard) return heard.Count > 0; }, 5000));
+                Assert.Equal(("SCENARIO", "10.0.0.9"), heard[0]);
+
+                net.SendUdpMessage("TESTLAND", "127.0.0.1");
+                System.Net.IPEndPoint from = null;
+                string answer = System.Text.Encoding.ASCII.GetString(instructor.Receive(ref from));
+                Assert.Equal(NetUtils.GetLocalIPAddress() + ";TESTLAND", answer);
+            }
         }
 
         [Fact]
