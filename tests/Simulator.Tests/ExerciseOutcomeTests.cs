@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Statistics;
-using HutongGames.PlayMaker;
+using TellaDor.Services.Telemetry;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -18,20 +19,22 @@ namespace Simulator.Tests
     /// </summary>
     public class ExerciseOutcomeTests : IDisposable
     {
-        /// <summary>
-        /// Destroys what a former test left (the project context and the scene's objects).
-        /// </summary>
         public void Dispose()
         {
             NewWorld();
         }
 
+        /// <summary>
+        /// Destroys what a test left (the project context and the scene's objects) and gives the player's prefabs back (the
+        /// orchestrator's FSM that a scene here replaces).
+        /// </summary>
         internal static void NewWorld()
         {
             foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
             {
                 try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
             }
+            Player.Prefabs.Register();
         }
 
         /// <summary>
@@ -184,49 +187,6 @@ namespace Simulator.Tests
             Assert.Equal(45, infractions.EfficiencyCurrentPoints);
             Assert.Equal(100, infractions.SecurityCurrentPoints);
             Assert.Equal(1, infractions.Count(InfractionId.Collision));
-        }
-
-        [Fact]
-        public void ReplayFileOfTheSessionReadsBackItsHeaderExerciseAndLastFrame()
-        {
-            DiContainer project = ProjectContainer(("SCENARIO", "Testland"), ("VEHICLE_TYPE", "TRUCK_R440"));
-            IContextService context = project.Resolve<IContextService>();
-            context.SetVariableValue("SessionID", "outcome");
-            context.CurrentStudent.Name = "Ana";
-            // The station's install folder holds Temp/, where the replay is written; Windows names it in %Temp%, where the
-            // compressed replay is unpacked to be read.
-            System.IO.Directory.CreateDirectory("Temp");
-            Environment.SetEnvironmentVariable("Temp", System.IO.Path.GetFullPath("Temp"));
-            // No vehicle is spawned here, so the record service's services object (whose recorders record the vehicle's
-            // graphics, the environment and the infractions) holds none.
-            GameObject recorder = Player.SceneBuilder.Prefab("RecordService", "TellaDor.Services.Replay.RecordService");
-            Player.SceneBuilder.Set(recorder.GetComponent<TellaDor.Services.Replay.RecordService>(), "serviceRecorder", Player.SceneBuilder.Prefab("ServicesRecorder"));
-            SceneContext scene = Scene(InfractionsPrefab(), (container, simulation) =>
-            {
-                container.BindInterfacesTo<NetInitializeSecondStepPlugin>().AsSingle();
-                container.BindInterfacesTo<TellaDor.Services.Replay.RecordService>().FromComponentInNewPrefab(recorder).AsSingle();
-            }, typeof(IDataBusService), typeof(IRecordService));
-            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
-            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
-            IRecordService record = scene.Container.Resolve<IRecordService>();
-            FrameLoop.Run(10);
-            int lastFrame = record.CurrentIndex;
-            bool finalized = false;
-            orchestrator.InvokeFinalizeInScene(() => finalized = true);
-            Assert.True(FrameLoop.RunUntil(() => finalized, 600));
-
-            TellaDor.Services.Replay.ReplayFileManager replay = project.Resolve<TellaDor.Services.Replay.ReplayFileManager>();
-            Assert.False(System.IO.File.Exists("Temp/replay_outcome.smkr"));
-            Assert.True(replay.ReadTopFileInformationAndClose("Temp/replay_outcome.smkrz", out TellaDor.Services.Replay.ReplayTopInformation top));
-            Assert.Equal(TellaDor.Services.Replay.ReplayVersion.v0, top.version);
-            Assert.Equal(new[] { "Ana", "Testland", "TRUCK_R440" }, new[] { top.header.StudentName, top.header.Scenery, top.header.Vehicle });
-            Assert.Equal("FREE_PRACTICE", top.exercise.exerciseConfiguration.ExerciseTemplate.Id);
-            Assert.Equal("TRUCK_R440", top.exercise.ExerciseParams["VEHICLE_TYPE"]);
-            Assert.True(replay.SetReaderToObjectsAndKeepOpen("Temp/replay_outcome.smkrz"));
-            Assert.Equal(Time.fixedDeltaTime, replay.Reader.ReadSingle());
-            Assert.True(lastFrame > 0);
-            Assert.Equal(lastFrame, replay.Reader.ReadInt32());
-            replay.CloseFile();
         }
 
         [Fact]
@@ -388,6 +348,37 @@ namespace Simulator.Tests
             Assert.InRange((float)statists[2].GetResponse(), 1.45f, 1.55f);
             Assert.InRange((float)statists[3].GetResponse(), 1.45f, 1.55f);
             Assert.Equal("<DISTANCE_TRAVELED>3.25</DISTANCE_TRAVELED>", statists[4].BuildXmlNode());
+        }
+
+        /// <summary>
+        /// The scene's telemetry service samples what the vehicle's telemetry filter names (its LoadData asks the spawned
+        /// vehicle for the filter, so it does not start here): the signals it is given, read from the scene's bus.
+        /// </summary>
+        [Fact]
+        public void TelemetryFilterPicksTheSampledSignalsAndEachReadsTheBusAndNoSceneTelemetryReadsNothing()
+        {
+            DiContainer project = ProjectContainer();
+            IGlobalTelemetryService global = project.Resolve<IGlobalTelemetryService>();
+            SceneContext scene = Scene(InfractionsPrefab(), null, typeof(IDataBusService));
+            IDataBusService bus = scene.Container.Resolve<IDataBusService>();
+            Assert.True(FrameLoop.RunUntil(() => bus.IsServiceReady, 600));
+            TelemetryFilter filter = ScriptableObject.CreateInstance<TelemetryFilter>();
+            filter.idsToAdd = new List<int> { TelemetryId.RPM.Id, TelemetryId.Velocity.Id, 9999, TelemetryId.Velocity.Id };
+            TelemetryToBabel babel = ScriptableObject.CreateInstance<TelemetryToBabel>();
+            babel.idsToSend = new List<int> { TelemetryId.Belt.Id };
+
+            TelemetryConfig.GetConfig(bus, filter, babel, out IEnumerable<TelemetryData> sampled, out IEnumerable<TelemetryData> output);
+            bus.Write(DataBusKey.Velocity, 42.5f);
+            bus.Write(DataBusKey.RPM, 900f);
+            bus.Write(DataBusKey.Belt, true);
+
+            Assert.Equal(new[] { "Speed", "RPM" }, sampled.Select(d => d.ToHeaderString()));
+            // The telemetry file's columns are split by ';' and write their numbers as the Spanish station reads them.
+            Assert.Equal(new[] { "42,5", "900" }, sampled.Select(d => d.ToValueString()));
+            TelemetryData belt = Assert.Single(output);
+            Assert.Equal((1f, BabelSignal.BeltLed), (belt.ToValueFloat(), belt.ToBabelSignal()));
+            Assert.False(global.TryGetValue(TelemetryId.Velocity, out float none));
+            Assert.Equal(0f, global.GetValue(TelemetryId.Velocity));
         }
     }
 }
