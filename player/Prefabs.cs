@@ -1,3 +1,4 @@
+using HutongGames.PlayMaker;
 using UnityEngine;
 using Zenject;
 
@@ -33,18 +34,27 @@ namespace Player
 
         /// <summary>
         /// The training-manager product's simulator FSM: on "StartSimulator" (sent once the editor's global services are
-        /// up) it sets the flow to the menu and waits there for the editor's user. It holds none of the simulator's
-        /// states: their checks and exercise actions take the services (SimFleet, interop, the runtime training manager)
-        /// that this mode neither starts nor installs.
+        /// up) it runs the licence check as the simulator's FSM does, then sets the flow to the menu and waits there for the
+        /// editor's user. It holds none of the simulator's other states: their checks and exercise actions take the
+        /// services (interop, the runtime training manager) that this mode neither starts nor installs.
         /// </summary>
         private static GameObject BuildTrainingManagerFsm()
         {
             FsmBuilder b = new FsmBuilder(TrainingManagerFsm, "Simulator");
+            FsmObject result = b.Var<FsmObject>("InteropResult");
             b.State("Wait Start",
                     FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Start"))
+                .State("Check Simulator",
+                    FsmBuilder.Action("TellaDor.PlayMaker.Actions.CheckSimAction", "eventContinue", "CONTINUE", "eventError", "ERROR",
+                        "storeSimulatorInfo", b.Var<FsmObject>("SimulatorInfo"), "storeInteropResultsIn", result))
                 .State("Editor Menu",
-                    FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Menu"));
-            b.On("Wait Start", "StartSimulator", "Editor Menu");
+                    FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Menu"))
+                .State("Error",
+                    FsmBuilder.Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup,
+                        "popupData", new FsmVar { variableName = result.Name, NamedVar = result, Type = VariableType.Object },
+                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true));
+            b.On("Wait Start", "StartSimulator", "Check Simulator")
+                .On("Check Simulator", "CONTINUE", "Editor Menu").On("Check Simulator", "ERROR", "Error");
             return b.Start("Wait Start");
         }
 

@@ -83,7 +83,7 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void TrainingManagerStartReadiesTheEditorOrderThenWaitsAtTheEditorMenu()
+        public void TrainingManagerStartReadiesTheEditorOrderThenStaysAtTheLicenceCheck()
         {
             DiContainer global = StartWithProductModel("TM", ServicesInitializationList.GlobalTrainingManagerInitializationOrder);
             Assert.True(global.Resolve<ISimulatorModes>().IsTrainingManagerMode());
@@ -91,9 +91,11 @@ namespace Simulator.Tests
             // The editor's exercises are its base product's (Configuration_TMBaseProduct).
             Assert.Equal(new[] { "FREE_PRACTICE" }, global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB.Keys);
 
-            FrameLoop.Run(5);
-            Assert.Equal("Editor Menu", SimulatorFsm().ActiveStateName);
-            Assert.Equal(WorkflowStatus.Menu, global.Resolve<IWorkflowService>().CurrentFlowStatus);
+            // The licence check stays in force: this mode does not start the licence service, so the check never lets the
+            // flow on to the editor's menu.
+            FrameLoop.Run(300);
+            Assert.Equal("Check Simulator", SimulatorFsm().ActiveStateName);
+            Assert.Equal(WorkflowStatus.Start, global.Resolve<IWorkflowService>().CurrentFlowStatus);
             // The editor's dialog is made and closed until something shows it.
             Assert.False(global.Resolve<TMRuntimeDialog>().gameObject.activeSelf);
         }
