@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets.platform.installers;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+using VehicleFactory;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The scene's traffic (job 29) and the deformable terrain and its cargo (job 33). The traffic-system asset's own
+    /// driving (its AI steering the cars, stopping at red lights or behind the user) is a stand-in that drives nothing:
+    /// these tests assert what the project's classes place, reserve, count and compute.
+    /// </summary>
+    public class TrafficAndTerrainTests : IDisposable
+    {
+        public void Dispose()
+        {
+            ExerciseOutcomeTests.NewWorld();
+        }
+
+        /// <summary>
+        /// A straight lane of points every 5 m along z at x, with its length, speed limit and connectors.
+        /// </summary>
+        private static TSLaneInfo Lane(float x, int points, params TSLaneConnector[] connectors)
+        {
+            TSLaneInfo lane = new TSLaneInfo
+            {
+                points = Enumerable.Range(0, points).Select(i => new TSPoints { point = new Vector3(x, 0f, 5f * i), distanceToNextPoint = 5f }).ToArray(),
+                connectors = connectors,
+                totalDistance = 5f * (points - 1),
+                localizedMaxSpeed = 14,
+            };
+            return lane;
+        }
+
+        private static TSLaneConnector Connector(int nextLane, TSLaneConnector.Direction direction = TSLaneConnector.Direction.Straight)
+        {
+            return new TSLaneConnector { nextLane = nextLane, direction = direction, points = new TSPoints[0] };
+        }
+
+        /// <summary>
+        /// The traffic vehicle factory's parts of a car of the kind: its root (the simple car, its AI and navigation), its
+        /// physics (the body collider) and its graphics (a 5 m long body), each a prefab piece.
+        /// </summary>
+        private static TrafficVehiclePieceCollection Car(TrafficVehicleInfo.Id id)
+        {
+            GameObject root = Player.SceneBuilder.Prefab("TrafficCar", "JALTALORTrafficSimpleCar", "JALTALORTrafficAI", "JALTALORTrafficNavigator");
+            GameObject physics = Resources.BuildPrefab(() =>
+            {
+                GameObject body = Player.SceneBuilder.Object("Physics", "JALTALORTrafficVehiclePhysicsDescriptor");
+                BoxCollider collider = body.AddComponent<BoxCollider>();
+                collider.size = new Vector3(2f, 1.5f, 5f);
+                Player.SceneBuilder.Set(body.GetComponent<JALTALORTrafficVehiclePhysicsDescriptor>(), "_collider", collider);
+                return body;
+            });
+            GameObject graphics = Resources.BuildPrefab(() =>
+            {
+                GameObject model = Player.SceneBuilder.Object("Graphics", "JALTALORTrafficVehicleGraphicsDescriptor");
+                model.AddComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(2f, 1.5f, 5f));
+                return model;
+            });
+            TrafficVehiclePieceCollection car = new TrafficVehiclePieceCollection();
+            Player.SceneBuilder.Set(car, "_id", id);
+            Player.SceneBuilder.Set(car, "_rootPrefab", new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = root });
+            Player.SceneBuilder.Set(car, "_physicsPrefab", new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = physics });
+            Player.SceneBuilder.Set(car, "_model3DPrefab", new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = graphics });
+            return car;
+        }
+
+        /// <summary>
+        /// SimulationScene with Testland's traffic system (given these lanes), brought up by its orchestrator through the scenery, the traffic vehicle factory (with a Focus car) and the traffic service; the scenery's traffic setting
+        /// asks for the given share of Focus cars out of the spawner's amount.
+        /// </summary>
+        private static SceneContext TrafficScene(int totalCars, int focusShare, params TSLaneInfo[] lanes)
+        {
+            ExerciseOutcomeTests.ProjectContainer(("SCENARIO", "Testland"));
+            // The scenery's traffic system as Testland holds it (the scenes loader, which loads it additively, is left out).
+            typeof(Player.Scenes).GetMethod("BuildTestland", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { default(UnityEngine.SceneManagement.Scene) });
+            UnityEngine.Object.FindObjectOfType<TSMainManager>().lanes = lanes;
+            return ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(), (container, simulation) =>
+            {
+                TrafficInstaller traffic = UnityEngine.Object.FindObjectOfType<TrafficInstaller>();
+                GameObject factory = (GameObject)Player.SceneBuilder.Get(traffic, "_trafficVehiclesFactory");
+                Player.SceneBuilder.Set(factory.GetComponent<TrafficVehicleFactoryService>(), "_trafficvehicles", new List<TrafficVehiclePieceCollection> { Car(TrafficVehicleInfo.Id.Focus) });
+                SceneryServiceInstaller scenery = UnityEngine.Object.FindObjectOfType<SceneryServiceInstaller>();
+                TrafficSetting setting = ((ScenesDataSetting)Player.SceneBuilder.Get(scenery, "ScenesData")).Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)].TrafficSetting;
+                setting.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = TrafficVehicleInfo.Id.Focus, Proportion = focusShare });
+                setting.totalAmountOfCars = totalCars;
+                setting.amount = totalCars;
+            }, typeof(ISceneryService), typeof(IDataBusService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService));
+        }
+
+        [Fact]
+        public void TrafficServicePutsItsShareOfFactoryCarsOnTheLaneReservingTheirPointsAtTheLanesSpeed()
+        {
+            TSLaneInfo road = Lane(50f, 21, Connector(1));
+            SceneContext scene = TrafficScene(2, 50, road, Lane(55f, 21));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+
+            TrafficService traffic = (TrafficService)scene.Container.Resolve<ITrafficService>();
+            Assert.True(traffic.IsServiceReady);
+            TSTrafficAI car = Assert.Single(traffic.TrafficSpawner.trafficCars);
+            JALTALORTrafficNavigator navigation = car.GetComponent<JALTALORTrafficNavigator>();
+            Assert.True(car.gameObject.activeInHierarchy);
+            Assert.Equal(0, navigation.currentLane);
+            Assert.Same(road.points, navigation.waypoints);
+            Assert.Same(car, road.points[navigation.currentWaypoint].carwhoReserved);
+            Assert.Equal(50f, car.transform.position.x);
+            Assert.Equal(Vector3.forward, car.transform.forward);
+            Assert.Equal(14f, navigation.currentMaxSpeed);
+            Assert.Equal(Mathf.Round(5f / 100f * 100f), road.totalOcupation);
+            Assert.Equal(1, Assert.Single(navigation.nextLanesPath).lane);
+        }
+    }
+}
