@@ -45,12 +45,17 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The traffic vehicle factory's parts of a car of the kind: its root (the simple car, its AI and navigation), its
+        /// The traffic vehicle factory's parts of a car of the kind: its root (the simple car, its AI and navigation, its rigidbody), its
         /// physics (the body collider) and its graphics (a 5 m long body), each a prefab piece.
         /// </summary>
         private static TrafficVehiclePieceCollection Car(TrafficVehicleInfo.Id id)
         {
-            GameObject root = Player.SceneBuilder.Prefab("TrafficCar", "JALTALORTrafficSimpleCar", "JALTALORTrafficAI", "JALTALORTrafficNavigator");
+            GameObject root = Resources.BuildPrefab(() =>
+            {
+                GameObject body = Player.SceneBuilder.Object("TrafficCar", "JALTALORTrafficSimpleCar", "JALTALORTrafficAI", "JALTALORTrafficNavigator");
+                body.AddComponent<Rigidbody>();
+                return body;
+            });
             GameObject physics = Resources.BuildPrefab(() =>
             {
                 GameObject body = Player.SceneBuilder.Object("Physics", "JALTALORTrafficVehiclePhysicsDescriptor");
@@ -62,7 +67,9 @@ namespace Simulator.Tests
             GameObject graphics = Resources.BuildPrefab(() =>
             {
                 GameObject model = Player.SceneBuilder.Object("Graphics", "JALTALORTrafficVehicleGraphicsDescriptor");
-                model.AddComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(2f, 1.5f, 5f));
+                MeshRenderer body = model.AddComponent<MeshRenderer>();
+                body.localBounds = new Bounds(Vector3.zero, new Vector3(2f, 1.5f, 5f));
+                Player.SceneBuilder.Set(model.GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>(), "_chasisRenderer", body);
                 return model;
             });
             TrafficVehiclePieceCollection car = new TrafficVehiclePieceCollection();
@@ -118,6 +125,51 @@ namespace Simulator.Tests
             Assert.Equal(14f, navigation.currentMaxSpeed);
             Assert.Equal(Mathf.Round(5f / 100f * 100f), road.totalOcupation);
             Assert.Equal(1, Assert.Single(navigation.nextLanesPath).lane);
+        }
+
+        /// <summary>
+        /// A route of the training manager (as RouteTMStep plays it): a vehicle of the route's kind spawned through the
+        /// traffic service at the route's start, given the route's lanes (with the connector between them) and speed; when
+        /// the traffic system's AI brings it to the route's last point, its step hands it back and it leaves the road.
+        /// </summary>
+        [Fact]
+        public void ARouteVehicleTakesTheRoutesLanesAtItsSpeedAndLeavesTheRoadWhenHandedBackAtTheEnd()
+        {
+            TSLaneInfo[] lanes = { Lane(50f, 21, Connector(2, TSLaneConnector.Direction.Left), Connector(1)), Lane(50f, 21), Lane(40f, 21) };
+            SceneContext scene = TrafficScene(0, 0, lanes);
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
+            RouteCreator.Route route = new RouteCreator.Route { info = { name = "bus", speed = 54f } };
+            foreach ((int lane, int point) in new[] { (0, 0), (0, 10), (-1, -1), (1, 0), (1, 5) })
+            {
+                route.Add(new RouteCreator.RoutePoint(new Vector3(50f, 0f, 5f * point), lane, point));
+            }
+            CoroutineResult<TSTrafficAI> spawned = new CoroutineResult<TSTrafficAI>();
+            IEnumerator<float> spawn = traffic.SpawnTrafficEntity(TrafficVehicleInfo.Id.Focus, route[0].position, route.InitialRotation(), 0, 0, spawned);
+            while (spawn.MoveNext()) { }
+            Traffic.TrafficRouteFollower follower = spawned.result.gameObject.AddComponent<Traffic.TrafficRouteFollower>();
+            List<Traffic.TrafficRouteFollower> completed = new List<Traffic.TrafficRouteFollower>();
+            follower.onRouteCompleted += f =>
+            {
+                completed.Add(f);
+                UnityEngine.Object.Destroy(f);
+                traffic.ReleaseTrafficEntity(f.GetComponent<TSTrafficAI>());
+            };
+            follower.Play(route, lanes);
+            Rigidbody body = follower.GetComponent<Rigidbody>();
+            body.velocity = new Vector3(0f, 0f, 30f);
+            FrameLoop.Step();
+            float speed = body.velocity.magnitude;
+            JALTALORTrafficNavigator navigation = follower.GetComponent<JALTALORTrafficNavigator>();
+            navigation.currentLane = 1;
+            navigation.currentWaypoint = 5;
+            FrameLoop.Run(2);
+
+            Assert.Equal(new[] { (0, -1, false), (0, 1, true), (1, -1, false) }, follower.path.Select(s => (s.lane, s.connector, s.isConnector)));
+            Assert.Equal(15f, speed, 3);
+            Assert.Single(completed);
+            Assert.True(spawned.result == null);
         }
     }
 }

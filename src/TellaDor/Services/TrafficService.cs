@@ -799,9 +799,12 @@ namespace TellaDor.Services
             if (entity == null)
                 return;
             _spawnedEntities.Remove(entity);
-            _trafficSpawner.RemoveCar(entity);
+            // Only the pooled cars are the spawner's; one made by the factory for the caller is not.
+            if (_trafficVehicles.Contains(entity.gameObject))
+                _trafficSpawner.RemoveCar(entity);
+            // The creation service's Destroy removes only network objects; a factory car is a local one.
             if (!_trafficVehicles.Contains(entity.gameObject))
-                _gameObjectCreationService.Destroy(entity.gameObject);
+                Destroy(entity.gameObject);
             else
                 entity.gameObject.SetActive(false);
         }
