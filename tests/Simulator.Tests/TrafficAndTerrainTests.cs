@@ -171,5 +171,129 @@ namespace Simulator.Tests
             Assert.Single(completed);
             Assert.True(spawned.result == null);
         }
+
+        /// <summary>
+        /// The player finder of the scene's traffic installer (which the traffic service hangs on the user vehicle): it takes
+        /// the nearest point of a lane that runs the vehicle's way, follows it point by point, and finds nothing on a lane
+        /// driven against, on a pedestrian lane or farther than its reach.
+        /// </summary>
+        [Fact]
+        public void PlayerFinderFollowsTheLaneRunningTheVehiclesWayButNotOneAgainstItAPedestrianLaneOrOneOutOfReach()
+        {
+            DiContainer project = ExerciseOutcomeTests.ProjectContainer();
+            GameObject installerObject = new GameObject("SceneContext");
+            TrafficInstaller installer = (TrafficInstaller)Player.SceneBuilder.Add(installerObject, "Assets.platform.installers.TrafficInstaller");
+            Player.SceneBuilder.Fill(installer, "settings.PlayerFinder", "TellaDor.Services.JALTALORTrafficPlayerFinder");
+            TSLaneInfo sidewalk = Lane(10f, 21);
+            sidewalk.vehicleType = TSLaneInfo.VehicleType.Pedestrians;
+            TSMainManager manager = new GameObject("Traffic System").AddComponent<TSMainManager>();
+            manager.lanes = new[] { Lane(0f, 21), sidewalk };
+            JALTALORTrafficPlayerFinder finder = project.InstantiatePrefabForComponent<JALTALORTrafficPlayerFinder>(installer.settings.PlayerFinder.gameObject);
+            List<(int lane, int point)> changes = new List<(int, int)>();
+            finder.LaneChanged += (sender, args) => changes.Add((args.Lane, args.Point));
+
+            finder.transform.position = new Vector3(0.5f, 0f, 20.5f);
+            finder.Initialize(manager);
+            finder.transform.position = new Vector3(0.5f, 0f, 26f);
+            FrameLoop.RunFor(0.2f);
+            float distanceToNext = finder.CurrentDistanceToPoint;
+            List<bool> onNetworkOffTheLane = new List<bool>();
+            float z = 26f;
+            foreach ((Vector3 position, Vector3 forward) in new[] { (new Vector3(0.5f, 0f, z), Vector3.back), (new Vector3(10f, 0f, z), Vector3.forward),
+                (new Vector3(-2f * finder.maxDistance, 0f, z), Vector3.forward) })
+            {
+                finder.transform.SetPositionAndRotation(position, Quaternion.LookRotation(forward));
+                FrameLoop.RunFor(0.2f);
+                onNetworkOffTheLane.Add(finder.IsOnNetwork);
+                z += 5f;
+                finder.transform.SetPositionAndRotation(new Vector3(0.5f, 0f, z), Quaternion.identity);
+                FrameLoop.RunFor(0.2f);
+            }
+
+            Assert.Equal(new[] { (0, 4), (0, 5), (0, 6), (0, 7), (0, 8) }, changes);
+            Assert.Equal(Vector3.Distance(new Vector3(0.5f, 0f, 26f), new Vector3(0f, 0f, 30f)), distanceToNext, 3);
+            Assert.Equal(new[] { false, false, false }, onNetworkOffTheLane);
+        }
+
+        /// <summary>
+        /// A sudden-brake trigger of the scenery holds the traffic car that reserved its lane point for its stop time (its
+        /// AI off, the car braking) and then lets it drive on.
+        /// </summary>
+        [Fact]
+        public void SuddenBrakeHoldsTheCarOnItsPointForItsStopTimeThenLetsItDriveOn()
+        {
+            FrameLoop.Reset();
+            TSMainManager manager = new GameObject("Traffic System").AddComponent<TSMainManager>();
+            manager.lanes = new[] { Lane(0f, 21), Lane(5f, 21) };
+            GameObject triggerObject = new GameObject("SuddenBrake");
+            triggerObject.SetActive(false);
+            TSEventTriggerSuddenBrake trigger = triggerObject.AddComponent<TSEventTriggerSuddenBrake>();
+            trigger.stopTime = 3f;
+            trigger.startingPoint = new TSNavigation.TSReservedPoints { lane = 1, point = 6, connector = -1 };
+            triggerObject.SetActive(true);
+            GameObject carObject = new GameObject("TrafficCar");
+            JALTALORTrafficAI car = carObject.AddComponent<JALTALORTrafficAI>();
+            carObject.AddComponent<JALTALORTrafficSimpleCar>();
+            FrameLoop.Step();
+
+            triggerObject.SendMessage("OnTriggerEnter");
+            FrameLoop.Run(3);
+            bool drivingBeforeItReachesThePoint = car.enabled;
+            manager.lanes[1].points[6].carwhoReserved = car;
+            FrameLoop.Run(2);
+            bool drivingWhileHeld = car.enabled;
+            FrameLoop.RunFor(2f);
+            bool drivingBeforeTheStopTimeIsUp = car.enabled;
+            FrameLoop.RunFor(1.5f);
+
+            Assert.True(drivingBeforeItReachesThePoint);
+            Assert.False(drivingWhileHeld);
+            Assert.False(drivingBeforeTheStopTimeIsUp);
+            Assert.True(car.enabled);
+            Assert.Null(trigger.tAI);
+        }
+
+        /// <summary>
+        /// A traffic light (or a level crossing) turns green, yellow and red for its times, lighting only the lamp on, and
+        /// raises its barrier only while green.
+        /// </summary>
+        [Fact]
+        public void TrafficLightTurnsGreenYellowRedForItsTimesAndRaisesTheBarrierOnlyWhileGreen()
+        {
+            FrameLoop.Reset();
+            GameObject lightObject = new GameObject("TrafficLight");
+            lightObject.SetActive(false);
+            LogicTrafficLight light = lightObject.AddComponent<LogicTrafficLight>();
+            light.greenLight = new GameObject("Green");
+            light.yellowLight = new GameObject("Yellow");
+            light.redLight = new GameObject("Red");
+            light.barrier = new GameObject("Barrier");
+            light.redTime = 2f;
+            light.greenTime = 3f;
+            light.yellowTime = 1f;
+            lightObject.SetActive(true);
+            List<(TSTrafficLight.LightType light, bool green, bool yellow, bool red, int barrier)> seen = new List<(TSTrafficLight.LightType, bool, bool, bool, int)>();
+            Action look = () => seen.Add((light.LightOn(), light.greenLight.activeSelf, light.yellowLight.activeSelf, light.redLight.activeSelf,
+                Mathf.RoundToInt(light.barrier.transform.localEulerAngles.x)));
+
+            look();
+            FrameLoop.RunFor(1.9f);
+            look();
+            FrameLoop.RunFor(0.2f);
+            look();
+            FrameLoop.RunFor(3f);
+            look();
+            FrameLoop.RunFor(1f);
+            look();
+
+            Assert.Equal(new[]
+            {
+                (TSTrafficLight.LightType.Red, false, false, true, 0),
+                (TSTrafficLight.LightType.Red, false, false, true, 0),
+                (TSTrafficLight.LightType.Green, true, false, false, 80),
+                (TSTrafficLight.LightType.Yellow, false, true, false, 0),
+                (TSTrafficLight.LightType.Red, false, false, true, 0),
+            }, seen);
+        }
     }
 }
