@@ -4,6 +4,7 @@ using System.Linq;
 using Assets.platform.installers;
 using TellaDor;
 using TellaDor.Services;
+using TellaDor.Services.DeformableTerrains;
 using TellaDor.Services.SceneryService;
 using UnityEngine;
 using VehicleFactory;
@@ -294,6 +295,89 @@ namespace Simulator.Tests
                 (TSTrafficLight.LightType.Yellow, false, true, false, 0),
                 (TSTrafficLight.LightType.Red, false, false, true, 0),
             }, seen);
+        }
+
+        // Job 33: the user's shovel and its cargo (the terrain's particles counted by the shovel's detector).
+
+        /// <summary>
+        /// The shovel's cargo container as a vehicle's holds it (the container's own rules, no vehicle behind it).
+        /// </summary>
+        private class Bucket : CCargoContainer { }
+
+        /// <summary>
+        /// The user's shovel: its particle detector (counting the particles' volume at the terrain's cargo density), its
+        /// cargo container and its cargo manager, and the unload-zone checker (a child below it) that the manager asks.
+        /// </summary>
+        private static UserPhysicCargoManager Shovel(out ParticleDetector detector, out Bucket bucket, out UnloadZoneChecker checker)
+        {
+            FrameLoop.Reset();
+            GameObject shovel = new GameObject("Shovel");
+            shovel.SetActive(false);
+            shovel.transform.position = new Vector3(0f, 3f, 0f);
+            detector = shovel.AddComponent<ParticleDetector>();
+            detector.gatherVolume = true;
+            detector.resetVolumeEveryFixedUpdate = false;
+            detector.density = 1600f;
+            bucket = shovel.AddComponent<Bucket>();
+            bucket.MaxCargo = 10000f;
+            GameObject checkerObject = new GameObject("UnloadZoneChecker");
+            checkerObject.transform.SetParent(shovel.transform);
+            checkerObject.transform.localPosition = new Vector3(0f, -1f, 0f);
+            checkerObject.AddComponent<BoxCollider>();
+            checker = checkerObject.AddComponent<UnloadZoneChecker>();
+            UserPhysicCargoManager manager = shovel.AddComponent<UserPhysicCargoManager>();
+            manager.cargoContainer = bucket;
+            manager.detector = detector;
+            Player.SceneBuilder.Set(manager, "_checker", checker);
+            shovel.SetActive(true);
+            FrameLoop.Step();
+            return manager;
+        }
+
+        [Fact]
+        public void ShovelLoadsTheCountedMassInWholeKilosAndKeepsALoadSetByTheInstructorUntilTheNextParticles()
+        {
+            UserPhysicCargoManager shovel = Shovel(out ParticleDetector detector, out Bucket bucket, out _);
+
+            detector.ChangeVolume(0.0051f);
+            FrameLoop.Step();
+            float loaded = bucket.GetCargo();
+            bool unloadingWhileTheMassChanges = shovel.IsUnloading;
+            FrameLoop.Step();
+            bool unloadingOnceItHolds = shovel.IsUnloading;
+            bucket.SetCargoRatioFromOthers(0.33333f);
+            FrameLoop.Run(2);
+            float setByTheInstructor = bucket.GetCargo();
+            detector.ChangeVolume(0.0051f);
+            FrameLoop.Step();
+
+            Assert.Equal(8f, loaded);
+            Assert.True(unloadingWhileTheMassChanges);
+            Assert.False(unloadingOnceItHolds);
+            Assert.Equal(3333.3f, setByTheInstructor, 1);
+            Assert.Equal(Mathf.Floor(3333.3f + 0.0051f * 1600f), bucket.GetCargo());
+        }
+
+        [Fact]
+        public void ShovelIsInTheRightZoneOnlyInsideAnUnloadZoneAndUnloadsSafelyOnlyBelowTheZonesSafeHeight()
+        {
+            UserPhysicCargoManager shovel = Shovel(out _, out _, out UnloadZoneChecker checker);
+            GameObject zoneObject = new GameObject("RocksZone");
+            zoneObject.AddComponent<BoxCollider>();
+            UnloadZoneContainer zone = zoneObject.AddComponent<UnloadZoneContainer>();
+            zone._unloadZone = UnloadZone.Rocks;
+            zone.unloadSafeHeight = 5f;
+            bool inZoneBeforeEntering = shovel.IsInRightZone();
+            bool safeOutOfAnyZone = shovel.IsUnloadingAtSafeHeight();
+
+            checker.SendMessage("OnTriggerEnter", zoneObject.GetComponent<Collider>());
+            bool inZone = shovel.IsInRightZone();
+            bool safeAt3m = shovel.IsUnloadingAtSafeHeight();
+            shovel.transform.position = new Vector3(0f, 6f, 0f);
+            bool safeAt6m = shovel.IsUnloadingAtSafeHeight();
+            checker.SendMessage("OnTriggerExit", zoneObject.GetComponent<Collider>());
+
+            Assert.Equal(new[] { false, true, true, true, false, false }, new[] { inZoneBeforeEntering, safeOutOfAnyZone, inZone, safeAt3m, safeAt6m, shovel.IsInRightZone() });
         }
     }
 }
