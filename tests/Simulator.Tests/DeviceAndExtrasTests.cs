@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using FENVENIA.FileManager;
+using FENVENIA.PerformanceDebugger.Windows;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
@@ -185,6 +187,52 @@ namespace Simulator.Tests
 
             Assert.Equal(new Vector3(3f, 3f, 3f), vr.GetCalibratedPosition(CalibrableObject.CalibrablePiece.Seat));
             Assert.Equal(new Vector3(0f, 1f, 0f), seat.transform.localPosition);
+        }
+
+        // 44 performance debugger: the saved layout
+
+        /// <summary>
+        /// The debugger's manager as the scene holds it, injected from the project container; it starts in the next frame.
+        /// </summary>
+        private static PerformanceDebuggerManager StartDebugger(DiContainer project)
+        {
+            PerformanceDebuggerManager manager = new GameObject("PerformanceDebugger").AddComponent<PerformanceDebuggerManager>();
+            manager.vrpd = new GameObject("VRPerformanceDebugger");
+            project.Inject(manager);
+            FrameLoop.Step();
+            FrameLoop.Step();
+            return manager;
+        }
+
+        [Fact]
+        public void DebuggerReopensTheWindowsOfItsSavedLayoutWhereTheyWere()
+        {
+            DiContainer project = ProjectContainer();
+            AtStation(station =>
+                {
+                    Application.dataPath = Path.Combine(station, "data");
+                    // A layout as SaveLayout writes it: id, window rect, colour, for each open window.
+                    FileWriterUtils.CreateFile("PQPerformanceLayout", "pdlt");
+                    FileWriterUtils.Write((int)WindowsID.Id.Help);
+                    FileWriterUtils.Write(new Rect(40f, 60f, 10f, 10f));
+                    FileWriterUtils.Write(Color.red);
+                    FileWriterUtils.CloseFile();
+                },
+                () =>
+                {
+                    PerformanceDebuggerManager first = StartDebugger(project);
+                    Assert.True(first.IsOpen(WindowsID.Id.Help));
+                    Assert.False(first.IsOpen(WindowsID.Id.SystemInfo));
+                    HelpWindow help = first.GetComponentInChildren<HelpWindow>();
+                    Assert.Equal(new Vector2(40f, 60f), help.windowPosition.position);
+                    Assert.Equal(Color.red, help.currentColor);
+
+                    help.windowPosition.position = new Vector2(300f, 20f);
+                    first.SaveLayout();
+                    UnityEngine.Object.DestroyImmediate(first.gameObject);
+                    HelpWindow reopened = StartDebugger(project).GetComponentInChildren<HelpWindow>();
+                    Assert.Equal(new Vector2(300f, 20f), reopened.windowPosition.position);
+                });
         }
 
         // 49 ads
