@@ -6,7 +6,12 @@ using FENVENIA.FileManager;
 using FENVENIA.PerformanceDebugger.Windows;
 using TellaDor;
 using TellaDor.Configuration;
+using AwesomeTechnologies.Vegetation.PersistentStorage;
+using AwesomeTechnologies.VegetationStudio;
+using AwesomeTechnologies.VegetationSystem;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.SceneryService;
 using TellaDor.Services.HardwareService;
 using TellaDor.Services.VR;
 using UnityEngine;
@@ -187,6 +192,84 @@ namespace Simulator.Tests
 
             Assert.Equal(new Vector3(3f, 3f, 3f), vr.GetCalibratedPosition(CalibrableObject.CalibrablePiece.Seat));
             Assert.Equal(new Vector3(0f, 1f, 0f), seat.transform.localPosition);
+        }
+
+        // 34 vegetation: snow on the vegetation systems
+
+        /// <summary>
+        /// A scene container under the project one with the simulation scene's vegetation installer and the scene services
+        /// its service is given there (the cameras with their driving camera made, the environment, the data bus, the rear
+        /// views), and a Vegetation Studio manager with one vegetation system and the scenery's vegetation setting; the
+        /// services before the vegetation in the scene's order are initialized.
+        /// </summary>
+        private static IVegetationService VegetationScene(DiContainer project, VegetationSetting setting, out IEnvironmentService environment, out VegetationSystemPro system)
+        {
+            project.Resolve<ILocalizationService>().GlobalInitialization();
+            project.Resolve<IGlobalCameraService>().GlobalInitialization();
+            DiContainer scene = project.CreateSubContainer();
+            GameObject context = new GameObject("SceneContext");
+            Component cameras = Player.SceneBuilder.Add(context, "AWSCameraInstaller");
+            Player.SceneBuilder.Fill(cameras, "installSettings.debugCameraService", "TellaDor.Services.DebugCameraService");
+            Player.SceneBuilder.Fill(cameras, "cameraService", "TellaDor.Services.AWSCameraService");
+            Player.SceneBuilder.Fill(cameras, "environmentCameraTemplate", "UnityEngine.Camera");
+            Player.SceneBuilder.Fill(cameras, "globalCameraTemplate", "UnityEngine.Camera");
+            Player.SceneBuilder.Fill(cameras, "passengerCameraTemplate", "UnityEngine.Camera");
+            Player.SceneBuilder.Fill(cameras, "cameraSettings", "VehicleCameraSettings");
+            Player.SceneBuilder.Set(cameras, "logicCameraTemplate", Player.Fsms.LogicCamera());
+            scene.BindInterfacesTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.BindInterfacesTo<DebugEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.BindInstance(new ServiceHelper()).AsSingle();
+            scene.BindInterfacesTo<DummyRearviewService>().AsSingle();
+            DataBusInstaller bus = context.AddComponent<DataBusInstaller>();
+            bus.dataBusService = Player.SceneBuilder.Prefab("DataBusService", "LiveDataBusService");
+            Component vegetation = Player.SceneBuilder.Add(context, "VegetationInstaller");
+            Player.SceneBuilder.Fill(vegetation, "_vegetationServicePrefab", "VegetationService");
+            foreach (MonoInstaller installer in new[] { (MonoInstaller)cameras, bus, (MonoInstaller)vegetation })
+            {
+                scene.Inject(installer);
+                installer.InstallBindings();
+            }
+
+            LogicCameraSetting driving = Player.SceneBuilder.Serialized(ScriptableObject.CreateInstance<LogicCameraSetting>());
+            driving.Id = "Main";
+            driving.ScreenConfigurations.Add(new LogicCameraSetting.CameraScreenConfiguration { Location = ScreenConfiguration.ScreenPosition.MainRight });
+            ((AWSCameraService)scene.Resolve<IAWSCameraService>()).CreateDrivingCamera(driving, new CamParams());
+            VegetationStudioManager studio = new GameObject("VegetationStudio").AddComponent<VegetationStudioManager>();
+            system = new GameObject("VegetationSystem").AddComponent<VegetationSystemPro>();
+            system.PersistentVegetationStorage = system.gameObject.AddComponent<PersistentVegetationStorage>();
+            studio.VegetationSystemList.Add(system);
+            ConfigurationSettings scenery = new ConfigurationSettings();
+            scenery.SetSetting(setting);
+            environment = scene.Resolve<IEnvironmentService>();
+            ((Configuration)project.Resolve<IConfiguration>()).Write(environment, scenery);
+            // The data bus and the environment come before the vegetation in the scene's order.
+            scene.Resolve<IDataBusService>().InitializeInScene(null);
+            environment.InitializeInScene(null);
+            return scene.Resolve<IVegetationService>();
+        }
+
+        [Fact]
+        public void VegetationTakesTheSnowOfTheWeathersIntensityAndDropsItWhenTheSnowStops()
+        {
+            DiContainer project = ProjectContainer();
+            VegetationSetting setting = ScriptableObject.CreateInstance<VegetationSetting>();
+            setting.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.LOW)] = 0.3f;
+            setting.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.HIGH)] = 0.8f;
+            IVegetationService vegetation = VegetationScene(project, setting, out IEnvironmentService environment, out VegetationSystemPro system);
+
+            vegetation.InitializeInScene(null);
+            Assert.True(vegetation.IsServiceReady);
+            Assert.Equal(0f, system.EnvironmentSettings.SnowAmount);
+
+            environment.SetModifier(EnvironmentParams.TWeather.SNOW);
+            environment.SetIntensity(EnvironmentParams.TIntensity.HIGH);
+            Assert.Equal(0.8f, system.EnvironmentSettings.SnowAmount);
+            environment.SetIntensity(EnvironmentParams.TIntensity.LOW);
+            Assert.Equal(0.3f, system.EnvironmentSettings.SnowAmount);
+
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            Assert.Equal(0f, system.EnvironmentSettings.SnowAmount);
         }
 
         // 44 performance debugger: the saved layout
