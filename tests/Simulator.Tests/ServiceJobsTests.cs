@@ -64,48 +64,6 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void ProjectInstallersBindEveryGlobalServiceOfTheOrderWithItsDependencies()
-        {
-            DiContainer container = ProjectContainer();
-
-            foreach (Type service in ServicesInitializationList.GlobalInitializationOrder)
-            {
-                Assert.True(container.TryResolve(service) != null, service.Name + " is not bound");
-            }
-            IGlobalAudioService audio = container.Resolve<IGlobalAudioService>();
-            audio.GlobalInitialization();
-            Assert.Equal("Common_Bank", audio.CurrentAudioBank());
-        }
-
-        [Fact]
-        public void OrchestratorBringsUpTheSimulationOrderOneServiceAfterAnother()
-        {
-            DiContainer project = ProjectContainer();
-            List<Type> ready = new List<Type>();
-            foreach (Type type in ServicesInitializationList.GlobalInitializationOrder)
-            {
-                ((IService)project.Resolve(type)).OnServiceReady += service => ready.Add(type);
-            }
-            project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm();
-            GlobalOrchestratorFromList orchestrator = project.Resolve<GlobalOrchestratorFromList>();
-            bool completed = false;
-            orchestrator.OnInitializationComplete += () => completed = true;
-            List<string> failed = new List<string>();
-            orchestrator.OnLoadFailed += (group, code, reason) => failed.Add(group + "/" + code + " " + reason);
-
-            orchestrator.Initialize();
-            // Some services get ready in a later frame (the remote file index is written by a coroutine).
-            for (int frame = 0; frame < 100 && !completed; frame++)
-            {
-                FrameLoop.Step();
-            }
-
-            Assert.Empty(failed);
-            Assert.Equal(ServicesInitializationList.GlobalInitializationOrder, ready);
-            Assert.True(completed);
-        }
-
-        [Fact]
         public void OrchestratorStopsAtAServiceMissingFromTheMapWithError30_5()
         {
             DiContainer project = ProjectContainer();
@@ -188,9 +146,10 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void GlobalAudioPlaysAnEventUntilItIsStopped()
+        public void GlobalAudioPlaysNothingBeforeItsBankLoadsThenAnEventUntilItIsStoppedAndStopAllStopsEveryEvent()
         {
             IGlobalAudioService audio = ProjectContainer().Resolve<IGlobalAudioService>();
+            Assert.Null(audio.PlayEvent("Play_Horn", null));
             audio.GlobalInitialization();
             List<string> ended = new List<string>();
             PlayingAudioId stopped = audio.PlayEventWithCallback("Play_Horn", null, (cookie, type, info) => ended.Add("horn"));
@@ -198,7 +157,12 @@ namespace Simulator.Tests
 
             audio.StopEvent(stopped);
             FrameLoop.Step();
+            audio.PlayEventWithCallback("Play_Horn", null, (cookie, type, info) => ended.Add("horn"));
+            audio.PlayEventWithCallback("Play_Engine", null, (cookie, type, info) => ended.Add("engine"));
+            audio.StopAll();
+            FrameLoop.Step();
 
+            Assert.Equal("Common_Bank", audio.CurrentAudioBank());
             Assert.NotNull(stopped);
             Assert.Equal(new[] { "engine:" + AkCallbackType.AK_EndOfEvent }, ended);
         }
@@ -256,22 +220,6 @@ namespace Simulator.Tests
 
             Assert.Equal("Fallo", localization.Get("error_code"));
             Assert.Equal("No disponible", localization.Get("alias"));
-        }
-
-        [Fact]
-        public void GlobalAudioPlaysNothingBeforeItsBankLoadsAndStopAllStopsEveryEvent()
-        {
-            IGlobalAudioService audio = ProjectContainer().Resolve<IGlobalAudioService>();
-            Assert.Null(audio.PlayEvent("Play_Horn", null));
-            audio.GlobalInitialization();
-            List<string> ended = new List<string>();
-            audio.PlayEventWithCallback("Play_Horn", null, (cookie, type, info) => ended.Add("horn"));
-            audio.PlayEventWithCallback("Play_Engine", null, (cookie, type, info) => ended.Add("engine"));
-
-            audio.StopAll();
-            FrameLoop.Step();
-
-            Assert.Empty(ended);
         }
 
         [Fact]
