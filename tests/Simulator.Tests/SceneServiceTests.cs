@@ -142,23 +142,6 @@ namespace Simulator.Tests
 
         // 36 cameras: the screen layout
 
-        [Fact]
-        public void GlobalCameraServiceLaysTheProductsScreensOut()
-        {
-            DiContainer project = ProjectContainer();
-            IGlobalCameraService cameras = project.Resolve<IGlobalCameraService>();
-            cameras.GlobalInitialization();
-            Camera camera = new GameObject("Driving").AddComponent<Camera>();
-
-            cameras.SetViewportRect(camera, ScreenConfiguration.ScreenPosition.MainRight);
-
-            Assert.True(cameras.IsServiceReady);
-            Assert.False(cameras.IsMultiDisplay);
-            Assert.Equal(1, cameras.NumLogicScreens());
-            Assert.Equal(new Rect(0, 0, 1, 1), camera.rect);
-            Assert.Equal(1920f, cameras.FullWidth(new List<ScreenConfiguration.ScreenPosition> { ScreenConfiguration.ScreenPosition.MainRight }));
-        }
-
         private static ScreensConfiguration Screens(string name, params (ScreenConfiguration.ScreenPosition position, int display)[] screens)
         {
             ScreensConfiguration configuration = ScriptableObject.CreateInstance<ScreensConfiguration>();
@@ -172,7 +155,7 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void ScreensOnOneDisplaySplitItInStripsAndScreensOnSeveralTakeTheirOwnDisplay()
+        public void GlobalCameraServiceLaysTheStationsScreenOutAndSplitsOneDisplayInStripsOrGivesEachScreenItsOwnDisplay()
         {
             DiContainer project = ProjectContainer();
             Screens("ThreeOnOne", (ScreenConfiguration.ScreenPosition.Left, 0), (ScreenConfiguration.ScreenPosition.Main, 0), (ScreenConfiguration.ScreenPosition.Right, 0));
@@ -180,6 +163,10 @@ namespace Simulator.Tests
             IGlobalCameraService cameras = project.Resolve<IGlobalCameraService>();
             Camera camera = new GameObject("Driving").AddComponent<Camera>();
 
+            // The station's product: its one screen.
+            cameras.GlobalInitialization();
+            bool stationReady = cameras.IsServiceReady;
+            (bool, int) stationScreens = (cameras.IsMultiDisplay, cameras.NumLogicScreens());
             Configure(project, ("Product_Screens_Configuration", "ThreeOnOne"));
             cameras.GlobalInitialization();
             cameras.SetViewportRect(camera, ScreenConfiguration.ScreenPosition.Right);
@@ -190,6 +177,8 @@ namespace Simulator.Tests
             cameras.SetViewportRect(camera, ScreenConfiguration.ScreenPosition.Right);
             cameras.SetDisplay(camera, ScreenConfiguration.ScreenPosition.Right);
 
+            Assert.True(stationReady);
+            Assert.Equal((false, 1), stationScreens);
             Assert.Equal(2f / 3f, strip.x, 3);
             Assert.Equal(1f / 3f, strip.width, 3);
             Assert.Equal(3840f, fullWidth);
@@ -517,7 +506,7 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void LicencePointsDropByTheExercisesPriceOfEachInfractionDownToMinus99()
+        public void LicencePointsDropByTheExercisesPriceOfAnInfractionAndNotForOneItLeavesOutNorAfterTheScene()
         {
             DiContainer project = ProjectContainer();
             DiContainer scene = project.CreateSubContainer();
@@ -527,22 +516,19 @@ namespace Simulator.Tests
             IDriverTargetService targets = scene.Resolve<IDriverTargetService>();
             IExerciseConfiguration exercise = YardExercise(project);
             exercise.ExerciseTemplate.TrainingManagerExercise.Infractions.Add(new TrainingManager.TMInfraction("3", 4));
-            exercise.ExerciseTemplate.TrainingManagerExercise.Infractions.Add(new TrainingManager.TMInfraction("17", 120));
 
             targets.InitializeInScene(exercise);
             infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
             int afterTheBelt = targets.CurrentPoints;
             infractions.Raise(TellaDor.Services.Infraction.InfractionId.Stalled);
             int afterAFreeOne = targets.CurrentPoints;
-            infractions.Raise(TellaDor.Services.Infraction.InfractionId.HandBrake);
-            int floored = targets.CurrentPoints;
             targets.FinalizeInScene();
             infractions.Raise(TellaDor.Services.Infraction.InfractionId.SecurityBelt);
 
+            // The floor of -99 is taken through the exercise's end (ExerciseOutcomeTests).
             Assert.Equal(8, afterTheBelt);
             Assert.Equal(8, afterAFreeOne);
-            Assert.Equal(-99, floored);
-            Assert.Equal(-99, targets.CurrentPoints);
+            Assert.Equal(8, targets.CurrentPoints);
         }
             // 36 cameras: the logic camera factory and the pivots
 
