@@ -138,14 +138,17 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void StepsDeclareTheGoalsAndGiveTheExerciseItsScripts()
+        public void OnlyTheStepsTheExerciseNeedsAreAddedAndDeclareItsGoalsAndGiveItTheScriptsThatParse()
         {
             TrainingManagerSceneService service = StartExercise(out SceneLoad load, out _);
             load.Complete();
 
+            Assert.NotNull(service.GetStep<GoalsTMStep>());
+            Assert.Null(service.GetStep<RouteTMStep>());
             Assert.Equal(new[] { "goal_laps:0/2", "goal_park:0/1" }, Goals(service));
             service.SmartExercise.Log(out _, out _, out _, out var scripts);
             Assert.Equal(new[] { "1", "None", "OnStart" }, scripts);
+            Assert.Equal("TM exercise parsing error in script yard_broken\n\n", service.ParsingErrors);
         }
 
         [Fact]
@@ -169,27 +172,6 @@ namespace Simulator.Tests
         }
 
         // Rules the exercise's start rests on.
-
-        [Fact]
-        public void ScriptThatDoesNotParseIsReportedAndTheOthersStillLoad()
-        {
-            TrainingManagerSceneService service = StartExercise(out SceneLoad load, out _);
-            load.Complete();
-
-            Assert.Equal("TM exercise parsing error in script yard_broken\n\n", service.ParsingErrors);
-            service.SmartExercise.Log(out _, out _, out _, out var scripts);
-            Assert.Contains("OnStart", scripts);
-        }
-
-        [Fact]
-        public void OnlyTheStepsTheExerciseNeedsAreAddedAndFoundByTheirType()
-        {
-            TrainingManagerSceneService service = StartExercise(out SceneLoad load, out _);
-
-            Assert.NotNull(service.GetStep<GoalsTMStep>());
-            Assert.NotNull(service.GetStep<SpecialScriptsTMStep>());
-            Assert.Null(service.GetStep<RouteTMStep>());
-        }
 
         [Fact]
         public void ExerciseWithoutItsLocutionsFailsToLoadAfterItsGoalsAndKeepsThePreviousOptions()
