@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using TellaDor.Exceptions;
 using TellaDor.Services;
@@ -5,16 +6,37 @@ using TellaDor.Services.WorkFlow;
 using TellaDor.ZMS;
 using UnityEngine;
 using Xunit;
+using Zenject;
 
 namespace Simulator.Tests
 {
-    public class ServiceLayerTests
+    public class ServiceLayerTests : IDisposable
     {
+        public void Dispose()
+        {
+            if (ProjectContext.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// The project container as the player fills it (see ServiceJobsTests).
+        /// </summary>
+        private DiContainer ProjectContainer()
+        {
+            Dispose();
+            FrameLoop.Reset();
+            Application.dataPath = Player.Program.FindDataPath();
+            Application.isEditor = true;
+            Player.Prefabs.Register();
+            return ProjectContext.Instance.Container;
+        }
+
         [Fact]
         public void ErrorResolverDescribesACodeFromTheErrorsFile()
         {
-            Application.dataPath = Player.Program.FindDataPath();
-            ErrorResolver resolver = new ErrorResolver();
+            ErrorResolver resolver = ProjectContainer().Resolve<ErrorResolver>();
 
             ErrorDescriptor known = resolver.GetErrorDescriptor(30, 5, "ignored");
             Assert.Equal("A global service is missing from the initialization list", known.ErrorMessage);
@@ -29,7 +51,7 @@ namespace Simulator.Tests
         [Fact]
         public void EventHubDeliversToTheSubscribersOfTheTypeUntilTheyLeave()
         {
-            EventHUB hub = new EventHUB();
+            IEventHUB hub = ProjectContainer().Resolve<IEventHUB>();
             List<string> received = new List<string>();
             Subscription<string> subscription = hub.Subscribe<string>(received.Add);
             hub.Subscribe<int>(i => received.Add("int " + i));
@@ -45,7 +67,7 @@ namespace Simulator.Tests
         [Fact]
         public void WorkflowRaisesTheEventOfTheNewStatus()
         {
-            WorkflowService workflow = new WorkflowService();
+            IWorkflowService workflow = ProjectContainer().Resolve<IWorkflowService>();
             List<string> raised = new List<string>();
             workflow.OnMenu += () => raised.Add("menu:" + workflow.CurrentFlowStatus);
             workflow.OnResults += () => raised.Add("results");
