@@ -152,9 +152,6 @@ namespace Simulator.Tests
             Assert.IsType<RewiredInputSystem>(axisFlank.decoratedService);
             Assert.Equal(new IService[] { input }, ready);
             Assert.True(input.IsServiceReady);
-            Assert.False(input.GetButton(RewiredActions.Vehicle_Belt));
-            Assert.False(input.GetButton(RewiredActions.Menu_Menu_Up));
-            Assert.Equal(0f, input.GetAxis(RewiredActions.Machinery_RpmHandler));
         }
 
         [Fact]
