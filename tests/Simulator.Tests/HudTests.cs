@@ -32,19 +32,24 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// A screen (HSCR_Empty) with one child descriptor, injected by a container of the in-game scene that holds a live
-        /// data bus, under the global container and its descriptors map.
+        /// A screen (HSCR_Empty) with one child descriptor, injected by a container of the in-game scene that
+        /// DataBusInstaller fills with its live bus prefab, under the global container and its descriptors map.
         /// </summary>
         private static AbstractHScreen DashboardScreen<T>(out T descriptor, out IDataBusService bus) where T : AbstractHComponentDescriptor
         {
             StartedGuiService();
             DiContainer scene = ProjectContext.Instance.Container.CreateSubContainer();
             // One live bus at a time, as one simulation scene at a time holds it.
-            Object.DestroyImmediate(GameObject.Find("DataBus"));
-            LiveDataBusService live = new GameObject("DataBus").AddComponent<LiveDataBusService>();
-            live.InitializeInScene(null);
-            bus = live;
-            scene.BindInstance<IDataBusService>(live);
+            foreach (LiveDataBusService former in Object.FindObjectsOfType<LiveDataBusService>())
+            {
+                Object.DestroyImmediate(former.gameObject);
+            }
+            DataBusInstaller installer = new GameObject("SceneContext").AddComponent<DataBusInstaller>();
+            installer.dataBusService = Player.SceneBuilder.Prefab("DataBusService", "LiveDataBusService");
+            scene.Inject(installer);
+            installer.InstallBindings();
+            bus = scene.Resolve<IDataBusService>();
+            bus.InitializeInScene(null);
 
             GameObject screen = new GameObject("DashboardScreen", typeof(RectTransform), typeof(HSCR_Empty));
             GameObject panel = new GameObject("Panel", typeof(RectTransform));
