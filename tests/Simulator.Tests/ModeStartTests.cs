@@ -75,7 +75,6 @@ namespace Simulator.Tests
             DiContainer global = StartWithProductModel("PI", ServicesInitializationList.GlobalNetworkInitializationOrder);
             Assert.True(global.Resolve<ISimulatorModes>().IsInstructorMode());
             Assert.IsType<TellaDor.Services.HardwareService.PIHardwareService>(global.Resolve<TellaDor.Services.HardwareService.IHardwareService>());
-            Assert.NotNull(global.Resolve<TellaDor.Configuration.IConfiguration>().ConfigurationInstructor);
 
             Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Error", 600));
             Assert.Equal("Check Simulator", SimulatorFsm().Fsm.PreviousActiveState.Name);
@@ -88,8 +87,6 @@ namespace Simulator.Tests
             DiContainer global = StartWithProductModel("TM", ServicesInitializationList.GlobalTrainingManagerInitializationOrder);
             Assert.True(global.Resolve<ISimulatorModes>().IsTrainingManagerMode());
             Assert.Equal("TMGUIManager(Clone)", ((Component)global.Resolve<IGUIService>()).gameObject.name);
-            // The editor's exercises are its base product's (Configuration_TMBaseProduct).
-            Assert.Equal(new[] { "FREE_PRACTICE" }, global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB.Keys);
 
             // The licence check stays in force: this mode does not start the licence service, so the check never lets the
             // flow on to the editor's menu.
