@@ -468,7 +468,7 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void DriverTargetsKeepTheExercisesLicencePointsAndTellTheTargetsSet()
+        public void DriverTargetsTellAndKeepTheTargetsSet()
         {
             DiContainer project = ProjectContainer();
             DiContainer scene = project.CreateSubContainer();
@@ -482,9 +482,8 @@ namespace Simulator.Tests
             targets.SetTarget(DriverTargetService.TargetKey.Tachometer, new RangeTargetValue(1500f, 2500f));
             targets.SetTarget(DriverTargetService.TargetKey.Tachometer, new RangeTargetValue(1000f, 2000f));
 
+            // The exercise's licence points are read at its end (ExerciseOutcomeTests) and as its infractions cost them (below).
             Assert.True(targets.IsServiceReady);
-            Assert.Equal(12, targets.MaxPoints);
-            Assert.Equal(12, targets.CurrentPoints);
             Assert.Equal(new[] { "Tachometer:2500", "Tachometer:2000" }, told);
             Assert.Equal(1000f, ((RangeTargetValue)targets.GetTarget(DriverTargetService.TargetKey.Tachometer)).MinValue);
             Assert.Null(targets.GetTarget(DriverTargetService.TargetKey.Brake));
