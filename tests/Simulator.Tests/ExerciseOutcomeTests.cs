@@ -189,8 +189,12 @@ namespace Simulator.Tests
             Assert.Equal(1, infractions.Count(InfractionId.Collision));
         }
 
+        /// <summary>
+        /// The count down to the exercise's end is taken through the program's start (StartTests); here, that the end is
+        /// told once and that an exercise with no limit counts up.
+        /// </summary>
         [Fact]
-        public void ExerciseTimeCountsDownToTheExerciseEndOrUpWhenTheExerciseHasNoLimit()
+        public void ExerciseTimeEndsTheExerciseOnceOrCountsUpWhenTheExerciseHasNoLimit()
         {
             DiContainer project = ProjectContainer(("SESSION_TIME", "2"));
             IContextService context = project.Resolve<IContextService>();
@@ -200,16 +204,13 @@ namespace Simulator.Tests
             time.OnExerciseCompleted += () => completed++;
 
             time.InitializeExercise();
-            FrameLoop.RunFor(1f);
-            float left = time.GetTime();
-            FrameLoop.RunFor(3f);
+            FrameLoop.RunFor(4f);
             int completedInTime = completed;
             time.FinalizeExercise();
             context.OriginalExerciseParameteres["SESSION_TIME"] = "0";
             time.InitializeExercise();
             FrameLoop.RunFor(4f);
 
-            Assert.InRange(left, 0.9f, 1.1f);
             Assert.Equal(1, completedInTime);
             Assert.True(time.IsInfinite);
             Assert.InRange(time.GetTime(), 3.9f, 4.1f);
