@@ -2,17 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using AwesomeTechnologies.Vegetation.PersistentStorage;
+using AwesomeTechnologies.VegetationStudio;
+using AwesomeTechnologies.VegetationSystem;
 using FENVENIA.FileManager;
 using FENVENIA.PerformanceDebugger.Windows;
 using TellaDor;
 using TellaDor.Configuration;
-using AwesomeTechnologies.Vegetation.PersistentStorage;
-using AwesomeTechnologies.VegetationStudio;
-using AwesomeTechnologies.VegetationSystem;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.SceneryService;
 using TellaDor.Services.HardwareService;
+using TellaDor.Services.SceneryService;
 using TellaDor.Services.VR;
 using UnityEngine;
 using Xunit;
@@ -21,8 +21,9 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// What the project computes before a device or an outside server: the output to the motion platform and the force
-    /// feedback, the VR seat and control calibration, and the advertising messages.
+    /// What the project computes before a device or an outside server, and the extras of the scene: the output to the
+    /// motion platform and the force feedback, the VR seat and control calibration, the vegetation's snow, the
+    /// performance debugger's saved layout and the advertising messages.
     /// </summary>
     public class DeviceAndExtrasTests : IDisposable
     {
