@@ -27,11 +27,15 @@ namespace Simulator.Tests
     /// </summary>
     public class DeviceAndExtrasTests : IDisposable
     {
+        /// <summary>
+        /// Destroys what a test left (the project context, the Vegetation Studio manager, the debugger's windows), so that
+        /// no later test finds it.
+        /// </summary>
         public void Dispose()
         {
-            if (ProjectContext.HasInstance)
+            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
             {
-                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
             }
         }
 
@@ -39,13 +43,9 @@ namespace Simulator.Tests
         /// The project container as the player fills it (its ProjectContext prefab with the global installers), in a fresh
         /// world: what a former test left is destroyed first.
         /// </summary>
-        private static DiContainer ProjectContainer()
+        private DiContainer ProjectContainer()
         {
-            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
-            {
-                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
-            }
-
+            Dispose();
             FrameLoop.Reset();
             Application.dataPath = Player.Program.FindDataPath();
             Application.isEditor = true;
