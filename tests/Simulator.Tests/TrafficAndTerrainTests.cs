@@ -87,7 +87,12 @@ namespace Simulator.Tests
         /// </summary>
         private static SceneContext TrafficScene(int totalCars, int focusShare, params TSLaneInfo[] lanes)
         {
-            ExerciseOutcomeTests.ProjectContainer(("SCENARIO", "Testland"));
+            return TrafficScene(totalCars, focusShare, lanes, ("SCENARIO", "Testland"));
+        }
+
+        private static SceneContext TrafficScene(int totalCars, int focusShare, TSLaneInfo[] lanes, params (string key, string value)[] parameters)
+        {
+            ExerciseOutcomeTests.ProjectContainer(parameters);
             // The scenery's traffic system as Testland holds it (the scenes loader, which loads it additively, is left out).
             typeof(Player.Scenes).GetMethod("BuildTestland", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .Invoke(null, new object[] { default(UnityEngine.SceneManagement.Scene) });
@@ -126,6 +131,33 @@ namespace Simulator.Tests
             Assert.Equal(14f, navigation.currentMaxSpeed);
             Assert.Equal(Mathf.Round(5f / 100f * 100f), road.totalOcupation);
             Assert.Equal(1, Assert.Single(navigation.nextLanesPath).lane);
+        }
+
+        /// <summary>
+        /// The exercise's traffic intensity, given in percent, sets the share of the spawner's cars on the road; the
+        /// instructor changes it, and the traffic's reboot clears the road and puts the exercise's share back.
+        /// </summary>
+        [Fact]
+        public void ExerciseTrafficIntensityInPercentSetsTheCarsOnTheRoadAndARebootPutsItBackAfterTheInstructorsChange()
+        {
+            SceneContext scene = TrafficScene(4, 100, new[] { Lane(50f, 41), Lane(60f, 41) }, ("SCENARIO", "Testland"), ("TRAFFIC_INTENSITY", "50"));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
+            JALTALORTrafficSpawner spawner = traffic.TrafficSpawner;
+            int fromTheExercise = spawner.Amount;
+            traffic.TrafficIntensity = 1f;
+            int fromTheInstructor = spawner.Amount;
+            int cleared = 0;
+            traffic.OnTrafficCleared += () => cleared++;
+
+            System.Collections.IEnumerator reboot = traffic.Reboot();
+            while (reboot.MoveNext()) { }
+
+            Assert.Equal(new[] { 2, 4, 2 }, new[] { fromTheExercise, fromTheInstructor, spawner.Amount });
+            Assert.Equal(0.5f, traffic.TrafficIntensity);
+            Assert.Equal(1, cleared);
+            Assert.All(spawner.trafficCars, car => Assert.False(car.gameObject.activeSelf));
         }
 
         /// <summary>
