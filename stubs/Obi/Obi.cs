@@ -95,5 +95,9 @@ namespace Obi
         public void UpdateIfNeeded(object sender, EventArgs e) { }
     }
 
-    public class ObiCollider : ObiColliderBase { }
+    public class ObiCollider : ObiColliderBase
+    {
+        // A terrain's collider is tracked by the terrain shape tracker, whose height data the terrain updates.
+        void Awake() { if (GetComponent<TerrainCollider>() != null) Tracker = new ObiTerrainShapeTracker(); }
+    }
 }
