@@ -411,5 +411,53 @@ namespace Simulator.Tests
 
             Assert.Equal(new[] { false, true, true, true, false, false }, new[] { inZoneBeforeEntering, safeOutOfAnyZone, inZone, safeAt3m, safeAt6m, shovel.IsInRightZone() });
         }
+
+        /// <summary>
+        /// The replay of a mining exercise: the deformable terrain service (bound as its installer binds it for a product
+        /// with deformable meshes, brought up in the scene's order) registers the scene's terrain with the terrains'
+        /// manager, and each recorded value it is given sets the height it holds on the sample and terrain it names
+        /// ((sample x 10 + terrain) x 1000 + height in thousandths).
+        /// </summary>
+        [Fact]
+        public void ReplayedTerrainValuesSetTheRecordedHeightOnTheSampleTheyName()
+        {
+            DiContainer project = ExerciseOutcomeTests.ProjectContainer();
+            GameObject managerObject = new GameObject("DeformableTerrainsManager");
+            managerObject.SetActive(false);
+            managerObject.AddComponent<Obi.ObiSolver>().maxParticles = 64;
+            managerObject.AddComponent<Obi.ObiEmitter>().EmitterMaterial = ScriptableObject.CreateInstance<Obi.ObiEmitterMaterial>();
+            managerObject.AddComponent<Manager>();
+            managerObject.SetActive(true);
+            GameObject terrainObject = new GameObject("Pit");
+            terrainObject.SetActive(false);
+            TerrainData heights = new TerrainData { heightmapResolution = 33, size = new Vector3(16f, 10f, 16f) };
+            terrainObject.AddComponent<Terrain>().terrainData = heights;
+            terrainObject.AddComponent<TerrainCollider>().terrainData = heights;
+            terrainObject.AddComponent<Obi.ObiCollider>();
+            terrainObject.AddComponent<UnityTerrainWrapper>();
+            DeformableTerrain terrain = terrainObject.AddComponent<DeformableTerrain>();
+            terrain.mergeMinParticleRadius = 0.1f;
+            terrainObject.SetActive(true);
+            GameObject servicePrefab = Player.SceneBuilder.Prefab("DeformableTerrainService", "TellaDor.Services.DeformableTerrains.DeformableTerrainService", "SceneryCargoManager");
+            SceneContext scene = ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(),
+                (container, simulation) => container.BindInterfacesTo<DeformableTerrainService>().FromComponentInNewPrefab(servicePrefab).AsSingle(),
+                typeof(IDataBusService), typeof(IDeformableTerrainsOperationsService));
+            // The scene is installed as the simulator's (the player's scene has no replay vehicle manager); the services
+            // come up in the replay mode.
+            project.Resolve<TellaDor.SimulatorModes.ISimulatorModes>().Mode = TellaDor.SimulatorModes.Mode.Replay;
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            IDeformableTerrainsOperationsService service = scene.Container.Resolve<IDeformableTerrainsOperationsService>();
+            service.RegisterTerrain(terrain);
+
+            service.ApplyReplayMessageDataToTerrain(terrain.Id, new[] { (70 * 10 + terrain.Id) * 1000 + 456, (33 * 10 + terrain.Id) * 1000 + 5 });
+
+            Assert.Equal(0, terrain.Id);
+            Assert.False(terrain.enableErosion);
+            // The heights wait in the terrain's new buffer for the particle solver's step (a stand-in here) to swap them in.
+            Assert.Equal(0.456f, terrain.GetNewHeight(70 % 33, 70 / 33), 3);
+            Assert.Equal(0.005f, terrain.GetNewHeight(0, 1), 3);
+            Assert.Equal(0f, terrain.GetNewHeight(1, 0));
+        }
     }
 }
