@@ -87,10 +87,10 @@ namespace Simulator.Tests
         /// </summary>
         private static SceneContext TrafficScene(int totalCars, int focusShare, params TSLaneInfo[] lanes)
         {
-            return TrafficScene(totalCars, focusShare, lanes, ("SCENARIO", "Testland"));
+            return TrafficScene(totalCars, focusShare, lanes, null, ("SCENARIO", "Testland"));
         }
 
-        private static SceneContext TrafficScene(int totalCars, int focusShare, TSLaneInfo[] lanes, params (string key, string value)[] parameters)
+        private static SceneContext TrafficScene(int totalCars, int focusShare, TSLaneInfo[] lanes, Action<DiContainer> extraBindings, params (string key, string value)[] parameters)
         {
             ExerciseOutcomeTests.ProjectContainer(parameters);
             // The scenery's traffic system as Testland holds it (the scenes loader, which loads it additively, is left out).
@@ -107,6 +107,7 @@ namespace Simulator.Tests
                 setting.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = TrafficVehicleInfo.Id.Focus, Proportion = focusShare });
                 setting.totalAmountOfCars = totalCars;
                 setting.amount = totalCars;
+                extraBindings?.Invoke(container);
             }, typeof(ISceneryService), typeof(IDataBusService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService));
         }
 
@@ -140,7 +141,7 @@ namespace Simulator.Tests
         [Fact]
         public void ExerciseTrafficIntensityInPercentSetsTheCarsOnTheRoadAndARebootPutsItBackAfterTheInstructorsChange()
         {
-            SceneContext scene = TrafficScene(4, 100, new[] { Lane(50f, 41), Lane(60f, 41) }, ("SCENARIO", "Testland"), ("TRAFFIC_INTENSITY", "50"));
+            SceneContext scene = TrafficScene(4, 100, new[] { Lane(50f, 41), Lane(60f, 41) }, null, ("SCENARIO", "Testland"), ("TRAFFIC_INTENSITY", "50"));
             IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
             ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
@@ -458,6 +459,43 @@ namespace Simulator.Tests
             Assert.Equal(0.456f, terrain.GetNewHeight(70 % 33, 70 / 33), 3);
             Assert.Equal(0.005f, terrain.GetNewHeight(0, 1), 3);
             Assert.Equal(0f, terrain.GetNewHeight(1, 0));
+        }
+
+        /// <summary>
+        /// A dumper that carries the cargo away: the deformable terrain service (bound as its installer binds it) takes a
+        /// parked car of the scene's traffic and puts it at the start of the lane, heading along it, and takes it off the
+        /// road when it has done its job; with every traffic car on the road there is none to take.
+        /// </summary>
+        [Fact]
+        public void CargoDumperIsAParkedTrafficCarPutAtTheLanesStartAndTakenOffWhenDone()
+        {
+            TSLaneInfo haulRoad = Lane(80f, 21);
+            SceneContext scene = TrafficScene(2, 100, new[] { Lane(50f, 41), haulRoad }, container => container.BindInterfacesTo<DeformableTerrainService>()
+                .FromComponentInNewPrefab(Player.SceneBuilder.Prefab("DeformableTerrainService", "TellaDor.Services.DeformableTerrains.DeformableTerrainService", "SceneryCargoManager"))
+                .AsSingle(), ("SCENARIO", "Testland"));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
+            IDeformableTerrainsOperationsService mining = scene.Container.Resolve<IDeformableTerrainsOperationsService>();
+            foreach (TSTrafficAI car in traffic.TrafficSpawner.trafficCars)
+            {
+                car.Enable(true);
+            }
+            TSTrafficAI noneParked = mining.SpawnCargoDumper(1);
+            traffic.ClearTraffic();
+
+            TSTrafficAI dumper = mining.SpawnCargoDumper(1);
+            JALTALORTrafficNavigator navigation = dumper.GetComponent<JALTALORTrafficNavigator>();
+            bool onTheRoad = dumper.gameObject.activeInHierarchy;
+            mining.DisableDumper(navigation);
+
+            Assert.Null(noneParked);
+            Assert.Contains(dumper, traffic.TrafficSpawner.trafficCars);
+            Assert.True(onTheRoad);
+            Assert.Equal(haulRoad.points[0].point, dumper.transform.position);
+            Assert.Equal(Vector3.forward, dumper.transform.forward);
+            Assert.Equal((1, 0), (navigation.currentLane, navigation.currentWaypoint));
+            Assert.False(dumper.gameObject.activeSelf);
         }
     }
 }
