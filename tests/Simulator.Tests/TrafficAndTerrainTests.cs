@@ -162,6 +162,51 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// Emergency and overtaking vehicles (spawned for the instructor's events, apart from the pooled traffic) are parked
+        /// once the user is beyond the spawner's range of them (the overtaking one in the entities' pool), the others kept;
+        /// the oldest emergency vehicle left can be taken back.
+        /// </summary>
+        [Fact]
+        public void EmergencyAndOvertakingVehiclesAreParkedOnceOutOfTheSpawnersRangeAndTheOldestLeftCanBeTakenBack()
+        {
+            SceneContext scene = TrafficScene(0, 0, Lane(50f, 41));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
+            JALTALORTrafficSpawner spawner = traffic.TrafficSpawner;
+            Func<int, GameObject> spawn = point =>
+            {
+                CoroutineResult<TSTrafficAI> spawned = new CoroutineResult<TSTrafficAI>();
+                IEnumerator<float> creation = traffic.SpawnTrafficEntity(TrafficVehicleInfo.Id.Focus, new Vector3(50f, 0f, 5f * point), Quaternion.identity, 0, point, spawned);
+                while (creation.MoveNext()) { }
+                return spawned.result.gameObject;
+            };
+            GameObject farAmbulance = spawn(0);
+            GameObject nearPolice = spawn(30);
+            GameObject overtaken = spawn(20);
+            GameObject pool = new GameObject("SpawnedEntitiesPool");
+            pool.transform.position = new Vector3(0f, -100f, 0f);
+            spawner.AddEmercencyVehicleToSpawned(farAmbulance);
+            spawner.AddEmercencyVehicleToSpawned(nearPolice);
+            spawner.AddOvertakingVehicleToSpawned(overtaken, pool);
+
+            // The user 600 m down the road: the spawner's range reaches 1.2 x (445 + 5)^2 squared metres, about 493 m.
+            spawner.myPosition = new Vector3(50f, 0f, 600f);
+            FrameLoop.Step();
+            bool policeOnTheRoad = nearPolice.activeSelf;
+            GameObject takenBack = spawner.RemoveFirstEmergencyVehicle();
+
+            Assert.False(farAmbulance.activeSelf);
+            Assert.Equal(spawner.unusedCarsPosition, farAmbulance.transform.position);
+            Assert.False(overtaken.activeSelf);
+            Assert.Same(pool.transform, overtaken.transform.parent);
+            Assert.Equal(pool.transform.position, overtaken.transform.position);
+            Assert.True(policeOnTheRoad);
+            Assert.Same(nearPolice, takenBack);
+            Assert.False(nearPolice.activeSelf);
+        }
+
+        /// <summary>
         /// A route of the training manager (as RouteTMStep plays it): a vehicle of the route's kind spawned through the
         /// traffic service at the route's start, given the route's lanes (with the connector between them) and speed; when
         /// the traffic system's AI brings it to the route's last point, its step hands it back and it leaves the road.
