@@ -135,6 +135,34 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// Clearing the traffic parks every car (at the scenery's unused position) and gives back the lane share and the lane
+        /// points each had taken, so that other cars can take them.
+        /// </summary>
+        [Fact]
+        public void ClearingTheTrafficParksTheCarsAndGivesBackTheirLaneShareAndReservedPoints()
+        {
+            TSLaneInfo road = Lane(50f, 41);
+            SceneContext scene = TrafficScene(2, 100, road);
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
+            float takenOnTheRoad = road.totalOcupation;
+            int pointsTaken = road.points.Count(p => p.reservationID != 0);
+
+            traffic.ClearTraffic();
+
+            Assert.True(takenOnTheRoad > 0f);
+            Assert.True(pointsTaken > 0);
+            Assert.Equal(0f, road.totalOcupation);
+            Assert.All(road.points, p => Assert.Equal(0, p.reservationID));
+            Assert.All(traffic.TrafficSpawner.trafficCars, car =>
+            {
+                Assert.False(car.gameObject.activeSelf);
+                Assert.Equal(traffic.TrafficSpawner.unusedCarsPosition, car.transform.position);
+            });
+        }
+
+        /// <summary>
         /// The exercise's traffic intensity, given in percent, sets the share of the spawner's cars on the road; the
         /// instructor changes it, and the traffic's reboot clears the road and puts the exercise's share back.
         /// </summary>
@@ -158,7 +186,6 @@ namespace Simulator.Tests
             Assert.Equal(new[] { 2, 4, 2 }, new[] { fromTheExercise, fromTheInstructor, spawner.Amount });
             Assert.Equal(0.5f, traffic.TrafficIntensity);
             Assert.Equal(1, cleared);
-            Assert.All(spawner.trafficCars, car => Assert.False(car.gameObject.activeSelf));
         }
 
         /// <summary>
