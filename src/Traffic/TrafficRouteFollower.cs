@@ -92,8 +92,8 @@ namespace Traffic
         private List<TSNavigation.TSNextLaneSelection> Parse(Route route)
         {
             List<TSNavigation.TSNextLaneSelection> lanesSelections = new List<TSNavigation.TSNextLaneSelection>();
-            // cleaning all adjacent duplicates and purging all lanes without id
-            int[] cleanLaneIdsPath = route.Select(point => point.laneId).ToArray().DistinctAdjacent().Where(id => id != -1).ToArray(); 
+            // purging all lanes without id and cleaning all adjacent duplicates
+            int[] cleanLaneIdsPath = route.Select(point => point.laneId).Where(id => id != -1).ToArray().DistinctAdjacent().ToArray(); 
 
             int cleanLanesAmount = cleanLaneIdsPath.Length;
             for (int i = 0; i < cleanLanesAmount; i++)

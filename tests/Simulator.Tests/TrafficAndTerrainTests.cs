@@ -235,7 +235,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// A route of the training manager (as RouteTMStep plays it): a vehicle of the route's kind spawned through the
-        /// traffic service at the route's start, given the route's lanes (with the connector between them) and speed; when
+        /// traffic service at the route's start, given the route's lanes once each (with the connector between them; points
+        /// off the lanes left out) and speed; when
         /// the traffic system's AI brings it to the route's last point, its step hands it back and it leaves the road.
         /// </summary>
         [Fact]
@@ -247,7 +248,8 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
             ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
             RouteCreator.Route route = new RouteCreator.Route { info = { name = "bus", speed = 54f } };
-            foreach ((int lane, int point) in new[] { (0, 0), (0, 10), (-1, -1), (1, 0), (1, 5) })
+            // Route points off the lanes (on a connector, or clicked beside the road) name no lane.
+            foreach ((int lane, int point) in new[] { (0, 0), (-1, -1), (0, 10), (-1, -1), (1, 0), (1, 5) })
             {
                 route.Add(new RouteCreator.RoutePoint(new Vector3(50f, 0f, 5f * point), lane, point));
             }
