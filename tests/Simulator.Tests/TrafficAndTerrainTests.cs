@@ -236,8 +236,8 @@ namespace Simulator.Tests
         /// <summary>
         /// A route of the training manager (as RouteTMStep plays it): a vehicle of the route's kind spawned through the
         /// traffic service at the route's start, given the route's lanes once each (with the connector between them; points
-        /// off the lanes left out) and speed; when
-        /// the traffic system's AI brings it to the route's last point, its step hands it back and it leaves the road.
+        /// off the lanes left out) and speed; when the traffic system's AI brings it to the route's last point, its step
+        /// hands it back and it leaves the road.
         /// </summary>
         [Fact]
         public void ARouteVehicleTakesTheRoutesLanesAtItsSpeedAndLeavesTheRoadWhenHandedBackAtTheEnd()
