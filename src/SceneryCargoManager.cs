@@ -147,7 +147,7 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
     }
     public void SetDumpersLoadLevel100()
     {
-        SetDumpersLoadLevel(100);
+        SetDumpersLoadLevel(1f);
     }
     
     public List<UnloadZoneContainer> GetUnloadZoneContainers => unloadZonesList;

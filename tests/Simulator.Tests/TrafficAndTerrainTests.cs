@@ -571,5 +571,32 @@ namespace Simulator.Tests
             Assert.Equal((1, 0), (navigation.currentLane, navigation.currentWaypoint));
             Assert.False(dumper.gameObject.activeSelf);
         }
+
+        /// <summary>
+        /// The instructor sets the scenery's dumpers to a fill level: each level is kept (for the exercise's parameters) as
+        /// the share of the dumpers' capacity it fills, and the dumper zone reports the tons it took.
+        /// </summary>
+        [Fact]
+        public void InstructorsDumperLevelsAreKeptAsTheShareTheyFillAndTheDumperReportsTheTonsItTook()
+        {
+            DiContainer project = ExerciseOutcomeTests.ProjectContainer();
+            UnloadZoneContainer dumper = new GameObject("RockDumperZone").AddComponent<UnloadZoneContainer>();
+            dumper._unloadZone = UnloadZone.RockDumper;
+            dumper.zoneMaxCargo = 10000f;
+            SceneryCargoManager cargo = new GameObject("DeformableTerrainService").AddComponent<SceneryCargoManager>();
+            FrameLoop.Step();
+            cargo.InitializedByService(null, project.Resolve<INetworkMessageService>(), true);
+            List<float> levels = new List<float>();
+            cargo.OnDumpersLoadLevelChanged += () => levels.Add(cargo.DumpersLoadLevelSettedFromPI);
+            List<float> tons = new List<float>();
+            dumper.OnCargoVariationInZone += (added, zone) => tons.Add(added);
+
+            cargo.SetDumpersLoadLevel75();
+            cargo.SetDumpersLoadLevel100();
+
+            Assert.Equal(new[] { 0.75f, 1f }, levels);
+            Assert.Equal(new[] { 7.5f, 2.5f }, tons);
+            Assert.Equal(10000f, dumper.GetCargo());
+        }
     }
 }
