@@ -6,6 +6,7 @@ using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.SceneryService;
+using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
 using VehicleFactory;
@@ -34,6 +35,7 @@ namespace Simulator.Tests
         {
             (WeatherGroundMaterialData.Weather.Dry, 1f, 1f), (WeatherGroundMaterialData.Weather.Wet, 0.8f, 0.5f),
             (WeatherGroundMaterialData.Weather.Icy, 0.4f, 0.1f), (WeatherGroundMaterialData.Weather.Aquaplaning, 0.05f, 0.05f),
+            (WeatherGroundMaterialData.Weather.Snow15, 0.3f, 0.3f), (WeatherGroundMaterialData.Weather.Chains, 0.7f, 0.7f),
         };
 
         /// <summary>
@@ -86,8 +88,24 @@ namespace Simulator.Tests
         /// </summary>
         private static float RoadGripNow(SceneContext scene)
         {
-            ExtendedGroundMaterialManager ground = ((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponentInChildren<ExtendedGroundMaterialManager>();
+            ExtendedGroundMaterialManager ground = Ground(scene);
             return ground.GetGroundMaterial(ground.GetExtendedGroundMaterial("Asphalt").physicMaterial).grip;
+        }
+
+        /// <summary>
+        /// The ground manager that the physic environment made from the installer's prefab.
+        /// </summary>
+        private static ExtendedGroundMaterialManager Ground(SceneContext scene)
+        {
+            return ((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponentInChildren<ExtendedGroundMaterialManager>();
+        }
+
+        /// <summary>
+        /// Wet grip at a rain intensity (LOW 1/3, MODERATE 2/3, HIGH 1): the wet row blended with the dry one.
+        /// </summary>
+        private static float WetGrip(float intensity)
+        {
+            return intensity * Mathf.Lerp(0.8f, 0.5f, intensity) + (1 - intensity) * 1f;
         }
 
         [Fact]
@@ -105,6 +123,204 @@ namespace Simulator.Tests
             Assert.True(environment.IsLowVisibility());
             // Rain at its highest intensity: the road gets its whole wet grip.
             Assert.Equal(0.5f, RoadGripNow(scene), 3);
+        }
+
+        [Fact]
+        public void AWeatherChangeAtRunTimeRevertsTheWeatherItReplacesAndTheGroundFollows()
+        {
+            SceneContext scene = Scene();
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+            List<TWeather> weathers = new List<TWeather>();
+            environment.OnWeather += weathers.Add;
+            Assert.Equal(1f, RoadGripNow(scene), 3);
+
+            // From sunny (no intensity) the rain starts at its lowest level.
+            environment.SetModifier(TWeather.RAINY);
+            Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(1f, Shader.GetGlobalFloat("_GlobalWetnessAmount"));
+            Assert.Equal(WetGrip(1 / 3f), RoadGripNow(scene), 3);
+
+            environment.SetModifier(TWeather.ICY);
+            Assert.Equal(TIntensity.NONE, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(0f, Shader.GetGlobalFloat("_GlobalWetnessAmount"));
+            Assert.Equal(new[] { TModifiers.ICY, TModifiers.WIND, TModifiers.DAYTIME }, environment.EnvironmentConfig.ModifiersApplied.Select(m => ((ModifierEnvironment)m).ModifierType).OrderBy(t => (int)t));
+            Assert.Equal(0.1f, RoadGripNow(scene), 3);
+            Assert.True(environment.IsLowVisibility());
+
+            environment.SetModifier(TWeather.SUNNY);
+            Assert.Equal(new[] { TModifiers.SUNNY, TModifiers.WIND, TModifiers.DAYTIME }, environment.EnvironmentConfig.ModifiersApplied.Select(m => ((ModifierEnvironment)m).ModifierType).OrderBy(t => (int)t));
+            Assert.Equal(1f, RoadGripNow(scene), 3);
+            Assert.False(environment.IsLowVisibility());
+            Assert.Equal(new[] { TWeather.RAINY, TWeather.ICY, TWeather.SUNNY }, weathers);
+        }
+
+        [Fact]
+        public void WeatherIntensityStepsWithinTheLevelsOfItsWeatherAndTheWetGroundFollows()
+        {
+            SceneContext scene = Scene(("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "LOW"));
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+            int refused = 0;
+            environment.OnValidateFail += () => refused++;
+
+            environment.UpIntensity();
+            Assert.Equal(TIntensity.MODERATE, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(WetGrip(2 / 3f), RoadGripNow(scene), 3);
+            environment.UpIntensity();
+            environment.UpIntensity();
+            Assert.Equal((TIntensity.HIGH, 1), (environment.EnvironmentConfig.CurrentIntensity, refused));
+            Assert.Equal(WetGrip(1f), RoadGripNow(scene), 3);
+
+            environment.DownIntensity();
+            environment.DownIntensity();
+            environment.DownIntensity();
+            Assert.Equal((TIntensity.LOW, 2), (environment.EnvironmentConfig.CurrentIntensity, refused));
+            Assert.Equal(WetGrip(1 / 3f), RoadGripNow(scene), 3);
+
+            // A weather without levels takes none.
+            environment.SetModifier(TWeather.CLOUDY);
+            environment.SetIntensity(TIntensity.HIGH);
+            environment.UpIntensity();
+            Assert.Equal((TIntensity.NONE, 4), (environment.EnvironmentConfig.CurrentIntensity, refused));
+        }
+
+        [Fact]
+        public void NextDaytimeAndNextWeatherGoRoundWhatTheSceneryAllowsAndSetTheirLightHourAndIntensity()
+        {
+            SceneContext scene = Scene(setting =>
+            {
+                setting.IsDaytimeAllowed[setting.DaytimeAllowed.IndexOf(TDaytime.DAY)] = false;
+                setting.IsWeatherAllowed[setting.WeatherAllowed.IndexOf(TWeather.SUNNY)] = false;
+            }, ("DAYTIME", "NIGHT"), ("WEATHER_TYPE", "SNOW"), ("WEATHER_INTENSITY", "HIGH"));
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+            int refused = 0;
+            environment.OnValidateFail += () => refused++;
+            List<TDaytime> daytimes = new List<TDaytime>();
+            environment.OnDaytime += daytimes.Add;
+
+            environment.NextDaytime();
+            Assert.Equal(0f, Shader.GetGlobalFloat("ArtificialLight"));
+            environment.NextDaytime();
+            environment.NextDaytime();
+            Assert.Equal(new[] { TDaytime.DAWN, TDaytime.DUSK, TDaytime.NIGHT }, daytimes);
+            Assert.Equal((1f, 22f), (Shader.GetGlobalFloat("ArtificialLight"), environment.EnvironmentConfig.CurrentDaytimeHour));
+            environment.SetModifier(TDaytime.DAY);
+            Assert.Equal((TDaytime.NIGHT, 1), (environment.EnvironmentConfig.CurrentDaytime, refused));
+
+            // The next weather starts with no intensity (its lowest level), and the sun the scenery leaves out is passed.
+            environment.NextWeather();
+            Assert.Equal((TWeather.CLOUDY, TIntensity.NONE), (environment.EnvironmentConfig.CurrentWeather, environment.EnvironmentConfig.CurrentIntensity));
+            environment.NextWeather();
+            Assert.Equal((TWeather.RAINY, TIntensity.LOW), (environment.EnvironmentConfig.CurrentWeather, environment.EnvironmentConfig.CurrentIntensity));
+        }
+
+        [Fact]
+        public void RoadModifiersToggleWithinTheirRulesAndChangeTheRoadUnderTheVehicle()
+        {
+            SceneContext scene = Scene(("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "LOW"));
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+            Collider road = GameObject.Find("Ground").GetComponent<Collider>();
+
+            environment.SetModifier(TModifier.DEGRADEDASPHALT);
+            Assert.Equal("DegradedAsphalt", road.sharedMaterial.name);
+            environment.SetModifier(TModifier.DEGRADEDASPHALT);
+            Assert.Equal("Asphalt", road.sharedMaterial.name);
+
+            // Oil turns the road to ice and puts off the aquaplaning; the icy adherence puts off the oil.
+            environment.SetModifier(TModifier.AQUAPLANING);
+            environment.SetModifier(TModifier.OIL);
+            Assert.Equal(new[] { TModifier.OIL }, environment.EnvironmentConfig.CurrentModifierEvents);
+            Assert.Equal(0.1f, RoadGripNow(scene), 3);
+            environment.SetModifier(TModifier.ICYADHERENCE);
+            Assert.Equal(new[] { TModifier.ICYADHERENCE }, environment.EnvironmentConfig.CurrentModifierEvents);
+            Assert.Equal(WetGrip(1 / 3f), RoadGripNow(scene), 3);
+            Assert.True(((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponent<PhysicAdherenceManager>().IsBadAdherence);
+            environment.SetModifier(TModifier.ICYADHERENCE);
+            Assert.False(((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponent<PhysicAdherenceManager>().IsBadAdherence);
+
+            // The fog is refused in the sun, and every road modifier on ice.
+            int refused = 0;
+            environment.OnValidateFail += () => refused++;
+            environment.SetModifier(TModifier.FOG);
+            environment.SetModifier(TWeather.SUNNY);
+            Assert.Empty(environment.EnvironmentConfig.CurrentModifierEvents);
+            environment.SetModifier(TModifier.FOG);
+            environment.SetModifier(TWeather.ICY);
+            environment.SetModifier(TModifier.OIL);
+            Assert.Equal(2, refused);
+            Assert.Empty(environment.EnvironmentConfig.CurrentModifierEvents);
+        }
+
+        [Fact]
+        public void AquaplaningTakesTheGripOnlyFromAVehicleAbove75KilometresAnHour()
+        {
+            SceneContext scene = Scene(("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+            IUserVehicle truck = scene.Container.Resolve<IVehicleService>().MainVehicle;
+
+            environment.SetModifier(TModifier.AQUAPLANING);
+            Assert.Equal(WetGrip(1f), RoadGripNow(scene), 3);
+            environment.SetModifier(TModifier.AQUAPLANING);
+            truck.Dynamics.VehicleBase.cachedRigidbody.velocity = truck.Dynamics.VehicleBase.transform.forward * 25f;
+            FrameLoop.Run(1);
+            environment.SetModifier(TModifier.AQUAPLANING);
+            Assert.Equal(0.05f, RoadGripNow(scene), 3);
+        }
+
+        [Fact]
+        public void WindIntensityStepsSetTheWindThatPushesTheVehicle()
+        {
+            SceneContext scene = Scene(("WIND_DIRECTION", "EAST"));
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+            DragForceManager wind = Ground(scene).GetComponent<DragForceManager>();
+            List<(TIntensity, TDirection)> winds = new List<(TIntensity, TDirection)>();
+            environment.OnWindConfiguration += (intensity, direction) => winds.Add((intensity, direction));
+
+            environment.SetWindIntensity(TIntensity.HIGH);
+            Assert.Equal(new Vector3(37f, 0f, 0f), wind.mainVelocity);
+            environment.UpWindIntensity();
+            environment.DownWindIntensity();
+            Assert.Equal(new Vector3(30f, 0f, 0f), wind.mainVelocity);
+            environment.SetWindIntensity(TIntensity.NONE);
+            environment.DownWindIntensity();
+            Assert.Equal(Vector3.zero, wind.mainVelocity);
+            Assert.Equal(new[] { (TIntensity.HIGH, TDirection.EAST), (TIntensity.MODERATE, TDirection.EAST), (TIntensity.NONE, TDirection.EAST) }, winds);
+        }
+
+        [Fact]
+        public void SnowOnTheRoadHoldsTheWeatherBackUntilItMeltsAndChainsOnIceKeepTheirOwnGrip()
+        {
+            SceneContext scene = Scene();
+            ExtendedGroundMaterialManager ground = Ground(scene);
+
+            ground.UpdateSnowLevel(ThicknessSnowMode.Snow15);
+            ground.UpdateWeather(WeatherGroundMaterialData.Weather.Wet, 1 / 3f);
+            Assert.Equal(0.65f, RoadGripNow(scene), 3);
+            ground.UpdateSnowLevel(ThicknessSnowMode.Snow0);
+            Assert.Equal(WetGrip(1 / 3f), RoadGripNow(scene), 3);
+
+            ground.UpdateWeather(WeatherGroundMaterialData.Weather.Icy, 1f, true);
+            ground.UpdateWeatherWithChains(true);
+            Assert.Equal(0.85f, RoadGripNow(scene), 3);
+            ground.UpdateWeatherWithChains(false);
+            Assert.Equal(0.1f, RoadGripNow(scene), 3);
+        }
+
+        [Fact]
+        public void TyrePressureAddsItsGripToTheRoadThroughWeatherChangesUntilItIsSetBack()
+        {
+            SceneContext scene = Scene();
+            PhysicEnvironmentService physic = (PhysicEnvironmentService)scene.Container.Resolve<IPhysicEnvironmentService>();
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+
+            physic.UpdatePhysicMaterialWithPressureTire(PresureTireCondition.Critic);
+            Assert.Equal(1.6f, RoadGripNow(scene), 3);
+            environment.SetModifier(TWeather.RAINY);
+            Assert.Equal(WetGrip(1 / 3f) + 0.6f, RoadGripNow(scene), 3);
+            // Sand pressure acts on sand only.
+            physic.UpdatePhysicMaterialWithPressureTire(PresureTireCondition.Sand);
+            Assert.Equal(WetGrip(1 / 3f), RoadGripNow(scene), 3);
+            environment.SetModifier(TWeather.SUNNY);
+            Assert.Equal(1f, RoadGripNow(scene), 3);
         }
     }
 }

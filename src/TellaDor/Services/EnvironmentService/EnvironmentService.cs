@@ -403,8 +403,8 @@ namespace TellaDor.Services.EnvironmentService
         }
 
         /// <summary>
-        /// Moves forward and wraps to the first value. Example with 4 values and current 2: it
-        /// tries 3, then 4 % 4 = 0, then stops because 4 is not below 4, so 1 is never tried.
+        /// Moves forward and wraps to the first value, trying each other value once. Example with 4
+        /// values and current 2: it tries 3, then 4 % 4 = 0, then 5 % 4 = 1.
         /// </summary>
         public void NextDaytime()
 		{
@@ -421,7 +421,7 @@ namespace TellaDor.Services.EnvironmentService
                     ApplyDaytime(daytime, modifiersType);
                     return;
                 }
-            } while (nextDaytime < enumValues);
+            } while (nextDaytime < (int)EnvironmentConfig.CurrentDaytime + enumValues);
         }
 
 		/// <summary>
@@ -442,7 +442,7 @@ namespace TellaDor.Services.EnvironmentService
                     ApplyWeather(weather, modifiersType, EnvironmentParams.TIntensity.NONE);
                     return;
                 }
-            } while (nextWeather < enumValues);
+            } while (nextWeather < (int)EnvironmentConfig.CurrentWeather + enumValues);
         }
 
         private void ApplyDaytime(EnvironmentParams.TDaytime daytime, EnvironmentParams.TModifiers modifiersType)
