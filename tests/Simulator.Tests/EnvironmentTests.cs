@@ -44,7 +44,7 @@ namespace Simulator.Tests
         /// vehicle's parser, creation and physic environment, the spawn, the vehicle, then the environment. The scenery's
         /// data get the road's grip at each weather, the night's light and hour, and the allowed daytimes given.
         /// </summary>
-        private static SceneContext Scene(Action<EnvironmentSetting> scenery, params (string key, string value)[] parameters)
+        private static SceneContext Scene(Action<ScenesDataModifier> scenery, params (string key, string value)[] parameters)
         {
             DiContainer project = ExerciseOutcomeTests.ProjectContainer(parameters);
             // The windshield's rain-on-glass particles (which its helper configures in rain, hail and snow).
@@ -65,11 +65,11 @@ namespace Simulator.Tests
                 {
                     ground.weathers = RoadGrip.Select(g => new WeatherGroundMaterialData { weather = g.weather, grip = new Vector2(g.low, g.high) }).ToList();
                 }
-                EnvironmentSetting environment = simulation.GetComponent<SceneryServiceInstaller>().ScenesData.Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)].EnvSetting;
-                DaytimeModifier daytime = (DaytimeModifier)environment.Setting[TModifiers.DAYTIME].ModifierEnvironment;
+                ScenesDataModifier data = simulation.GetComponent<SceneryServiceInstaller>().ScenesData.Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)];
+                DaytimeModifier daytime = (DaytimeModifier)data.EnvSetting.Setting[TModifiers.DAYTIME].ModifierEnvironment;
                 daytime.Dictionary[TDaytime.NIGHT].ArtificialLight = 1f;
                 daytime.Dictionary[TDaytime.NIGHT].DaytimeHour = 22f;
-                scenery?.Invoke(environment);
+                scenery?.Invoke(data);
             }, typeof(ISceneryService), typeof(IDataBusService), typeof(IVehicleConfigurationParserService), typeof(IGameObjectCreationService),
                 typeof(IPhysicEnvironmentService), typeof(ISpawnPointService), typeof(IVehicleFactoryService), typeof(IVehicleService),
                 typeof(IVehicleSpawnerService), typeof(IEnvironmentService));
@@ -186,8 +186,9 @@ namespace Simulator.Tests
         [Fact]
         public void NextDaytimeAndNextWeatherGoRoundWhatTheSceneryAllowsAndSetTheirLightHourAndIntensity()
         {
-            SceneContext scene = Scene(setting =>
+            SceneContext scene = Scene(data =>
             {
+                EnvironmentSetting setting = data.EnvSetting;
                 setting.IsDaytimeAllowed[setting.DaytimeAllowed.IndexOf(TDaytime.DAY)] = false;
                 setting.IsWeatherAllowed[setting.WeatherAllowed.IndexOf(TWeather.SUNNY)] = false;
             }, ("DAYTIME", "NIGHT"), ("WEATHER_TYPE", "SNOW"), ("WEATHER_INTENSITY", "HIGH"));
@@ -211,6 +212,43 @@ namespace Simulator.Tests
             Assert.Equal((TWeather.CLOUDY, TIntensity.NONE), (environment.EnvironmentConfig.CurrentWeather, environment.EnvironmentConfig.CurrentIntensity));
             environment.NextWeather();
             Assert.Equal((TWeather.RAINY, TIntensity.LOW), (environment.EnvironmentConfig.CurrentWeather, environment.EnvironmentConfig.CurrentIntensity));
+        }
+
+        [Fact]
+        public void TheTemperatureIsTheWeathersOwnWithTheVariationOfTheDaytime()
+        {
+            SceneContext scene = Scene(data =>
+            {
+                data.EnvSetting.Setting[TModifiers.RAINY].DefaultDegrees = 10;
+                data.EnvSetting.Setting[TModifiers.SUNNY].DefaultDegrees = 25;
+                DaytimeModifier daytime = (DaytimeModifier)data.EnvSetting.Setting[TModifiers.DAYTIME].ModifierEnvironment;
+                daytime.Dictionary[TDaytime.NIGHT].VariationDegrees = -3;
+                daytime.Dictionary[TDaytime.DAY].VariationDegrees = 4;
+            }, ("WEATHER_TYPE", "RAINY"), ("DAYTIME", "NIGHT"));
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+
+            Assert.Equal(7, environment.EnvironmentConfig.CurrentDegrees);
+            environment.SetModifier(TDaytime.DAY);
+            Assert.Equal(14, environment.EnvironmentConfig.CurrentDegrees);
+            environment.SetModifier(TWeather.SUNNY);
+            Assert.Equal(29, environment.EnvironmentConfig.CurrentDegrees);
+        }
+
+        [Fact]
+        public void InATunnelTheShadowsOfTheDaytimeReachFurtherUntilTheVehicleIsOut()
+        {
+            SceneContext scene = Scene(data =>
+            {
+                data.ShadowSetting.TunnelDistanceMultiplier = 40f;
+                Player.SceneBuilder.Set(data.ShadowSetting.Setting[new TellaDor.Services.EnvironmentService.Shadow.ShadowKey(TDaytime.NIGHT)], "_shadowDistance", 80f);
+            }, ("DAYTIME", "NIGHT"));
+            TellaDor.Services.EnvironmentService.Shadow.IShadowManager shadows = scene.Container.Resolve<TellaDor.Services.EnvironmentService.Shadow.IShadowManager>();
+
+            Assert.Equal(80f, QualitySettings.shadowDistance);
+            shadows.ToggleTunnelDistance();
+            Assert.Equal(120f, QualitySettings.shadowDistance);
+            shadows.OutOfTunnel();
+            Assert.Equal(80f, QualitySettings.shadowDistance);
         }
 
         [Fact]

@@ -152,10 +152,10 @@ namespace TellaDor.Services.EnvironmentService
             }
             
             Container.Bind<IEnvironmentBridgeManager>().To<PostProcessingManager>().AsSingle().WhenInjectedInto<IEnvironmentService>();
-            // AsCached on both ShadowManager bindings, so the IShadowManager consumers and the
-            // bridge list each get one instance per binding.
-            Container.Bind<IShadowManager>().To<ShadowManager>().AsCached();
-            Container.Bind<IEnvironmentBridgeManager>().To<ShadowManager>().AsCached().WhenInjectedInto<IEnvironmentService>();
+            // AsSingle on both ShadowManager bindings, so the IShadowManager consumers (the tunnel
+            // triggers) and the bridge list share the one instance that the service initializes.
+            Container.Bind<IShadowManager>().To<ShadowManager>().AsSingle();
+            Container.Bind<IEnvironmentBridgeManager>().To<ShadowManager>().AsSingle().WhenInjectedInto<IEnvironmentService>();
             
             BindManagers();
             
