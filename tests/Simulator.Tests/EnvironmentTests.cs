@@ -147,11 +147,16 @@ namespace Simulator.Tests
             Assert.Equal(0.1f, RoadGripNow(scene), 3);
             Assert.True(environment.IsLowVisibility());
 
+            // Snow makes the road icy by its intensity.
+            environment.SetModifier(TWeather.SNOW);
+            Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(1 / 3f * Mathf.Lerp(0.4f, 0.1f, 1 / 3f) + 2 / 3f, RoadGripNow(scene), 3);
+
             environment.SetModifier(TWeather.SUNNY);
             Assert.Equal(new[] { TModifiers.SUNNY, TModifiers.WIND, TModifiers.DAYTIME }, environment.EnvironmentConfig.ModifiersApplied.Select(m => ((ModifierEnvironment)m).ModifierType).OrderBy(t => (int)t));
             Assert.Equal(1f, RoadGripNow(scene), 3);
             Assert.False(environment.IsLowVisibility());
-            Assert.Equal(new[] { TWeather.RAINY, TWeather.ICY, TWeather.SUNNY }, weathers);
+            Assert.Equal(new[] { TWeather.RAINY, TWeather.ICY, TWeather.SNOW, TWeather.SUNNY }, weathers);
         }
 
         [Fact]
@@ -289,15 +294,22 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void AquaplaningTakesTheGripOnlyFromAVehicleAbove75KilometresAnHour()
+        public void AquaplaningWetsTheRoadAboveTheRainAndTakesTheGripOnlyFromAVehicleAbove75KilometresAnHour()
         {
-            SceneContext scene = Scene(("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
+            SceneContext scene = Scene(data =>
+            {
+                Player.SceneBuilder.Set(((RainyModifier)data.EnvSetting.Setting[TModifiers.RAINY].ModifierEnvironment).SetsModifier[(int)TIntensity.HIGH], "_wetAssetIntensity", 0.6f);
+                Player.SceneBuilder.Set(data.EnvSetting.Setting[TModifiers.AQUAPLANING].ModifierEnvironment, "_wetAssetIntensity", 1f);
+            }, ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
             IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
             IUserVehicle truck = scene.Container.Resolve<IVehicleService>().MainVehicle;
 
             environment.SetModifier(TModifier.AQUAPLANING);
+            Assert.Equal(1f, Shader.GetGlobalFloat("RainAmount"));
             Assert.Equal(WetGrip(1f), RoadGripNow(scene), 3);
+            // Put off, the road is as wet as the rain leaves it.
             environment.SetModifier(TModifier.AQUAPLANING);
+            Assert.Equal(0.6f, Shader.GetGlobalFloat("RainAmount"));
             truck.Dynamics.VehicleBase.cachedRigidbody.velocity = truck.Dynamics.VehicleBase.transform.forward * 25f;
             FrameLoop.Run(1);
             environment.SetModifier(TModifier.AQUAPLANING);
