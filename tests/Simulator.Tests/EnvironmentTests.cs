@@ -280,12 +280,14 @@ namespace Simulator.Tests
             environment.SetModifier(TModifier.ICYADHERENCE);
             Assert.False(((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponent<PhysicAdherenceManager>().IsBadAdherence);
 
-            // The fog is refused in the sun, and every road modifier on ice.
+            // The fog of the rain's preset; the sun puts it off and refuses it, and the ice refuses every road modifier.
             int refused = 0;
             environment.OnValidateFail += () => refused++;
             environment.SetModifier(TModifier.FOG);
+            Assert.Equal((true, 0.002f), (RenderSettings.fog, RenderSettings.fogDensity));
             environment.SetModifier(TWeather.SUNNY);
             Assert.Empty(environment.EnvironmentConfig.CurrentModifierEvents);
+            Assert.False(RenderSettings.fog);
             environment.SetModifier(TModifier.FOG);
             environment.SetModifier(TWeather.ICY);
             environment.SetModifier(TModifier.OIL);
