@@ -63,6 +63,8 @@ namespace Player
                 motor.perceptionPrefab = Piece("Perception", "Perception.VehiclePerceptionController", "Perception.ConsciousnessController");
                 motor.cameraPivotPrefab = Piece("CameraPivot", "CameraPivotDescritor");
                 motor.windshieldPrefab = Piece("Windshield", "TellaDor.Vehicles.WindshieldManager");
+                // The windshield's rain-on-glass particles, which its glass helper configures in rain, hail and snow.
+                Resources.BuildPrefab(() => new GameObject("RainOnGlass")).AddComponent<ParticleSystem>().transform.SetParent(motor.windshieldPrefab.prefab.transform);
                 pieces.UserVehicles = new List<UserVehiclePieceCollection> { userPieces };
                 pieces.MotorVehicles = new List<MotorVehiclePieceCollection> { motor };
                 pieces.Trailers = new List<TrailerPieceCollection>();

@@ -47,12 +47,6 @@ namespace Simulator.Tests
         private static SceneContext Scene(Action<ScenesDataModifier> scenery, params (string key, string value)[] parameters)
         {
             DiContainer project = ExerciseOutcomeTests.ProjectContainer(parameters);
-            // The windshield's rain-on-glass particles (which its helper configures in rain, hail and snow).
-            GameObject windshield = project.Resolve<IVehicleDatabaseService>().PiecesCollection.MotorVehicles[0].windshieldPrefab.prefab;
-            if (windshield.GetComponentInChildren<ParticleSystem>(true) == null)
-            {
-                Resources.BuildPrefab(() => new GameObject("RainOnGlass")).AddComponent<ParticleSystem>().transform.SetParent(windshield.transform);
-            }
 
             typeof(Player.Scenes).GetMethod("BuildTestland", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .Invoke(null, new object[] { default(UnityEngine.SceneManagement.Scene) });
