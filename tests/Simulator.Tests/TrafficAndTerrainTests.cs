@@ -46,8 +46,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The traffic vehicle factory's parts of a car of the kind: its root (the simple car, its AI and navigation, its rigidbody), its
-        /// physics (the body collider) and its graphics (a 5 m long body), each a prefab piece.
+        /// The traffic vehicle factory's parts of a car of the kind: its root (the simple car, its AI and navigation, its
+        /// rigidbody), its physics (the body collider) and its graphics (a 5 m long body), each a prefab piece.
         /// </summary>
         private static TrafficVehiclePieceCollection Car(TrafficVehicleInfo.Id id)
         {
@@ -82,8 +82,9 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// SimulationScene with Testland's traffic system (given these lanes), brought up by its orchestrator through the scenery, the traffic vehicle factory (with a Focus car) and the traffic service; the scenery's traffic setting
-        /// asks for the given share of Focus cars out of the spawner's amount.
+        /// SimulationScene with Testland's traffic system (given these lanes), brought up by its orchestrator through the
+        /// scenery, the traffic vehicle factory (with a Focus car) and the traffic service; the scenery's traffic setting asks
+        /// for the given share of Focus cars out of the spawner's amount.
         /// </summary>
         private static SceneContext TrafficScene(int totalCars, int focusShare, params TSLaneInfo[] lanes)
         {
@@ -111,6 +112,11 @@ namespace Simulator.Tests
             }, typeof(ISceneryService), typeof(IDataBusService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService));
         }
 
+        /// <summary>
+        /// The scene's traffic as the orchestrator brings it up: the traffic service has the factory build the setting's
+        /// share of cars and hands them to the spawner, which puts each on a lane point facing along the lane, reserves the
+        /// point, takes its share of the lane, gives it the lane's speed limit and the next lane of its path.
+        /// </summary>
         [Fact]
         public void TrafficServicePutsItsShareOfFactoryCarsOnTheLaneReservingTheirPointsAtTheLanesSpeed()
         {
