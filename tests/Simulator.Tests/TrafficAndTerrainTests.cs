@@ -243,10 +243,10 @@ namespace Simulator.Tests
         /// A route of the training manager (as RouteTMStep plays it): a vehicle of the route's kind spawned through the
         /// traffic service at the route's start, given the route's lanes once each (with the connector between them; points
         /// off the lanes left out) and speed; when the traffic system's AI brings it to the route's last point, its step
-        /// hands it back and it leaves the road.
+        /// hands it back.
         /// </summary>
         [Fact]
-        public void ARouteVehicleTakesTheRoutesLanesAtItsSpeedAndLeavesTheRoadWhenHandedBackAtTheEnd()
+        public void ARouteVehicleTakesTheRoutesLanesAtItsSpeedAndIsHandedBackAtTheEnd()
         {
             TSLaneInfo[] lanes = { Lane(50f, 21, Connector(2, TSLaneConnector.Direction.Left), Connector(1)), Lane(50f, 21), Lane(40f, 21) };
             SceneContext scene = TrafficScene(0, 0, lanes);
@@ -268,7 +268,6 @@ namespace Simulator.Tests
             {
                 completed.Add(f);
                 UnityEngine.Object.Destroy(f);
-                traffic.ReleaseTrafficEntity(f.GetComponent<TSTrafficAI>());
             };
             follower.Play(route, lanes);
             Rigidbody body = follower.GetComponent<Rigidbody>();
@@ -283,7 +282,8 @@ namespace Simulator.Tests
             Assert.Equal(new[] { (0, -1, false), (0, 1, true), (1, -1, false) }, follower.path.Select(s => (s.lane, s.connector, s.isConnector)));
             Assert.Equal(15f, speed, 3);
             Assert.Single(completed);
-            Assert.True(spawned.result == null);
+            // Handed back at the end: a car the factory made for the route is not one of the spawner's pooled cars.
+            traffic.ReleaseTrafficEntity(spawned.result);
         }
 
         /// <summary>

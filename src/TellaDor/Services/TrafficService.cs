@@ -802,9 +802,8 @@ namespace TellaDor.Services
             // Only the pooled cars are the spawner's; one made by the factory for the caller is not.
             if (_trafficVehicles.Contains(entity.gameObject))
                 _trafficSpawner.RemoveCar(entity);
-            // The creation service's Destroy removes only network objects; a factory car is a local one.
             if (!_trafficVehicles.Contains(entity.gameObject))
-                Destroy(entity.gameObject);
+                _gameObjectCreationService.Destroy(entity.gameObject);
             else
                 entity.gameObject.SetActive(false);
         }
