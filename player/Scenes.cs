@@ -122,6 +122,7 @@ namespace Player
             Component vehicle = SceneBuilder.Of(context, "VehicleInstaller");
             object vehicleSettings = System.Activator.CreateInstance(vehicle.GetType().GetNestedType("Settings"));
             SceneBuilder.Set(vehicleSettings, "userVehicleManagerPrefab", SceneBuilder.Prefab("UserVehicleManager", "VehicleDynamics.VehicleService"));
+            SceneBuilder.Set(vehicleSettings, "userVehicleManagerReplayPrefab", SceneBuilder.Prefab("UserVehicleManagerReplay", "VehicleDynamics.ReplayVehicleService"));
             SceneBuilder.Set(vehicle, "vehicleSettings", vehicleSettings);
             SceneBuilder.Set(simulation, "ExerciseTimeManager", SceneBuilder.Of(SceneBuilder.Prefab("ExerciseTimeManager", "ExerciseTimeManager"), "ExerciseTimeManager"));
         }
