@@ -33,10 +33,7 @@ namespace Simulator.Tests
         /// </summary>
         public void Dispose()
         {
-            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
-            {
-                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
-            }
+            PlayerWorld.DestroyRoots();
         }
 
         /// <summary>

@@ -30,10 +30,7 @@ namespace Simulator.Tests
         /// </summary>
         internal static void NewWorld()
         {
-            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
-            {
-                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
-            }
+            PlayerWorld.DestroyRoots();
             Player.Prefabs.Register();
         }
 

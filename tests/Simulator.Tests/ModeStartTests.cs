@@ -33,17 +33,9 @@ namespace Simulator.Tests
             {
                 UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
             }
-            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
-            {
-                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
-            }
+            PlayerWorld.DestroyRoots();
 
             FrameLoop.Reset();
-        }
-
-        private static PlayMakerFSM SimulatorFsm()
-        {
-            return PlayMakerFSM.FsmList.FirstOrDefault(f => f.FsmName == "Simulator");
         }
 
         /// <summary>
@@ -76,8 +68,8 @@ namespace Simulator.Tests
             Assert.True(global.Resolve<ISimulatorModes>().IsInstructorMode());
             Assert.IsType<TellaDor.Services.HardwareService.PIHardwareService>(global.Resolve<TellaDor.Services.HardwareService.IHardwareService>());
 
-            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Error", 600));
-            Assert.Equal("Check Simulator", SimulatorFsm().Fsm.PreviousActiveState.Name);
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
+            Assert.Equal("Check Simulator", PlayerWorld.SimulatorFsm().Fsm.PreviousActiveState.Name);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<COM_Popup>(), p => p.gameObject.activeInHierarchy);
         }
 
@@ -91,7 +83,7 @@ namespace Simulator.Tests
             // The licence check stays in force: this mode does not start the licence service, so the check never lets the
             // flow on to the editor's menu.
             FrameLoop.Run(300);
-            Assert.Equal("Check Simulator", SimulatorFsm().ActiveStateName);
+            Assert.Equal("Check Simulator", PlayerWorld.SimulatorFsm().ActiveStateName);
             Assert.Equal(WorkflowStatus.Start, global.Resolve<IWorkflowService>().CurrentFlowStatus);
             // The editor's dialog is made and closed until something shows it.
             Assert.False(global.Resolve<TMRuntimeDialog>().gameObject.activeSelf);

@@ -35,10 +35,7 @@ namespace Simulator.Tests
         /// </summary>
         private static DiContainer ProjectContainer()
         {
-            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
-            {
-                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
-            }
+            PlayerWorld.DestroyRoots();
 
             FrameLoop.Reset();
             Application.dataPath = Player.Program.FindDataPath();

@@ -14,11 +14,6 @@ namespace Simulator.Tests
     /// </summary>
     public class StartTests
     {
-        private static PlayMakerFSM SimulatorFsm()
-        {
-            return PlayMakerFSM.FsmList.FirstOrDefault(f => f.FsmName == "Simulator");
-        }
-
         /// <summary>
         /// A fresh world, the player's start (scenes, prefabs, the first scene) and frames until the simulator FSM has left
         /// the licence check.
@@ -27,7 +22,7 @@ namespace Simulator.Tests
         {
             NewWorld();
             Player.Program.Start(Player.Program.FindDataPath());
-            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm() != null && SimulatorFsm().ActiveStateName == "Error", 600));
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
             return ProjectContext.Instance.Container;
         }
 
@@ -36,10 +31,7 @@ namespace Simulator.Tests
         /// </summary>
         private static void NewWorld()
         {
-            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
-            {
-                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
-            }
+            PlayerWorld.DestroyRoots();
 
             FrameLoop.Reset();
         }
@@ -63,8 +55,8 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => global.Resolve<GlobalOrchestratorFromList>().AreServiceInitialized, 600));
             Assert.Equal(order, ready);
 
-            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Error", 600));
-            Assert.Equal("Check Simulator", SimulatorFsm().Fsm.PreviousActiveState.Name);
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
+            Assert.Equal("Check Simulator", PlayerWorld.SimulatorFsm().Fsm.PreviousActiveState.Name);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<COM_Popup>(), p => p.gameObject.activeInHierarchy);
         }
 
@@ -75,7 +67,7 @@ namespace Simulator.Tests
 
             // The test's own call puts the flow at the menu. The menu's buttons depend on the login's answer (the exercises
             // offered), which the login server's stand-in refuses, so only the screen itself is checked.
-            SimulatorFsm().SetState("Main Menu");
+            PlayerWorld.SimulatorFsm().SetState("Main Menu");
             FrameLoop.Run(2);
 
             IGUIService gui = global.Resolve<IGUIService>();
@@ -97,8 +89,8 @@ namespace Simulator.Tests
             options["SESSION_TIME"] = sessionTime;
             context.ValidateParameters(options);
 
-            SimulatorFsm().SetState("Occlusion Scene");
-            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Simulation", 60));
+            PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
             UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene");
             Assert.True(scene.isLoaded);
             return scene.GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);

@@ -29,10 +29,7 @@ namespace Simulator.Tests
         /// </summary>
         private static DiContainer StartGlobal()
         {
-            foreach (GameObject root in Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
-            {
-                try { Object.DestroyImmediate(root); } catch (System.Exception) { }
-            }
+            PlayerWorld.DestroyRoots();
 
             FrameLoop.Reset();
             Player.Program.Start(Player.Program.FindDataPath());

@@ -35,17 +35,9 @@ namespace Simulator.Tests
         private static SceneContext scene;
         private static bool started;
 
-        private static PlayMakerFSM SimulatorFsm()
-        {
-            return PlayMakerFSM.FsmList.FirstOrDefault(f => f.FsmName == "Simulator");
-        }
-
         private static void NewWorld()
         {
-            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
-            {
-                try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
-            }
+            PlayerWorld.DestroyRoots();
 
             FrameLoop.Reset();
             vehicles = null;
@@ -63,7 +55,7 @@ namespace Simulator.Tests
             {
                 NewWorld();
                 Player.Program.Start(Player.Program.FindDataPath());
-                Assert.True(FrameLoop.RunUntil(() => SimulatorFsm() != null && SimulatorFsm().ActiveStateName == "Error", 600));
+                Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
                 started = true;
             }
 
@@ -83,7 +75,7 @@ namespace Simulator.Tests
                 TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
                 context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
                 context.ValidateParameters(template.Parameters.ToDictionary(p => p.key, p => p.value));
-                SimulatorFsm().SetState("Occlusion Scene");
+                PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
                 Assert.True(FrameLoop.RunUntil(() => SceneContexts().Any(), 120));
                 scene = SceneContexts().Single();
                 vehicles = scene.Container.Resolve<IVehicleService>();
