@@ -50,6 +50,8 @@ namespace Simulator.Tests
             FrameLoop.Reset();
             Application.dataPath = Player.Program.FindDataPath();
             Application.isEditor = true;
+            // The build's scenes first, so that a scene a test registers never takes their build indices.
+            Player.Scenes.Register();
             Player.Prefabs.Register();
             return ProjectContext.Instance.Container;
         }
