@@ -157,11 +157,6 @@ namespace Zenject
         static ProjectContext _instance;
         DiContainer _container;
 
-        public event Action PreInstall;
-        public event Action PostInstall;
-        public event Action PreResolve;
-        public event Action PostResolve;
-
         public override DiContainer Container { get { return _container; } }
         public static bool HasInstance { get { return _instance != null; } }
 
@@ -205,12 +200,8 @@ namespace Zenject
             _container.Bind<ProjectContext>().FromInstance(this);
             _container.Bind<ZenjectSceneLoader>().AsSingle();
             CollectInjectables(new[] { gameObject }, false);
-            if (PreInstall != null) PreInstall();
             InstallInstallers(_container);
-            if (PostInstall != null) PostInstall();
-            if (PreResolve != null) PreResolve();
             ResolveRoots(_container);
-            if (PostResolve != null) PostResolve();
             StartKernel(_container);
         }
 
@@ -235,9 +226,6 @@ namespace Zenject
         public bool ParentNewObjectsUnderSceneContext;
         DiContainer _container;
 
-        public event Action PreInstall;
-        public event Action PostInstall;
-        public event Action PreResolve;
         public event Action PostResolve;
 
         public override DiContainer Container { get { return _container; } }
@@ -287,18 +275,15 @@ namespace Zenject
             _container.Bind<RunnableContext>().FromInstance(this);
             _container.Bind<ZenjectSceneLoader>().AsSingle();
             CollectInjectables(ZenUnity.SceneRootsOf(gameObject), false);
-            if (PreInstall != null) PreInstall();
             if (early != null) early(_container);
             InstallInstallers(_container);
             if (late != null) late(_container);
-            if (PostInstall != null) PostInstall();
         }
 
         public void Resolve()
         {
             if (HasResolved) return;
             HasResolved = true;
-            if (PreResolve != null) PreResolve();
             ResolveRoots(_container);
             if (PostResolve != null) PostResolve();
             Initialized = true;

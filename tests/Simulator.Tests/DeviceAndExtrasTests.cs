@@ -17,6 +17,7 @@ using TellaDor.Services.VR;
 using UnityEngine;
 using Xunit;
 using Zenject;
+using static Simulator.Tests.PlayerWorld;
 
 namespace Simulator.Tests
 {
@@ -34,20 +35,6 @@ namespace Simulator.Tests
         public void Dispose()
         {
             PlayerWorld.DestroyRoots();
-        }
-
-        /// <summary>
-        /// The project container as the player fills it (its ProjectContext prefab with the global installers), in a fresh
-        /// world: what a former test left is destroyed first.
-        /// </summary>
-        private DiContainer ProjectContainer()
-        {
-            Dispose();
-            FrameLoop.Reset();
-            Application.dataPath = Player.Program.FindDataPath();
-            Application.isEditor = true;
-            Player.Prefabs.Register();
-            return ProjectContext.Instance.Container;
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using TellaDor.SimulatorModes;
 using UnityEngine;
 using Xunit;
 using Zenject;
+using static Simulator.Tests.PlayerWorld;
 
 namespace Simulator.Tests
 {
@@ -23,25 +24,12 @@ namespace Simulator.Tests
 
         public void Dispose()
         {
-            if (ProjectContext.HasInstance)
-            {
-                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
-            }
+            DestroyProjectContext();
             Application.dataPath = Player.Program.FindDataPath();
             if (tempRoot != null && Directory.Exists(tempRoot))
             {
                 Directory.Delete(tempRoot, true);
             }
-        }
-
-        private DiContainer ProjectContainer()
-        {
-            Dispose();
-            FrameLoop.Reset();
-            Application.dataPath = Player.Program.FindDataPath();
-            Application.isEditor = true;
-            Player.Prefabs.Register();
-            return ProjectContext.Instance.Container;
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
 using Zenject;
+using static Simulator.Tests.PlayerWorld;
 
 namespace Simulator.Tests
 {
@@ -33,23 +34,7 @@ namespace Simulator.Tests
         {
             Environment.CurrentDirectory = _directory;
             Debug.unityLogger.logHandler = _logHandler;
-            if (ProjectContext.HasInstance)
-            {
-                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
-            }
-        }
-
-        /// <summary>
-        /// The project container as the player fills it: its ProjectContext prefab with the global installers in order.
-        /// </summary>
-        private DiContainer ProjectContainer()
-        {
-            Dispose();
-            FrameLoop.Reset();
-            Application.dataPath = Player.Program.FindDataPath();
-            Application.isEditor = true;
-            Player.Prefabs.Register();
-            return ProjectContext.Instance.Container;
+            DestroyProjectContext();
         }
 
         /// <summary>

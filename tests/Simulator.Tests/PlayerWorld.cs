@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using Zenject;
 
 namespace Simulator.Tests
 {
     /// <summary>
-    /// What the test classes share about the running world: clearing what a former test left, and the simulator FSM.
+    /// What the test classes share about the running world: clearing what a former test left, the project container and
+    /// the simulator FSM.
     /// </summary>
     internal static class PlayerWorld
     {
@@ -18,6 +20,32 @@ namespace Simulator.Tests
             {
                 try { UnityEngine.Object.DestroyImmediate(root); } catch (Exception) { }
             }
+        }
+
+        /// <summary>
+        /// Destroys the project context a former test left (its services close what they opened, e.g. the UDP port).
+        /// </summary>
+        public static void DestroyProjectContext()
+        {
+            if (ProjectContext.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// The project container as the player fills it (its ProjectContext prefab with the global installers in order),
+        /// in a fresh world: what a former test left is destroyed first.
+        /// </summary>
+        public static DiContainer ProjectContainer()
+        {
+            DestroyRoots();
+            DestroyProjectContext();
+            FrameLoop.Reset();
+            Application.dataPath = Player.Program.FindDataPath();
+            Application.isEditor = true;
+            Player.Prefabs.Register();
+            return ProjectContext.Instance.Container;
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using TellaDor.Services.WorkFlow;
 using UnityEngine;
 using Xunit;
 using Zenject;
+using static Simulator.Tests.PlayerWorld;
 
 namespace Simulator.Tests
 {
@@ -18,23 +19,7 @@ namespace Simulator.Tests
         /// </summary>
         public void Dispose()
         {
-            if (ProjectContext.HasInstance)
-            {
-                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
-            }
-        }
-
-        /// <summary>
-        /// The project container as the player fills it: its ProjectContext prefab with the global installers in order.
-        /// </summary>
-        private DiContainer ProjectContainer()
-        {
-            Dispose();
-            FrameLoop.Reset();
-            Application.dataPath = Player.Program.FindDataPath();
-            Application.isEditor = true;
-            Player.Prefabs.Register();
-            return ProjectContext.Instance.Container;
+            DestroyProjectContext();
         }
 
         /// <summary>

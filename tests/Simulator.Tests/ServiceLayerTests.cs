@@ -7,6 +7,7 @@ using TellaDor.ZMS;
 using UnityEngine;
 using Xunit;
 using Zenject;
+using static Simulator.Tests.PlayerWorld;
 
 namespace Simulator.Tests
 {
@@ -14,23 +15,7 @@ namespace Simulator.Tests
     {
         public void Dispose()
         {
-            if (ProjectContext.HasInstance)
-            {
-                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
-            }
-        }
-
-        /// <summary>
-        /// The project container as the player fills it (see ServiceJobsTests).
-        /// </summary>
-        private DiContainer ProjectContainer()
-        {
-            Dispose();
-            FrameLoop.Reset();
-            Application.dataPath = Player.Program.FindDataPath();
-            Application.isEditor = true;
-            Player.Prefabs.Register();
-            return ProjectContext.Instance.Container;
+            DestroyProjectContext();
         }
 
         [Fact]
@@ -43,6 +28,7 @@ namespace Simulator.Tests
             Assert.True(known.MustInterrupExecution);
 
             Assert.Equal("disk full", resolver.GetErrorDescriptor(30, 6, "disk full").ErrorMessage);
+            Assert.Equal("second", resolver.GetErrorDescriptor(30, 6, "second").ErrorMessage);
             ErrorDescriptor unknown = resolver.GetErrorDescriptor(99, 1, "boom");
             Assert.Equal("0", unknown.ErrorCode);
             Assert.Equal("boom", unknown.TechMessage);

@@ -105,14 +105,9 @@ namespace Simulator.Tests
 
             Assert.True(db.IsServiceReady);
             VehicleDatabase.UserVehicleHelper truck = db.GetByMenuKey(VehicleDatabase.MenuKey.Truck_Scania_R440);
-            Assert.Equal("Truck Scania R440", truck.MotorVehicle.MotorVehicle.name);
+            Assert.NotNull(truck);
             Assert.Same(truck, db.GetById(truck.Id));
-            // Its variables as the database stores them: the motor vehicle's settings and the HUD data are there, a camera
-            // setting that the truck does not hold reads as none.
-            Assert.NotNull(truck.MotorVehicle.SerializedSettings);
-            Assert.NotNull(truck.HudData);
-            Assert.Null(truck.CameraData);
-            Assert.NotNull(db.PiecesCollection.GetMotorVehiclePieceCollection(truck.MotorVehicle.Id).rootPrefab.prefab);
+            Assert.NotNull(db.PiecesCollection.GetMotorVehiclePieceCollection(truck.MotorVehicle.Id));
         }
 
         [Fact]

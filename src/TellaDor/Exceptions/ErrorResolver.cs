@@ -40,10 +40,9 @@ namespace TellaDor.Exceptions
                 //It's discouraged to do it in any context. Please don't.
                 if (errors[key].ErrorMessage.Equals("{returnMessage}"))
                 {
-                    // This replaces the message on the shared cached descriptor, so
-                    // "{returnMessage}" is gone after the first use, and later calls return that
-                    // first exception message.
-                    errors[key].ErrorMessage = exceptionMessage;
+                    // The cached descriptor keeps "{returnMessage}"; this call gets a copy with its own message.
+                    ErrorDescriptor cached = errors[key];
+                    return new ErrorDescriptor(cached.GroupCode, cached.ErrorCode, exceptionMessage, cached.TechMessage, cached.MustLog, cached.MustInterrupExecution) { HiddenError = cached.HiddenError };
                 }
                 return errors[key];
             }

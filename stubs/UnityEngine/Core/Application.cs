@@ -42,9 +42,7 @@ namespace UnityEngine
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
         public static ApplicationInstallMode installMode => ApplicationInstallMode.Unknown;
-        public static bool genuine => true;
-        public static bool genuineCheckAvailable => false;
-        public static bool HasProLicense() => true;
+        public static bool HasProLicense() => false;
         public static bool CanStreamedLevelBeLoaded(string levelName) => UnityEngine.SceneManagement.SceneManager.IsSceneRegistered(levelName);
         public static bool CanStreamedLevelBeLoaded(int levelIndex) => levelIndex >= 0 && levelIndex < UnityEngine.SceneManagement.SceneManager.sceneCountInBuildSettings;
         public static int levelCount => 1;

@@ -162,7 +162,6 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public const string unsupportedIdentifier = "n/a";
-        public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
         public static string deviceName { get { return Environment.MachineName; } }
         public static string deviceModel { get { return "PC"; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }

@@ -136,60 +136,14 @@ namespace TMPro
         public virtual void OnSubmit(BaseEventData eventData) { if (!isFocused) ActivateInputField(); else { onSubmit.Invoke(m_Text); DeactivateInputField(); } }
     }
 
-    public class TMP_Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    public class TMP_Dropdown : DropdownBase<TMP_Text>
     {
-        [Serializable]
-        public class OptionData
-        {
-            public OptionData() { }
-            public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
-            public string text { get; set; }
-            public Sprite image { get; set; }
-        }
-        [Serializable] public class OptionDataList { public List<OptionData> options { get; set; } = new List<OptionData>(); }
-        [Serializable] public class DropdownEvent : UnityEvent<int> { }
-
-        int m_Value;
-        List<OptionData> m_Options = new List<OptionData>();
-        public RectTransform template { get; set; }
-        public TMP_Text captionText { get; set; }
-        public TMP_Text itemText { get; set; }
-        public Image captionImage { get; set; }
-        public Image itemImage { get; set; }
         public Graphic placeholder { get; set; }
-        public float alphaFadeSpeed { get; set; } = 0.15f;
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
-        public int value { get { return m_Value; } set { Set(value, true); } }
-        public bool IsExpanded { get; private set; }
-        public void SetValueWithoutNotify(int input) { Set(input, false); }
 
-        void Set(int input, bool sendCallback)
+        protected override void ShowCaption(string text)
         {
-            if (input == m_Value || m_Options.Count == 0) return;
-            m_Value = Math.Clamp(input, 0, m_Options.Count - 1);
-            RefreshShownValue();
-            if (sendCallback) onValueChanged.Invoke(m_Value);
+            if (captionText != null) captionText.text = text;
+            if (placeholder != null) placeholder.enabled = options.Count == 0 || value == -1;
         }
-
-        public void RefreshShownValue()
-        {
-            OptionData d = m_Options.Count > 0 ? m_Options[Math.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
-            if (captionText != null) captionText.text = d != null && d.text != null ? d.text : string.Empty;
-            if (captionImage != null) { captionImage.sprite = d == null ? null : d.image; captionImage.enabled = captionImage.sprite != null; }
-            if (placeholder != null) placeholder.enabled = m_Options.Count == 0 || m_Value == -1;
-        }
-
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
-        public void Show() { if (IsActive() && IsInteractable()) IsExpanded = true; }
-        public void Hide() { IsExpanded = false; }
-        public virtual void OnPointerClick(PointerEventData eventData) { Show(); }
-        public virtual void OnSubmit(BaseEventData eventData) { Show(); }
-        public virtual void OnCancel(BaseEventData eventData) { Hide(); }
     }
 }

@@ -406,7 +406,8 @@ namespace UnityEngine.UI
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = new Vector2(0f, 0f); }
     }
 
-    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    // What Dropdown and TextMesh Pro's TMP_Dropdown share: the options, the chosen value and its event, the caption that shows it.
+    public abstract class DropdownBase<TText> : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
     {
         [Serializable]
         public class OptionData
@@ -424,8 +425,8 @@ namespace UnityEngine.UI
         int m_Value;
         List<OptionData> m_Options = new List<OptionData>();
         public RectTransform template { get; set; }
-        public Text captionText { get; set; }
-        public Text itemText { get; set; }
+        public TText captionText { get; set; }
+        public TText itemText { get; set; }
         public Image captionImage { get; set; }
         public Image itemImage { get; set; }
         public float alphaFadeSpeed { get; set; } = 0.15f;
@@ -446,9 +447,11 @@ namespace UnityEngine.UI
         public void RefreshShownValue()
         {
             OptionData d = m_Options.Count > 0 ? m_Options[Math.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
-            if (captionText != null) captionText.text = d != null && d.text != null ? d.text : string.Empty;
+            ShowCaption(d != null && d.text != null ? d.text : string.Empty);
             if (captionImage != null) { captionImage.sprite = d == null ? null : d.image; captionImage.enabled = captionImage.sprite != null; }
         }
+
+        protected abstract void ShowCaption(string text);
 
         public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
@@ -459,6 +462,11 @@ namespace UnityEngine.UI
         public virtual void OnPointerClick(PointerEventData eventData) { Show(); }
         public virtual void OnSubmit(BaseEventData eventData) { Show(); }
         public virtual void OnCancel(BaseEventData eventData) { Hide(); }
+    }
+
+    public class Dropdown : DropdownBase<Text>
+    {
+        protected override void ShowCaption(string text) { if (captionText != null) captionText.text = text; }
     }
 
     public class InputField : Selectable, IUpdateSelectedHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerClickHandler, ISubmitHandler

@@ -1,3 +1,4 @@
+// Stand-in for the VLC video plugin's PlayVLC component: keeps which stream is open; nothing is decoded or shown.
 using UnityEngine;
 
 /// <summary>
