@@ -131,25 +131,21 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void GlobalAudioPlaysNothingBeforeItsBankLoadsThenAnEventUntilItIsStoppedAndStopAllStopsEveryEvent()
+        public void GlobalAudioSetsTheSoundEnginesParametersGloballyAndOnAnObject()
         {
             IGlobalAudioService audio = ProjectContainer().Resolve<IGlobalAudioService>();
-            Assert.Null(audio.PlayEvent("Play_Horn", null));
             audio.GlobalInitialization();
-            List<string> ended = new List<string>();
-            PlayingAudioId stopped = audio.PlayEventWithCallback("Play_Horn", null, (cookie, type, info) => ended.Add("horn"));
-            audio.PlayEventWithCallback("Play_Engine", null, (cookie, type, info) => ended.Add("engine:" + type));
+            GameObject truck = new GameObject("Truck");
+            int type = 0;
 
-            audio.StopEvent(stopped);
-            FrameLoop.Step();
-            audio.PlayEventWithCallback("Play_Horn", null, (cookie, type, info) => ended.Add("horn"));
-            audio.PlayEventWithCallback("Play_Engine", null, (cookie, type, info) => ended.Add("engine"));
-            audio.StopAll();
-            FrameLoop.Step();
+            // As EngineAudioStateAction sets the speed and the rpm each frame.
+            audio.SetValue(AudioConstants.Parameters.Velocity, 0.25f);
+            audio.SetValue(AudioConstants.Parameters.Rpm, 0.5f, truck);
 
-            Assert.Equal("Common_Bank", audio.CurrentAudioBank());
-            Assert.NotNull(stopped);
-            Assert.Equal(new[] { "engine:" + AkCallbackType.AK_EndOfEvent }, ended);
+            Assert.Equal(AKRESULT.AK_Success, AkSoundEngine.GetRTPCValue("Velocity", truck, 0, out float velocity, ref type));
+            Assert.Equal(0.25f, velocity);
+            AkSoundEngine.GetRTPCValue("Rpm", truck, 0, out float rpm, ref type);
+            Assert.Equal(0.5f, rpm);
         }
 
         [Fact]

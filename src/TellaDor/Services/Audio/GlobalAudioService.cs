@@ -7,11 +7,11 @@ using Zenject;
 namespace TellaDor.Services.Audio
 {
     /// <summary>
-    /// The program's audio. At start-up it takes the common bank (Product_CommonAudiobank) and the
-    /// product's bank (Product_Audiobank, which may be unset) as loaded. It hands out a handle for
-    /// every event played and forgets it when the event is stopped. There is no sound output here,
-    /// so an event played with a callback ends on the next frame, and switches, states and values
-    /// change nothing that can be heard.
+    /// The program's audio, played by the Wwise sound engine. At start-up it takes the common bank
+    /// (Product_CommonAudiobank) and the product's bank (Product_Audiobank, which may be unset) as
+    /// loaded. It posts every event played to the engine, hands out its playing id and forgets it
+    /// when the event is stopped; an event played with a callback ends on the next frame. A state
+    /// or switch name is its group and its value joined by the last '_' (Door_Bus_Close).
     /// </summary>
     public class GlobalAudioService : MonoBehaviour, IGlobalAudioService
     {
@@ -24,7 +24,6 @@ namespace TellaDor.Services.Audio
         private string _commonBank;
         private string _productBank;
         private bool _bankLoaded;
-        private uint _lastPlayingId;
 
         public string ServiceName => GetType().ToString();
         public bool IsServiceReady { get; private set; }
@@ -75,7 +74,12 @@ namespace TellaDor.Services.Audio
                 return null;
             }
 
-            PlayingAudioId playing = new PlayingAudioId(++_lastPlayingId, audio);
+            uint playingId = AkSoundEngine.PostEvent(audio, obj);
+            if (playingId == 0)
+            {
+                return null;
+            }
+            PlayingAudioId playing = new PlayingAudioId(playingId, audio);
             _playing.Add(playing);
             return playing;
         }
@@ -105,39 +109,56 @@ namespace TellaDor.Services.Audio
 
         public void StopEvent(PlayingAudioId audio)
         {
-            if (audio != null)
+            if (audio != null && _playing.Remove(audio))
             {
-                _playing.Remove(audio);
+                AkSoundEngine.StopPlayingID(audio.PlayingId);
             }
         }
 
         public void StopAll()
         {
             _playing.Clear();
+            AkSoundEngine.StopAll();
         }
 
         public void SetState(AudioGroupID state)
         {
+            int split = state.Name.LastIndexOf('_');
+            AkSoundEngine.SetState(state.Name.Substring(0, split), state.Name.Substring(split + 1));
         }
 
         public void SetSwitch(AudioGroupID state, GameObject go)
         {
+            int split = state.Name.LastIndexOf('_');
+            SetSwitch(state.Name.Substring(0, split), state.Name.Substring(split + 1), go);
         }
 
+        /// <summary>
+        /// The switch group (the collision material's) and the value to set on the object.
+        /// </summary>
         public void SetSwitch(string collisionMaterial, string go, GameObject gameObject)
         {
+            AkSoundEngine.SetSwitch(collisionMaterial, go, gameObject);
         }
 
         public void SetValue(AudioID variable, float value)
         {
+            AkSoundEngine.SetRTPCValue(variable.Name, value);
         }
 
         public void SetValue(AudioID variable, float value, GameObject go)
         {
+            AkSoundEngine.SetRTPCValue(variable.Name, value, go);
         }
 
+        /// <summary>
+        /// The object's send to the auxiliary bus, named as in the bank.
+        /// </summary>
         public void SetAuxiliarySend(AudioGroupID auxiliary, float setValue, GameObject go)
         {
+            AkAuxSendArray sends = new AkAuxSendArray();
+            sends.Add(AkSoundEngine.GetIDFromString(auxiliary.Name), setValue);
+            AkSoundEngine.SetGameObjectAuxSendValues(go, sends, 1);
         }
     }
 }

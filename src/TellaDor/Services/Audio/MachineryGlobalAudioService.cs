@@ -6,7 +6,8 @@ namespace TellaDor.Services.Audio
     /// <summary>
     /// The audio of products whose sounds go quiet while a locution is spoken
     /// (Product_Mute_Sounds_On_Speak): it follows the speech engine and is muted from the start of
-    /// each spoken text to its end. Otherwise it is the global audio service.
+    /// each spoken text to its end (the sound engine is suspended). Otherwise it is the global audio
+    /// service.
     /// </summary>
     public class MachineryGlobalAudioService : GlobalAudioService
     {
@@ -25,17 +26,19 @@ namespace TellaDor.Services.Audio
         {
             Speaker.OnSpeakStart -= OnSpeakStart;
             Speaker.OnSpeakComplete -= OnSpeakComplete;
-            IsMuted = false;
+            OnSpeakComplete(null);
         }
 
         private void OnSpeakStart(Wrapper wrapper)
         {
             IsMuted = true;
+            AkSoundEngine.Suspend(false);
         }
 
         private void OnSpeakComplete(Wrapper wrapper)
         {
             IsMuted = false;
+            AkSoundEngine.WakeupFromSuspend();
         }
     }
 }
