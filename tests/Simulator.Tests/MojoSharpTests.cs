@@ -69,6 +69,30 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void LocutionThatWaitsGoesOnOnceItsTextIsSpoken()
+        {
+            Zenject.DiContainer project = PlayerWorld.ProjectContainer();
+            project.Resolve<TellaDor.Services.Locutions.IGlobalLocutionService>().GlobalInitialization();
+            MojoManager manager = new GameObject("TrainingManager").AddComponent<MojoManager>();
+            Stack stack = new Stack();
+            stack.Init();
+            Locution locution = new Locution(new VirtualMachine(), stack, manager.Context, manager.mainThreadHelper);
+            project.Inject(locution);
+
+            // A script's Locution.Play("ERROR_CODE", true), on the machine's thread.
+            stack.Push("ERROR_CODE");
+            stack.Push("True");
+            System.Threading.Tasks.Task play = System.Threading.Tasks.Task.Run(locution.Play);
+            for (int frame = 0; frame < 300 && !play.IsCompleted; frame++)
+            {
+                FrameLoop.Step();
+                System.Threading.Thread.Sleep(5);
+            }
+
+            Assert.True(play.Wait(0));
+        }
+
+        [Fact]
         public void UnknownClassMethodIsASyntaxError()
         {
             Assert.False(ParseReporter.Report("Operations.NoSuchMethod(1)").CodeReport.Success);
