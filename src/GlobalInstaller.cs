@@ -308,6 +308,13 @@ public class GlobalInstaller : JALTALORMonoInstaller{
     {
         string logTag = typeof(GlobalInstaller).ToString();
 
+        // The session log takes every line from here on (one a run); CloseLogAction hands it on at the end.
+        if (!(UnityEngine.Debug.unityLogger.logHandler is TellaDor.Log.FileLogHandler))
+        {
+            new TellaDor.Log.FileLogHandler();
+        }
+        Container.BindInstance((TellaDor.Log.FileLogHandler)UnityEngine.Debug.unityLogger.logHandler);
+
         // The hh specifier gives a 12-hour clock with no AM/PM marker.
         UnityEngine.Debug.Log(String.Format("{0} ---- Starting Simulator at {1:yyyy/MM/dd hh:mm:ss}", logTag, DateTime.Now));
         UnityEngine.Debug.Log (logTag + " Initializing Installer ");

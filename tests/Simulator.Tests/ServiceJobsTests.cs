@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using TellaDor;
+using TellaDor.Log;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.Bus;
@@ -146,6 +149,19 @@ namespace Simulator.Tests
             Assert.Equal(0.25f, velocity);
             AkSoundEngine.GetRTPCValue("Rpm", truck, 0, out float rpm, ref type);
             Assert.Equal(0.5f, rpm);
+        }
+
+        [Fact]
+        public void TheStartOpensTheSessionLogThatTakesEveryLine()
+        {
+            ProjectContainer();
+            Debug.Log("Session line");
+
+            string log = Directory.GetFiles(FileLogHandler.TempLogPath(), "simuplatform_*.tmplog").OrderBy(File.GetLastWriteTimeUtc).Last();
+            using (StreamReader reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                Assert.EndsWith("] [Log] Session line", reader.ReadToEnd().TrimEnd());
+            }
         }
 
         [Fact]

@@ -84,10 +84,22 @@ namespace TellaDor.Services
 
         private SimulatorInfo _CurrentSimulatorInfo;
 
+        [InjectOptional] private TellaDor.Log.FileLogHandler _sessionLog;
+
+        /// <summary>
+        /// The session log is named after the station's HWID once it is known here.
+        /// </summary>
         public SimulatorInfo CurrentSimulatorInfo
         {
             get => _CurrentSimulatorInfo;
-            set => _CurrentSimulatorInfo = value;
+            set
+            {
+                _CurrentSimulatorInfo = value;
+                if (_sessionLog != null && value != null)
+                {
+                    _sessionLog.HWID = value.HWID;
+                }
+            }
         }
 
         public InfractionData[] ExerciseInfractions { get; set; }
