@@ -267,12 +267,14 @@ namespace Simulator.Tests
             environment.SetModifier(TModifier.OIL);
             Assert.Equal(new[] { TModifier.OIL }, environment.EnvironmentConfig.CurrentModifierEvents);
             Assert.Equal(0.1f, RoadGripNow(scene), 3);
+            VehicleDynamics.IWheels wheels = scene.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IWheels>();
+            float grip = wheels.GetAdherence(1).settings.adherentFriction;
             environment.SetModifier(TModifier.ICYADHERENCE);
             Assert.Equal(new[] { TModifier.ICYADHERENCE }, environment.EnvironmentConfig.CurrentModifierEvents);
             Assert.Equal(WetGrip(1 / 3f), RoadGripNow(scene), 3);
-            Assert.True(((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponent<PhysicAdherenceManager>().IsBadAdherence);
+            Assert.Equal(grip * 0.1f, wheels.GetAdherence(1).settings.adherentFriction, 3);
             environment.SetModifier(TModifier.ICYADHERENCE);
-            Assert.False(((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponent<PhysicAdherenceManager>().IsBadAdherence);
+            Assert.Equal(grip, wheels.GetAdherence(1).settings.adherentFriction);
 
             // The fog of the rain's preset; the sun puts it off and refuses it, and the ice refuses every road modifier.
             int refused = 0;
@@ -298,7 +300,7 @@ namespace Simulator.Tests
                 Player.SceneBuilder.Set(data.EnvSetting.Setting[TModifiers.AQUAPLANING].ModifierEnvironment, "_wetAssetIntensity", 1f);
             }, ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
             IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
-            IUserVehicle truck = scene.Container.Resolve<IVehicleService>().MainVehicle;
+            IUserVehicle truck = scene.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
 
             environment.SetModifier(TModifier.AQUAPLANING);
             Assert.Equal(1f, Shader.GetGlobalFloat("RainAmount"));

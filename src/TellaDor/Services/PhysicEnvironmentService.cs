@@ -824,12 +824,19 @@ namespace TellaDor.Services
     }
 
     /// <summary>
-    /// Lateral adherence of the user vehicle: bad while an icy-adherence modifier is applied,
-    /// original otherwise. The component is enabled while the adherence is bad.
+    /// Lateral adherence of the user vehicle: bad while an icy-adherence modifier is applied (each
+    /// wheel's tire friction keeps IcyFrictionRatio of its adherence), original otherwise (the
+    /// frictions the wheels had are given back). The component is enabled while the adherence is bad.
     /// </summary>
     public class PhysicAdherenceManager : MonoBehaviour
     {
+        /// <summary>
+        /// The part of its adherent friction that a tire keeps on ice.
+        /// </summary>
+        public float IcyFrictionRatio = 0.1f;
+
         private IVehicleService vehicleService;
+        private VehiclePhysics.TireFriction[] originalFrictions;
 
         public bool IsBadAdherence { get; private set; }
 
@@ -842,12 +849,35 @@ namespace TellaDor.Services
         {
             IsBadAdherence = true;
             enabled = true;
+            if (originalFrictions != null)
+            {
+                return;
+            }
+            IWheels wheels = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IWheels>();
+            originalFrictions = new VehiclePhysics.TireFriction[wheels.WheelStates().Length];
+            for (int i = 0; i < originalFrictions.Length; i++)
+            {
+                originalFrictions[i] = wheels.GetAdherence(i);
+                VehiclePhysics.TireFriction icy = originalFrictions[i].Clone();
+                icy.settings = new VehiclePhysics.TireFriction.Settings { adherentFriction = originalFrictions[i].settings.adherentFriction * IcyFrictionRatio };
+                wheels.SetAdherence(i, icy);
+            }
         }
 
         public void OriginalAdhenrence()
         {
             IsBadAdherence = false;
             enabled = false;
+            if (originalFrictions == null)
+            {
+                return;
+            }
+            IWheels wheels = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IWheels>();
+            for (int i = 0; i < originalFrictions.Length; i++)
+            {
+                wheels.SetAdherence(i, originalFrictions[i]);
+            }
+            originalFrictions = null;
         }
     }
 }
