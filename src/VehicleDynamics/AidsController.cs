@@ -118,10 +118,6 @@ namespace VehicleDynamics
 		private bool _activeStateBackup = true;
 
 		/// <summary>
-		/// Must run before any other member is used, because every aid field is null until then.
-		/// The cast throws if the vehicle is not a VPVehicleController.
-		/// </summary>
-		/// <summary>
 		/// Enabled and active are both set from the same flag of the parsed settings.
 		/// </summary>
 		public void ApplyParsedSettings(VehicleFactory.ParsedSettings parsedSettings){
@@ -133,6 +129,10 @@ namespace VehicleDynamics
 			SetEspActive(parsedSettings.esp);
 		}
 
+		/// <summary>
+		/// Must run before any other member is used, because every aid field is null until then.
+		/// The cast throws if the vehicle is not a VPVehicleController.
+		/// </summary>
 		public void SetVehiclePhysics(VehiclePhysics.VehicleBase v)
 		{
 			vehicleController = (VPVehicleController) v;

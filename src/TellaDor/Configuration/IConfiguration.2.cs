@@ -4,8 +4,8 @@ namespace TellaDor.Configuration
     using UnityEngine;
 
     /// <summary>
-    /// Read access to simulator configuration; TryGetValue returns false when a key cannot be read
-    /// as the requested type.
+    /// The typed settings, the other-instance check and the version of the simulator configuration
+    /// (its values are read through IConfiguration.cs).
     /// </summary>
     public partial interface IConfiguration
     {

@@ -55,14 +55,21 @@ namespace TellaDor.Configuration
 
 		/// <summary>
 		/// Get value by key.
+		/// Unlike TryGetValue, this has no success flag, so a caller cannot tell a missing key apart.
 		/// </summary>
 		string GetValue(string key);
 		
+		/// <summary>
+		/// Each TryGetValue returns false when a key cannot be read as the requested type.
+		/// </summary>
 		bool TryGetValue(string key, out string value);
 		
 		bool TryGetValue(string key, out bool value);
 		bool TryGetValue(string key, out float value);
 		bool TryGetValue(string key, out int value);
+		/// <summary>
+		/// Overload that reads a key as a string array.
+		/// </summary>
 		bool TryGetValue(string key, out string[] value);
 
 		/// <summary>
@@ -80,6 +87,9 @@ namespace TellaDor.Configuration
 
 		int GetIntValue(string key);
 
+		/// <summary>
+		/// Lists of vehicles, scenes, exercises and weathers this product offers.
+		/// </summary>
 		string[] ProductVehicles { get; }
 
 		string[] ProductScenes { get; }
@@ -88,8 +98,14 @@ namespace TellaDor.Configuration
 
 		string[] ProductExercises { get; }
 
+		/// <summary>
+		/// Exercise templates indexed by string key.
+		/// </summary>
 		Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; }
 		
+		/// <summary>
+		/// Loads the given parameters by name into the configuration.
+		/// </summary>
 		void LoadConfigurationParams(Dictionary<string, Param> configParams);
 	}
 }

@@ -66,7 +66,7 @@ namespace TellaDor.HUD
 
         protected override void OverwriteAndRegisterNeedle(AbstractHComponentDescriptor.Needle needle, Mode simMode)
         {
-            // Standalone reads the local data bus velocity; other modes read the telemetry
+            // Simulation mode reads the local data bus velocity; other modes read the telemetry
             // velocity.
             if (simMode == Mode.Simulation)
             {

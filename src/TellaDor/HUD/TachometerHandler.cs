@@ -68,7 +68,7 @@ namespace TellaDor.HUD
         protected override void OverwriteAndRegisterNeedle(
             AbstractHComponentDescriptor.Needle needle, Mode simMode)
         {
-            // Freestyle mode reads RPM from the data bus. Every other mode reads it from
+            // Simulation mode reads RPM from the data bus. Every other mode reads it from
             // telemetry.
             if (simMode == Mode.Simulation)
             {

@@ -126,12 +126,11 @@ namespace TellaDor.PlayMaker.Actions
         {
             InteropService.OnInteropResult -= HandleOnInteropResult;
             lastInteropResult = result;
-            var lr = result;
 
             if (result.Success)
             {
                 Debug.Log(logTag + " Operation ExerciseInfoAction successfull");
-                _exerciseInfoResponse = (ExerciseInfoResponse) lr.PayLoad;
+                _exerciseInfoResponse = (ExerciseInfoResponse) result.PayLoad;
                 
                 IsTeachingPlan .Value = _exerciseInfoResponse.ExerciseType.Equals(ExerciseType.TEACHING_PLAN);
                 // Stored as a context variable for other parts of the flow.

@@ -82,7 +82,6 @@ namespace TellaDor.PlayMaker.Actions
         {
             InteropService.OnInteropResult -= HandleOnInteropResult;
             lastInteropResult = result;
-            var lr = result;
 
             // Stored before any branching, so every route sees the service message.
             loginResultMessage.Value = result.Message;
@@ -103,7 +102,7 @@ namespace TellaDor.PlayMaker.Actions
             {
 
                 Debug.Log(logTag + " Operation InitialLoginAction successfull");
-                var login = lr.PayLoad as LoginResponse;
+                var login = result.PayLoad as LoginResponse;
 
                 // With neither a free exercise nor a configured scheduled one, the student profile
                 // and session data are not stored, and the flow goes to the main menu.

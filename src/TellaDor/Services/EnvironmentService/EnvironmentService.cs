@@ -403,8 +403,8 @@ namespace TellaDor.Services.EnvironmentService
         }
 
         /// <summary>
-        /// Moves forward and wraps to the first value, trying each other value once. Example with 4
-        /// values and current 2: it tries 3, then 4 % 4 = 0, then 5 % 4 = 1.
+        /// Moves forward and wraps to the first value, trying every value once, the current one last.
+        /// Example with 4 values and current 2: it tries 3, then 4 % 4 = 0, 5 % 4 = 1 and 6 % 4 = 2.
         /// </summary>
         public void NextDaytime()
 		{
