@@ -34,8 +34,8 @@ namespace Player
 
         /// <summary>
         /// The training-manager product's simulator FSM: on "StartSimulator" (sent once the editor's global services are
-        /// up) it runs the licence check as the simulator's FSM does, then sets the flow to the menu and waits there for the
-        /// editor's user. It holds none of the simulator's other states: their checks and exercise actions take the
+        /// up) it runs the licence check as the simulator's FSM does, then sets the flow to the menu and loads the editor's
+        /// menu scene (EditorScene), where the editor's user goes on. It holds none of the simulator's other states: their checks and exercise actions take the
         /// services (interop, the runtime training manager) that this mode neither starts nor installs.
         /// </summary>
         private static GameObject BuildTrainingManagerFsm()
@@ -48,7 +48,8 @@ namespace Player
                     FsmBuilder.Action("TellaDor.PlayMaker.Actions.CheckSimAction", "eventContinue", "CONTINUE", "eventError", "ERROR",
                         "storeSimulatorInfo", b.Var<FsmObject>("SimulatorInfo"), "storeInteropResultsIn", result))
                 .State("Editor Menu",
-                    FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Menu"))
+                    FsmBuilder.Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Menu"),
+                    FsmBuilder.Action("HutongGames.PlayMaker.Actions.LoadLevel", "levelName", EditorScene.Menu, "additive", true))
                 .State("Error",
                     FsmBuilder.Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup,
                         "popupData", new FsmVar { variableName = result.Name, NamedVar = result, Type = VariableType.Object },

@@ -19,6 +19,7 @@ namespace Player
             SceneManager.RegisterScene(Starting, BuildStartingScene);
             SceneManager.RegisterScene(Simulation, BuildSimulationScene);
             SceneManager.RegisterScene(Testland, BuildTestland);
+            EditorScene.Register();
         }
 
         /// <summary>

@@ -72,6 +72,100 @@ namespace Simulator.Tests
 
         // Job 21: the training-manager editor.
 
+        private static readonly System.Reflection.FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+
+        /// <summary>
+        /// The player's start as "player -Configuration_ProductModel TM" (the editor's product), once its global services
+        /// are up, with the editor's FSM put by the test at the state after the licence check ("Editor Menu"), which loads
+        /// the editor's menu scene.
+        /// </summary>
+        private static DiContainer StartEditorMenu()
+        {
+            if (ProjectContext.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
+            }
+            PlayerWorld.DestroyRoots();
+            FrameLoop.Reset();
+            string[] processCommandLine = Environment.GetCommandLineArgs();
+            CommandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "TM" });
+            try
+            {
+                Player.Program.Start(Player.Program.FindDataPath());
+            }
+            finally
+            {
+                CommandLine.SetValue(null, processCommandLine);
+            }
+            DiContainer project = ProjectContext.Instance.Container;
+            Assert.True(FrameLoop.RunUntil(() => project.Resolve<GlobalOrchestratorFromList>().AreServiceInitialized, 600));
+            PlayerWorld.SimulatorFsm().SetState("Editor Menu");
+            Assert.True(FrameLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName(Player.EditorScene.Menu).isLoaded, 60));
+            FrameLoop.Step();
+            return project;
+        }
+
+        private static void Click(Component menu, string button)
+        {
+            menu.GetComponentsInChildren<UnityEngine.UI.Button>(true).Single(b => b.name == button).onClick.Invoke();
+        }
+
+        private static void Type(Component menu, string field, string text)
+        {
+            TMPro.TMP_InputField input = menu.GetComponentsInChildren<TMPro.TMP_InputField>(true).Single(f => f.name == field);
+            input.text = text;
+            input.onEndEdit.Invoke(text);
+        }
+
+        /// <summary>
+        /// The editor's menu as its user drives it: a new exercise, its title text, title and description, a goal, the
+        /// save under StreamingAssets/TrainingManager (what it writes there is removed by the test), and the open of the
+        /// saved file.
+        /// </summary>
+        [Fact]
+        public void EditorMenuCreatesAndSavesAnExerciseThatItOpensBack()
+        {
+            DiContainer project = StartEditorMenu();
+            TMConfigMenu menu = UnityEngine.Object.FindObjectsOfType<TMConfigMenu>().Single();
+            TMDialogManager dialogs = UnityEngine.Object.FindObjectsOfType<TMDialogManager>().Single();
+            TrainingManagerEditorGlobalService editor = project.Resolve<TrainingManagerEditorGlobalService>();
+            Assert.Equal(TellaDor.Services.WorkFlow.WorkflowStatus.Menu, project.Resolve<TellaDor.Services.WorkFlow.IWorkflowService>().CurrentFlowStatus);
+
+            Click(menu, "NewButton");
+            int noTitle = editor.ValidateExercise();
+            Click(menu, "LocutionButton");
+            Type(dialogs, "LocutionAlias", "title_ex");
+            Type(dialogs, "LocutionText", "Yard drill");
+            Click(dialogs.LocutionsDialogInstance.transform, "AcceptButton");
+            Type(menu, "TitleInput", "title_ex");
+            Type(menu, "DescriptionInput", "Park");
+            Click(menu, "GoalButton");
+            Type(dialogs, "GoalAlias", "goal_park");
+            Type(dialogs, "GoalText", "Park in bay 3");
+            Type(dialogs, "GoalCount", "2");
+            Click(dialogs.GoalsDialogInstance.transform, "AcceptButton");
+            string id = editor.Exercise.Id;
+            try
+            {
+                Click(menu, "SaveButton");
+                editor.LoadExerciseTemplate(Path.Combine(editor.ExercisePath, id + ".tm"));
+            }
+            finally
+            {
+                Directory.Delete(editor.ExercisePath, true);
+                File.Delete(editor.ExercisePath + ".zip");
+            }
+
+            Assert.Equal(2, noTitle);
+            Assert.Equal(Path.Combine(Application.streamingAssetsPath, "TrainingManager", "Yard drill"), Path.GetFullPath(editor.ExercisePath));
+            Assert.Equal(32, id.Length);
+            Assert.Equal(id, editor.Exercise.Id);
+            Assert.Equal("Yard drill", editor.GetLocution(editor.Exercise.Title).Text);
+            Assert.Equal(2, Assert.Single(editor.Exercise.TrainingManagerExercise.Goals).Repetitions);
+            Assert.Equal("Park in bay 3", editor.GetLocution("goal_park").Text);
+            Assert.False(dialogs.GoalsDialogInstance.activeSelf);
+        }
+
         [Fact]
         public void EditorSavesAnExerciseThatTheRuntimeLoadsBack()
         {
