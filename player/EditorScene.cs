@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using TrainingManager;
 using UnityEngine;
@@ -21,6 +22,55 @@ namespace Player
         public static void Register()
         {
             SceneManager.RegisterScene(Menu, BuildMenu);
+            Resources.Register("TMRuntimeMenu", BuildRuntimeMenu);
+            Resources.Register("Prefabs/tm_RTGApp", () =>
+            {
+                GameObject app = new GameObject("tm_RTGApp", typeof(RTG.RTGizmosEngine));
+                Child(app, "RTFocusCamera", typeof(RTG.RTFocusCamera));
+                return app;
+            });
+            Resources.Register("Prefabs/tm_freeRouteManager", () => SceneBuilder.Object("tm_freeRouteManager", "TellaDor.Services.TrainingManager.TrainingManagerEditorFreeRouteManager"));
+            Resources.Register("Prefabs/tm_CircuitLineManager", () => SceneBuilder.Object("tm_CircuitLineManager", "TellaDor.Services.TrainingManager.TrainingManagerEditorCircuitLinesManager"));
+        }
+
+        /// <summary>
+        /// The editing scene's installers (in SimulationScene's context, after its own): the editor's scene services,
+        /// its camera and its circuit lines, with the prefabs their fields point at.
+        /// </summary>
+        public static void Install(GameObject context, SceneContext sceneContext)
+        {
+            sceneContext.Installers.AddRange(SceneBuilder.Components<MonoInstaller>(context, "TrainingManagerSceneInstaller", "TrainingManagerCameraInstaller", "CircuitLinesInstaller"));
+            CircuitLinesSettingsInstaller lines = ScriptableObject.CreateInstance<CircuitLinesSettingsInstaller>();
+            lines.CircuitLinesInstaller = SceneBuilder.Serialized(new CircuitLinesInstaller.CircuitLineSettings());
+            sceneContext.ScriptableObjectInstallers.Add(lines);
+            Component installer = SceneBuilder.Of(context, "TrainingManagerSceneInstaller");
+            GameObject service = SceneBuilder.Prefab("TrainingManagerEditorSceneService", "TellaDor.Services.TrainingManager.TrainingManagerEditorSceneService",
+                "TellaDor.Services.TrainingManager.ItemCreatorManager", "TellaDor.Services.TrainingManager.RouteCreatorManager");
+            Component sceneService = SceneBuilder.Of(service, "TellaDor.Services.TrainingManager.TrainingManagerEditorSceneService");
+            Component items = SceneBuilder.Of(service, "TellaDor.Services.TrainingManager.ItemCreatorManager");
+            SceneBuilder.Set(sceneService, "itemCreator", items);
+            foreach ((string field, string item) in new[] { ("spawnPointPrefab", "SpawnPointController"), ("triggerPrefab", "TriggerController"), ("palletPrefab", "Pallet"),
+                ("assetsPanelPrefab", "AssetController"), ("indicationsPanelPrefab", "IndicationController"), ("logSimAssetsPanelPrefab", "LogSimAssetController") })
+            {
+                SceneBuilder.Set(items, field, field == "palletPrefab" ? SceneBuilder.Prefab(item) : SceneBuilder.Of(SceneBuilder.Prefab(item, item), item));
+            }
+            SceneBuilder.Set(sceneService, "routeCreator", SceneBuilder.Of(service, "TellaDor.Services.TrainingManager.RouteCreatorManager"));
+            SceneBuilder.Set(installer, "_trainingManagerServicePrefab", service);
+            SceneBuilder.Fill(installer, "_trainingManagerInputToEntitiesPrefab", "TrainingManager.TMInputToEntitiesManager");
+            SceneBuilder.Set(installer, "_createOnScenePanel", Resources.BuildPrefab(BuildAddItemPanel));
+            SceneBuilder.Fill(installer, "userVehicleRoutePrefab", "RouteCreator.RouteCreatorManager");
+            SceneBuilder.Fill(installer, "trafficRoutePrefab", "RouteCreator.RouteCreatorManager");
+            SceneBuilder.Set(SceneBuilder.Of(context, "TrainingManagerCameraInstaller"), "LogicCameraTemplate", Resources.BuildPrefab(BuildCamera));
+            SceneBuilder.Fill(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.tmEnvironmentService", "TMEnvironmentService");
+            // The scenery's height range, which the editor's camera zoom spans (the asset's serialized default).
+            TellaDor.Services.SceneryService.ScenesDataSetting scenes = (TellaDor.Services.SceneryService.ScenesDataSetting)SceneBuilder.Get(SceneBuilder.Of(context, "Assets.platform.installers.SceneryServiceInstaller"), "ScenesData");
+            SceneBuilder.Serialized(scenes.Setting[new TellaDor.Services.SceneryService.ScenesDataKey(TellaDor.Services.SceneryParams.TScenery.DEFAULT)].BasicScenerySetting);
+            foreach (FreeRoutesSettingsInstaller routes in sceneContext.ScriptableObjectInstallers.OfType<FreeRoutesSettingsInstaller>())
+            {
+                SceneBuilder.Fill(routes.FreeRoutesInstaller, "vehicleEntities", "TrafficVehicleFactoryService");
+                routes.FreeRoutesInstaller.child = Resources.BuildPrefab(() => new GameObject("Child"));
+                routes.FreeRoutesInstaller.wheelChair = Resources.BuildPrefab(() => new GameObject("WheelChair"));
+            }
         }
 
         /// <summary>
@@ -85,6 +135,78 @@ namespace Player
             Component goalsTable = SceneBuilder.Add(table, "TrainingManager.TMGoalsComponentController");
             SceneBuilder.Set(goalsTable, "TableTmExerciseGoals", SceneBuilder.Add(Child(table, "Table"), "TrainingManager.UI.TableExerciseGoals"));
             SceneBuilder.Set(goalsTable, "GoalsDialog", SceneBuilder.Add(Child(table, "GoalsDialog"), "TrainingManager.UI.GoalsDialog"));
+        }
+
+        /// <summary>
+        /// The editor camera's logic camera template: the camera FSM that the camera service starts, the simple logic
+        /// camera with its fly (3D) and orthographic (2D) movements and the camera.
+        /// </summary>
+        private static GameObject BuildCamera()
+        {
+            FsmBuilder b = new FsmBuilder("TMLogicCamera", "Camera");
+            b.State("Idle").State("Running");
+            b.On("Idle", "Start", "Running");
+            b.GameObject.AddComponent<Camera>();
+            foreach (string component in new[] { "FlyCamera", "OrthoCamera", "TellaDor.Services.SimpleLogicCamera" })
+            {
+                SceneBuilder.Add(b.GameObject, component);
+            }
+            return b.Start("Idle");
+        }
+
+        /// <summary>
+        /// The create-on-scene panel (the add (+) button's): its panel in its canvas, and the asset, logistics-asset and
+        /// pallet buttons.
+        /// </summary>
+        private static GameObject BuildAddItemPanel()
+        {
+            GameObject root = new GameObject("CreateOnScenePanel", typeof(Canvas));
+            AddItemController panel = SceneBuilder.Serialized(root.AddComponent<AddItemController>());
+            SceneBuilder.Set(panel, "canvas", root.GetComponent<Canvas>());
+            GameObject content = Child(root, "Panel", typeof(RectTransform));
+            SceneBuilder.Set(panel, "panel", content);
+            foreach (string button in new[] { "assetButton", "logSimAssetButton", "palletButton" })
+            {
+                SceneBuilder.Set(panel, button, Child(content, button, typeof(Button)));
+            }
+            return root;
+        }
+
+        /// <summary>
+        /// The editing scene's menu (Resources "TMRuntimeMenu"): its canvas, shown once the scene has loaded, with the
+        /// validate and save buttons, the undo and redo buttons, the view, develop, texts and trigger buttons, the validation and layer
+        /// icons and the camera speed label; the develop panel with the runtime and user-vehicle script editors, the texts
+        /// and objects panels.
+        /// </summary>
+        private static GameObject BuildRuntimeMenu()
+        {
+            GameObject root = new GameObject("TMRuntimeMenu");
+            TMRuntimeMenu menu = SceneBuilder.Serialized(root.AddComponent<TMRuntimeMenu>());
+            GameObject canvas = Child(root, "Canvas", typeof(Canvas));
+            menu.canvas = canvas;
+            Button(canvas, "ValidateButton", menu.ValidateExercise);
+            Button(canvas, "SaveButton", menu.SaveExercise);
+            foreach (string button in new[] { "button2DView", "button3DView", "buttonUndo", "buttonRedo", "buttonDevelop", "buttonLocutions", "buttonPreviousTrigger", "buttonNextTrigger" })
+            {
+                SceneBuilder.Set(menu, button, Child(canvas, button, typeof(Button)).GetComponent<Button>());
+            }
+            ((Button)SceneBuilder.Get(menu, "buttonUndo")).onClick.AddListener(menu.Undo);
+            ((Button)SceneBuilder.Get(menu, "buttonRedo")).onClick.AddListener(menu.Redo);
+            foreach (string image in new[] { "validationButtonImage", "vegetationLayerIcon", "buildingsLayerIcon" })
+            {
+                SceneBuilder.Set(menu, image, Child(canvas, image, typeof(Image)).GetComponent<Image>());
+            }
+            SceneBuilder.Set(menu, "cameraSpeedLabel", Child(canvas, "CameraSpeedLabel", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            GameObject program = Child(canvas, "ProgramPanel");
+            SceneBuilder.Set(menu, "programPanel", program);
+            SceneBuilder.Set(menu, "_tmRuntimeController", SceneBuilder.Serialized(Child(program, "Runtime").AddComponent<MojoRuntimeController>()));
+            SceneBuilder.Set(menu, "_tmUserVehicleController", SceneBuilder.Serialized(Child(program, "UserVehicle").AddComponent<MojoUserVehicleController>()));
+            program.SetActive(false);
+            GameObject locutions = Child(canvas, "LocutionsPanel");
+            locutions.SetActive(false);
+            SceneBuilder.Set(menu, "locutionsPanel", locutions);
+            SceneBuilder.Set(menu, "objectsPanel", Child(canvas, "ObjectsPanel"));
+            return root;
         }
 
         /// <summary>

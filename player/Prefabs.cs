@@ -21,7 +21,6 @@ namespace Player
             SceneBuilder.RegisterPrefab("Orchestrator", "TellaDor.Services.OrchestratorFromList");
             SceneBuilder.RegisterPrefab("Installers/Default/ProductInstallerPrefab", "DefaultProductInstaller");
             SceneBuilder.RegisterPrefab("CullingManager", "Core.CullingSystem.CullingManager");
-            SceneBuilder.RegisterPrefab("TMRuntimeMenu", "TMRuntimeMenu");
             Resources.Register("Prefabs/TrainingManagerRuntimeService", Scenes.TrainingManagerRuntimeService);
             Resources.Register("DefaultTelemetryToBabel", () => SceneBuilder.Serialized(SceneBuilder.Asset("TellaDor.Services.Telemetry.TelemetryToBabel")));
             Gui.Register();

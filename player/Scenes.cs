@@ -71,7 +71,8 @@ namespace Player
 
             Fill(context, "VehicleAdditionalComponentsInstaller", ("settings.lightController", "VehicleLightsController"),
                 ("settings.wiperManager", "VehicleWiperManager"), ("settings.sceneAudio", "TellaDor.Services.Audio.SceneAudioService"));
-            Fill(context, "DataBusInstaller", ("dataBusService", "LiveDataBusService"));
+            // The live data bus with its writer, which publishes the main vehicle's state to it (the live mode's alone).
+            Fill(context, "DataBusInstaller", ("dataBusService", "LiveDataBusService,DataBusWriter"));
             Fill(context, "CameraInstaller", ("frameRateService", "TellaDor.Services.FrameRateService.FrameRateService,TellaDor.Services.FrameRateService.FPSCounter"),
                 ("rearviewCamera", "RearviewCameras"), ("rearviewRuntimeTool", "RearviewRuntimeTool"));
             Fill(context, "AWSCameraInstaller", ("installSettings.debugCameraService", "TellaDor.Services.DebugCameraService"), ("cameraService", "TellaDor.Services.AWSCameraService"),
@@ -97,8 +98,6 @@ namespace Player
             driving.ScreenConfigurations.Add(new TellaDor.Services.LogicCameraSetting.CameraScreenConfiguration { Location = ScreenConfiguration.ScreenPosition.MainRight });
             ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).CameraSettings.Add(driving);
             ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).BehaviourData.Add(ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.SimDriverParentTransformBehaviourData>());
-            // The scene object that publishes the main vehicle's state to the data bus.
-            SceneBuilder.Object("DataBusWriter", "DataBusWriter");
             Component frameRate = SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "CameraInstaller"), "frameRateService"), "TellaDor.Services.FrameRateService.FrameRateService");
             SceneBuilder.Set(frameRate, "FrameRateSetting", SceneBuilder.Asset("TellaDor.Services.FrameRateService.FrameRateSetting"));
             SceneBuilder.Set(frameRate, "FpsCounter", SceneBuilder.Of(frameRate.gameObject, "TellaDor.Services.FrameRateService.FPSCounter"));
@@ -126,6 +125,7 @@ namespace Player
             SceneBuilder.Set(vehicleSettings, "userVehicleManagerReplayPrefab", SceneBuilder.Prefab("UserVehicleManagerReplay", "VehicleDynamics.ReplayVehicleService"));
             SceneBuilder.Set(vehicle, "vehicleSettings", vehicleSettings);
             SceneBuilder.Set(simulation, "ExerciseTimeManager", SceneBuilder.Of(SceneBuilder.Prefab("ExerciseTimeManager", "ExerciseTimeManager"), "ExerciseTimeManager"));
+            EditorScene.Install(context, sceneContext);
         }
     
         /// <summary>

@@ -166,6 +166,30 @@ namespace Simulator.Tests
             Assert.False(dialogs.GoalsDialogInstance.activeSelf);
         }
 
+        /// <summary>
+        /// The menu's launch of a new exercise: the editing scene (SimulationScene in the editor's mode) loads with the
+        /// editor's scene service and its menu, whose validation refuses the exercise while it has no title.
+        /// </summary>
+        [Fact]
+        public void EditorLaunchesItsExerciseIntoTheEditingSceneWhichRefusesItWithoutATitle()
+        {
+            DiContainer project = StartEditorMenu();
+            TMConfigMenu menu = UnityEngine.Object.FindObjectsOfType<TMConfigMenu>().Single();
+            Click(menu, "NewButton");
+            Click(menu, "LaunchButton");
+            Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<TMRuntimeMenu>().Any(m => m.canvas.activeSelf), 600));
+            TMRuntimeMenu runtimeMenu = UnityEngine.Object.FindObjectsOfType<TMRuntimeMenu>().Single();
+
+            Click(runtimeMenu, "ValidateButton");
+
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<TMConfigMenu>());
+            Assert.True(UnityEngine.Object.FindObjectsOfType<TrainingManagerEditorSceneService>().Single().IsServiceReady);
+            Assert.Equal("Testland", project.Resolve<IContextService>().OriginalExerciseParameteres["SCENARIO"]);
+            TMRuntimeDialog dialog = UnityEngine.Object.FindObjectsOfType<TMRuntimeDialog>().Single(d => d.gameObject.activeSelf);
+            Assert.Equal(project.Resolve<ILocalizationService>().Get(ErrorTemplates.GetErrorMessage(2)),
+                dialog.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).Single(t => t.name == "Subtitle").text);
+        }
+
         [Fact]
         public void EditorSavesAnExerciseThatTheRuntimeLoadsBack()
         {

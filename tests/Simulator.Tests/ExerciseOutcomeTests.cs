@@ -106,8 +106,8 @@ namespace Simulator.Tests
             typeof(Player.Scenes).GetMethod("BuildSimulationScene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .Invoke(null, new object[] { default(UnityEngine.SceneManagement.Scene) });
             SceneContext sceneContext = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(c => !c.HasInstalled);
-            // Its data-bus writer reads the vehicle and input services, which these jobs leave out.
-            UnityEngine.Object.DestroyImmediate(GameObject.Find("DataBusWriter"));
+            // The live data bus's writer reads the vehicle and input services, which these jobs leave out.
+            UnityEngine.Object.DestroyImmediate(sceneContext.GetComponent<DataBusInstaller>().dataBusService.GetComponent<DataBusWriter>(), true);
             sceneContext.autoRun = false;
             SimulationSceneInstaller simulation = sceneContext.GetComponent<SimulationSceneInstaller>();
             sceneContext.Installers.Remove(simulation);

@@ -10,7 +10,7 @@ namespace TellaDor.Services
     /// <summary>
     /// Service that implements the logic camera in a training il or training manager 
     /// </summary>
-    public class TrainingManagerEditorCameraService : IAWSCameraService, ISceneService, ITmEditorCameraService
+    public class TrainingManagerEditorCameraService : IAWSCameraService, ISceneService, ITmEditorCameraService, IDisposable
     {
         //Uses own logic camera. Read object pools
         [Inject] private IFactory<LogicCameraSetting, CamParams, ILogicCamera> logicCameraFactory;
