@@ -190,8 +190,6 @@ namespace Player
             {
                 SceneBuilder.Set(menu, button, Child(canvas, button, typeof(Button)).GetComponent<Button>());
             }
-            ((Button)SceneBuilder.Get(menu, "buttonUndo")).onClick.AddListener(menu.Undo);
-            ((Button)SceneBuilder.Get(menu, "buttonRedo")).onClick.AddListener(menu.Redo);
             foreach (string image in new[] { "validationButtonImage", "vegetationLayerIcon", "buildingsLayerIcon" })
             {
                 SceneBuilder.Set(menu, image, Child(canvas, image, typeof(Image)).GetComponent<Image>());
@@ -202,6 +200,8 @@ namespace Player
             SceneBuilder.Set(menu, "_tmRuntimeController", SceneBuilder.Serialized(Child(program, "Runtime").AddComponent<MojoRuntimeController>()));
             SceneBuilder.Set(menu, "_tmUserVehicleController", SceneBuilder.Serialized(Child(program, "UserVehicle").AddComponent<MojoUserVehicleController>()));
             program.SetActive(false);
+            ((Button)SceneBuilder.Get(menu, "buttonUndo")).onClick.AddListener(menu.Undo);
+            ((Button)SceneBuilder.Get(menu, "buttonRedo")).onClick.AddListener(menu.Redo);
             GameObject locutions = Child(canvas, "LocutionsPanel");
             locutions.SetActive(false);
             SceneBuilder.Set(menu, "locutionsPanel", locutions);

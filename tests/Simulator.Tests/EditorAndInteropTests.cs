@@ -22,6 +22,11 @@ namespace Simulator.Tests
     {
         private readonly string streamingAssets = Path.Combine(Path.GetTempPath(), "editor-tests-" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>
+        /// The exercise folders that a test's editor saved under data/StreamingAssets/TrainingManager (each with its zip).
+        /// </summary>
+        private readonly List<string> saved = new List<string>();
+
         public void Dispose()
         {
             if (ProjectContext.HasInstance)
@@ -31,6 +36,11 @@ namespace Simulator.Tests
             if (Directory.Exists(streamingAssets))
             {
                 Directory.Delete(streamingAssets, true);
+            }
+            foreach (string exercise in saved.Where(Directory.Exists))
+            {
+                Directory.Delete(exercise, true);
+                File.Delete(exercise + ".zip");
             }
         }
 
@@ -50,24 +60,6 @@ namespace Simulator.Tests
             Application.isEditor = true;
             Player.Prefabs.Register();
             return ProjectContext.Instance.Container;
-        }
-
-        /// <summary>
-        /// The editor's global service, bound as GlobalInstaller binds it in training-manager mode, initialized as the
-        /// global orchestrator does in that mode (its order, with the simulator FSM that shows its errors).
-        /// </summary>
-        private static TrainingManagerEditorGlobalService Editor(DiContainer project)
-        {
-            DiContainer tm = project.CreateSubContainer();
-            tm.BindInterfacesAndSelfTo<TrainingManagerEditorGlobalService>().AsSingle();
-            tm.BindInstance(new List<Type>(ServicesInitializationList.GlobalTrainingManagerInitializationOrder))
-                .WithId("globalInitializationOrder").WhenInjectedInto<GlobalOrchestratorFromList>();
-            tm.Bind<GlobalOrchestratorFromList>().AsSingle();
-            tm.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm();
-            GlobalOrchestratorFromList orchestrator = tm.Resolve<GlobalOrchestratorFromList>();
-            orchestrator.Initialize();
-            Assert.True(FrameLoop.RunUntil(() => orchestrator.AreServiceInitialized, 100));
-            return tm.Resolve<TrainingManagerEditorGlobalService>();
         }
 
         // Job 21: the training-manager editor.
@@ -105,6 +97,18 @@ namespace Simulator.Tests
             return project;
         }
 
+        /// <summary>
+        /// The menu's new exercise launched (its launch button): the editing scene, once loaded and its menu shown.
+        /// </summary>
+        private static TMRuntimeMenu LaunchNewExercise()
+        {
+            TMConfigMenu menu = UnityEngine.Object.FindObjectsOfType<TMConfigMenu>().Single();
+            Click(menu, "NewButton");
+            Click(menu, "LaunchButton");
+            Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<TMRuntimeMenu>().Any(m => m.canvas.activeSelf), 600));
+            return UnityEngine.Object.FindObjectsOfType<TMRuntimeMenu>().Single();
+        }
+
         private static void Click(Component menu, string button)
         {
             menu.GetComponentsInChildren<UnityEngine.UI.Button>(true).Single(b => b.name == button).onClick.Invoke();
@@ -119,8 +123,7 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The editor's menu as its user drives it: a new exercise, its title text, title and description, a goal, the
-        /// save under StreamingAssets/TrainingManager (what it writes there is removed by the test), and the open of the
-        /// saved file.
+        /// save under StreamingAssets/TrainingManager (removed after the test), and the open of the saved file.
         /// </summary>
         [Fact]
         public void EditorMenuCreatesAndSavesAnExerciseThatItOpensBack()
@@ -132,7 +135,6 @@ namespace Simulator.Tests
             Assert.Equal(TellaDor.Services.WorkFlow.WorkflowStatus.Menu, project.Resolve<TellaDor.Services.WorkFlow.IWorkflowService>().CurrentFlowStatus);
 
             Click(menu, "NewButton");
-            int noTitle = editor.ValidateExercise();
             Click(menu, "LocutionButton");
             Type(dialogs, "LocutionAlias", "title_ex");
             Type(dialogs, "LocutionText", "Yard drill");
@@ -145,18 +147,10 @@ namespace Simulator.Tests
             Type(dialogs, "GoalCount", "2");
             Click(dialogs.GoalsDialogInstance.transform, "AcceptButton");
             string id = editor.Exercise.Id;
-            try
-            {
-                Click(menu, "SaveButton");
-                editor.LoadExerciseTemplate(Path.Combine(editor.ExercisePath, id + ".tm"));
-            }
-            finally
-            {
-                Directory.Delete(editor.ExercisePath, true);
-                File.Delete(editor.ExercisePath + ".zip");
-            }
+            Click(menu, "SaveButton");
+            saved.Add(editor.ExercisePath);
+            editor.LoadExerciseTemplate(Path.Combine(editor.ExercisePath, id + ".tm"));
 
-            Assert.Equal(2, noTitle);
             Assert.Equal(Path.Combine(Application.streamingAssetsPath, "TrainingManager", "Yard drill"), Path.GetFullPath(editor.ExercisePath));
             Assert.Equal(32, id.Length);
             Assert.Equal(id, editor.Exercise.Id);
@@ -174,11 +168,7 @@ namespace Simulator.Tests
         public void EditorLaunchesItsExerciseIntoTheEditingSceneWhichRefusesItWithoutATitle()
         {
             DiContainer project = StartEditorMenu();
-            TMConfigMenu menu = UnityEngine.Object.FindObjectsOfType<TMConfigMenu>().Single();
-            Click(menu, "NewButton");
-            Click(menu, "LaunchButton");
-            Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<TMRuntimeMenu>().Any(m => m.canvas.activeSelf), 600));
-            TMRuntimeMenu runtimeMenu = UnityEngine.Object.FindObjectsOfType<TMRuntimeMenu>().Single();
+            TMRuntimeMenu runtimeMenu = LaunchNewExercise();
 
             Click(runtimeMenu, "ValidateButton");
 
@@ -190,20 +180,23 @@ namespace Simulator.Tests
                 dialog.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).Single(t => t.name == "Subtitle").text);
         }
 
+        /// <summary>
+        /// An exercise saved by the editor's product, then loaded by the simulator's own runtime training manager.
+        /// </summary>
         [Fact]
         public void EditorSavesAnExerciseThatTheRuntimeLoadsBack()
         {
-            DiContainer project = ProjectContainer();
-            TrainingManagerEditorGlobalService editor = Editor(project);
-            SaveNew(editor, "EX1", e =>
+            TrainingManagerEditorGlobalService editor = StartEditorMenu().Resolve<TrainingManagerEditorGlobalService>();
+            string exercise = SaveNew(editor, "EX1", e =>
             {
                 e.TMSpawnPointsManager.AddOrModify("SpawnPoint", new Vector3(4f, 0f, 2f), Vector3.zero, Vector3.one, true);
                 e.AddExerciseParam("SCENARIO", "Testland", false);
             });
+            Assert.Equal(Path.Combine(TrainingManagerEditorGlobalService.SystemExercisePath(), "Yard drill"), exercise);
+            Assert.True(File.Exists(exercise + ".zip"));
 
-            Assert.Equal(Path.Combine(TrainingManagerEditorGlobalService.SystemExercisePath(), "Yard drill"), editor.ExercisePath);
-            Assert.True(File.Exists(editor.ExercisePath + ".zip"));
-            IExerciseTemplate loaded = project.Resolve<ITrainingManagerGlobalService>().LoadExercise(Path.Combine(editor.ExercisePath, "EX1.tm"));
+            DiContainer project = ProjectContainer();
+            IExerciseTemplate loaded = project.Resolve<ITrainingManagerGlobalService>().LoadExercise(Path.Combine(exercise, "EX1.tm"));
             Assert.Equal("EX1", loaded.Id);
             Assert.Equal(new[] { "SCENARIO=Testland", "SPAWN_POINT=1", "SESSION_TIME=1800" }.OrderBy(s => s),
                 loaded.Parameters.Select(p => p.key + "=" + p.value).OrderBy(s => s));
@@ -215,8 +208,8 @@ namespace Simulator.Tests
         [Fact]
         public void EditorReopensItsSavedExerciseWithItsPictureAndASecondOfTheSameNameGetsItsOwnFolder()
         {
-            DiContainer project = ProjectContainer();
-            TrainingManagerEditorGlobalService editor = Editor(project);
+            TrainingManagerEditorGlobalService editor = StartEditorMenu().Resolve<TrainingManagerEditorGlobalService>();
+            Directory.CreateDirectory(streamingAssets);
             string picture = Path.Combine(streamingAssets, "yard.png");
             File.WriteAllBytes(picture, new byte[] { 1, 2, 3 });
             string first = SaveNew(editor, "EX3", e => e.CopyResource(picture, ResourceType.IMAGE, true));
@@ -237,7 +230,7 @@ namespace Simulator.Tests
         /// A new exercise as the editor's menus make it (an id, then the exercise, its title and description, texts and
         /// a goal, what the test adds), its folders and its save.
         /// </summary>
-        private static string SaveNew(TrainingManagerEditorGlobalService editor, string id, Action<TrainingManagerEditorGlobalService> more)
+        private string SaveNew(TrainingManagerEditorGlobalService editor, string id, Action<TrainingManagerEditorGlobalService> more)
         {
             editor.Id = id;
             editor.CreateExerciseTemplate();
@@ -248,6 +241,7 @@ namespace Simulator.Tests
             editor.AddExerciseGoal(new TMGoal { Alias = "goal_park", Repetitions = 1 });
             more(editor);
             editor.CreateExerciseFolders();
+            saved.Add(editor.ExercisePath);
             editor.SaveExerciseTemplate();
             return editor.ExercisePath;
         }
@@ -255,7 +249,7 @@ namespace Simulator.Tests
         [Fact]
         public void ValidationGivesTheCodeOfTheFirstRuleTheExerciseBreaks()
         {
-            TrainingManagerEditorGlobalService editor = Editor(ProjectContainer());
+            TrainingManagerEditorGlobalService editor = StartEditorMenu().Resolve<TrainingManagerEditorGlobalService>();
             Assert.Equal(-1, editor.ValidateExercise());
 
             editor.Id = "EX2";
@@ -278,28 +272,29 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The editor scene service's command manager (it adds one to itself and runs each gizmo edit and deletion through
-        /// it as a command), with an item of the scene.
+        /// The editing scene's commands (its scene service runs each gizmo edit and deletion of an item as one) and the
+        /// undo and redo buttons of its menu.
         /// </summary>
         [Fact]
         public void UndoPutsTheItemBackAndANewEditDropsWhatWasUndone()
         {
-            FrameLoop.Reset();
+            StartEditorMenu();
+            TMRuntimeMenu menu = LaunchNewExercise();
+            TrainingManagerEditorSceneService editing = UnityEngine.Object.FindObjectsOfType<TrainingManagerEditorSceneService>().Single();
             GameObject item = new GameObject("Cone_1");
             item.transform.position = new Vector3(1f, 0f, 1f);
-            CommandManager commands = new GameObject("TrainingManagerEditorSceneService").AddComponent<CommandManager>();
 
-            commands.Execute(new MoveItemCommand(item, item.transform.position, new Vector3(5f, 0f, 5f)));
-            commands.Execute(new RotateItemCommand(item, item.transform.rotation, Quaternion.Euler(0f, 90f, 0f)));
-            commands.Execute(new DeleteItemCommand(item));
+            editing.Execute(new MoveItemCommand(item, item.transform.position, new Vector3(5f, 0f, 5f)));
+            editing.Execute(new RotateItemCommand(item, item.transform.rotation, Quaternion.Euler(0f, 90f, 0f)));
+            editing.Execute(new DeleteItemCommand(item));
             bool hiddenByDelete = !item.activeSelf;
-            commands.Undo();
-            commands.Undo();
-            commands.Undo();
+            Click(menu, "buttonUndo");
+            Click(menu, "buttonUndo");
+            Click(menu, "buttonUndo");
             Vector3 placeAfterUndo = item.transform.position;
-            commands.Redo();
-            commands.Execute(new ScaleItemCommand(item, item.transform.localScale, new Vector3(2f, 2f, 2f)));
-            commands.Redo();
+            Click(menu, "buttonRedo");
+            editing.Execute(new ScaleItemCommand(item, item.transform.localScale, new Vector3(2f, 2f, 2f)));
+            Click(menu, "buttonRedo");
 
             Assert.True(hiddenByDelete);
             Assert.True(item.activeSelf);
