@@ -104,6 +104,8 @@ namespace Player
                 Parameter(parameters, parameter);
             }
 
+            // No script of the project's sets the exercise's title (a text alias) and description: the fields' end of edit
+            // sets them on the editor's service.
             TellaDor.Services.TrainingManager.TrainingManagerEditorGlobalService editor = ProjectContext.Instance.Container.Resolve<TellaDor.Services.TrainingManager.TrainingManagerEditorGlobalService>();
             Field(menu, "TitleInput").onEndEdit.AddListener(text => editor.Title = text);
             Field(menu, "DescriptionInput").onEndEdit.AddListener(text => editor.Description = text);
