@@ -226,6 +226,7 @@ namespace Zenject
         public bool ParentNewObjectsUnderSceneContext;
         DiContainer _container;
 
+        public event Action PreInstall;
         public event Action PostResolve;
 
         public override DiContainer Container { get { return _container; } }
@@ -275,6 +276,7 @@ namespace Zenject
             _container.Bind<RunnableContext>().FromInstance(this);
             _container.Bind<ZenjectSceneLoader>().AsSingle();
             CollectInjectables(ZenUnity.SceneRootsOf(gameObject), false);
+            if (PreInstall != null) PreInstall();
             if (early != null) early(_container);
             InstallInstallers(_container);
             if (late != null) late(_container);
