@@ -17,7 +17,7 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The network between the simulator and an instructor station (the host's in-process loopback), the registry of
+    /// The network between the simulator and an instructor station (over this machine's sockets), the registry of
     /// network objects, the remote replay files and the logs. The network service listens on UDP port 7778: run this
     /// class under `flock /tmp/port7778.lock`.
     /// </summary>
@@ -74,8 +74,8 @@ namespace Simulator.Tests
         private static NetworkClient Instructor(INetworkService net)
         {
             NetworkClient instructor = new NetworkClient();
-            instructor.Connect("127.0.0.1", ((NetworkManager)net).networkPort);
-            Assert.True(instructor.isConnected);
+            instructor.Connect(((NetworkManager)net).networkAddress, ((NetworkManager)net).networkPort);
+            Assert.True(FrameLoop.RunUntil(() => instructor.isConnected, 10));
             return instructor;
         }
 
@@ -114,6 +114,7 @@ namespace Simulator.Tests
             TelemetryNetMessage telemetry = new TelemetryNetMessage();
             telemetry.AddData(7, 42.5f);
             messages.ServerSendMessageToOthers(NetMessageType.TELEMETRY, telemetry);
+            FrameLoop.RunUntil(() => atInstructor.Count == 2 && atHost.Count == 1, 20);
 
             Assert.Equal(new[] { "error TRAFFIC", "telemetry 42.5" }, atInstructor);
             Assert.Equal(new[] { "error ENVIRONMENT" }, atHost);
@@ -160,6 +161,7 @@ namespace Simulator.Tests
             instructor.RegisterHandler((short)NetMessageType.SESSIONTIME_RESPONSE, m => times.Add(m.ReadMessage<FloatNetMessage>().value));
 
             instructor.Send((short)NetMessageType.SESSIONTIME_REQUEST, new EmptyNetMessage());
+            FrameLoop.RunUntil(() => times.Count > 0, 20);
 
             Assert.Equal(1740f, Assert.Single(times), 0);
         }

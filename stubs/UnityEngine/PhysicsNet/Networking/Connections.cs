@@ -1,4 +1,4 @@
-// Stand-in for UNet's connections, client, server and client scene: an in-process loopback, messages go through NetworkWriter/NetworkReader.
+// Stand-in for UNet's connections, client, server and client scene: remote clients over sockets (Transport.cs), the host's own client an in-process loopback; messages go through NetworkWriter/NetworkReader.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -20,7 +20,7 @@ namespace UnityEngine.Networking
         public bool IsValid { get { return playerControllerId != -1; } }
     }
 
-    public class NetworkConnection : IDisposable
+    public partial class NetworkConnection : IDisposable
     {
         readonly Dictionary<short, NetworkMessageDelegate> ownHandlers = new Dictionary<short, NetworkMessageDelegate>();
         internal Dictionary<short, NetworkMessageDelegate> handlers;
@@ -98,7 +98,9 @@ namespace UnityEngine.Networking
 
         public virtual bool SendBytes(byte[] bytes, int numBytes, int channelId)
         {
-            if (!isConnected || peer == null) return false;
+            if (!isConnected) return false;
+            if (socket != null) return SocketSend(bytes, numBytes);
+            if (peer == null) return false;
             peer.TransportReceive(bytes, numBytes, channelId);
             return true;
         }
@@ -128,8 +130,9 @@ namespace UnityEngine.Networking
             if (tellPeer) other.InvokeHandlerNoData(MsgType.Disconnect);
         }
 
-        void Closed()
+        internal void Closed()
         {
+            CloseSocket();
             isConnected = false;
             peer = null;
             NetworkServer.Forget(this);
@@ -146,7 +149,7 @@ namespace UnityEngine.Networking
         public override string ToString() { return string.Format("hostId: {0} connectionId: {1} isReady: {2}", hostId, connectionId, isReady); }
     }
 
-    public class NetworkClient
+    public partial class NetworkClient
     {
         static readonly List<NetworkClient> clients = new List<NetworkClient>();
         internal readonly Dictionary<short, NetworkMessageDelegate> handlers = new Dictionary<short, NetworkMessageDelegate>();
@@ -170,7 +173,14 @@ namespace UnityEngine.Networking
         static NetworkClient()
         {
             FrameLoop.OnFrameUpdate += UpdateClients;
-            FrameLoop.OnReset += () => { clients.Clear(); active = false; ClientScene.Reset(); ClientScene.ClearSpawners(); };
+            FrameLoop.OnReset += () =>
+            {
+                foreach (NetworkClient c in clients) c.CloseSockets();
+                clients.Clear();
+                active = false;
+                ClientScene.Reset();
+                ClientScene.ClearSpawners();
+            };
         }
 
         public void RegisterHandler(short msgType, NetworkMessageDelegate handler) { handlers[msgType] = handler; }
@@ -181,20 +191,13 @@ namespace UnityEngine.Networking
         {
             this.serverIp = serverIp;
             this.serverPort = serverPort;
-            NetworkConnection conn = NewConnection(serverIp);
-            if (!NetworkServer.active || (NetworkServer.listenPort != 0 && NetworkServer.listenPort != serverPort))
-            {
-                conn.lastError = NetworkError.Timeout;
-                connectFailed = true;
-                return;
-            }
-            NetworkServer.AcceptLoopback(conn, false);
+            ConnectSocket(NewConnection(serverIp), serverIp, serverPort);
         }
 
         internal void ConnectLocal()
         {
             NetworkConnection conn = NewConnection("localClient");
-            NetworkServer.AcceptLoopback(conn, true);
+            NetworkServer.AcceptLoopback(conn);
         }
 
         NetworkConnection NewConnection(string address)
@@ -209,9 +212,12 @@ namespace UnityEngine.Networking
         {
             foreach (NetworkClient c in clients.ToArray())
             {
-                if (!c.connectFailed) continue;
-                c.connectFailed = false;
-                if (c.connection != null) c.connection.InvokeHandlerNoData(MsgType.Disconnect);
+                if (c.connectFailed)
+                {
+                    c.connectFailed = false;
+                    if (c.connection != null) c.connection.InvokeHandlerNoData(MsgType.Disconnect);
+                }
+                else c.PollSocket();
             }
         }
 
@@ -224,6 +230,7 @@ namespace UnityEngine.Networking
         public void Disconnect()
         {
             connectFailed = false;
+            CloseSockets();
             if (connection != null && connection.isConnected) connection.Disconnect();
         }
 
@@ -249,7 +256,7 @@ namespace UnityEngine.Networking
         public byte AddChannel(QosType value) { Channels.Add(value); return (byte)(Channels.Count - 1); }
     }
 
-    public sealed class NetworkServer
+    public sealed partial class NetworkServer
     {
         static readonly List<NetworkConnection> conns = new List<NetworkConnection>();
         internal static readonly Dictionary<short, NetworkMessageDelegate> handlers = new Dictionary<short, NetworkMessageDelegate>();
@@ -257,8 +264,11 @@ namespace UnityEngine.Networking
 
         static NetworkServer()
         {
+            FrameLoop.OnFrameUpdate += Pump;
             FrameLoop.OnReset += () =>
             {
+                CloseListener();
+                foreach (NetworkConnection c in conns) if (c != null) c.CloseSocket();
                 conns.Clear();
                 handlers.Clear();
                 NetworkIdentity.spawned.Clear();
@@ -285,23 +295,34 @@ namespace UnityEngine.Networking
         public static bool Listen(string ipAddress, int serverPort)
         {
             serverBindAddress = ipAddress;
+            if (!dontListen && !OpenListener(ipAddress, serverPort)) return false;
             listenPort = serverPort;
             active = true;
             return true;
         }
 
-        internal static void AcceptLoopback(NetworkConnection clientSide, bool local)
+        internal static void AcceptLoopback(NetworkConnection clientSide)
         {
             NetworkConnection serverSide = new NetworkConnection { fallbackHandlers = handlers };
-            int id = local ? 0 : Math.Max(1, conns.Count);
-            while (id < conns.Count && conns[id] != null) id++;
-            while (conns.Count <= id) conns.Add(null);
-            serverSide.Initialize(local ? "localClient" : "127.0.0.1", 0, id);
-            conns[id] = serverSide;
-            if (local) { localConnection = serverSide; localClientActive = true; }
+            Add(serverSide, "localClient", 0);
+            localConnection = serverSide;
+            localClientActive = true;
             NetworkConnection.Pair(serverSide, clientSide);
             serverSide.InvokeHandlerNoData(MsgType.Connect);
             clientSide.InvokeHandlerNoData(MsgType.Connect);
+        }
+
+        /// <summary>
+        /// Gives the server side of a new connection its id: 0 for the host's own client, the next free one above for a
+        /// remote client.
+        /// </summary>
+        static void Add(NetworkConnection serverSide, string address, int firstId)
+        {
+            int id = firstId == 0 ? 0 : Math.Max(firstId, conns.Count);
+            while (id < conns.Count && conns[id] != null) id++;
+            while (conns.Count <= id) conns.Add(null);
+            serverSide.Initialize(address, 0, id);
+            conns[id] = serverSide;
         }
 
         internal static void Forget(NetworkConnection conn)
@@ -460,6 +481,7 @@ namespace UnityEngine.Networking
         public static void Shutdown()
         {
             DisconnectAll();
+            CloseListener();
             active = false;
             listenPort = 0;
         }

@@ -1,4 +1,4 @@
-// Stand-in for UNet's NetworkManager and NetworkDiscovery: host/server/client start and stop with their callbacks, discovery between instances of this process.
+// Stand-in for UNet's NetworkManager and NetworkDiscovery: host/server/client start and stop with their callbacks, discovery by UDP broadcast (Transport.cs).
 using System;
 using System.Collections.Generic;
 
@@ -237,7 +237,7 @@ namespace UnityEngine.Networking
         public byte[] broadcastData;
     }
 
-    public class NetworkDiscovery : MonoBehaviour
+    public partial class NetworkDiscovery : MonoBehaviour
     {
         static readonly List<NetworkDiscovery> started = new List<NetworkDiscovery>();
         float lastBroadcast = float.NegativeInfinity;
@@ -268,7 +268,11 @@ namespace UnityEngine.Networking
         static NetworkDiscovery()
         {
             FrameLoop.OnFrameUpdate += Pump;
-            FrameLoop.OnReset += started.Clear;
+            FrameLoop.OnReset += () =>
+            {
+                foreach (NetworkDiscovery d in started) d.CloseSocket();
+                started.Clear();
+            };
         }
 
         public bool Initialize()
@@ -280,7 +284,7 @@ namespace UnityEngine.Networking
 
         public bool StartAsServer()
         {
-            if (hostId == -1 || started.Contains(this)) return false;
+            if (hostId == -1 || started.Contains(this) || !OpenSocket(false)) return false;
             isServer = true;
             started.Add(this);
             return true;
@@ -288,7 +292,7 @@ namespace UnityEngine.Networking
 
         public bool StartAsClient()
         {
-            if (hostId == -1 || started.Contains(this)) return false;
+            if (hostId == -1 || started.Contains(this) || !OpenSocket(true)) return false;
             isClient = true;
             broadcastsReceived = new Dictionary<string, NetworkBroadcastResult>();
             started.Add(this);
@@ -298,6 +302,7 @@ namespace UnityEngine.Networking
         public void StopBroadcast()
         {
             started.Remove(this);
+            CloseSocket();
             hostId = -1;
             isServer = isClient = false;
         }
@@ -307,20 +312,13 @@ namespace UnityEngine.Networking
         static void Pump()
         {
             float now = Time.time;
-            foreach (NetworkDiscovery server in started.ToArray())
+            foreach (NetworkDiscovery d in started.ToArray())
             {
-                if (server == null || !server.isServer) continue;
-                if (now - server.lastBroadcast < server.broadcastInterval / 1000f) continue;
-                server.lastBroadcast = now;
-                foreach (NetworkDiscovery listener in started.ToArray())
-                {
-                    if (listener == null || !listener.isClient || listener.broadcastPort != server.broadcastPort || listener.broadcastKey != server.broadcastKey
-                        || listener.broadcastVersion != server.broadcastVersion || listener.broadcastSubVersion != server.broadcastSubVersion) continue;
-                    const string from = "::ffff:127.0.0.1";
-                    listener.broadcastsReceived[from] = new NetworkBroadcastResult { serverAddress = from, broadcastData = System.Text.Encoding.Unicode.GetBytes(server.broadcastData) };
-                    try { listener.OnReceivedBroadcast(from, server.broadcastData); }
-                    catch (Exception e) { Debug.LogException(e); }
-                }
+                if (d == null) { started.Remove(d); d.CloseSocket(); continue; }
+                if (d.isClient) d.Receive();
+                if (!d.isServer || now - d.lastBroadcast < d.broadcastInterval / 1000f) continue;
+                d.lastBroadcast = now;
+                d.Broadcast();
             }
         }
     }
