@@ -11,6 +11,7 @@ using TellaDor.Services.Registry;
 using TellaDor.Services.RemoteFile;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.UI;
 using Xunit;
 using Zenject;
 
@@ -164,6 +165,114 @@ namespace Simulator.Tests
             FrameLoop.RunUntil(() => times.Count > 0, 20);
 
             Assert.Equal(1740f, Assert.Single(times), 0);
+        }
+
+        [Fact]
+        public void AnInstructorOverTheSocketsTalksWithTheHostAndEachEndHearsTheOtherLeave()
+        {
+            DiContainer project = Host(out INetworkService net, out INetworkMessageService messages);
+            List<NetworkConnection> joined = new List<NetworkConnection>();
+            List<NetworkConnection> left = new List<NetworkConnection>();
+            net.OnServerConnected += joined.Add;
+            net.OnClientDisconnected += left.Add;
+            NetworkClient instructor = Instructor(net);
+            NetworkConnection station = Assert.Single(joined);
+            Assert.Equal((((NetworkManager)net).networkAddress, 1), (station.address, station.connectionId));
+
+            // Two messages each way, sent at once: each arrives whole and in order.
+            List<float> atInstructor = new List<float>();
+            instructor.RegisterHandler((short)NetMessageType.SESSIONTIME_RESPONSE, m => atInstructor.Add(m.ReadMessage<FloatNetMessage>().value));
+            List<int> atHost = new List<int>();
+            messages.RegisterServerMessageHandler(NetMessageType.PI_EVENT, m => atHost.Add(m.conn == station ? m.ReadMessage<PIEventNetMessage>().actionId : -1));
+            messages.ServerSendMessageToClient(station, NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(1740f));
+            messages.ServerSendMessageToClient(station, NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(1739f));
+            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(7));
+            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(8));
+            FrameLoop.RunUntil(() => atInstructor.Count == 2 && atHost.Count == 2, 20);
+            Assert.Equal(new[] { 1740f, 1739f }, atInstructor);
+            Assert.Equal(new[] { 7, 8 }, atHost);
+
+            // The instructor leaves: the host hears it and frees the connection.
+            instructor.Disconnect();
+            Assert.True(FrameLoop.RunUntil(() => left.Count == 1, 20));
+            Assert.Same(station, left[0]);
+            Assert.DoesNotContain(NetworkServer.connections, c => c != null && c.connectionId == 1);
+
+            // The simulator stops its network: a connected instructor hears the disconnect.
+            NetworkClient second = Instructor(net);
+            bool secondLeft = false;
+            second.RegisterHandler(MsgType.Disconnect, m => secondLeft = true);
+            net.StopNetwork();
+            Assert.True(FrameLoop.RunUntil(() => secondLeft, 20));
+            Assert.False(second.isConnected);
+        }
+
+        [Fact]
+        public void AnInstructorsCommandReachesTheSimulatorsNetInputController()
+        {
+            DiContainer project = Host(out INetworkService net, out _);
+            NetControllerForRewired controller = project.ResolveAll<IInitializable>().OfType<NetControllerForRewired>().Single();
+            Dictionary<int, bool> pressed = (Dictionary<int, bool>)typeof(NetControllerForRewired)
+                .GetField("currentStatus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(controller);
+            NetworkClient instructor = Instructor(net);
+            bool echoed = false;
+            instructor.RegisterHandler((short)NetMessageType.PI_EVENT, m => echoed = true);
+
+            // A command button of the instructor's HUD, as HCOM_PI_Value sends its action.
+            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(42));
+
+            // The host relays it to its own client, where the net controller holds the action for the next input update.
+            Assert.True(FrameLoop.RunUntil(() => pressed.ContainsKey(42), 20));
+            Assert.True(pressed[42]);
+            Assert.False(echoed);
+        }
+
+        [Fact]
+        public void AnInstructorStationEndsAWrongAddressInItsDisconnectHandlingAndSendsItsCommandsAsPiEvents()
+        {
+            Dispose();
+            PlayerWorld.DestroyRoots();
+            FrameLoop.Reset();
+            System.Reflection.FieldInfo commandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            string[] processCommandLine = Environment.GetCommandLineArgs();
+            commandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "PI" });
+            try
+            {
+                Player.Program.Start(Player.Program.FindDataPath());
+                DiContainer project = ProjectContext.Instance.Container;
+                SimNetworkManager net = (SimNetworkManager)project.Resolve<INetworkService>();
+                Assert.True(FrameLoop.RunUntil(() => net.IsServiceReady, 600));
+                List<NetworkConnection> disconnected = new List<NetworkConnection>();
+                net.OnClientDisconnected += disconnected.Add;
+
+                // A session whose simulator is gone: nothing listens at its port.
+                net.SetSimulationAddress("127.0.0.1", "7790");
+                net.StartNetwork();
+                Assert.True(FrameLoop.RunUntil(() => disconnected.Count > 0, 20));
+                Assert.Equal(NetworkError.Timeout, disconnected[0].lastError);
+                Assert.False(net.IsConnected());
+
+                // The simulator listens there now (its server, as the other process holds it): the station joins, and a
+                // command button of its HUD sends its action as the PI event that the simulator relays.
+                List<int> commands = new List<int>();
+                NetworkServer.RegisterHandler((short)NetMessageType.PI_EVENT, m => commands.Add(m.ReadMessage<PIEventNetMessage>().actionId));
+                Assert.True(NetworkServer.Listen(7790));
+                net.StartNetwork();
+                Assert.True(FrameLoop.RunUntil(() => net.IsConnected(), 20));
+                GameObject button = new GameObject("Breakdown", typeof(Button));
+                TellaDor.HUD.HCOM_PI_Value command = project.InstantiateComponent<TellaDor.HUD.HCOM_PI_Value>(button);
+                TellaDor.HUD.HDES_PI_Value descriptor = button.AddComponent<TellaDor.HUD.HDES_PI_Value>();
+                descriptor.actionId = 42;
+                command.InitializeComponent(null, descriptor);
+                command.OnPointerClick(null);
+                Assert.True(FrameLoop.RunUntil(() => commands.Count > 0, 20));
+                Assert.Equal(42, commands[0]);
+            }
+            finally
+            {
+                commandLine.SetValue(null, processCommandLine);
+                PlayerWorld.DestroyRoots();
+            }
         }
 
         [Fact]

@@ -84,7 +84,7 @@ namespace TellaDor.HUD
         void SendNetMessage()
         {
             OnClickPIButton?.Invoke(GetComponent<Selectable>());
-			netService.ClientSendMessageToServer(NetMessageType.PiEvent, new PIEventNetMessage(piDescriptor.actionId));
+			netService.ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(piDescriptor.actionId));
             // Clears any pending timed send so one send never triggers another.
             CancelScheduledMessage();
 		}

@@ -15,7 +15,6 @@ namespace TellaDor.Services
         PI_USERSPAWNRESPONSE,
 
         PI_EVENT = 201,
-        PiEvent,
         PI_CLOSED,
         PI_GOODBYE,
         PI_LEAVING_SESSION,

@@ -216,14 +216,13 @@ namespace TellaDor.Services
 
         /// <summary>
         /// The order matters. Handler 1000 is unregistered first, then subscribers are told, the
-        /// connection's players are destroyed, and the FSM gets gDisconnected last. Connection is
-        /// read here, so it must have been set by OnClientConnect.
+        /// connection's players are destroyed, and the FSM gets gDisconnected last.
         /// </summary>
         public override void OnClientDisconnect(NetworkConnection conn)
         {
             base.OnClientDisconnect(conn);
             Debug.Log(string.Format("OnClientDisconnect [{0}]", conn.address));
-            Connection.UnregisterHandler(1000);
+            conn.UnregisterHandler(1000);
             
             if (ObjectUtil.IsNotNull(OnClientDisconnected))
                 OnClientDisconnected(conn);
