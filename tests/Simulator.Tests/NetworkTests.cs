@@ -170,7 +170,7 @@ namespace Simulator.Tests
         [Fact]
         public void AnInstructorOverTheSocketsTalksWithTheHostAndEachEndHearsTheOtherLeave()
         {
-            DiContainer project = Host(out INetworkService net, out INetworkMessageService messages);
+            Host(out INetworkService net, out INetworkMessageService messages);
             List<NetworkConnection> joined = new List<NetworkConnection>();
             List<NetworkConnection> left = new List<NetworkConnection>();
             net.OnServerConnected += joined.Add;
@@ -273,6 +273,40 @@ namespace Simulator.Tests
                 commandLine.SetValue(null, processCommandLine);
                 PlayerWorld.DestroyRoots();
             }
+        }
+
+        [Fact]
+        public void TheInstructorsEnvironmentChangeTakesEffectInTheSimulatorsExercise()
+        {
+            DiContainer project = ExerciseOutcomeTests.ProjectContainer();
+            INetworkService net = project.Resolve<INetworkService>();
+            INetworkMessageService messages = project.Resolve<INetworkMessageService>();
+            net.GlobalInitialization();
+            messages.GlobalInitialization();
+            net.StartNetwork();
+            typeof(Player.Scenes).GetMethod("BuildTestland", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { default(UnityEngine.SceneManagement.Scene) });
+            SceneContext scene = ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(), null, typeof(TellaDor.Services.SceneryService.ISceneryService), typeof(IEnvironmentService));
+            Assert.True(FrameLoop.RunUntil(() => scene.Container.Resolve<IOrchestrator>().OrchestratorReady, 600));
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+            IEnvironmentConfiguration now = environment.EnvironmentConfig;
+            Assert.NotEqual(EnvironmentParams.TWeather.RAINY, now.CurrentWeather);
+            NetworkClient instructor = Instructor(net);
+
+            // The instructor's environment service, on a change there, sends its whole configuration (OnConfigChanged).
+            EnvironmentConfiguration changed = new EnvironmentConfiguration();
+            changed.ApplyOverrideConfiguration(new EnvironmentConfigurationParams(now.CurrentDaytime, EnvironmentParams.TWeather.RAINY,
+                EnvironmentParams.TIntensity.HIGH, now.CurrentIntensityWind, now.CurrentDirectionWind, new Dictionary<EnvironmentParams.TModifier, bool>()));
+            instructor.Send((short)NetMessageType.ENVIRONMENT_INITIALPRESET_CHANGED, new EnvironmentConfigurationNetMessage(changed));
+
+            Assert.True(FrameLoop.RunUntil(() => environment.EnvironmentConfig.CurrentWeather == EnvironmentParams.TWeather.RAINY, 20));
+            Assert.Equal(EnvironmentParams.TIntensity.HIGH, environment.EnvironmentConfig.CurrentIntensity);
+
+            // A change on the simulator itself reaches its own server too (its own client sends it): it stays as made.
+            environment.SetIntensity(EnvironmentParams.TIntensity.LOW);
+            FrameLoop.Run(2);
+            Assert.Equal((EnvironmentParams.TWeather.RAINY, EnvironmentParams.TIntensity.LOW),
+                (environment.EnvironmentConfig.CurrentWeather, environment.EnvironmentConfig.CurrentIntensity));
         }
 
         [Fact]

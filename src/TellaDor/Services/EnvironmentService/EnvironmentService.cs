@@ -76,6 +76,9 @@ namespace TellaDor.Services.EnvironmentService
             _netService.RegisterServerBroadcastOthers<EnvironmentConfigurationNetMessage>
                 (NetMessageType.ENVIRONMENT_CONFIGURATION);
             
+            // The server takes on the environment that a client changed (OnConfigChanged).
+            _netService.RegisterServerMessageHandler(NetMessageType.ENVIRONMENT_INITIALPRESET_CHANGED,
+                message => NetEnvironmentConfiguration(message.ReadMessage<EnvironmentConfigurationNetMessage>()));
 
             // Only instructor stations take the server's configuration and ask for the initial
             // preset; other stations only serve or relay it.
