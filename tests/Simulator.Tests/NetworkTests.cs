@@ -19,8 +19,8 @@ namespace Simulator.Tests
 {
     /// <summary>
     /// The network between the simulator and an instructor station (over this machine's sockets), the registry of
-    /// network objects, the remote replay files and the logs. The network service listens on UDP port 7778: run this
-    /// class under `flock /tmp/port7778.lock`.
+    /// network objects, the remote replay files and the logs. The network service listens on UDP port 7778, the host on
+    /// TCP 7777 (a station's test simulator on 7790), discovery on UDP 47777: run this class in its own network namespace.
     /// </summary>
     public class NetworkTests : IDisposable
     {

@@ -10,6 +10,11 @@ namespace UnityEngine.Networking
 {
     public partial class NetworkConnection
     {
+        /// <summary>
+        /// How long a send may wait on a peer that takes nothing in before the link counts as lost.
+        /// </summary>
+        internal const int SendTimeoutMs = 5000;
+
         internal Socket socket;
         byte[] received = new byte[4096];
         int receivedCount;
@@ -23,6 +28,9 @@ namespace UnityEngine.Networking
             }
             catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
             {
+                // A message may be cut: the link ends here, and the next poll hears it lost.
+                lastError = NetworkError.Timeout;
+                try { socket.Shutdown(SocketShutdown.Both); } catch (Exception) { }
                 return false;
             }
         }
@@ -152,6 +160,7 @@ namespace UnityEngine.Networking
                 return;
             }
             s.Blocking = true;
+            s.SendTimeout = NetworkConnection.SendTimeoutMs;
             connection.socket = s;
             connection.isConnected = true;
             connection.InvokeHandlerNoData(MsgType.Connect);
@@ -216,6 +225,7 @@ namespace UnityEngine.Networking
                 try { s = listener.Accept(); }
                 catch (SocketException) { break; }
                 s.NoDelay = true;
+                s.SendTimeout = NetworkConnection.SendTimeoutMs;
                 NetworkConnection conn = new NetworkConnection { fallbackHandlers = handlers, socket = s, isConnected = true };
                 Add(conn, ((IPEndPoint)s.RemoteEndPoint).Address.ToString(), 1);
                 conn.InvokeHandlerNoData(MsgType.Connect);
