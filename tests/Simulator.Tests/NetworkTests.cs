@@ -11,6 +11,7 @@ using TellaDor.Services.Registry;
 using TellaDor.Services.RemoteFile;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.UI;
 using Xunit;
 using Zenject;
 using static Simulator.Tests.PlayerWorld;
@@ -18,9 +19,9 @@ using static Simulator.Tests.PlayerWorld;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The network between the simulator and an instructor station (the host's in-process loopback), the registry of
-    /// network objects, the remote replay files and the logs. The network service listens on UDP port 7778: run this
-    /// class under `flock /tmp/port7778.lock`.
+    /// The network between the simulator and an instructor station (over this machine's sockets), the registry of
+    /// network objects, the remote replay files and the logs. The network service listens on UDP port 7778, the host on
+    /// TCP 7777 (a station's test simulator on 7790), discovery on UDP 47777: run this class in its own network namespace.
     /// </summary>
     public class NetworkTests : IDisposable
     {
@@ -59,8 +60,8 @@ namespace Simulator.Tests
         private static NetworkClient Instructor(INetworkService net)
         {
             NetworkClient instructor = new NetworkClient();
-            instructor.Connect("127.0.0.1", ((NetworkManager)net).networkPort);
-            Assert.True(instructor.isConnected);
+            instructor.Connect(((NetworkManager)net).networkAddress, ((NetworkManager)net).networkPort);
+            Assert.True(FrameLoop.RunUntil(() => instructor.isConnected, 10));
             return instructor;
         }
 
@@ -99,6 +100,7 @@ namespace Simulator.Tests
             TelemetryNetMessage telemetry = new TelemetryNetMessage();
             telemetry.AddData(7, 42.5f);
             messages.ServerSendMessageToOthers(NetMessageType.TELEMETRY, telemetry);
+            FrameLoop.RunUntil(() => atInstructor.Count == 2 && atHost.Count == 1, 20);
 
             Assert.Equal(new[] { "error TRAFFIC", "telemetry 42.5" }, atInstructor);
             Assert.Equal(new[] { "error ENVIRONMENT" }, atHost);
@@ -145,8 +147,151 @@ namespace Simulator.Tests
             instructor.RegisterHandler((short)NetMessageType.SESSIONTIME_RESPONSE, m => times.Add(m.ReadMessage<FloatNetMessage>().value));
 
             instructor.Send((short)NetMessageType.SESSIONTIME_REQUEST, new EmptyNetMessage());
+            FrameLoop.RunUntil(() => times.Count > 0, 20);
 
             Assert.Equal(1740f, Assert.Single(times), 0);
+        }
+
+        [Fact]
+        public void AnInstructorOverTheSocketsTalksWithTheHostAndEachEndHearsTheOtherLeave()
+        {
+            Host(out INetworkService net, out INetworkMessageService messages);
+            List<NetworkConnection> joined = new List<NetworkConnection>();
+            List<NetworkConnection> left = new List<NetworkConnection>();
+            net.OnServerConnected += joined.Add;
+            net.OnClientDisconnected += left.Add;
+            NetworkClient instructor = Instructor(net);
+            NetworkConnection station = Assert.Single(joined);
+            Assert.Equal((((NetworkManager)net).networkAddress, 1), (station.address, station.connectionId));
+
+            // Two messages each way, sent at once: each arrives whole and in order.
+            List<float> atInstructor = new List<float>();
+            instructor.RegisterHandler((short)NetMessageType.SESSIONTIME_RESPONSE, m => atInstructor.Add(m.ReadMessage<FloatNetMessage>().value));
+            List<int> atHost = new List<int>();
+            messages.RegisterServerMessageHandler(NetMessageType.PI_EVENT, m => atHost.Add(m.conn == station ? m.ReadMessage<PIEventNetMessage>().actionId : -1));
+            messages.ServerSendMessageToClient(station, NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(1740f));
+            messages.ServerSendMessageToClient(station, NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(1739f));
+            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(7));
+            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(8));
+            FrameLoop.RunUntil(() => atInstructor.Count == 2 && atHost.Count == 2, 20);
+            Assert.Equal(new[] { 1740f, 1739f }, atInstructor);
+            Assert.Equal(new[] { 7, 8 }, atHost);
+
+            // The instructor leaves: the host hears it and frees the connection.
+            instructor.Disconnect();
+            Assert.True(FrameLoop.RunUntil(() => left.Count == 1, 20));
+            Assert.Same(station, left[0]);
+            Assert.DoesNotContain(NetworkServer.connections, c => c != null && c.connectionId == 1);
+
+            // The simulator stops its network: a connected instructor hears the disconnect.
+            NetworkClient second = Instructor(net);
+            bool secondLeft = false;
+            second.RegisterHandler(MsgType.Disconnect, m => secondLeft = true);
+            net.StopNetwork();
+            Assert.True(FrameLoop.RunUntil(() => secondLeft, 20));
+            Assert.False(second.isConnected);
+        }
+
+        [Fact]
+        public void AnInstructorsCommandReachesTheSimulatorsNetInputController()
+        {
+            DiContainer project = Host(out INetworkService net, out _);
+            NetControllerForRewired controller = project.ResolveAll<IInitializable>().OfType<NetControllerForRewired>().Single();
+            Dictionary<int, bool> pressed = (Dictionary<int, bool>)typeof(NetControllerForRewired)
+                .GetField("currentStatus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(controller);
+            NetworkClient instructor = Instructor(net);
+            bool echoed = false;
+            instructor.RegisterHandler((short)NetMessageType.PI_EVENT, m => echoed = true);
+
+            // A command button of the instructor's HUD, as HCOM_PI_Value sends its action.
+            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(42));
+
+            // The host relays it to its own client, where the net controller holds the action for the next input update.
+            Assert.True(FrameLoop.RunUntil(() => pressed.ContainsKey(42), 20));
+            Assert.True(pressed[42]);
+            Assert.False(echoed);
+        }
+
+        [Fact]
+        public void AnInstructorStationEndsAWrongAddressInItsDisconnectHandlingAndSendsItsCommandsAsPiEvents()
+        {
+            Dispose();
+            PlayerWorld.DestroyRoots();
+            FrameLoop.Reset();
+            System.Reflection.FieldInfo commandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            string[] processCommandLine = Environment.GetCommandLineArgs();
+            commandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "PI" });
+            try
+            {
+                Player.Program.Start(Player.Program.FindDataPath());
+                DiContainer project = ProjectContext.Instance.Container;
+                SimNetworkManager net = (SimNetworkManager)project.Resolve<INetworkService>();
+                Assert.True(FrameLoop.RunUntil(() => net.IsServiceReady, 600));
+                List<NetworkConnection> disconnected = new List<NetworkConnection>();
+                net.OnClientDisconnected += disconnected.Add;
+
+                // A session whose simulator is gone: nothing listens at its port.
+                net.SetSimulationAddress("127.0.0.1", "7790");
+                net.StartNetwork();
+                Assert.True(FrameLoop.RunUntil(() => disconnected.Count > 0, 20));
+                Assert.Equal(NetworkError.Timeout, disconnected[0].lastError);
+                Assert.False(net.IsConnected());
+
+                // The simulator listens there now (its server, as the other process holds it): the station joins, and a
+                // command button of its HUD sends its action as the PI event that the simulator relays.
+                List<int> commands = new List<int>();
+                NetworkServer.RegisterHandler((short)NetMessageType.PI_EVENT, m => commands.Add(m.ReadMessage<PIEventNetMessage>().actionId));
+                Assert.True(NetworkServer.Listen(7790));
+                net.StartNetwork();
+                Assert.True(FrameLoop.RunUntil(() => net.IsConnected(), 20));
+                GameObject button = new GameObject("Breakdown", typeof(Button));
+                TellaDor.HUD.HCOM_PI_Value command = project.InstantiateComponent<TellaDor.HUD.HCOM_PI_Value>(button);
+                TellaDor.HUD.HDES_PI_Value descriptor = button.AddComponent<TellaDor.HUD.HDES_PI_Value>();
+                descriptor.actionId = 42;
+                command.InitializeComponent(null, descriptor);
+                command.OnPointerClick(null);
+                Assert.True(FrameLoop.RunUntil(() => commands.Count > 0, 20));
+                Assert.Equal(42, commands[0]);
+            }
+            finally
+            {
+                commandLine.SetValue(null, processCommandLine);
+                PlayerWorld.DestroyRoots();
+            }
+        }
+
+        [Fact]
+        public void TheInstructorsEnvironmentChangeTakesEffectInTheSimulatorsExercise()
+        {
+            DiContainer project = ExerciseOutcomeTests.ProjectContainer();
+            INetworkService net = project.Resolve<INetworkService>();
+            INetworkMessageService messages = project.Resolve<INetworkMessageService>();
+            net.GlobalInitialization();
+            messages.GlobalInitialization();
+            net.StartNetwork();
+            typeof(Player.Scenes).GetMethod("BuildTestland", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { default(UnityEngine.SceneManagement.Scene) });
+            SceneContext scene = ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(), null, typeof(TellaDor.Services.SceneryService.ISceneryService), typeof(IEnvironmentService));
+            Assert.True(FrameLoop.RunUntil(() => scene.Container.Resolve<IOrchestrator>().OrchestratorReady, 600));
+            IEnvironmentService environment = scene.Container.Resolve<IEnvironmentService>();
+            IEnvironmentConfiguration now = environment.EnvironmentConfig;
+            Assert.NotEqual(EnvironmentParams.TWeather.RAINY, now.CurrentWeather);
+            NetworkClient instructor = Instructor(net);
+
+            // The instructor's environment service, on a change there, sends its whole configuration (OnConfigChanged).
+            EnvironmentConfiguration changed = new EnvironmentConfiguration();
+            changed.ApplyOverrideConfiguration(new EnvironmentConfigurationParams(now.CurrentDaytime, EnvironmentParams.TWeather.RAINY,
+                EnvironmentParams.TIntensity.HIGH, now.CurrentIntensityWind, now.CurrentDirectionWind, new Dictionary<EnvironmentParams.TModifier, bool>()));
+            instructor.Send((short)NetMessageType.ENVIRONMENT_INITIALPRESET_CHANGED, new EnvironmentConfigurationNetMessage(changed));
+
+            Assert.True(FrameLoop.RunUntil(() => environment.EnvironmentConfig.CurrentWeather == EnvironmentParams.TWeather.RAINY, 20));
+            Assert.Equal(EnvironmentParams.TIntensity.HIGH, environment.EnvironmentConfig.CurrentIntensity);
+
+            // A change on the simulator itself reaches its own server too (its own client sends it): it stays as made.
+            environment.SetIntensity(EnvironmentParams.TIntensity.LOW);
+            FrameLoop.Run(2);
+            Assert.Equal((EnvironmentParams.TWeather.RAINY, EnvironmentParams.TIntensity.LOW),
+                (environment.EnvironmentConfig.CurrentWeather, environment.EnvironmentConfig.CurrentIntensity));
         }
 
         [Fact]
