@@ -9,8 +9,16 @@ using Xunit;
 
 namespace Simulator.Tests
 {
-    public class MojoSharpTests
+    public class MojoSharpTests : System.IDisposable
     {
+        /// <summary>
+        /// The locution test's project context goes with it (a later class must not take it for the player's).
+        /// </summary>
+        public void Dispose()
+        {
+            PlayerWorld.DestroyProjectContext();
+        }
+
         /// <summary>
         /// The scene injects the machine's classes; these tests run it bare, so it is kept reachable: the finalizer of
         /// its Infractions class assumes the injection ran.
