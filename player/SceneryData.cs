@@ -11,7 +11,7 @@ namespace Player
 {
     /// <summary>
     /// The scenery data asset of SceneryServiceInstaller (its ScenesData): the DEFAULT scenery's settings, each an asset
-    /// with its default values (the environment setting with a preset of each modifier type, the sky setting with an Enviro weather preset for each
+    /// with its default values (the environment setting with a preset of each modifier type, the traffic setting all Focus cars, the sky setting with an Enviro weather preset for each
     /// weather and intensity), and its spawn points for either circulation direction: one zone (index 1, the exercise
     /// templates' default SPAWN_POINT) with one spawn point at the origin of the ground.
     /// </summary>
@@ -32,6 +32,7 @@ namespace Player
             }
 
             scenery.TrafficSetting = ScriptableObject.CreateInstance<TrafficSetting>();
+            scenery.TrafficSetting.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = VehicleFactory.TrafficVehicleInfo.Id.Focus, Proportion = 100 });
             scenery.EnviroSkySettings = ScriptableObject.CreateInstance<EnviroSkySetting>();
             foreach (KeyValuePair<WeatherIntensityKey, EnviroSkyModifier> weather in scenery.EnviroSkySettings.Setting)
             {

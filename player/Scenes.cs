@@ -23,7 +23,7 @@ namespace Player
 
         /// <summary>
         /// The scenery of the exercise templates (SCENARIO Testland), which the ScenesLoaderPlugin loads additively into
-        /// SimulationScene: flat ground, and its traffic system (a lane manager with no lanes and the spawner).
+        /// SimulationScene: flat ground, and its traffic system (the lane manager with the road's lanes, and the spawner).
         /// </summary>
         private static void BuildTestland(Scene scene)
         {
@@ -32,13 +32,14 @@ namespace Player
             collider.size = new Vector3(1000f, 1f, 1000f);
             collider.sharedMaterial = asphalt;
             GameObject traffic = new GameObject("Traffic System");
-            SceneBuilder.Add(traffic, "TSMainManager");
+            SceneBuilder.Set(SceneBuilder.Add(traffic, "TSMainManager"), "lanes", ExerciseWorld.TestlandLanes());
             SceneBuilder.Add(traffic, "JALTALORTrafficSpawner");
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
         /// <summary>
-        /// The scene context with StartingSceneInstaller, and the object that drives the first scene (FsmConfigurator).
+        /// The scene context with StartingSceneInstaller, the object that drives the first scene (FsmConfigurator) and the
+        /// performance debugger.
         /// </summary>
         private static void BuildStartingScene(Scene scene)
         {
@@ -46,6 +47,7 @@ namespace Player
             SceneContext sceneContext = context.AddComponent<SceneContext>();
             sceneContext.Installers.AddRange(SceneBuilder.Components<MonoInstaller>(context, "StartingSceneInstaller"));
             SceneBuilder.Object("FsmConfigurator", "TellaDor.FsmConfigurator");
+            ExerciseWorld.PerformanceDebugger();
         }
 
         /// <summary>
@@ -85,6 +87,8 @@ namespace Player
             Fill(context, "Assets.platform.installers.TrafficInstaller", ("_trafficService", "TellaDor.Services.TrafficService"),
                 ("_trafficVehiclesFactory", "TrafficVehicleFactoryService"), ("settings.encapsulateColliderPrefab", "EncapsulateColliderUtility"),
                 ("settings.PlayerFinder", "TellaDor.Services.JALTALORTrafficPlayerFinder"));
+            SceneBuilder.Set(SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "Assets.platform.installers.TrafficInstaller"), "_trafficVehiclesFactory"), "TrafficVehicleFactoryService"),
+                "_trafficvehicles", new System.Collections.Generic.List<TrafficVehiclePieceCollection> { ExerciseWorld.TrafficCar() });
             SceneBuilder.Set(SceneBuilder.Of(context, "Assets.platform.installers.SceneryServiceInstaller"), "ScenesData", SceneryData.Setting());
             Fill(context, "VegetationInstaller", ("_vegetationServicePrefab", "VegetationService"));
             Fill(context, "StatisticInstaller", ("StatisticServicePrefab", "StatisticsService"));
@@ -106,6 +110,7 @@ namespace Player
             SceneBuilder.Set(physicEnvironment, "snowManager", SceneBuilder.Of(physicEnvironment.gameObject, "TellaDor.Services.PhysicSnowManager"));
             Component ground = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.extendedGroundManagerPrefab");
             SceneBuilder.Set(ground, "extendedGroundMaterials", new System.Collections.Generic.List<VehicleDynamics.ExtendedGroundMaterial> { Ground(ground, asphalt), Ground(ground, new PhysicMaterial("DegradedAsphalt")) });
+            ((System.Collections.Generic.List<VehicleDynamics.ExtendedGroundMaterial>)SceneBuilder.Get(ground, "extendedGroundMaterials"))[0].weathers = ExerciseWorld.AsphaltWeathers();
 
             Component simulation = SceneBuilder.Of(context, "SimulationSceneInstaller");
             SceneBuilder.Set(simulation, "settings", System.Activator.CreateInstance(simulation.GetType().GetNestedType("Settings")));
@@ -117,7 +122,7 @@ namespace Player
             SceneBuilder.Set(SceneBuilder.Of(recorder, "TellaDor.Services.Replay.RecordService"), "serviceRecorder", Resources.BuildPrefab(ServicesRecorder));
             SceneBuilder.Set(simulation, "replayService", SceneBuilder.Prefab("ReplaySceneService", "TellaDor.Services.Replay.ReplaySceneService"));
             GameObject specialScreens = SceneBuilder.Prefab("SpecialScreenService", "TellaDor.Services.SpecialScreenService", "SpecialScreenManager", "UnityEngine.Canvas");
-            SceneBuilder.Fill(SceneBuilder.Of(specialScreens, "SpecialScreenManager"), "ddbb", "SpecialScreenDatabase");
+            SceneBuilder.Set(SceneBuilder.Of(specialScreens, "SpecialScreenManager"), "ddbb", ExerciseWorld.SpecialScreens());
             SceneBuilder.Set(simulation, "specialScreenService", specialScreens);
             Component vehicle = SceneBuilder.Of(context, "VehicleInstaller");
             object vehicleSettings = System.Activator.CreateInstance(vehicle.GetType().GetNestedType("Settings"));

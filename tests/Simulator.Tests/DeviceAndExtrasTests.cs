@@ -273,12 +273,11 @@ namespace Simulator.Tests
         // 44 performance debugger: the saved layout
 
         /// <summary>
-        /// The debugger's manager as the scene holds it, injected from the project container; it starts in the next frame.
+        /// The debugger's manager as the starting scene holds it, injected from the project container; it starts in the next frame.
         /// </summary>
         private static PerformanceDebuggerManager StartDebugger(DiContainer project)
         {
-            PerformanceDebuggerManager manager = new GameObject("PerformanceDebugger").AddComponent<PerformanceDebuggerManager>();
-            manager.vrpd = new GameObject("VRPerformanceDebugger");
+            PerformanceDebuggerManager manager = Player.ExerciseWorld.PerformanceDebugger().GetComponent<PerformanceDebuggerManager>();
             project.Inject(manager);
             FrameLoop.Step();
             FrameLoop.Step();

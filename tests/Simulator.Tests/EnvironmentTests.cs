@@ -28,21 +28,10 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The grip of the scenery's road (the ground manager's "Asphalt") at each weather, as a ground's inspector holds
-        /// it: x at intensity 0, y at intensity 1.
-        /// </summary>
-        private static readonly (WeatherGroundMaterialData.Weather weather, float low, float high)[] RoadGrip =
-        {
-            (WeatherGroundMaterialData.Weather.Dry, 1f, 1f), (WeatherGroundMaterialData.Weather.Wet, 0.8f, 0.5f),
-            (WeatherGroundMaterialData.Weather.Icy, 0.4f, 0.1f), (WeatherGroundMaterialData.Weather.Aquaplaning, 0.05f, 0.05f),
-            (WeatherGroundMaterialData.Weather.Snow15, 0.3f, 0.3f), (WeatherGroundMaterialData.Weather.Chains, 0.7f, 0.7f),
-        };
-
-        /// <summary>
         /// SimulationScene as the player builds it (with the Testland scenery's road), the exercise's parameters in the
         /// context, brought up by its orchestrator in the scene's order up to the environment service: the scenery, the
-        /// vehicle's parser, creation and physic environment, the spawn, the vehicle, then the environment. The scenery's
-        /// data get the road's grip at each weather, the night's light and hour, and the allowed daytimes given.
+        /// vehicle's parser, creation and physic environment, the spawn, the vehicle, then the environment (the road's grip at
+        /// each weather as the player's ground holds it). The scenery's data get the night's light and hour, and the allowed daytimes given.
         /// </summary>
         private static SceneContext Scene(Action<ScenesDataModifier> scenery, params (string key, string value)[] parameters)
         {
@@ -54,11 +43,6 @@ namespace Simulator.Tests
             {
                 container.BindInterfacesTo<SpawnPointService>().FromComponentInNewPrefab(simulation.spawnPointService).AsSingle();
                 container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
-                EnvironmentInstaller installer = simulation.GetComponent<EnvironmentInstaller>();
-                foreach (ExtendedGroundMaterial ground in installer.environmentSettings.extendedGroundManagerPrefab.extendedGroundMaterials)
-                {
-                    ground.weathers = RoadGrip.Select(g => new WeatherGroundMaterialData { weather = g.weather, grip = new Vector2(g.low, g.high) }).ToList();
-                }
                 ScenesDataModifier data = simulation.GetComponent<SceneryServiceInstaller>().ScenesData.Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)];
                 DaytimeModifier daytime = (DaytimeModifier)data.EnvSetting.Setting[TModifiers.DAYTIME].ModifierEnvironment;
                 daytime.Dictionary[TDaytime.NIGHT].ArtificialLight = 1f;

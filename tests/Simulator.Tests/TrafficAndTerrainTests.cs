@@ -46,45 +46,9 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The traffic vehicle factory's parts of a car of the kind: its root (the simple car, its AI and navigation, its
-        /// rigidbody), its physics (the body collider) and its graphics (a 5 m long body), each a prefab piece.
-        /// </summary>
-        private static TrafficVehiclePieceCollection Car(TrafficVehicleInfo.Id id)
-        {
-            GameObject root = Resources.BuildPrefab(() =>
-            {
-                GameObject body = Player.SceneBuilder.Object("TrafficCar", "JALTALORTrafficSimpleCar", "JALTALORTrafficAI", "JALTALORTrafficNavigator");
-                body.AddComponent<Rigidbody>();
-                return body;
-            });
-            GameObject physics = Resources.BuildPrefab(() =>
-            {
-                GameObject body = Player.SceneBuilder.Object("Physics", "JALTALORTrafficVehiclePhysicsDescriptor");
-                BoxCollider collider = body.AddComponent<BoxCollider>();
-                collider.size = new Vector3(2f, 1.5f, 5f);
-                Player.SceneBuilder.Set(body.GetComponent<JALTALORTrafficVehiclePhysicsDescriptor>(), "_collider", collider);
-                return body;
-            });
-            GameObject graphics = Resources.BuildPrefab(() =>
-            {
-                GameObject model = Player.SceneBuilder.Object("Graphics", "JALTALORTrafficVehicleGraphicsDescriptor");
-                MeshRenderer body = model.AddComponent<MeshRenderer>();
-                body.localBounds = new Bounds(Vector3.zero, new Vector3(2f, 1.5f, 5f));
-                Player.SceneBuilder.Set(model.GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>(), "_chasisRenderer", body);
-                return model;
-            });
-            TrafficVehiclePieceCollection car = new TrafficVehiclePieceCollection();
-            Player.SceneBuilder.Set(car, "_id", id);
-            Player.SceneBuilder.Set(car, "_rootPrefab", new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = root });
-            Player.SceneBuilder.Set(car, "_physicsPrefab", new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = physics });
-            Player.SceneBuilder.Set(car, "_model3DPrefab", new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = graphics });
-            return car;
-        }
-
-        /// <summary>
         /// SimulationScene with Testland's traffic system (given these lanes), brought up by its orchestrator through the
-        /// scenery, the traffic vehicle factory (with a Focus car) and the traffic service; the scenery's traffic setting asks
-        /// for the given share of Focus cars out of the spawner's amount.
+        /// scenery, the traffic vehicle factory (with the player's Focus car) and the traffic service; the scenery's traffic
+        /// setting asks for the given share of Focus cars out of the spawner's amount.
         /// </summary>
         private static SceneContext TrafficScene(int totalCars, int focusShare, params TSLaneInfo[] lanes)
         {
@@ -100,12 +64,9 @@ namespace Simulator.Tests
             UnityEngine.Object.FindObjectOfType<TSMainManager>().lanes = lanes;
             return ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(), (container, simulation) =>
             {
-                TrafficInstaller traffic = UnityEngine.Object.FindObjectOfType<TrafficInstaller>();
-                GameObject factory = (GameObject)Player.SceneBuilder.Get(traffic, "_trafficVehiclesFactory");
-                Player.SceneBuilder.Set(factory.GetComponent<TrafficVehicleFactoryService>(), "_trafficvehicles", new List<TrafficVehiclePieceCollection> { Car(TrafficVehicleInfo.Id.Focus) });
                 SceneryServiceInstaller scenery = UnityEngine.Object.FindObjectOfType<SceneryServiceInstaller>();
                 TrafficSetting setting = ((ScenesDataSetting)Player.SceneBuilder.Get(scenery, "ScenesData")).Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)].TrafficSetting;
-                setting.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = TrafficVehicleInfo.Id.Focus, Proportion = focusShare });
+                setting.VehiclesIds.Single(v => v.Id == TrafficVehicleInfo.Id.Focus).Proportion = focusShare;
                 setting.totalAmountOfCars = totalCars;
                 setting.amount = totalCars;
                 extraBindings?.Invoke(container);

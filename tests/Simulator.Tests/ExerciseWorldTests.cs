@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TellaDor;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.TrainingManager;
+using UnityEngine;
+using VehicleDynamics;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The exercise's world as the player's scenes and prefabs hold it (job 29 traffic, 32 the road's grip, 48 special
+    /// screens, 44 the performance debugger), in an exercise loaded behind the licence check.
+    /// </summary>
+    public class ExerciseWorldTests : IDisposable
+    {
+        public void Dispose()
+        {
+            PlayerWorld.DestroyRoots();
+            FrameLoop.Reset();
+        }
+
+        /// <summary>
+        /// The player's start up to the licence check's refusal.
+        /// </summary>
+        private static DiContainer StartToLicenceCheck()
+        {
+            PlayerWorld.DestroyRoots();
+            FrameLoop.Reset();
+            Player.Program.Start(Player.Program.FindDataPath());
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
+            return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// Behind the licence check: the test's own calls put the exercise in the context with its options (as the exercise
+        /// choice stores them: FREE_PRACTICE, or a training-manager file loaded as the host names it) and the flow at the
+        /// state after the begin; frames until SimulationScene's services are all up.
+        /// </summary>
+        private static SceneContext LoadExercise(string tmFile, params (string key, string value)[] options)
+        {
+            DiContainer global = StartToLicenceCheck();
+            IContextService context = global.Resolve<IContextService>();
+            IExerciseTemplate template;
+            if (tmFile == null)
+            {
+                template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
+                context.CurrentExerciseConfiguration = new ExerciseConfiguration((ExerciseTemplate)template);
+            }
+            else
+            {
+                context.SetVariableValue<string>("TMFilePath", tmFile);
+                template = global.Resolve<ITrainingManagerGlobalService>().LoadExercise(tmFile);
+            }
+            Dictionary<string, string> values = template.Parameters.ToDictionary(p => p.key, p => p.value);
+            foreach ((string key, string value) in options)
+            {
+                values[key] = value;
+            }
+            context.ValidateParameters(values);
+
+            PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
+            SceneContext scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects()
+                .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            return scene;
+        }
+
+        /// <summary>
+        /// The starting scene holds one performance debugger, which starts hidden (its input action opens it) with its VR
+        /// debugger, and stays the only one.
+        /// </summary>
+        [Fact]
+        public void TheStartingScenesPerformanceDebuggerStartsHidden()
+        {
+            StartToLicenceCheck();
+
+            FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager debugger = Assert.Single(UnityEngine.Object.FindObjectsOfType<FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager>());
+            Assert.False(debugger.enabled);
+            Assert.False(debugger.vrpd.activeSelf);
+        }
+
+        /// <summary>
+        /// Testland's traffic: the factory makes the setting's 40 Focus cars, the exercise's intensity (50 %) keeps half of
+        /// them as the spawner's amount, and the cars on the road stand on Testland's lanes, each on a reserved lane point,
+        /// facing along the lane.
+        /// </summary>
+        [Fact]
+        public void TheExercisesTrafficIntensityPutsItsShareOfCarsOnTestlandsLanes()
+        {
+            SceneContext scene = LoadExercise(null, ("TRAFFIC_INTENSITY", "50"));
+            ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
+            TSLaneInfo[] lanes = UnityEngine.Object.FindObjectOfType<TSMainManager>().lanes;
+            FrameLoop.Run(10);
+
+            List<TSTrafficAI> onTheRoad = traffic.TrafficSpawner.trafficCars.Where(c => c.gameObject.activeInHierarchy).ToList();
+            Assert.Equal(40, traffic.TrafficSpawner.trafficCars.Count());
+            Assert.Equal(20, traffic.TrafficSpawner.Amount);
+            // The first placement is made at the setting's amount (40), before the intensity; cars too close to another
+            // (or to the user) are left parked.
+            Assert.InRange(onTheRoad.Count, 1, 40);
+            Assert.All(onTheRoad, car =>
+            {
+                JALTALORTrafficNavigator navigation = car.GetComponent<JALTALORTrafficNavigator>();
+                TSPoints point = lanes[navigation.currentLane].points[navigation.currentWaypoint];
+                Assert.Same(car, point.carwhoReserved);
+                Assert.Equal(point.point.x, car.transform.position.x, 3);
+                Assert.Equal(navigation.currentLane == 0 ? Vector3.forward : Vector3.back, car.transform.forward);
+            });
+        }
+
+        /// <summary>
+        /// Under the exercise's heavy rain the road has its wet grip, and the sun gives it back its dry grip.
+        /// </summary>
+        [Fact]
+        public void HeavyRainTakesTheRoadsGripAndTheSunGivesItBack()
+        {
+            SceneContext scene = LoadExercise(null, ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
+            ExtendedGroundMaterialManager ground = ((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponentInChildren<ExtendedGroundMaterialManager>();
+            Func<float> grip = () => ground.GetGroundMaterial(ground.GetExtendedGroundMaterial("Asphalt").physicMaterial).grip;
+
+            float underRain = grip();
+            scene.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TWeather.SUNNY);
+
+            Assert.Equal(0.5f, underRain, 3);
+            Assert.Equal(1f, grip(), 3);
+        }
+
+        /// <summary>
+        /// TM_YARD (its vehicle and weather as the free practice's) loads its scene and its vehicle, and a video of the
+        /// exercise's folder shows on the special screen, which hides itself when the video has played.
+        /// </summary>
+        [Fact]
+        public void TmYardLoadsItsSceneAndAVideoOfItsFolderShowsOnTheSpecialScreenUntilItHasPlayed()
+        {
+            string path = Path.Combine(Player.Program.FindDataPath(), "StreamingAssets", "TrainingManager", "TM_YARD", "TM_YARD.tm");
+            SceneContext scene = LoadExercise(path);
+            ISpecialScreenService screens = scene.Container.Resolve<ISpecialScreenService>();
+            Assert.True(scene.Container.Resolve<IVehicleService>().IsServiceReady);
+
+            screens.ShowScreen(SpecialScreenID.Video, 0f, 0f, 640f, 360f, "intro.mp4");
+            VideoScreen video = UnityEngine.Object.FindObjectOfType<VideoScreen>();
+            bool shown = video.gameObject.activeInHierarchy;
+            UnityEngine.Video.VideoPlayer player = video.GetComponent<UnityEngine.Video.VideoPlayer>();
+            FrameLoop.Run(3);
+
+            Assert.True(shown);
+            Assert.StartsWith("File://" + Application.streamingAssetsPath + "/TrainingManager/", player.url);
+            Assert.EndsWith("TM_YARD/videos/intro.mp4", player.url);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<VideoScreen>());
+        }
+    }
+}
