@@ -90,6 +90,7 @@ namespace Player
             SceneBuilder.Set(SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "Assets.platform.installers.TrafficInstaller"), "_trafficVehiclesFactory"), "TrafficVehicleFactoryService"),
                 "_trafficvehicles", new System.Collections.Generic.List<TrafficVehiclePieceCollection> { ExerciseWorld.TrafficCar() });
             SceneBuilder.Set(SceneBuilder.Of(context, "Assets.platform.installers.SceneryServiceInstaller"), "ScenesData", SceneryData.Setting());
+            Fill(context, "Assets.platform.installers.DeformableTerrainServiceInstaller", ("_deformableTerrainServicePrefab", "TellaDor.Services.DeformableTerrains.DeformableTerrainService,SceneryCargoManager"));
             Fill(context, "VegetationInstaller", ("_vegetationServicePrefab", "VegetationService"));
             Fill(context, "StatisticInstaller", ("StatisticServicePrefab", "StatisticsService"));
 

@@ -455,6 +455,14 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The deformable terrain service's prefab as the player's SimulationScene holds it in its installer.
+        /// </summary>
+        private static GameObject TerrainServicePrefab()
+        {
+            return (GameObject)Player.SceneBuilder.Get(UnityEngine.Object.FindObjectOfType<DeformableTerrainServiceInstaller>(), "_deformableTerrainServicePrefab");
+        }
+
+        /// <summary>
         /// The replay of a mining exercise: the deformable terrain service (bound as its installer binds it for a product
         /// with deformable meshes, brought up in the scene's order) registers the scene's terrain with the terrains'
         /// manager, and each recorded value it is given sets the height it holds on the sample and terrain it names
@@ -480,9 +488,8 @@ namespace Simulator.Tests
             DeformableTerrain terrain = terrainObject.AddComponent<DeformableTerrain>();
             terrain.mergeMinParticleRadius = 0.1f;
             terrainObject.SetActive(true);
-            GameObject servicePrefab = Player.SceneBuilder.Prefab("DeformableTerrainService", "TellaDor.Services.DeformableTerrains.DeformableTerrainService", "SceneryCargoManager");
             SceneContext scene = ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(),
-                (container, simulation) => container.BindInterfacesTo<DeformableTerrainService>().FromComponentInNewPrefab(servicePrefab).AsSingle(),
+                (container, simulation) => container.BindInterfacesTo<DeformableTerrainService>().FromComponentInNewPrefab(TerrainServicePrefab()).AsSingle(),
                 typeof(IDataBusService), typeof(IDeformableTerrainsOperationsService));
             // The scene is installed as the simulator's (the player's scene has no replay vehicle manager); the services
             // come up in the replay mode.
@@ -512,7 +519,7 @@ namespace Simulator.Tests
         {
             TSLaneInfo haulRoad = Lane(80f, 21);
             SceneContext scene = TrafficScene(2, 100, new[] { Lane(50f, 41), haulRoad }, container => container.BindInterfacesTo<DeformableTerrainService>()
-                .FromComponentInNewPrefab(Player.SceneBuilder.Prefab("DeformableTerrainService", "TellaDor.Services.DeformableTerrains.DeformableTerrainService", "SceneryCargoManager"))
+                .FromComponentInNewPrefab(TerrainServicePrefab())
                 .AsSingle(), ("SCENARIO", "Testland"));
             IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
