@@ -159,11 +159,12 @@ namespace Player
 
         /// <summary>
         /// The performance debugger of the starting scene: its manager, and the VR debugger (a child) that it shows with
-        /// it when a headset is present.
+        /// it when a headset is present. Built inactive: it wakes once its scene's context has injected it.
         /// </summary>
         public static GameObject PerformanceDebugger()
         {
             GameObject debugger = new GameObject("PerformanceDebugger");
+            debugger.SetActive(false);
             Component manager = SceneBuilder.Add(debugger, "FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager");
             GameObject vr = new GameObject("VRPerformanceDebugger");
             vr.transform.SetParent(debugger.transform);

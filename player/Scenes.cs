@@ -47,7 +47,10 @@ namespace Player
             SceneContext sceneContext = context.AddComponent<SceneContext>();
             sceneContext.Installers.AddRange(SceneBuilder.Components<MonoInstaller>(context, "StartingSceneInstaller"));
             SceneBuilder.Object("FsmConfigurator", "TellaDor.FsmConfigurator");
-            ExerciseWorld.PerformanceDebugger();
+            // The scene context runs before the scene's other scripts (its execution order), so the debugger, which keeps
+            // itself across scenes from its Awake on, is injected as a scene object before it wakes.
+            GameObject debugger = ExerciseWorld.PerformanceDebugger();
+            sceneContext.PostResolve += () => debugger.SetActive(true);
         }
 
         /// <summary>

@@ -279,6 +279,7 @@ namespace Simulator.Tests
         {
             PerformanceDebuggerManager manager = Player.ExerciseWorld.PerformanceDebugger().GetComponent<PerformanceDebuggerManager>();
             project.Inject(manager);
+            manager.gameObject.SetActive(true);
             FrameLoop.Step();
             FrameLoop.Step();
             return manager;

@@ -74,8 +74,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The starting scene holds one performance debugger, which starts hidden (its input action opens it) with its VR
-        /// debugger, and stays the only one.
+        /// The starting scene holds one performance debugger, which starts hidden with its VR debugger and listens to the
+        /// input service for the action that opens it.
         /// </summary>
         [Fact]
         public void TheStartingScenesPerformanceDebuggerStartsHidden()
@@ -85,6 +85,8 @@ namespace Simulator.Tests
             FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager debugger = Assert.Single(UnityEngine.Object.FindObjectsOfType<FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager>());
             Assert.False(debugger.enabled);
             Assert.False(debugger.vrpd.activeSelf);
+            // Injected by the starting scene's context: it listens to the input service for its action.
+            Assert.NotNull(Player.SceneBuilder.Get(debugger, "inputService"));
         }
 
         /// <summary>
