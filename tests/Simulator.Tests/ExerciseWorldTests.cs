@@ -91,23 +91,22 @@ namespace Simulator.Tests
 
         /// <summary>
         /// Testland's traffic: the factory makes the setting's 40 Focus cars, the exercise's intensity (50 %) keeps half of
-        /// them as the spawner's amount, and the cars on the road stand on Testland's lanes, each on a reserved lane point,
-        /// facing along the lane.
+        /// them as the spawner's amount, and the cars on the road (at most that amount) stand on Testland's lanes, each on a
+        /// reserved lane point, facing along the lane; they drive along it at its speed, and a car at a lane's end takes
+        /// the lane it turns into.
         /// </summary>
         [Fact]
-        public void TheExercisesTrafficIntensityPutsItsShareOfCarsOnTestlandsLanes()
+        public void TheExercisesTrafficIntensityPutsItsShareOfCarsOnTestlandsLanesAndTheyDriveAlongThem()
         {
             SceneContext scene = LoadExercise(null, ("TRAFFIC_INTENSITY", "50"));
             ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
             TSLaneInfo[] lanes = UnityEngine.Object.FindObjectOfType<TSMainManager>().lanes;
-            FrameLoop.Run(10);
 
             List<TSTrafficAI> onTheRoad = traffic.TrafficSpawner.trafficCars.Where(c => c.gameObject.activeInHierarchy).ToList();
             Assert.Equal(40, traffic.TrafficSpawner.trafficCars.Count());
             Assert.Equal(20, traffic.TrafficSpawner.Amount);
-            // The first placement is made at the setting's amount (40), before the intensity; cars too close to another
-            // (or to the user) are left parked.
-            Assert.InRange(onTheRoad.Count, 1, 40);
+            // Cars too close to another (or to the user) are left parked.
+            Assert.InRange(onTheRoad.Count, 1, 20);
             Assert.All(onTheRoad, car =>
             {
                 JALTALORTrafficNavigator navigation = car.GetComponent<JALTALORTrafficNavigator>();
@@ -116,6 +115,20 @@ namespace Simulator.Tests
                 Assert.Equal(point.point.x, car.transform.position.x, 3);
                 Assert.Equal(navigation.currentLane == 0 ? Vector3.forward : Vector3.back, car.transform.forward);
             });
+
+            JALTALORTrafficAI driving = (JALTALORTrafficAI)onTheRoad[0];
+            JALTALORTrafficAI turning = (JALTALORTrafficAI)onTheRoad[1];
+            Vector3 start = driving.transform.position;
+            int lane = driving.GetComponent<JALTALORTrafficNavigator>().currentLane;
+            traffic.TrafficSpawner.AddCarAtPositionWithRotation(turning, lanes[0].points[199].point, Quaternion.identity, 0, 199);
+            FrameLoop.Run(60);
+
+            // A second at the lane's 14 m/s, along the lane.
+            Assert.Equal(start.x, driving.transform.position.x, 3);
+            Assert.Equal(lane == 0 ? 14f : -14f, driving.transform.position.z - start.z, 0);
+            Assert.Equal(14f, driving.CarSpeed, 1);
+            Assert.Equal(1, turning.GetComponent<JALTALORTrafficNavigator>().currentLane);
+            Assert.Equal(-1f, turning.transform.forward.z, 3);
         }
 
         /// <summary>

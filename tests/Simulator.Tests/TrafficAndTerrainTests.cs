@@ -203,8 +203,8 @@ namespace Simulator.Tests
         /// <summary>
         /// A route of the training manager (as RouteTMStep plays it): a vehicle of the route's kind spawned through the
         /// traffic service at the route's start, given the route's lanes once each (with the connector between them; points
-        /// off the lanes left out) and speed; when the traffic system's AI brings it to the route's last point, its step
-        /// hands it back.
+        /// off the lanes left out) and speed (which caps the traffic AI's lane speed); when the traffic system's AI brings it
+        /// to the route's last point, its step hands it back.
         /// </summary>
         [Fact]
         public void ARouteVehicleTakesTheRoutesLanesAtItsSpeedAndIsHandedBackAtTheEnd()
@@ -214,7 +214,7 @@ namespace Simulator.Tests
             IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
             ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
-            RouteCreator.Route route = new RouteCreator.Route { info = { name = "bus", speed = 54f } };
+            RouteCreator.Route route = new RouteCreator.Route { info = { name = "bus", speed = 36f } };
             // Route points off the lanes (on a connector, or clicked beside the road) name no lane.
             foreach ((int lane, int point) in new[] { (0, 0), (-1, -1), (0, 10), (-1, -1), (1, 0), (1, 5) })
             {
@@ -232,7 +232,6 @@ namespace Simulator.Tests
             };
             follower.Play(route, lanes);
             Rigidbody body = follower.GetComponent<Rigidbody>();
-            body.velocity = new Vector3(0f, 0f, 30f);
             FrameLoop.Step();
             float speed = body.velocity.magnitude;
             JALTALORTrafficNavigator navigation = follower.GetComponent<JALTALORTrafficNavigator>();
@@ -241,7 +240,7 @@ namespace Simulator.Tests
             FrameLoop.Run(2);
 
             Assert.Equal(new[] { (0, -1, false), (0, 1, true), (1, -1, false) }, follower.path.Select(s => (s.lane, s.connector, s.isConnector)));
-            Assert.Equal(15f, speed, 3);
+            Assert.Equal(10f, speed, 3);
             Assert.Single(completed);
             // Handed back at the end: a car the factory made for the route is not one of the spawner's pooled cars.
             traffic.ReleaseTrafficEntity(spawned.result);

@@ -252,8 +252,8 @@ namespace TellaDor.Services
         private void InitSpawner()
         {
             _trafficSpawner.initializeOnStart = false;
-            _trafficSpawner.InitializeMe(_trafficVehicles);
             ApplyIntensity(_trafficIntensity);
+            _trafficSpawner.InitializeMe(_trafficVehicles);
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
         }
