@@ -19,6 +19,7 @@ namespace Player
             SceneManager.RegisterScene(Starting, BuildStartingScene);
             SceneManager.RegisterScene(Simulation, BuildSimulationScene);
             SceneManager.RegisterScene(Testland, BuildTestland);
+            Passengers.Register();
         }
 
         /// <summary>
@@ -34,6 +35,7 @@ namespace Player
             GameObject traffic = new GameObject("Traffic System");
             SceneBuilder.Set(SceneBuilder.Add(traffic, "TSMainManager"), "lanes", ExerciseWorld.TestlandLanes());
             SceneBuilder.Add(traffic, "JALTALORTrafficSpawner");
+            Passengers.BusStop();
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
@@ -85,8 +87,9 @@ namespace Player
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
 ("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
                 ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager,VehiclePhysics.VPGroundMaterialManager,DragForceManager"));
-            Fill(context, "TellaDor.Services.Passengers.PassengersSceneInstaller", ("servicePrefab", "TellaDor.Services.Passengers.PassengersService"),
-                ("basicServicePrefab", "BasicPassengersService"));
+            Fill(context, "TellaDor.Services.Passengers.PassengersSceneInstaller", ("basicServicePrefab", "BasicPassengersService"));
+            SceneBuilder.Set(SceneBuilder.Of(context, "TellaDor.Services.Passengers.PassengersSceneInstaller"), "servicePrefab", Passengers.ServicePrefab());
+            Passengers.FactoryService();
             Fill(context, "Assets.platform.installers.TrafficInstaller", ("_trafficService", "TellaDor.Services.TrafficService"),
                 ("_trafficVehiclesFactory", "TrafficVehicleFactoryService"), ("settings.encapsulateColliderPrefab", "EncapsulateColliderUtility"),
                 ("settings.PlayerFinder", "TellaDor.Services.JALTALORTrafficPlayerFinder"));

@@ -70,6 +70,7 @@ namespace Player
                 pieces.Trailers = new List<TrailerPieceCollection>();
             }
 
+            Passengers.Bus(data, pieces);
             return manager;
         }
 

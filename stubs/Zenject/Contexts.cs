@@ -90,6 +90,7 @@ namespace Zenject
 
         protected void InstallInstallers(DiContainer container)
         {
+            foreach (var binding in _toInject.OfType<ZenjectBinding>()) binding.Install(container);
             foreach (var installer in _normalInstallers)
             {
                 container.Inject(installer);

@@ -128,9 +128,9 @@ namespace Simulator.Tests
             Assert.Equal("SIM", configuration.GetValue("Product_Key"));
             Assert.Equal("1", configuration.GetValue("Configuration_AvailableMonitors"));
             Assert.Equal("OneScreenHudSimulatorConfiguration", configuration.GetValue("Product_Hud_Position_Configuration"));
-            Assert.Equal(new[] { "FREE_PRACTICE" }, configuration.ProductExercises);
+            Assert.Equal(new[] { "FREE_PRACTICE", "BUS_PRACTICE" }, configuration.ProductExercises);
             Assert.Equal("Testland", configuration.ExerciseTemplatesDB["FREE_PRACTICE"].Scenery);
-            Assert.Equal(new[] { "TRUCK_R440" }, configuration.ProductVehicles);
+            Assert.Equal(new[] { "TRUCK_R440", "ARTICULATED_URBAN_BUS" }, configuration.ProductVehicles);
             Assert.Equal(new[] { "Testland" }, configuration.ProductScenes);
             Assert.NotNull(configuration.OriginalSimParametersDB.GetParamByID("SESSION_TIME"));
             Assert.NotNull(configuration.ResultsParametersDB.GetParamByID("RESULTS_SECURITY_ERROR"));
@@ -155,7 +155,7 @@ namespace Simulator.Tests
 
             // CAR is based on SIM (its Product_Root): SIM's values hold where CAR sets none.
             Assert.Equal("SIM", configuration.GetValue("Product_Root"));
-            Assert.Equal(new[] { "FREE_PRACTICE" }, configuration.ProductExercises);
+            Assert.Equal(new[] { "FREE_PRACTICE", "BUS_PRACTICE" }, configuration.ProductExercises);
             Assert.Equal("1", configuration.GetValue("Configuration_SpeedDisplay"));
             Assert.Equal("4", configuration.GetValue("Product_Screen_Number"));
             Assert.Equal("55", configuration.GetValue("Configuration_FPS_IngameRate"));
@@ -209,7 +209,7 @@ namespace Simulator.Tests
             Assert.Equal(TransmissionType.MANUAL, instructor.ConfigurationInstructor.ProductInstVehicleTransmission);
             Assert.Null(instructor.ResultsParametersDB);
             Assert.Null(trainingManager.ConfigurationInstructor);
-            Assert.Equal(new[] { "FREE_PRACTICE" }, trainingManager.ProductExercises);
+            Assert.Equal(new[] { "FREE_PRACTICE", "BUS_PRACTICE" }, trainingManager.ProductExercises);
             Assert.True(trainingManager.TryGetValue("Configuration_Compatible_Bundle_Products", out string[] bundles) && bundles.SequenceEqual(new[] { "SIM" }));
             Assert.NotNull(trainingManager.ExerciseTemplatesDB["FREE_PRACTICE"]);
         }

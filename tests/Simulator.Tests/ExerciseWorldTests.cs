@@ -39,17 +39,18 @@ namespace Simulator.Tests
 
         /// <summary>
         /// Behind the licence check: the test's own calls put the exercise in the context with its options (as the exercise
-        /// choice stores them: FREE_PRACTICE, or a training-manager file loaded as the host names it) and the flow at the
-        /// state after the begin; frames until SimulationScene's services are all up.
+        /// choice stores them: a template of the product, or a training-manager file loaded as the host names it) and the
+        /// flow at the state after the begin; frames until SimulationScene's services are all up.
         /// </summary>
-        private static SceneContext LoadExercise(string tmFile, params (string key, string value)[] options)
+        private static SceneContext LoadExercise(string exercise, params (string key, string value)[] options)
         {
             DiContainer global = StartToLicenceCheck();
             IContextService context = global.Resolve<IContextService>();
             IExerciseTemplate template;
-            if (tmFile == null)
+            string tmFile = exercise;
+            if (!Path.IsPathRooted(exercise))
             {
-                template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
+                template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB[exercise];
                 context.CurrentExerciseConfiguration = new ExerciseConfiguration((ExerciseTemplate)template);
             }
             else
@@ -98,7 +99,7 @@ namespace Simulator.Tests
         [Fact]
         public void TheExercisesTrafficIntensityPutsItsShareOfCarsOnTestlandsLanesAndTheyDriveAlongThem()
         {
-            SceneContext scene = LoadExercise(null, ("TRAFFIC_INTENSITY", "50"));
+            SceneContext scene = LoadExercise("FREE_PRACTICE", ("TRAFFIC_INTENSITY", "50"));
             ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
             TSLaneInfo[] lanes = UnityEngine.Object.FindObjectOfType<TSMainManager>().lanes;
 
@@ -132,12 +133,32 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The bus exercise: the bus's passenger service starts in the product's scene order, and a passenger's request for
+        /// the next stop (the bus away from any stop) is taken: passengers sit on the bus for it.
+        /// </summary>
+        [Fact]
+        public void OnTheBusAPassengerRequestsTheNextStop()
+        {
+            SceneContext scene = LoadExercise("BUS_PRACTICE");
+            IPassengersService passengers = scene.Container.Resolve<IPassengersService>();
+            List<TellaDor.Services.Passengers.PassengerType> requests = new List<TellaDor.Services.Passengers.PassengerType>();
+            passengers.OnUnboardPassengersRequest += requests.Add;
+
+            passengers.RequestBusStop(TellaDor.Services.Passengers.PassengerType.Common);
+
+            Assert.IsType<TellaDor.Services.Passengers.PassengersService>(passengers);
+            Assert.True(passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common));
+            Assert.Equal(new[] { TellaDor.Services.Passengers.PassengerType.Common }, requests);
+            Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>());
+        }
+
+        /// <summary>
         /// Under the exercise's heavy rain the road has its wet grip, and the sun gives it back its dry grip.
         /// </summary>
         [Fact]
         public void HeavyRainTakesTheRoadsGripAndTheSunGivesItBack()
         {
-            SceneContext scene = LoadExercise(null, ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
+            SceneContext scene = LoadExercise("FREE_PRACTICE", ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
             ExtendedGroundMaterialManager ground = ((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponentInChildren<ExtendedGroundMaterialManager>();
             Func<float> grip = () => ground.GetGroundMaterial(ground.GetExtendedGroundMaterial("Asphalt").physicMaterial).grip;
 

@@ -10,7 +10,7 @@ namespace TellaDor.Services.Passengers
     /// Passengers carried on the bus, including handicapped ones; the unboarding events report
     /// which passenger type is moving.
     /// </summary>
-    public interface IBusPassengers : IPassengersWithHandicapped
+    public interface IBusPassengers : IPassengersWithHandicapped, IPassengersServiceManager
     {
         event Action<PassengerType> OnUnboardingStart;
         event Action<PassengerType> OnUnboardingCompleted;
