@@ -20,11 +20,12 @@ namespace Player
             SceneManager.RegisterScene(Simulation, BuildSimulationScene);
             SceneManager.RegisterScene(Testland, BuildTestland);
             EditorScene.Register();
+            Passengers.Register();
         }
 
         /// <summary>
         /// The scenery of the exercise templates (SCENARIO Testland), which the ScenesLoaderPlugin loads additively into
-        /// SimulationScene: flat ground, and its traffic system (a lane manager with no lanes and the spawner).
+        /// SimulationScene: flat ground, and its traffic system (the lane manager with the road's lanes, and the spawner).
         /// </summary>
         private static void BuildTestland(Scene scene)
         {
@@ -33,13 +34,15 @@ namespace Player
             collider.size = new Vector3(1000f, 1f, 1000f);
             collider.sharedMaterial = asphalt;
             GameObject traffic = new GameObject("Traffic System");
-            SceneBuilder.Add(traffic, "TSMainManager");
+            SceneBuilder.Set(SceneBuilder.Add(traffic, "TSMainManager"), "lanes", ExerciseWorld.TestlandLanes());
             SceneBuilder.Add(traffic, "JALTALORTrafficSpawner");
+            Passengers.BusStop();
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
         /// <summary>
-        /// The scene context with StartingSceneInstaller, and the object that drives the first scene (FsmConfigurator).
+        /// The scene context with StartingSceneInstaller, the object that drives the first scene (FsmConfigurator) and the
+        /// performance debugger.
         /// </summary>
         private static void BuildStartingScene(Scene scene)
         {
@@ -47,6 +50,10 @@ namespace Player
             SceneContext sceneContext = context.AddComponent<SceneContext>();
             sceneContext.Installers.AddRange(SceneBuilder.Components<MonoInstaller>(context, "StartingSceneInstaller"));
             SceneBuilder.Object("FsmConfigurator", "TellaDor.FsmConfigurator");
+            // The scene context runs before the scene's other scripts (its execution order), so the debugger, which keeps
+            // itself across scenes from its Awake on, is injected as a scene object before it wakes.
+            GameObject debugger = ExerciseWorld.PerformanceDebugger();
+            sceneContext.PostResolve += () => debugger.SetActive(true);
         }
 
         /// <summary>
@@ -82,12 +89,16 @@ namespace Player
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
 ("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
                 ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager,VehiclePhysics.VPGroundMaterialManager,DragForceManager"));
-            Fill(context, "TellaDor.Services.Passengers.PassengersSceneInstaller", ("servicePrefab", "TellaDor.Services.Passengers.PassengersService"),
-                ("basicServicePrefab", "BasicPassengersService"));
+            Fill(context, "TellaDor.Services.Passengers.PassengersSceneInstaller", ("basicServicePrefab", "BasicPassengersService"));
+            SceneBuilder.Set(SceneBuilder.Of(context, "TellaDor.Services.Passengers.PassengersSceneInstaller"), "servicePrefab", Passengers.ServicePrefab());
+            Passengers.FactoryService();
             Fill(context, "Assets.platform.installers.TrafficInstaller", ("_trafficService", "TellaDor.Services.TrafficService"),
                 ("_trafficVehiclesFactory", "TrafficVehicleFactoryService"), ("settings.encapsulateColliderPrefab", "EncapsulateColliderUtility"),
                 ("settings.PlayerFinder", "TellaDor.Services.JALTALORTrafficPlayerFinder"));
+            SceneBuilder.Set(SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "Assets.platform.installers.TrafficInstaller"), "_trafficVehiclesFactory"), "TrafficVehicleFactoryService"),
+                "_trafficvehicles", new System.Collections.Generic.List<TrafficVehiclePieceCollection> { ExerciseWorld.TrafficCar() });
             SceneBuilder.Set(SceneBuilder.Of(context, "Assets.platform.installers.SceneryServiceInstaller"), "ScenesData", SceneryData.Setting());
+            Fill(context, "Assets.platform.installers.DeformableTerrainServiceInstaller", ("_deformableTerrainServicePrefab", "TellaDor.Services.DeformableTerrains.DeformableTerrainService,SceneryCargoManager"));
             Fill(context, "VegetationInstaller", ("_vegetationServicePrefab", "VegetationService"));
             Fill(context, "StatisticInstaller", ("StatisticServicePrefab", "StatisticsService"));
 
@@ -106,6 +117,7 @@ namespace Player
             SceneBuilder.Set(physicEnvironment, "snowManager", SceneBuilder.Of(physicEnvironment.gameObject, "TellaDor.Services.PhysicSnowManager"));
             Component ground = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.extendedGroundManagerPrefab");
             SceneBuilder.Set(ground, "extendedGroundMaterials", new System.Collections.Generic.List<VehicleDynamics.ExtendedGroundMaterial> { Ground(ground, asphalt), Ground(ground, new PhysicMaterial("DegradedAsphalt")) });
+            ((System.Collections.Generic.List<VehicleDynamics.ExtendedGroundMaterial>)SceneBuilder.Get(ground, "extendedGroundMaterials"))[0].weathers = ExerciseWorld.AsphaltWeathers();
 
             Component simulation = SceneBuilder.Of(context, "SimulationSceneInstaller");
             SceneBuilder.Set(simulation, "settings", System.Activator.CreateInstance(simulation.GetType().GetNestedType("Settings")));
@@ -117,7 +129,7 @@ namespace Player
             SceneBuilder.Set(SceneBuilder.Of(recorder, "TellaDor.Services.Replay.RecordService"), "serviceRecorder", Resources.BuildPrefab(ServicesRecorder));
             SceneBuilder.Set(simulation, "replayService", SceneBuilder.Prefab("ReplaySceneService", "TellaDor.Services.Replay.ReplaySceneService"));
             GameObject specialScreens = SceneBuilder.Prefab("SpecialScreenService", "TellaDor.Services.SpecialScreenService", "SpecialScreenManager", "UnityEngine.Canvas");
-            SceneBuilder.Fill(SceneBuilder.Of(specialScreens, "SpecialScreenManager"), "ddbb", "SpecialScreenDatabase");
+            SceneBuilder.Set(SceneBuilder.Of(specialScreens, "SpecialScreenManager"), "ddbb", ExerciseWorld.SpecialScreens());
             SceneBuilder.Set(simulation, "specialScreenService", specialScreens);
             Component vehicle = SceneBuilder.Of(context, "VehicleInstaller");
             object vehicleSettings = System.Activator.CreateInstance(vehicle.GetType().GetNestedType("Settings"));

@@ -46,45 +46,9 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The traffic vehicle factory's parts of a car of the kind: its root (the simple car, its AI and navigation, its
-        /// rigidbody), its physics (the body collider) and its graphics (a 5 m long body), each a prefab piece.
-        /// </summary>
-        private static TrafficVehiclePieceCollection Car(TrafficVehicleInfo.Id id)
-        {
-            GameObject root = Resources.BuildPrefab(() =>
-            {
-                GameObject body = Player.SceneBuilder.Object("TrafficCar", "JALTALORTrafficSimpleCar", "JALTALORTrafficAI", "JALTALORTrafficNavigator");
-                body.AddComponent<Rigidbody>();
-                return body;
-            });
-            GameObject physics = Resources.BuildPrefab(() =>
-            {
-                GameObject body = Player.SceneBuilder.Object("Physics", "JALTALORTrafficVehiclePhysicsDescriptor");
-                BoxCollider collider = body.AddComponent<BoxCollider>();
-                collider.size = new Vector3(2f, 1.5f, 5f);
-                Player.SceneBuilder.Set(body.GetComponent<JALTALORTrafficVehiclePhysicsDescriptor>(), "_collider", collider);
-                return body;
-            });
-            GameObject graphics = Resources.BuildPrefab(() =>
-            {
-                GameObject model = Player.SceneBuilder.Object("Graphics", "JALTALORTrafficVehicleGraphicsDescriptor");
-                MeshRenderer body = model.AddComponent<MeshRenderer>();
-                body.localBounds = new Bounds(Vector3.zero, new Vector3(2f, 1.5f, 5f));
-                Player.SceneBuilder.Set(model.GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>(), "_chasisRenderer", body);
-                return model;
-            });
-            TrafficVehiclePieceCollection car = new TrafficVehiclePieceCollection();
-            Player.SceneBuilder.Set(car, "_id", id);
-            Player.SceneBuilder.Set(car, "_rootPrefab", new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = root });
-            Player.SceneBuilder.Set(car, "_physicsPrefab", new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = physics });
-            Player.SceneBuilder.Set(car, "_model3DPrefab", new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = graphics });
-            return car;
-        }
-
-        /// <summary>
         /// SimulationScene with Testland's traffic system (given these lanes), brought up by its orchestrator through the
-        /// scenery, the traffic vehicle factory (with a Focus car) and the traffic service; the scenery's traffic setting asks
-        /// for the given share of Focus cars out of the spawner's amount.
+        /// scenery, the traffic vehicle factory (with the player's Focus car) and the traffic service; the scenery's traffic
+        /// setting asks for the given share of Focus cars out of the spawner's amount.
         /// </summary>
         private static SceneContext TrafficScene(int totalCars, int focusShare, params TSLaneInfo[] lanes)
         {
@@ -100,12 +64,9 @@ namespace Simulator.Tests
             UnityEngine.Object.FindObjectOfType<TSMainManager>().lanes = lanes;
             return ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(), (container, simulation) =>
             {
-                TrafficInstaller traffic = UnityEngine.Object.FindObjectOfType<TrafficInstaller>();
-                GameObject factory = (GameObject)Player.SceneBuilder.Get(traffic, "_trafficVehiclesFactory");
-                Player.SceneBuilder.Set(factory.GetComponent<TrafficVehicleFactoryService>(), "_trafficvehicles", new List<TrafficVehiclePieceCollection> { Car(TrafficVehicleInfo.Id.Focus) });
                 SceneryServiceInstaller scenery = UnityEngine.Object.FindObjectOfType<SceneryServiceInstaller>();
                 TrafficSetting setting = ((ScenesDataSetting)Player.SceneBuilder.Get(scenery, "ScenesData")).Setting[new ScenesDataKey(SceneryParams.TScenery.DEFAULT)].TrafficSetting;
-                setting.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = TrafficVehicleInfo.Id.Focus, Proportion = focusShare });
+                setting.VehiclesIds.Single(v => v.Id == TrafficVehicleInfo.Id.Focus).Proportion = focusShare;
                 setting.totalAmountOfCars = totalCars;
                 setting.amount = totalCars;
                 extraBindings?.Invoke(container);
@@ -242,8 +203,8 @@ namespace Simulator.Tests
         /// <summary>
         /// A route of the training manager (as RouteTMStep plays it): a vehicle of the route's kind spawned through the
         /// traffic service at the route's start, given the route's lanes once each (with the connector between them; points
-        /// off the lanes left out) and speed; when the traffic system's AI brings it to the route's last point, its step
-        /// hands it back.
+        /// off the lanes left out) and speed (which caps the traffic AI's lane speed); when the traffic system's AI brings it
+        /// to the route's last point, its step hands it back.
         /// </summary>
         [Fact]
         public void ARouteVehicleTakesTheRoutesLanesAtItsSpeedAndIsHandedBackAtTheEnd()
@@ -253,7 +214,7 @@ namespace Simulator.Tests
             IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
             ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
-            RouteCreator.Route route = new RouteCreator.Route { info = { name = "bus", speed = 54f } };
+            RouteCreator.Route route = new RouteCreator.Route { info = { name = "bus", speed = 36f } };
             // Route points off the lanes (on a connector, or clicked beside the road) name no lane.
             foreach ((int lane, int point) in new[] { (0, 0), (-1, -1), (0, 10), (-1, -1), (1, 0), (1, 5) })
             {
@@ -271,7 +232,6 @@ namespace Simulator.Tests
             };
             follower.Play(route, lanes);
             Rigidbody body = follower.GetComponent<Rigidbody>();
-            body.velocity = new Vector3(0f, 0f, 30f);
             FrameLoop.Step();
             float speed = body.velocity.magnitude;
             JALTALORTrafficNavigator navigation = follower.GetComponent<JALTALORTrafficNavigator>();
@@ -280,7 +240,7 @@ namespace Simulator.Tests
             FrameLoop.Run(2);
 
             Assert.Equal(new[] { (0, -1, false), (0, 1, true), (1, -1, false) }, follower.path.Select(s => (s.lane, s.connector, s.isConnector)));
-            Assert.Equal(15f, speed, 3);
+            Assert.Equal(10f, speed, 3);
             Assert.Single(completed);
             // Handed back at the end: a car the factory made for the route is not one of the spawner's pooled cars.
             traffic.ReleaseTrafficEntity(spawned.result);
@@ -494,6 +454,14 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The deformable terrain service's prefab as the player's SimulationScene holds it in its installer.
+        /// </summary>
+        private static GameObject TerrainServicePrefab()
+        {
+            return (GameObject)Player.SceneBuilder.Get(UnityEngine.Object.FindObjectOfType<DeformableTerrainServiceInstaller>(), "_deformableTerrainServicePrefab");
+        }
+
+        /// <summary>
         /// The replay of a mining exercise: the deformable terrain service (bound as its installer binds it for a product
         /// with deformable meshes, brought up in the scene's order) registers the scene's terrain with the terrains'
         /// manager, and each recorded value it is given sets the height it holds on the sample and terrain it names
@@ -519,9 +487,8 @@ namespace Simulator.Tests
             DeformableTerrain terrain = terrainObject.AddComponent<DeformableTerrain>();
             terrain.mergeMinParticleRadius = 0.1f;
             terrainObject.SetActive(true);
-            GameObject servicePrefab = Player.SceneBuilder.Prefab("DeformableTerrainService", "TellaDor.Services.DeformableTerrains.DeformableTerrainService", "SceneryCargoManager");
             SceneContext scene = ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(),
-                (container, simulation) => container.BindInterfacesTo<DeformableTerrainService>().FromComponentInNewPrefab(servicePrefab).AsSingle(),
+                (container, simulation) => container.BindInterfacesTo<DeformableTerrainService>().FromComponentInNewPrefab(TerrainServicePrefab()).AsSingle(),
                 typeof(IDataBusService), typeof(IDeformableTerrainsOperationsService));
             // The scene is installed as the simulator's (the player's scene has no replay vehicle manager); the services
             // come up in the replay mode.
@@ -551,7 +518,7 @@ namespace Simulator.Tests
         {
             TSLaneInfo haulRoad = Lane(80f, 21);
             SceneContext scene = TrafficScene(2, 100, new[] { Lane(50f, 41), haulRoad }, container => container.BindInterfacesTo<DeformableTerrainService>()
-                .FromComponentInNewPrefab(Player.SceneBuilder.Prefab("DeformableTerrainService", "TellaDor.Services.DeformableTerrains.DeformableTerrainService", "SceneryCargoManager"))
+                .FromComponentInNewPrefab(TerrainServicePrefab())
                 .AsSingle(), ("SCENARIO", "Testland"));
             IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
