@@ -43,6 +43,7 @@ namespace Player
             Application.streamingAssetsPath = Path.Combine(dataPath, "StreamingAssets");
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "simulator-player");
             Directory.CreateDirectory(Application.persistentDataPath);
+            InputManagerData.Register();
             Scenes.Register();
             Prefabs.Register();
             SceneManager.LoadScene(0);

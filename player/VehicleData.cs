@@ -53,7 +53,8 @@ namespace Player
             {
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
-                motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ForcefeedbackHardwareConnection");
+                motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ForcefeedbackHardwareConnection",
+                    "VehicleDynamics.IgnitionControllerComponent", "VehicleDynamics.Input.MotorVehicleInput", "VehicleDynamics.Input.CommonInput");
                 Root(motor.rootPrefab.prefab);
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
                 motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
@@ -83,6 +84,33 @@ namespace Player
             ((Behaviour)SceneBuilder.Of(root, "TellaDor.Vehicles.ConfigurableUserVehicle")).enabled = false;
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Sensor.SensorController"), "rotation"), "maxAngles", new Vector3(30f, 180f, 30f));
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Breakdown.MotorVehicleBreakdownController"), "fifthWheelBroken"), "enabled", false);
+            Input(root);
+        }
+
+        /// <summary>
+        /// The truck's input modules as its inspector enabled them: the two-contact key (Key1, Key2), the throttle pedal to the
+        /// throttle channel, the brake pedal and handbrake, the automatic gearbox's stick (P, R, N, D) and the breakdowns'
+        /// repair; the other modules of the input components are off.
+        /// </summary>
+        private static void Input(GameObject root)
+        {
+            VehicleDynamics.Input.MotorVehicleInput motor = root.GetComponent<VehicleDynamics.Input.MotorVehicleInput>();
+            motor.ignition.enabled = true;
+            motor.throttle.enabled = true;
+            motor.throttle.inputActionId = RewiredActions.Vehicle_Throttle;
+            motor.throttle.axisId = VehiclePhysics.InputData.Throttle;
+            motor.brakes.enabled = true;
+            motor.brakes.brakeAxis = RewiredActions.Vehicle_Brake;
+            motor.gearInput.enabled = true;
+            motor.gearInput.hasManualPreselectorShift = false;
+            motor.gearInput.automaticStick = new List<VehicleDynamics.Input.BaseInputModule.InputToValue>
+            {
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("P", (int)VehiclePhysics.Gearbox.AutomaticGear.P, RewiredActions.Gearbox_Parking),
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("R", (int)VehiclePhysics.Gearbox.AutomaticGear.R, RewiredActions.Gearbox_Reverse),
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("N", (int)VehiclePhysics.Gearbox.AutomaticGear.N, RewiredActions.Gearbox_Neutral),
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("D", (int)VehiclePhysics.Gearbox.AutomaticGear.D, RewiredActions.Gearbox_Drive),
+            };
+            root.GetComponent<VehicleDynamics.Input.CommonInput>().breakdownInput.enabled = true;
         }
 
         /// <summary>

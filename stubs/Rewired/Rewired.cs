@@ -1,7 +1,8 @@
-// Stand-in for the Rewired input library: players, custom controllers and maps that keep values; no device is attached, nothing is pressed.
+// Stand-in for the Rewired input library: the Input Manager's actions and custom controllers, players whose getters read the enabled maps of their controllers once a frame; no device is attached.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 
 namespace Rewired
 {
@@ -24,6 +25,20 @@ namespace Rewired
         public static readonly PlayerHelper players = new PlayerHelper();
         public static readonly MappingHelper mapping = new MappingHelper();
 
+        // Each frame, before the scripts' updates, the custom controllers are fed (the input source update) and every
+        // player reads its maps; a new world starts with no players and no subscribers.
+        static ReInput()
+        {
+            FrameLoop.OnFrameStart += Update;
+            FrameLoop.OnReset += () => { InputSourceUpdateEvent = null; players.Clear(); };
+        }
+
+        private static void Update()
+        {
+            InputSourceUpdateEvent?.Invoke();
+            foreach (Player p in players.AllPlayers.ToArray()) p.Sample();
+        }
+
         public sealed class PlayerHelper
         {
             private readonly List<Player> all = new List<Player>();
@@ -35,6 +50,7 @@ namespace Rewired
                 return p;
             }
             public Player GetPlayer(int id) { while (all.Count <= id) GetPlayer("Player" + all.Count); return all[id]; }
+            internal void Clear() => all.Clear();
         }
 
         public sealed class MappingHelper
@@ -45,11 +61,28 @@ namespace Rewired
             public IList<InputLayout> CustomControllerLayouts { get; } = new List<InputLayout> { new InputLayout(0, "Default") };
             public InputAction GetAction(int id) => Actions.FirstOrDefault(a => a.id == id);
             public InputAction GetAction(string name) => Actions.FirstOrDefault(a => a.name == name);
+            private readonly Dictionary<string, CustomControllerDefinition> customControllers = new Dictionary<string, CustomControllerDefinition>();
             public int GetKeyboardLayoutId(string name) => LayoutId(KeyboardLayouts, name);
+
+            /// <summary>
+            /// Defines (or redefines) a custom controller of the Input Manager by its tag: its button and axis elements, each
+            /// with the action it is mapped to in the controller's map.
+            /// </summary>
+            public void DefineCustomController(string tag, IEnumerable<(string element, int actionId)> buttons, IEnumerable<(string element, int actionId)> axes)
+            {
+                customControllers[tag] = new CustomControllerDefinition { buttons = buttons.ToList(), axes = axes.ToList() };
+            }
+
+            internal CustomControllerDefinition CustomController(string tag) => customControllers.TryGetValue(tag, out CustomControllerDefinition d) ? d : null;
             public int GetCustomControllerLayoutId(string name) => LayoutId(CustomControllerLayouts, name);
             internal int CategoryId(string name) { InputMapCategory c = MapCategories.FirstOrDefault(x => x.name == name); return c == null ? -1 : c.id; }
             private static int LayoutId(IList<InputLayout> list, string name) { InputLayout l = list.FirstOrDefault(x => string.Equals(x.name, name, StringComparison.OrdinalIgnoreCase)); return l == null ? -1 : l.id; }
         }
+    }
+
+    internal sealed class CustomControllerDefinition
+    {
+        public List<(string element, int actionId)> buttons, axes;
     }
 
     public class InputMapCategory
@@ -78,8 +111,9 @@ namespace Rewired
         public int actionId;
         public InputActionEventType eventType;
         public string actionName;
-        public bool GetButton() => false;
-        public float GetAxis() => 0f;
+        internal float value;
+        public bool GetButton() => value != 0f;
+        public float GetAxis() => value;
     }
 
     public class ControllerElementIdentifier
@@ -105,6 +139,7 @@ namespace Rewired
         public ControllerType controllerType { get; set; }
         public int controllerId { get; set; }
         public IList<ActionElementMap> ButtonMaps { get; } = new List<ActionElementMap>();
+        public IList<ActionElementMap> AxisMaps { get; } = new List<ActionElementMap>();
         public ActionElementMap GetFirstButtonMapWithAction(int actionId) => ButtonMaps.FirstOrDefault(m => m.actionId == actionId);
         public bool ContainsAction(int actionId) => ButtonMaps.Any(m => m.actionId == actionId);
     }
@@ -136,15 +171,15 @@ namespace Rewired
     public sealed class CustomController : ControllerWithAxes
     {
         public override ControllerType type => ControllerType.Custom;
-        private int ElementId(IList<ControllerElementIdentifier> list, string name)
+        internal int AddElement(IList<ControllerElementIdentifier> list, string name)
         {
             ControllerElementIdentifier e = list.FirstOrDefault(x => x.name == name);
             if (e == null) { e = new ControllerElementIdentifier(ButtonElementIdentifiers.Count + AxisElementIdentifiers.Count, name); list.Add(e); }
             return e.id;
         }
-        public void SetButtonValue(string name, bool value) { StoreButton(ElementId(ButtonElementIdentifiers, name), value); }
+        public void SetButtonValue(string name, bool value) { StoreButton(AddElement(ButtonElementIdentifiers, name), value); }
         public void SetButtonValueById(int id, bool value) { StoreButton(id, value); }
-        public void SetAxisValue(string name, float value) { StoreAxis(ElementId(AxisElementIdentifiers, name), value); }
+        public void SetAxisValue(string name, float value) { StoreAxis(AddElement(AxisElementIdentifiers, name), value); }
     }
 
     public class Player
@@ -156,28 +191,105 @@ namespace Rewired
 
         public Player(int id, string name) { this.id = id; this.name = name; }
 
-        public bool GetButton(int actionId) => false;
-        public bool GetButtonDown(int actionId) => false;
-        public bool GetButtonUp(int actionId) => false;
-        public bool GetAnyButton() => false;
-        public float GetAxis(int actionId) => 0f;
+        private Dictionary<int, float> current = new Dictionary<int, float>(), previous = new Dictionary<int, float>();
+        private bool anyButton;
+        private readonly List<(Action<InputActionEventData> callback, InputActionEventType type, int actionId)> delegates = new List<(Action<InputActionEventData>, InputActionEventType, int)>();
 
-        public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, int actionId) { }
-        public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, string actionName) { }
-        public void RemoveInputEventDelegate(Action<InputActionEventData> callback) { }
-        public void RemoveInputEventDelegate(Action<InputActionEventData> callback, InputActionEventType eventType, int actionId) { }
+        public bool GetButton(int actionId) => Value(current, actionId) != 0f;
+        public bool GetButtonDown(int actionId) => Value(current, actionId) != 0f && Value(previous, actionId) == 0f;
+        public bool GetButtonUp(int actionId) => Value(current, actionId) == 0f && Value(previous, actionId) != 0f;
+        public bool GetAnyButton() => anyButton;
+        public float GetAxis(int actionId) => Value(current, actionId);
+
+        public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, int actionId) { delegates.Add((callback, eventType, actionId)); }
+        public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, string actionName)
+        {
+            InputAction action = ReInput.mapping.GetAction(actionName);
+            if (action != null) AddInputEventDelegate(callback, updateLoop, eventType, action.id);
+        }
+        public void RemoveInputEventDelegate(Action<InputActionEventData> callback) { delegates.RemoveAll(d => d.callback == callback); }
+        public void RemoveInputEventDelegate(Action<InputActionEventData> callback, InputActionEventType eventType, int actionId) { delegates.RemoveAll(d => d.callback == callback && d.type == eventType && d.actionId == actionId); }
+
+        private static float Value(Dictionary<int, float> values, int actionId) => values.TryGetValue(actionId, out float v) ? v : 0f;
+
+        /// <summary>
+        /// The frame's reading: each action's value from the enabled maps of the player's controllers (a pressed button
+        /// gives 1; where several elements map one action the largest magnitude wins), then the event delegates whose
+        /// condition the change from the last reading meets. A player that is not playing reads nothing.
+        /// </summary>
+        internal void Sample()
+        {
+            previous = current;
+            current = new Dictionary<int, float>();
+            anyButton = false;
+            foreach (CustomController c in isPlaying ? controllers.CustomControllers : new List<CustomController>())
+            {
+                foreach (ControllerMap map in controllers.maps.GetAllMaps(ControllerType.Custom).Where(m => m.enabled && m.controllerId == c.id))
+                {
+                    foreach (ActionElementMap e in map.ButtonMaps)
+                    {
+                        bool pressed = c.GetButtonById(e.elementIdentifierId);
+                        anyButton |= pressed;
+                        Put(e.actionId, pressed ? 1f : 0f);
+                    }
+                    foreach (ActionElementMap e in map.AxisMaps) Put(e.actionId, c.GetAxisById(e.elementIdentifierId));
+                }
+            }
+            foreach ((Action<InputActionEventData> callback, InputActionEventType type, int actionId) in delegates.ToArray())
+            {
+                float now = Value(current, actionId), before = Value(previous, actionId);
+                if (Raised(type, now != 0f, before != 0f))
+                {
+                    try { callback(new InputActionEventData { actionId = actionId, eventType = type, actionName = ReInput.mapping.GetAction(actionId)?.name, value = now }); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
+            }
+        }
+
+        private void Put(int actionId, float value)
+        {
+            if (!current.TryGetValue(actionId, out float v) || Math.Abs(value) > Math.Abs(v)) current[actionId] = value;
+        }
+
+        private static bool Raised(InputActionEventType type, bool now, bool before)
+        {
+            switch (type)
+            {
+                case InputActionEventType.ButtonJustPressed: case InputActionEventType.AxisJustActive: return now && !before;
+                case InputActionEventType.ButtonJustReleased: case InputActionEventType.AxisJustInactive: return !now && before;
+                case InputActionEventType.ButtonPressed: case InputActionEventType.AxisActive: return now;
+                case InputActionEventType.AxisInactive: return !now;
+                default: return true;
+            }
+        }
 
         public sealed class ControllerHelper
         {
             private readonly List<CustomController> custom = new List<CustomController>();
             public readonly MapHelper maps = new MapHelper();
             public IList<CustomController> CustomControllers => custom;
-            // A custom controller is made on first request for its tag, with an empty map, as if the input manager had defined both.
+            // A custom controller that the Input Manager defines is given to the player on first request for its tag, with
+            // its elements and its enabled map (in the default map category and layout); a tag it does not define has none.
             public T GetControllerWithTag<T>(string tag) where T : Controller
             {
                 if (!typeof(T).IsAssignableFrom(typeof(CustomController))) return null;
                 CustomController c = custom.FirstOrDefault(x => x.tag == tag);
-                if (c == null) { c = new CustomController { id = custom.Count, name = tag, tag = tag }; custom.Add(c); maps.Add(new ControllerMap { controllerType = ControllerType.Custom, controllerId = c.id, enabled = true }); }
+                CustomControllerDefinition definition = ReInput.mapping.CustomController(tag);
+                if (c == null && definition != null)
+                {
+                    c = new CustomController { id = custom.Count, name = tag, tag = tag };
+                    custom.Add(c);
+                    ControllerMap map = new ControllerMap { controllerType = ControllerType.Custom, controllerId = c.id, enabled = true };
+                    maps.Add(map);
+                    foreach ((string element, int actionId) in definition.buttons)
+                    {
+                        map.ButtonMaps.Add(new ActionElementMap { actionId = actionId, elementIdentifierId = c.AddElement(c.ButtonElementIdentifiers, element) });
+                    }
+                    foreach ((string element, int actionId) in definition.axes)
+                    {
+                        map.AxisMaps.Add(new ActionElementMap { actionId = actionId, elementIdentifierId = c.AddElement(c.AxisElementIdentifiers, element) });
+                    }
+                }
                 return c as T;
             }
         }

@@ -99,7 +99,7 @@ namespace VehiclePhysics
             InitializeAxles(tireFriction, m_steering, m_brakes);
         }
 
-        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox); }
+        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox); UpdateMotion(m_engine, m_gearbox, steering.maxSteerAngle); }
 
         protected override void DoUpdateData() { base.DoUpdateData(); WritePowertrainData(m_engine, m_gearbox); }
 

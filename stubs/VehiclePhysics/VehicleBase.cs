@@ -1,4 +1,4 @@
-// Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages; of the drivetrain only the engine's on/off/stall and the gear asked for.
+// Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages; of the drivetrain only the engine's on/off/stall and the gear asked for; a plain motion in place of tyres and suspension.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -160,6 +160,53 @@ namespace VehiclePhysics
             Gearbox.AutomaticGear mode = (Gearbox.AutomaticGear)gearbox.modeInput;
             gearbox.gearInput = gearbox.settings.type == Gearbox.Type.Manual || mode == Gearbox.AutomaticGear.M ? manual
                 : mode == Gearbox.AutomaticGear.R ? -1 : mode == Gearbox.AutomaticGear.D || mode == Gearbox.AutomaticGear.L ? 1 : 0;
+        }
+
+        /// <summary>The suspension's compression of a wheel resting on the ground (a ratio of its travel).</summary>
+        public const float RestingCompression = 0.4f;
+
+        /// <summary>
+        /// A plain motion in place of the tyres and the suspension: every wheel rests on the ground at the resting
+        /// compression; with the engine running and a gear engaged the body's forward speed grows with the throttle, in
+        /// the gear's direction, up to the gear's top speed (the engine's maximum rpm through the gear's ratio at the wheel's
+        /// radius); the brakes, the handbrake and a rolling drag take it towards rest; the yaw follows the steering's
+        /// angle as a single-track vehicle of the axles' spacing. The rigidbody then moves the body at that speed.
+        /// </summary>
+        protected void UpdateMotion(Engine engine, Gearbox gearbox, float maxSteerAngle)
+        {
+            const float driveAcceleration = 3f, brakeDeceleration = 8f, handbrakeDeceleration = 4f, rollingDrag = 0.1f;
+            float dt = Time.fixedDeltaTime;
+            foreach (WheelState ws in wheelState)
+            {
+                ws.grounded = true;
+                ws.suspensionCompression = RestingCompression;
+            }
+
+            int[] input = data.Get(0);
+            int gear = gearbox.gearInput;
+            float v = speed;
+            if (engine.sensorWorking && gear != 0)
+            {
+                float[] ratios = gear > 0 ? gearbox.settings.forwardGearRatios : gearbox.settings.reverseGearRatios;
+                float ratio = ratios.Length == 0 ? 1f : Math.Abs(ratios[Math.Min(Math.Abs(gear), ratios.Length) - 1]);
+                float radius = wheels.Length > 0 && wheels[0].radius > 0f ? wheels[0].radius : 0.5f;
+                float top = engine.settings.maxRpm / ratio * Block.RpmToW * radius;
+                v += Math.Sign(gear) * engine.throttleInput * driveAcceleration * Mathf.Clamp01(1f - Math.Abs(v) / top) * dt;
+            }
+
+            float brake = Mathf.Clamp01(input[InputData.Brake] / 10000f) * brakeDeceleration + Mathf.Clamp01(input[InputData.Handbrake] / 10000f) * handbrakeDeceleration + rollingDrag;
+            v = Math.Sign(v) * Math.Max(0f, Math.Abs(v) - brake * dt);
+            speed = v;
+
+            float wheelbase = wheelState.Length > 1 ? Math.Abs(GetWheelLocalPosition(wheelState[0].wheelCol).z - GetWheelLocalPosition(wheelState[wheelState.Length - 1].wheelCol).z) : 0f;
+            float steer = Mathf.Clamp(input[InputData.Steer] / 10000f, -1f, 1f) * maxSteerAngle * Mathf.Deg2Rad;
+            float yawRate = wheelbase > 0f ? v * (float)Math.Tan(steer) / wheelbase : 0f;
+            if (cachedRigidbody != null)
+            {
+                cachedRigidbody.WakeUp();
+                cachedRigidbody.velocity = transform.forward * v;
+                cachedRigidbody.angularVelocity = transform.up * yawRate;
+            }
         }
 
         protected void WritePowertrainData(Engine engine, Gearbox gearbox)

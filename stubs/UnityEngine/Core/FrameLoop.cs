@@ -20,6 +20,8 @@ namespace UnityEngine
         public static float DeltaTime { get; set; } = 1f / 60f;
         public static bool QuitRequested { get; internal set; }
         // Hooks for other stand-ins that tick with the loop (physics, tweens, containers, state machines).
+        // Raised at the start of each frame, before the fixed steps and the updates (the input libraries read their sources then).
+        public static event Action OnFrameStart;
         public static event Action OnFixedStep;
         public static event Action OnFrameUpdate;
         public static event Action OnLateUpdate;
@@ -89,6 +91,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.BeginFrame(DeltaTime);
+            Hook(OnFrameStart);
             RunStarts();
             while (Time.NextFixedStep())
             {
