@@ -44,6 +44,7 @@ namespace Player
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "simulator-player");
             Directory.CreateDirectory(Application.persistentDataPath);
             InputManagerData.Register();
+            StatisticsData.Register();
             Scenes.Register();
             Prefabs.Register();
             SceneManager.LoadScene(0);

@@ -77,6 +77,7 @@ namespace Player
                 ("environmentCameraTemplate", "UnityEngine.Camera"), ("globalCameraTemplate", "UnityEngine.Camera"),
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"));
+            InfractionsData.AddDetectors(((Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.infractionServicePrefab")).gameObject);
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
 ("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
                 ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager,VehiclePhysics.VPGroundMaterialManager,DragForceManager"));

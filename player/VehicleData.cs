@@ -40,9 +40,10 @@ namespace Player
             data.motorVehicles.Add(truck);
             UserVehicle user = new UserVehicle { id = 1, name = "Truck Scania R440", key = TruckMenuKey, motorVehicleId = truck.id };
             data.userVehicles.Add(user);
-            // The variables the helpers read by id: the motor vehicle's serialized settings (2); the user vehicle's HUD data (8),
-            // allowed lanes (12) and HUD parameters (13).
+            // The variables the helpers read by id: the motor vehicle's serialized settings (2); the user vehicle's statistics filter (4),
+            // HUD data (8), allowed lanes (12) and HUD parameters (13).
             truck.values.Write(new VariableDefinition { id = 2, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
+            user.values.Write(new VariableDefinition { id = 4, VarType = VariableDefinition.VariableType.Object }, StatisticsData.Filter());
             user.values.Write(new VariableDefinition { id = 8, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
             user.values.Write(new VariableDefinition { id = 12, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
             user.values.Write(new VariableDefinition { id = 13, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Rewired;
 using TellaDor.Services;
+using TellaDor.Services.Infraction;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -65,24 +66,32 @@ namespace Simulator.Tests
             OnGUIControllerForRewired.Instance.EnableGetInputs(true);
         }
 
-        [Fact]
-        public void TheKeyTheDriveStickAndThePedalsFedThroughTheProjectsControllersStartMoveAndStopTheTruck()
+        /// <summary>
+        /// Turns the key (both contacts, then back to the drive contact), throws the D of the gear stick as a scripted event
+        /// and holds the throttle down.
+        /// </summary>
+        private static VehiclePhysics.VehicleBase StartDriving(DiContainer scene)
         {
-            DiContainer scene = LoadExercise("1800");
-            VehicleDynamics.IVehicleService vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
-            VehiclePhysics.VehicleBase physics = vehicles.MainVehicle.Dynamics.VehicleBase;
+            VehiclePhysics.VehicleBase physics = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
             UseOnScreenControls(scene);
-
             Hold("Vehicle_Key1", 1f);
             Hold("Vehicle_Key2", 1f);
             FrameLoop.Run(30);
             Hold("Vehicle_Key2", 0f);
             Assert.True(FrameLoop.RunUntil(() => physics.IsEngineWorking(), 60));
-
             scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Drive);
             Hold("Vehicle_Throttle", 1f);
+            return physics;
+        }
+
+        [Fact]
+        public void TheKeyTheDriveStickAndThePedalsFedThroughTheProjectsControllersStartMoveAndStopTheTruck()
+        {
+            DiContainer scene = LoadExercise("1800");
+            VehiclePhysics.VehicleBase physics = StartDriving(scene);
             Vector3 start = physics.transform.position;
             FrameLoop.Run(120);
+
             // The truck moves in D, and the data bus (which the speedometer reads) shows the gear and the speed.
             IDataBusService bus = scene.Resolve<IDataBusService>();
             Assert.Equal((int)VehiclePhysics.Gearbox.AutomaticGear.D, System.Convert.ToInt32(bus.Read(DataBusKey.AutomaticGear).Value));
@@ -93,6 +102,24 @@ namespace Simulator.Tests
             Hold("Vehicle_Throttle", 0f);
             Hold("Vehicle_Brake", 1f);
             Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
+        }
+
+        [Fact]
+        public void ADriveOverTheTrucksSpeedLimitIsCountedAndTheResultsHoldItWithTheDistanceAndDrivingTime()
+        {
+            DiContainer scene = LoadExercise("15");
+            IInfractionService infractions = scene.Resolve<IInfractionService>();
+            StartDriving(scene);
+            Assert.True(FrameLoop.RunUntil(() => infractions.Count(InfractionId.SettedSpeedLimit) > 0, 15 * 60));
+            Assert.Equal(1, infractions.Count(Category.Security));
+
+            // The exercise's end consolidates its results: the infraction and the statistics of the drive.
+            IContextService context = ProjectContext.Instance.Container.Resolve<IContextService>();
+            Assert.True(FrameLoop.RunUntil(() => context.GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults") != null, 15 * 60));
+            TellaDor.ExerciseResult result = context.GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults");
+            Assert.Single(result.Infractions);
+            Assert.True(float.Parse(result.Statistics["DISTANCE_TRAVELED"], System.Globalization.CultureInfo.InvariantCulture) > 0.05f);
+            Assert.True(float.Parse(result.Statistics["DRIVING_TIME"], System.Globalization.CultureInfo.InvariantCulture) > 0.1f);
         }
     }
 }
