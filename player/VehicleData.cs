@@ -55,7 +55,7 @@ namespace Player
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
                 motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ForcefeedbackHardwareConnection",
-                    "VehicleDynamics.IgnitionControllerComponent", "VehicleDynamics.Input.MotorVehicleInput", "VehicleDynamics.Input.CommonInput");
+                    "VehicleDynamics.IgnitionControllerComponent", "VehicleDynamics.SteeringWheelComponent", "VehicleDynamics.Input.MotorVehicleInput", "VehicleDynamics.Input.CommonInput");
                 Root(motor.rootPrefab.prefab);
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
                 motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
@@ -89,7 +89,7 @@ namespace Player
         }
 
         /// <summary>
-        /// The truck's input modules as its inspector enabled them: the two-contact key (Key1, Key2), the throttle pedal to the
+        /// The truck's input modules as its inspector enabled them: the two-contact key (Key1, Key2), the steering wheel, the throttle pedal to the
         /// throttle channel, the brake pedal and handbrake, the automatic gearbox's stick (P, R, N, D) and the breakdowns'
         /// repair; the other modules of the input components are off.
         /// </summary>
@@ -97,6 +97,7 @@ namespace Player
         {
             VehicleDynamics.Input.MotorVehicleInput motor = root.GetComponent<VehicleDynamics.Input.MotorVehicleInput>();
             motor.ignition.enabled = true;
+            motor.steeringWheel.enabled = true;
             motor.throttle.enabled = true;
             motor.throttle.inputActionId = RewiredActions.Vehicle_Throttle;
             motor.throttle.axisId = VehiclePhysics.InputData.Throttle;
@@ -148,12 +149,12 @@ namespace Player
         }
 
         /// <summary>
-        /// The truck's physics: the vehicle-physics controller on a rigidbody, two axles of two wheels, and its integration
-        /// (no collider layer to change).
+        /// The truck's physics: the vehicle-physics controller on a rigidbody, two axles of two wheels, the steering wheel's
+        /// device input (linear: its bias at a half), and its integration (no collider layer to change).
         /// </summary>
         private static GameObject BuildPhysics()
         {
-            GameObject physics = SceneBuilder.Object("Physics", "VPPIntegration", "UnityEngine.Rigidbody");
+            GameObject physics = SceneBuilder.Object("Physics", "VPPIntegration", "UnityEngine.Rigidbody", "VehiclePhysics.JALTALOR_VPWheelDeviceInput");
             VehiclePhysics.VPVehicleController controller = physics.AddComponent<VehiclePhysics.VPVehicleController>();
             List<VehiclePhysics.PlatformVehicleBase.Axle> axles = new List<VehiclePhysics.PlatformVehicleBase.Axle>();
             foreach (float z in new[] { 2.5f, -2.5f })
@@ -162,6 +163,7 @@ namespace Player
             }
 
             controller.axles = axles.ToArray();
+            physics.GetComponent<VehiclePhysics.JALTALOR_VPWheelDeviceInput>().steeringNonLinearBias = 0.5f;
             Component integration = SceneBuilder.Of(physics, "VPPIntegration");
             SceneBuilder.Set(integration, "vehicle", controller);
             SceneBuilder.Set(SceneBuilder.Get(integration, "layerChanger"), "changeLayers", false);

@@ -153,6 +153,8 @@ namespace VehiclePhysics
         public float frictionIntensity, logicalTireWidth, weightIntensity, nonLinearBias, forceIntensity, stallIntensityRpmRatio, stallFrequencyRpmRatio, frictionMaxSpeed, reverseMultiplier = 1f, stallMaxIntensity;
         public SteeringSettings steeringSettings = new SteeringSettings();
         public EngineSettings engineSettings = new EngineSettings();
+        // The device is read and the steering input written at each physics step.
+        public override void FixedUpdateVehicle() { ProcessInput(); }
         protected virtual void ProcessInput() { }
     }
 

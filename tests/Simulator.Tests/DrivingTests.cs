@@ -85,7 +85,7 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void TheKeyTheDriveStickAndThePedalsFedThroughTheProjectsControllersStartMoveAndStopTheTruck()
+        public void TheKeyTheDriveStickThePedalsAndTheWheelFedThroughTheProjectsControllersStartMoveTurnAndStopTheTruck()
         {
             DiContainer scene = LoadExercise("1800");
             VehiclePhysics.VehicleBase physics = StartDriving(scene);
@@ -99,6 +99,11 @@ namespace Simulator.Tests
             Assert.True((physics.transform.position - start).magnitude > 2f);
             Assert.Equal(physics.speed * 3.6f, System.Convert.ToSingle(bus.Read(DataBusKey.Velocity).Value), 0);
 
+            // The wheel turns the truck; then the brake stops it.
+            Quaternion heading = physics.transform.rotation;
+            Hold("Vehicle_Wheel", 0.5f);
+            FrameLoop.Run(60);
+            Assert.True(Quaternion.Angle(heading, physics.transform.rotation) > 5f);
             Hold("Vehicle_Throttle", 0f);
             Hold("Vehicle_Brake", 1f);
             Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
