@@ -89,6 +89,9 @@ namespace Simulator.Tests
         {
             DiContainer scene = LoadExercise("1800");
             VehiclePhysics.VehicleBase physics = StartDriving(scene);
+            // The wheels rest on the ground: the suspension settles.
+            VehicleDynamics.Sensor.ISensorController sensors = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
+            Assert.True(FrameLoop.RunUntil(() => sensors.IsSuspensionStable, 120));
             Vector3 start = physics.transform.position;
             FrameLoop.Run(120);
 
