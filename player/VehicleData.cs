@@ -40,9 +40,10 @@ namespace Player
             data.motorVehicles.Add(truck);
             UserVehicle user = new UserVehicle { id = 1, name = "Truck Scania R440", key = TruckMenuKey, motorVehicleId = truck.id };
             data.userVehicles.Add(user);
-            // The variables the helpers read by id: the motor vehicle's serialized settings (2); the user vehicle's HUD data (8),
-            // allowed lanes (12) and HUD parameters (13).
+            // The variables the helpers read by id: the motor vehicle's serialized settings (2); the user vehicle's statistics filter (4),
+            // HUD data (8), allowed lanes (12) and HUD parameters (13).
             truck.values.Write(new VariableDefinition { id = 2, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
+            user.values.Write(new VariableDefinition { id = 4, VarType = VariableDefinition.VariableType.Object }, StatisticsData.Filter());
             user.values.Write(new VariableDefinition { id = 8, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
             user.values.Write(new VariableDefinition { id = 12, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
             user.values.Write(new VariableDefinition { id = 13, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
@@ -53,7 +54,8 @@ namespace Player
             {
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
-                motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ForcefeedbackHardwareConnection");
+                motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ForcefeedbackHardwareConnection",
+                    "VehicleDynamics.IgnitionControllerComponent", "VehicleDynamics.SteeringWheelComponent", "VehicleDynamics.Input.MotorVehicleInput", "VehicleDynamics.Input.CommonInput");
                 Root(motor.rootPrefab.prefab);
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
                 motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
@@ -84,6 +86,34 @@ namespace Player
             ((Behaviour)SceneBuilder.Of(root, "TellaDor.Vehicles.ConfigurableUserVehicle")).enabled = false;
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Sensor.SensorController"), "rotation"), "maxAngles", new Vector3(30f, 180f, 30f));
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Breakdown.MotorVehicleBreakdownController"), "fifthWheelBroken"), "enabled", false);
+            Input(root);
+        }
+
+        /// <summary>
+        /// The truck's input modules as its inspector enabled them: the two-contact key (Key1, Key2), the steering wheel, the throttle pedal to the
+        /// throttle channel, the brake pedal and handbrake, the automatic gearbox's stick (P, R, N, D) and the breakdowns'
+        /// repair; the other modules of the input components are off.
+        /// </summary>
+        private static void Input(GameObject root)
+        {
+            VehicleDynamics.Input.MotorVehicleInput motor = root.GetComponent<VehicleDynamics.Input.MotorVehicleInput>();
+            motor.ignition.enabled = true;
+            motor.steeringWheel.enabled = true;
+            motor.throttle.enabled = true;
+            motor.throttle.inputActionId = RewiredActions.Vehicle_Throttle;
+            motor.throttle.axisId = VehiclePhysics.InputData.Throttle;
+            motor.brakes.enabled = true;
+            motor.brakes.brakeAxis = RewiredActions.Vehicle_Brake;
+            motor.gearInput.enabled = true;
+            motor.gearInput.hasManualPreselectorShift = false;
+            motor.gearInput.automaticStick = new List<VehicleDynamics.Input.BaseInputModule.InputToValue>
+            {
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("P", (int)VehiclePhysics.Gearbox.AutomaticGear.P, RewiredActions.Gearbox_Parking),
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("R", (int)VehiclePhysics.Gearbox.AutomaticGear.R, RewiredActions.Gearbox_Reverse),
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("N", (int)VehiclePhysics.Gearbox.AutomaticGear.N, RewiredActions.Gearbox_Neutral),
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("D", (int)VehiclePhysics.Gearbox.AutomaticGear.D, RewiredActions.Gearbox_Drive),
+            };
+            root.GetComponent<VehicleDynamics.Input.CommonInput>().breakdownInput.enabled = true;
         }
 
         /// <summary>
@@ -120,12 +150,12 @@ namespace Player
         }
 
         /// <summary>
-        /// The truck's physics: the vehicle-physics controller on a rigidbody, two axles of two wheels, and its integration
-        /// (no collider layer to change).
+        /// The truck's physics: the vehicle-physics controller on a rigidbody, two axles of two wheels, the steering wheel's
+        /// device input (linear: its bias at a half), and its integration (no collider layer to change).
         /// </summary>
         private static GameObject BuildPhysics()
         {
-            GameObject physics = SceneBuilder.Object("Physics", "VPPIntegration", "UnityEngine.Rigidbody");
+            GameObject physics = SceneBuilder.Object("Physics", "VPPIntegration", "UnityEngine.Rigidbody", "VehiclePhysics.JALTALOR_VPWheelDeviceInput");
             VehiclePhysics.VPVehicleController controller = physics.AddComponent<VehiclePhysics.VPVehicleController>();
             List<VehiclePhysics.PlatformVehicleBase.Axle> axles = new List<VehiclePhysics.PlatformVehicleBase.Axle>();
             foreach (float z in new[] { 2.5f, -2.5f })
@@ -134,6 +164,7 @@ namespace Player
             }
 
             controller.axles = axles.ToArray();
+            physics.GetComponent<VehiclePhysics.JALTALOR_VPWheelDeviceInput>().steeringNonLinearBias = 0.5f;
             Component integration = SceneBuilder.Of(physics, "VPPIntegration");
             SceneBuilder.Set(integration, "vehicle", controller);
             SceneBuilder.Set(SceneBuilder.Get(integration, "layerChanger"), "changeLayers", false);

@@ -99,7 +99,7 @@ namespace VehiclePhysics
             InitializeAxles(tireFriction, m_steering, m_brakes);
         }
 
-        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox); }
+        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox); UpdateMotion(m_engine, m_gearbox, steering.maxSteerAngle); }
 
         protected override void DoUpdateData() { base.DoUpdateData(); WritePowertrainData(m_engine, m_gearbox); }
 
@@ -153,6 +153,8 @@ namespace VehiclePhysics
         public float frictionIntensity, logicalTireWidth, weightIntensity, nonLinearBias, forceIntensity, stallIntensityRpmRatio, stallFrequencyRpmRatio, frictionMaxSpeed, reverseMultiplier = 1f, stallMaxIntensity;
         public SteeringSettings steeringSettings = new SteeringSettings();
         public EngineSettings engineSettings = new EngineSettings();
+        // The device is read and the steering input written at each physics step.
+        public override void FixedUpdateVehicle() { ProcessInput(); }
         protected virtual void ProcessInput() { }
     }
 
