@@ -1,4 +1,4 @@
-// Stand-in for the vendor web-service and licence DLLs (Socrates, ProSimulador, Dynadvert, SystemCheck): every server is unreachable and the licence check always refuses.
+// Stand-in for the vendor web-service and licence DLLs (Socrates, ProSimulador, Dynadvert, SystemCheck): the training centre's Socrates server answers (SocratesServer.cs), every other server is unreachable and the licence check always refuses.
 using System;
 using System.Net;
 
@@ -6,8 +6,8 @@ namespace SMKsocratesCOMDLL
 {
     public class socratesSOAP
     {
-        // The server never answers: the callback is not called, so the caller's timeout decides.
-        public void sendSOAPMessage(string request, Action<string> onResponse) { }
+        // The training centre's server answers on a later frame, as a reply over the network comes.
+        public void sendSOAPMessage(string request, Action<string> onResponse) => SocratesServer.Send(request, onResponse);
         public string sendSOAPMessage(string request) => throw new WebException("Socrates server unreachable", WebExceptionStatus.ConnectFailure);
     }
 }

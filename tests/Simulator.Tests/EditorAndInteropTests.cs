@@ -195,42 +195,38 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulator FSM as FsmConfigurator creates it, with the context as the licence step leaves it (the station's
-        /// identity), put at each request's state by the test's own call, and the login FSM sent its "Login". The Socrates
-        /// server's stand-in never answers, so the interop service reports a timeout once Configuration_WebserviceTimeOut
-        /// (30 s) has passed.
+        /// identity), put at the initial login by the test's own call, and the login FSM sent its "Login" with a CPF as the
+        /// login screen enters it. The training centre's server (its stand-in and store) answers on a later frame: the
+        /// station's student is logged in and the menu offers what the store gives them; a CPF the centre doesn't know is
+        /// refused with the server's code and message in the login's error popup.
         /// </summary>
         [Fact]
-        public void RequestsTheServerNeverAnswersEndInTheErrorPopupAfterTheTimeout()
+        public void TheTrainingCentresServerLogsInTheStationsStudentAndRefusesAnUnknownUser()
         {
             DiContainer project = ProjectContainer();
             project.Resolve<IInteropService>().GlobalInitialization();
-            project.Resolve<IContextService>().CurrentSimulatorInfo = ScriptableObject.CreateInstance<SimulatorInfo>();
+            IContextService context = project.Resolve<IContextService>();
+            context.CurrentSimulatorInfo = ScriptableObject.CreateInstance<SimulatorInfo>();
             PlayMakerFSM simulator = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
             PlayMakerFSM login = project.Resolve<FsmFactory>().CreateAndInjectLoginFsm().GetComponent<PlayMakerFSM>();
             FrameLoop.Step();
-            List<string> ends = new List<string>();
-            void Request(PlayMakerFSM fsm, string state, Action send, string popupVariable)
-            {
-                send();
-                float sent = Time.time;
-                FrameLoop.RunUntil(() => fsm.ActiveStateName != state, 60 * 40);
-                string popup = ((TellaDor.HUD.PopUpData)fsm.FsmVariables.GetFsmObject(popupVariable).Value).message;
-                ends.Add(state + " -> " + fsm.ActiveStateName + " after " + (Time.time - sent >= 30f ? "30 s" : "less") + ": " + popup.Substring(0, 15));
-            }
 
-            foreach (string state in new[] { "Initial Login", "Exercise Info", "Begin Exercise" })
-            {
-                Request(simulator, state, () => simulator.SetState(state), "InteropResult");
-            }
-            Request(login, "Login", () => login.SendEvent("Login"), "LoginError");
+            simulator.SetState("Initial Login");
+            Assert.True(FrameLoop.RunUntil(() => simulator.ActiveStateName != "Initial Login", 10));
+            // (this container has no GUI manager, so the menu's screen change itself fails)
+            Assert.Equal("Main Menu", simulator.Fsm.PreviousActiveState.Name);
+            Assert.Equal("Ana Ribeiro", context.GetVariableValue<string>("StudentName"));
+            Assert.Equal("1001", context.CurrentStudent.ID);
+            TellaDor.FreePracticeScreenData menu = (TellaDor.FreePracticeScreenData)simulator.FsmVariables.GetFsmObject("ScreenData").Value;
+            Assert.True(menu.FreeExercise.IsFreeExercise());
+            Assert.Equal("TP-1", menu.Exercises.Course.Single().Exercise.Single().ID);
 
-            Assert.Equal(new[]
-            {
-                "Initial Login -> Error after 30 s: Error [31.5115]",
-                "Exercise Info -> Error after 30 s: Error [31.5215]",
-                "Begin Exercise -> Error after 30 s: Error [31.5215]",
-                "Login -> Login Error after 30 s: Error [31.5115]"
-            }, ends);
+            context.CurrentStudent.CPF = "11144477735";
+            login.SendEvent("Login");
+            Assert.True(FrameLoop.RunUntil(() => login.ActiveStateName == "Login Error", 10));
+            Assert.Equal("104", login.FsmVariables.GetFsmString("LoginErrorCode").Value);
+            Assert.Equal("User not registered in the training centre",
+                ((TellaDor.HUD.PopUpData)login.FsmVariables.GetFsmObject("LoginError").Value).message);
         }
 
         [Fact]
