@@ -38,8 +38,15 @@ namespace Player
             FsmBuilder b = new FsmBuilder(Simulator, "Simulator");
             FsmObject result = b.Var<FsmObject>("InteropResult");
             FsmObject screenData = b.Var<FsmObject>("ScreenData");
+            FsmObject confirmData = b.Var<FsmObject>("ConfirmationData");
             FsmBool teachingPlan = b.Var<FsmBool>("IsTeachingPlan");
             FsmVar popup = new FsmVar { variableName = result.Name, NamedVar = result, Type = VariableType.Object };
+            // ErrorHandler.RaiseError fills gLoginError and sends gOnError, from whatever state the flow is in.
+            FsmObject raised = b.Var<FsmObject>("gLoginError");
+            // The free exercise that the login's answer offers (FREE_EXERCISE) is the product's exercise, whose template the
+            // login's screen data holds (Product_Exercises' first one).
+            FsmString freeExercise = b.Var<FsmString>("FreeExerciseID");
+            freeExercise.Value = "FREE_PRACTICE";
 
             b.State("Wait Start",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Start"))
@@ -64,6 +71,8 @@ namespace Player
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Menu"),
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.MainMenu, "ScreenData", screenData,
                         "eventSendToError", "ERROR"))
+                .State("Free Exercise",
+                    Action("TellaDor.PlayMaker.Actions.SetContextStringVariableAction", "variableName", "ExerciseID", "variableValue", freeExercise))
                 .State("Exercise Info",
                     Action("TellaDor.PlayMaker.Actions.ExerciseInfoAction", "eventSendToConfirmation", "CONFIRMATION",
                         "eventSendToConfiguration", "CONFIGURATION", "eventError", "ERROR", "eventDownloadTMError", "ERROR",
@@ -74,10 +83,11 @@ namespace Player
                 .State("Free Practice",
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.FreePractice, "ScreenData", screenData,
                         "eventSendToError", "ERROR"))
-                .State("Parse Exercise",
-                    Action("TellaDor.PlayMaker.Actions.ParseExerciseAction", "SuccessEvent", "CONTINUE", "ScreenData", screenData))
+                // The exercise's options as the exercise info (or the scheduled exercise) put them in the context.
+                .State("Confirmation Data",
+                    Action("TellaDor.PlayMaker.Actions.ContextExercisesParamsToScreenData", "ScreenDataContainer", confirmData))
                 .State("Exercise Confirmation",
-                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.ExerciseConfirmation, "ScreenData", screenData,
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.ExerciseConfirmation, "ScreenData", confirmData,
                         "eventSendToError", "ERROR"))
                 .State("Begin Exercise",
                     Action("TellaDor.PlayMaker.Actions.BeginExerciseAction", "EventContinue", "CONTINUE", "EventError", "ERROR",
@@ -87,7 +97,6 @@ namespace Player
                     Action("OrchestratorOnSimulationAction"),
                     // The simulator hosts the session that the scene's net steps wait for (and an instructor station joins).
                     Action("TellaDor.PlayMaker.Actions.StartNetAction"),
-                    Action("TellaDor.PlayMaker.Actions.SessionTimeAction"),
                     Action("SetOcclusionScene", "simulationSceneName", b.Var<FsmString>("SimulationScene")))
                 // PlayMaker's stock "Load Level" action: SimulationScene, additive, as LoadSimScene loads it.
                 .State("Load Simulation Scene",
@@ -95,6 +104,8 @@ namespace Player
                         "loadedEvent", "LEVEL_LOADED"))
                 .State("Simulation",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Simulation"),
+                    // The session's time counts while the exercise runs; leaving the state finalizes it.
+                    Action("TellaDor.PlayMaker.Actions.SessionTimeAction"),
                     Action("TellaDor.PlayMaker.Actions.WaitForSessionTimeAction", "TimeUpEvent", "SESSION_TIME_UP"))
                 // The results' exit: the orchestrator FSM finalizes the exercise in the scene before the scene goes.
                 .State("Finalize Exercise",
@@ -111,6 +122,10 @@ namespace Player
                 .State("Error",
                     Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup, "popupData", popup,
                         "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true))
+                .State("Raised Error",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup,
+                        "popupData", new FsmVar { variableName = raised.Name, NamedVar = raised, Type = VariableType.Object },
+                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true))
                 .State("Quit",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "End"),
                     Action("TellaDor.PlayMaker.Actions.CloseLogAction"),
@@ -122,18 +137,19 @@ namespace Player
                 .On("Check Simulator", "CONTINUE", "System Check").On("Check Simulator", "ERROR", "Error")
                 .On("System Check", "FINISHED", "Initial Login").On("System Check", "ERROR", "Error")
                 .On("Initial Login", "LOGIN", "Login").On("Initial Login", "MAIN_MENU", "Main Menu")
-                .On("Initial Login", "CONFIRMATION", "Exercise Confirmation").On("Initial Login", "LOGOUT", "Logout")
+                .On("Initial Login", "CONFIRMATION", "Confirmation Data").On("Initial Login", "LOGOUT", "Logout")
                 .On("Initial Login", "ERROR", "Error")
                 // The login screen's buttons drive the login FSM; once it has shown the main menu, the menu's buttons
                 // reach this FSM while it still waits here.
-                .On("Login", Gui.FreePracticeEvent, "Exercise Info").On("Login", Gui.DisconnectEvent, "Logout").On("Login", "ERROR", "Error")
-                .On("Main Menu", Gui.FreePracticeEvent, "Exercise Info").On("Main Menu", Gui.DisconnectEvent, "Logout")
+                .On("Login", Gui.FreePracticeEvent, "Free Exercise").On("Login", Gui.DisconnectEvent, "Logout").On("Login", "ERROR", "Error")
+                .On("Main Menu", Gui.FreePracticeEvent, "Free Exercise").On("Main Menu", Gui.DisconnectEvent, "Logout")
                 .On("Main Menu", "ERROR", "Error")
-                .On("Exercise Info", "CONFIGURATION", "Select Menu").On("Exercise Info", "CONFIRMATION", "Exercise Confirmation")
+                .On("Free Exercise", "FINISHED", "Exercise Info")
+                .On("Exercise Info", "CONFIGURATION", "Select Menu").On("Exercise Info", "CONFIRMATION", "Confirmation Data")
                 .On("Exercise Info", "ERROR", "Error")
-                .On("Select Menu", "FREE_PRACTICE_SCREEN", "Free Practice").On("Select Menu", "TEACHING_PLAN_SCREEN", "Exercise Confirmation")
-                .On("Free Practice", Gui.ContinueEvent, "Parse Exercise").On("Free Practice", Gui.BackEvent, "Main Menu")
-                .On("Parse Exercise", "CONTINUE", "Exercise Confirmation")
+                .On("Select Menu", "FREE_PRACTICE_SCREEN", "Free Practice").On("Select Menu", "TEACHING_PLAN_SCREEN", "Confirmation Data")
+                .On("Free Practice", Gui.ContinueEvent, "Confirmation Data").On("Free Practice", Gui.BackEvent, "Main Menu")
+                .On("Confirmation Data", "FINISHED", "Exercise Confirmation")
                 .On("Exercise Confirmation", Gui.AcceptEvent, "Begin Exercise").On("Exercise Confirmation", Gui.BackEvent, "Main Menu")
                 .On("Begin Exercise", "CONTINUE", "Occlusion Scene").On("Begin Exercise", "ERROR", "Error")
                 .On("Occlusion Scene", "FINISHED", "Load Simulation Scene")
@@ -141,7 +157,8 @@ namespace Player
                 .On("Simulation", Gui.ExitEvent, "Finalize Exercise").On("Finalize Exercise", "EXERCISE_FINALIZED", "Back To Menu").On("Simulation", "SESSION_TIME_UP", "Back To Menu")
                 .On("Back To Menu", "FINISHED", "Main Menu")
                 .On("Logout", "CONTINUE", "Initial Login").On("Logout", "ERROR", "Error")
-                .On("Error", "ACCEPT", "Quit")
+                .On("Error", "ACCEPT", "Quit").On("Raised Error", "ACCEPT", "Quit")
+                .Global("gOnError", "Raised Error")
                 .Global(Gui.QuitEvent, "Quit");
             return b.Start("Wait Start");
         }

@@ -66,7 +66,7 @@ namespace SMKsocratesCOMDLL
 
         /// <summary>
         /// The initial login (no identity: the student the station has, 106 where it has none) and the login screen's
-        /// (the identity sent in the form AUTHENTICATION_TYPE names: 2 the fingerprint, otherwise the CPF, e-mail or CIP).
+        /// (the identity sent in the form AUTHENTICATION_TYPE names: BIOMETRY the fingerprint, otherwise the CPF, e-mail or CIP).
         /// </summary>
         private static XElement Login(XElement request)
         {
@@ -89,7 +89,7 @@ namespace SMKsocratesCOMDLL
             }
             else
             {
-                bool byFingerprint = (string)request.Element("AUTHENTICATION_TYPE") == "2";
+                bool byFingerprint = (string)request.Element("AUTHENTICATION_TYPE") == "BIOMETRY";
                 student = byFingerprint
                     ? Student("FINGERPRINT", (string)request.Element("STUDENT_FINGERPRINT"))
                     : Student("CPF", (string)request.Element("STUDENT_CPF")) ?? Student("EMAIL", (string)request.Element("STUDENT_EMAIL"))

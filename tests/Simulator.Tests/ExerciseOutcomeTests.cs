@@ -221,9 +221,8 @@ namespace Simulator.Tests
             PlayMakerFSM simulator = project.Resolve<FsmFactory>().CreateAndInjectSimulatorFsm().GetComponent<PlayMakerFSM>();
             SessionTimeManager session = project.Resolve<SessionTimeManager>();
             FrameLoop.Step();
+            // The state's SessionTimeAction starts the session's time.
             simulator.SetState("Simulation");
-            // What the loading state's SessionTimeAction does before the scene loads.
-            session.InitializeSession();
             float start = session.GetTime();
             float frame = FrameLoop.DeltaTime;
             try
@@ -242,7 +241,8 @@ namespace Simulator.Tests
             Assert.Equal(3600f, start);
             // The simulation state is left only by the exit button or the end of the session.
             Assert.NotEqual("Simulation", simulator.ActiveStateName);
-            Assert.True(session.GetTime() < 0f);
+            // Leaving the state finalized the session.
+            Assert.Equal(0f, session.GetTime());
         }
 
         /// <summary>

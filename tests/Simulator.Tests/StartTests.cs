@@ -60,36 +60,19 @@ namespace Simulator.Tests
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<COM_Popup>(), p => p.gameObject.activeInHierarchy);
         }
 
-        [Fact]
-        public void BehindTheLicenceCheckTheMainMenuIsShown()
-        {
-            DiContainer global = StartToLicenceCheck();
-
-            // The test's own call puts the flow at the menu. The menu's buttons depend on the login's answer (the exercises
-            // offered), which the login server's stand-in refuses, so only the screen itself is checked.
-            PlayerWorld.SimulatorFsm().SetState("Main Menu");
-            FrameLoop.Run(2);
-
-            IGUIService gui = global.Resolve<IGUIService>();
-            Assert.Equal("MainMenuScreen(Clone)", ((Component)gui.CurrentScreen).gameObject.name);
-            Assert.True(((Component)gui.CurrentScreen).gameObject.activeInHierarchy);
-        }
-    
         /// <summary>
-        /// Behind the licence check and the exercise and begin requests (their servers refuse): the test's own calls put the
-        /// free-practice exercise in the context with its options (as the exercise choice stores them, with the given
-        /// exercise time) and the flow at the state after the begin; frames until SimulationScene has loaded.
+        /// Behind the licence check (the test's own call puts the flow at the initial login), the trainee's path to the
+        /// exercise with the screens' buttons: the main menu's free practice, the confirmation's accept; frames until
+        /// SimulationScene has loaded.
         /// </summary>
-        private static SceneContext LoadExercise(DiContainer global, string sessionTime)
+        private static SceneContext LoadExercise(DiContainer global)
         {
-            IContextService context = global.Resolve<IContextService>();
-            TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
-            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
-            Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
-            options["SESSION_TIME"] = sessionTime;
-            context.ValidateParameters(options);
-
-            PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
+            IGUIService gui = global.Resolve<IGUIService>();
+            PlayerWorld.SimulatorFsm().SetState("Initial Login");
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 60));
+            Click(Player.Gui.FreePracticeEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
+            Click(Player.Gui.AcceptEvent);
             Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
             UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene");
             Assert.True(scene.isLoaded);
@@ -100,7 +83,7 @@ namespace Simulator.Tests
         public void BehindTheChecksTheExerciseLoadBringsUpTheSimulationSceneAndSpawnsTheVehicle()
         {
             DiContainer global = StartToLicenceCheck();
-            SceneContext sceneContext = LoadExercise(global, "1800");
+            SceneContext sceneContext = LoadExercise(global);
             Assert.True(global.Resolve<INetworkService>().IsConnected());
             Assert.True(sceneContext.HasInstalled);
             Assert.True(sceneContext.Container.HasBinding<IOrchestrator>());
@@ -119,35 +102,60 @@ namespace Simulator.Tests
             float started = time.GetCurrentTime();
             FrameLoop.Run(60);
             Assert.Equal(1f, time.GetCurrentTime() - started, 2);
-            Assert.Equal(1800f - time.GetCurrentTime(), time.GetTime(), 2);
+            // The exercise's time (SESSION_TIME) is the centre's: 2 s in its store.
+            Assert.Equal(2f - time.GetCurrentTime(), time.GetTime(), 2);
         }
 
+        /// <summary>
+        /// Clicks the shown button of the current screen that sends the given event, as the trainee does.
+        /// </summary>
+        private static void Click(string fsmEvent)
+        {
+            HFsmEventButton button = UnityEngine.Object.FindObjectsOfType<HFsmEventButton>().First(b => b.fsmEvent == fsmEvent && b.gameObject.activeInHierarchy);
+            ((UnityEngine.EventSystems.IPointerClickHandler)button).OnPointerClick(null);
+        }
+
+        private static string Screen(IGUIService gui) => ((Component)gui.CurrentScreen).gameObject.name;
+
+        /// <summary>
+        /// Behind the licence check the test's own call puts the flow at the initial login; from there only the screens'
+        /// buttons: the training centre's server (its stand-in) logs the station's student in, the menu offers the free
+        /// practice and the teaching plan, the free exercise is confirmed, begun with a new session, loaded and run until its
+        /// time (2 s in the centre's store) is up; its results reach the server's store and the results screen; the exit
+        /// goes back to the menu, and the disconnect logs out (the station then has no student, so the login screen shows).
+        /// </summary>
         [Fact]
-        public void AShortExerciseEndsWhenItsTimeIsUpShowsItsResultsOnceTheResultsServerTimesOutAndTheirExitUnloadsTheScene()
+        public void FromTheInitialLoginTheScreensButtonsRunAnExerciseToItsResultsAndLogOut()
         {
             DiContainer global = StartToLicenceCheck();
-            SceneContext sceneContext = LoadExercise(global, "1");
-            ExerciseTimeManager time = sceneContext.Container.Resolve<ExerciseTimeManager>();
-            bool timeUp = false;
-            time.OnExerciseCompleted += () => timeUp = true;
-            Assert.True(FrameLoop.RunUntil(() => timeUp, 600));
-
-            // The end of the exercise reaches the scene services (the statistics give their values), then the results go
-            // to the server, whose stand-in never answers: after the configured web-service timeout (30 s) the results
-            // screen is shown.
-            IStatisticService statistics = sceneContext.Container.Resolve<IStatisticService>();
-            Assert.True(FrameLoop.RunUntil(() => !statistics.IsServiceReady, 10));
             IGUIService gui = global.Resolve<IGUIService>();
-            Assert.Equal("InGameScreen(Clone)", ((Component)gui.CurrentScreen).gameObject.name);
-            Assert.True(FrameLoop.RunUntil(() => ((Component)gui.CurrentScreen).gameObject.name == "ResultsScreen(Clone)", 31 * 60));
+            IContextService context = global.Resolve<IContextService>();
+            LoadExercise(global);
+            Assert.Equal("Ana Ribeiro", context.GetVariableValue<string>("StudentName"));
+            Assert.Equal("2", context.OriginalExerciseParameteres["SESSION_TIME"]);
+            string session = context.GetVariableValue<string>("SessionID");
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ResultsScreen(Clone)", 5 * 60));
+            string received = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SocratesServer", session + ".xml");
+            System.Xml.Linq.XElement kept = System.Xml.Linq.XElement.Load(received);
+            Assert.Equal("1001", (string)kept.Element("STUDENT_ID"));
+            Assert.NotNull(kept.Element("EXERCISE_RESULT"));
 
-            // The results' exit: the orchestrator finalizes the exercise in the scene, then the simulator FSM unloads the
-            // scene with what its container made.
-            HFsmEventButton exit = UnityEngine.Object.FindObjectsOfType<HFsmEventButton>().First(b => b.name == "ExitButton" && b.gameObject.activeInHierarchy);
-            ((UnityEngine.EventSystems.IPointerClickHandler)exit).OnPointerClick(null);
-            Assert.True(FrameLoop.RunUntil(() => !sceneContext.gameObject.scene.isLoaded, 600));
+            Click(Player.Gui.ExitEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 600));
+            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded);
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<OrchestratorFromList>());
-            Assert.Empty(UnityEngine.Object.FindObjectsOfType<VehicleDynamics.VehicleService>());
+            // The store gives the student a teaching plan as well.
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<HFsmEventButton>(), b => b.fsmEvent == Player.Gui.TeachingPlanEvent && b.gameObject.activeInHierarchy);
+
+            Click(Player.Gui.DisconnectEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 120));
+
+            // An error a service raises (here the network's, as SimNetworkManager.OnServerError does) reaches the
+            // simulator FSM wherever it is and shows in the error popup.
+            global.Resolve<TellaDor.Exceptions.IErrorHandler>().RaiseError(37, 999, "On Server Error");
+            FrameLoop.Run(2);
+            Assert.Equal("Raised Error", PlayerWorld.SimulatorFsm().ActiveStateName);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<COM_Popup>(), p => p.gameObject.activeInHierarchy);
         }
     }
 }
