@@ -51,8 +51,8 @@ namespace Player
             Resources.Register("MainMenuScreen", BuildMainMenu);
             Resources.Register("FreePracticeScreen", () => Screen("FreePracticeScreen", "TellaDor.HUD.HSCR_FreePractice",
                 Button("ContinueButton", ContinueEvent), Button("BackButton", BackEvent)));
-            Resources.Register("ExerciseConfirmationScreen", () => Screen("ExerciseConfirmationScreen", "TellaDor.HUD.HSCR_ExerciseConfirmation",
-                Button("AcceptButton", AcceptEvent), Button("BackButton", BackEvent)));
+            Resources.Register("ExerciseConfirmationScreen", BuildExerciseConfirmation);
+            Resources.Register("XMLParamsInfoButton", BuildParamInfo);
             Resources.Register("InGameScreen", () => Screen("InGameScreen", "TellaDor.HUD.HSCR_InGameScreen"));
             Resources.Register("ResultsScreen", () => Screen("ResultsScreen", "TellaDor.HUD.HSCR_ResultsScreen",
                 Button("ExitButton", ExitEvent)));
@@ -171,6 +171,36 @@ namespace Player
             SceneBuilder.Set(descriptor, "TeachingPlanSelectable", ButtonIn(menu, "TeachingPlanButton", TeachingPlanEvent));
             SceneBuilder.Set(descriptor, "DisconnectSelectable", ButtonIn(menu, "DisconnectButton", DisconnectEvent));
             return screen;
+        }
+
+        /// <summary>
+        /// The exercise's confirmation: the descriptor (HCOM_ExerciseConfirm) with the grids where the scenery's and the
+        /// vehicle's options go, and the accept and back buttons.
+        /// </summary>
+        private static GameObject BuildExerciseConfirmation()
+        {
+            GameObject screen = Screen("ExerciseConfirmationScreen", "TellaDor.HUD.HSCR_ExerciseConfirmation");
+            GameObject confirm = Child(screen, "ExerciseConfirm");
+            Component descriptor = SceneBuilder.Add(confirm, "TellaDor.HUD.HDES_ExerciseConfirm");
+            SceneBuilder.Set(descriptor, "gridScenaryParameters", Child(confirm, "ScenaryParameters", typeof(VerticalLayoutGroup)).GetComponent<VerticalLayoutGroup>());
+            SceneBuilder.Set(descriptor, "gridVehicleParameters", Child(confirm, "VehicleParameters", typeof(VerticalLayoutGroup)).GetComponent<VerticalLayoutGroup>());
+            SceneBuilder.Set(descriptor, "acceptButton", ButtonIn(confirm, "AcceptButton", AcceptEvent).gameObject);
+            SceneBuilder.Set(descriptor, "cancelButton", ButtonIn(confirm, "BackButton", BackEvent).gameObject);
+            return screen;
+        }
+
+        /// <summary>
+        /// One option of the confirmation (HDES_InfoParam): its title, value and icon.
+        /// </summary>
+        private static GameObject BuildParamInfo()
+        {
+            GameObject info = new GameObject("XMLParamsInfoButton");
+            info.AddComponent<RectTransform>();
+            Component descriptor = SceneBuilder.Add(info, "TellaDor.HUD.HDES_InfoParam");
+            SceneBuilder.Set(descriptor, "m_Title", Child(info, "Title", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "m_value", Child(info, "Value", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "m_Icon", Child(info, "Icon", typeof(Image)).GetComponent<Image>());
+            return info;
         }
 
         /// <summary>

@@ -72,6 +72,8 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 60));
             Click(Player.Gui.FreePracticeEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
+            // The confirmation lists the exercise's options.
+            Assert.Contains(((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HDES_InfoParam>(), p => p.m_Title.text != "");
             Click(Player.Gui.AcceptEvent);
             Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
             UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene");
