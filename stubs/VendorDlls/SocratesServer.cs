@@ -65,14 +65,13 @@ namespace SMKsocratesCOMDLL
         }
 
         /// <summary>
-        /// The initial login (no identity: the student the station has, 106 where it has none) and the login screen's
+        /// The initial login (no AUTHENTICATION_TYPE: the student the station has, 106 where it has none) and the login screen's
         /// (the identity sent in the form AUTHENTICATION_TYPE names: BIOMETRY the fingerprint, otherwise the CPF, e-mail or CIP).
         /// </summary>
         private static XElement Login(XElement request)
         {
-            string[] identity = { "STUDENT_CPF", "STUDENT_EMAIL", "STUDENT_CIP", "STUDENT_FINGERPRINT" };
             XElement student;
-            if (identity.All(e => string.IsNullOrEmpty((string)request.Element(e))))
+            if (request.Element("AUTHENTICATION_TYPE") == null)
             {
                 string serial = (string)request.Element("SIM_INFO")?.Element("SERIAL_NUMBER");
                 XElement station = store.Elements("STATION").FirstOrDefault(s => (string)s.Attribute("SERIAL_NUMBER") == serial);

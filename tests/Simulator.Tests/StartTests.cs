@@ -124,7 +124,9 @@ namespace Simulator.Tests
         /// buttons: the training centre's server (its stand-in) logs the station's student in, the menu offers the free
         /// practice and the teaching plan, the free exercise is confirmed, begun with a new session, loaded and run until its
         /// time (2 s in the centre's store) is up; its results reach the server's store and the results screen; the exit
-        /// goes back to the menu, and the disconnect logs out (the station then has no student, so the login screen shows).
+        /// goes back to the menu, and the disconnect logs out (the station then has no student, so the login screen shows);
+        /// there a login the centre doesn't know gets the server's refusal in the error popup, and an error a service raises
+        /// shows in the popup too.
         /// </summary>
         [Fact]
         public void FromTheInitialLoginTheScreensButtonsRunAnExerciseToItsResultsAndLogOut()
@@ -152,12 +154,17 @@ namespace Simulator.Tests
             Click(Player.Gui.DisconnectEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 120));
 
+            // The login screen's login with no credential the centre knows: the server's refusal in the error popup.
+            Click(Player.Gui.LoginEvent);
+            Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()
+                .Any(t => t.text == "User not registered in the training centre" && t.gameObject.activeInHierarchy), 10));
+
             // An error a service raises (here the network's, as SimNetworkManager.OnServerError does) reaches the
             // simulator FSM wherever it is and shows in the error popup.
             global.Resolve<TellaDor.Exceptions.IErrorHandler>().RaiseError(37, 999, "On Server Error");
             FrameLoop.Run(2);
             Assert.Equal("Raised Error", PlayerWorld.SimulatorFsm().ActiveStateName);
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<COM_Popup>(), p => p.gameObject.activeInHierarchy);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text.Contains("[37.999]") && t.gameObject.activeInHierarchy);
         }
     }
 }
