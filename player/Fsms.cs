@@ -89,6 +89,9 @@ namespace Player
                 .State("Exercise Confirmation",
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.ExerciseConfirmation, "ScreenData", confirmData,
                         "eventSendToError", "ERROR"))
+                // The confirmation's back: the exercise is cancelled on the server (an end without results).
+                .State("Cancel Exercise",
+                    Action("TellaDor.PlayMaker.Actions.CancelExerciseAction", "EventContinue", "CONTINUE"))
                 .State("Begin Exercise",
                     Action("TellaDor.PlayMaker.Actions.BeginExerciseAction", "EventContinue", "CONTINUE", "EventError", "ERROR",
                         "StoreInteropResultsIn", result))
@@ -150,7 +153,8 @@ namespace Player
                 .On("Select Menu", "FREE_PRACTICE_SCREEN", "Free Practice").On("Select Menu", "TEACHING_PLAN_SCREEN", "Confirmation Data")
                 .On("Free Practice", Gui.ContinueEvent, "Confirmation Data").On("Free Practice", Gui.BackEvent, "Main Menu")
                 .On("Confirmation Data", "FINISHED", "Exercise Confirmation")
-                .On("Exercise Confirmation", Gui.AcceptEvent, "Begin Exercise").On("Exercise Confirmation", Gui.BackEvent, "Main Menu")
+                .On("Exercise Confirmation", Gui.AcceptEvent, "Begin Exercise").On("Exercise Confirmation", Gui.BackEvent, "Cancel Exercise")
+                .On("Cancel Exercise", "CONTINUE", "Main Menu")
                 .On("Begin Exercise", "CONTINUE", "Occlusion Scene").On("Begin Exercise", "ERROR", "Error")
                 .On("Occlusion Scene", "FINISHED", "Load Simulation Scene")
                 .On("Load Simulation Scene", "LEVEL_LOADED", "Simulation")

@@ -70,6 +70,7 @@ namespace Simulator.Tests
             IGUIService gui = global.Resolve<IGUIService>();
             PlayerWorld.SimulatorFsm().SetState("Initial Login");
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 60));
+
             Click(Player.Gui.FreePracticeEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
             // The confirmation lists the exercise's options.
@@ -124,7 +125,7 @@ namespace Simulator.Tests
         /// buttons: the training centre's server (its stand-in) logs the station's student in, the menu offers the free
         /// practice and the teaching plan, the free exercise is confirmed, begun with a new session, loaded and run until its
         /// time (2 s in the centre's store) is up; its results reach the server's store and the results screen; the exit
-        /// goes back to the menu, and the disconnect logs out (the station then has no student, so the login screen shows);
+        /// goes back to the menu, a next choice is cancelled at its confirmation, and the disconnect logs out (the station then has no student, so the login screen shows);
         /// there a login the centre doesn't know gets the server's refusal in the error popup, and an error a service raises
         /// shows in the popup too.
         /// </summary>
@@ -150,6 +151,12 @@ namespace Simulator.Tests
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<OrchestratorFromList>());
             // The store gives the student a teaching plan as well.
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<HFsmEventButton>(), b => b.fsmEvent == Player.Gui.TeachingPlanEvent && b.gameObject.activeInHierarchy);
+
+            // A next choice cancelled at its confirmation: the server is told (an end without results), back to the menu.
+            Click(Player.Gui.FreePracticeEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
+            Click(Player.Gui.BackEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 10));
 
             Click(Player.Gui.DisconnectEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 120));
