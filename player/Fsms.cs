@@ -87,6 +87,8 @@ namespace Player
                     Action("OrchestratorOnSimulationAction"),
                     // The simulator hosts the session that the scene's net steps wait for (and an instructor station joins).
                     Action("TellaDor.PlayMaker.Actions.StartNetAction"),
+                    // ... and announces it on the network, in simulation, for the instructors' sessions screens.
+                    Action("TellaDor.PlayMaker.Actions.StartDiscovery", "simStatus", "Simulation"),
                     Action("TellaDor.PlayMaker.Actions.SessionTimeAction"),
                     Action("SetOcclusionScene", "simulationSceneName", b.Var<FsmString>("SimulationScene")))
                 // PlayMaker's stock "Load Level" action: SimulationScene, additive, as LoadSimScene loads it.

@@ -58,6 +58,7 @@ namespace Player
                 Button("ExitButton", ExitEvent)));
             Resources.Register(DefaultPopup, BuildPopup);
             Resources.Register("TMRuntimeDialog", BuildTMRuntimeDialog);
+            Instructor.Register();
         }
 
         /// <summary>

@@ -77,6 +77,7 @@ namespace Player
                 ("environmentCameraTemplate", "UnityEngine.Camera"), ("globalCameraTemplate", "UnityEngine.Camera"),
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"));
+            Fill(context, "TellaDor.Services.InfractionInstaller", ("_replayInfractionService", "TellaDor.Services.Infraction.ReplayInfractionService"));
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
 ("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
                 ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager,VehiclePhysics.VPGroundMaterialManager,DragForceManager"));
@@ -125,6 +126,7 @@ namespace Player
             SceneBuilder.Set(vehicleSettings, "userVehicleManagerReplayPrefab", SceneBuilder.Prefab("UserVehicleManagerReplay", "VehicleDynamics.ReplayVehicleService"));
             SceneBuilder.Set(vehicle, "vehicleSettings", vehicleSettings);
             SceneBuilder.Set(simulation, "ExerciseTimeManager", SceneBuilder.Of(SceneBuilder.Prefab("ExerciseTimeManager", "ExerciseTimeManager"), "ExerciseTimeManager"));
+            Instructor.SimulationSceneParts(context, sceneContext);
         }
     
         /// <summary>

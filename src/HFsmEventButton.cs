@@ -28,8 +28,9 @@ public class HFsmEventButton : HButton {
         GameObject simFSMGO = playmakerFSMGameObject.GetSimulatorFsm();
         simFSM = simFSMGO.GetComponents<PlayMakerFSM>();
 
+        // The login FSM is made only in simulation mode; elsewhere the buttons reach the simulator FSM alone.
         GameObject loginFSMGO = playmakerFSMGameObject.GetLoginFsm();
-        loginFSM = loginFSMGO.GetComponent<PlayMakerFSM>();
+        loginFSM = ObjectUtil.IsNotNull(loginFSMGO) ? loginFSMGO.GetComponent<PlayMakerFSM>() : null;
     }
 
 	public override void ProcessOnClick () {
