@@ -202,6 +202,8 @@ namespace Player
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Simulation"),
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.InGame, "ScreenData", b.Var<FsmObject>("NoData"),
                         "eventSendToError", "ERROR"),
+                    // The station's flow learns that the scene's services are up (the replay then shows its controls).
+                    Action("HutongGames.PlayMaker.Actions.SendEvent", "eventTarget", Broadcast, "sendEvent", "EXERCISE_STARTED"),
                     Action("TellaDor.PlayMaker.Actions.WaitForFSMToEndAction", "TimeEndEvent", "EXERCISE_END", "EscapeEndEvent", "EXERCISE_END"))
                 .State("End Exercise",
                     Action("TellaDor.PlayMaker.Actions.OnExerciseEnd"),

@@ -31,6 +31,7 @@ namespace Player
             Resources.Register("SimulatorSessionsScreen", BuildSessionsScreen);
             Resources.Register(SessionButton, BuildSessionButton);
             Resources.Register("ReplayScreen", BuildReplayScreen);
+            Resources.Register("InstructorScreen", BuildInstructorScreen);
         }
 
         /// <summary>
@@ -38,7 +39,7 @@ namespace Player
         /// simulators' announcements. A session's button joins it: the scenery asked of the simulator, the client's
         /// connection and SimulationScene in instructor mode; a lost connection ("gDisconnected") goes back to the list.
         /// The screen's local replay ("LocalReplay", the file in ReplayFilePath) switches to the replay mode and loads
-        /// the same scene, whose replay screen plays it back.
+        /// the same scene; once its services are up (the orchestrator's "EXERCISE_STARTED") the replay screen plays it back.
         /// </summary>
         private static GameObject BuildInstructorFsm()
         {
@@ -82,6 +83,7 @@ namespace Player
                 .State("Load Replay Scene",
                     Action("HutongGames.PlayMaker.Actions.LoadLevel", "levelName", Scenes.Simulation, "additive", true,
                         "loadedEvent", "LEVEL_LOADED"))
+                .State("Wait Replay Scene")
                 .State("Replay",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Simulation"),
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Replay, "ScreenData", b.Var<FsmObject>("NoData"),
@@ -102,7 +104,8 @@ namespace Player
                 .On("Load Simulation Scene", "LEVEL_LOADED", "Simulation")
                 .On("Disconnected", "FINISHED", "Sessions")
                 .On("Replay Mode", "FINISHED", "Load Replay Scene")
-                .On("Load Replay Scene", "LEVEL_LOADED", "Replay")
+                .On("Load Replay Scene", "LEVEL_LOADED", "Wait Replay Scene")
+                .On("Wait Replay Scene", "EXERCISE_STARTED", "Replay")
                 .On("Error", "ACCEPT", "Quit")
                 .Global("gDisconnected", "Disconnected")
                 .Global(Gui.QuitEvent, "Quit");
@@ -187,11 +190,19 @@ namespace Player
         }
 
         /// <summary>
+        /// The instructor's HUD, the in-game screen of the instructor station.
+        /// </summary>
+        private static GameObject BuildInstructorScreen()
+        {
+            return Screen("InstructorScreen", "TellaDor.HUD.HSCR_InstructorScreen");
+        }
+
+        /// <summary>
         /// The replay screen: HCOM_Replay's descriptor with its slider, the play and pause buttons and the time.
         /// </summary>
         private static GameObject BuildReplayScreen()
         {
-            GameObject screen = Screen("ReplayScreen", "TellaDor.HUD.HSCR_InGameScreen");
+            GameObject screen = Screen("ReplayScreen", "TellaDor.HUD.HSCR_ReplayScreen");
             GameObject replay = Child(screen, "Replay");
             Component descriptor = SceneBuilder.Add(replay, "TellaDor.HUD.HDES_Replay");
             SceneBuilder.Set(descriptor, "slider", SceneBuilder.Add(Child(replay, "Slider"), "TellaDor.HUD.HSlider"));

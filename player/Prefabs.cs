@@ -78,6 +78,8 @@ namespace Player
         {
             GameObject gameObject = SceneBuilder.Object("RegistryService", "TellaDor.Services.Registry.RegistryService");
             SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.Registry.RegistryService"), "NetworkRegistry", new System.Collections.Generic.List<GameObject>(VehicleData.NetworkPrefabs));
+            // What a replay makes again from the recording's ids: the record service's services object.
+            SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.Registry.RegistryService"), "ReplayRegistry", new System.Collections.Generic.List<GameObject> { Resources.BuildPrefab(Scenes.ServicesRecorder) });
             return gameObject;
         }
 

@@ -97,8 +97,12 @@ namespace Player
             driving.ScreenConfigurations.Add(new TellaDor.Services.LogicCameraSetting.CameraScreenConfiguration { Location = ScreenConfiguration.ScreenPosition.MainRight });
             ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).CameraSettings.Add(driving);
             ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).BehaviourData.Add(ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.SimDriverParentTransformBehaviourData>());
-            // The scene object that publishes the main vehicle's state to the data bus.
-            SceneBuilder.Object("DataBusWriter", "DataBusWriter");
+            // The scene object that publishes the main vehicle's state to the data bus (not in the replay, which installs
+            // no wiper manager for it: its recorded vehicle drives nothing).
+            if (!ProjectContext.Instance.Container.Resolve<TellaDor.SimulatorModes.ISimulatorModes>().IsReplayMode())
+            {
+                SceneBuilder.Object("DataBusWriter", "DataBusWriter");
+            }
             Component frameRate = SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "CameraInstaller"), "frameRateService"), "TellaDor.Services.FrameRateService.FrameRateService");
             SceneBuilder.Set(frameRate, "FrameRateSetting", SceneBuilder.Asset("TellaDor.Services.FrameRateService.FrameRateSetting"));
             SceneBuilder.Set(frameRate, "FpsCounter", SceneBuilder.Of(frameRate.gameObject, "TellaDor.Services.FrameRateService.FPSCounter"));
@@ -151,7 +155,7 @@ namespace Player
         /// The record service's services recorder: a replay object (its registrable identity marked for the replay registry)
         /// described as the scene services' one, to which the replay adds the services' recorders.
         /// </summary>
-        private static GameObject ServicesRecorder()
+        internal static GameObject ServicesRecorder()
         {
             GameObject recorder = SceneBuilder.Object("ServicesRecorder", "TellaDor.Services.Replay.ReplayServicesDescriptor");
             TellaDor.Services.Registry.RegistrableIdentity identity = recorder.AddComponent<TellaDor.Services.Registry.RegistrableIdentity>();

@@ -195,5 +195,88 @@ namespace Simulator.Tests
             Assert.False(unpacked);
             Assert.Equal(SessionInfo.EmptyValue, unpackedHeader.Vehicle);
         }
+        private static readonly System.Reflection.FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+
+        /// <summary>
+        /// The player's start with the given command line; frames until its FSM has left the licence check.
+        /// </summary>
+        private static DiContainer StartToLicenceCheck(params string[] commandLine)
+        {
+            string[] process = Environment.GetCommandLineArgs();
+            ExerciseOutcomeTests.NewWorld();
+            FrameLoop.Reset();
+            CommandLine.SetValue(null, new[] { "player" }.Concat(commandLine).ToArray());
+            try
+            {
+                Player.Program.Start(Player.Program.FindDataPath());
+                Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
+            }
+            finally
+            {
+                CommandLine.SetValue(null, process);
+            }
+
+            return ProjectContext.Instance.Container;
+        }
+
+        [Fact]
+        public void ARecordedExercisePickedOnTheInstructorsSessionsScreenLoadsTheReplayModesScene()
+        {
+            // The simulator, behind its checks: the test's own calls put the free practice in the context (as the
+            // exercise choice stores it, 3 s long) and the flow at the state after the begin.
+            DiContainer simulator = StartToLicenceCheck();
+            IContextService context = simulator.Resolve<IContextService>();
+            context.SetVariableValue("SessionID", "driven");
+            System.IO.Directory.CreateDirectory("Temp");
+            Environment.SetEnvironmentVariable("Temp", System.IO.Path.GetFullPath("Temp"));
+            System.IO.File.Delete("Temp/replay_driven.smkrz");
+            TellaDor.ExerciseTemplate template = simulator.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
+            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
+            System.Collections.Generic.Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
+            options["SESSION_TIME"] = "3";
+            context.ValidateParameters(options);
+            PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
+            SceneContext scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            // The hosting simulator announces its session, in simulation, for the instructors' sessions screens.
+            UnityEngine.Networking.NetworkDiscovery announcer = UnityEngine.Object.FindObjectsOfType<UnityEngine.Networking.NetworkDiscovery>().Single();
+            Assert.True(announcer.isServer && announcer.running);
+            Assert.Equal("Simulation", announcer.broadcastData.Split(':')[3].Trim());
+
+            // The time runs out, the results go to the results server (whose stand-in refuses: the answer comes on the web
+            // service's own thread) and are shown; their exit finalizes the scene, whose record service leaves the recording.
+            IGUIService gui = simulator.Resolve<IGUIService>();
+            for (DateTime end = DateTime.Now.AddSeconds(40); DateTime.Now < end && ((Component)gui.CurrentScreen).gameObject.name != "ResultsScreen(Clone)";)
+            {
+                FrameLoop.Step();
+            }
+
+            HFsmEventButton exit = UnityEngine.Object.FindObjectsOfType<HFsmEventButton>().First(b => b.name == "ExitButton" && b.gameObject.activeInHierarchy);
+            ((UnityEngine.EventSystems.IPointerClickHandler)exit).OnPointerClick(null);
+            Assert.True(FrameLoop.RunUntil(() => System.IO.File.Exists("Temp/replay_driven.smkrz"), 600));
+
+            // The instructor station, behind its licence check, on its sessions screen: the local replay's file (as the
+            // screen's file chooser stores it in the context) and the screen's event switch to the replay mode and load
+            // the scene with the replay's services.
+            DiContainer instructor = StartToLicenceCheck("-Configuration_ProductModel", "PI");
+            PlayerWorld.SimulatorFsm().SetState("Sessions");
+            FrameLoop.Run(60);
+            instructor.Resolve<IContextService>().SetVariableValue("ReplayFilePath", System.IO.Path.GetFullPath("Temp/replay_driven.smkrz"));
+            PlayerWorld.SimulatorFsm().SendEvent("LocalReplay");
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Wait Replay Scene", 600));
+            Assert.True(instructor.Resolve<TellaDor.SimulatorModes.ISimulatorModes>().IsReplayMode());
+            SceneContext replay = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
+            Assert.IsType<ReplaySceneService>(replay.Container.Resolve<ISceneReplayService>());
+            Assert.IsType<VehicleDynamics.ReplayVehicleService>(replay.Container.Resolve<VehicleDynamics.IVehicleService>());
+            Assert.IsType<TellaDor.Services.Infraction.ReplayInfractionService>(replay.Container.Resolve<TellaDor.Services.Infraction.IInfractionService>());
+            Assert.IsType<AWSReplayCameraService>(replay.Container.Resolve<IAWSPIPOCameraService>());
+
+            // The replay's exercise is the recorded one (the replay plugin reads it from the file), and the replay's
+            // vehicle service brings up the recorded truck.
+            Assert.True(FrameLoop.RunUntil(() => replay.Container.Resolve<VehicleDynamics.IVehicleService>().IsServiceReady, 600));
+            Assert.Equal("TRUCK_R440", instructor.Resolve<IContextService>().OriginalExerciseParameteres["VEHICLE_TYPE"]);
+        }
     }
 }
