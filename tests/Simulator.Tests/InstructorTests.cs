@@ -1,13 +1,11 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
+using System.Diagnostics;
+using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Threading.Tasks;
 using TellaDor.Services;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
@@ -44,48 +42,78 @@ namespace Simulator.Tests
             return ProjectContext.Instance.Container;
         }
 
+        /// <summary>
+        /// The simulator as a second process on this machine (tests/SimHost: the player behind its licence check, hosting
+        /// the free practice); returns once it hosts.
+        /// </summary>
+        private static Process StartSimulator()
+        {
+            string root = Path.GetDirectoryName(Player.Program.FindDataPath());
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(root, "tests", "SimHost") + " -p:BuildProjectReferences=false --disable-build-servers")
+            {
+                RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "simulator-host")).FullName
+            };
+            Process simulator = Process.Start(start);
+            TaskCompletionSource<bool> hosting = new TaskCompletionSource<bool>();
+            simulator.OutputDataReceived += (sender, line) => { if (line.Data == "SimHost: hosting") hosting.TrySetResult(true); };
+            simulator.BeginOutputReadLine();
+            Assert.True(hosting.Task.Wait(TimeSpan.FromMinutes(3)));
+            return simulator;
+        }
+
         [Fact]
         public void BehindItsLicenceCheckTheInstructorListsTheAnnouncedSessionsAndJoinsOne()
         {
-            DiContainer global = StartToLicenceCheck();
-            Assert.Equal("Check Simulator", PlayerWorld.SimulatorFsm().Fsm.PreviousActiveState.Name);
-
-            PlayerWorld.SimulatorFsm().SetState("Sessions");
-            FrameLoop.Run(60);
-            IGUIService gui = global.Resolve<IGUIService>();
-            Assert.Equal("SimulatorSessionsScreen(Clone)", ((Component)gui.CurrentScreen).gameObject.name);
-
-            // A simulator on this machine announces its session (address, port, student, status, serial number, as its
-            // network manager pads them) and answers the instructor's question for the scenery on its UDP port, as its
-            // scene's UDPListener does.
-            NetworkDiscovery announcer = new GameObject("Simulator").AddComponent<NetworkDiscovery>();
-            announcer.broadcastData = string.Format("{0}:{1}:{2}:{3}:{4}", "127.0.0.1".PadRight(20), "7777".PadRight(5), "Ana".PadRight(30),
-                "Simulation".PadRight(20), "SN-1".PadRight(120));
-            announcer.Initialize();
-            announcer.StartAsServer();
-            using UdpClient simulatorUdp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 7778));
-            Task answer = simulatorUdp.ReceiveAsync().ContinueWith(r =>
+            using Process simulator = StartSimulator();
+            try
             {
-                byte[] scenery = Encoding.UTF8.GetBytes("127.0.0.1;Testland");
-                simulatorUdp.Send(scenery, scenery.Length, new IPEndPoint(IPAddress.Loopback, 7779));
-            });
+                DiContainer global = StartToLicenceCheck();
+                Assert.Equal("Check Simulator", PlayerWorld.SimulatorFsm().Fsm.PreviousActiveState.Name);
 
-            HFsmPISessionButton row = null;
-            Assert.True(FrameLoop.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<HFsmPISessionButton>().FirstOrDefault()) != null, 120));
-            FrameLoop.Run(1);
-            Assert.Equal("127.0.0.1", row.ipText.text);
-            Assert.Equal("SN-1", row.serialNumberText.text);
-            Assert.True(row.conectButton.interactable);
+                PlayerWorld.SimulatorFsm().SetState("Sessions");
+                FrameLoop.Run(2);
+                IGUIService gui = global.Resolve<IGUIService>();
+                Assert.Equal("SimulatorSessionsScreen(Clone)", ((Component)gui.CurrentScreen).gameObject.name);
 
-            // The row's connect button joins the session: the scenery asked of the simulator, the client's connection
-            // and SimulationScene in instructor mode, whose installers bind the instructor's scene services.
-            row.conectButton.onClick.Invoke();
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 600));
-            Assert.True(answer.IsCompleted);
-            Assert.Equal("127.0.0.1", global.Resolve<IContextService>().GetVariableValue<string>("Remote_IP"));
-            SceneContext scene = SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
-            Assert.All(ServicesInitializationList.NetworkSceneInitializationOrder, type => Assert.True(scene.Container.HasBinding(new InjectContext(scene.Container, type)), type.Name));
-            Assert.IsType<MiniMapService>(scene.Container.Resolve<IMiniMapService>());
+                // The simulator's announcement gives a row (its address, its status, in simulation, lets it be joined).
+                HFsmPISessionButton row = null;
+                Assert.True(RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<HFsmPISessionButton>().FirstOrDefault()) != null, 20));
+                FrameLoop.Run(1);
+                Assert.Equal("127.0.0.1", row.ipText.text);
+                Assert.True(row.conectButton.interactable);
+
+                // The row's connect button joins the session: the scenery asked of the simulator, the client's connection
+                // and SimulationScene in instructor mode, whose installers bind the instructor's scene services; the
+                // exercise's configuration comes from the simulator.
+                row.conectButton.onClick.Invoke();
+                Assert.True(RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 20));
+                Assert.True(global.Resolve<INetworkService>().IsConnected());
+                Assert.Equal("127.0.0.1", global.Resolve<IContextService>().GetVariableValue<string>("Remote_IP"));
+                SceneContext scene = SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
+                Assert.All(ServicesInitializationList.NetworkSceneInitializationOrder, type => Assert.True(scene.Container.HasBinding(new InjectContext(scene.Container, type)), type.Name));
+                Assert.IsType<MiniMapService>(scene.Container.Resolve<IMiniMapService>());
+                IContextService context = global.Resolve<IContextService>();
+                Assert.True(RunUntil(() => context.OriginalExerciseParameteres != null && context.OriginalExerciseParameteres.ContainsKey("VEHICLE_TYPE"), 20));
+                Assert.Equal("Testland", context.OriginalExerciseParameteres["SCENARIO"]);
+            }
+            finally
+            {
+                simulator.Kill(true);
+            }
+        }
+
+        /// <summary>
+        /// Frames at about the real rate (the other station runs beside) until the condition holds or the seconds pass.
+        /// </summary>
+        private static bool RunUntil(Func<bool> condition, int seconds)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end && !condition();)
+            {
+                FrameLoop.Step();
+                System.Threading.Thread.Sleep(5);
+            }
+
+            return condition();
         }
     }
 }

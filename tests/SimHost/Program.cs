@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using TellaDor.Services;
+using UnityEngine;
+using Zenject;
+
+namespace SimHost
+{
+    /// <summary>
+    /// A test-only host for the instructor's tests: the simulator's player as a second process on this machine. Its run
+    /// begins behind the licence check, as the tests' do: once the check has refused, it puts the free practice in the
+    /// context (as the exercise choice stores it) and the simulator FSM at the state after the begin, so the simulator
+    /// hosts and announces the exercise; then it runs frames at about the real rate until it is stopped.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Player.Program.Start(Player.Program.FindDataPath());
+            if (!FrameLoop.RunUntil(() => Fsm() != null && Fsm().ActiveStateName == "Error", 600))
+            {
+                return 1;
+            }
+
+            DiContainer global = ProjectContext.Instance.Container;
+            IContextService context = global.Resolve<IContextService>();
+            TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
+            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
+            Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
+            context.ValidateParameters(options);
+            Fsm().SetState("Occlusion Scene");
+            if (!FrameLoop.RunUntil(() => Fsm().ActiveStateName == "Simulation", 600))
+            {
+                return 2;
+            }
+
+            Console.WriteLine("SimHost: hosting");
+            while (!FrameLoop.QuitRequested)
+            {
+                FrameLoop.Step();
+                Thread.Sleep(5);
+            }
+
+            return 0;
+        }
+
+        private static PlayMakerFSM Fsm()
+        {
+            return PlayMakerFSM.FsmList.FirstOrDefault(f => f.FsmName == "Simulator");
+        }
+    }
+}
