@@ -100,6 +100,8 @@ namespace Player
                     Action("OrchestratorOnSimulationAction"),
                     // The simulator hosts the session that the scene's net steps wait for (and an instructor station joins).
                     Action("TellaDor.PlayMaker.Actions.StartNetAction"),
+                    // ... and announces it on the network, in simulation, for the instructors' sessions screens.
+                    Action("TellaDor.PlayMaker.Actions.StartDiscovery", "simStatus", "Simulation"),
                     Action("SetOcclusionScene", "simulationSceneName", b.Var<FsmString>("SimulationScene")))
                 // PlayMaker's stock "Load Level" action: SimulationScene, additive, as LoadSimScene loads it.
                 .State("Load Simulation Scene",
@@ -221,6 +223,8 @@ namespace Player
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Simulation"),
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.InGame, "ScreenData", b.Var<FsmObject>("NoData"),
                         "eventSendToError", "ERROR"),
+                    // The station's flow learns that the scene's services are up (the replay then shows its controls).
+                    Action("HutongGames.PlayMaker.Actions.SendEvent", "eventTarget", Broadcast, "sendEvent", "EXERCISE_STARTED"),
                     Action("TellaDor.PlayMaker.Actions.WaitForFSMToEndAction", "TimeEndEvent", "EXERCISE_END", "EscapeEndEvent", "EXERCISE_END"))
                 .State("End Exercise",
                     Action("TellaDor.PlayMaker.Actions.OnExerciseEnd"),

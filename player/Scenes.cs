@@ -87,6 +87,7 @@ namespace Player
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"));
             InfractionsData.AddDetectors(((Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.infractionServicePrefab")).gameObject);
+            Fill(context, "TellaDor.Services.InfractionInstaller", ("_replayInfractionService", "TellaDor.Services.Infraction.ReplayInfractionService"));
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
 ("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),
                 ("environmentSettings.extendedGroundManagerPrefab", "VehicleDynamics.ExtendedGroundMaterialManager,VehiclePhysics.VPGroundMaterialManager,DragForceManager"));
@@ -139,6 +140,7 @@ namespace Player
             SceneBuilder.Set(vehicle, "vehicleSettings", vehicleSettings);
             SceneBuilder.Set(simulation, "ExerciseTimeManager", SceneBuilder.Of(SceneBuilder.Prefab("ExerciseTimeManager", "ExerciseTimeManager"), "ExerciseTimeManager"));
             EditorScene.Install(context, sceneContext);
+            Instructor.SimulationSceneParts(context, sceneContext);
         }
     
         /// <summary>
@@ -163,7 +165,7 @@ namespace Player
         /// The record service's services recorder: a replay object (its registrable identity marked for the replay registry)
         /// described as the scene services' one, to which the replay adds the services' recorders.
         /// </summary>
-        private static GameObject ServicesRecorder()
+        internal static GameObject ServicesRecorder()
         {
             GameObject recorder = SceneBuilder.Object("ServicesRecorder", "TellaDor.Services.Replay.ReplayServicesDescriptor");
             TellaDor.Services.Registry.RegistrableIdentity identity = recorder.AddComponent<TellaDor.Services.Registry.RegistrableIdentity>();

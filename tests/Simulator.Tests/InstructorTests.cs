@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
+using TellaDor.Services;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The instructor station (product PI): its own FSM behind its licence check, the sessions screen that lists the
+    /// simulators' announced sessions, and the join of one of them.
+    /// </summary>
+    public class InstructorTests : IDisposable
+    {
+        private static readonly FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static);
+        private readonly string[] processCommandLine = Environment.GetCommandLineArgs();
+
+        public void Dispose()
+        {
+            PlayerWorld.DestroyRoots();
+            FrameLoop.Reset();
+            CommandLine.SetValue(null, processCommandLine);
+        }
+
+        /// <summary>
+        /// The player's start as "player -Configuration_ProductModel PI"; frames until the instructor's FSM has left the
+        /// licence check.
+        /// </summary>
+        private static DiContainer StartToLicenceCheck()
+        {
+            PlayerWorld.DestroyRoots();
+            FrameLoop.Reset();
+            CommandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "PI" });
+            Player.Program.Start(Player.Program.FindDataPath());
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
+            return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// The simulator as a second process on this machine (tests/SimHost: the player behind its licence check, hosting
+        /// the free practice); returns once it hosts.
+        /// </summary>
+        private static Process StartSimulator()
+        {
+            string root = Path.GetDirectoryName(Player.Program.FindDataPath());
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(root, "tests", "SimHost") + " -p:BuildProjectReferences=false --disable-build-servers")
+            {
+                RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "simulator-host")).FullName
+            };
+            Process simulator = Process.Start(start);
+            TaskCompletionSource<bool> hosting = new TaskCompletionSource<bool>();
+            simulator.OutputDataReceived += (sender, line) => { if (line.Data == "SimHost: hosting") hosting.TrySetResult(true); };
+            simulator.BeginOutputReadLine();
+            Assert.True(hosting.Task.Wait(TimeSpan.FromMinutes(3)));
+            return simulator;
+        }
+
+        [Fact]
+        public void BehindItsLicenceCheckTheInstructorListsTheAnnouncedSessionsAndJoinsOne()
+        {
+            using Process simulator = StartSimulator();
+            try
+            {
+                DiContainer global = StartToLicenceCheck();
+                Assert.Equal("Check Simulator", PlayerWorld.SimulatorFsm().Fsm.PreviousActiveState.Name);
+
+                PlayerWorld.SimulatorFsm().SetState("Sessions");
+                FrameLoop.Run(2);
+                IGUIService gui = global.Resolve<IGUIService>();
+                Assert.Equal("SimulatorSessionsScreen(Clone)", ((Component)gui.CurrentScreen).gameObject.name);
+
+                // The simulator's announcement gives a row (its address, its status, in simulation, lets it be joined).
+                HFsmPISessionButton row = null;
+                Assert.True(RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<HFsmPISessionButton>().FirstOrDefault()) != null, 20));
+                FrameLoop.Run(1);
+                Assert.Equal("127.0.0.1", row.ipText.text);
+                Assert.True(row.conectButton.interactable);
+
+                // The row's connect button joins the session: the scenery asked of the simulator, the client's connection
+                // and SimulationScene in instructor mode, whose installers bind the instructor's scene services; the
+                // exercise's configuration comes from the simulator.
+                row.conectButton.onClick.Invoke();
+                Assert.True(RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 20));
+                Assert.True(global.Resolve<INetworkService>().IsConnected());
+                Assert.Equal("127.0.0.1", global.Resolve<IContextService>().GetVariableValue<string>("Remote_IP"));
+                SceneContext scene = SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
+                Assert.All(ServicesInitializationList.NetworkSceneInitializationOrder, type => Assert.True(scene.Container.HasBinding(new InjectContext(scene.Container, type)), type.Name));
+                Assert.IsType<MiniMapService>(scene.Container.Resolve<IMiniMapService>());
+                IContextService context = global.Resolve<IContextService>();
+                Assert.True(RunUntil(() => context.OriginalExerciseParameteres != null && context.OriginalExerciseParameteres.ContainsKey("VEHICLE_TYPE"), 20));
+                Assert.Equal("Testland", context.OriginalExerciseParameteres["SCENARIO"]);
+            }
+            finally
+            {
+                simulator.Kill(true);
+            }
+        }
+
+        /// <summary>
+        /// Frames at about the real rate (the other station runs beside) until the condition holds or the seconds pass.
+        /// </summary>
+        private static bool RunUntil(Func<bool> condition, int seconds)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end && !condition();)
+            {
+                FrameLoop.Step();
+                System.Threading.Thread.Sleep(5);
+            }
+
+            return condition();
+        }
+    }
+}
