@@ -10,12 +10,18 @@ namespace Player
     /// What the scene's Rewired Input Manager held: the actions (the project's action ids of <see cref="RewiredActions"/>,
     /// in their categories, which are also the map categories after the default one; the pedals, the wheel and the handbrake are axes, every other action a button) and the custom
     /// controllers that the project's own code feeds, each with one map (in the default category) from an element to each action it can give: the
-    /// scripted events ("FalseEvents") and the instructor's events ("Net") press buttons, the on-screen controls
-    /// ("OnGUI") set buttons and axes.
+    /// scripted events ("FalseEvents") press buttons, the instructor's events ("Net") press the buttons of the instructor's
+    /// commands, the on-screen controls ("OnGUI") set buttons and axes.
     /// </summary>
     public static class InputManagerData
     {
         private static readonly int[] Axes = { RewiredActions.Vehicle_Brake, RewiredActions.Vehicle_Throttle, RewiredActions.Vehicle_Clutch, RewiredActions.Vehicle_Wheel, RewiredActions.Vehicle_Handbrake };
+
+        /// <summary>
+        /// The categories of the instructor's command panels (a PI button sends its action as a PI event): the breakdowns, the
+        /// weather and the traffic, the driver's condition, the passengers' requests and the cargo.
+        /// </summary>
+        private static readonly string[] InstructorCategories = { "Vehicle Breakdowns", "Environment", "Traffic", "User", "Passenger", "Cargo" };
 
         public static void Register()
         {
@@ -40,7 +46,11 @@ namespace Player
             List<(string, int)> buttons = mapping.Actions.Where(a => a.type == InputActionType.Button).Select(a => (a.name, a.id)).ToList();
             List<(string, int)> axes = mapping.Actions.Where(a => a.type == InputActionType.Axis).Select(a => (a.name, a.id)).ToList();
             mapping.DefineCustomController("FalseEvents", buttons, new List<(string, int)>());
-            mapping.DefineCustomController("Net", buttons, new List<(string, int)>());
+            // The Net controller's map: the instructor's commands (those categories and the commands the simulator's PI input
+            // proxies read, ActionControl); a PI event of an action outside it finds no button.
+            HashSet<int> commands = new HashSet<int>(mapping.Actions.Where(a => InstructorCategories.Contains(mapping.MapCategories[a.categoryId].name)).Select(a => a.id)
+                .Concat(System.Enum.GetValues(typeof(ActionControl)).Cast<int>()));
+            mapping.DefineCustomController("Net", buttons.Where(b => commands.Contains(b.Item2)), new List<(string, int)>());
             mapping.DefineCustomController("OnGUI", buttons, axes);
         }
     }

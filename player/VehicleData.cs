@@ -3,6 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using VehicleDatabase.DataModel;
 using VehicleFactory;
+using Breakdown = VehicleDynamics.Breakdown;
 
 namespace Player
 {
@@ -91,8 +92,9 @@ namespace Player
 
         /// <summary>
         /// The truck's input modules as its inspector enabled them: the two-contact key (Key1, Key2), the steering wheel, the throttle pedal to the
-        /// throttle channel, the brake pedal and handbrake, the automatic gearbox's stick (P, R, N, D) and the breakdowns'
-        /// repair; the other modules of the input components are off.
+        /// throttle channel, the brake pedal and handbrake, the automatic gearbox's stick (P, R, N, D), and the breakdowns: the
+        /// repair and each of the truck's breakdowns toggled by its action (the instructor's failure buttons send them); the other
+        /// modules of the input components are off.
         /// </summary>
         private static void Input(GameObject root)
         {
@@ -113,7 +115,25 @@ namespace Player
                 new VehicleDynamics.Input.BaseInputModule.InputToValue("N", (int)VehiclePhysics.Gearbox.AutomaticGear.N, RewiredActions.Gearbox_Neutral),
                 new VehicleDynamics.Input.BaseInputModule.InputToValue("D", (int)VehiclePhysics.Gearbox.AutomaticGear.D, RewiredActions.Gearbox_Drive),
             };
-            root.GetComponent<VehicleDynamics.Input.CommonInput>().breakdownInput.enabled = true;
+            VehicleDynamics.Input.BreakdownInput breakdowns = root.GetComponent<VehicleDynamics.Input.CommonInput>().breakdownInput;
+            breakdowns.enabled = true;
+            breakdowns.breakdownList = new List<VehicleDynamics.Input.BreakdownInput.Element>();
+            foreach ((int action, Breakdown.Id id) in new[]
+            {
+                (RewiredActions.Breakdown_No_Fuel, Breakdown.Id.NoFuel), (RewiredActions.Breakdown_Break_Glass, Breakdown.Id.GlassBroken),
+                (RewiredActions.Breakdown_Wheel_Puncture, Breakdown.Id.Puncture), (RewiredActions.Breakdown_Blowout_Left_Tire, Breakdown.Id.BlowoutLeftTire),
+                (RewiredActions.Breakdown_Break_Brakes, Breakdown.Id.BrakeFailure), (RewiredActions.Breakdown_Overheating, Breakdown.Id.Overheating),
+                (RewiredActions.Breakdown_Wheel_Misalignment, Breakdown.Id.WheelMisalignment), (RewiredActions.Breakdown_Break_Suspension, Breakdown.Id.SuspensionFailure),
+                (RewiredActions.Breakdown_Break_Lights, Breakdown.Id.LightsFailure), (RewiredActions.Breakdown_Break_Left_Mirror, Breakdown.Id.LeftMirrorBroken),
+                (RewiredActions.Breakdown_Break_Right_Mirror, Breakdown.Id.RightMirrorBroken), (RewiredActions.Breakdown_Break_Clutch, Breakdown.Id.ClutchBroken),
+                (RewiredActions.Breakdown_Break_Motor, Breakdown.Id.EngineFailure), (RewiredActions.Breakdown_Break__Door, Breakdown.Id.DoorBroken),
+                (RewiredActions.Breakdown_Break_Steer, Breakdown.Id.SteeringBroken), (RewiredActions.Breakdown_MudGlass, Breakdown.Id.DirtyGlass),
+                (RewiredActions.Breakdown_Break_ABS, Breakdown.Id.AbsBroken), (RewiredActions.Breakdown_Break_ASR, Breakdown.Id.AsrBroken),
+                (RewiredActions.Breakdown_Break_ESP, Breakdown.Id.EspBroken),
+            })
+            {
+                breakdowns.breakdownList.Add(new VehicleDynamics.Input.BreakdownInput.Element { actionId = action, breakdownId = id });
+            }
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Rewired;
 using TellaDor.Services;
@@ -15,32 +14,6 @@ namespace Simulator.Tests
     /// </summary>
     public class DrivingTests
     {
-        /// <summary>
-        /// The player's start to the licence check, then (the test's own calls, as StartTests does) the free-practice exercise
-        /// and its options in the context and the flow at the state after the begin; frames until the exercise runs.
-        /// </summary>
-        private static DiContainer LoadExercise(string sessionTime)
-        {
-            PlayerWorld.DestroyRoots();
-            FrameLoop.Reset();
-            Player.Program.Start(Player.Program.FindDataPath());
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
-            DiContainer global = ProjectContext.Instance.Container;
-            IContextService context = global.Resolve<IContextService>();
-            TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
-            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
-            Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
-            options["SESSION_TIME"] = sessionTime;
-            context.ValidateParameters(options);
-            PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
-            DiContainer scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects()
-                .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null).Container;
-            IOrchestrator orchestrator = scene.Resolve<IOrchestrator>();
-            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
-            return scene;
-        }
-
         /// <summary>
         /// The on-screen controls' controller (as the performance debugger's input window hands it the "OnGUI" custom
         /// controller and turns it on) holding an element of the given action at a value.
@@ -87,7 +60,7 @@ namespace Simulator.Tests
         [Fact]
         public void TheKeyTheDriveStickThePedalsAndTheWheelFedThroughTheProjectsControllersStartMoveTurnAndStopTheTruck()
         {
-            DiContainer scene = LoadExercise("1800");
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
             VehiclePhysics.VehicleBase physics = StartDriving(scene);
             // The wheels rest on the ground: the suspension settles.
             VehicleDynamics.Sensor.ISensorController sensors = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
@@ -115,7 +88,7 @@ namespace Simulator.Tests
         [Fact]
         public void ADriveOverTheTrucksSpeedLimitIsCountedAndTheResultsHoldItWithTheDistanceAndDrivingTime()
         {
-            DiContainer scene = LoadExercise("15");
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "15"));
             IInfractionService infractions = scene.Resolve<IInfractionService>();
             StartDriving(scene);
             Assert.True(FrameLoop.RunUntil(() => infractions.Count(InfractionId.SettedSpeedLimit) > 0, 15 * 60));

@@ -192,24 +192,29 @@ namespace Simulator.Tests
             Assert.False(second.isConnected);
         }
 
+        /// <summary>
+        /// The free-practice exercise loaded behind the licence check (its host started): an instructor joins and sends a
+        /// failure button's command as HCOM_PI_Value does; the host relays it to its own client, whose Net controller presses
+        /// the command's button at the next input update, and the truck's breakdown input breaks its brakes.
+        /// </summary>
         [Fact]
-        public void AnInstructorsCommandReachesTheSimulatorsNetInputController()
+        public void AnInstructorsBreakdownCommandPressesTheNetControllersButtonAndBreaksTheTrucksBrakes()
         {
-            DiContainer project = Host(out INetworkService net, out _);
-            NetControllerForRewired controller = project.ResolveAll<IInitializable>().OfType<NetControllerForRewired>().Single();
-            Dictionary<int, bool> pressed = (Dictionary<int, bool>)typeof(NetControllerForRewired)
-                .GetField("currentStatus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(controller);
-            NetworkClient instructor = Instructor(net);
-            bool echoed = false;
-            instructor.RegisterHandler((short)NetMessageType.PI_EVENT, m => echoed = true);
+            DiContainer scene = LoadExercise("FREE_PRACTICE");
+            NetworkClient instructor = Instructor(ProjectContext.Instance.Container.Resolve<INetworkService>());
+            Rewired.CustomController net = Rewired.ReInput.players.GetPlayer(scene.ResolveId<string>("InputPlayerName")).controllers.GetControllerWithTag<Rewired.CustomController>("Net");
+            int button = net.ButtonElementIdentifiers.Single(e => e.name == nameof(RewiredActions.Breakdown_Break_Brakes)).id;
+            VehicleDynamics.IVehicle truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics;
+            VehicleDynamics.Breakdown.IBreakdownController breakdowns = truck.GetInteriorComponent<VehicleDynamics.Breakdown.IBreakdownController>();
+            float torque = ((VehiclePhysics.VPVehicleController)truck.VehicleBase).brakes.maxBrakeTorque;
 
-            // A command button of the instructor's HUD, as HCOM_PI_Value sends its action.
-            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(42));
+            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Breakdown_Break_Brakes));
 
-            // The host relays it to its own client, where the net controller holds the action for the next input update.
-            Assert.True(FrameLoop.RunUntil(() => pressed.ContainsKey(42), 20));
-            Assert.True(pressed[42]);
-            Assert.False(echoed);
+            Assert.True(FrameLoop.RunUntil(() => net.GetButtonById(button), 20));
+            FrameLoop.Run(1);
+            Assert.False(net.GetButtonById(button));
+            Assert.Equal(VehicleDynamics.Breakdown.Id.BrakeFailure, Assert.Single(breakdowns.GetBrokendowns()).Id);
+            Assert.True(((VehiclePhysics.VPVehicleController)truck.VehicleBase).brakes.maxBrakeTorque < torque);
         }
 
         [Fact]

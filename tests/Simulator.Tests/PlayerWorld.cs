@@ -1,13 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using TellaDor.Services;
 using UnityEngine;
+using Xunit;
 using Zenject;
 
 namespace Simulator.Tests
 {
     /// <summary>
-    /// What the test classes share about the running world: clearing what a former test left, the project container and
-    /// the simulator FSM.
+    /// What the test classes share about the running world: clearing what a former test left, the project container, the
+    /// player's start to the licence check and an exercise loaded behind it, and the simulator FSM.
     /// </summary>
     internal static class PlayerWorld
     {
@@ -46,6 +49,45 @@ namespace Simulator.Tests
             Application.isEditor = true;
             Player.Prefabs.Register();
             return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// A fresh world, the player's start (scenes, prefabs, the first scene) and frames until the simulator FSM has left
+        /// the licence check (refused).
+        /// </summary>
+        public static DiContainer StartToLicenceCheck()
+        {
+            DestroyRoots();
+            FrameLoop.Reset();
+            Player.Program.Start(Player.Program.FindDataPath());
+            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm() != null && SimulatorFsm().ActiveStateName == "Error", 600));
+            return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// Behind the licence check: the test's own calls put an exercise of the product in the context with its options (as
+        /// the exercise choice stores them) and the flow at the state after the begin; frames until SimulationScene's services
+        /// are all up. Returns the scene's container.
+        /// </summary>
+        public static DiContainer LoadExercise(string exercise, params (string key, string value)[] options)
+        {
+            DiContainer global = StartToLicenceCheck();
+            IContextService context = global.Resolve<IContextService>();
+            TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB[exercise];
+            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
+            Dictionary<string, string> values = template.Parameters.ToDictionary(p => p.key, p => p.value);
+            foreach ((string key, string value) in options)
+            {
+                values[key] = value;
+            }
+
+            context.ValidateParameters(values);
+            SimulatorFsm().SetState("Occlusion Scene");
+            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Simulation", 60));
+            DiContainer scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects()
+                .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null).Container;
+            Assert.True(FrameLoop.RunUntil(() => scene.Resolve<IOrchestrator>().OrchestratorReady, 600));
+            return scene;
         }
 
         /// <summary>
