@@ -222,18 +222,16 @@ namespace Rewired
             previous = current;
             current = new Dictionary<int, float>();
             anyButton = false;
-            foreach (CustomController c in isPlaying ? controllers.CustomControllers : new List<CustomController>())
+            foreach (ControllerMap map in controllers.maps.GetAllMaps(ControllerType.Custom).Where(m => isPlaying && m.enabled))
             {
-                foreach (ControllerMap map in controllers.maps.GetAllMaps(ControllerType.Custom).Where(m => m.enabled && m.controllerId == c.id))
+                CustomController c = controllers.CustomControllers[map.controllerId];
+                foreach (ActionElementMap e in map.ButtonMaps)
                 {
-                    foreach (ActionElementMap e in map.ButtonMaps)
-                    {
-                        bool pressed = c.GetButtonById(e.elementIdentifierId);
-                        anyButton |= pressed;
-                        Put(e.actionId, pressed ? 1f : 0f);
-                    }
-                    foreach (ActionElementMap e in map.AxisMaps) Put(e.actionId, c.GetAxisById(e.elementIdentifierId));
+                    bool pressed = c.GetButtonById(e.elementIdentifierId);
+                    anyButton |= pressed;
+                    Put(e.actionId, pressed ? 1f : 0f);
                 }
+                foreach (ActionElementMap e in map.AxisMaps) Put(e.actionId, c.GetAxisById(e.elementIdentifierId));
             }
             foreach ((Action<InputActionEventData> callback, InputActionEventType type, int actionId) in delegates.ToArray())
             {

@@ -9,7 +9,7 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// Driving in the free-practice exercise loaded behind the licence check (as StartTests loads it): input fed as the
+    /// Driving in the free-practice exercise loaded behind the licence check (PlayerWorld.LoadExercise): input fed as the
     /// project's own controllers feed it reaches the truck, the truck moves, and the exercise computes from the drive.
     /// </summary>
     public class DrivingTests
@@ -32,21 +32,15 @@ namespace Simulator.Tests
             }
         }
 
-        private static void UseOnScreenControls(DiContainer scene)
-        {
-            string playerName = scene.ResolveId<string>("InputPlayerName");
-            OnGUIControllerForRewired.Instance.UpdateController(ReInput.players.GetPlayer(playerName).controllers.GetControllerWithTag<CustomController>("OnGUI"));
-            OnGUIControllerForRewired.Instance.EnableGetInputs(true);
-        }
-
         /// <summary>
-        /// Turns the key (both contacts, then back to the drive contact), throws the D of the gear stick as a scripted event
-        /// and holds the throttle down.
+        /// Turns on the on-screen controls, turns the key with them (both contacts, then back to the drive contact), throws the
+        /// D of the gear stick as a scripted event and holds the throttle down.
         /// </summary>
         private static VehiclePhysics.VehicleBase StartDriving(DiContainer scene)
         {
             VehiclePhysics.VehicleBase physics = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
-            UseOnScreenControls(scene);
+            OnGUIControllerForRewired.Instance.UpdateController(ReInput.players.GetPlayer(scene.ResolveId<string>("InputPlayerName")).controllers.GetControllerWithTag<CustomController>("OnGUI"));
+            OnGUIControllerForRewired.Instance.EnableGetInputs(true);
             Hold("Vehicle_Key1", 1f);
             Hold("Vehicle_Key2", 1f);
             FrameLoop.Run(30);
@@ -62,7 +56,8 @@ namespace Simulator.Tests
         {
             DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
             VehiclePhysics.VehicleBase physics = StartDriving(scene);
-            // The wheels rest on the ground: the suspension settles.
+            // The wheels rest on the ground: the suspension settles (then the force-feedback connection sends its values; this
+            // station has no platform or force-feedback device, so they go to the output services that stand for none).
             VehicleDynamics.Sensor.ISensorController sensors = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
             Assert.True(FrameLoop.RunUntil(() => sensors.IsSuspensionStable, 120));
             Vector3 start = physics.transform.position;

@@ -52,16 +52,25 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// A fresh world, the player's start (scenes, prefabs, the first scene) and frames until the simulator FSM has left
-        /// the licence check (refused).
+        /// A fresh world (what a former test left destroyed, the frame loop reset) and the player's start: scenes, prefabs,
+        /// the first scene. Returns the project container.
         /// </summary>
-        public static DiContainer StartToLicenceCheck()
+        public static DiContainer Start()
         {
             DestroyRoots();
             FrameLoop.Reset();
             Player.Program.Start(Player.Program.FindDataPath());
-            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm() != null && SimulatorFsm().ActiveStateName == "Error", 600));
             return ProjectContext.Instance.Container;
+        }
+
+        /// <summary>
+        /// The player's start and frames until the simulator FSM has left the licence check (refused).
+        /// </summary>
+        public static DiContainer StartToLicenceCheck()
+        {
+            DiContainer global = Start();
+            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm() != null && SimulatorFsm().ActiveStateName == "Error", 600));
+            return global;
         }
 
         /// <summary>

@@ -14,34 +14,10 @@ namespace Simulator.Tests
     /// </summary>
     public class StartTests
     {
-        /// <summary>
-        /// A fresh world, the player's start (scenes, prefabs, the first scene) and frames until the simulator FSM has left
-        /// the licence check.
-        /// </summary>
-        private static DiContainer StartToLicenceCheck()
-        {
-            NewWorld();
-            Player.Program.Start(Player.Program.FindDataPath());
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
-            return ProjectContext.Instance.Container;
-        }
-
-        /// <summary>
-        /// Destroys what a former run left (its scripts' OnDestroy close their sockets) and resets the frame loop.
-        /// </summary>
-        private static void NewWorld()
-        {
-            PlayerWorld.DestroyRoots();
-
-            FrameLoop.Reset();
-        }
-
         [Fact]
         public void SimulationStartReadiesTheGlobalServicesInOrderThenTheLicenceCheckRefuses()
         {
-            NewWorld();
-            Player.Program.Start(Player.Program.FindDataPath());
-            DiContainer global = ProjectContext.Instance.Container;
+            DiContainer global = PlayerWorld.Start();
             Assert.True(global.Resolve<TellaDor.SimulatorModes.ISimulatorModes>().IsSimulationMode());
 
             List<Type> order = ServicesInitializationList.GlobalInitializationOrder;
@@ -85,7 +61,7 @@ namespace Simulator.Tests
         [Fact]
         public void BehindTheChecksTheExerciseLoadBringsUpTheSimulationSceneAndSpawnsTheVehicle()
         {
-            DiContainer global = StartToLicenceCheck();
+            DiContainer global = PlayerWorld.StartToLicenceCheck();
             SceneContext sceneContext = LoadExercise(global);
             Assert.True(global.Resolve<INetworkService>().IsConnected());
             Assert.True(sceneContext.HasInstalled);
@@ -132,7 +108,7 @@ namespace Simulator.Tests
         [Fact]
         public void FromTheInitialLoginTheScreensButtonsRunAnExerciseToItsResultsAndLogOut()
         {
-            DiContainer global = StartToLicenceCheck();
+            DiContainer global = PlayerWorld.StartToLicenceCheck();
             IGUIService gui = global.Resolve<IGUIService>();
             IContextService context = global.Resolve<IContextService>();
             LoadExercise(global);
