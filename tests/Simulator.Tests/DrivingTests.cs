@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Rewired;
 using TellaDor.Services;
@@ -10,37 +9,11 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// Driving in the free-practice exercise loaded behind the licence check (as StartTests loads it): input fed as the
+    /// Driving in the free-practice exercise loaded behind the licence check (PlayerWorld.LoadExercise): input fed as the
     /// project's own controllers feed it reaches the truck, the truck moves, and the exercise computes from the drive.
     /// </summary>
     public class DrivingTests
     {
-        /// <summary>
-        /// The player's start to the licence check, then (the test's own calls, as StartTests does) the free-practice exercise
-        /// and its options in the context and the flow at the state after the begin; frames until the exercise runs.
-        /// </summary>
-        private static DiContainer LoadExercise(string sessionTime)
-        {
-            PlayerWorld.DestroyRoots();
-            FrameLoop.Reset();
-            Player.Program.Start(Player.Program.FindDataPath());
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
-            DiContainer global = ProjectContext.Instance.Container;
-            IContextService context = global.Resolve<IContextService>();
-            TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
-            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
-            Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
-            options["SESSION_TIME"] = sessionTime;
-            context.ValidateParameters(options);
-            PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
-            DiContainer scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects()
-                .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null).Container;
-            IOrchestrator orchestrator = scene.Resolve<IOrchestrator>();
-            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
-            return scene;
-        }
-
         /// <summary>
         /// The on-screen controls' controller (as the performance debugger's input window hands it the "OnGUI" custom
         /// controller and turns it on) holding an element of the given action at a value.
@@ -59,21 +32,15 @@ namespace Simulator.Tests
             }
         }
 
-        private static void UseOnScreenControls(DiContainer scene)
-        {
-            string playerName = scene.ResolveId<string>("InputPlayerName");
-            OnGUIControllerForRewired.Instance.UpdateController(ReInput.players.GetPlayer(playerName).controllers.GetControllerWithTag<CustomController>("OnGUI"));
-            OnGUIControllerForRewired.Instance.EnableGetInputs(true);
-        }
-
         /// <summary>
-        /// Turns the key (both contacts, then back to the drive contact), throws the D of the gear stick as a scripted event
-        /// and holds the throttle down.
+        /// Turns on the on-screen controls, turns the key with them (both contacts, then back to the drive contact), throws the
+        /// D of the gear stick as a scripted event and holds the throttle down.
         /// </summary>
         private static VehiclePhysics.VehicleBase StartDriving(DiContainer scene)
         {
             VehiclePhysics.VehicleBase physics = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
-            UseOnScreenControls(scene);
+            OnGUIControllerForRewired.Instance.UpdateController(ReInput.players.GetPlayer(scene.ResolveId<string>("InputPlayerName")).controllers.GetControllerWithTag<CustomController>("OnGUI"));
+            OnGUIControllerForRewired.Instance.EnableGetInputs(true);
             Hold("Vehicle_Key1", 1f);
             Hold("Vehicle_Key2", 1f);
             FrameLoop.Run(30);
@@ -87,9 +54,10 @@ namespace Simulator.Tests
         [Fact]
         public void TheKeyTheDriveStickThePedalsAndTheWheelFedThroughTheProjectsControllersStartMoveTurnAndStopTheTruck()
         {
-            DiContainer scene = LoadExercise("1800");
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
             VehiclePhysics.VehicleBase physics = StartDriving(scene);
-            // The wheels rest on the ground: the suspension settles.
+            // The wheels rest on the ground: the suspension settles (then the force-feedback connection sends its values; this
+            // station has no platform or force-feedback device, so they go to the output services that stand for none).
             VehicleDynamics.Sensor.ISensorController sensors = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
             Assert.True(FrameLoop.RunUntil(() => sensors.IsSuspensionStable, 120));
             Vector3 start = physics.transform.position;
@@ -115,7 +83,7 @@ namespace Simulator.Tests
         [Fact]
         public void ADriveOverTheTrucksSpeedLimitIsCountedAndTheResultsHoldItWithTheDistanceAndDrivingTime()
         {
-            DiContainer scene = LoadExercise("15");
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "15"));
             IInfractionService infractions = scene.Resolve<IInfractionService>();
             StartDriving(scene);
             Assert.True(FrameLoop.RunUntil(() => infractions.Count(InfractionId.SettedSpeedLimit) > 0, 15 * 60));
