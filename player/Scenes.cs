@@ -21,6 +21,7 @@ namespace Player
             SceneManager.RegisterScene(Testland, BuildTestland);
             EditorScene.Register();
             Passengers.Register();
+            Mining.Register();
         }
 
         /// <summary>
@@ -85,7 +86,7 @@ namespace Player
             Fill(context, "AWSCameraInstaller", ("installSettings.debugCameraService", "TellaDor.Services.DebugCameraService"), ("cameraService", "TellaDor.Services.AWSCameraService"),
                 ("environmentCameraTemplate", "UnityEngine.Camera"), ("globalCameraTemplate", "UnityEngine.Camera"),
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
-            Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"));
+            Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"), ("settings.machineryInfractionServicePrefab", "TellaDor.Services.Infractions"));
             InfractionsData.AddDetectors(((Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.infractionServicePrefab")).gameObject);
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
 ("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),

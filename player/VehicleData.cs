@@ -73,6 +73,7 @@ namespace Player
             }
 
             Passengers.Bus(data, pieces);
+            Mining.Loader(data, pieces);
             return manager;
         }
 

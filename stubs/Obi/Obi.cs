@@ -1,4 +1,4 @@
-// Stand-in for Obi (particle fluids): solver, emitter and colliders keep their buffers; no particle is ever simulated or emitted.
+// Stand-in for Obi (particle fluids): the solver steps at each fixed update and reports its particles' contacts with the colliders; the emitter places its shape's points as particles; nothing moves them (no fluid simulation).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -36,6 +36,60 @@ namespace Obi
         public Quaternion[] orientations => Buffer(ref orientationsBuf);
         public Quaternion[] restOrientations => Buffer(ref restOrientationsBuf);
         public ParticleInActor[] particleToActor => Buffer(ref actorsBuf);
+
+        // A step: its beginning, then the contacts of its emitters' live particles (a particle within its radius of a
+        // collider, its distance to the collider's surface less its radius, negative inside).
+        private void FixedUpdate()
+        {
+            OnStepBegin?.Invoke(this, EventArgs.Empty);
+            ObiCollisionEventArgs step = new ObiCollisionEventArgs();
+            List<Oni.Contact> contacts = new List<Oni.Contact>();
+            foreach (ObiEmitter emitter in GetComponentsInChildren<ObiEmitter>())
+            {
+                for (int i = 0; i < emitter.ActiveParticles; i++)
+                {
+                    int particle = emitter.particleIndices[i];
+                    float radius = principalRadii[particle].x;
+                    foreach (KeyValuePair<int, Component> collider in ObiColliderBase.idToCollider)
+                    {
+                        float distance = Distance(collider.Value as Collider, positions[particle]) - radius;
+                        if (distance <= radius)
+                        {
+                            contacts.Add(new Oni.Contact { particle = particle, other = collider.Key, distance = distance });
+                        }
+                    }
+                }
+            }
+
+            step.contacts.Data = contacts.ToArray();
+            step.contacts.Count = contacts.Count;
+            OnCollision?.Invoke(this, step);
+        }
+
+        // A terrain's surface is its height under the point; another collider's its bounds. Infinite when out of reach.
+        private static float Distance(Collider collider, Vector3 point)
+        {
+            if (collider == null || !collider.enabled || !collider.gameObject.activeInHierarchy)
+            {
+                return float.PositiveInfinity;
+            }
+
+            if (collider is TerrainCollider terrain && terrain.terrainData != null)
+            {
+                Vector3 origin = terrain.transform.position, size = terrain.terrainData.size;
+                float u = (point.x - origin.x) / size.x, v = (point.z - origin.z) / size.z;
+                return u < 0f || u > 1f || v < 0f || v > 1f ? float.PositiveInfinity : point.y - origin.y - terrain.terrainData.GetInterpolatedHeight(u, v);
+            }
+
+            Bounds bounds = collider.bounds;
+            if (!bounds.Contains(point))
+            {
+                return (bounds.ClosestPoint(point) - point).magnitude;
+            }
+
+            Vector3 min = point - bounds.min, max = bounds.max - point;
+            return -Mathf.Min(Mathf.Min(min.x, min.y, min.z), Mathf.Min(max.x, max.y, max.z));
+        }
     }
 
     public class ObiEmitterMaterial : ScriptableObject
@@ -56,12 +110,69 @@ namespace Obi
         private float[] lifeBuf;
         private int[] indicesBuf;
         private Vector3[] radiiBuf;
-        public int ActiveParticles => 0;
+        // The next point of the shape's distribution to emit: the batch emitted since the last push to the solver.
+        private int nextPoint;
+        public int ActiveParticles { get; private set; }
         public float[] life => lifeBuf != null && lifeBuf.Length == NumParticles ? lifeBuf : (lifeBuf = new float[NumParticles]);
-        public int[] particleIndices => indicesBuf != null && indicesBuf.Length == NumParticles ? indicesBuf : (indicesBuf = new int[NumParticles]);
+        // The solver's particle of each of the emitter's (its own slots at first, swapped as particles die).
+        public int[] particleIndices
+        {
+            get
+            {
+                if (indicesBuf == null || indicesBuf.Length != NumParticles)
+                {
+                    indicesBuf = new int[NumParticles];
+                    for (int i = 0; i < NumParticles; i++) indicesBuf[i] = i;
+                }
+                return indicesBuf;
+            }
+        }
         public Vector3[] principalRadii => radiiBuf != null && radiiBuf.Length == NumParticles ? radiiBuf : (radiiBuf = new Vector3[NumParticles]);
-        public bool EmitParticle(float offset) => false;
-        public void PushDataToSolver(ParticleData data) { }
+
+        // Emits the shape's next point (relative to the emitter) as a live particle of the solver: no lifespan, it lives until killed.
+        public bool EmitParticle(float offset)
+        {
+            ObiSolver solver = GetComponentInParent<ObiSolver>();
+            ObiEmitterShape shape = GetComponent<ObiEmitterShape>();
+            if (solver == null || shape == null || nextPoint >= shape.distribution.Count || ActiveParticles >= Mathf.Min(NumParticles, solver.maxParticles))
+            {
+                return false;
+            }
+
+            ObiEmitterShape.DistributionPoint point = shape.distribution[nextPoint++];
+            int particle = particleIndices[ActiveParticles];
+            solver.positions[particle] = transform.position + point.position;
+            solver.velocities[particle] = point.velocity;
+            solver.particleToActor[particle] = new ObiSolver.ParticleInActor { indexInActor = ActiveParticles };
+            life[ActiveParticles++] = float.PositiveInfinity;
+            return true;
+        }
+
+        public void PushDataToSolver(ParticleData data)
+        {
+            nextPoint = 0;
+        }
+
+        // A killed particle (no life left) leaves: the last live one takes its slot.
+        private void Update()
+        {
+            ObiSolver solver = GetComponentInParent<ObiSolver>();
+            for (int i = ActiveParticles - 1; i >= 0; i--)
+            {
+                if (life[i] > 0f)
+                {
+                    continue;
+                }
+
+                int last = --ActiveParticles;
+                (particleIndices[i], particleIndices[last]) = (particleIndices[last], particleIndices[i]);
+                (life[i], life[last]) = (life[last], life[i]);
+                (principalRadii[i], principalRadii[last]) = (principalRadii[last], principalRadii[i]);
+                solver.particleToActor[particleIndices[i]] = new ObiSolver.ParticleInActor { indexInActor = i };
+                solver.particleToActor[particleIndices[last]] = new ObiSolver.ParticleInActor { indexInActor = last };
+                OnKillParticle?.Invoke(this, new ObiParticleEventArgs { index = i });
+            }
+        }
     }
 
     public abstract class ObiEmitterShape : MonoBehaviour
@@ -93,6 +204,21 @@ namespace Obi
         public ObiCollisionMaterial CollisionMaterial;
         public ObiShapeTracker Tracker { get; protected set; }
         public void UpdateIfNeeded(object sender, EventArgs e) { }
+
+        // While enabled, its object's collider is one that the solvers' particles hit.
+        private void OnEnable()
+        {
+            Collider collider = GetComponent<Collider>();
+            if (collider != null)
+            {
+                idToCollider[GetInstanceID()] = collider;
+            }
+        }
+
+        private void OnDisable()
+        {
+            idToCollider.Remove(GetInstanceID());
+        }
     }
 
     public class ObiCollider : ObiColliderBase

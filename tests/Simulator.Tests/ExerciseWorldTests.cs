@@ -15,14 +15,23 @@ namespace Simulator.Tests
 {
     /// <summary>
     /// The exercise's world as the player's scenes and prefabs hold it (job 29 traffic, 32 the road's grip, 48 special
-    /// screens, 44 the performance debugger), in an exercise loaded behind the licence check.
+    /// screens, 44 the performance debugger, the bus's passengers, the mining product's terrain and cargo), in an exercise
+    /// loaded behind the licence check.
     /// </summary>
     public class ExerciseWorldTests : IDisposable
     {
+        /// <summary>
+        /// The process's command line, which a test sets to start another product model (as ModeStartTests does).
+        /// </summary>
+        private static readonly System.Reflection.FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        private readonly string[] processCommandLine = Environment.GetCommandLineArgs();
+
         public void Dispose()
         {
             PlayerWorld.DestroyRoots();
+            PlayerWorld.DestroyProjectContext();
             FrameLoop.Reset();
+            CommandLine.SetValue(null, processCommandLine);
         }
 
         /// <summary>
@@ -150,6 +159,65 @@ namespace Simulator.Tests
             Assert.True(passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common));
             Assert.Equal(new[] { TellaDor.Services.Passengers.PassengerType.Common }, requests);
             Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>());
+        }
+
+        /// <summary>
+        /// The on-screen controls' controller (as the performance debugger's input window hands it the "OnGUI" custom
+        /// controller) holding an element of the given action at a value, as DrivingTests feeds the truck.
+        /// </summary>
+        private static void Hold(string actionName, float value)
+        {
+            Rewired.CustomController controller = (Rewired.CustomController)OnGUIControllerForRewired.Instance.GetCurrentController();
+            Rewired.ControllerElementIdentifier axis = controller.AxisElementIdentifiers.FirstOrDefault(e => e.name == actionName);
+            if (axis != null)
+            {
+                OnGUIControllerForRewired.Instance.SetAxis(axis, value);
+            }
+            else
+            {
+                OnGUIControllerForRewired.Instance.SetButton(controller.ButtonElementIdentifiers.First(e => e.name == actionName), value != 0f);
+            }
+        }
+
+        /// <summary>
+        /// The mining product's loading practice ("player -Configuration_ProductModel CONSTRUSIM"): the wheel loader, driven
+        /// ahead (the key, D, the throttle) into the quarry's pile, cuts it with its bucket (the pile's heights go down
+        /// where the bucket went, once the particle solver has stepped, and stay where it did not) and takes the particles
+        /// of the cut: their mass (at the sand's density) is the machine's load, which the scenery's cargo manager counts.
+        /// </summary>
+        [Fact]
+        public void TheWheelLoadersBucketDigsTheQuarrysPileAndItsLoadIsCounted()
+        {
+            PlayerWorld.DestroyProjectContext();
+            CommandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "CONSTRUSIM" });
+            DiContainer scene = LoadExercise("LOADING_PRACTICE").Container;
+            ISceneryCargoManager cargo = scene.Resolve<IDeformableTerrainsOperationsService>().GetCargoManager();
+            TellaDor.Services.DeformableTerrains.DeformableTerrain pile = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.DeformableTerrain>();
+            Transform bucket = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.TerrainModifier>().transform;
+            VehiclePhysics.VehicleBase physics = scene.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
+
+            OnGUIControllerForRewired.Instance.UpdateController(Rewired.ReInput.players.GetPlayer(scene.ResolveId<string>("InputPlayerName")).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI"));
+            OnGUIControllerForRewired.Instance.EnableGetInputs(true);
+            Hold("Vehicle_Key1", 1f);
+            Hold("Vehicle_Key2", 1f);
+            FrameLoop.Run(30);
+            Hold("Vehicle_Key2", 0f);
+            Assert.True(FrameLoop.RunUntil(() => physics.IsEngineWorking(), 60));
+            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Drive);
+            Hold("Vehicle_Throttle", 1f);
+            Assert.True(FrameLoop.RunUntil(() => bucket.position.z > 6f, 600));
+            Hold("Vehicle_Throttle", 0f);
+            FrameLoop.Run(5);
+
+            // The pile is 1 m high; the bucket's bottom, at the ground, cut it on its way (x = 0, 1 m into the pile), not
+            // beside it (x = 6).
+            pile.GetSampleFromPosition(0f, 5.5f, out int x, out int z, out _, out _);
+            Assert.InRange(pile.GetHeight(x, z, false, true), 0f, 0.3f);
+            pile.GetSampleFromPosition(6f, 5.5f, out x, out z, out _, out _);
+            Assert.Equal(1f, pile.GetHeight(x, z, false, true), 3);
+            // The load is the mass of what the bucket took, at most what went from the pile (1600 kg/m3, 0.5 m samples).
+            float dug = Enumerable.Range(0, 33 * 33).Sum(i => 1f - pile.GetHeight(i % 33, i / 33, false, true)) * 0.25f * 1600f;
+            Assert.InRange(cargo.CargoInVehicle, 1f, dug);
         }
 
         /// <summary>

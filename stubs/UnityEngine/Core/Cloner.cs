@@ -160,6 +160,8 @@ namespace UnityEngine
             }
             if (v is Array a)
             {
+                // A grid (e.g. a terrain's heights) is copied whole, its cells shared as a clone of an array does.
+                if (a.Rank > 1) return map[v] = a.Clone();
                 var na = Array.CreateInstance(t.GetElementType(), a.Length);
                 map[v] = na;
                 for (int i = 0; i < a.Length; i++) na.SetValue(Copy(a.GetValue(i), map, depth + 1), i);

@@ -25,7 +25,7 @@ namespace TellaDor.Services.DeformableTerrains
         public float radius = 0.5f;
 
         /// <summary>
-        /// Raised for each sample the eraser reaches: terrain, sample and the depth to remove.
+        /// Raised for each sample the eraser reaches: terrain, sample and the height (above the terrain) to cut it down to.
         /// </summary>
         public event Action<DeformableTerrain, int, int, float> OnTerrainCut;
 
@@ -91,9 +91,8 @@ namespace TellaDor.Services.DeformableTerrains
                     float d2 = dx * dx + dz * dz;
                     if (d2 > radius * radius) continue;
                     float bottom = centre.y - Mathf.Sqrt(radius * radius - d2);
-                    float depth = terrain.GetHeight(x, z, false, true) - bottom;
-                    if (depth > 0f)
-                        OnTerrainCut?.Invoke(terrain, x, z, depth);
+                    if (terrain.GetHeight(x, z, false, true) > bottom)
+                        OnTerrainCut?.Invoke(terrain, x, z, Mathf.Max(bottom - terrain.transform.position.y, 0f));
                 }
             }
         }

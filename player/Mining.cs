@@ -1,0 +1,187 @@
+using System.Linq;
+using System.Reflection;
+using Obi;
+using TellaDor.Services.DeformableTerrains;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using VehicleDatabase.DataModel;
+using VehicleFactory;
+
+namespace Player
+{
+    /// <summary>
+    /// What the mining exercise's scenes and prefabs held: the quarry scenery (the deformable terrains' manager, the pile
+    /// as a deformable terrain and the sand dumper's zone) and the wheel loader in the vehicle database, whose bucket
+    /// cuts the terrain and loads the particles it takes.
+    /// </summary>
+    public static class Mining
+    {
+        public const string Quarry = "Quarry";
+        public const string LoaderMenuKey = VehicleDatabase.MenuKey.IxberiaWA900;
+
+        /// <summary>
+        /// The asset name of the loader's model, a network prefab (hexadecimal, as the network manager parses it).
+        /// </summary>
+        public const string ModelAsset = "7a0c3e51b9d24f6e8c1a5b7d9e2f4a63";
+
+        public static void Register()
+        {
+            SceneManager.RegisterScene(Quarry, BuildQuarry);
+        }
+
+        /// <summary>
+        /// The quarry (SCENARIO Quarry, loaded additively into SimulationScene): flat ground; the haul road's traffic
+        /// system (Testland's lanes, where the dumpers that carry the cargo away drive, and the spawner); the deformable terrains'
+        /// manager with its particle solver, emitter (its material) and renderer, at a sand density of 1600 kg/m3; the
+        /// pile ahead of the spawn point, a Unity terrain of 16 x 16 m in 0.5 m samples, 1 m high (of 4 m), registered by
+        /// its wrapper (injected with the scene's injectables); and the sand dumper's zone beside it.
+        /// </summary>
+        private static void BuildQuarry(Scene scene)
+        {
+            GameObject ground = new GameObject("Ground");
+            ground.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+
+            GameObject traffic = new GameObject("Traffic System");
+            SceneBuilder.Set(SceneBuilder.Add(traffic, "TSMainManager"), "lanes", ExerciseWorld.TestlandLanes());
+            SceneBuilder.Add(traffic, "JALTALORTrafficSpawner");
+
+            GameObject particles = new GameObject("DeformableTerrainsManager");
+            particles.AddComponent<ObiSolver>();
+            particles.AddComponent<ObiEmitter>().EmitterMaterial = ScriptableObject.CreateInstance<ObiEmitterMaterial>();
+            particles.AddComponent<ObiInstancedParticleRenderer>();
+            particles.AddComponent<Manager>().CargoDensity = 1600f;
+
+            GameObject pile = new GameObject("Pile");
+            pile.SetActive(false);
+            pile.transform.position = new Vector3(-8f, 0f, 4.5f);
+            TerrainData heights = new TerrainData { heightmapResolution = 33, size = new Vector3(16f, 4f, 16f) };
+            float[,] flat = new float[33, 33];
+            for (int z = 0; z < 33; z++)
+            {
+                for (int x = 0; x < 33; x++)
+                {
+                    flat[z, x] = 0.25f;
+                }
+            }
+
+            heights.SetHeights(0, 0, flat);
+            pile.AddComponent<Terrain>().terrainData = heights;
+            pile.AddComponent<TerrainCollider>().terrainData = heights;
+            pile.AddComponent<ObiCollider>();
+            pile.AddComponent<UnityTerrainWrapper>();
+            pile.AddComponent<DeformableTerrain>();
+            pile.AddComponent<DeformableTerrainWrapper>();
+            SceneBuilder.Set(pile.GetComponent<MultiTag>(), "tags", new System.Collections.Generic.List<Tags> { Tags.SceneInjectable });
+            pile.SetActive(true);
+
+            GameObject dumper = new GameObject("SandDumperZone");
+            dumper.transform.position = new Vector3(-12f, 1f, 0f);
+            dumper.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 6f);
+            UnloadZoneContainer zone = dumper.AddComponent<UnloadZoneContainer>();
+            zone._unloadZone = UnloadZone.SandDumper;
+            zone.zoneMaxCargo = 20000f;
+        }
+
+        /// <summary>
+        /// The wheel loader: its user vehicle under its menu key on its motor vehicle, whose load is its bucket's (up to
+        /// 5 t); the truck's pieces with the loader's physics (its bucket) and model (its load).
+        /// </summary>
+        public static void Loader(UserData data, VehiclePiecesCollection pieces)
+        {
+            MotorVehicle motor = new MotorVehicle { id = VehicleDatabase.MotorVehicleId.IxberiaWA900, name = "Wheel loader" };
+            data.motorVehicles.Add(motor);
+            UserVehicle user = new UserVehicle { id = VehicleDatabase.UserVehicleId.IxberiaWA900, name = "Wheel loader", key = LoaderMenuKey, motorVehicleId = motor.id };
+            data.userVehicles.Add(user);
+            VehicleDynamics.SerializedSettings settings = ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>();
+            settings.cargoSettings = Load();
+            Write(motor, 2, SceneBuilder.Serialized(settings));
+            Write(user, 4, StatisticsData.Filter());
+            Write(user, 8, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
+            Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
+            Write(user, 13, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
+            if (pieces == null)
+            {
+                return;
+            }
+
+            MotorVehiclePieceCollection truck = pieces.MotorVehicles[0];
+            MotorVehiclePieceCollection loader = new MotorVehiclePieceCollection { id = motor.id, name = motor.name };
+            foreach (FieldInfo field in typeof(MotorVehiclePieceCollection).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.FieldType == typeof(VehiclePiece)))
+            {
+                field.SetValue(loader, field.GetValue(truck));
+            }
+
+            loader.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Physics(truck.physicsPrefab.prefab)) };
+            loader.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Model(truck.model3DPrefab.prefab)) };
+            pieces.MotorVehicles.Add(loader);
+            pieces.UserVehicles.Add(new UserVehiclePieceCollection { id = user.id, name = user.name, externalCameraPivotsPrefab = new VehiclePiece() });
+        }
+
+        /// <summary>
+        /// The bucket's load: up to 5 t.
+        /// </summary>
+        private static VehicleDynamics.Cargo.Settings Load()
+        {
+            return new VehicleDynamics.Cargo.Settings { hasCargo = true, type = VehicleDynamics.Cargo.Type.Bucket, payload = 5000f };
+        }
+
+        private static void Write(ItemWithVariables item, int id, Object value)
+        {
+            item.values.Write(new VariableDefinition { id = id, VarType = VariableDefinition.VariableType.Object }, value);
+        }
+
+        /// <summary>
+        /// The loader's physics: the truck's, with its bucket at the front, lowered to the ground: a 2.4 m wide box (the
+        /// vehicle's collider that particles hit, on the machine's layer) that counts the particles it takes (their
+        /// volume, once each: it takes them in) and cuts the terrain in a 0.6 m sphere; its cargo container (the
+        /// vehicle's load) filled by its cargo manager with the counted mass, and the unload-zone checker below it.
+        /// </summary>
+        private static GameObject Physics(GameObject truckPhysics)
+        {
+            GameObject physics = Object.Instantiate(truckPhysics);
+            physics.name = "LoaderPhysics";
+            GameObject bucket = new GameObject("Bucket");
+            bucket.transform.SetParent(physics.transform, false);
+            bucket.transform.localPosition = new Vector3(0f, -0.4f, 3.8f);
+            BoxCollider box = bucket.AddComponent<BoxCollider>();
+            box.size = new Vector3(2.4f, 1.2f, 1.2f);
+            ParticleDetector detector = bucket.AddComponent<ParticleDetector>();
+            detector.gatherVolume = true;
+            detector.destroyParticlesOnContact = true;
+            detector.resetVolumeEveryFixedUpdate = false;
+            bucket.AddComponent<TerrainModifier>().radius = 0.6f;
+            bucket.AddComponent<TerrainModifierWrapper>();
+            VehicleCargoContainer container = bucket.AddComponent<VehicleCargoContainer>();
+            GameObject checker = new GameObject("UnloadZoneChecker");
+            checker.transform.SetParent(bucket.transform, false);
+            checker.transform.localPosition = new Vector3(0f, -1f, 0f);
+            checker.AddComponent<BoxCollider>().isTrigger = true;
+            UserPhysicCargoManager cargo = bucket.AddComponent<UserPhysicCargoManager>();
+            cargo.cargoContainer = container;
+            cargo.detector = detector;
+            SceneBuilder.Set(cargo, "_checker", checker.AddComponent<UnloadZoneChecker>());
+            Component integration = SceneBuilder.Of(physics, "VPPIntegration");
+            object layers = SceneBuilder.Get(integration, "layerChanger");
+            SceneBuilder.Set(layers, "otherLayers", new[] { new ColliderLayerChangerManager.ColliderLayerChanger("P_Machine", new Collider[] { box }) });
+            return physics;
+        }
+
+        /// <summary>
+        /// The loader's 3D model (a network prefab of its own): the truck's body, with its load (the cargo manager of the
+        /// bucket's weight).
+        /// </summary>
+        private static GameObject Model(GameObject truckModel)
+        {
+            GameObject model = Object.Instantiate(truckModel);
+            model.name = ModelAsset;
+            VehicleData.NetworkPrefabs.Add(model);
+            GameObject cargo = SceneBuilder.Object("Load", "VehicleDynamics.CargoManager");
+            cargo.transform.SetParent(model.transform, false);
+            VehicleDynamics.CargoManager load = cargo.GetComponent<VehicleDynamics.CargoManager>();
+            load.createWhenVehicleReady = true;
+            load.settings = Load();
+            return model;
+        }
+    }
+}
