@@ -132,10 +132,10 @@ namespace Player
         }
 
         /// <summary>
-        /// The loader's physics: the truck's, with its bucket at the front, lowered to the ground: a 2.4 m wide box (the
-        /// vehicle's collider that particles hit, on the machine's layer) that counts the particles it takes (their
-        /// volume, once each: it takes them in) and cuts the terrain in a 0.6 m sphere; its cargo container (the
-        /// vehicle's load) filled by its cargo manager with the counted mass, and the unload-zone checker below it.
+        /// The loader's physics: the truck's, with its body (the collider that particles hit, on the machine's layer) and its
+        /// bucket at the front, lowered to the ground: a 2.4 m wide box that counts the particles it takes (their volume,
+        /// once each: it takes them in) and cuts the terrain in a 0.6 m sphere; its cargo container (the vehicle's load)
+        /// filled by its cargo manager with the counted mass, and the unload-zone checker below it.
         /// </summary>
         private static GameObject Physics(GameObject truckPhysics)
         {
@@ -161,9 +161,13 @@ namespace Player
             cargo.cargoContainer = container;
             cargo.detector = detector;
             SceneBuilder.Set(cargo, "_checker", checker.AddComponent<UnloadZoneChecker>());
-            Component integration = SceneBuilder.Of(physics, "VPPIntegration");
-            object layers = SceneBuilder.Get(integration, "layerChanger");
-            SceneBuilder.Set(layers, "otherLayers", new[] { new ColliderLayerChangerManager.ColliderLayerChanger("P_Machine", new Collider[] { box }) });
+            GameObject body = new GameObject("Body");
+            body.transform.SetParent(physics.transform, false);
+            body.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+            BoxCollider chassis = body.AddComponent<BoxCollider>();
+            chassis.size = new Vector3(2.5f, 2f, 6f);
+            object layers = SceneBuilder.Get(SceneBuilder.Of(physics, "VPPIntegration"), "layerChanger");
+            SceneBuilder.Set(layers, "otherLayers", new[] { new ColliderLayerChangerManager.ColliderLayerChanger("P_Machine", new Collider[] { chassis }) });
             return physics;
         }
 
