@@ -210,6 +210,7 @@ namespace Player
             FsmBuilder b = new FsmBuilder("OrchestratorFsm", "Orchestrator");
             FsmObject screenData = b.Var<FsmObject>("ScreenData");
             FsmObject exerciseResult = b.Var<FsmObject>("ExerciseResult");
+            FsmObject statistics = b.Var<FsmObject>("StatisticsScreenData");
             FsmObject result = b.Var<FsmObject>("InteropResult");
 
             b.State("Loading",
@@ -228,9 +229,14 @@ namespace Player
                 .State("Send Results",
                     Action("TellaDor.PlayMaker.Actions.EndExerciseAction", "EventContinue", "CONTINUE", "EventError", "CONTINUE",
                         "storeInteropResultsIn", result, "ExerciseResult", exerciseResult))
+                // The results screen's data: the exercise's statistics and its consolidated result.
+                .State("Results Data",
+                    Action("TellaDor.PlayMaker.Actions.ContextExercisesStatisticsToScreenData", "ScreenDataContainer", statistics),
+                    Action("TellaDor.PlayMaker.Actions.ContextScreenInformation", "ScreenDataContainer", screenData,
+                        "StatisticsScreenData", statistics, "EndResults", exerciseResult))
                 .State("Results",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Results"),
-                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.Results, "ScreenData", exerciseResult,
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.Results, "ScreenData", screenData,
                         "eventSendToError", "ERROR"),
                     Action("TellaDor.PlayMaker.Actions.WaitForExitButtonAction", "ButtonEvent", "EXIT"))
                 .State("Finalize",
@@ -242,7 +248,7 @@ namespace Player
             b.On("Loading", "START_EXERCISE", "Exercise").On("Loading", "ERROR", "Error")
                 .On("Exercise", "EXERCISE_END", "End Exercise")
                 .On("End Exercise", "FINISHED", "Send Results")
-                .On("Send Results", "CONTINUE", "Results")
+                .On("Send Results", "CONTINUE", "Results Data").On("Results Data", "FINISHED", "Results")
                 .On("Results", "EXIT", "Finalize")
                 .On("Finalize", "FINISHED", "Finalized");
             return b.Start("Loading");

@@ -19,6 +19,8 @@ namespace Player
         public const string MainMenu = "MainMenu";
         public const string FreePractice = "FreePractice";
         public const string ExerciseConfirmation = "ExerciseConfirmation";
+        public const string Courses = "TeachingPlanCourses";
+        public const string Exercises = "TeachingPlanExercises";
         public const string LoadingExercise = "LoadingExerciseScreen";
         public const string InGame = "InGameScreen";
         public const string Results = "ResultsScreen";
@@ -36,6 +38,8 @@ namespace Player
         public const string QuitEvent = "Quit";
         public const string ConfigurationEvent = "Configuration";
         public const string UpdateEvent = "Update";
+        public const string CourseEvent = "Course";
+        public const string ExerciseEvent = "Exercise";
 
         public static void Register()
         {
@@ -49,13 +53,19 @@ namespace Player
             Resources.Register("LoadingSimulatorScreen", BuildLoading);
             Resources.Register("LoginScreen", BuildLogin);
             Resources.Register("MainMenuScreen", BuildMainMenu);
-            Resources.Register("FreePracticeScreen", () => Screen("FreePracticeScreen", "TellaDor.HUD.HSCR_FreePractice",
-                Button("ContinueButton", ContinueEvent), Button("BackButton", BackEvent)));
+            Resources.Register("FreePracticeScreen", BuildFreePractice);
+            Resources.Register("TeachingPlanCoursesScreen", () => BuildTeachingPlan("TeachingPlanCoursesScreen", "TellaDor.HUD.HDES_CoursesTeachingPlan"));
+            Resources.Register("TeachingPlanExercisesScreen", () => BuildTeachingPlan("TeachingPlanExercisesScreen", "TellaDor.HUD.HDES_ExercisesTeachingPlan"));
             Resources.Register("ExerciseConfirmationScreen", BuildExerciseConfirmation);
             Resources.Register("XMLParamsInfoButton", BuildParamInfo);
             Resources.Register("InGameScreen", () => Screen("InGameScreen", "TellaDor.HUD.HSCR_InGameScreen"));
-            Resources.Register("ResultsScreen", () => Screen("ResultsScreen", "TellaDor.HUD.HSCR_ResultsScreen",
-                Button("ExitButton", ExitEvent)));
+            Resources.Register("ResultsScreen", BuildResults);
+            // The widgets that the components create by type (data/configuration/hud/Resources/DefaultParameters.xml).
+            Resources.Register("ExerciseParamHUnselectableButton", () => Widget("ExerciseParamHUnselectableButton", "TellaDor.HUD.HWID_ExerciseParamHUnselectableButton", false));
+            Resources.Register("ExerciseParameterHSelectionButton", () => Widget("ExerciseParameterHSelectionButton", "TellaDor.HUD.HWID_ExerciseParameterHSelectionButton", true));
+            Resources.Register("ResultsParameterHSelectionButton", () => Widget("ResultsParameterHSelectionButton", "TellaDor.HUD.HWID_ResultsParameterHSelectionButton", true));
+            Resources.Register("ButtonCourseAction", BuildCourseButton);
+            Resources.Register("ButtonExerciseAction", BuildExerciseButton);
             Resources.Register(DefaultPopup, BuildPopup);
             Resources.Register("TMRuntimeDialog", BuildTMRuntimeDialog);
         }
@@ -187,6 +197,121 @@ namespace Player
             SceneBuilder.Set(descriptor, "acceptButton", ButtonIn(confirm, "AcceptButton", AcceptEvent).gameObject);
             SceneBuilder.Set(descriptor, "cancelButton", ButtonIn(confirm, "BackButton", BackEvent).gameObject);
             return screen;
+        }
+
+        /// <summary>
+        /// The free practice's configuration (HCOM_FreePracticeMenu): the grid of the exercise's options, each one a
+        /// selection button whose arrows change its value; the accept button saves them (HButtonAcceptExerciseAction) and
+        /// continues to the confirmation, the back button goes back.
+        /// </summary>
+        private static GameObject BuildFreePractice()
+        {
+            GameObject screen = Screen("FreePracticeScreen", "TellaDor.HUD.HSCR_FreePractice");
+            GameObject menu = Child(screen, "FreePracticeMenu");
+            Component descriptor = SceneBuilder.Add(menu, "TellaDor.HUD.HDES_FreePracticeMenu");
+            SceneBuilder.Set(descriptor, "GridGameObject", Child(menu, "Grid", typeof(VerticalLayoutGroup)).GetComponent<VerticalLayoutGroup>());
+            GameObject accept = Child(menu, "ContinueButton", typeof(Button));
+            SceneBuilder.Set(SceneBuilder.Add(accept, "TellaDor.HUD.HButtonAcceptExerciseAction"), "fsmEvent", ContinueEvent);
+            SceneBuilder.Set(descriptor, "AcceptButton", accept.GetComponent<Button>());
+            SceneBuilder.Set(descriptor, "CancelButton", ButtonIn(menu, "BackButton", BackEvent));
+            return screen;
+        }
+
+        /// <summary>
+        /// A teaching plan's list (its courses, or a course's exercises): the descriptor with the grid where the
+        /// component puts a button per entry, and the back button.
+        /// </summary>
+        private static GameObject BuildTeachingPlan(string name, string descriptorClass)
+        {
+            GameObject screen = Screen(name, "TellaDor.HUD.HSCR_Empty");
+            GameObject list = Child(screen, "TeachingPlan");
+            Component descriptor = SceneBuilder.Add(list, descriptorClass);
+            SceneBuilder.Set(descriptor, "GridGameObject", Child(list, "Grid", typeof(VerticalLayoutGroup)).GetComponent<VerticalLayoutGroup>());
+            SceneBuilder.Set(descriptor, "BackButton", ButtonIn(list, "BackButton", BackEvent));
+            return screen;
+        }
+
+        /// <summary>
+        /// The results (HCOM_Results): the title and subtitle, the first level's grid (a row per kind of result) and the
+        /// second's (the rows of the chosen kind), the accept button (the exit) and the back button to the first level,
+        /// and the time bar with its digits.
+        /// </summary>
+        private static GameObject BuildResults()
+        {
+            GameObject screen = Screen("ResultsScreen", "TellaDor.HUD.HSCR_ResultsScreen");
+            GameObject results = Child(screen, "Results");
+            Component descriptor = SceneBuilder.Add(results, "TellaDor.HUD.HDES_Results");
+            SceneBuilder.Set(descriptor, "TittleText", Child(results, "Title", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "SubtittleText", Child(results, "Subtitle", typeof(Text)).GetComponent<Text>());
+            GameObject level1 = Child(results, "MenuLevel1");
+            GameObject level2 = Child(results, "MenuLevel2");
+            SceneBuilder.Set(descriptor, "MenuLevel1", level1);
+            SceneBuilder.Set(descriptor, "MenuLevel2", level2);
+            SceneBuilder.Set(descriptor, "GridLevel1", Child(level1, "Grid", typeof(VerticalLayoutGroup)).GetComponent<VerticalLayoutGroup>());
+            SceneBuilder.Set(descriptor, "GridLevel2", Child(level2, "Grid", typeof(VerticalLayoutGroup)).GetComponent<VerticalLayoutGroup>());
+            SceneBuilder.Set(descriptor, "AcceptButton", ButtonIn(results, "ExitButton", ExitEvent));
+            GameObject back = Child(results, "BackButton", typeof(Button));
+            SceneBuilder.Set(descriptor, "BackButton", back.GetComponent<Button>());
+            foreach (string image in new[] { "TimeBar", "TenMinute", "UnitMinute", "TenSecond", "UnitSecond" })
+            {
+                SceneBuilder.Set(descriptor, image, Child(results, image, typeof(Image)).GetComponent<Image>());
+            }
+
+            return screen;
+        }
+
+        /// <summary>
+        /// A row widget (HSelectionButton and its kin): the button with its title, and for a selection its value label
+        /// between the left and right arrows.
+        /// </summary>
+        private static GameObject Widget(string name, string widgetClass, bool selection)
+        {
+            GameObject widget = new GameObject(name);
+            widget.AddComponent<RectTransform>();
+            widget.AddComponent<Image>();
+            widget.AddComponent<Button>().image = widget.GetComponent<Image>();
+            Component component = SceneBuilder.Add(widget, widgetClass);
+            SceneBuilder.Set(component, "ButtonTitle", Child(widget, "Title", typeof(Text)).GetComponent<Text>());
+            if (selection)
+            {
+                SceneBuilder.Set(component, "SelectionValueLabel", Child(widget, "Value", typeof(Text)).GetComponent<Text>());
+                SceneBuilder.Set(component, "LeftArrowButton", Child(widget, "LeftArrow", typeof(Button)).GetComponent<Button>());
+                SceneBuilder.Set(component, "RightArrowButton", Child(widget, "RightArrow", typeof(Button)).GetComponent<Button>());
+            }
+
+            return widget;
+        }
+
+        /// <summary>
+        /// A course of the teaching plan (HButtonCourseAction): its name; its click hands the course to the exercises'
+        /// screen (gCourseInfo) and sends the course event.
+        /// </summary>
+        private static GameObject BuildCourseButton()
+        {
+            GameObject widget = Widget("ButtonCourseAction", "TellaDor.HUD.HButtonCourseAction", false);
+            Component component = SceneBuilder.Of(widget, "TellaDor.HUD.HButtonCourseAction");
+            SceneBuilder.Set(component, "fsmEvent", CourseEvent);
+            SceneBuilder.Set(component, "courseData", new TellaDor.HUD.CourseInfo { Name = Child(widget, "Name", typeof(Text)).GetComponent<Text>() });
+            return widget;
+        }
+
+        /// <summary>
+        /// An exercise of a course (HButtonExerciseAction): its name and its type and passed/failed marks; its click sets
+        /// the exercise's id in the context and sends the exercise event.
+        /// </summary>
+        private static GameObject BuildExerciseButton()
+        {
+            GameObject widget = Widget("ButtonExerciseAction", "TellaDor.HUD.HButtonExerciseAction", false);
+            Component component = SceneBuilder.Of(widget, "TellaDor.HUD.HButtonExerciseAction");
+            SceneBuilder.Set(component, "fsmEvent", ExerciseEvent);
+            SceneBuilder.Set(component, "exerciseData", new TellaDor.HUD.ExerciseInfo
+            {
+                Name = Child(widget, "Name", typeof(Text)).GetComponent<Text>(),
+                Type = Child(widget, "Type", typeof(Image)).GetComponent<Image>(),
+                PassedCalification = Child(widget, "Passed", typeof(Image)).GetComponent<Image>(),
+                NoPassedCalification = Child(widget, "NoPassed", typeof(Image)).GetComponent<Image>()
+            });
+            return widget;
         }
 
         /// <summary>

@@ -73,10 +73,10 @@ namespace Simulator.Tests
             gui.ChangeScreen(Player.Gui.LoginScreen);
             AbstractHScreen login = (AbstractHScreen)gui.CurrentScreen;
 
-            gui.ChangeScreen(Player.Gui.Results);
+            gui.ChangeScreen(Player.Gui.LoadingExercise);
 
-            AbstractHScreen results = Assert.IsType<HSCR_ResultsScreen>(gui.CurrentScreen);
-            Assert.True(results.gameObject.activeInHierarchy);
+            AbstractHScreen loading = Assert.IsType<HSCR_LoadingSimulatorScreen>(gui.CurrentScreen);
+            Assert.True(loading.gameObject.activeInHierarchy);
             Assert.False(login.gameObject.activeSelf);
         }
 
@@ -143,12 +143,12 @@ namespace Simulator.Tests
         public void TheCallbackGivenWithAScreenDecidesTheNextChange()
         {
             IGUIService gui = StartedGuiService();
-            gui.ChangeScreen(Player.Gui.LoginScreen, null, next => next != Player.Gui.Results);
+            gui.ChangeScreen(Player.Gui.LoginScreen, null, next => next != Player.Gui.LoadingExercise);
 
-            gui.ChangeScreen(Player.Gui.Results);
+            gui.ChangeScreen(Player.Gui.LoadingExercise);
             Assert.IsType<HSCR_LoginScreen>(gui.CurrentScreen);
-            gui.ChangeScreen(Player.Gui.FreePractice);
-            Assert.IsType<HSCR_FreePractice>(gui.CurrentScreen);
+            gui.ChangeScreen("EmptyScreen");
+            Assert.IsType<HSCR_EmptyScreen>(gui.CurrentScreen);
         }
 
         [Fact]
@@ -204,7 +204,7 @@ namespace Simulator.Tests
         {
             IGUIService gui = StartedGuiService();
 
-            Assert.Throws<SMKException>(() => gui.CreateHUDElement("HButtonExerciseAction", gui.GetUIRoot()));
+            Assert.Throws<SMKException>(() => gui.CreateHUDElement(typeof(HWID_ConfigurationParameterHSelectionButton).ToString(), gui.GetUIRoot()));
         }
     }
 }

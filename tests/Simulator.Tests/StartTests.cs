@@ -118,6 +118,12 @@ namespace Simulator.Tests
             ((UnityEngine.EventSystems.IPointerClickHandler)button).OnPointerClick(null);
         }
 
+        /// <summary>
+        /// The shown row of the results screen with the given title.
+        /// </summary>
+        private static TellaDor.HUD.HWID_ResultsParameterHSelectionButton Row(IGUIService gui, string title) =>
+            ((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>().Single(r => r.ButtonTitle.text == title && r.gameObject.activeInHierarchy);
+
         private static string Screen(IGUIService gui) => ((Component)gui.CurrentScreen).gameObject.name;
 
         /// <summary>
@@ -144,6 +150,11 @@ namespace Simulator.Tests
             System.Xml.Linq.XElement kept = System.Xml.Linq.XElement.Load(received);
             Assert.Equal("1001", (string)kept.Element("STUDENT_ID"));
             Assert.NotNull(kept.Element("EXERCISE_RESULT"));
+            // The results screen shows the exercise's values: its errors by kind, and the statistics' row opens their values.
+            Assert.Equal("0", Row(gui, "Security").SelectionValueLabel.text);
+            Row(gui, "Statistics").OnPointerClick(null);
+            Assert.Equal("0.00", Row(gui, "Locution_1523").SelectionValueLabel.text);
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
             Click(Player.Gui.ExitEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 600));
