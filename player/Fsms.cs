@@ -71,6 +71,14 @@ namespace Player
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Menu"),
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.MainMenu, "ScreenData", screenData,
                         "eventSendToError", "ERROR"))
+                // The teaching plan: its courses (the login's exercises), then the chosen course's exercises (the course
+                // button hands the course over in gCourseInfo); the exercise button sets the context's ExerciseID.
+                .State("Teaching Plan Courses",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.Courses, "ScreenData", screenData,
+                        "eventSendToError", "ERROR"))
+                .State("Teaching Plan Exercises",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.Exercises,
+                        "ScreenData", FsmVariables.GlobalVariables.GetFsmObject("gCourseInfo"), "eventSendToError", "ERROR"))
                 .State("Free Exercise",
                     Action("TellaDor.PlayMaker.Actions.SetContextStringVariableAction", "variableName", "ExerciseID", "variableValue", freeExercise))
                 .State("Exercise Info",
@@ -95,16 +103,15 @@ namespace Player
                 .State("Begin Exercise",
                     Action("TellaDor.PlayMaker.Actions.BeginExerciseAction", "EventContinue", "CONTINUE", "EventError", "ERROR",
                         "StoreInteropResultsIn", result))
+                // The scenery's occlusion scene becomes the network's online scene.
                 .State("Occlusion Scene",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "LoadSimulation"),
                     Action("OrchestratorOnSimulationAction"),
-                    // The simulator hosts the session that the scene's net steps wait for (and an instructor station joins).
-                    Action("TellaDor.PlayMaker.Actions.StartNetAction"),
                     Action("SetOcclusionScene", "simulationSceneName", b.Var<FsmString>("SimulationScene")))
-                // PlayMaker's stock "Load Level" action: SimulationScene, additive, as LoadSimScene loads it.
-                .State("Load Simulation Scene",
-                    Action("HutongGames.PlayMaker.Actions.LoadLevel", "levelName", Scenes.Simulation, "additive", true,
-                        "loadedEvent", "LEVEL_LOADED"))
+                // The simulator hosts the session that the scene's net steps wait for (and an instructor station joins):
+                // the host's start loads the online scene, whose LoadSimScene loads SimulationScene once.
+                .State("Start Net",
+                    Action("TellaDor.PlayMaker.Actions.StartNetAction"))
                 .State("Simulation",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Simulation"),
                     // The session's time counts while the exercise runs; leaving the state finalizes it.
@@ -113,11 +120,13 @@ namespace Player
                 // The results' exit: the orchestrator FSM finalizes the exercise in the scene before the scene goes.
                 .State("Finalize Exercise",
                     Action("HutongGames.PlayMaker.Actions.SendEvent", "eventTarget", Broadcast, "sendEvent", "EXIT"))
+                // The host's stop goes back to the network's offline scene (the starting scene): the exercise's scenes go,
+                // and the context forgets the exercise (its id, session, statistics and training-manager state).
                 .State("Back To Menu",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "ExitSimulation"),
                     Action("OrchestratorOnMenuAction"),
                     Action("TellaDor.PlayMaker.Actions.StopNetAction"),
-                    Action("HutongGames.PlayMaker.Actions.UnloadScene", "sceneByName", Scenes.Simulation))
+                    Action("TellaDor.PlayMaker.Actions.ContextExerciseClear"))
                 .State("Logout",
                     Action("TellaDor.PlayMaker.Actions.LogoutAction", "eventContinue", "CONTINUE", "eventError", "ERROR",
                         "storeInteropResultsIn", result),
@@ -146,7 +155,9 @@ namespace Player
                 // reach this FSM while it still waits here.
                 .On("Login", Gui.FreePracticeEvent, "Free Exercise").On("Login", Gui.DisconnectEvent, "Logout").On("Login", "ERROR", "Error")
                 .On("Main Menu", Gui.FreePracticeEvent, "Free Exercise").On("Main Menu", Gui.DisconnectEvent, "Logout")
-                .On("Main Menu", "ERROR", "Error")
+                .On("Main Menu", "ERROR", "Error").On("Main Menu", Gui.TeachingPlanEvent, "Teaching Plan Courses")
+                .On("Teaching Plan Courses", Gui.CourseEvent, "Teaching Plan Exercises").On("Teaching Plan Courses", Gui.BackEvent, "Main Menu")
+                .On("Teaching Plan Exercises", Gui.ExerciseEvent, "Exercise Info").On("Teaching Plan Exercises", Gui.BackEvent, "Teaching Plan Courses")
                 .On("Free Exercise", "FINISHED", "Exercise Info")
                 .On("Exercise Info", "CONFIGURATION", "Select Menu").On("Exercise Info", "CONFIRMATION", "Confirmation Data")
                 .On("Exercise Info", "ERROR", "Error")
@@ -156,8 +167,7 @@ namespace Player
                 .On("Exercise Confirmation", Gui.AcceptEvent, "Begin Exercise").On("Exercise Confirmation", Gui.BackEvent, "Cancel Exercise")
                 .On("Cancel Exercise", "CONTINUE", "Main Menu")
                 .On("Begin Exercise", "CONTINUE", "Occlusion Scene").On("Begin Exercise", "ERROR", "Error")
-                .On("Occlusion Scene", "FINISHED", "Load Simulation Scene")
-                .On("Load Simulation Scene", "LEVEL_LOADED", "Simulation")
+                .On("Occlusion Scene", "FINISHED", "Start Net").On("Start Net", "FINISHED", "Simulation")
                 .On("Simulation", Gui.ExitEvent, "Finalize Exercise").On("Finalize Exercise", "EXERCISE_FINALIZED", "Back To Menu").On("Simulation", "SESSION_TIME_UP", "Back To Menu")
                 .On("Back To Menu", "FINISHED", "Main Menu")
                 .On("Logout", "CONTINUE", "Initial Login").On("Logout", "ERROR", "Error")

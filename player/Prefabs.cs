@@ -61,13 +61,16 @@ namespace Player
         /// <summary>
         /// The network manager with the discovery it announces the session through (SimNetworkManager takes it in
         /// Awake). The project adds no player object per connection (its objects are spawned by its own spawn
-        /// messages, with client authority), so the manager creates none.
+        /// messages, with client authority), so the manager creates none. Its offline scene is the starting scene: the
+        /// host's stop goes back to it, leaving the exercise's scenes (its online scene, the scenery's occlusion scene
+        /// that SetOcclusionScene names, and SimulationScene on top of it).
         /// </summary>
         private static GameObject BuildNetworkManager()
         {
             GameObject gameObject = SceneBuilder.Object("NetworkManager", "TellaDor.Services.SimNetworkDiscovery.SimNetworkDiscovery",
                 "TellaDor.Services.SimNetworkManager");
             SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.SimNetworkManager"), "m_AutoCreatePlayer", false);
+            SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.SimNetworkManager"), "m_OfflineScene", Scenes.Starting);
             return gameObject;
         }
 

@@ -46,6 +46,7 @@ namespace Player
             InputManagerData.Register();
             StatisticsData.Register();
             Scenes.Register();
+            OcclusionScenes.Register();
             Prefabs.Register();
             SceneManager.LoadScene(0);
         }

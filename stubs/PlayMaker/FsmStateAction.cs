@@ -55,7 +55,8 @@ namespace HutongGames.PlayMaker
         public void StopCoroutine(Coroutine routine) { Fsm?.Owner?.StopCoroutine(routine); }
         public void StopCoroutine(IEnumerator routine) { Fsm?.Owner?.StopCoroutine(routine); }
 
-        // A copy of this action for another FSM: its FSM variables point at that FSM's variables of the same name, other values are copied.
+        // A copy of this action for another FSM: its FSM variables point at that FSM's variables of the same name (a global
+        // one stays shared), other values are copied.
         internal FsmStateAction CloneFor(Fsm fsm)
         {
             var copy = (FsmStateAction)MemberwiseClone();
@@ -65,7 +66,7 @@ namespace HutongGames.PlayMaker
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var v = f.GetValue(this) as NamedVariable;
-                    if (v == null) continue;
+                    if (v == null || FsmVariables.GlobalVariables.GetVariable(v.Name) == v) continue;
                     var own = v.UseVariable && fsm.Variables.Contains(v.Name) ? fsm.Variables.GetVariable(v.Name) : null;
                     f.SetValue(copy, own != null && own.GetType() == v.GetType() ? own : v.Clone());
                 }

@@ -33,7 +33,7 @@ namespace Simulator.Tests
             options["SESSION_TIME"] = sessionTime;
             context.ValidateParameters(options);
             PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation" && UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded, 60));
             DiContainer scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects()
                 .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null).Container;
             IOrchestrator orchestrator = scene.Resolve<IOrchestrator>();

@@ -66,7 +66,7 @@ namespace Simulator.Tests
             context.ValidateParameters(values);
 
             PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation" && UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded, 60));
             SceneContext scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects()
                 .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
             IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();

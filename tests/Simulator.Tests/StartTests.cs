@@ -75,11 +75,23 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
             // The confirmation lists the exercise's options.
             Assert.Contains(((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HDES_InfoParam>(), p => p.m_Title.text != "");
+            return BeginExercise();
+        }
+
+        /// <summary>
+        /// The confirmation's accept: frames until the exercise runs in SimulationScene (loaded once, on the scenery's
+        /// occlusion scene); its scene context.
+        /// </summary>
+        private static SceneContext BeginExercise()
+        {
             Click(Player.Gui.AcceptEvent);
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
-            UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene");
-            Assert.True(scene.isLoaded);
-            return scene.GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation"
+                && UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded, 60));
+            UnityEngine.SceneManagement.Scene[] scenes = Enumerable.Range(0, UnityEngine.SceneManagement.SceneManager.sceneCount)
+                .Select(UnityEngine.SceneManagement.SceneManager.GetSceneAt).ToArray();
+            Assert.Equal(new[] { "Testland_oc", "SimulationScene" }, scenes.Select(s => s.name).Take(2));
+            Assert.Single(scenes, s => s.name == "SimulationScene");
+            return scenes[1].GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
         }
 
         [Fact]
@@ -130,8 +142,10 @@ namespace Simulator.Tests
         /// Behind the licence check the test's own call puts the flow at the initial login; from there only the screens'
         /// buttons: the training centre's server (its stand-in) logs the station's student in, the menu offers the free
         /// practice and the teaching plan, the free exercise is confirmed, begun with a new session, loaded and run until its
-        /// time (2 s in the centre's store) is up; its results reach the server's store and the results screen; the exit
-        /// goes back to the menu, a next choice is cancelled at its confirmation, and the disconnect logs out (the station then has no student, so the login screen shows);
+        /// time (2 s in the centre's store) is up; its results reach the server's store and the results screen with their
+        /// values; the exit goes back to the menu, a next choice is cancelled at its confirmation; the teaching plan's exercise
+        /// (its course, then the exercise) runs the same way, SimulationScene loaded once each time; and the disconnect logs
+        /// out (the station then has no student, so the login screen shows);
         /// there a login the centre doesn't know gets the server's refusal in the error popup, and an error a service raises
         /// shows in the popup too.
         /// </summary>
@@ -168,6 +182,25 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
             Click(Player.Gui.BackEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 10));
+
+            // The teaching plan's exercise: its course, then the exercise (its TM file from the exercise info), run the same
+            // way with a new session.
+            Click(Player.Gui.TeachingPlanEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "TeachingPlanCoursesScreen(Clone)", 10));
+            Click(Player.Gui.CourseEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "TeachingPlanExercisesScreen(Clone)", 10));
+            Click(Player.Gui.ExerciseEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
+            Assert.Equal("TP-1", context.GetVariableValue<string>("ExerciseID"));
+            BeginExercise();
+            string second = context.GetVariableValue<string>("SessionID");
+            Assert.NotEqual(session, second);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ResultsScreen(Clone)", 70 * 60));
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SocratesServer", second + ".xml")));
+            Assert.Equal("0", Row(gui, "Security").SelectionValueLabel.text);
+            Click(Player.Gui.ExitEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 600));
+            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded);
 
             Click(Player.Gui.DisconnectEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 120));

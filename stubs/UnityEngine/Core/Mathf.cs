@@ -93,6 +93,8 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random(0);
+        // A new world (a new player run) starts the same sequence, whatever runs took numbers before it.
+        static Random() { FrameLoop.OnReset += () => InitState(0); }
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int seed { set { InitState(value); } }
         public static float value => (float)rng.NextDouble();

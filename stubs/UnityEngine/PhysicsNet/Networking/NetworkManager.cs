@@ -143,6 +143,7 @@ namespace UnityEngine.Networking
             OnStopServer();
             NetworkServer.Shutdown();
             isNetworkActive = false;
+            if (!string.IsNullOrEmpty(offlineScene)) ServerChangeScene(offlineScene);
         }
 
         public void StopClient()
