@@ -178,8 +178,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The login of the country's product: the login screen's button starts the login on the server; on success it
-        /// shows the main menu with the student's exercises.
+        /// The login of the country's product: the login screen's button asks the student's CPF (the credential entry),
+        /// which starts the login on the server; on success it shows the main menu with the student's exercises.
         /// </summary>
         private static GameObject BuildLoginFsm()
         {
@@ -188,7 +188,18 @@ namespace Player
             FsmObject error = b.Var<FsmObject>("LoginError");
             FsmVar popup = new FsmVar { variableName = error.Name, NamedVar = error, Type = VariableType.Object };
 
+            FsmString cpf = b.Var<FsmString>("StudentCPF");
+            FsmObject cpfData = b.Var<FsmObject>("CPFScreenData");
+
             b.State("Idle")
+                .State("CPF Data",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceCreateCPFScreenDataAction", "EventCPFReadName", new FsmString { Value = Gui.CpfReadEvent },
+                        "CPFStringContainer", cpf, "PopupDataContainer", cpfData, "IsStudent", true))
+                .State("CPF Entry",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.CpfScreen, "ScreenData", cpfData,
+                        "eventSendToError", "LOGIN_ERROR"))
+                .State("Set CPF",
+                    Action("TellaDor.PlayMaker.Actions.SetContextCPFInfo", "IsStudentCPFCode", true, "CPFStringContainer", cpf))
                 .State("Login",
                     Action("TellaDor.PlayMaker.Actions.LoginAction", "SuccessEvent", "LOGIN_OK", "LoginErrorEvent", "LOGIN_ERROR",
                         "ScheduledEvent", "SCHEDULED", "LoginResponse", response, "LoginError", error,
@@ -204,7 +215,8 @@ namespace Player
                     Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup, "popupData", popup,
                         "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true));
 
-            b.On("Idle", Gui.LoginEvent, "Login")
+            b.On("Idle", Gui.LoginEvent, "CPF Data").On("CPF Data", "FINISHED", "CPF Entry")
+                .On("CPF Entry", Gui.CpfReadEvent, "Set CPF").On("CPF Entry", "LOGIN_ERROR", "Login Error").On("Set CPF", "FINISHED", "Login")
                 .On("Login", "LOGIN_OK", "Main Menu").On("Login", "SCHEDULED", "Exercise Confirmation").On("Login", "LOGIN_ERROR", "Login Error")
                 .On("Main Menu", "FINISHED", "Idle").On("Exercise Confirmation", "FINISHED", "Idle")
                 .On("Login Error", "ACCEPT", "Idle");

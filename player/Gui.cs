@@ -16,6 +16,7 @@ namespace Player
     {
         // Screen ids of GUIManagerConfig.xml that the FSMs change to.
         public const string LoginScreen = "LoginScreen";
+        public const string CpfScreen = "CPFScreen";
         public const string MainMenu = "MainMenu";
         public const string FreePractice = "FreePractice";
         public const string ExerciseConfirmation = "ExerciseConfirmation";
@@ -40,6 +41,7 @@ namespace Player
         public const string UpdateEvent = "Update";
         public const string CourseEvent = "Course";
         public const string ExerciseEvent = "Exercise";
+        public const string CpfReadEvent = "CPF_READ";
 
         public static void Register()
         {
@@ -52,6 +54,8 @@ namespace Player
             Resources.Register("EmptyScreen", () => Screen("EmptyScreen", "TellaDor.HUD.HSCR_EmptyScreen"));
             Resources.Register("LoadingSimulatorScreen", BuildLoading);
             Resources.Register("LoginScreen", BuildLogin);
+            Resources.Register("CPFScreen", BuildCpf);
+            Resources.Register("CPFDigit", BuildCpfDigit);
             Resources.Register("MainMenuScreen", BuildMainMenu);
             Resources.Register("FreePracticeScreen", BuildFreePractice);
             Resources.Register("TeachingPlanCoursesScreen", () => BuildTeachingPlan("TeachingPlanCoursesScreen", "TellaDor.HUD.HDES_CoursesTeachingPlan"));
@@ -346,6 +350,41 @@ namespace Player
             SceneBuilder.Set(descriptor, "configurationImage", Child(menu, "ConfigurationImage", typeof(Image)).GetComponent<Image>());
             SceneBuilder.Set(descriptor, "timingImage", Child(menu, "TimingImage", typeof(Image)).GetComponent<Image>());
             return screen;
+        }
+
+        /// <summary>
+        /// The credential entry (HCOM_DinamicCpfDigits): the form's title, the row where the component puts a digit per
+        /// Product_CPFDigits, the help shown after a while, and the accept button, whose click hands the CPF to the login
+        /// FSM with the read event.
+        /// </summary>
+        private static GameObject BuildCpf()
+        {
+            GameObject screen = Screen("CPFScreen", "TellaDor.HUD.HSCR_Empty");
+            GameObject form = Child(screen, "CPFDigits");
+            Component descriptor = SceneBuilder.Add(form, "TellaDor.HUD.HDES_CPFDigits");
+            SceneBuilder.Set(descriptor, "formTitle", Child(form, "Title", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "grid", Child(form, "Digits", typeof(HorizontalLayoutGroup)).GetComponent<HorizontalLayoutGroup>());
+            SceneBuilder.Set(descriptor, "infoHelpGroup", Child(form, "InfoHelp", typeof(CanvasGroup)));
+            SceneBuilder.Set(descriptor, "acceptButton", Child(form, "AcceptButton", typeof(Button)).GetComponent<Button>());
+            SceneBuilder.Set(descriptor, "CPFConfirmReadEventName", CpfReadEvent);
+            SceneBuilder.Set(descriptor, "CPFCancelReadEventName", BackEvent);
+            return screen;
+        }
+
+        /// <summary>
+        /// One digit of the credential entry: its button (HUD_E_CPFDigit) with the number and the arrows shown while selected.
+        /// </summary>
+        private static GameObject BuildCpfDigit()
+        {
+            GameObject digit = new GameObject("CPFDigit");
+            digit.AddComponent<RectTransform>();
+            GameObject button = Child(digit, "Button", typeof(Button));
+            Component component = SceneBuilder.Add(button, "HUD_E_CPFDigit");
+            Text number = Child(button, "Number", typeof(Text)).GetComponent<Text>();
+            number.text = "0";
+            SceneBuilder.Set(component, "numberLabel", number);
+            SceneBuilder.Set(component, "arrowGroup", Child(button, "Arrows"));
+            return digit;
         }
 
         /// <summary>

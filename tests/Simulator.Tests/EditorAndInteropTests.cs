@@ -334,8 +334,9 @@ namespace Simulator.Tests
             Assert.True(menu.FreeExercise.IsFreeExercise());
             Assert.Equal("TP-1", menu.Exercises.Course.Single().Exercise.Single().ID);
 
+            // (the CPF as the login's credential entry puts it in the context)
             context.CurrentStudent.CPF = "11144477735";
-            login.SendEvent("Login");
+            login.SetState("Login");
             Assert.True(FrameLoop.RunUntil(() => login.ActiveStateName == "Login Error", 10));
             Assert.Equal("104", login.FsmVariables.GetFsmString("LoginErrorCode").Value);
             Assert.Equal("User not registered in the training centre",

@@ -146,7 +146,8 @@ namespace Simulator.Tests
         /// values; the exit goes back to the menu, a next choice is cancelled at its confirmation; the teaching plan's exercise
         /// (its course, then the exercise) runs the same way, SimulationScene loaded once each time; and the disconnect logs
         /// out (the station then has no student, so the login screen shows);
-        /// there a login the centre doesn't know gets the server's refusal in the error popup, and an error a service raises
+        /// there a CPF the centre doesn't know, entered in the login's credential entry, gets the server's refusal in the error
+        /// popup, and an error a service raises
         /// shows in the popup too.
         /// </summary>
         [Fact]
@@ -205,8 +206,12 @@ namespace Simulator.Tests
             Click(Player.Gui.DisconnectEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 120));
 
-            // The login screen's login with no credential the centre knows: the server's refusal in the error popup.
+            // The login screen's login asks the student's CPF (its digits); one the centre doesn't know gets the server's
+            // refusal in the error popup.
             Click(Player.Gui.LoginEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "CPFScreen(Clone)"
+                && ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>().Length == 11, 60));
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()
                 .Any(t => t.text == "User not registered in the training centre" && t.gameObject.activeInHierarchy), 10));
 

@@ -103,7 +103,15 @@ namespace UnityEngine
         }
         public static ScriptableObject CreateInstance(Type type)
         {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            // A class without a parameterless constructor is made as Unity makes it: its ScriptableObject part constructed, its own not.
+            const BindingFlags ctors = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            ScriptableObject so;
+            if (type.GetConstructor(ctors, null, Type.EmptyTypes, null) != null) so = (ScriptableObject)Activator.CreateInstance(type, true);
+            else
+            {
+                so = (ScriptableObject)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                typeof(ScriptableObject).GetConstructor(ctors, null, Type.EmptyTypes, null).Invoke(so, null);
+            }
             so.Created();
             return so;
         }
