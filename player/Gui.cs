@@ -66,6 +66,7 @@ namespace Player
             Resources.Register("ResultsScreen", BuildResults);
             // The widgets that the components create by type (data/configuration/hud/Resources/DefaultParameters.xml).
             Resources.Register("ExerciseParamHUnselectableButton", () => Widget("ExerciseParamHUnselectableButton", "TellaDor.HUD.HWID_ExerciseParamHUnselectableButton", false));
+            Resources.Register("ExerciseParamHUnselectableButton.1", () => Resources.Load("ExerciseParamHUnselectableButton"));
             Resources.Register("ExerciseParameterHSelectionButton", () => Widget("ExerciseParameterHSelectionButton", "TellaDor.HUD.HWID_ExerciseParameterHSelectionButton", true));
             Resources.Register("ResultsParameterHSelectionButton", () => Widget("ResultsParameterHSelectionButton", "TellaDor.HUD.HWID_ResultsParameterHSelectionButton", true));
             Resources.Register("ButtonCourseAction", BuildCourseButton);
