@@ -201,7 +201,9 @@ namespace Simulator.Tests
             Assert.Equal("0", Row(gui, "Security").SelectionValueLabel.text);
             Click(Player.Gui.ExitEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 600));
-            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded);
+            // The host's stop went back to the starting scene: the exercise's scenes are gone.
+            Assert.Equal("StartingScene", UnityEngine.SceneManagement.SceneManager.GetSceneAt(0).name);
+            Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.sceneCount);
 
             Click(Player.Gui.DisconnectEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 120));
