@@ -71,6 +71,14 @@ namespace Player
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Menu"),
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.MainMenu, "ScreenData", screenData,
                         "eventSendToError", "ERROR"))
+                // The teaching plan: its courses (the login's exercises), then the chosen course's exercises (the course
+                // button hands the course over in gCourseInfo); the exercise button sets the context's ExerciseID.
+                .State("Teaching Plan Courses",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.Courses, "ScreenData", screenData,
+                        "eventSendToError", "ERROR"))
+                .State("Teaching Plan Exercises",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.Exercises,
+                        "ScreenData", FsmVariables.GlobalVariables.GetFsmObject("gCourseInfo"), "eventSendToError", "ERROR"))
                 .State("Free Exercise",
                     Action("TellaDor.PlayMaker.Actions.SetContextStringVariableAction", "variableName", "ExerciseID", "variableValue", freeExercise))
                 .State("Exercise Info",
@@ -95,18 +103,17 @@ namespace Player
                 .State("Begin Exercise",
                     Action("TellaDor.PlayMaker.Actions.BeginExerciseAction", "EventContinue", "CONTINUE", "EventError", "ERROR",
                         "StoreInteropResultsIn", result))
+                // The scenery's occlusion scene becomes the network's online scene.
                 .State("Occlusion Scene",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "LoadSimulation"),
                     Action("OrchestratorOnSimulationAction"),
-                    // The simulator hosts the session that the scene's net steps wait for (and an instructor station joins).
+                    Action("SetOcclusionScene", "simulationSceneName", b.Var<FsmString>("SimulationScene")))
+                // The simulator hosts the session that the scene's net steps wait for (and an instructor station joins):
+                // the host's start loads the online scene, whose LoadSimScene loads SimulationScene once.
+                .State("Start Net",
                     Action("TellaDor.PlayMaker.Actions.StartNetAction"),
                     // ... and announces it on the network, in simulation, for the instructors' sessions screens.
-                    Action("TellaDor.PlayMaker.Actions.StartDiscovery", "simStatus", "Simulation"),
-                    Action("SetOcclusionScene", "simulationSceneName", b.Var<FsmString>("SimulationScene")))
-                // PlayMaker's stock "Load Level" action: SimulationScene, additive, as LoadSimScene loads it.
-                .State("Load Simulation Scene",
-                    Action("HutongGames.PlayMaker.Actions.LoadLevel", "levelName", Scenes.Simulation, "additive", true,
-                        "loadedEvent", "LEVEL_LOADED"))
+                    Action("TellaDor.PlayMaker.Actions.StartDiscovery", "simStatus", "Simulation"))
                 .State("Simulation",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Simulation"),
                     // The session's time counts while the exercise runs; leaving the state finalizes it.
@@ -115,11 +122,13 @@ namespace Player
                 // The results' exit: the orchestrator FSM finalizes the exercise in the scene before the scene goes.
                 .State("Finalize Exercise",
                     Action("HutongGames.PlayMaker.Actions.SendEvent", "eventTarget", Broadcast, "sendEvent", "EXIT"))
+                // The host's stop goes back to the network's offline scene (the starting scene): the exercise's scenes go,
+                // and the context forgets the exercise (its id, session, statistics and training-manager state).
                 .State("Back To Menu",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "ExitSimulation"),
                     Action("OrchestratorOnMenuAction"),
                     Action("TellaDor.PlayMaker.Actions.StopNetAction"),
-                    Action("HutongGames.PlayMaker.Actions.UnloadScene", "sceneByName", Scenes.Simulation))
+                    Action("TellaDor.PlayMaker.Actions.ContextExerciseClear"))
                 .State("Logout",
                     Action("TellaDor.PlayMaker.Actions.LogoutAction", "eventContinue", "CONTINUE", "eventError", "ERROR",
                         "storeInteropResultsIn", result),
@@ -148,7 +157,9 @@ namespace Player
                 // reach this FSM while it still waits here.
                 .On("Login", Gui.FreePracticeEvent, "Free Exercise").On("Login", Gui.DisconnectEvent, "Logout").On("Login", "ERROR", "Error")
                 .On("Main Menu", Gui.FreePracticeEvent, "Free Exercise").On("Main Menu", Gui.DisconnectEvent, "Logout")
-                .On("Main Menu", "ERROR", "Error")
+                .On("Main Menu", "ERROR", "Error").On("Main Menu", Gui.TeachingPlanEvent, "Teaching Plan Courses")
+                .On("Teaching Plan Courses", Gui.CourseEvent, "Teaching Plan Exercises").On("Teaching Plan Courses", Gui.BackEvent, "Main Menu")
+                .On("Teaching Plan Exercises", Gui.ExerciseEvent, "Exercise Info").On("Teaching Plan Exercises", Gui.BackEvent, "Teaching Plan Courses")
                 .On("Free Exercise", "FINISHED", "Exercise Info")
                 .On("Exercise Info", "CONFIGURATION", "Select Menu").On("Exercise Info", "CONFIRMATION", "Confirmation Data")
                 .On("Exercise Info", "ERROR", "Error")
@@ -158,8 +169,7 @@ namespace Player
                 .On("Exercise Confirmation", Gui.AcceptEvent, "Begin Exercise").On("Exercise Confirmation", Gui.BackEvent, "Cancel Exercise")
                 .On("Cancel Exercise", "CONTINUE", "Main Menu")
                 .On("Begin Exercise", "CONTINUE", "Occlusion Scene").On("Begin Exercise", "ERROR", "Error")
-                .On("Occlusion Scene", "FINISHED", "Load Simulation Scene")
-                .On("Load Simulation Scene", "LEVEL_LOADED", "Simulation")
+                .On("Occlusion Scene", "FINISHED", "Start Net").On("Start Net", "FINISHED", "Simulation")
                 .On("Simulation", Gui.ExitEvent, "Finalize Exercise").On("Finalize Exercise", "EXERCISE_FINALIZED", "Back To Menu").On("Simulation", "SESSION_TIME_UP", "Back To Menu")
                 .On("Back To Menu", "FINISHED", "Main Menu")
                 .On("Logout", "CONTINUE", "Initial Login").On("Logout", "ERROR", "Error")
@@ -170,8 +180,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The login of the country's product: the login screen's button starts the login on the server; on success it
-        /// shows the main menu with the student's exercises.
+        /// The login of the country's product: the login screen's button asks the student's CPF (the credential entry),
+        /// which starts the login on the server; on success it shows the main menu with the student's exercises.
         /// </summary>
         private static GameObject BuildLoginFsm()
         {
@@ -180,7 +190,18 @@ namespace Player
             FsmObject error = b.Var<FsmObject>("LoginError");
             FsmVar popup = new FsmVar { variableName = error.Name, NamedVar = error, Type = VariableType.Object };
 
+            FsmString cpf = b.Var<FsmString>("StudentCPF");
+            FsmObject cpfData = b.Var<FsmObject>("CPFScreenData");
+
             b.State("Idle")
+                .State("CPF Data",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceCreateCPFScreenDataAction", "EventCPFReadName", new FsmString { Value = Gui.CpfReadEvent },
+                        "CPFStringContainer", cpf, "PopupDataContainer", cpfData, "IsStudent", true))
+                .State("CPF Entry",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.CpfScreen, "ScreenData", cpfData,
+                        "eventSendToError", "LOGIN_ERROR"))
+                .State("Set CPF",
+                    Action("TellaDor.PlayMaker.Actions.SetContextCPFInfo", "IsStudentCPFCode", true, "CPFStringContainer", cpf))
                 .State("Login",
                     Action("TellaDor.PlayMaker.Actions.LoginAction", "SuccessEvent", "LOGIN_OK", "LoginErrorEvent", "LOGIN_ERROR",
                         "ScheduledEvent", "SCHEDULED", "LoginResponse", response, "LoginError", error,
@@ -196,7 +217,8 @@ namespace Player
                     Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup, "popupData", popup,
                         "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true));
 
-            b.On("Idle", Gui.LoginEvent, "Login")
+            b.On("Idle", Gui.LoginEvent, "CPF Data").On("CPF Data", "FINISHED", "CPF Entry")
+                .On("CPF Entry", Gui.CpfReadEvent, "Set CPF").On("CPF Entry", "LOGIN_ERROR", "Login Error").On("Set CPF", "FINISHED", "Login")
                 .On("Login", "LOGIN_OK", "Main Menu").On("Login", "SCHEDULED", "Exercise Confirmation").On("Login", "LOGIN_ERROR", "Login Error")
                 .On("Main Menu", "FINISHED", "Idle").On("Exercise Confirmation", "FINISHED", "Idle")
                 .On("Login Error", "ACCEPT", "Idle");
@@ -212,6 +234,7 @@ namespace Player
             FsmBuilder b = new FsmBuilder("OrchestratorFsm", "Orchestrator");
             FsmObject screenData = b.Var<FsmObject>("ScreenData");
             FsmObject exerciseResult = b.Var<FsmObject>("ExerciseResult");
+            FsmObject statistics = b.Var<FsmObject>("StatisticsScreenData");
             FsmObject result = b.Var<FsmObject>("InteropResult");
 
             b.State("Loading",
@@ -232,9 +255,14 @@ namespace Player
                 .State("Send Results",
                     Action("TellaDor.PlayMaker.Actions.EndExerciseAction", "EventContinue", "CONTINUE", "EventError", "CONTINUE",
                         "storeInteropResultsIn", result, "ExerciseResult", exerciseResult))
+                // The results screen's data: the exercise's statistics and its consolidated result.
+                .State("Results Data",
+                    Action("TellaDor.PlayMaker.Actions.ContextExercisesStatisticsToScreenData", "ScreenDataContainer", statistics),
+                    Action("TellaDor.PlayMaker.Actions.ContextScreenInformation", "ScreenDataContainer", screenData,
+                        "StatisticsScreenData", statistics, "EndResults", exerciseResult))
                 .State("Results",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "Results"),
-                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.Results, "ScreenData", exerciseResult,
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.Results, "ScreenData", screenData,
                         "eventSendToError", "ERROR"),
                     Action("TellaDor.PlayMaker.Actions.WaitForExitButtonAction", "ButtonEvent", "EXIT"))
                 .State("Finalize",
@@ -246,7 +274,7 @@ namespace Player
             b.On("Loading", "START_EXERCISE", "Exercise").On("Loading", "ERROR", "Error")
                 .On("Exercise", "EXERCISE_END", "End Exercise")
                 .On("End Exercise", "FINISHED", "Send Results")
-                .On("Send Results", "CONTINUE", "Results")
+                .On("Send Results", "CONTINUE", "Results Data").On("Results Data", "FINISHED", "Results")
                 .On("Results", "EXIT", "Finalize")
                 .On("Finalize", "FINISHED", "Finalized");
             return b.Start("Loading");

@@ -92,7 +92,7 @@ namespace Simulator.Tests
 
             context.ValidateParameters(values);
             SimulatorFsm().SetState("Occlusion Scene");
-            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Simulation", 60));
+            Assert.True(FrameLoop.RunUntil(() => SimulatorFsm().ActiveStateName == "Simulation" && UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded, 60));
             DiContainer scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects()
                 .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null).Container;
             Assert.True(FrameLoop.RunUntil(() => scene.Resolve<IOrchestrator>().OrchestratorReady, 600));
