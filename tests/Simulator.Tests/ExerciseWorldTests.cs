@@ -35,62 +35,13 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The player's start up to the licence check's refusal.
-        /// </summary>
-        private static DiContainer StartToLicenceCheck()
-        {
-            PlayerWorld.DestroyRoots();
-            FrameLoop.Reset();
-            Player.Program.Start(Player.Program.FindDataPath());
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
-            return ProjectContext.Instance.Container;
-        }
-
-        /// <summary>
-        /// Behind the licence check: the test's own calls put the exercise in the context with its options (as the exercise
-        /// choice stores them: a template of the product, or a training-manager file loaded as the host names it) and the
-        /// flow at the state after the begin; frames until SimulationScene's services are all up.
-        /// </summary>
-        private static SceneContext LoadExercise(string exercise, params (string key, string value)[] options)
-        {
-            DiContainer global = StartToLicenceCheck();
-            IContextService context = global.Resolve<IContextService>();
-            IExerciseTemplate template;
-            string tmFile = exercise;
-            if (!Path.IsPathRooted(exercise))
-            {
-                template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB[exercise];
-                context.CurrentExerciseConfiguration = new ExerciseConfiguration((ExerciseTemplate)template);
-            }
-            else
-            {
-                context.SetVariableValue<string>("TMFilePath", tmFile);
-                template = global.Resolve<ITrainingManagerGlobalService>().LoadExercise(tmFile);
-            }
-            Dictionary<string, string> values = template.Parameters.ToDictionary(p => p.key, p => p.value);
-            foreach ((string key, string value) in options)
-            {
-                values[key] = value;
-            }
-            context.ValidateParameters(values);
-
-            PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
-            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation" && UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded, 60));
-            SceneContext scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects()
-                .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
-            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
-            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
-            return scene;
-        }
-
-        /// <summary>
         /// The starting scene holds one performance debugger, which starts hidden with its VR debugger and listens to the
         /// input service for the action that opens it.
         /// </summary>
         [Fact]
         public void TheStartingScenesPerformanceDebuggerStartsHidden()
         {
-            StartToLicenceCheck();
+            PlayerWorld.StartToLicenceCheck();
 
             FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager debugger = Assert.Single(UnityEngine.Object.FindObjectsOfType<FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager>());
             Assert.False(debugger.enabled);
@@ -108,8 +59,8 @@ namespace Simulator.Tests
         [Fact]
         public void TheExercisesTrafficIntensityPutsItsShareOfCarsOnTestlandsLanesAndTheyDriveAlongThem()
         {
-            SceneContext scene = LoadExercise("FREE_PRACTICE", ("TRAFFIC_INTENSITY", "50"));
-            ITrafficService traffic = scene.Container.Resolve<ITrafficService>();
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("TRAFFIC_INTENSITY", "50"));
+            ITrafficService traffic = scene.Resolve<ITrafficService>();
             TSLaneInfo[] lanes = UnityEngine.Object.FindObjectOfType<TSMainManager>().lanes;
 
             List<TSTrafficAI> onTheRoad = traffic.TrafficSpawner.trafficCars.Where(c => c.gameObject.activeInHierarchy).ToList();
@@ -148,8 +99,8 @@ namespace Simulator.Tests
         [Fact]
         public void OnTheBusAPassengerRequestsTheNextStop()
         {
-            SceneContext scene = LoadExercise("BUS_PRACTICE");
-            IPassengersService passengers = scene.Container.Resolve<IPassengersService>();
+            DiContainer scene = PlayerWorld.LoadExercise("BUS_PRACTICE");
+            IPassengersService passengers = scene.Resolve<IPassengersService>();
             List<TellaDor.Services.Passengers.PassengerType> requests = new List<TellaDor.Services.Passengers.PassengerType>();
             passengers.OnUnboardPassengersRequest += requests.Add;
 
@@ -190,7 +141,7 @@ namespace Simulator.Tests
         {
             PlayerWorld.DestroyProjectContext();
             CommandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "CONSTRUSIM" });
-            DiContainer scene = LoadExercise("LOADING_PRACTICE").Container;
+            DiContainer scene = PlayerWorld.LoadExercise("LOADING_PRACTICE");
             ISceneryCargoManager cargo = scene.Resolve<IDeformableTerrainsOperationsService>().GetCargoManager();
             TellaDor.Services.DeformableTerrains.DeformableTerrain pile = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.DeformableTerrain>();
             Transform bucket = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.TerrainModifier>().transform;
@@ -226,12 +177,12 @@ namespace Simulator.Tests
         [Fact]
         public void HeavyRainTakesTheRoadsGripAndTheSunGivesItBack()
         {
-            SceneContext scene = LoadExercise("FREE_PRACTICE", ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
-            ExtendedGroundMaterialManager ground = ((Component)scene.Container.Resolve<IPhysicEnvironmentService>()).GetComponentInChildren<ExtendedGroundMaterialManager>();
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
+            ExtendedGroundMaterialManager ground = ((Component)scene.Resolve<IPhysicEnvironmentService>()).GetComponentInChildren<ExtendedGroundMaterialManager>();
             Func<float> grip = () => ground.GetGroundMaterial(ground.GetExtendedGroundMaterial("Asphalt").physicMaterial).grip;
 
             float underRain = grip();
-            scene.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TWeather.SUNNY);
+            scene.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TWeather.SUNNY);
 
             Assert.Equal(0.5f, underRain, 3);
             Assert.Equal(1f, grip(), 3);
@@ -245,9 +196,9 @@ namespace Simulator.Tests
         public void TmYardLoadsItsSceneAndAVideoOfItsFolderShowsOnTheSpecialScreenUntilItHasPlayed()
         {
             string path = Path.Combine(Player.Program.FindDataPath(), "StreamingAssets", "TrainingManager", "TM_YARD", "TM_YARD.tm");
-            SceneContext scene = LoadExercise(path);
-            ISpecialScreenService screens = scene.Container.Resolve<ISpecialScreenService>();
-            Assert.True(scene.Container.Resolve<IVehicleService>().IsServiceReady);
+            DiContainer scene = PlayerWorld.LoadExercise(path);
+            ISpecialScreenService screens = scene.Resolve<ISpecialScreenService>();
+            Assert.True(scene.Resolve<IVehicleService>().IsServiceReady);
 
             screens.ShowScreen(SpecialScreenID.Video, 0f, 0f, 640f, 360f, "intro.mp4");
             VideoScreen video = UnityEngine.Object.FindObjectOfType<VideoScreen>();

@@ -74,16 +74,25 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// Behind the licence check: the test's own calls put an exercise of the product in the context with its options (as
-        /// the exercise choice stores them) and the flow at the state after the begin; frames until SimulationScene's services
+        /// Behind the licence check: the test's own calls put an exercise in the context with its options (as the exercise
+        /// choice stores them: a template of the product, or a training-manager file loaded as the host names it) and the flow at the state after the begin; frames until SimulationScene's services
         /// are all up. Returns the scene's container.
         /// </summary>
         public static DiContainer LoadExercise(string exercise, params (string key, string value)[] options)
         {
             DiContainer global = StartToLicenceCheck();
             IContextService context = global.Resolve<IContextService>();
-            TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB[exercise];
-            context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
+            TellaDor.IExerciseTemplate template;
+            if (!System.IO.Path.IsPathRooted(exercise))
+            {
+                template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB[exercise];
+                context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration((TellaDor.ExerciseTemplate)template);
+            }
+            else
+            {
+                context.SetVariableValue<string>("TMFilePath", exercise);
+                template = global.Resolve<TellaDor.Services.TrainingManager.ITrainingManagerGlobalService>().LoadExercise(exercise);
+            }
             Dictionary<string, string> values = template.Parameters.ToDictionary(p => p.key, p => p.value);
             foreach ((string key, string value) in options)
             {

@@ -29,12 +29,9 @@ namespace Simulator.Tests
         /// </summary>
         private static DiContainer StartGlobal()
         {
-            PlayerWorld.DestroyRoots();
-
-            FrameLoop.Reset();
-            Player.Program.Start(Player.Program.FindDataPath());
+            DiContainer global = PlayerWorld.Start();
             Player.Program.Run(2);
-            return ProjectContext.Instance.Container;
+            return global;
         }
 
         [Fact]
