@@ -1,3 +1,4 @@
+using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using UnityEngine.UI;
@@ -127,6 +128,12 @@ namespace Player
             SceneBuilder.Fill(cameras, "piCameraService", "TellaDor.Services.AWSPIPOCameraService");
             SceneBuilder.Fill(cameras, "replayCameraService", "TellaDor.Services.AWSReplayCameraService");
             SceneBuilder.Fill(SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.emptyInfractionServicePrefab", "TellaDor.Services.Infractions");
+            // The circuit lines' settings (the editor's installer): the instructor's sync object and the line renderer it draws with.
+            CircuitLinesInstaller.CircuitLineSettings lines = sceneContext.ScriptableObjectInstallers.OfType<CircuitLinesSettingsInstaller>().Single().CircuitLinesInstaller;
+            lines.piCircuitLineSyncPrefab = SceneBuilder.Prefab("PICircuitLinesSync", "PICircuitLinesSync");
+            GameObject renderer = SceneBuilder.Prefab("CircuitLineRenderer", "RouteCreator.CircuitLineRenderer", "UnityEngine.LineRenderer");
+            SceneBuilder.Set(SceneBuilder.Of(renderer, "RouteCreator.CircuitLineRenderer"), "_unityEngineLineRender", renderer.GetComponent<LineRenderer>());
+            lines.circuitLineRenderer = renderer;
         }
 
         /// <summary>
