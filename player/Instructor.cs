@@ -33,6 +33,35 @@ namespace Player
             Resources.Register(SessionButton, BuildSessionButton);
             Resources.Register("ReplayScreen", BuildReplayScreen);
             Resources.Register("InstructorScreen", BuildInstructorScreen);
+            Resources.Register("TwoScreenHudInstructorConfiguration", BuildHudPositions);
+            Resources.Register("InstructorScreens", BuildScreens);
+        }
+
+        /// <summary>
+        /// The instructor's two HUD monitors, side by side: the main one and the one on its right (where the minimap's
+        /// relocation offsets the user's vehicle).
+        /// </summary>
+        private static Object BuildHudPositions()
+        {
+            HudScreenConfiguration positions = ScriptableObject.CreateInstance<HudScreenConfiguration>();
+            positions.name = "TwoScreenHudInstructorConfiguration";
+            positions.hudPositions.AddRange(new[] { ScreenConfiguration.ScreenPosition.MainRight, ScreenConfiguration.ScreenPosition.Right });
+            return positions;
+        }
+
+        /// <summary>
+        /// The instructor station's screens (Product_Screens_Configuration): two 1920x1080 screens that share display 0.
+        /// </summary>
+        private static Object BuildScreens()
+        {
+            ScreensConfiguration screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
+            screens.name = "InstructorScreens";
+            foreach ((ScreenConfiguration.ScreenPosition position, string name) in new[] { (ScreenConfiguration.ScreenPosition.MainRight, "Main"), (ScreenConfiguration.ScreenPosition.Right, "Right") })
+            {
+                screens.screens.Add(new ScreenConfiguration { displayIndex = 0, screenPosition = position, name = name, resolution = new Vector2(1920, 1080), orientation = ScreenOrientation.LandscapeLeft });
+            }
+
+            return screens;
         }
 
         /// <summary>

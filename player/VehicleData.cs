@@ -64,6 +64,7 @@ namespace Player
                 FuelTank(motor.fuelTankPrefab.prefab);
                 motor.perceptionPrefab = Piece("Perception", "Perception.VehiclePerceptionController", "Perception.ConsciousnessController");
                 motor.cameraPivotPrefab = Piece("CameraPivot", "CameraPivotDescritor");
+                motor.piDrivingCameraPivotPrefab = Piece("PICameraPivot", "CameraPivotDescritor");
                 motor.windshieldPrefab = Piece("Windshield", "TellaDor.Vehicles.WindshieldManager");
                 // The windshield's rain-on-glass particles, which its glass helper configures in rain, hail and snow.
                 Resources.BuildPrefab(() => new GameObject("RainOnGlass")).AddComponent<ParticleSystem>().transform.SetParent(motor.windshieldPrefab.prefab.transform);

@@ -95,6 +95,12 @@ namespace Simulator.Tests
                 IContextService context = global.Resolve<IContextService>();
                 Assert.True(RunUntil(() => context.OriginalExerciseParameteres != null && context.OriginalExerciseParameteres.ContainsKey("VEHICLE_TYPE"), 20));
                 Assert.Equal("Testland", context.OriginalExerciseParameteres["SCENARIO"]);
+
+                // The scene's services all come up, the vehicle spawned from the simulator's message among them.
+                IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+                Assert.True(RunUntil(() => orchestrator.OrchestratorReady, 30));
+                Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.Networking.NetworkIdentity>(),
+                    id => id.isClient && !id.isServer && id.GetComponent<TellaDor.Vehicles.ConfigurableUserVehicle>() != null);
             }
             finally
             {

@@ -207,7 +207,8 @@ namespace TellaDor.Services
         private void CreateTrafficVehicles()
         {
             _carsContainer = new GameObject("TrafficCarsContainer");
-            _totalCars = CalculateTotalCars();
+            // The instructor makes no cars of its own (the network order starts no traffic vehicle factory): it sees the simulator's.
+            _totalCars = _simMode.IsInstructorMode() ? 0 : CalculateTotalCars();
             if (_totalCars == 0)
             {
                 InitSpawner();

@@ -72,6 +72,14 @@ namespace UnityEngine.Networking
             Each(Behaviours(), b => { b.PreStartClient(); b.OnStartClient(); });
         }
 
+        /// <summary>The object that a remote client made from the server's spawn message.</summary>
+        internal void StartOnRemoteClient(NetworkConnection toServer)
+        {
+            isClient = true;
+            connectionToServer = toServer;
+            Each(Behaviours(), b => { b.PreStartClient(); b.OnStartClient(); });
+        }
+
         internal void SetPlayer(NetworkConnection conn, short controllerId)
         {
             playerControllerId = controllerId;

@@ -191,7 +191,9 @@ namespace UnityEngine.Networking
         {
             this.serverIp = serverIp;
             this.serverPort = serverPort;
-            ConnectSocket(NewConnection(serverIp), serverIp, serverPort);
+            NetworkConnection conn = NewConnection(serverIp);
+            conn.fallbackHandlers = ClientScene.systemHandlers;
+            ConnectSocket(conn, serverIp, serverPort);
         }
 
         internal void ConnectLocal()
@@ -399,6 +401,7 @@ namespace UnityEngine.Networking
             if (id.netId.IsEmpty()) id.netId = new NetworkInstanceId((uint)nextNetId++);
             NetworkIdentity.spawned[id.netId] = id;
             id.StartOnServer(owner, localClientActive);
+            SendSpawn(id, null);
             return true;
         }
 
@@ -418,6 +421,7 @@ namespace UnityEngine.Networking
             NetworkIdentity id = obj == null ? null : obj.GetComponent<NetworkIdentity>();
             if (id == null) return;
             NetworkIdentity.spawned.Remove(id.netId);
+            SendDestroy(id);
             if (id.clientAuthorityOwner != null) id.clientAuthorityOwner.clientOwnedObjects.Remove(id.netId);
             id.OnNetworkDestroyed();
             if (destroy) Object.Destroy(obj); else id.ResetState();
@@ -458,9 +462,12 @@ namespace UnityEngine.Networking
         {
             if (conn == null || conn.isReady) return;
             conn.isReady = true;
-            if (conn != localConnection) return;
             foreach (NetworkIdentity id in new List<NetworkIdentity>(NetworkIdentity.spawned.Values))
-                if (id != null && id.isServer) id.StartOnLocalClient(ClientScene.readyConnection);
+                if (id != null && id.isServer)
+                {
+                    if (conn == localConnection) id.StartOnLocalClient(ClientScene.readyConnection);
+                    else SendSpawn(id, conn);
+                }
         }
         public static void SetClientNotReady(NetworkConnection conn)
         {
@@ -493,7 +500,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class ClientScene
+    public partial class ClientScene
     {
         static readonly List<PlayerController> players = new List<PlayerController>();
         static readonly Dictionary<NetworkHash128, GameObject> prefabTable = new Dictionary<NetworkHash128, GameObject>();
