@@ -26,6 +26,9 @@ namespace Player
         /// <summary>The HUD element that the sessions screen makes per session (DefaultParameters.xml maps the session's class to it).</summary>
         public const string SessionButton = "PISessionButton";
 
+        /// <summary>The resource of the instructor's events panel (the vehicles' HUD data name it).</summary>
+        public const string EventsPanel = "InstructorEventsPanel";
+
         public static void Register()
         {
             Resources.Register(Fsm, BuildInstructorFsm);
@@ -33,30 +36,31 @@ namespace Player
             Resources.Register(SessionButton, BuildSessionButton);
             Resources.Register("ReplayScreen", BuildReplayScreen);
             Resources.Register("InstructorScreen", BuildInstructorScreen);
-            Resources.Register("TwoScreenHudInstructorConfiguration", BuildHudPositions);
+            Resources.Register(EventsPanel, BuildEventsPanel);
+            Resources.Register("ThreeScreenHudInstructorConfiguration", BuildHudPositions);
             Resources.Register("InstructorScreens", BuildScreens);
         }
 
         /// <summary>
-        /// The instructor's two HUD monitors, side by side: the main one and the one on its right (where the minimap's
-        /// relocation offsets the user's vehicle).
+        /// The instructor's three HUD monitors, side by side: the main one, the second (by which the minimap's relocation
+        /// offsets the user's vehicle) and the third, the instructor's screen (HSCR_InstructorScreen's monitor 2).
         /// </summary>
         private static Object BuildHudPositions()
         {
             HudScreenConfiguration positions = ScriptableObject.CreateInstance<HudScreenConfiguration>();
-            positions.name = "TwoScreenHudInstructorConfiguration";
-            positions.hudPositions.AddRange(new[] { ScreenConfiguration.ScreenPosition.MainRight, ScreenConfiguration.ScreenPosition.Right });
+            positions.name = "ThreeScreenHudInstructorConfiguration";
+            positions.hudPositions.AddRange(new[] { ScreenConfiguration.ScreenPosition.MainRight, ScreenConfiguration.ScreenPosition.Left, ScreenConfiguration.ScreenPosition.Right });
             return positions;
         }
 
         /// <summary>
-        /// The instructor station's screens (Product_Screens_Configuration): two 1920x1080 screens that share display 0.
+        /// The instructor station's screens (Product_Screens_Configuration): three 1920x1080 screens that share display 0.
         /// </summary>
         private static Object BuildScreens()
         {
             ScreensConfiguration screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
             screens.name = "InstructorScreens";
-            foreach ((ScreenConfiguration.ScreenPosition position, string name) in new[] { (ScreenConfiguration.ScreenPosition.MainRight, "Main"), (ScreenConfiguration.ScreenPosition.Right, "Right") })
+            foreach ((ScreenConfiguration.ScreenPosition position, string name) in new[] { (ScreenConfiguration.ScreenPosition.MainRight, "Main"), (ScreenConfiguration.ScreenPosition.Left, "Left"), (ScreenConfiguration.ScreenPosition.Right, "Right") })
             {
                 screens.screens.Add(new ScreenConfiguration { displayIndex = 0, screenPosition = position, name = name, resolution = new Vector2(1920, 1080), orientation = ScreenOrientation.LandscapeLeft });
             }
@@ -223,6 +227,90 @@ namespace Player
             SceneBuilder.Set(button, "conectButton", Child(row, "ConnectButton", typeof(Button)).GetComponent<Button>());
             SceneBuilder.Set(button, "loadReplayButton", Child(row, "LoadReplayButton", typeof(Button)).GetComponent<Button>());
             return row;
+        }
+
+        /// <summary>
+        /// A vehicle's HUD data with the instructor's events panel (HSCR_InstructorScreen loads the resource of its name
+        /// once the simulator's vehicle is known).
+        /// </summary>
+        public static HUDVehicleData WithEventsPanel(HUDVehicleData hud)
+        {
+            SceneBuilder.Set(hud, "_instructorEventsPanel", new GameObject(EventsPanel));
+            return hud;
+        }
+
+        /// <summary>
+        /// The instructor's events panel: the session time (the simulator's, asked by the exercise's time manager), the
+        /// vehicle's values from its telemetry, the cameras, the GPS (minimap), the webcam, and the command buttons whose
+        /// action ids go to the simulator (PI_EVENT): the truck's breakdowns.
+        /// </summary>
+        private static GameObject BuildEventsPanel()
+        {
+            GameObject panel = new GameObject(EventsPanel);
+            panel.AddComponent<RectTransform>();
+            foreach ((string name, string descriptor) in new[] { ("SessionTime", "TellaDor.HUD.HDES_IG_Timer"), ("VelocityRPM", "TellaDor.HUD.HDES_PI_VelocityRPM"),
+                ("GPS", "TellaDor.HUD.HDES_PI_GPSPanel"), ("Webcam", "TellaDor.HUD.HDES_PI_Webcam") })
+            {
+                Widgets(SceneBuilder.Add(Child(panel, name), descriptor));
+            }
+
+            // The GPS camera follows the vehicle.
+            SceneBuilder.Add(panel.transform.Find("GPS/gpsCamera").gameObject, "minimap.JALTALORSmoothFollow");
+
+            // The cameras' toggles, each a camera button: the next student (exterior) or instructor (scenery) camera, the
+            // driving and free cameras, of the instructor's view (PI) or the trainee's (PO), the clone of the one into the
+            // other, and the minimap.
+            Component cameras = SceneBuilder.Add(Child(panel, "Cameras"), "TellaDor.HUD.HDES_PI_GeneralCamera");
+            foreach (System.Reflection.FieldInfo field in cameras.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                GameObject toggle = Child(cameras.gameObject, field.Name, typeof(Toggle));
+                field.SetValue(cameras, toggle.GetComponent<Toggle>());
+                if (field.Name.StartsWith("Minimap"))
+                {
+                    continue;
+                }
+
+                Component button = SceneBuilder.Add(toggle, "TellaDor.HUD.HDES_PI_CameraButton");
+                SceneBuilder.Set(button, "IsCloneButton", field.Name.StartsWith("Clone"));
+                SceneBuilder.Set(button, "CameraButtonType", field.Name.StartsWith("NextStudent") ? TellaDor.Services.CAMERA_TYPES.EXTERNAL_CAMERA
+                    : field.Name.StartsWith("NextInstructor") ? TellaDor.Services.CAMERA_TYPES.SCENERY_CAMERA
+                    : field.Name.StartsWith("Free") ? TellaDor.Services.CAMERA_TYPES.FREE_CAMERA : TellaDor.Services.CAMERA_TYPES.DRIVING_CAMERA);
+                SceneBuilder.Set(button, "ApplyOnCamera", field.Name.EndsWith("POSelectable") ? TellaDor.Services.APPLY_ON_CAMERA.PO_CAMERA : TellaDor.Services.APPLY_ON_CAMERA.PI_CAMERA);
+            }
+
+            // The cameras' category header: its button opens and closes the toggles.
+            TellaDor.HUD.AbstractHComponentDescriptor.InstructorCategoryComponent category = ((TellaDor.HUD.AbstractHComponentDescriptor)cameras).CategoryComponent;
+            category.CategoryButton = Child(cameras.gameObject, "CategoryButton", typeof(Button)).GetComponent<Button>();
+            category.OpeningSprite = Child(category.CategoryButton.gameObject, "OpeningSprite", typeof(Image)).GetComponent<Image>();
+
+            foreach ((string name, int action) in new[] { ("NoFuel", RewiredActions.Breakdown_No_Fuel), ("BreakMirror", RewiredActions.Breakdown_Break_Mirror) })
+            {
+                SceneBuilder.Set(SceneBuilder.Add(Child(panel, name, typeof(Button)), "TellaDor.HUD.HDES_PI_Value"), "actionId", action);
+            }
+
+            return panel;
+        }
+
+        /// <summary>
+        /// A descriptor's widgets, each a child of its own named by its field (a selectable is a button, a text of
+        /// TextMesh Pro its UI text, a graphic an image).
+        /// </summary>
+        private static void Widgets(Component descriptor)
+        {
+            foreach (System.Reflection.FieldInfo field in descriptor.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                System.Type type = field.FieldType == typeof(Selectable) ? typeof(Button) : field.FieldType == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI)
+                    : field.FieldType == typeof(Graphic) ? typeof(Image) : field.FieldType;
+                if (type == typeof(GameObject))
+                {
+                    field.SetValue(descriptor, Child(descriptor.gameObject, field.Name));
+                }
+                else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+                {
+                    GameObject child = Child(descriptor.gameObject, field.Name);
+                    field.SetValue(descriptor, child.GetComponent(type) ?? SceneBuilder.Serialized(child.AddComponent(type)));
+                }
+            }
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace Player
             // HUD data (8), allowed lanes (12) and HUD parameters (13).
             truck.values.Write(new VariableDefinition { id = 2, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
             user.values.Write(new VariableDefinition { id = 4, VarType = VariableDefinition.VariableType.Object }, StatisticsData.Filter());
-            user.values.Write(new VariableDefinition { id = 8, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
+            user.values.Write(new VariableDefinition { id = 8, VarType = VariableDefinition.VariableType.Object }, Instructor.WithEventsPanel(SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>())));
             user.values.Write(new VariableDefinition { id = 12, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
             user.values.Write(new VariableDefinition { id = 13, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
             manager.userData = data;

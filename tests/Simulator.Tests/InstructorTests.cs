@@ -101,6 +101,18 @@ namespace Simulator.Tests
                 Assert.True(RunUntil(() => orchestrator.OrchestratorReady, 30));
                 Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.Networking.NetworkIdentity>(),
                     id => id.isClient && !id.isServer && id.GetComponent<TellaDor.Vehicles.ConfigurableUserVehicle>() != null);
+
+                // The instructor's HUD: the vehicle's events panel with its panels joined, the time being the simulator's
+                // exercise time (asked over the network: the free practice's 30 minutes running down) and the vehicle's
+                // values its telemetry.
+                Assert.True(RunUntil(() => gui.CurrentScreen is TellaDor.HUD.HSCR_InstructorScreen && UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HCOM_PI_VelocityRPM>() != null, 20));
+                GameObject panel = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HCOM_PI_VelocityRPM>().transform.parent.gameObject;
+                Assert.All(new[] { typeof(TellaDor.HUD.HCOM_IG_Timer), typeof(TellaDor.HUD.HCOM_PI_GeneralCamera), typeof(TellaDor.HUD.HCOM_PI_GPSPanel), typeof(TellaDor.HUD.HCOM_PI_Webcam), typeof(TellaDor.HUD.HCOM_PI_Value) },
+                    type => Assert.NotNull(panel.GetComponentInChildren(type)));
+                TMPro.TMP_Text sessionTime = panel.GetComponentInChildren<TellaDor.HUD.HDES_IG_Timer>().TimerText;
+                Assert.True(RunUntil(() => sessionTime.text.Contains(">29:"), 10), sessionTime.text);
+                TellaDor.Services.Telemetry.ITelemetryService telemetry = scene.Container.Resolve<TellaDor.Services.Telemetry.ITelemetryService>();
+                Assert.True(RunUntil(() => telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.Velocity, out _) && telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.IgnitionKey, out _), 10));
             }
             finally
             {

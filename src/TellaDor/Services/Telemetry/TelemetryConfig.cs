@@ -647,10 +647,10 @@ namespace TellaDor.Services.Telemetry
                 new TelemetryData(busService, DataBusKey.BatteryLevel, "BatteryLevel", typeof(float), BabelSignal.BatteryLevelOutput));
 
             DefaultConfiguration.Add(TelemetryId.HighCoolingLiquidTempFailure.Id,
-                new TelemetryData(busService, DataBusKey.HighCoolingLiquidTemperature, "HighCoolingLiquidTemperature", typeof(bool), BabelSignal.HighCoolingTempLed));
+                new TelemetryData(busService, DataBusKey.HighCoolingLiquidTemperature, "HighCoolingLiquidTempFailure", typeof(bool), BabelSignal.HighCoolingTempLed));
 
             DefaultConfiguration.Add(TelemetryId.HighMotorOilTempFailure.Id,
-                new TelemetryData(busService, DataBusKey.HighMotorOilTemperature, "HighMotorOilTemperature", typeof(bool), BabelSignal.LedOil));
+                new TelemetryData(busService, DataBusKey.HighMotorOilTemperature, "HighMotorOilTempFailure", typeof(bool), BabelSignal.LedOil));
 
             DefaultConfiguration.Add(TelemetryId.LowMotorOilPressure.Id,
                 new TelemetryData(busService, DataBusKey.LowMotorOilPressure, "LowMotorOilPressure", typeof(bool), BabelSignal.LowEngineOilPressureLed));
@@ -737,7 +737,7 @@ namespace TellaDor.Services.Telemetry
                 new TelemetryData(busService, DataBusKey.LedEngRed, "LedEngRed", typeof(bool), BabelSignal.LedEngred));
 
             DefaultConfiguration.Add(TelemetryId.LedEngYell.Id,
-                new TelemetryData(busService, DataBusKey.LedEngYell, "LedEngYellow", typeof(bool), BabelSignal.LedEngyell));
+                new TelemetryData(busService, DataBusKey.LedEngYell, "LedEngYell", typeof(bool), BabelSignal.LedEngyell));
 
             DefaultConfiguration.Add(TelemetryId.GearOn.Id,
                 new TelemetryData(busService, DataBusKey.GearOn, "GearOn", typeof(bool)));
