@@ -160,6 +160,18 @@ namespace Player
             Component cameras = SceneBuilder.Of(context, "AWSCameraInstaller");
             SceneBuilder.Fill(cameras, "piCameraService", "TellaDor.Services.AWSPIPOCameraService");
             SceneBuilder.Fill(cameras, "replayCameraService", "TellaDor.Services.AWSReplayCameraService");
+            // The replay's driving cameras, the instructor's and the trainee's, which it parents to the vehicle's driving pivot.
+            VehicleCameraSettings cameraSettings = (VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings");
+            foreach (TellaDor.Services.LOGIC_CAMERAS type in new[] { TellaDor.Services.LOGIC_CAMERAS.PI_DRIVING_REPLAY, TellaDor.Services.LOGIC_CAMERAS.PO_DRIVING_REPLAY })
+            {
+                TellaDor.Services.LogicCameraSetting setting = SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.LogicCameraSetting>());
+                setting.Id = type.ToString();
+                setting.CameraType = type;
+                setting.ScreenConfigurations.Add(new TellaDor.Services.LogicCameraSetting.CameraScreenConfiguration { Location = ScreenConfiguration.ScreenPosition.MainRight });
+                cameraSettings.CameraSettings.Add(setting);
+            }
+
+            cameraSettings.BehaviourData.Add(ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.ParentTransformBehaviourData>());
             SceneBuilder.Fill(SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.emptyInfractionServicePrefab", "TellaDor.Services.Infractions");
             // The circuit lines' settings (the editor's installer): the instructor's sync object and the line renderer it draws with.
             CircuitLinesInstaller.CircuitLineSettings lines = sceneContext.ScriptableObjectInstallers.OfType<CircuitLinesSettingsInstaller>().Single().CircuitLinesInstaller;

@@ -1,3 +1,4 @@
+using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Zenject;
@@ -78,8 +79,10 @@ namespace Player
         {
             GameObject gameObject = SceneBuilder.Object("RegistryService", "TellaDor.Services.Registry.RegistryService");
             SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.Registry.RegistryService"), "NetworkRegistry", new System.Collections.Generic.List<GameObject>(VehicleData.NetworkPrefabs));
-            // What a replay makes again from the recording's ids: the record service's services object.
-            SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.Registry.RegistryService"), "ReplayRegistry", new System.Collections.Generic.List<GameObject> { Resources.BuildPrefab(Scenes.ServicesRecorder) });
+            // What a replay makes again from the recording's ids: the record service's services object and the network prefabs
+            // that are replay objects too.
+            SceneBuilder.Set(SceneBuilder.Of(gameObject, "TellaDor.Services.Registry.RegistryService"), "ReplayRegistry", new System.Collections.Generic.List<GameObject>(VehicleData.NetworkPrefabs
+                .Where(p => p.GetComponent<TellaDor.Services.Registry.RegistrableIdentity>().IsRegistredOnType(TellaDor.Services.Registry.RegistryType.Replay))) { Resources.BuildPrefab(Scenes.ServicesRecorder) });
             return gameObject;
         }
 

@@ -60,6 +60,9 @@ namespace Player
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
                 motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
                 NetworkPrefabs = new List<GameObject> { Networked(motor.rootPrefab.prefab), Networked(motor.model3DPrefab.prefab) };
+                // The model is also a replay object: the record service records it, a replay makes it again by its GUID.
+                motor.model3DPrefab.prefab.GetComponent<TellaDor.Services.Registry.RegistrableIdentity>().AddRegistryType(TellaDor.Services.Registry.RegistryType.Replay);
+                motor.model3DPrefab.prefab.GetComponent<TellaDor.Services.Registry.RegistrableIdentity>().GUID = ModelAsset;
                 motor.fuelTankPrefab = Piece("FuelTank", "VehicleDynamics.FuelTank");
                 FuelTank(motor.fuelTankPrefab.prefab);
                 motor.perceptionPrefab = Piece("Perception", "Perception.VehiclePerceptionController", "Perception.ConsciousnessController");
@@ -185,7 +188,25 @@ namespace Player
             driver.transform.SetParent(model.transform);
             driver.transform.localPosition = new Vector3(-0.6f, 2.2f, 2f);
             driver.AddComponent<TellaDor.Services.AWSCamera.Pivot>().Pivots.Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, true));
+            // The model's wheels, an axle's left and right one (the replay records their turn).
+            WheelsDescriptor wheels = model.GetComponent<WheelsDescriptor>();
+            for (int i = 0; i < 2; i++)
+            {
+                WheelsDescriptor.Axle axle = new WheelsDescriptor.Axle { index = i, uniqueWheel = new WheelsDescriptor.WheelDescriptor() };
+                axle.leftWheel.wheel = ModelWheel(model, "Wheel" + i + "L", -1f, i == 0 ? 2.5f : -2f);
+                axle.rightWheel.wheel = ModelWheel(model, "Wheel" + i + "R", 1f, i == 0 ? 2.5f : -2f);
+                wheels.axles.Add(axle);
+            }
+
             return model;
+        }
+
+        private static Transform ModelWheel(GameObject model, string name, float x, float z)
+        {
+            Transform wheel = new GameObject(name).transform;
+            wheel.SetParent(model.transform);
+            wheel.localPosition = new Vector3(x, 0.5f, z);
+            return wheel;
         }
 
         /// <summary>

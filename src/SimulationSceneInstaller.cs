@@ -285,12 +285,16 @@ public class SimulationSceneInstaller : Services.JALTALORMonoInstaller
     }
 
     /// <summary>
-    /// The telemetry of the recorded session, in simulation mode, where the record service it follows is bound.
+    /// The telemetry of the recorded session, in simulation mode, where the record service it follows is bound; the
+    /// replay, whose order names the service too, has none to send (the dummy one).
     /// </summary>
     private void InstallTelemetryService()
     {
         if (SimMode.IsSimulationMode()) {
             Container.BindInterfacesTo<Services.Telemetry.TelemetryService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+        else if (SimMode.IsReplayMode()) {
+            Container.BindInterfacesTo<Services.Telemetry.DummyTelemetryService>().AsSingle();
         }
     }
 

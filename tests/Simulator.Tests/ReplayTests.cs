@@ -253,6 +253,7 @@ namespace Simulator.Tests
                 FrameLoop.Step();
             }
 
+            Vector3 recorded = scene.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position;
             HFsmEventButton exit = UnityEngine.Object.FindObjectsOfType<HFsmEventButton>().First(b => b.name == "ExitButton" && b.gameObject.activeInHierarchy);
             ((UnityEngine.EventSystems.IPointerClickHandler)exit).OnPointerClick(null);
             Assert.True(FrameLoop.RunUntil(() => System.IO.File.Exists("Temp/replay_driven.smkrz"), 600));
@@ -277,6 +278,15 @@ namespace Simulator.Tests
             // vehicle service brings up the recorded truck.
             Assert.True(FrameLoop.RunUntil(() => replay.Container.Resolve<VehicleDynamics.IVehicleService>().IsServiceReady, 600));
             Assert.Equal("TRUCK_R440", instructor.Resolve<IContextService>().OriginalExerciseParameteres["VEHICLE_TYPE"]);
+
+            // Once the scene's services are up, the replay screen; its play button plays the recording back: the truck
+            // stands where the session left it.
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Replay", 600));
+            ISceneReplayService player = replay.Container.Resolve<ISceneReplayService>();
+            HEventButton play = UnityEngine.Object.FindObjectsOfType<HEventButton>().Single(b => b.name == "PlayButton");
+            play.OnPointerClick(null);
+            Assert.True(FrameLoop.RunUntil(() => player.CurrentReplayNormalized > 0.5f, 600));
+            Assert.Equal(recorded, player.GraphicVehicles[0].transform.position);
         }
     }
 }

@@ -207,8 +207,9 @@ namespace TellaDor.Services
         private void CreateTrafficVehicles()
         {
             _carsContainer = new GameObject("TrafficCarsContainer");
-            // The instructor makes no cars of its own (the network order starts no traffic vehicle factory): it sees the simulator's.
-            _totalCars = _simMode.IsInstructorMode() ? 0 : CalculateTotalCars();
+            // The instructor and the replay make no cars of their own (their orders start no traffic vehicle factory): they
+            // show the simulator's, or the recorded ones.
+            _totalCars = _simMode.IsInstructorMode() || _simMode.IsReplayMode() ? 0 : CalculateTotalCars();
             if (_totalCars == 0)
             {
                 InitSpawner();
