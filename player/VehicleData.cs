@@ -45,7 +45,7 @@ namespace Player
             // HUD data (8), allowed lanes (12) and HUD parameters (13).
             truck.values.Write(new VariableDefinition { id = 2, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
             user.values.Write(new VariableDefinition { id = 4, VarType = VariableDefinition.VariableType.Object }, StatisticsData.Filter());
-            user.values.Write(new VariableDefinition { id = 8, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
+            user.values.Write(new VariableDefinition { id = 8, VarType = VariableDefinition.VariableType.Object }, Instructor.WithEventsPanel(SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>())));
             user.values.Write(new VariableDefinition { id = 12, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
             user.values.Write(new VariableDefinition { id = 13, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
             manager.userData = data;
@@ -61,10 +61,14 @@ namespace Player
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
                 motor.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildModel) };
                 NetworkPrefabs = new List<GameObject> { Networked(motor.rootPrefab.prefab), Networked(motor.model3DPrefab.prefab) };
+                // The model is also a replay object: the record service records it, a replay makes it again by its GUID.
+                motor.model3DPrefab.prefab.GetComponent<TellaDor.Services.Registry.RegistrableIdentity>().AddRegistryType(TellaDor.Services.Registry.RegistryType.Replay);
+                motor.model3DPrefab.prefab.GetComponent<TellaDor.Services.Registry.RegistrableIdentity>().GUID = ModelAsset;
                 motor.fuelTankPrefab = Piece("FuelTank", "VehicleDynamics.FuelTank");
                 FuelTank(motor.fuelTankPrefab.prefab);
                 motor.perceptionPrefab = Piece("Perception", "Perception.VehiclePerceptionController", "Perception.ConsciousnessController");
                 motor.cameraPivotPrefab = Piece("CameraPivot", "CameraPivotDescritor");
+                motor.piDrivingCameraPivotPrefab = Piece("PICameraPivot", "CameraPivotDescritor");
                 motor.windshieldPrefab = Piece("Windshield", "TellaDor.Vehicles.WindshieldManager");
                 // The windshield's rain-on-glass particles, which its glass helper configures in rain, hail and snow.
                 Resources.BuildPrefab(() => new GameObject("RainOnGlass")).AddComponent<ParticleSystem>().transform.SetParent(motor.windshieldPrefab.prefab.transform);
@@ -205,7 +209,25 @@ namespace Player
             driver.transform.SetParent(model.transform);
             driver.transform.localPosition = new Vector3(-0.6f, 2.2f, 2f);
             driver.AddComponent<TellaDor.Services.AWSCamera.Pivot>().Pivots.Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, true));
+            // The model's wheels, an axle's left and right one (the replay records their turn).
+            WheelsDescriptor wheels = model.GetComponent<WheelsDescriptor>();
+            for (int i = 0; i < 2; i++)
+            {
+                WheelsDescriptor.Axle axle = new WheelsDescriptor.Axle { index = i, uniqueWheel = new WheelsDescriptor.WheelDescriptor() };
+                axle.leftWheel.wheel = ModelWheel(model, "Wheel" + i + "L", -1f, i == 0 ? 2.5f : -2f);
+                axle.rightWheel.wheel = ModelWheel(model, "Wheel" + i + "R", 1f, i == 0 ? 2.5f : -2f);
+                wheels.axles.Add(axle);
+            }
+
             return model;
+        }
+
+        private static Transform ModelWheel(GameObject model, string name, float x, float z)
+        {
+            Transform wheel = new GameObject(name).transform;
+            wheel.SetParent(model.transform);
+            wheel.localPosition = new Vector3(x, 0.5f, z);
+            return wheel;
         }
 
         /// <summary>

@@ -207,7 +207,9 @@ namespace TellaDor.Services
         private void CreateTrafficVehicles()
         {
             _carsContainer = new GameObject("TrafficCarsContainer");
-            _totalCars = CalculateTotalCars();
+            // The instructor and the replay make no cars of their own (their orders start no traffic vehicle factory): they
+            // show the simulator's, or the recorded ones.
+            _totalCars = _simMode.IsInstructorMode() || _simMode.IsReplayMode() ? 0 : CalculateTotalCars();
             if (_totalCars == 0)
             {
                 InitSpawner();
