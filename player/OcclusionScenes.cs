@@ -12,7 +12,10 @@ namespace Player
     {
         public static void Register()
         {
-            SceneManager.RegisterScene(Scenes.Testland + "_oc", scene => SceneBuilder.Object("LoadSimScene", "LoadSimScene"));
+            foreach (string scenery in new[] { Scenes.Testland, Mining.Quarry })
+            {
+                SceneManager.RegisterScene(scenery + "_oc", scene => SceneBuilder.Object("LoadSimScene", "LoadSimScene"));
+            }
         }
     }
 }
