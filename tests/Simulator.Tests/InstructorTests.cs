@@ -48,8 +48,11 @@ namespace Simulator.Tests
         /// </summary>
         private static Process StartSimulator()
         {
+            // Built beside the tests (the test project references it): tests/SimHost/bin/<configuration>/<framework>/.
+            DirectoryInfo output = new DirectoryInfo(AppContext.BaseDirectory);
             string root = Path.GetDirectoryName(Player.Program.FindDataPath());
-            ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(root, "tests", "SimHost") + " -p:BuildProjectReferences=false --disable-build-servers")
+            string host = Path.Combine(root, "tests", "SimHost", "bin", output.Parent.Name, output.Name, "SimHost.dll");
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\"")
             {
                 RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "simulator-host")).FullName
             };
