@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Profiling;
 using CodeStage.AdvancedFPSCounter;
 using Zenject;
 using TellaDor.Services;

@@ -10,7 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using UnityEngine.Playables;
 using System.Xml.Serialization;
 using UnityEngine.Rendering.PostProcessing;
 using TrainingManager.Utils;

@@ -8,14 +8,8 @@ namespace UnityEngine
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
     public enum StereoTargetEyeMask { None = 0, Left = 1, Right = 2, Both = 3 }
-    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum CameraType { Game = 1, SceneView = 2, Preview = 4, VR = 8, Reflection = 16 }
-    public enum OpaqueSortMode { Default, FrontToBack, NoDistanceSort }
-    public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CursorLockMode { None, Locked, Confined }
 
     public class Camera : Behaviour
     {
@@ -43,8 +37,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-        public static int allCamerasCount { get { return allCameras.Length; } }
-        public static int GetAllCameras(Camera[] cams) { var all = allCameras; int n = Math.Min(all.Length, cams.Length); Array.Copy(all, cams, n); return n; }
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
@@ -53,39 +45,16 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public RenderTexture targetTexture { get; set; }
         public int targetDisplay { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
-        public RenderingPath actualRenderingPath { get { return renderingPath == RenderingPath.UsePlayerSettings ? RenderingPath.Forward : renderingPath; } }
         public bool allowHDR { get; set; } = true;
-        public bool allowMSAA { get; set; } = true;
-        public bool allowDynamicResolution { get; set; }
         public bool useOcclusionCulling { get; set; } = true;
         public StereoTargetEyeMask stereoTargetEye { get; set; } = StereoTargetEyeMask.Both;
-        public bool stereoEnabled { get { return false; } }
-        public float stereoSeparation { get; set; } = 0.022f;
-        public float stereoConvergence { get; set; } = 10f;
         public float[] layerCullDistances { get; set; } = new float[32];
-        public bool layerCullSpherical { get; set; }
-        public DepthTextureMode depthTextureMode { get; set; }
-        public CameraType cameraType { get; set; } = CameraType.Game;
-        public OpaqueSortMode opaqueSortMode { get; set; }
-        public TransparencySortMode transparencySortMode { get; set; }
-        public bool forceIntoRenderTexture { get; set; }
-        public bool usePhysicalProperties { get; set; }
-        public float focalLength { get; set; } = 50f;
-        public Vector2 sensorSize { get; set; } = new Vector2(36f, 24f);
-        public Vector2 lensShift { get; set; }
-        public int commandBufferCount { get { return buffers.Count; } }
-        readonly List<CommandBuffer> buffers = new List<CommandBuffer>();
-        public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) { buffers.Add(buffer); }
-        public void RemoveCommandBuffer(CameraEvent evt, CommandBuffer buffer) { buffers.Remove(buffer); }
-        public void RemoveCommandBuffers(CameraEvent evt) { buffers.Clear(); }
-        public void RemoveAllCommandBuffers() { buffers.Clear(); }
 
         int TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         int TargetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
@@ -96,40 +65,19 @@ namespace UnityEngine
         }
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
-        public int scaledPixelWidth { get { return pixelWidth; } }
-        public int scaledPixelHeight { get { return pixelHeight; } }
         public float aspect
         {
             get { return aspectOverride ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
             set { aspectOverride = value; }
         }
-        public void ResetAspect() { aspectOverride = null; }
         public Matrix4x4 projectionMatrix
         {
             get { return projectionOverride ?? Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane); }
             set { projectionOverride = value; }
         }
-        public Matrix4x4 nonJitteredProjectionMatrix { get { return projectionMatrix; } set { } }
         public void ResetProjectionMatrix() { projectionOverride = null; }
-        public Matrix4x4 worldToCameraMatrix { get { return cameraToWorldMatrix.inverse; } }
-        public Matrix4x4 cameraToWorldMatrix { get { return Matrix4x4.TRS(Position, Rotation, new Vector3(1f, 1f, -1f)); } }
-        public void ResetWorldToCameraMatrix() { }
 
         public void Render() { }
-        public void RenderWithShader(Shader shader, string replacementTag) { }
-        public void SetReplacementShader(Shader shader, string replacementTag) { }
-        public void ResetReplacementShader() { }
-        public bool RenderToCubemap(Texture cubemap) { return false; }
-        public void CopyFrom(Camera other)
-        {
-            fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane;
-            orthographic = other.orthographic; orthographicSize = other.orthographicSize; depth = other.depth;
-            cullingMask = other.cullingMask; rect = other.rect; clearFlags = other.clearFlags; backgroundColor = other.backgroundColor;
-            renderingPath = other.renderingPath; allowHDR = other.allowHDR; allowMSAA = other.allowMSAA; targetTexture = other.targetTexture;
-            targetDisplay = other.targetDisplay; useOcclusionCulling = other.useOcclusionCulling; layerCullDistances = (float[])other.layerCullDistances.Clone();
-            aspectOverride = other.aspectOverride; projectionOverride = other.projectionOverride;
-            if (transform != null && other.transform != null) { transform.position = other.transform.position; transform.rotation = other.transform.rotation; }
-        }
 
         Vector3 Position { get { return transform != null ? transform.position : new Vector3(0f, 0f, 0f); } }
         Quaternion Rotation { get { return transform != null ? transform.rotation : new Quaternion(0f, 0f, 0f, 1f); } }
@@ -159,14 +107,11 @@ namespace UnityEngine
             Vector3 w = Rotate(Rotation, v), p = Position;
             return new Vector3(p.x + w.x, p.y + w.y, p.z + w.z);
         }
-        public Vector3 ViewportToScreenPoint(Vector3 position) { Rect r = pixelRect; return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z); }
         public Vector3 ScreenToViewportPoint(Vector3 position)
         {
             Rect r = pixelRect;
             return new Vector3(r.width > 0f ? (position.x - r.x) / r.width : 0f, r.height > 0f ? (position.y - r.y) / r.height : 0f, position.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 a = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
@@ -174,7 +119,6 @@ namespace UnityEngine
             return new Ray(a, new Vector3(b.x - a.x, b.y - a.y, b.z - a.z));
         }
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-        public Ray ScreenPointToRay(Vector2 position) { return ScreenPointToRay(new Vector3(position.x, position.y, 0f)); }
 
         internal Vector3[] FrustumCorners(float distance)
         {
@@ -197,18 +141,10 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static float dpi { get { return 96f; } }
         public static bool fullScreen { get; set; } = true;
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static int sleepTimeout { get; set; }
-        public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
-        public static void SetResolution(int width, int height, FullScreenMode mode) { SetResolution(width, height, mode != FullScreenMode.Windowed); fullScreenMode = mode; }
-        public static void SetResolution(int width, int height, FullScreenMode mode, int preferredRefreshRate) { SetResolution(width, height, mode); }
     }
 
     public class Display
@@ -219,19 +155,13 @@ namespace UnityEngine
         public bool active { get; private set; }
         public int renderingWidth { get; private set; } = 1920;
         public int renderingHeight { get; private set; } = 1080;
-        public int systemWidth { get { return renderingWidth; } }
-        public int systemHeight { get { return renderingHeight; } }
         public void Activate() { active = true; }
         public void Activate(int width, int height, int refreshRate) { active = true; renderingWidth = width; renderingHeight = height; }
-        public void SetRenderingResolution(int w, int h) { renderingWidth = w; renderingHeight = h; }
-        public void SetParams(int width, int height, int x, int y) { renderingWidth = width; renderingHeight = height; }
-        public static Vector3 RelativeMouseAt(Vector3 inputMouseCoordinates) { return inputMouseCoordinates; }
     }
 
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 

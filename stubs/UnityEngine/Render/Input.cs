@@ -24,59 +24,26 @@ namespace UnityEngine
         JoystickButton7 = 337, JoystickButton8 = 338, JoystickButton9 = 339, JoystickButton10 = 340, JoystickButton11 = 341, JoystickButton12 = 342,
         JoystickButton13 = 343, JoystickButton14 = 344, JoystickButton15 = 345, JoystickButton16 = 346, JoystickButton17 = 347, JoystickButton18 = 348, JoystickButton19 = 349
     }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public enum TouchType { Direct, Indirect, Stylus }
-    public enum IMECompositionMode { Auto, On, Off }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
         public TouchType type { get; set; }
     }
 
     public static class Input
     {
         public static bool anyKey { get { return false; } }
-        public static bool anyKeyDown { get { return false; } }
-        public static string inputString { get { return ""; } }
         public static Vector3 mousePosition { get { return new Vector3(0f, 0f, 0f); } }
-        public static Vector2 mouseScrollDelta { get { return new Vector2(0f, 0f); } }
-        public static bool mousePresent { get { return false; } }
-        public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static bool touchSupported { get { return false; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
         public static Vector3 acceleration { get { return new Vector3(0f, 0f, 0f); } }
-        public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static string compositionString { get { return ""; } }
-        public static Vector2 compositionCursorPos { get; set; }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
         public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKey(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetKeyUp(string name) { return false; }
         public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
-        public static bool GetButton(string buttonName) { return false; }
-        public static bool GetButtonDown(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
-        public static string[] GetJoystickNames() { return new string[0]; }
-        public static void ResetInputAxes() { }
     }
 }
