@@ -15,8 +15,6 @@ namespace UnityEngine
     {
         ILogHandler logHandler { get; set; }
         bool logEnabled { get; set; }
-        LogType filterLogType { get; set; }
-        bool IsLogTypeAllowed(LogType logType);
         void Log(LogType logType, object message);
         void Log(LogType logType, object message, Object context);
         void Log(LogType logType, string tag, object message);
@@ -24,11 +22,6 @@ namespace UnityEngine
         void Log(object message);
         void Log(string tag, object message);
         void Log(string tag, object message, Object context);
-        void LogWarning(string tag, object message);
-        void LogWarning(string tag, object message, Object context);
-        void LogError(string tag, object message);
-        void LogError(string tag, object message, Object context);
-        void LogFormat(LogType logType, string format, params object[] args);
         void LogException(Exception exception);
     }
 
@@ -67,11 +60,6 @@ namespace UnityEngine
         public void Log(object message) => Log(LogType.Log, message);
         public void Log(string tag, object message) => Log(LogType.Log, tag, message);
         public void Log(string tag, object message, Object context) => Log(LogType.Log, tag, message, context);
-        public void LogWarning(string tag, object message) => Log(LogType.Warning, tag, message);
-        public void LogWarning(string tag, object message, Object context) => Log(LogType.Warning, tag, message, context);
-        public void LogError(string tag, object message) => Log(LogType.Error, tag, message);
-        public void LogError(string tag, object message, Object context) => Log(LogType.Error, tag, message, context);
-        public void LogFormat(LogType t, string format, params object[] args) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, null, format, args); }
         public void LogFormat(LogType t, Object context, string format, params object[] args) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, context, format, args); }
         public void LogException(Exception exception) { if (logEnabled) logHandler.LogException(exception, null); }
         public void LogException(Exception exception, Object context) { if (logEnabled) logHandler.LogException(exception, context); }
@@ -81,8 +69,6 @@ namespace UnityEngine
     {
         public static ILogger unityLogger { get; } = new Logger(new ConsoleLogHandler());
         public static ILogger logger => unityLogger;
-        public static bool isDebugBuild { get; set; }
-        public static bool developerConsoleVisible { get; set; }
         public static void Log(object message) => unityLogger.Log(LogType.Log, message);
         public static void Log(object message, Object context) => unityLogger.Log(LogType.Log, message, context);
         public static void LogWarning(object message) => unityLogger.Log(LogType.Warning, message);
@@ -91,29 +77,14 @@ namespace UnityEngine
         public static void LogError(object message, Object context) => unityLogger.Log(LogType.Error, message, context);
         public static void LogException(Exception exception) => unityLogger.LogException(exception);
         public static void LogException(Exception exception, Object context) { if (unityLogger.logEnabled) unityLogger.logHandler.LogException(exception, context); }
-        public static void LogAssertion(object message) => unityLogger.Log(LogType.Assert, message);
-        public static void LogFormat(string format, params object[] args) => unityLogger.LogFormat(LogType.Log, format, args);
-        public static void LogFormat(Object context, string format, params object[] args) => unityLogger.LogFormat(LogType.Log, format, args);
-        public static void LogWarningFormat(string format, params object[] args) => unityLogger.LogFormat(LogType.Warning, format, args);
-        public static void LogWarningFormat(Object context, string format, params object[] args) => unityLogger.LogFormat(LogType.Warning, format, args);
-        public static void LogErrorFormat(string format, params object[] args) => unityLogger.LogFormat(LogType.Error, format, args);
-        public static void LogErrorFormat(Object context, string format, params object[] args) => unityLogger.LogFormat(LogType.Error, format, args);
-        public static void LogAssertionFormat(string format, params object[] args) => unityLogger.LogFormat(LogType.Assert, format, args);
         public static void Assert(bool condition) { if (!condition) unityLogger.Log(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) unityLogger.Log(LogType.Assert, message); }
         public static void Assert(bool condition, object message, Object context) { if (!condition) unityLogger.Log(LogType.Assert, message, context); }
         public static void Assert(bool condition, string message) { if (!condition) unityLogger.Log(LogType.Assert, message); }
         public static void Assert(bool condition, string message, Object context) { if (!condition) unityLogger.Log(LogType.Assert, (object)message, context); }
-        public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) unityLogger.LogFormat(LogType.Assert, format, args); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
         public static void Break() { }
-        public static void ClearDeveloperConsole() { }
     }
 }

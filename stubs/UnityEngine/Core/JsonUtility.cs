@@ -92,11 +92,6 @@ namespace UnityEngine
             var obj = New(type);
             return Read(json, obj);
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
-            Read(json, objectToOverwrite);
-        }
         static object Read(string json, object target)
         {
             using (var doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
@@ -144,32 +139,5 @@ namespace UnityEngine
             if (e.ValueKind != JsonValueKind.Object) return existing ?? New(t);
             return Fill(e, existing ?? New(t));
         }
-    }
-
-    [Serializable]
-    public struct Hash128 : IEquatable<Hash128>, IComparable<Hash128>
-    {
-        ulong u64_0, u64_1;
-        public Hash128(ulong u64_0, ulong u64_1) { this.u64_0 = u64_0; this.u64_1 = u64_1; }
-        public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { u64_0 = ((ulong)u32_1 << 32) | u32_0; u64_1 = ((ulong)u32_3 << 32) | u32_2; }
-        public bool isValid => u64_0 != 0 || u64_1 != 0;
-        public static Hash128 Parse(string hashString)
-        {
-            hashString = (hashString ?? "").PadRight(32, '0');
-            return new Hash128(ulong.Parse(hashString.Substring(0, 16), NumberStyles.HexNumber), ulong.Parse(hashString.Substring(16, 16), NumberStyles.HexNumber));
-        }
-        public static Hash128 Compute(string data)
-        {
-            var h = System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(data ?? ""));
-            return new Hash128(BitConverter.ToUInt64(h, 0), BitConverter.ToUInt64(h, 8));
-        }
-        public void Append(string data) { this = Compute(ToString() + data); }
-        public int CompareTo(Hash128 o) => u64_0 != o.u64_0 ? u64_0.CompareTo(o.u64_0) : u64_1.CompareTo(o.u64_1);
-        public bool Equals(Hash128 o) => u64_0 == o.u64_0 && u64_1 == o.u64_1;
-        public override bool Equals(object o) => o is Hash128 h && Equals(h);
-        public override int GetHashCode() => HashCode.Combine(u64_0, u64_1);
-        public static bool operator ==(Hash128 a, Hash128 b) => a.Equals(b);
-        public static bool operator !=(Hash128 a, Hash128 b) => !a.Equals(b);
-        public override string ToString() => u64_0.ToString("x16") + u64_1.ToString("x16");
     }
 }

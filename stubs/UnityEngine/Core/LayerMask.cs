@@ -15,12 +15,6 @@ namespace UnityEngine
         public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-        // Names a user layer (as the project's tag manager would); the player fills the table.
-        public static void SetLayerName(int layer, string name)
-        {
-            for (int i = 0; i < 32; i++) if (names[i] == name) names[i] = null;
-            names[layer] = name;
-        }
         public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         // A name the table lacks gets the next free user layer (8..31), as if the project's tag manager had defined it.
         public static int NameToLayer(string layerName)

@@ -68,8 +68,6 @@ namespace UnityEngine
             if (!IsAlive(obj)) return;
             obj.DestroyNow();
         }
-        public static void DestroyObject(Object obj) => Destroy(obj);
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
 
         internal virtual void DestroyNow()
         {
@@ -100,7 +98,5 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type, bool includeInactive) => live.FirstOrDefault(o => type.IsInstanceOfType(o) && IsFindable(o, includeInactive));
         public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => live.OfType<T>().FirstOrDefault(o => IsFindable(o, includeInactive));
-        public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
     }
 }

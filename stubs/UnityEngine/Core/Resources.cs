@@ -6,12 +6,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object result;
-        public Object asset => result;
-    }
-
     public class TextAsset : Object
     {
         readonly byte[] data;
@@ -20,7 +14,6 @@ namespace UnityEngine
         public TextAsset(byte[] bytes) { data = bytes ?? new byte[0]; }
         public string text => data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? Encoding.UTF8.GetString(data, 3, data.Length - 3) : Encoding.UTF8.GetString(data);
         public byte[] bytes => data;
-        public long dataSize => data.Length;
         public override string ToString() => text;
     }
 
@@ -34,8 +27,6 @@ namespace UnityEngine
 
         // Registers what Resources.Load(path) returns; the builder runs once, on first load, as an asset (its GameObjects get no messages).
         public static void Register(string path, Func<Object> builder) { path = Norm(path); builders[path] = builder; loaded.Remove(path); }
-        public static void Register(string path, Object asset) => Register(path, () => asset);
-        public static bool IsRegistered(string path) => builders.ContainsKey(Norm(path));
 
         // Runs a builder as an asset: GameObjects made inside it are prefabs, not part of the running scene.
         public static T BuildPrefab<T>(Func<T> builder)
@@ -81,26 +72,8 @@ namespace UnityEngine
         public static Object Load(string path) => Get(path);
         public static Object Load(string path, Type systemTypeInstance) => As(Get(path), systemTypeInstance);
         public static T Load<T>(string path) where T : Object => (T)As(Get(path), typeof(T));
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            path = Norm(path);
-            return builders.Keys.Where(k => path == "" || k.Equals(path, StringComparison.OrdinalIgnoreCase) || k.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase))
-                .ToArray().Select(k => As(Get(k), systemTypeInstance)).Where(o => o != null).ToArray();
-        }
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { result = As(Get(path), type) };
-            r.Complete();
-            return r;
-        }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
         public static void UnloadAsset(Object assetToUnload) { }
-        public static T GetBuiltinResource<T>(string path) where T : Object => Load<T>(path);
-        public static Object GetBuiltinResource(Type type, string path) => Load(path, type);
         public static Object[] FindObjectsOfTypeAll(Type type) => Object.live.Where(o => type.IsInstanceOfType(o) && !o.destroyed).ToArray();
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.live.OfType<T>().Where(o => !o.destroyed).ToArray();
     }

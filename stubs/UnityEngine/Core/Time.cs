@@ -10,23 +10,13 @@ namespace UnityEngine
         public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedTime { get; private set; }
-        public static float fixedUnscaledTime => fixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static float maximumParticleDeltaTime { get; set; } = 0.03f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static int renderedFrameCount => frameCount;
         public static float realtimeSinceStartup => unscaledTime;
-        public static double realtimeSinceStartupAsDouble => unscaledTime;
-        public static double timeAsDouble => time;
         public static float timeSinceLevelLoad => frameTime - levelLoadTime;
-        public static bool inFixedTimeStep => inFixed;
-        public static int captureFramerate { get; set; }
-        public static float captureDeltaTime { get; set; }
 
         internal static void BeginFrame(float dt)
         {

@@ -14,9 +14,6 @@ namespace UnityEngine
         readonly List<string> scenes = new List<string>();
 
         public AssetBundle() { }
-        public AssetBundle(string name) { this.name = name; }
-
-        public bool isStreamedSceneAssetBundle { get { return scenes.Count > 0; } }
 
         public AssetBundle AddAsset(string assetPath, Object asset) { assets[assetPath.Replace('\\', '/')] = asset; return this; }
         public AssetBundle AddScene(string scenePath) { scenes.Add(scenePath); return this; }
@@ -38,7 +35,6 @@ namespace UnityEngine
         }
 
         public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0, 0); }
-        public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path, crc, 0); }
 
         public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
         {
@@ -56,26 +52,7 @@ namespace UnityEngine
             loaded.Add(b);
             return b;
         }
-
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return LoadFromFileAsync(path, 0, 0); }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) { return LoadFromFileAsync(path, crc, 0); }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc, ulong offset) { return AssetBundleCreateRequest.Done(LoadFromFile(path, crc, offset)); }
-
-        public static AssetBundle LoadFromMemory(byte[] binary) { return LoadFromMemory(binary, 0); }
-
-        public static AssetBundle LoadFromMemory(byte[] binary, uint crc)
-        {
-            Debug.LogError("Failed to decompress data for the AssetBundle 'Memory'.");
-            return null;
-        }
-
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return AssetBundleCreateRequest.Done(LoadFromMemory(binary)); }
         public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() { return loaded.ToArray(); }
-
-        public static void UnloadAllAssetBundles(bool unloadAllObjects)
-        {
-            foreach (AssetBundle b in loaded.ToArray()) b.Unload(unloadAllObjects);
-        }
 
         public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); }
 
@@ -92,40 +69,11 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public bool Contains(string name) { return Find(name, null) != null; }
         public Object LoadAsset(string name) { return Find(name, typeof(Object)); }
-        public Object LoadAsset(string name, Type type) { return Find(name, type); }
         public T LoadAsset<T>(string name) where T : Object { return (T)Find(name, typeof(T)); }
-        public AssetBundleRequest LoadAssetAsync(string name) { return AssetBundleRequest.Done(LoadAsset(name)); }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return AssetBundleRequest.Done(LoadAsset(name, type)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return AssetBundleRequest.Done(LoadAsset<T>(name)); }
         public Object[] LoadAllAssets() { return assets.Values.Where(a => a != null).ToArray(); }
-        public Object[] LoadAllAssets(Type type) { return assets.Values.Where(a => a != null && type.IsInstanceOfType(a)).ToArray(); }
-        public T[] LoadAllAssets<T>() where T : Object { return assets.Values.OfType<T>().ToArray(); }
-        public AssetBundleRequest LoadAllAssetsAsync() { return AssetBundleRequest.Done(null, LoadAllAssets()); }
-        public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object { return AssetBundleRequest.Done(null, LoadAllAssets<T>()); }
         public string[] GetAllAssetNames() { return assets.Keys.Select(k => k.ToLowerInvariant()).ToArray(); }
         public string[] GetAllScenePaths() { return scenes.ToArray(); }
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; private set; }
-        internal static AssetBundleCreateRequest Done(AssetBundle b) { AssetBundleCreateRequest r = new AssetBundleCreateRequest { assetBundle = b }; r.Complete(); return r; }
-    }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        public Object asset { get; private set; }
-        public Object[] allAssets { get; private set; }
-
-        internal static AssetBundleRequest Done(Object asset, Object[] all = null)
-        {
-            AssetBundleRequest r = new AssetBundleRequest { asset = asset ?? (all != null && all.Length > 0 ? all[0] : null), allAssets = all ?? (asset == null ? new Object[0] : new[] { asset }) };
-            r.Complete();
-            return r;
-        }
     }
 
     public class AssetBundleManifest : Object

@@ -3,7 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
     [Flags]
@@ -13,11 +12,6 @@ namespace UnityEngine
     {
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
-        public float dynamicFriction { get; set; } = 0.6f;
-        public float staticFriction { get; set; } = 0.6f;
-        public float bounciness { get; set; }
-        public PhysicMaterialCombine frictionCombine { get; set; }
-        public PhysicMaterialCombine bounceCombine { get; set; }
     }
 
     public class Collider : Component
@@ -83,15 +77,6 @@ namespace UnityEngine
         }
     }
 
-    public struct WheelFrictionCurve
-    {
-        public float extremumSlip { get; set; }
-        public float extremumValue { get; set; }
-        public float asymptoteSlip { get; set; }
-        public float asymptoteValue { get; set; }
-        public float stiffness { get; set; }
-    }
-
     public struct WheelHit
     {
         public Collider collider { get; set; }
@@ -100,8 +85,6 @@ namespace UnityEngine
         public Vector3 forwardDir { get; set; }
         public Vector3 sidewaysDir { get; set; }
         public float force { get; set; }
-        public float forwardSlip { get; set; }
-        public float sidewaysSlip { get; set; }
     }
 
     public class WheelCollider : Collider
@@ -109,40 +92,18 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float suspensionDistance { get; set; } = 0.3f;
-        public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000f, damper = 4500f, targetPosition = 0.5f };
-        public float forceAppPointDistance { get; set; }
         public float mass { get; set; } = 20f;
-        public float wheelDampingRate { get; set; } = 0.25f;
-        public WheelFrictionCurve forwardFriction { get; set; }
-        public WheelFrictionCurve sidewaysFriction { get; set; }
-        public float motorTorque { get; set; }
-        public float brakeTorque { get; set; }
         public float steerAngle { get; set; }
         public float rpm { get; set; }
-        public float sprungMass { get; set; }
-        public bool isGrounded { get { return false; } }
-        public void ConfigureVehicleSubsteps(float speedThreshold, int stepsBelowThreshold, int stepsAboveThreshold) { }
-        public bool GetGroundHit(out WheelHit hit) { hit = default(WheelHit); return false; }
-        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
-        {
-            pos = transform != null ? transform.position : Vector3.zero;
-            quat = transform != null ? transform.rotation : Quaternion.identity;
-        }
     }
 
     public class CharacterController : Collider
     {
         public bool detectCollisions { get; set; } = true;
-        public bool enableOverlapRecovery { get; set; } = true;
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public Vector3 center { get; set; }
-        public float slopeLimit { get; set; } = 45f;
-        public float stepOffset { get; set; } = 0.3f;
-        public float skinWidth { get; set; } = 0.08f;
-        public float minMoveDistance { get; set; } = 0.001f;
         public Vector3 velocity { get; private set; }
-        public bool isGrounded { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
 
         public CollisionFlags Move(Vector3 motion)
@@ -152,12 +113,6 @@ namespace UnityEngine
             velocity = dt > 0f ? motion / dt : Vector3.zero;
             return collisionFlags = CollisionFlags.None;
         }
-
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime);
-            return false;
-        }
     }
 
     public struct ContactPoint
@@ -166,7 +121,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float separation { get; set; }
         public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
     }
 
     public class Collision
@@ -175,7 +129,6 @@ namespace UnityEngine
         public Collider collider { get; set; }
         public Rigidbody rigidbody { get; set; }
         public Vector3 impulse { get; set; }
-        public Vector3 relativeVelocity { get; set; }
         public int contactCount { get { return contacts.Length; } }
         public Transform transform { get { return collider != null ? collider.transform : rigidbody != null ? rigidbody.transform : null; } }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : rigidbody != null ? rigidbody.gameObject : null; } }
@@ -194,11 +147,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Vector3 barycentricCoordinate { get; set; }
-        public int triangleIndex { get { return -1; } }
-        public Vector2 textureCoord { get { return default(Vector2); } }
-        public Vector2 lightmapCoord { get { return default(Vector2); } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 }

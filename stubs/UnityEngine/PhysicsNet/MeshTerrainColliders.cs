@@ -4,9 +4,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-        public bool inflateMesh { get; set; }
-        public float skinWidth { get; set; }
     }
 
     public class TerrainCollider : Collider

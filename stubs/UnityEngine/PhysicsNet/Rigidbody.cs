@@ -5,8 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
 
     [Flags]
     public enum RigidbodyConstraints
@@ -47,16 +45,11 @@ namespace UnityEngine
             set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
         }
         public RigidbodyConstraints constraints { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
         public float maxAngularVelocity { get; set; } = 7f;
         public float maxDepenetrationVelocity { get; set; } = 1e10f;
         public Vector3 inertiaTensor { get; set; } = Vector3.one;
         public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
         public Vector3 centerOfMass { get; set; }
-        public float sleepThreshold { get; set; } = 0.005f;
-        public int solverIterations { get; set; } = 6;
-        public int solverVelocityIterations { get; set; } = 1;
 
         public Vector3 position
         {
@@ -73,15 +66,10 @@ namespace UnityEngine
         public Vector3 worldCenterOfMass { get { return position + rotation * centerOfMass; } }
 
         public void ResetInertiaTensor() { inertiaTensor = Vector3.one * mass; inertiaTensorRotation = Quaternion.identity; }
-        public void ResetCenterOfMass() { centerOfMass = Vector3.zero; }
         public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
         public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
         public void MovePosition(Vector3 position) { this.position = position; }
         public void MoveRotation(Quaternion rot) { rotation = rot; }
-        public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
-        public Vector3 GetRelativePointVelocity(Vector3 relativePoint) { return GetPointVelocity(position + rotation * relativePoint); }
-        public void SetDensity(float density) { }
 
         static Vector3 Change(Vector3 amount, ForceMode mode, Vector3 divisor)
         {
@@ -106,10 +94,7 @@ namespace UnityEngine
             sleeping = false;
             velocity += Change(force, mode, new Vector3(mass, mass, mass));
         }
-
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(rotation * force, mode); }
-        public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeForce(new Vector3(x, y, z), mode); }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
@@ -120,8 +105,6 @@ namespace UnityEngine
             Vector3 w = angularVelocity + frame * Change(local, mode, inertiaTensor);
             angularVelocity = w.magnitude > maxAngularVelocity ? w.normalized * maxAngularVelocity : w;
         }
-
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(rotation * torque, mode); }
         public void AddRelativeTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeTorque(new Vector3(x, y, z), mode); }
 
@@ -135,13 +118,6 @@ namespace UnityEngine
         {
             Vector3 d = position - explosionPosition;
             if (d.magnitude <= explosionRadius) AddForce(d.normalized * explosionForce, mode);
-        }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position) { return this.position; }
-        public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            hitInfo = default(RaycastHit);
-            return false;
         }
 
         static void StepAll()
