@@ -26,8 +26,6 @@ namespace CommonGenius.Collections
         }
 
         public void Add(TKey key, TValue value) { values.Add(key, value); keys.Add(key); }
-        public bool ContainsKey(TKey key) => values.ContainsKey(key);
-        public bool TryGetValue(TKey key, out TValue value) => values.TryGetValue(key, out value);
         public int IndexOfKey(TKey key) => keys.IndexOf(key);
         public bool Remove(TKey key) { keys.Remove(key); return values.Remove(key); }
         public void Clear() { keys.Clear(); values.Clear(); }

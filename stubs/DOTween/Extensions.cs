@@ -74,25 +74,11 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) t.ease = ease; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { if (t != null && !t.started) t.loops = loops == 0 ? 1 : loops; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { if (t != null && !t.started) { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; } return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null && !t.started) t.delay = delay; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { if (t != null) t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { if (t != null) t.id = id; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null) t.target = target; return t; }
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { if (t != null && !t.started) t.speedBased = isSpeedBased; return t; }
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { if (t != null && !t.started) t.isRelative = isRelative; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null) t.independentUpdate = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween { if (t != null) { t.updateType = updateType; t.independentUpdate = isIndependentUpdate; } return t; }
         public static T From<T>(this T t) where T : Tweener { if (t != null && !t.started) t.isFrom = true; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPause = action; return t; }
-        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onRewind = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onKill = action; return t; }
     }
 
     public static class TweenExtensions
@@ -100,10 +86,6 @@ namespace DG.Tweening
         public static void Complete(this Tween t) { if (t != null && t.active && !t.complete) t.Goto(t.loops < 0 ? t.duration : t.FullDuration); }
         public static T Play<T>(this T t) where T : Tween { if (t != null && t.active && !t.playing && !t.complete) { t.playing = true; t.onPlay?.Invoke(); } return t; }
         public static T Pause<T>(this T t) where T : Tween { if (t != null && t.active && t.playing) { t.playing = false; t.onPause?.Invoke(); } return t; }
-        public static void TogglePause(this Tween t) { if (t != null && t.playing) t.Pause(); else t.Play(); }
-        public static void PlayForward(this Tween t) { if (t != null) { t.isBackwards = false; t.Play(); } }
-        public static void PlayBackwards(this Tween t) { if (t != null) { t.isBackwards = true; t.complete = false; t.Play(); } }
-        public static void Goto(this Tween t, float to, bool andPlay = false) { if (t != null && t.active) { t.delayElapsed = t.delay; t.complete = false; t.Goto(to); if (andPlay) t.Play(); } }
         public static void Rewind(this Tween t, bool includeDelay = true)
         {
             if (t == null || !t.active) return;
@@ -114,25 +96,6 @@ namespace DG.Tweening
         }
         public static void Restart(this Tween t, bool includeDelay = true) { if (t == null || !t.active) return; t.Rewind(includeDelay); t.isBackwards = false; t.Play(); }
         public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.playing; }
-        public static bool IsComplete(this Tween t) { return t != null && t.complete; }
-        public static bool IsBackwards(this Tween t) { return t != null && t.isBackwards; }
         public static float Duration(this Tween t, bool includeLoops = true) { return t == null ? 0f : includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.FullDuration) : t.duration; }
-        public static float Elapsed(this Tween t, bool includeLoops = true) { return t == null ? 0f : includeLoops || t.duration <= 0f ? t.position : t.position % t.duration; }
-        public static float ElapsedPercentage(this Tween t, bool includeLoops = true) { float d = t.Duration(includeLoops); return d <= 0f || float.IsInfinity(d) ? 0f : t.Elapsed(includeLoops) / d; }
-        public static CustomYieldInstruction WaitForCompletion(this Tween t) { return new TweenWait(() => t.active && !t.complete); }
-        public static CustomYieldInstruction WaitForKill(this Tween t) { return new TweenWait(() => t.active); }
-        public static CustomYieldInstruction WaitForStart(this Tween t) { return new TweenWait(() => t.active && !t.started); }
-        public static CustomYieldInstruction WaitForElapsedLoops(this Tween t, int elapsedLoops) { return new TweenWait(() => t.active && t.CompletedLoops() < elapsedLoops); }
-        public static CustomYieldInstruction WaitForPosition(this Tween t, float position) { return new TweenWait(() => t.active && t.position < position); }
-        public static int CompletedLoops(this Tween t) { return t == null || t.duration <= 0f ? 0 : (int)(t.position / t.duration); }
-    }
-
-    // What a coroutine yields to wait on a tween.
-    internal sealed class TweenWait : CustomYieldInstruction
-    {
-        private readonly Func<bool> waiting;
-        public TweenWait(Func<bool> waiting) { this.waiting = waiting; }
-        public override bool keepWaiting => waiting();
     }
 }

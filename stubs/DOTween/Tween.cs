@@ -14,7 +14,6 @@ namespace DG.Tweening.Core
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public delegate void TweenCallback<in T>(T value);
 
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum UpdateType { Normal, Late, Fixed, Manual }
@@ -39,7 +38,6 @@ namespace DG.Tweening
         internal Sequence parent;
 
         public float Delay() { return delay; }
-        internal float LoopDuration => duration;
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
 
         // Captures the start value the first time the tween runs (after its delay).
@@ -150,28 +148,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence Append(Tween t) { return Add(duration, t); }
-        public Sequence Join(Tween t) { return Add(lastInsert, t); }
-        public Sequence Insert(float atPosition, Tween t) { return Add(atPosition, t); }
-        public Sequence Prepend(Tween t) { Shift(t == null ? 0f : t.delay + t.FullDuration); return Add(0f, t); }
-        public Sequence AppendInterval(float interval) { duration += interval; return this; }
-        public Sequence PrependInterval(float interval) { Shift(interval); return this; }
-        public Sequence AppendCallback(TweenCallback callback) { return InsertCallback(duration, callback); }
-        public Sequence PrependCallback(TweenCallback callback) { return InsertCallback(0f, callback); }
-        public Sequence InsertCallback(float atPosition, TweenCallback callback)
-        {
-            callbacks.Add(new KeyValuePair<float, TweenCallback>(atPosition, callback));
-            duration = Math.Max(duration, atPosition);
-            return this;
-        }
-
-        private void Shift(float by)
-        {
-            for (int i = 0; i < items.Count; i++) items[i] = new KeyValuePair<float, Tween>(items[i].Key + by, items[i].Value);
-            for (int i = 0; i < callbacks.Count; i++) callbacks[i] = new KeyValuePair<float, TweenCallback>(callbacks[i].Key + by, callbacks[i].Value);
-            duration += by;
-        }
-
         protected override void Render(float loopPosition, int loopIndex, bool reversed)
         {
             float t = reversed ? duration - loopPosition : loopPosition;
@@ -196,7 +172,6 @@ namespace DG.Tweening
         public static bool defaultAutoKill = true, useSafeMode = true, defaultTimeScaleIndependent;
         public static UpdateType defaultUpdateType = UpdateType.Normal;
         public static float timeScale = 1f;
-        public static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
 
         static DOTween()
         {
@@ -207,7 +182,6 @@ namespace DG.Tweening
         }
 
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) { }
-        public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity) { }
 
         private static T Register<T>(T t, bool autoPlay) where T : Tween
         {
@@ -260,14 +234,6 @@ namespace DG.Tweening
                 (a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a), (a, b) => Math.Abs(b.a - a.a) + Math.Abs(b.r - a.r) + Math.Abs(b.g - a.g) + Math.Abs(b.b - a.b));
         }
 
-        public static Sequence Sequence()
-        {
-            return Register(new Sequence(), defaultAutoPlay == AutoPlay.All || defaultAutoPlay == AutoPlay.AutoPlaySequences);
-        }
-
-        // Advances every playing tween by one frame; the frame loop calls it (update kind, scaled and unscaled seconds).
-        public static void ManualUpdate(float deltaTime, float unscaledDeltaTime) { Step(UpdateType.Manual, deltaTime, unscaledDeltaTime); }
-
         internal static void Step(UpdateType kind, float deltaTime, float unscaledDeltaTime)
         {
             Tween[] list;
@@ -280,19 +246,10 @@ namespace DG.Tweening
         {
             lock (tweens) return tweens.Where(t => targetOrId == null || Equals(t.id, targetOrId) || Equals(t.target, targetOrId)).ToList();
         }
-
-        public static int Kill(object targetOrId, bool complete = false) { var l = Matching(targetOrId ?? new object()).ToList(); foreach (var t in l) t.Kill(complete); return l.Count; }
-        public static int KillAll(bool complete = false) { var l = Matching(null).ToList(); foreach (var t in l) t.Kill(complete); return l.Count; }
         public static int Complete(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Complete(); return l.Count; }
         public static int Pause(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Pause(); return l.Count; }
         public static int Play(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Play(); return l.Count; }
         public static int Restart(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Restart(); return l.Count; }
-        public static int PauseAll() { return Pause(null); }
-        public static int PlayAll() { return Play(null); }
-        public static bool IsTweening(object targetOrId) { return Matching(targetOrId).Any(t => t.playing); }
-        public static int TotalPlayingTweens() { return Matching(null).Count(t => t.playing); }
-        public static List<Tween> TweensById(object id) { lock (tweens) return tweens.Where(t => Equals(t.id, id)).ToList(); }
-        public static List<Tween> TweensByTarget(object target) { lock (tweens) return tweens.Where(t => Equals(t.target, target)).ToList(); }
         public static void Clear(bool destroy = false) { lock (tweens) tweens.Clear(); }
     }
 }

@@ -9,7 +9,6 @@ namespace Leap
     public class Controller : IDisposable
     {
         public enum PolicyFlag { POLICY_DEFAULT = 0, POLICY_BACKGROUND_FRAMES = 1, OPTIMIZE_HMD = 4 }
-        public bool IsConnected => false;
         public void ClearPolicy(PolicyFlag policy) { }
         public void StopConnection() { }
         public void Dispose() { }
@@ -30,9 +29,7 @@ namespace Leap.Unity.Interaction
     public struct ReadonlyList<T> : IEnumerable<T>
     {
         private readonly IList<T> list;
-        public ReadonlyList(IList<T> list) { this.list = list; }
         public int Count => list == null ? 0 : list.Count;
-        public T this[int index] => list[index];
         public IEnumerator<T> GetEnumerator() => (list ?? new T[0]).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

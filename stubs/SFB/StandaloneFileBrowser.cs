@@ -11,6 +11,5 @@ namespace SFB
     public static class StandaloneFileBrowser
     {
         public static string[] OpenFilePanel(string title, string directory, ExtensionFilter[] extensions, bool multiselect) => new string[0];
-        public static string SaveFilePanel(string title, string directory, string defaultName, ExtensionFilter[] extensions) => string.Empty;
     }
 }

@@ -3,7 +3,6 @@ using System;
 
 namespace Sirenix.OdinInspector
 {
-    [AttributeUsage(AttributeTargets.All)] public sealed class ReadOnlyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public sealed class LabelWidthAttribute : Attribute { public float Width; public LabelWidthAttribute(float width) { Width = width; } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ShowOdinSerializedPropertiesInInspectorAttribute : Attribute { }
 }

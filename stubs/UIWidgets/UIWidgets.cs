@@ -15,25 +15,21 @@ namespace UIWidgets
         public Comparison<T> Comparison { get => comparison; set { comparison = value; if (value != null) Sort(value); } }
     }
 
-    [Serializable] public struct ColorHSV { public int H, S, V, A; public ColorHSV(int h, int s, int v, int a = 255) { H = h; S = s; V = v; A = a; } }
+    [Serializable] public struct ColorHSV { public int H, S, V, A; }
     [Serializable] public class ColorRGBChangedEvent : UnityEvent<Color32> { }
     [Serializable] public class ColorHSVChangedEvent : UnityEvent<ColorHSV> { }
     [Serializable] public class ColorAlphaChangedEvent : UnityEvent<byte> { }
 
     public class TreeNode<TItem>
     {
-        public TItem Item;
-        public bool IsExpanded, IsVisible = true;
         public TreeNode<TItem> Parent;
         public ObservableList<TreeNode<TItem>> Nodes;
-        public TreeNode(TItem item, ObservableList<TreeNode<TItem>> nodes = null, bool isExpanded = false, bool isVisible = true) { Item = item; Nodes = nodes; IsExpanded = isExpanded; IsVisible = isVisible; }
     }
 
     public class ListViewItem : MonoBehaviour
     {
         public int Index = -1;
         public MonoBehaviour Owner;
-        public UnityEvent onClick = new UnityEvent();
         public virtual Graphic[] GraphicsForeground => new Graphic[0];
     }
 
@@ -52,7 +48,6 @@ namespace UIWidgets
     {
         public InputField InputField;
         public bool CaseSensitive;
-        public TListView TargetListView;
         public abstract bool Contains(TValue value);
         public abstract bool Startswith(TValue value);
         protected abstract string GetStringValue(TValue value);

@@ -3,6 +3,5 @@ namespace System.Windows.Forms
 {
     public sealed class Screen
     {
-        public static Screen[] AllScreens { get; } = new Screen[0];
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         }
         public Vector3 size { get { return sizeValue; } set { sizeValue = value; } }
         public Vector3 heightmapScale { get { int r = heightmapResolution - 1; return new Vector3(sizeValue.x / r, sizeValue.y, sizeValue.z / r); } }
-        public Bounds bounds { get { return new Bounds(new Vector3(sizeValue.x / 2f, sizeValue.y / 2f, sizeValue.z / 2f), sizeValue); } }
         public float[,] GetHeights(int xBase, int yBase, int width, int height)
         {
             var result = new float[height, width];
