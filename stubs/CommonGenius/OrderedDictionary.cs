@@ -11,7 +11,6 @@ namespace CommonGenius.Collections
 
         public int Count => keys.Count;
         public IEnumerable<TValue> Values { get { foreach (var k in keys) yield return values[k]; } }
-        public IEnumerable<TKey> Keys => keys;
 
         public TValue this[TKey key]
         {
@@ -27,7 +26,6 @@ namespace CommonGenius.Collections
 
         public void Add(TKey key, TValue value) { values.Add(key, value); keys.Add(key); }
         public int IndexOfKey(TKey key) => keys.IndexOf(key);
-        public bool Remove(TKey key) { keys.Remove(key); return values.Remove(key); }
         public void Clear() { keys.Clear(); values.Clear(); }
 
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()

@@ -75,7 +75,6 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) t.ease = ease; return t; }
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { if (t != null && !t.started) t.speedBased = isSpeedBased; return t; }
-        public static T From<T>(this T t) where T : Tweener { if (t != null && !t.started) t.isFrom = true; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
@@ -83,9 +82,7 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static void Complete(this Tween t) { if (t != null && t.active && !t.complete) t.Goto(t.loops < 0 ? t.duration : t.FullDuration); }
         public static T Play<T>(this T t) where T : Tween { if (t != null && t.active && !t.playing && !t.complete) { t.playing = true; t.onPlay?.Invoke(); } return t; }
-        public static T Pause<T>(this T t) where T : Tween { if (t != null && t.active && t.playing) { t.playing = false; t.onPause?.Invoke(); } return t; }
         public static void Rewind(this Tween t, bool includeDelay = true)
         {
             if (t == null || !t.active) return;
@@ -95,7 +92,5 @@ namespace DG.Tweening
             if (t.started) { t.Goto(0f); t.onRewind?.Invoke(); }
         }
         public static void Restart(this Tween t, bool includeDelay = true) { if (t == null || !t.active) return; t.Rewind(includeDelay); t.isBackwards = false; t.Play(); }
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static float Duration(this Tween t, bool includeLoops = true) { return t == null ? 0f : includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.FullDuration) : t.duration; }
     }
 }

@@ -18,7 +18,6 @@ namespace DG.Tweening
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum UpdateType { Normal, Late, Fixed, Manual }
     public enum AutoPlay { None, AutoPlaySequences, AutoPlayTweeners, All }
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
 
     public abstract class Tween
     {
@@ -36,8 +35,6 @@ namespace DG.Tweening
         internal UpdateType updateType = UpdateType.Normal;
         internal bool active = true, playing, started, complete;
         internal Sequence parent;
-
-        public float Delay() { return delay; }
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
 
         // Captures the start value the first time the tween runs (after its delay).
@@ -181,8 +178,6 @@ namespace DG.Tweening
             FrameLoop.OnReset += () => Clear();
         }
 
-        public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) { }
-
         private static T Register<T>(T t, bool autoPlay) where T : Tween
         {
             t.loopType = defaultLoopType;
@@ -210,28 +205,11 @@ namespace DG.Tweening
             return Make(getter, setter, endValue, duration, (a, b, e) => a + (b - a) * e, (a, b) => a + b, (a, b) => Math.Abs(b - a));
         }
 
-        public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
-        {
-            return Make(getter, setter, endValue, duration, (a, b, e) => (int)Math.Round(a + (b - a) * e), (a, b) => a + b, (a, b) => Math.Abs(b - a));
-        }
-
-        public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-        {
-            return Make(getter, setter, endValue, duration, (a, b, e) => new Vector2(a.x + (b.x - a.x) * e, a.y + (b.y - a.y) * e),
-                (a, b) => new Vector2(a.x + b.x, a.y + b.y), (a, b) => (float)Math.Sqrt((b.x - a.x) * (b.x - a.x) + (b.y - a.y) * (b.y - a.y)));
-        }
-
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
             return Make(getter, setter, endValue, duration, (a, b, e) => new Vector3(a.x + (b.x - a.x) * e, a.y + (b.y - a.y) * e, a.z + (b.z - a.z) * e),
                 (a, b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z),
                 (a, b) => (float)Math.Sqrt((b.x - a.x) * (b.x - a.x) + (b.y - a.y) * (b.y - a.y) + (b.z - a.z) * (b.z - a.z)));
-        }
-
-        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
-        {
-            return Make(getter, setter, endValue, duration, (a, b, e) => new Color(a.r + (b.r - a.r) * e, a.g + (b.g - a.g) * e, a.b + (b.b - a.b) * e, a.a + (b.a - a.a) * e),
-                (a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a), (a, b) => Math.Abs(b.a - a.a) + Math.Abs(b.r - a.r) + Math.Abs(b.g - a.g) + Math.Abs(b.b - a.b));
         }
 
         internal static void Step(UpdateType kind, float deltaTime, float unscaledDeltaTime)
@@ -246,9 +224,6 @@ namespace DG.Tweening
         {
             lock (tweens) return tweens.Where(t => targetOrId == null || Equals(t.id, targetOrId) || Equals(t.target, targetOrId)).ToList();
         }
-        public static int Complete(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Complete(); return l.Count; }
-        public static int Pause(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Pause(); return l.Count; }
-        public static int Play(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Play(); return l.Count; }
         public static int Restart(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Restart(); return l.Count; }
         public static void Clear(bool destroy = false) { lock (tweens) tweens.Clear(); }
     }

@@ -29,7 +29,6 @@ namespace Leap.Unity.Interaction
     public struct ReadonlyList<T> : IEnumerable<T>
     {
         private readonly IList<T> list;
-        public int Count => list == null ? 0 : list.Count;
         public IEnumerator<T> GetEnumerator() => (list ?? new T[0]).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -88,8 +88,6 @@ namespace NorvoVia
     {
         public Rect rect;
         public Color color = new Color(1, 1, 1);
-        public int width { get; }
-        public int height { get; }
         public void Clear() { }
         public void Function(Func<float, float> fn, float x0, float x1) { }
         public void Grid(float stepX, float stepY) { }

@@ -22,8 +22,6 @@ namespace UIWidgets
 
     public class TreeNode<TItem>
     {
-        public TreeNode<TItem> Parent;
-        public ObservableList<TreeNode<TItem>> Nodes;
     }
 
     public class ListViewItem : MonoBehaviour

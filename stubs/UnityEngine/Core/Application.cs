@@ -58,6 +58,5 @@ namespace UnityEngine
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 }

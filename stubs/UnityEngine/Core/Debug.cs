@@ -18,10 +18,6 @@ namespace UnityEngine
         void Log(LogType logType, object message);
         void Log(LogType logType, object message, Object context);
         void Log(LogType logType, string tag, object message);
-        void Log(LogType logType, string tag, object message, Object context);
-        void Log(object message);
-        void Log(string tag, object message);
-        void Log(string tag, object message, Object context);
         void LogException(Exception exception);
     }
 
@@ -56,10 +52,6 @@ namespace UnityEngine
         public void Log(LogType t, object message) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, null, "{0}", S(message)); }
         public void Log(LogType t, object message, Object context) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, context, "{0}", S(message)); }
         public void Log(LogType t, string tag, object message) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, null, "{0}: {1}", tag, S(message)); }
-        public void Log(LogType t, string tag, object message, Object context) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, context, "{0}: {1}", tag, S(message)); }
-        public void Log(object message) => Log(LogType.Log, message);
-        public void Log(string tag, object message) => Log(LogType.Log, tag, message);
-        public void Log(string tag, object message, Object context) => Log(LogType.Log, tag, message, context);
         public void LogFormat(LogType t, Object context, string format, params object[] args) { if (IsLogTypeAllowed(t)) logHandler.LogFormat(t, context, format, args); }
         public void LogException(Exception exception) { if (logEnabled) logHandler.LogException(exception, null); }
         public void LogException(Exception exception, Object context) { if (logEnabled) logHandler.LogException(exception, context); }
@@ -68,23 +60,15 @@ namespace UnityEngine
     public static class Debug
     {
         public static ILogger unityLogger { get; } = new Logger(new ConsoleLogHandler());
-        public static ILogger logger => unityLogger;
         public static void Log(object message) => unityLogger.Log(LogType.Log, message);
-        public static void Log(object message, Object context) => unityLogger.Log(LogType.Log, message, context);
         public static void LogWarning(object message) => unityLogger.Log(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => unityLogger.Log(LogType.Warning, message, context);
         public static void LogError(object message) => unityLogger.Log(LogType.Error, message);
         public static void LogError(object message, Object context) => unityLogger.Log(LogType.Error, message, context);
         public static void LogException(Exception exception) => unityLogger.LogException(exception);
         public static void LogException(Exception exception, Object context) { if (unityLogger.logEnabled) unityLogger.logHandler.LogException(exception, context); }
-        public static void Assert(bool condition) { if (!condition) unityLogger.Log(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) unityLogger.Log(LogType.Assert, message); }
-        public static void Assert(bool condition, object message, Object context) { if (!condition) unityLogger.Log(LogType.Assert, message, context); }
-        public static void Assert(bool condition, string message) { if (!condition) unityLogger.Log(LogType.Assert, message); }
-        public static void Assert(bool condition, string message, Object context) { if (!condition) unityLogger.Log(LogType.Assert, (object)message, context); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
     }
 }

@@ -5,9 +5,6 @@ namespace UnityEngine
 {
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
-    [Flags]
-    public enum CollisionFlags { None = 0, Sides = 1, CollidedSides = 1, Above = 2, CollidedAbove = 2, Below = 4, CollidedBelow = 4 }
-
     public class PhysicMaterial : Object
     {
         public PhysicMaterial() { }
@@ -35,7 +32,6 @@ namespace UnityEngine
             Vector3 min = b.min, max = b.max;
             return new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
         }
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
 
         internal Bounds Scaled(Vector3 localCenter, Vector3 localSize)
         {
@@ -84,15 +80,12 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public Vector3 forwardDir { get; set; }
         public Vector3 sidewaysDir { get; set; }
-        public float force { get; set; }
     }
 
     public class WheelCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float suspensionDistance { get; set; } = 0.3f;
-        public float mass { get; set; } = 20f;
         public float steerAngle { get; set; }
         public float rpm { get; set; }
     }
@@ -100,19 +93,6 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         public bool detectCollisions { get; set; } = true;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public Vector3 center { get; set; }
-        public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
-
-        public CollisionFlags Move(Vector3 motion)
-        {
-            if (transform != null) transform.position += motion;
-            float dt = Time.deltaTime;
-            velocity = dt > 0f ? motion / dt : Vector3.zero;
-            return collisionFlags = CollisionFlags.None;
-        }
     }
 
     public struct ContactPoint

@@ -2,15 +2,13 @@
 namespace UnityEngine
 {
     public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
-    public struct JointMotor { public float targetVelocity; public float force; public bool freeSpin; public float velocity { get { return targetVelocity; } set { targetVelocity = value; } } }
-    public struct JointLimits { public float min; public float max; public float bounciness; public float bounceMinVelocity; public float contactDistance; }
+    public struct JointMotor { public float targetVelocity; public float force; public bool freeSpin; }
 
     public class Joint : Component
     {
         public Rigidbody connectedBody { get; set; }
         public Vector3 anchor { get; set; }
         public Vector3 connectedAnchor { get; set; }
-        public Vector3 axis { get; set; } = Vector3.right;
         public bool autoConfigureConnectedAnchor { get; set; } = true;
         public float breakForce { get; set; } = float.PositiveInfinity;
     }
@@ -21,9 +19,7 @@ namespace UnityEngine
     {
         public JointMotor motor { get; set; }
         public bool useMotor { get; set; }
-        public JointLimits limits { get; set; }
         public float angle { get { return 0f; } }
-        public float velocity { get { return useMotor ? motor.targetVelocity : 0f; } }
     }
 
     public class ConfigurableJoint : Joint

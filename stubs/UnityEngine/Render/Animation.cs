@@ -4,9 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
     public struct AnimatorStateInfo
     {
         internal string stateName;
@@ -17,12 +14,6 @@ namespace UnityEngine
         public float speed { get; internal set; }
         public bool loop { get; internal set; }
         public bool IsName(string name) { return stateName != null && (name == stateName || Animator.StringToHash(name) == shortNameHash || Animator.StringToHash(name) == fullPathHash); }
-    }
-
-    public class AnimatorControllerParameter
-    {
-        public string name { get; set; }
-        public AnimatorControllerParameterType type { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -60,7 +51,6 @@ namespace UnityEngine
         public bool applyRootMotion { get; set; }
         public bool logWarnings { get; set; } = true;
         public int layerCount { get; set; } = 1;
-        public AnimatorControllerParameter[] parameters { get { return new AnimatorControllerParameter[0]; } }
 
         public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { floats[id] = value; }
@@ -85,11 +75,7 @@ namespace UnityEngine
             if (!float.IsNegativeInfinity(normalizedTime)) s.normalizedTime = normalizedTime;
             states[layer] = s;
         }
-        public void Play(string stateName) { Play(StringToHash(stateName), -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
-        public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
-        public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
         public void Play(int stateNameHash, int layer, float normalizedTime) { Enter(stateNameHash, layer, normalizedTime); }
         public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity) { Enter(stateNameHash, layer, float.NegativeInfinity); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { CrossFade(StringToHash(stateName), normalizedTransitionDuration, layer, normalizedTimeOffset); }
@@ -99,17 +85,10 @@ namespace UnityEngine
         public void StopPlayback() { }
     }
 
-    public sealed class AnimationEvent
-    {
-        public float time { get; set; }
-    }
-
     public sealed class AnimationClip : Object
     {
-        readonly List<AnimationEvent> evts = new List<AnimationEvent>();
         public float length { get; set; }
         public bool empty { get { return length <= 0f; } }
-        public AnimationEvent[] events { get { return evts.ToArray(); } set { evts.Clear(); if (value != null) evts.AddRange(value); } }
     }
 
     public sealed class AnimationState
@@ -121,7 +100,6 @@ namespace UnityEngine
         public float time { get; set; }
         public float speed { get; set; } = 1f;
         public float length { get { return clip == null ? 0f : clip.length; } }
-        public int layer { get; set; }
     }
 
     public sealed class Animation : Behaviour, System.Collections.IEnumerable
@@ -138,9 +116,7 @@ namespace UnityEngine
             }
         }
         public bool Play() { return clip != null ? Play(clip.name) : false; }
-        public bool Play(PlayMode mode) { return Play(); }
         public bool Play(string animation) { var s = this[animation]; s.enabled = true; s.weight = 1f; return true; }
-        public bool Play(string animation, PlayMode mode) { return Play(animation); }
         public void Stop() { foreach (var s in states.Values) { s.enabled = false; s.time = 0f; } }
         public void Stop(string name) { if (states.TryGetValue(name, out var s)) { s.enabled = false; s.time = 0f; } }
         public System.Collections.IEnumerator GetEnumerator() { return new List<AnimationState>(states.Values).GetEnumerator(); }

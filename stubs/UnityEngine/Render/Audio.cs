@@ -44,23 +44,18 @@ namespace UnityEngine
         bool paused;
         public AudioClip clip { get; set; }
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }
         public float time { get; set; }
         public int timeSamples { get; set; }
         public int priority { get; set; } = 128;
-        public float spread { get; set; }
         public void Play() { isPlaying = true; paused = false; time = 0f; timeSamples = 0; }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { isPlaying = false; paused = false; time = 0f; timeSamples = 0; }
-        public void Pause() { if (isPlaying) { paused = true; isPlaying = false; } }
     }
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
     }
 
     public struct AudioConfiguration

@@ -17,12 +17,6 @@ namespace UnityEngine
         float? aspectOverride;
         Matrix4x4? projectionOverride;
         public Camera() { lock (cameras) cameras.Add(this); }
-
-        public static Camera main
-        {
-            get { foreach (var c in allCameras) if (c.gameObject != null && c.gameObject.tag == "MainCamera") return c; return null; }
-        }
-        public static Camera current { get { return null; } }
         public static Camera[] allCameras
         {
             get
@@ -142,7 +136,6 @@ namespace UnityEngine
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
         public static bool fullScreen { get; set; } = true;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
     }
@@ -150,7 +143,6 @@ namespace UnityEngine
     public class Display
     {
         public static Display[] displays { get; set; } = { new Display(true) };
-        public static Display main { get { return displays[0]; } }
         Display(bool active) { this.active = active; }
         public bool active { get; private set; }
         public int renderingWidth { get; private set; } = 1920;

@@ -21,7 +21,6 @@ namespace UnityEngine
         public GUIStyle() { }
         public string name { get; set; } = "";
         public GUIStyleState normal { get; set; } = new GUIStyleState();
-        public GUIStyleState active { get; set; } = new GUIStyleState();
         public Font font { get; set; }
         public int fontSize { get; set; }
         public TextAnchor alignment { get; set; }

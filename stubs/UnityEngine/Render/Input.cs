@@ -24,20 +24,11 @@ namespace UnityEngine
         JoystickButton7 = 337, JoystickButton8 = 338, JoystickButton9 = 339, JoystickButton10 = 340, JoystickButton11 = 341, JoystickButton12 = 342,
         JoystickButton13 = 343, JoystickButton14 = 344, JoystickButton15 = 345, JoystickButton16 = 346, JoystickButton17 = 347, JoystickButton18 = 348, JoystickButton19 = 349
     }
-    public enum TouchType { Direct, Indirect, Stylus }
-
-    public struct Touch
-    {
-        public Vector2 position { get; set; }
-        public TouchType type { get; set; }
-    }
 
     public static class Input
     {
         public static bool anyKey { get { return false; } }
         public static Vector3 mousePosition { get { return new Vector3(0f, 0f, 0f); } }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static Vector3 acceleration { get { return new Vector3(0f, 0f, 0f); } }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }

@@ -10,9 +10,7 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
-        public static Shader Find(string name) { return new Shader { name = name }; }
         public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
         public static float GetGlobalFloat(string name) { return globals.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public static void SetGlobalVector(string name, Vector4 value) { globals[name] = value; }
@@ -135,7 +133,6 @@ namespace UnityEngine
         public string deviceName { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Pause() { isPlaying = false; }
         public void Stop() { isPlaying = false; }
     }
 }

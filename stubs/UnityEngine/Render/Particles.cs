@@ -55,7 +55,6 @@ namespace UnityEngine
             public Burst[] bursts = new Burst[0];
             public float radius = 1f, angle = 25f, arc = 360f;
             public Vector3 position, rotation, scale = new Vector3(1f, 1f, 1f);
-            public Mesh mesh;
             public readonly Dictionary<string, object> other = new Dictionary<string, object>();
         }
 
@@ -82,12 +81,10 @@ namespace UnityEngine
         {
             internal Values v;
             public bool enabled { get { return v.shapeEnabled; } set { v.shapeEnabled = value; } }
-            public float radius { get { return v.radius; } set { v.radius = value; } }
             public float angle { get { return v.angle; } set { v.angle = value; } }
             public Vector3 position { get { return v.position; } set { v.position = value; } }
             public Vector3 rotation { get { return v.rotation; } set { v.rotation = value; } }
             public Vector3 scale { get { return v.scale; } set { v.scale = value; } }
-            public Mesh mesh { get { return v.mesh; } set { v.mesh = value; } }
         }
 
         public struct GenericModule
@@ -138,8 +135,6 @@ namespace UnityEngine
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { Stop(withChildren, ParticleSystemStopBehavior.StopEmitting); }
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { foreach (var ps in Family(withChildren)) { ps.isPlaying = false; ps.isPaused = false; ps.time = 0f; } }
-        public void Pause() { Pause(true); }
-        public void Pause(bool withChildren) { foreach (var ps in Family(withChildren)) if (ps.isPlaying) { ps.isPlaying = false; ps.isPaused = true; } }
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { foreach (var ps in Family(withChildren)) ps.emitted = 0; }
     }

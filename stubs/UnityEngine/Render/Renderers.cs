@@ -142,11 +142,7 @@ namespace UnityEngine
     public sealed class ReflectionProbe : Behaviour
     {
         public ReflectionProbeMode mode { get; set; }
-        public float intensity { get; set; } = 1f;
         public Vector3 size { get; set; } = new Vector3(10f, 10f, 10f);
-        public Vector3 center { get; set; }
-        public int resolution { get; set; } = 128;
-        public int cullingMask { get; set; } = -1;
         public int RenderProbe() { return 0; }
     }
 }

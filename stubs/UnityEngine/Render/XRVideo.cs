@@ -9,7 +9,6 @@ namespace UnityEngine
         public bool running { get; protected set; }
         public void Start() { running = true; }
         public void Stop() { running = false; }
-        public void Destroy() { running = false; }
     }
 
     public static class SubsystemManager
@@ -64,8 +63,6 @@ namespace UnityEngine.Video
     public sealed class VideoClip : Object
     {
         public double length { get { return 0; } }
-        public uint width { get { return 0; } }
-        public uint height { get { return 0; } }
     }
 
     public sealed class VideoPlayer : Behaviour
@@ -91,7 +88,6 @@ namespace UnityEngine.Video
             started?.Invoke(this);
             if (!isLooping) loopPointReached?.Invoke(this);
         }
-        public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
         public void Stop() { isPlaying = false; isPaused = false; isPrepared = false; time = 0; frame = 0; }
     }
 }
