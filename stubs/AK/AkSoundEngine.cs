@@ -2,9 +2,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AKRESULT { AK_NotImplemented = 0, AK_Success = 1, AK_Fail = 2, AK_PartialSuccess = 3, AK_NotCompatible = 4, AK_IDNotFound = 15 }
+public enum AKRESULT { AK_Success = 1, AK_Fail = 2, AK_IDNotFound = 15 }
 
-public enum AkCallbackType { AK_EndOfEvent = 0x1, AK_Marker = 0x4, AK_Duration = 0x8, AK_MusicSyncBeat = 0x100, AK_EndOfDynamicSequenceItem = 0x2 }
+public enum AkCallbackType { AK_EndOfEvent = 0x1 }
 
 public class AkCallbackInfo { }
 

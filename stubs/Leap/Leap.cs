@@ -8,7 +8,7 @@ namespace Leap
 {
     public class Controller : IDisposable
     {
-        public enum PolicyFlag { POLICY_DEFAULT = 0, POLICY_BACKGROUND_FRAMES = 1, OPTIMIZE_HMD = 4 }
+        public enum PolicyFlag { OPTIMIZE_HMD = 4 }
         public void ClearPolicy(PolicyFlag policy) { }
         public void StopConnection() { }
         public void Dispose() { }

@@ -9,7 +9,7 @@ namespace RTG
 
     public class CameraPrjSwitchTransition
     {
-        public enum Type { ToOrthographic, ToPerspective }
+        public enum Type {  }
     }
 
     public class GizmoHandleHoverData { }

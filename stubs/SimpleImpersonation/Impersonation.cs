@@ -3,7 +3,7 @@ using System;
 
 namespace SimpleImpersonation
 {
-    public enum LogonType { Interactive = 2, Network = 3, Batch = 4, Service = 5, Unlock = 7, NetworkCleartext = 8, NewCredentials = 9 }
+    public enum LogonType { Network = 3, Service = 5, NewCredentials = 9 }
 
     public sealed class Impersonation : IDisposable
     {

@@ -1,7 +1,7 @@
 // Stand-in for SteamVR (Valve.VR): no headset runtime; the settings only keep their values.
 namespace Valve.VR
 {
-    public enum ETrackingUniverseOrigin { TrackingUniverseSeated = 0, TrackingUniverseStanding = 1, TrackingUniverseRawAndUncalibrated = 2 }
+    public enum ETrackingUniverseOrigin { TrackingUniverseSeated = 0, TrackingUniverseStanding = 1 }
 
     public class SteamVR_Settings
     {

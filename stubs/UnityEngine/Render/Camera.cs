@@ -5,11 +5,11 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+    public enum CameraClearFlags { Skybox = 1, Color = 2 }
+    public enum RenderingPath { UsePlayerSettings = -1 }
     public enum StereoTargetEyeMask { None = 0, Left = 1, Right = 2, Both = 3 }
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
+    public enum CursorMode { Auto }
 
     public class Camera : Behaviour
     {

@@ -5,8 +5,8 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
-    public enum LineAlignment { View = 0, TransformZ = 1, Local = 1 }
-    public enum ReflectionProbeMode { Baked, Realtime, Custom }
+    public enum LineAlignment { View = 0, TransformZ = 1 }
+    public enum ReflectionProbeMode {  }
 
     public class Renderer : Component
     {

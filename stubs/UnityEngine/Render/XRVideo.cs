@@ -19,7 +19,7 @@ namespace UnityEngine
 
 namespace UnityEngine.XR
 {
-    public enum TrackingSpaceType { Stationary, RoomScale }
+    public enum TrackingSpaceType { Stationary }
 
     public static class XRSettings
     {
