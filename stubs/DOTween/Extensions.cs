@@ -1,6 +1,5 @@
 // Stand-in for DOTween's tween settings and control extensions, its eases and the yield instruction that waits for a tween.
 using System;
-using UnityEngine;
 
 namespace DG.Tweening
 {

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Component and Behaviour: a part of a GameObject, forwarding the GameObject's queries.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

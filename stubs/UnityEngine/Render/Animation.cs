@@ -1,5 +1,4 @@
 // Stand-in for Unity's animation: Animator keeps its parameters by name and hash and the state each layer was told to play; nothing moves.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

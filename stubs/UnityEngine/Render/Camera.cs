@@ -1,7 +1,6 @@
 // Stand-in for Unity's Camera, Screen, Display and Cursor: cameras project points from their transform and field of view over the screen size, and render nothing.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Rendering;
 
 namespace UnityEngine
 {

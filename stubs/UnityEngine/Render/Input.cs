@@ -1,5 +1,4 @@
 // Stand-in for Unity's legacy input: no device is attached, so nothing is ever pressed, moved or touched.
-using System;
 
 namespace UnityEngine
 {

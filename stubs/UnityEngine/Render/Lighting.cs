@@ -1,6 +1,5 @@
 // Stand-in for Unity's lights, render and quality settings, culling groups, system info and immediate drawing: values kept, nothing drawn.
 using System;
-using System.Collections.Generic;
 using UnityEngine.Rendering;
 
 namespace UnityEngine

@@ -1,5 +1,4 @@
 // Stand-in for Unity's particle systems: the modules are views that keep their values on the system; no particle is simulated.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

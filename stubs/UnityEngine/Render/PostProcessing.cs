@@ -1,6 +1,4 @@
 // Stand-in for Unity's Post Processing Stack v2 (UnityEngine.Rendering.PostProcessing): layers, volumes and profiles keep their settings; no effect is applied.
-using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Rendering.PostProcessing
 {

@@ -1,6 +1,5 @@
 // Stand-in for Unity's renderers, meshes, LOD groups, probes and projectors: they keep their values and draw nothing.
 using System;
-using System.Collections.Generic;
 using UnityEngine.Rendering;
 
 namespace UnityEngine

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Rendering enums and command buffers, and UnityEngine.Profiling: values only.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.XR (no headset: XR off, no subsystems) and UnityEngine.Video (no decoder: videos prepare at once and last zero seconds).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
