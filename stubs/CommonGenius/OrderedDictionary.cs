@@ -23,8 +23,6 @@ namespace CommonGenius.Collections
             get => values[keys[index]];
             set => values[keys[index]] = value;
         }
-
-        public void Add(TKey key, TValue value) { values.Add(key, value); keys.Add(key); }
         public int IndexOfKey(TKey key) => keys.IndexOf(key);
         public void Clear() { keys.Clear(); values.Clear(); }
 

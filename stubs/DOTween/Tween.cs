@@ -133,18 +133,6 @@ namespace DG.Tweening
         private float lastInsert, rendered = -1f;
         private int lastLoop;
 
-        private Sequence Add(float at, Tween t)
-        {
-            if (t == null) return this;
-            DOTween.Remove(t);
-            t.parent = this;
-            t.playing = true;
-            items.Add(new KeyValuePair<float, Tween>(at, t));
-            lastInsert = at;
-            duration = Math.Max(duration, at + t.delay + (t.loops < 0 ? t.duration : t.FullDuration));
-            return this;
-        }
-
         protected override void Render(float loopPosition, int loopIndex, bool reversed)
         {
             float t = reversed ? duration - loopPosition : loopPosition;

@@ -13,7 +13,7 @@ namespace UnityEngine
         Keypad2 = 258, Keypad3 = 259, Keypad4 = 260, Keypad5 = 261, Keypad6 = 262, Keypad8 = 264,
         KeypadDivide = 267, KeypadMinus = 269, KeypadPlus = 270,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
-        F1 = 282, F2 = 283, F3 = 284, F5 = 286, F12 = 293,
+        F1 = 282, F2 = 283, F12 = 293,
         LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
         Menu = 319
     }

@@ -86,13 +86,6 @@ namespace UnityEngine
             public Vector3 scale { get { return v.scale; } set { v.scale = value; } }
         }
 
-        public struct GenericModule
-        {
-            internal Values v;
-            internal string prefix;
-            public bool enabled { get { return v.other.TryGetValue(prefix + ".enabled", out object o) && (bool)o; } set { v.other[prefix + ".enabled"] = value; } }
-        }
-
         public struct TriggerModule
         {
             internal Values v;
@@ -106,14 +99,6 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule { v = values }; } }
         public ShapeModule shape { get { return new ShapeModule { v = values }; } }
         public TriggerModule trigger { get { return new TriggerModule { v = values }; } }
-        public GenericModule noise { get { return new GenericModule { v = values, prefix = "noise" }; } }
-        public GenericModule velocityOverLifetime { get { return new GenericModule { v = values, prefix = "velocityOverLifetime" }; } }
-        public GenericModule colorOverLifetime { get { return new GenericModule { v = values, prefix = "colorOverLifetime" }; } }
-        public GenericModule sizeOverLifetime { get { return new GenericModule { v = values, prefix = "sizeOverLifetime" }; } }
-        public GenericModule collision { get { return new GenericModule { v = values, prefix = "collision" }; } }
-        public GenericModule trails { get { return new GenericModule { v = values, prefix = "trails" }; } }
-        public GenericModule subEmitters { get { return new GenericModule { v = values, prefix = "subEmitters" }; } }
-        public GenericModule textureSheetAnimation { get { return new GenericModule { v = values, prefix = "textureSheetAnimation" }; } }
 
         public bool isPlaying { get; private set; }
         public bool isEmitting { get { return isPlaying && values.emissionEnabled; } }
