@@ -74,22 +74,7 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) t.ease = ease; return t; }
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { if (t != null && !t.started) t.speedBased = isSpeedBased; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
-    }
-
-    public static class TweenExtensions
-    {
-        public static T Play<T>(this T t) where T : Tween { if (t != null && t.active && !t.playing && !t.complete) { t.playing = true; t.onPlay?.Invoke(); } return t; }
-        public static void Rewind(this Tween t, bool includeDelay = true)
-        {
-            if (t == null || !t.active) return;
-            t.playing = false;
-            t.complete = false;
-            if (includeDelay) t.delayElapsed = 0f;
-            if (t.started) { t.Goto(0f); t.onRewind?.Invoke(); }
-        }
-        public static void Restart(this Tween t, bool includeDelay = true) { if (t == null || !t.active) return; t.Rewind(includeDelay); t.isBackwards = false; t.Play(); }
     }
 }

@@ -21,8 +21,6 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        public object id;
-        public object target;
         public float timeScale = 1f;
         public bool isBackwards;
         public TweenCallback onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
@@ -207,12 +205,6 @@ namespace DG.Tweening
             foreach (var t in list)
                 if (t.updateType == kind && t.parent == null) t.Advance(t.independentUpdate ? unscaledDeltaTime : deltaTime);
         }
-
-        private static IEnumerable<Tween> Matching(object targetOrId)
-        {
-            lock (tweens) return tweens.Where(t => targetOrId == null || Equals(t.id, targetOrId) || Equals(t.target, targetOrId)).ToList();
-        }
-        public static int Restart(object targetOrId) { var l = Matching(targetOrId).ToList(); foreach (var t in l) t.Restart(); return l.Count; }
         public static void Clear(bool destroy = false) { lock (tweens) tweens.Clear(); }
     }
 }

@@ -11,7 +11,7 @@ namespace NorvoVia
 
     public static class MathUtility
     {
-        public enum Axis { Forward, Back, Up, Down, Right, Left }
+        public enum Axis { Forward, Back, Up, Down, Right }
         public static Vector3 Vector(Axis axis)
         {
             switch (axis)
@@ -88,7 +88,6 @@ namespace NorvoVia
     {
         public Rect rect;
         public Color color = new Color(1, 1, 1);
-        public void Clear() { }
         public void Function(Func<float, float> fn, float x0, float x1) { }
         public void Grid(float stepX, float stepY) { }
         public void Line(float x0, float y0, float x1, float y1) { }

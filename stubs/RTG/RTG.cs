@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace RTG
 {
-    public enum UndoRedoOpType { Undo, Redo }
+    public enum UndoRedoOpType {  }
 
     public class YesNoAnswer { }
 

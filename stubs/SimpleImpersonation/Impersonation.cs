@@ -3,7 +3,7 @@ using System;
 
 namespace SimpleImpersonation
 {
-    public enum LogonType { Network = 3, Service = 5, NewCredentials = 9 }
+    public enum LogonType { Service = 5, NewCredentials = 9 }
 
     public sealed class Impersonation : IDisposable
     {

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Clamp = 1, Loop = 2, PingPong = 4 }
+    public enum WrapMode { Clamp = 1, Loop = 2, PingPong = 4 }
 
     [Serializable]
     public struct Keyframe
@@ -29,7 +29,6 @@ namespace UnityEngine
         public WrapMode preWrapMode { get; set; } = WrapMode.Clamp;
         public WrapMode postWrapMode { get; set; } = WrapMode.Clamp;
         public Keyframe[] keys { get { return m_Keys.ToArray(); } set { m_Keys = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToList(); } }
-        public int length => m_Keys.Count;
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {

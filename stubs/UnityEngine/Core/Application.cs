@@ -4,8 +4,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsPlayer = 2 }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -17,8 +15,6 @@ namespace UnityEngine
         // False in a build; the player sets it when it plays from the project's plain configuration files, as the editor does.
         public static bool isEditor { get; set; }
         public static bool isPlaying => true;
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
-        public static string version { get; set; } = "1.0";
         public static string productName { get; set; } = "Simulator";
         public static int targetFrameRate { get; set; } = -1;
         public static bool HasProLicense() => false;

@@ -70,7 +70,6 @@ namespace UnityEngine
         public AsyncOperation() { }
         public bool isDone => doneValue;
         public float progress { get { return doneValue ? 1f : progressValue; } protected set { progressValue = value; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
         // Marks the operation done and fires `completed` (for the stand-ins that run loads).

@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         public JointMotor motor { get; set; }
         public bool useMotor { get; set; }
-        public float angle { get { return 0f; } }
     }
 
     public class ConfigurableJoint : Joint

@@ -11,7 +11,6 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public float speed { get; internal set; }
-        public bool loop { get; internal set; }
         public bool IsName(string name) { return stateName != null && (name == stateName || Animator.StringToHash(name) == shortNameHash || Animator.StringToHash(name) == fullPathHash); }
     }
 
@@ -87,7 +86,6 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         public float length { get; set; }
-        public bool empty { get { return length <= 0f; } }
     }
 
     public sealed class AnimationState
@@ -116,8 +114,6 @@ namespace UnityEngine
         }
         public bool Play() { return clip != null ? Play(clip.name) : false; }
         public bool Play(string animation) { var s = this[animation]; s.enabled = true; s.weight = 1f; return true; }
-        public void Stop() { foreach (var s in states.Values) { s.enabled = false; s.time = 0f; } }
-        public void Stop(string name) { if (states.TryGetValue(name, out var s)) { s.enabled = false; s.time = 0f; } }
         public System.Collections.IEnumerator GetEnumerator() { return new List<AnimationState>(states.Values).GetEnumerator(); }
     }
 }

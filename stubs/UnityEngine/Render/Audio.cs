@@ -10,19 +10,14 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        public delegate void PCMReaderCallback(float[] data);
-        public delegate void PCMSetPositionCallback(int position);
         float[] data = new float[0];
         public int samples { get; private set; }
         public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
-        public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             return new AudioClip { name = name, samples = lengthSamples, channels = Math.Max(1, channels), frequency = frequency, data = new float[Math.Max(0, lengthSamples) * Math.Max(1, channels)] };
         }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream, PCMReaderCallback pcmreadercallback) { return Create(name, lengthSamples, channels, frequency, stream); }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream, PCMReaderCallback pcmreadercallback, PCMSetPositionCallback pcmsetpositioncallback) { return Create(name, lengthSamples, channels, frequency, stream); }
         public bool GetData(float[] target, int offsetSamples)
         {
             if (data.Length == 0) return false;
@@ -44,12 +39,10 @@ namespace UnityEngine
         bool paused;
         public AudioClip clip { get; set; }
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public bool loop { get; set; }
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }
         public float time { get; set; }
         public int timeSamples { get; set; }
-        public int priority { get; set; } = 128;
         public void Play() { isPlaying = true; paused = false; time = 0f; timeSamples = 0; }
         public void Stop() { isPlaying = false; paused = false; time = 0f; timeSamples = 0; }
     }

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2 }
+    public enum CameraClearFlags { Skybox = 1 }
     public enum RenderingPath { UsePlayerSettings = -1 }
-    public enum StereoTargetEyeMask { None = 0, Left = 1, Right = 2, Both = 3 }
+    public enum StereoTargetEyeMask { None = 0, Both = 3 }
     public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
     public enum CursorMode { Auto }
 

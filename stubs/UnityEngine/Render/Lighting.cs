@@ -4,7 +4,7 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
-    public enum LightType { Spot = 0, Point = 2, Area = 3 }
+    public enum LightType { Spot = 0, Point = 2 }
     public enum LightShadows { None, Hard }
     public enum FogMode { ExponentialSquared = 3 }
     public enum ShadowQuality { Disable, HardOnly, All }
@@ -81,7 +81,6 @@ namespace UnityEngine
         float[] distances = new float[0];
         public int count { get; private set; }
         public StateChanged onStateChanged { get; set; }
-        public bool enabled { get; set; } = true;
         public Camera targetCamera { get; set; }
         public void Dispose() { onStateChanged = null; targetCamera = null; }
         public void SetBoundingSpheres(BoundingSphere[] array) { spheres = array ?? new BoundingSphere[0]; count = spheres.Length; }
@@ -94,7 +93,6 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceName { get { return Environment.MachineName; } }
         public static int systemMemorySize { get { return 0; } }
         public static string graphicsDeviceName { get { return "Null Device"; } }
         public static GraphicsDeviceType graphicsDeviceType { get { return GraphicsDeviceType.Null; } }

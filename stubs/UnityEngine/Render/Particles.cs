@@ -27,12 +27,9 @@ namespace UnityEngine
             public Color color { get { return colorMax; } set { colorMax = value; colorMin = value; } }
             public Color colorMin { get; set; }
             public Color colorMax { get; set; }
-            public Gradient gradient { get; set; }
             public MinMaxGradient(Color color) : this() { this.color = color; }
             public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
-            public MinMaxGradient(Gradient gradient) : this() { mode = ParticleSystemGradientMode.Gradient; this.gradient = gradient; }
             public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
-            public static implicit operator MinMaxGradient(Gradient gradient) { return new MinMaxGradient(gradient); }
         }
 
         public struct Burst
@@ -52,7 +49,6 @@ namespace UnityEngine
             public MinMaxGradient startColor = new Color(1f, 1f, 1f, 1f);
             public bool loop = true, playOnAwake = true, prewarm, emissionEnabled = true, shapeEnabled = true;
             public Burst[] bursts = new Burst[0];
-            public float radius = 1f, angle = 25f, arc = 360f;
             public Vector3 position, rotation, scale = new Vector3(1f, 1f, 1f);
             public readonly Dictionary<string, object> other = new Dictionary<string, object>();
         }
@@ -61,7 +57,6 @@ namespace UnityEngine
         {
             internal Values v;
             public float duration { get { return v.duration; } set { v.duration = value; } }
-            public bool loop { get { return v.loop; } set { v.loop = value; } }
             public MinMaxCurve startLifetime { get { return v.startLifetime; } set { v.startLifetime = value; } }
             public float startLifetimeMultiplier { get { return v.startLifetimeMultiplier; } set { v.startLifetimeMultiplier = value; } }
             public MinMaxCurve startSpeed { get { return v.startSpeed; } set { v.startSpeed = value; } }
@@ -79,10 +74,6 @@ namespace UnityEngine
         public struct ShapeModule
         {
             internal Values v;
-            public bool enabled { get { return v.shapeEnabled; } set { v.shapeEnabled = value; } }
-            public float angle { get { return v.angle; } set { v.angle = value; } }
-            public Vector3 position { get { return v.position; } set { v.position = value; } }
-            public Vector3 rotation { get { return v.rotation; } set { v.rotation = value; } }
             public Vector3 scale { get { return v.scale; } set { v.scale = value; } }
         }
 
@@ -94,7 +85,6 @@ namespace UnityEngine
         }
 
         readonly Values values = new Values();
-        int emitted;
         public MainModule main { get { return new MainModule { v = values }; } }
         public EmissionModule emission { get { return new EmissionModule { v = values }; } }
         public ShapeModule shape { get { return new ShapeModule { v = values }; } }
@@ -105,8 +95,6 @@ namespace UnityEngine
         public bool isPaused { get; private set; }
         public float time { get; set; }
         public float startLifetime { get { return values.startLifetime.constant; } set { values.startLifetime = value; } }
-        public float duration { get { return values.duration; } }
-        public bool loop { get { return values.loop; } set { values.loop = value; } }
 
         IEnumerable<ParticleSystem> Family(bool withChildren)
         {
@@ -119,7 +107,5 @@ namespace UnityEngine
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { Stop(withChildren, ParticleSystemStopBehavior.StopEmitting); }
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { foreach (var ps in Family(withChildren)) { ps.isPlaying = false; ps.isPaused = false; ps.time = 0f; } }
-        public void Clear() { Clear(true); }
-        public void Clear(bool withChildren) { foreach (var ps in Family(withChildren)) ps.emitted = 0; }
     }
 }

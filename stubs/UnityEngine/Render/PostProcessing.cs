@@ -36,6 +36,5 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public bool isGlobal;
         public float weight = 1f;
-        public float priority;
     }
 }

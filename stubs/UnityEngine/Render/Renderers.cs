@@ -5,7 +5,6 @@ using UnityEngine.Rendering;
 namespace UnityEngine
 {
     public enum LineAlignment { View = 0, TransformZ = 1 }
-    public enum ReflectionProbeMode {  }
 
     public class Renderer : Component
     {
@@ -61,7 +60,6 @@ namespace UnityEngine
         Vector3[] positions = new Vector3[0];
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public bool loop { get; set; }
         public LineAlignment alignment { get; set; }
         public int positionCount { get { return positions.Length; } set { Array.Resize(ref positions, Math.Max(0, value)); } }
         public void SetPositions(Vector3[] values) { positionCount = values.Length; Array.Copy(values, positions, values.Length); }
@@ -94,8 +92,6 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get { return (int[])subMeshes[0].Clone(); } set { subMeshes = new[] { value == null ? new int[0] : (int[])value.Clone() }; } }
         public Bounds bounds { get; set; }
-        public void Clear() { Clear(true); }
-        public void Clear(bool keepVertexLayout) { verts = new Vector3[0]; subMeshes = new[] { new int[0] }; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; }
         public void RecalculateNormals() { if (normals.Length != verts.Length) normals = new Vector3[verts.Length]; }
         public void RecalculateBounds()
         {
@@ -131,17 +127,13 @@ namespace UnityEngine
     public class LODGroup : Component
     {
         LOD[] lods = new LOD[0];
-        public bool enabled { get; set; } = true;
         public int lodCount { get { return lods.Length; } }
-        public float size { get; set; } = 1f;
         public LOD[] GetLODs() { return (LOD[])lods.Clone(); }
         public void SetLODs(LOD[] value) { lods = value == null ? new LOD[0] : (LOD[])value.Clone(); }
     }
 
     public sealed class ReflectionProbe : Behaviour
     {
-        public ReflectionProbeMode mode { get; set; }
-        public Vector3 size { get; set; } = new Vector3(10f, 10f, 10f);
         public int RenderProbe() { return 0; }
     }
 }

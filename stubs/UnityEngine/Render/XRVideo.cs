@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public bool running { get; protected set; }
         public void Start() { running = true; }
-        public void Stop() { running = false; }
     }
 
     public static class SubsystemManager
@@ -61,7 +60,6 @@ namespace UnityEngine.Video
 
     public sealed class VideoClip : Object
     {
-        public double length { get { return 0; } }
     }
 
     public sealed class VideoPlayer : Behaviour
@@ -78,7 +76,6 @@ namespace UnityEngine.Video
         public bool isPaused { get; private set; }
         public double time { get; set; }
         public long frame { get; set; }
-        public double length { get { return 0; } }
         public void Prepare() { isPrepared = true; prepareCompleted?.Invoke(this); }
         public void Play()
         {
