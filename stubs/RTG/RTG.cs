@@ -3,13 +3,13 @@ using UnityEngine;
 
 namespace RTG
 {
-    public enum UndoRedoOpType {  }
+    public enum UndoRedoOpType { }
 
     public class YesNoAnswer { }
 
     public class CameraPrjSwitchTransition
     {
-        public enum Type {  }
+        public enum Type { }
     }
 
     public class GizmoHandleHoverData { }
