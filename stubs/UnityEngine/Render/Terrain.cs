@@ -1,6 +1,5 @@
 // Stand-in for Unity's terrain: TerrainData keeps a real height array (GetHeights/SetHeights/interpolated heights); nothing is drawn.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -43,8 +42,6 @@ namespace UnityEngine
 
     public sealed class Terrain : Behaviour
     {
-        static readonly List<Terrain> all = new List<Terrain>();
-        public Terrain() { lock (all) all.Add(this); }
         public TerrainData terrainData { get; set; }
         public Terrain leftNeighbor { get; private set; }
         public Terrain rightNeighbor { get; private set; }
