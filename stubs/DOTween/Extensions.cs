@@ -1,4 +1,4 @@
-// Stand-in for DOTween's tween settings and control extensions, its eases and the yield instruction that waits for a tween.
+// Stand-in for DOTween's tween settings and control extensions and its eases.
 using System;
 
 namespace DG.Tweening

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's tweens: values driven from a start to an end over time by the frame loop, with eases, loops, delays and callbacks.
+// Stand-in for DOTween's tweens: values driven from a start to an end over time by the frame loop, with eases and callbacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's geometry values: Rect, RectInt, RectOffset, Bounds, BoundsInt, Ray, Ray2D, Plane, BoundingSphere.
+// Stand-in for Unity's geometry values: Rect, RectOffset, Bounds, Ray, Plane, BoundingSphere.
 using System;
 
 namespace UnityEngine

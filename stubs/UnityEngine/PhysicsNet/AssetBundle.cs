@@ -1,4 +1,4 @@
-// Stand-in for Unity's AssetBundle and its requests and manifest: bundles that the player registered under a path load, others give null.
+// Stand-in for Unity's AssetBundle and its manifest: bundles that the player registered under a path load, others give null.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's joints and their settings structs: values kept, no constraint solving.
+// Stand-in for Unity's joints and their motor settings: values kept, no constraint solving.
 namespace UnityEngine
 {
     public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Physics and Physics2D queries and settings: every query answers "nothing hit"; layer and collider ignores are kept.
+// Stand-in for Unity's Physics queries and settings: every query answers "nothing hit"; layer and collider ignores are kept.
 using System;
 using System.Collections.Generic;
 

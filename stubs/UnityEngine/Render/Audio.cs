@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio: sources, clips with real sample arrays, listener, settings, microphone and mixers; no sound is made.
+// Stand-in for Unity's audio: sources, clips with real sample arrays, listener, settings and mixers; no sound is made.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's lights, render and quality settings, culling groups, system info and immediate drawing: values kept, nothing drawn.
+// Stand-in for Unity's lights, render and quality settings, culling groups and system info: values kept, nothing drawn.
 using System;
 using UnityEngine.Rendering;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Post Processing Stack v2 (UnityEngine.Rendering.PostProcessing): layers, volumes and profiles keep their settings; no effect is applied.
+// Stand-in for Unity's Post Processing Stack v2 (UnityEngine.Rendering.PostProcessing): layers and volumes keep their settings; no effect is applied.
 
 namespace UnityEngine.Rendering.PostProcessing
 {

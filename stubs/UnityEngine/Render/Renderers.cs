@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers, meshes, LOD groups, probes and projectors: they keep their values and draw nothing.
+// Stand-in for Unity's renderers, meshes, LOD groups and probes: they keep their values and draw nothing.
 using System;
 using UnityEngine.Rendering;
 

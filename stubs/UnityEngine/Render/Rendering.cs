@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Rendering enums and command buffers, and UnityEngine.Profiling: values only.
+// Stand-in for Unity's UnityEngine.Rendering enums: values only.
 using System;
 
 namespace UnityEngine.Rendering
