@@ -3,13 +3,13 @@ using UnityEngine;
 
 namespace RTG
 {
-    public enum UndoRedoOpType { Undo, Redo }
+    public enum UndoRedoOpType { }
 
     public class YesNoAnswer { }
 
     public class CameraPrjSwitchTransition
     {
-        public enum Type { ToOrthographic, ToPerspective }
+        public enum Type { }
     }
 
     public class GizmoHandleHoverData { }

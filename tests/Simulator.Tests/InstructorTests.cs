@@ -48,6 +48,9 @@ namespace Simulator.Tests
         /// </summary>
         private static Process StartSimulator()
         {
+            // What a former test left goes first: a host it left listening here would hold the simulator's ports.
+            PlayerWorld.DestroyRoots();
+            FrameLoop.Reset();
             // Built beside the tests (the test project references it): tests/SimHost/bin/<configuration>/<framework>/.
             DirectoryInfo output = new DirectoryInfo(AppContext.BaseDirectory);
             string root = Path.GetDirectoryName(Player.Program.FindDataPath());
