@@ -70,7 +70,7 @@ namespace Player
                 "CameraInstaller", "AWSCameraInstaller", "TellaDor.Services.InfractionInstaller",
                 "TellaDor.Services.EnvironmentService.EnvironmentInstaller", "TellaDor.Services.Passengers.PassengersSceneInstaller", "Assets.platform.installers.TrafficInstaller",
                 "Assets.platform.installers.SceneryServiceInstaller", "Assets.platform.installers.DeformableTerrainServiceInstaller", "VegetationInstaller", "StatisticInstaller",
-                "FreeRoutesInstaller"));
+                "FreeRoutesInstaller", "PIInputProxyInstaller"));
             FreeRoutesSettingsInstaller freeRoutes = ScriptableObject.CreateInstance<FreeRoutesSettingsInstaller>();
             freeRoutes.FreeRoutesInstaller = SceneBuilder.Serialized(new FreeRoutesInstaller.FreeRouteSettings());
             SceneBuilder.Fill(freeRoutes.FreeRoutesInstaller, "freeRoutesRuntimeManager", "RouteCreator.FreeRouteRuntimeManager");

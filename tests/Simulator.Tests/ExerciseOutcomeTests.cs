@@ -106,8 +106,10 @@ namespace Simulator.Tests
             typeof(Player.Scenes).GetMethod("BuildSimulationScene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .Invoke(null, new object[] { default(UnityEngine.SceneManagement.Scene) });
             SceneContext sceneContext = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(c => !c.HasInstalled);
-            // The live data bus's writer reads the vehicle and input services, which these jobs leave out.
+            // The live data bus's writer reads the vehicle and input services, which these jobs leave out...
             UnityEngine.Object.DestroyImmediate(sceneContext.GetComponent<DataBusInstaller>().dataBusService.GetComponent<DataBusWriter>(), true);
+            // So do the instructor's command proxies (the vehicle spawner, traffic and environment they drive).
+            sceneContext.Installers.Remove(sceneContext.GetComponent<PIInputProxyInstaller>());
             sceneContext.autoRun = false;
             SimulationSceneInstaller simulation = sceneContext.GetComponent<SimulationSceneInstaller>();
             sceneContext.Installers.Remove(simulation);

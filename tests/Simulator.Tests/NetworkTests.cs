@@ -198,7 +198,7 @@ namespace Simulator.Tests
         /// the command's button at the next input update, and the truck's breakdown input breaks its brakes.
         /// </summary>
         [Fact]
-        public void AnInstructorsBreakdownCommandPressesTheNetControllersButtonAndBreaksTheTrucksBrakes()
+        public void AnInstructorsBreakdownCommandPressesTheNetControllersButtonAndBreaksTheTrucksBrakesAndATrafficCommandSetsTheIntensity()
         {
             DiContainer scene = LoadExercise("FREE_PRACTICE");
             NetworkClient instructor = Instructor(ProjectContext.Instance.Container.Resolve<INetworkService>());
@@ -215,6 +215,12 @@ namespace Simulator.Tests
             Assert.False(net.GetButtonById(button));
             Assert.Equal(VehicleDynamics.Breakdown.Id.BrakeFailure, Assert.Single(breakdowns.GetBrokendowns()).Id);
             Assert.True(((VehiclePhysics.VPVehicleController)truck.VehicleBase).brakes.maxBrakeTorque < torque);
+
+            // A traffic command reaches the exercise through the scene's command proxies (PIInputProxyInstaller).
+            ITrafficService traffic = scene.Resolve<ITrafficService>();
+            Assert.NotEqual(0.33f, traffic.TrafficIntensity);
+            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage((int)ActionControl.TRAFFIC_INTENSITY_LOW));
+            Assert.True(FrameLoop.RunUntil(() => traffic.TrafficIntensity == 0.33f, 20));
         }
 
         [Fact]
