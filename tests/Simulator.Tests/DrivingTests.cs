@@ -1,5 +1,3 @@
-using System.Linq;
-using Rewired;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using UnityEngine;
@@ -14,48 +12,11 @@ namespace Simulator.Tests
     /// </summary>
     public class DrivingTests
     {
-        /// <summary>
-        /// The on-screen controls' controller (as the performance debugger's input window hands it the "OnGUI" custom
-        /// controller and turns it on) holding an element of the given action at a value.
-        /// </summary>
-        private static void Hold(string actionName, float value)
-        {
-            CustomController controller = (CustomController)OnGUIControllerForRewired.Instance.GetCurrentController();
-            ControllerElementIdentifier axis = controller.AxisElementIdentifiers.FirstOrDefault(e => e.name == actionName);
-            if (axis != null)
-            {
-                OnGUIControllerForRewired.Instance.SetAxis(axis, value);
-            }
-            else
-            {
-                OnGUIControllerForRewired.Instance.SetButton(controller.ButtonElementIdentifiers.First(e => e.name == actionName), value != 0f);
-            }
-        }
-
-        /// <summary>
-        /// Turns on the on-screen controls, turns the key with them (both contacts, then back to the drive contact), throws the
-        /// D of the gear stick as a scripted event and holds the throttle down.
-        /// </summary>
-        private static VehiclePhysics.VehicleBase StartDriving(DiContainer scene)
-        {
-            VehiclePhysics.VehicleBase physics = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
-            OnGUIControllerForRewired.Instance.UpdateController(ReInput.players.GetPlayer(scene.ResolveId<string>("InputPlayerName")).controllers.GetControllerWithTag<CustomController>("OnGUI"));
-            OnGUIControllerForRewired.Instance.EnableGetInputs(true);
-            Hold("Vehicle_Key1", 1f);
-            Hold("Vehicle_Key2", 1f);
-            FrameLoop.Run(30);
-            Hold("Vehicle_Key2", 0f);
-            Assert.True(FrameLoop.RunUntil(() => physics.IsEngineWorking(), 60));
-            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Drive);
-            Hold("Vehicle_Throttle", 1f);
-            return physics;
-        }
-
         [Fact]
         public void TheKeyTheDriveStickThePedalsAndTheWheelFedThroughTheProjectsControllersStartMoveTurnAndStopTheTruck()
         {
             DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
-            VehiclePhysics.VehicleBase physics = StartDriving(scene);
+            VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
             // The wheels rest on the ground: the suspension settles (then the force-feedback connection sends its values; this
             // station has no platform or force-feedback device, so they go to the output services that stand for none).
             VehicleDynamics.Sensor.ISensorController sensors = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
@@ -72,11 +33,11 @@ namespace Simulator.Tests
 
             // The wheel turns the truck; then the brake stops it.
             Quaternion heading = physics.transform.rotation;
-            Hold("Vehicle_Wheel", 0.5f);
+            PlayerWorld.Hold("Vehicle_Wheel", 0.5f);
             FrameLoop.Run(60);
             Assert.True(Quaternion.Angle(heading, physics.transform.rotation) > 5f);
-            Hold("Vehicle_Throttle", 0f);
-            Hold("Vehicle_Brake", 1f);
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
             Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
         }
 
@@ -85,7 +46,7 @@ namespace Simulator.Tests
         {
             DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "15"));
             IInfractionService infractions = scene.Resolve<IInfractionService>();
-            StartDriving(scene);
+            PlayerWorld.StartDriving(scene);
             Assert.True(FrameLoop.RunUntil(() => infractions.Count(InfractionId.SettedSpeedLimit) > 0, 15 * 60));
             Assert.Equal(1, infractions.Count(Category.Security));
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Rewired;
 using TellaDor.Services;
 using UnityEngine;
 using Xunit;
@@ -106,6 +107,43 @@ namespace Simulator.Tests
                 .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null).Container;
             Assert.True(FrameLoop.RunUntil(() => scene.Resolve<IOrchestrator>().OrchestratorReady, 600));
             return scene;
+        }
+
+        /// <summary>
+        /// The on-screen controls' controller (as the performance debugger's input window hands it the "OnGUI" custom
+        /// controller and turns it on) holding an element of the given action at a value.
+        /// </summary>
+        public static void Hold(string actionName, float value)
+        {
+            CustomController controller = (CustomController)OnGUIControllerForRewired.Instance.GetCurrentController();
+            ControllerElementIdentifier axis = controller.AxisElementIdentifiers.FirstOrDefault(e => e.name == actionName);
+            if (axis != null)
+            {
+                OnGUIControllerForRewired.Instance.SetAxis(axis, value);
+            }
+            else
+            {
+                OnGUIControllerForRewired.Instance.SetButton(controller.ButtonElementIdentifiers.First(e => e.name == actionName), value != 0f);
+            }
+        }
+
+        /// <summary>
+        /// Turns on the on-screen controls, turns the key with them (both contacts, then back to the drive contact), throws the
+        /// D of the gear stick as a scripted event and holds the throttle down.
+        /// </summary>
+        public static VehiclePhysics.VehicleBase StartDriving(DiContainer scene)
+        {
+            VehiclePhysics.VehicleBase physics = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
+            OnGUIControllerForRewired.Instance.UpdateController(ReInput.players.GetPlayer(scene.ResolveId<string>("InputPlayerName")).controllers.GetControllerWithTag<CustomController>("OnGUI"));
+            OnGUIControllerForRewired.Instance.EnableGetInputs(true);
+            Hold("Vehicle_Key1", 1f);
+            Hold("Vehicle_Key2", 1f);
+            FrameLoop.Run(30);
+            Hold("Vehicle_Key2", 0f);
+            Assert.True(FrameLoop.RunUntil(() => physics.IsEngineWorking(), 60));
+            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Drive);
+            Hold("Vehicle_Throttle", 1f);
+            return physics;
         }
 
         /// <summary>

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Services;
+using TellaDor.Services.Infraction;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Registry;
 using TellaDor.Services.Replay;
@@ -15,9 +17,14 @@ namespace Simulator.Tests
     /// </summary>
     public class ReplayTests : IDisposable
     {
+        /// <summary>
+        /// Leaves a clean world for the next class: the objects destroyed and the frame loop reset, which closes the hosting
+        /// simulator's listener and the discovery's sockets.
+        /// </summary>
         public void Dispose()
         {
-            ExerciseOutcomeTests.NewWorld();
+            PlayerWorld.DestroyRoots();
+            FrameLoop.Reset();
         }
 
         /// <summary>
@@ -220,10 +227,10 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void ARecordedExercisePickedOnTheInstructorsSessionsScreenLoadsTheReplayModesScene()
+        public void ADriveRecordedAndPickedOnTheInstructorsSessionsScreenIsPlayedBackInTheReplayModeAlongItsPathWithItsInfraction()
         {
             // The simulator, behind its checks: the test's own calls put the free practice in the context (as the
-            // exercise choice stores it, 3 s long) and the flow at the state after the begin.
+            // exercise choice stores it, 10 s long) and the flow at the state after the begin.
             DiContainer simulator = StartToLicenceCheck();
             IContextService context = simulator.Resolve<IContextService>();
             context.SetVariableValue("SessionID", "driven");
@@ -232,8 +239,8 @@ namespace Simulator.Tests
             System.IO.File.Delete("Temp/replay_driven.smkrz");
             TellaDor.ExerciseTemplate template = simulator.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
             context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
-            System.Collections.Generic.Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
-            options["SESSION_TIME"] = "3";
+            Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
+            options["SESSION_TIME"] = "10";
             context.ValidateParameters(options);
             PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
             Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
@@ -245,6 +252,20 @@ namespace Simulator.Tests
             Assert.True(announcer.isServer && announcer.running);
             Assert.Equal("Simulation", announcer.broadcastData.Split(':')[3].Trim());
 
+            // The trainee drives through the project's own input path; the truck's positions at three recorded frames, past
+            // the replay's first stable one, are noted, and the drive goes over the truck's speed limit.
+            PlayerWorld.StartDriving(scene.Container);
+            IRecordService record = scene.Container.Resolve<IRecordService>();
+            Transform truck = scene.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform;
+            List<(int index, Vector3 position)> path = new List<(int index, Vector3 position)>();
+            foreach (int index in new[] { 150, 250, 350 })
+            {
+                Assert.True(FrameLoop.RunUntil(() => record.CurrentIndex >= index, 600));
+                path.Add((record.CurrentIndex, truck.position));
+            }
+            Assert.True(Vector3.Distance(path[0].position, path[2].position) > 5f);
+            Assert.True(FrameLoop.RunUntil(() => scene.Container.Resolve<IInfractionService>().Count(InfractionId.SettedSpeedLimit) > 0, 300));
+
             // The time runs out, the results go to the results server (whose stand-in refuses: the answer comes on the web
             // service's own thread) and are shown; their exit finalizes the scene, whose record service leaves the recording.
             IGUIService gui = simulator.Resolve<IGUIService>();
@@ -253,7 +274,6 @@ namespace Simulator.Tests
                 FrameLoop.Step();
             }
 
-            Vector3 recorded = scene.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position;
             HFsmEventButton exit = UnityEngine.Object.FindObjectsOfType<HFsmEventButton>().First(b => b.name == "ExitButton" && b.gameObject.activeInHierarchy);
             ((UnityEngine.EventSystems.IPointerClickHandler)exit).OnPointerClick(null);
             Assert.True(FrameLoop.RunUntil(() => System.IO.File.Exists("Temp/replay_driven.smkrz"), 600));
@@ -271,7 +291,7 @@ namespace Simulator.Tests
             SceneContext replay = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
             Assert.IsType<ReplaySceneService>(replay.Container.Resolve<ISceneReplayService>());
             Assert.IsType<VehicleDynamics.ReplayVehicleService>(replay.Container.Resolve<VehicleDynamics.IVehicleService>());
-            Assert.IsType<TellaDor.Services.Infraction.ReplayInfractionService>(replay.Container.Resolve<TellaDor.Services.Infraction.IInfractionService>());
+            Assert.IsType<ReplayInfractionService>(replay.Container.Resolve<IInfractionService>());
             Assert.IsType<AWSReplayCameraService>(replay.Container.Resolve<IAWSPIPOCameraService>());
 
             // The replay's exercise is the recorded one (the replay plugin reads it from the file), and the replay's
@@ -280,13 +300,20 @@ namespace Simulator.Tests
             Assert.Equal("TRUCK_R440", instructor.Resolve<IContextService>().OriginalExerciseParameteres["VEHICLE_TYPE"]);
 
             // Once the scene's services are up, the replay screen; its play button plays the recording back: the truck
-            // stands where the session left it.
+            // passes where the recorded one was at those frames, in order (the transform recorder keeps every 4th frame, some
+            // 1 m apart at this speed), and the speed limit's infraction comes again.
             Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Replay", 600));
             ISceneReplayService player = replay.Container.Resolve<ISceneReplayService>();
+            List<InfractionId> shown = new List<InfractionId>();
+            replay.Container.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => shown.Add(infraction.Id));
             HEventButton play = UnityEngine.Object.FindObjectsOfType<HEventButton>().Single(b => b.name == "PlayButton");
             play.OnPointerClick(null);
-            Assert.True(FrameLoop.RunUntil(() => player.CurrentReplayNormalized > 0.5f, 600));
-            Assert.Equal(recorded, player.GraphicVehicles[0].transform.position);
+            foreach ((int index, Vector3 position) in path)
+            {
+                Assert.True(FrameLoop.RunUntil(() => player.CurrentReplayIndex >= index, 600));
+                Assert.True(Vector3.Distance(position, player.GraphicVehicles[0].transform.position) < 1.5f);
+            }
+            Assert.True(FrameLoop.RunUntil(() => shown.Contains(InfractionId.SettedSpeedLimit), 300));
         }
     }
 }

@@ -82,7 +82,14 @@ namespace UnityEngine
             return t;
         }
 
-        public bool hasChanged { get; set; } = true;
+        // Set by a change of this transform or of any parent since the flag was last cleared, as Unity sets it.
+        static long changeTicks = 1;
+        long changedTick = 1, clearedTick;
+        public bool hasChanged
+        {
+            get { for (var t = this; t != null; t = t.parentValue) if (t.changedTick > clearedTick) return true; return false; }
+            set { if (value) changedTick = ++changeTicks; else clearedTick = ++changeTicks; }
+        }
         public Vector3 localPosition { get { return localPos; } set { localPos = value; hasChanged = true; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = Quaternion.Normalize(value); hasChanged = true; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; hasChanged = true; } }
