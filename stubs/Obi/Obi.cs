@@ -10,7 +10,7 @@ namespace Oni
 
 namespace Obi
 {
-    [Flags] public enum ParticleData { NONE = 0, ACTIVE_STATUS = 1, ACTOR_ID = 2, POSITIONS = 4, ORIENTATIONS = 8, VELOCITIES = 16, INV_MASSES = 32, PHASES = 64, PRINCIPAL_RADII = 128, PHYSICAL = 0x3FC, ALL = ~0 }
+    [Flags] public enum ParticleData { NONE = 0, PHYSICAL = 0x3FC }
 
     public class ObiList<T>
     {

@@ -13,8 +13,6 @@ namespace VehiclePhysics
         public float value;
         public void Reset() { value = 0f; }
         public void Add(float v) { value += v; }
-        public static implicit operator Sensor(float v) => new Sensor { value = v };
-        public static implicit operator float(Sensor s) => s.value;
     }
 
     public static class Solver
@@ -117,7 +115,7 @@ namespace VehiclePhysics
 
     public class Differential : Block
     {
-        public enum Type { Open, Locked, Viscous, ClutchPack, TorqueBias }
+        public enum Type { Open, Locked, Viscous }
         [Serializable] public class Settings { public Type type = Type.Open; public float gearRatio = 1f, powerStiffness = 0.5f, coastStiffness = 0.5f; }
         public Settings settings = new Settings();
         protected override void Initialize() { SetInputs(2); SetOutputs(1); }
@@ -126,7 +124,6 @@ namespace VehiclePhysics
     public class TorqueSplitter : Block
     {
         [Serializable] public class Settings { public float stiffness = 0.5f; }
-        public Settings settings = new Settings();
         protected override void Initialize() { SetInputs(2); SetOutputs(1); }
     }
 
@@ -163,7 +160,7 @@ namespace VehiclePhysics
 
     public class Steering
     {
-        public enum SteeringMode { Disabled, Steerable, InverseSteerable }
+        public enum SteeringMode { Disabled, Steerable }
         [Serializable] public class Settings { public float maxSteerAngle = 35f, highSpeedAngle = 15f, highSpeedAngleAt = 30f; }
         public Settings settings = new Settings();
         public float steerInput;
@@ -173,8 +170,8 @@ namespace VehiclePhysics
 
     public class Brakes
     {
-        public enum AbsOverride { None, ForceEnabled, ForceDisabled }
-        public enum BrakeCircuit { Front, Rear, All }
+        public enum AbsOverride { None }
+        public enum BrakeCircuit { Front, Rear }
         [Serializable] public class Settings { public float maxBrakeTorque = 2000f, handbrakeTorque = 2000f, brakeFrontRatio = 0.66f; }
         [Serializable] public class AbsSettings { public bool enabled; public float minSpeed = 1.5f; }
         public Settings settings = new Settings();
@@ -182,13 +179,12 @@ namespace VehiclePhysics
         public AbsOverride absOverride;
         public float brakeInput, handbrakeInput, sensorBrakePressure;
         public bool sensorAbsEngaged;
-        public void AddWheel(VehicleBase.WheelState wheel, BrakeCircuit circuit) { }
         public void DoUpdate() { }
     }
 
     public class StabilityControl
     {
-        public enum Override { None, ForceEnabled, ForceDisabled }
+        public enum Override { None }
         [Serializable] public class Settings { public bool enabled; }
         public Settings settings = new Settings();
         public Override escOverride;
@@ -198,7 +194,7 @@ namespace VehiclePhysics
 
     public class AntiSpin
     {
-        public enum Override { None, ForceEnabled, ForceDisabled }
+        public enum Override { None }
         [Serializable] public class Settings { public bool enabled; }
         public Settings settings = new Settings();
         public Override asrOverride;
@@ -214,16 +210,14 @@ namespace VehiclePhysics
 
     public static class SpeedControl
     {
-        public enum Limit { None, Constant, Custom }
-        public enum Cruise { None, Constant, Custom }
         [Serializable] public class Settings { public bool speedLimiter, cruiseControl; public float speedLimit = 30f, cruiseSpeed = 20f, minSpeedForCC = 1f; }
         public static float GetThrottle(Settings settings, int[] inputData, int[] vehicleData, Gearbox.Type gearboxType) => inputData[InputData.Throttle] / 10000f;
     }
 
     public static class SteeringAids
     {
-        public enum LimitMode { Disabled, Constant, Interpolated, Custom }
-        public enum HelpMode { Disabled, Simple, Custom }
+        public enum LimitMode { Disabled, Constant, Interpolated }
+        public enum HelpMode { Disabled }
         [Serializable] public class Settings { public LimitMode limitMode; public HelpMode helpMode; public float limitProportionality = 1f, limitCustomSlip = 0.1f; }
         public static void Apply(VehicleBase vehicle, Steering.Settings steering, Settings settings, ref float steerInput) { }
     }

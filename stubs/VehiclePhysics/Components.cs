@@ -8,14 +8,14 @@ namespace VehiclePhysics
     [Serializable]
     public class TireFriction
     {
-        public enum Model { Linear, Flat, Smooth, Parametric, Pacejka }
+        public enum Model { Linear, Flat }
         [Serializable] public class Settings { public float adherentFriction = 1f; }
         public Model model = Model.Flat;
         public Settings settings = new Settings();
         public TireFriction Clone() => (TireFriction)MemberwiseClone();
     }
 
-    public enum SurfaceType { Hard, Soft }
+    public enum SurfaceType { Hard }
 
     [Serializable]
     public class GroundMaterial
@@ -63,7 +63,7 @@ namespace VehiclePhysics
 
     public class VPVehicleController : PlatformVehicleBase
     {
-        public enum DrivenAxles { None, Axle1, Axle2, Axle3, Axle4, Axle1And2, Axle2And3, All }
+        public enum DrivenAxles { None, Axle1 }
         public Driveline.Settings driveline = new Driveline.Settings();
         public Differential.Settings differential = new Differential.Settings();
         public Differential.Settings centerDifferential = new Differential.Settings();

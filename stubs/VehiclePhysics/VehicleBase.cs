@@ -1,6 +1,5 @@
 // Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages; of the drivetrain only the engine's on/off/stall and the gear asked for; a plain motion in place of tyres and suspension.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -50,7 +49,6 @@ namespace VehiclePhysics
             public float angularVelocity, reactionTorque, combinedTireSlip, driveTorque, brakeTorque, normalizedLoad;
             public Vector3 wheelVelocity, surfaceForce;
             public Vector2 localWheelVelocity, localSurfaceForce, externalTireForce, tireForce, tireSlip, lastTireForce;
-            public string wheelColName => wheelCol != null ? wheelCol.name : "?";
         }
 
         public VehicleSleepCriteria vehicleSleepCriteria = VehicleSleepCriteria.Normal;

@@ -14,8 +14,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
-
-        public static int FrameCount => Time.frameCount;
         // The simulated length of one frame in seconds (before Time.timeScale).
         public static float DeltaTime { get; set; } = 1f / 60f;
         public static bool QuitRequested { get; internal set; }
@@ -140,14 +138,6 @@ namespace UnityEngine
             var due = pendingDestroy.Where(p => p.at <= Time.time + 1e-6f).ToArray();
             foreach (var p in due) pendingDestroy.Remove(p);
             foreach (var p in due) if (Object.IsAlive(p.obj)) p.obj.DestroyNow();
-        }
-
-        // Destroys what was not marked DontDestroyOnLoad (used when a scene is loaded as a single scene).
-        public static void DestroySceneObjects()
-        {
-            foreach (var go in Object.live.OfType<GameObject>().Where(g => g.transform.parent == null && !g.dontDestroyOnLoad && !g.IsAsset).ToArray())
-                if (!go.destroyed) go.DestroyNow();
-            Time.LevelLoaded();
         }
 
         // Sends OnApplicationQuit to every running script.
