@@ -7,16 +7,14 @@ namespace HutongGames.PlayMaker
     {
         Animation, Animator, Application, Array, Audio, Camera, Character, Color, Convert, Debug, Device, Effects, Enum,
         GameObject, GUI, GUIElement, GUILayout, Input, Level, Lights, Logic, Material, Math, Movement, Network, Physics,
-        Physics2D, Quaternion, Rect, Renderer, ScriptControl, StateMachine, String, Time, Transform, Trigonometry, UI,
-        Vector2, Vector3, Tween
+        Physics2D, Quaternion, Rect, Renderer, ScriptControl, StateMachine, String
     }
 
     public enum UIHint
     {
         None, TextArea, Behaviour, Script, Method, Coroutine, Animation, Tag, Layer, Description, Variable, ScriptComponent,
         Comment, NamedColor, NamedTexture, FsmName, FsmEvent, FsmFloat, FsmInt, FsmBool, FsmString, FsmVector3,
-        FsmGameObject, FsmColor, FsmRect, FsmMaterial, FsmTexture, FsmQuaternion, FsmObject, FsmVector2, FsmEnum, FsmArray,
-        AnimatorFloat, AnimatorBool, AnimatorInt, AnimatorTrigger, SortingLayer, TagMenu
+        FsmGameObject, FsmColor, FsmRect, FsmMaterial, FsmTexture, FsmQuaternion, FsmObject, FsmVector2, FsmEnum
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -13,15 +13,12 @@ namespace HutongGames.PlayMaker
         public string Name { get; }
         public bool IsGlobal { get; set; }
         public FsmEvent(string name) { Name = name ?? ""; }
-        public static List<FsmEvent> EventList { get { lock (events) return events.Values.ToList(); } }
         public static FsmEvent Finished => GetFsmEvent("FINISHED");
         public static FsmEvent GetFsmEvent(string name)
         {
             if (name == null) return null;
             lock (events) { FsmEvent e; if (!events.TryGetValue(name, out e)) events[name] = e = new FsmEvent(name); return e; }
         }
-        public static FsmEvent FindEvent(string name) { FsmEvent e; lock (events) return name != null && events.TryGetValue(name, out e) ? e : null; }
-        public static bool EventListContains(string name) { return FindEvent(name) != null; }
         public static bool IsNullOrEmpty(FsmEvent fsmEvent) { return fsmEvent == null || string.IsNullOrEmpty(fsmEvent.Name); }
         public override string ToString() { return Name; }
     }
@@ -35,7 +32,7 @@ namespace HutongGames.PlayMaker
         public FsmState ToFsmState { get; set; }
     }
 
-    public enum OwnerDefaultOption { UseOwner, SpecifyGameObject }
+    public enum OwnerDefaultOption { UseOwner }
 
     [Serializable]
     public class FsmOwnerDefault
@@ -43,20 +40,18 @@ namespace HutongGames.PlayMaker
         public OwnerDefaultOption OwnerOption { get; set; }
         public FsmGameObject GameObject { get; set; } = new FsmGameObject();
         public FsmOwnerDefault() { }
-        public FsmOwnerDefault(GameObject target) { OwnerOption = OwnerDefaultOption.SpecifyGameObject; GameObject = target; }
     }
 
     [Serializable]
     public class FsmEventTarget
     {
-        public enum EventTarget { Self, GameObject, GameObjectFSM, FSMComponent, BroadcastAll, HostFSM, SubFSMs }
+        public enum EventTarget { Self, GameObject, GameObjectFSM, FSMComponent, BroadcastAll }
         public EventTarget target;
         public FsmBool excludeSelf = false;
         public FsmOwnerDefault gameObject = new FsmOwnerDefault();
         public FsmString fsmName = "";
         public FsmBool sendToChildren = false;
         public PlayMakerFSM fsmComponent;
-        public static FsmEventTarget Self => new FsmEventTarget();
     }
 
     public static class FsmTime
@@ -70,13 +65,10 @@ namespace HutongGames.PlayMaker
         private readonly List<FsmStateAction> actions = new List<FsmStateAction>();
         private readonly List<FsmTransition> transitions = new List<FsmTransition>();
         public string Name { get; set; }
-        public string Description { get; set; }
         public Fsm Fsm { get; internal set; }
         public bool Active { get; internal set; }
         public bool Finished { get; internal set; }
         public FsmStateAction[] Actions { get { return actions.ToArray(); } set { actions.Clear(); foreach (var a in value ?? new FsmStateAction[0]) AddAction(a); } }
-        public FsmStateAction[] ActiveActions => Active ? actions.Where(a => a.Active).ToArray() : new FsmStateAction[0];
-        public FsmTransition[] Transitions { get { return transitions.ToArray(); } set { transitions.Clear(); if (value != null) transitions.AddRange(value); } }
 
         public FsmState(Fsm fsm, string name) { Fsm = fsm; Name = name; }
 
@@ -147,12 +139,8 @@ namespace HutongGames.PlayMaker
         public string Name { get; set; } = "FSM";
         public MonoBehaviour Owner { get; set; }
         public GameObject GameObject => Owner == null ? null : Owner.gameObject;
-        public string OwnerName => Owner == null ? "" : Owner.name;
-        public string GameObjectName => GameObject == null ? "" : GameObject.name;
         public FsmVariables Variables { get; set; } = new FsmVariables();
         public FsmState[] States { get { return states.ToArray(); } set { states.Clear(); if (value != null) foreach (var s in value) AddState(s); } }
-        public FsmEvent[] Events => states.SelectMany(s => s.Transitions).Concat(globalTransitions).Select(t => t.FsmEvent).Where(e => e != null).Distinct().ToArray();
-        public FsmTransition[] GlobalTransitions { get { return globalTransitions.ToArray(); } set { globalTransitions.Clear(); if (value != null) globalTransitions.AddRange(value); } }
         public string StartState { get { return startState ?? (states.Count > 0 ? states[0].Name : null); } set { startState = value; } }
         public FsmState ActiveState { get; private set; }
         public string ActiveStateName => ActiveState == null ? "" : ActiveState.Name;
@@ -160,7 +148,6 @@ namespace HutongGames.PlayMaker
         public FsmTransition LastTransition { get; private set; }
         public bool Initialized { get; private set; }
         public bool Started { get; private set; }
-        public bool Active => Started && !Finished && ActiveState != null;
         public bool Finished { get; private set; }
         public bool HandleLateUpdate { get; set; }
         public bool HandleFixedUpdate { get; set; }
@@ -168,10 +155,8 @@ namespace HutongGames.PlayMaker
         internal int Epoch { get; private set; }
 
         public Fsm() { }
-        public Fsm(string name) { Name = name; }
 
         public FsmState GetState(string name) { return states.FirstOrDefault(s => s.Name == name); }
-        public bool HasState(string name) { return GetState(name) != null; }
 
         public FsmState AddState(string name, params FsmStateAction[] actions)
         {
@@ -229,8 +214,6 @@ namespace HutongGames.PlayMaker
             Finished = true;
         }
 
-        public void Reinitialize() { Stop(); Start(); }
-
         // After Instantiate copied this FSM for a cloned owner: gives it its own action instances bound to its own variables.
         internal void Rebind(MonoBehaviour owner)
         {
@@ -278,8 +261,6 @@ namespace HutongGames.PlayMaker
             SwitchState(to, t);
         }
 
-        public void Event(FsmEventTarget eventTarget, string eventName) { Event(eventTarget, FsmEvent.GetFsmEvent(eventName)); }
-
         public void Event(FsmEventTarget eventTarget, FsmEvent fsmEvent)
         {
             if (eventTarget == null || eventTarget.target == FsmEventTarget.EventTarget.Self) { Event(fsmEvent); return; }
@@ -305,12 +286,6 @@ namespace HutongGames.PlayMaker
             }
             foreach (var fsm in targets.ToList())
                 if (!(excludeSelf && fsm.Fsm == this)) fsm.Fsm.Event(fsmEvent);
-        }
-
-        public void BroadcastEvent(string eventName, bool excludeSelf = false) { BroadcastEvent(FsmEvent.GetFsmEvent(eventName), excludeSelf); }
-        public void BroadcastEvent(FsmEvent fsmEvent, bool excludeSelf = false)
-        {
-            foreach (var fsm in PlayMakerFSM.FsmList.ToList()) if (!(excludeSelf && fsm.Fsm == this)) fsm.Fsm.Event(fsmEvent);
         }
 
         public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault)

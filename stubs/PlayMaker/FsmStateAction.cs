@@ -1,5 +1,4 @@
 // Stand-in for PlayMaker's FsmStateAction (the base of every FSM action) and the PlayMakerFSM component that runs an Fsm.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,8 +10,6 @@ namespace HutongGames.PlayMaker
 {
     public abstract class FsmStateAction
     {
-        private string name;
-        public string Name { get { return name ?? GetType().Name; } set { name = value; } }
         public Fsm Fsm { get; set; }
         public FsmState State { get; set; }
         public GameObject Owner => Fsm == null ? null : Fsm.GameObject;
@@ -21,7 +18,6 @@ namespace HutongGames.PlayMaker
         public bool Finished { get; internal set; }
         public bool Entered { get; internal set; }
         public bool BlocksFinish { get; set; } = true;
-        public bool IsOpen { get; set; } = true;
 
         internal void InitAction(FsmState state)
         {
@@ -49,11 +45,8 @@ namespace HutongGames.PlayMaker
             Active = false;
             Finished = true;
         }
-
-        public void Event(FsmEvent fsmEvent) { Fsm?.Event(fsmEvent); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Fsm?.Owner == null ? null : Fsm.Owner.StartCoroutine(routine); }
         public void StopCoroutine(Coroutine routine) { Fsm?.Owner?.StopCoroutine(routine); }
-        public void StopCoroutine(IEnumerator routine) { Fsm?.Owner?.StopCoroutine(routine); }
 
         // A copy of this action for another FSM: its FSM variables point at that FSM's variables of the same name (a global
         // one stays shared), other values are copied.
@@ -85,18 +78,8 @@ public class PlayMakerFSM : MonoBehaviour, ISerializationCallbackReceiver
     private Fsm fsm;
     public Fsm Fsm { get { return fsm ?? (fsm = new Fsm { Owner = this }); } set { fsm = value; } }
     public string FsmName { get { return Fsm.Name; } set { Fsm.Name = value; } }
-    public string FsmDescription { get; set; }
     public FsmVariables FsmVariables => Fsm.Variables;
-    public FsmState[] FsmStates => Fsm.States;
-    public FsmEvent[] FsmEvents => Fsm.Events;
-    public FsmTransition[] FsmGlobalTransitions => Fsm.GlobalTransitions;
     public string ActiveStateName => Fsm.ActiveStateName;
-
-
-    public static PlayMakerFSM FindFsmOnGameObject(GameObject go, string fsmName)
-    {
-        return fsmList.FirstOrDefault(f => f.gameObject == go && f.FsmName == fsmName);
-    }
 
     public void OnBeforeSerialize() { }
     // Instantiate copied the FSM of the original: give the copy its own actions.
@@ -104,7 +87,6 @@ public class PlayMakerFSM : MonoBehaviour, ISerializationCallbackReceiver
 
     public void SendEvent(string eventName) { Fsm.Event(FsmEvent.GetFsmEvent(eventName)); }
     public void SetState(string stateName) { Fsm.SetState(stateName); }
-    public void ChangeState(string stateName) { Fsm.SetState(stateName); }
 
     public void Awake()
     {
