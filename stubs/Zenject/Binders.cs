@@ -8,8 +8,6 @@ namespace Zenject
 {
     public enum ScopeTypes { Unset, Transient, Singleton, Cached }
 
-    public delegate bool BindingCondition(InjectContext c);
-
     internal delegate object Creator(DiContainer container, Type concrete, InjectContext ctx, List<TypeValuePair> args, Action<object> onCreated);
 
     // One bind statement: what it answers for, how it builds, for whom, and how long the result lives.
@@ -76,7 +74,6 @@ namespace Zenject
 
         // ---- To ----
         public ConcreteIdArgConditionCopyNonLazyBinder To<TConcrete>() { return To(typeof(TConcrete)); }
-        public ConcreteIdArgConditionCopyNonLazyBinder To<T1, T2>() { return To(typeof(T1), typeof(T2)); }
         public ConcreteIdArgConditionCopyNonLazyBinder To(params Type[] concreteTypes) { return To((IEnumerable<Type>)concreteTypes); }
 
         public ConcreteIdArgConditionCopyNonLazyBinder To(IEnumerable<Type> concreteTypes)
@@ -86,8 +83,6 @@ namespace Zenject
             return this;
         }
 
-        public ConcreteIdArgConditionCopyNonLazyBinder ToSelf() { Info.ToTypes.Clear(); return this; }
-
         // ---- From ----
         public ConcreteIdArgConditionCopyNonLazyBinder FromNew() { return From(null, null); }
 
@@ -96,35 +91,11 @@ namespace Zenject
             return From((c, t, ctx, args, done) => instance, instance ?? "null");
         }
 
-        public ConcreteIdArgConditionCopyNonLazyBinder FromMethod<T>(Func<InjectContext, T> method)
-        {
-            return From((c, t, ctx, args, done) => method(ctx), method);
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromMethodMultiple<T>(Func<InjectContext, IEnumerable<T>> method)
-        {
-            Info.Multiple = true;
-            return From((c, t, ctx, args, done) => method(ctx).Cast<object>().ToList(), method);
-        }
-
         public ConcreteIdArgConditionCopyNonLazyBinder FromResolve() { return FromResolve(null); }
 
         public ConcreteIdArgConditionCopyNonLazyBinder FromResolve(object subIdentifier)
         {
             return From((c, t, ctx, args, done) => c.Resolve(new InjectContext { Container = c, MemberType = t, Identifier = subIdentifier, ObjectType = ctx.ObjectType, ParentContext = ctx, Optional = ctx.Optional }), Tuple.Create("resolve", subIdentifier), true);
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromResolveAll()
-        {
-            Info.Multiple = true;
-            return From((c, t, ctx, args, done) => c.ResolveAll(t), "resolveAll", true);
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromResolveGetter<TObj, TResult>(Func<TObj, TResult> getter) { return FromResolveGetter(null, getter); }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromResolveGetter<TObj, TResult>(object subIdentifier, Func<TObj, TResult> getter)
-        {
-            return From((c, t, ctx, args, done) => getter((TObj)c.Resolve(new InjectContext(c, typeof(TObj), subIdentifier))), getter, true);
         }
 
         public ConcreteIdArgConditionCopyNonLazyBinder FromFactory<TFactory>()
@@ -139,8 +110,6 @@ namespace Zenject
 
         public ConcreteIdArgConditionCopyNonLazyBinder FromComponentInNewPrefab(UnityEngine.Object prefab) { return FromPrefab(ctx => prefab, prefab, false); }
         public ConcreteIdArgConditionCopyNonLazyBinder FromComponentInNewPrefabResource(string resourcePath) { return FromPrefab(ctx => DiContainer.LoadPrefab(resourcePath), resourcePath, false); }
-        public ConcreteIdArgConditionCopyNonLazyBinder FromNewComponentOnNewPrefab(UnityEngine.Object prefab) { return FromPrefab(ctx => prefab, prefab, true); }
-        public ConcreteIdArgConditionCopyNonLazyBinder FromNewComponentOnNewPrefabResource(string resourcePath) { return FromPrefab(ctx => DiContainer.LoadPrefab(resourcePath), resourcePath, true); }
 
         ConcreteIdArgConditionCopyNonLazyBinder FromPrefab(Func<InjectContext, UnityEngine.Object> prefab, object key, bool addComponent)
         {
@@ -152,83 +121,6 @@ namespace Zenject
         {
             var info = Info;
             return From((c, t, ctx, args, done) => c.AddAndInject(c.ToContextScene(ZenUnity.NewGameObject(info.GameObjectName ?? t.Name, c.ParentFor(info, ctx))), t, args, done), "newGameObject");
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromNewComponentOn(GameObject gameObject) { return FromNewComponentOn(ctx => gameObject); }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromNewComponentOn(Func<InjectContext, GameObject> gameObjectGetter)
-        {
-            return From((c, t, ctx, args, done) => c.AddAndInject(gameObjectGetter(ctx), t, args, done), gameObjectGetter);
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromNewComponentSibling()
-        {
-            return From((c, t, ctx, args, done) => c.AddAndInject(FactoryUtil.HostOf(ctx), t, args, done), "sibling");
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromComponentOn(GameObject gameObject) { return FromComponentOn(ctx => gameObject); }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromComponentOn(Func<InjectContext, GameObject> gameObjectGetter)
-        {
-            return From((c, t, ctx, args, done) => FactoryUtil.Required(gameObjectGetter(ctx).GetComponent(t), t, ctx), gameObjectGetter);
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromComponentOnRoot()
-        {
-            return From((c, t, ctx, args, done) => FactoryUtil.Required(c.Resolve<RunnableContext>().gameObject.GetComponent(t), t, ctx), "root");
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromComponentSibling()
-        {
-            return From((c, t, ctx, args, done) => FactoryUtil.Required(FactoryUtil.HostOf(ctx).GetComponent(t), t, ctx), "sibling");
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromComponentInChildren(bool includeInactive = true)
-        {
-            return From((c, t, ctx, args, done) => FactoryUtil.Required(ZenUnity.GetComponentInChildren(FactoryUtil.HostOf(ctx), t), t, ctx), "children");
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromComponentInParents(bool excludeSelf = false)
-        {
-            return From((c, t, ctx, args, done) => FactoryUtil.Required(ZenUnity.GetComponentInParents(FactoryUtil.HostOf(ctx), t, excludeSelf), t, ctx), "parents");
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromComponentInHierarchy(bool includeInactive = true)
-        {
-            return From((c, t, ctx, args, done) => FactoryUtil.Required(ZenUnity.FindComponents(t).FirstOrDefault(), t, ctx), "hierarchy");
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromComponentsInHierarchy(Func<Component, bool> predicate = null, bool includeInactive = true)
-        {
-            Info.Multiple = true;
-            return From((c, t, ctx, args, done) => ZenUnity.FindComponents(t).Where(x => predicate == null || predicate(x)).Cast<object>().ToList(), "hierarchyAll");
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromResource(string resourcePath)
-        {
-            return From((c, t, ctx, args, done) => FactoryUtil.Required(Resources.Load(resourcePath, t), t, ctx), resourcePath);
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromScriptableObjectResource(string resourcePath)
-        {
-            return From((c, t, ctx, args, done) =>
-            {
-                var asset = FactoryUtil.Required(Resources.Load(resourcePath, t), t, ctx);
-                done(asset);
-                c.InjectMembers(asset, args, ctx);
-                return asset;
-            }, resourcePath);
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder FromNewScriptableObjectResource(string resourcePath)
-        {
-            return From((c, t, ctx, args, done) =>
-            {
-                var copy = UnityEngine.Object.Instantiate((UnityEngine.Object)FactoryUtil.Required(Resources.Load(resourcePath, t), t, ctx));
-                done(copy);
-                c.InjectMembers(copy, args, ctx);
-                return copy;
-            }, resourcePath);
         }
 
         public SubContainerBinder FromSubContainerResolve(object subIdentifier = null) { return new SubContainerBinder(this, subIdentifier); }
@@ -251,25 +143,6 @@ namespace Zenject
         public ConcreteIdArgConditionCopyNonLazyBinder AsCached() { Info.Scope = ScopeTypes.Cached; return this; }
         public ConcreteIdArgConditionCopyNonLazyBinder AsTransient() { Info.Scope = ScopeTypes.Transient; return this; }
         public ConcreteIdArgConditionCopyNonLazyBinder WithId(object identifier) { Info.Identifier = identifier; return this; }
-        public ConcreteIdArgConditionCopyNonLazyBinder WithConcreteId(object id) { return this; }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder WithArguments(params object[] args)
-        {
-            Info.Arguments.Clear();
-            Info.Arguments.AddRange(args);
-            return this;
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder WithArgumentsExplicit(IEnumerable<TypeValuePair> args) { return WithArguments(args.Cast<object>().ToArray()); }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder OnInstantiated<T>(Action<InjectContext, T> callback)
-        {
-            Info.OnInstantiated = (ctx, o) => { if (o is T t) callback(ctx, t); };
-            return this;
-        }
-
-        // ---- Conditions ----
-        public ConcreteIdArgConditionCopyNonLazyBinder When(BindingCondition condition) { Info.Conditions.Add(ctx => condition(ctx)); return this; }
         public ConcreteIdArgConditionCopyNonLazyBinder WhenInjectedInto<T>() { return WhenInjectedInto(typeof(T)); }
 
         public ConcreteIdArgConditionCopyNonLazyBinder WhenInjectedInto(params Type[] targets)
@@ -277,42 +150,11 @@ namespace Zenject
             Info.Conditions.Add(ctx => ctx.ObjectType != null && targets.Any(t => t.IsAssignableFrom(ctx.ObjectType)));
             return this;
         }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder WhenNotInjectedInto<T>()
-        {
-            Info.Conditions.Add(ctx => ctx.ObjectType == null || !typeof(T).IsAssignableFrom(ctx.ObjectType));
-            return this;
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder WhenInjectedIntoInstance(object instance)
-        {
-            Info.Conditions.Add(ctx => ReferenceEquals(ctx.ObjectInstance, instance));
-            return this;
-        }
-
-        // ---- Game objects ----
-        public ConcreteIdArgConditionCopyNonLazyBinder UnderTransform(Transform parent) { Info.Parent = ctx => parent; return this; }
-        public ConcreteIdArgConditionCopyNonLazyBinder UnderTransform(Func<InjectContext, Transform> parentGetter) { Info.Parent = parentGetter; return this; }
         public ConcreteIdArgConditionCopyNonLazyBinder UnderTransformGroup(string groupName) { Info.GroupName = groupName; return this; }
-        public ConcreteIdArgConditionCopyNonLazyBinder WithGameObjectName(string name) { Info.GameObjectName = name; return this; }
 
         // ---- Lifetime in the container ----
         public ConcreteIdArgConditionCopyNonLazyBinder NonLazy() { Info.NonLazy = true; return this; }
-        public ConcreteIdArgConditionCopyNonLazyBinder Lazy() { Info.NonLazy = false; return this; }
         public ConcreteIdArgConditionCopyNonLazyBinder CopyIntoAllSubContainers() { Info.CopyIntoSubContainers = true; return this; }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder MoveIntoAllSubContainers()
-        {
-            Info.CopyIntoSubContainers = true;
-            Info.Conditions.Add(ctx => ctx.Container != Info.Container);
-            return this;
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder IfNotBound()
-        {
-            if (Info.ContractTypes.Any(t => Info.Container.HasLocalBinding(t, Info.Identifier, Info))) Info.Container.Unregister(Info);
-            return this;
-        }
     }
 
     // FromSubContainerResolve(): the object comes out of a container of its own, filled by a prefab's GameObjectContext, a method or an installer.
@@ -327,25 +169,7 @@ namespace Zenject
             _subIdentifier = subIdentifier;
         }
 
-        public ConcreteIdArgConditionCopyNonLazyBinder ByMethod(Action<DiContainer> installMethod)
-        {
-            return _binder.FromSubContainer(_subIdentifier, installMethod, (c, ctx) =>
-            {
-                var sub = c.CreateSubContainer();
-                installMethod(sub);
-                sub.ResolveRoots();
-                return sub;
-            });
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder ByInstaller<TInstaller>() where TInstaller : InstallerBase
-        {
-            return ByMethod(sub => sub.Instantiate<TInstaller>().InstallBindings());
-        }
-
         public ConcreteIdArgConditionCopyNonLazyBinder ByNewPrefab(UnityEngine.Object prefab) { return ByNewPrefab(ctx => prefab, prefab); }
-        public ConcreteIdArgConditionCopyNonLazyBinder ByNewPrefabResource(string resourcePath) { return ByNewPrefab(ctx => DiContainer.LoadPrefab(resourcePath), resourcePath); }
-        public ConcreteIdArgConditionCopyNonLazyBinder ByNewContextPrefab(UnityEngine.Object prefab) { return ByNewPrefab(prefab); }
 
         ConcreteIdArgConditionCopyNonLazyBinder ByNewPrefab(Func<InjectContext, UnityEngine.Object> prefab, object key)
         {
@@ -370,13 +194,6 @@ namespace Zenject
                 done(result);
             });
             return addComponent ? c.AddAndInject(go, t, args, done) : result;
-        }
-
-        public static GameObject HostOf(InjectContext ctx)
-        {
-            var component = ctx.ObjectInstance as Component;
-            if (component == null) throw new ZenjectException("Resolving " + ctx + " needs a component to search from, but the injected object is " + (ctx.ObjectInstance == null ? "not a component" : ctx.ObjectInstance.GetType().Name));
-            return component.gameObject;
         }
 
         public static object Required(object value, Type t, InjectContext ctx)

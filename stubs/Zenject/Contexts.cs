@@ -76,12 +76,7 @@ namespace Zenject
 
         // MonoInstallers run in list order; if the list is empty, the MonoInstallers on this GameObject run in component order.
         public List<MonoInstaller> Installers { get { return _monoInstallers; } }
-        public List<MonoInstaller> InstallerPrefabs { get { return _installerPrefabs; } }
         public List<ScriptableObjectInstaller> ScriptableObjectInstallers { get { return _scriptableObjectInstallers; } }
-        public List<InstallerBase> NormalInstallers { get { return _normalInstallers; } }
-        public List<Type> NormalInstallerTypes { get { return _normalInstallerTypes; } }
-
-        public void AddNormalInstaller(InstallerBase installer) { _normalInstallers.Add(installer); }
 
         protected IEnumerable<MonoInstaller> EffectiveMonoInstallers
         {
@@ -175,15 +170,6 @@ namespace Zenject
                 if (!_instance.Initialized) _instance.Run();
                 return _instance;
             }
-        }
-
-        // Builds a project context on a new GameObject with the given MonoInstaller types added as components, in order.
-        public static ProjectContext Create(params Type[] monoInstallerTypes)
-        {
-            var go = new GameObject("ProjectContext");
-            var context = go.AddComponent<ProjectContext>();
-            foreach (var type in monoInstallerTypes) context.Installers.Add((MonoInstaller)go.AddComponent(type));
-            return context;
         }
 
         protected virtual void Awake()

@@ -10,15 +10,7 @@ namespace Zenject
 {
     public interface IInstantiator
     {
-        T Instantiate<T>();
-        T Instantiate<T>(IEnumerable<object> extraArgs);
-        object Instantiate(Type concreteType);
-        object Instantiate(Type concreteType, IEnumerable<object> extraArgs);
         GameObject InstantiatePrefab(UnityEngine.Object prefab);
-        GameObject InstantiatePrefab(UnityEngine.Object prefab, Transform parentTransform);
-        T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab);
-        GameObject InstantiatePrefabResource(string resourcePath);
-        TContract InstantiateComponent<TContract>(GameObject gameObject) where TContract : Component;
     }
 
     public partial class DiContainer : IInstantiator
@@ -72,8 +64,6 @@ namespace Zenject
             return go;
         }
 
-        public bool IsValidating { get { return false; } }
-
         public DiContainer CreateSubContainer() { return new DiContainer(this); }
 
         IEnumerable<List<DiContainer>> Levels()
@@ -94,17 +84,7 @@ namespace Zenject
             foreach (var contract in info.ContractTypes) _registrations.Add(new Registration { Contract = contract, Info = info });
         }
 
-        internal void Unregister(BindInfo info) { _registrations.RemoveAll(r => r.Info == info); }
-
-        internal bool HasLocalBinding(Type contract, object id, BindInfo except)
-        {
-            return _registrations.Any(r => r.Contract == contract && r.Info != except && Equals(r.Info.Identifier, id));
-        }
-
         public ConcreteIdArgConditionCopyNonLazyBinder Bind<TContract>() { return Bind(typeof(TContract)); }
-        public ConcreteIdArgConditionCopyNonLazyBinder Bind<T1, T2>() { return Bind(typeof(T1), typeof(T2)); }
-        public ConcreteIdArgConditionCopyNonLazyBinder Bind<T1, T2, T3>() { return Bind(typeof(T1), typeof(T2), typeof(T3)); }
-        public ConcreteIdArgConditionCopyNonLazyBinder Bind<T1, T2, T3, T4>() { return Bind(typeof(T1), typeof(T2), typeof(T3), typeof(T4)); }
         public ConcreteIdArgConditionCopyNonLazyBinder Bind(params Type[] contractTypes) { return Bind((IEnumerable<Type>)contractTypes); }
 
         public ConcreteIdArgConditionCopyNonLazyBinder Bind(IEnumerable<Type> contractTypes)
@@ -145,29 +125,7 @@ namespace Zenject
             return binder;
         }
 
-        public void BindInstances(params object[] instances)
-        {
-            foreach (var instance in instances) Bind(instance.GetType()).FromInstance(instance);
-        }
-
-        public ConcreteIdArgConditionCopyNonLazyBinder Rebind<TContract>(object identifier = null)
-        {
-            Unbind(typeof(TContract), identifier);
-            return Bind<TContract>();
-        }
-
-        public bool Unbind<TContract>() { return Unbind(typeof(TContract), null); }
-        public bool UnbindId<TContract>(object identifier) { return Unbind(typeof(TContract), identifier); }
-
-        public bool Unbind(Type contract, object identifier)
-        {
-            return _registrations.RemoveAll(r => r.Contract == contract && Equals(r.Info.Identifier, identifier)) > 0;
-        }
-
-        public void UnbindAll() { _registrations.Clear(); }
-
         public bool HasBinding<TContract>() { return HasBinding(new InjectContext(this, typeof(TContract))); }
-        public bool HasBindingId<TContract>(object identifier) { return HasBinding(new InjectContext(this, typeof(TContract), identifier)); }
         public bool HasBinding(InjectContext context) { return FindMatches(context, true).Count > 0; }
 
         // ---- Resolving ----
@@ -276,13 +234,8 @@ namespace Zenject
         public TContract Resolve<TContract>() { return (TContract)Resolve(typeof(TContract)); }
         public object Resolve(Type contractType) { return Resolve(new InjectContext(this, contractType)); }
         public TContract ResolveId<TContract>(object identifier) { return (TContract)Resolve(new InjectContext(this, typeof(TContract), identifier)); }
-        public object ResolveId(Type contractType, object identifier) { return Resolve(new InjectContext(this, contractType, identifier)); }
         public TContract TryResolve<TContract>() where TContract : class { return (TContract)TryResolve(typeof(TContract)); }
         public object TryResolve(Type contractType) { return Resolve(new InjectContext(this, contractType, null, true)); }
-        public TContract TryResolveId<TContract>(object identifier) where TContract : class { return (TContract)Resolve(new InjectContext(this, typeof(TContract), identifier, true)); }
-        public List<TContract> ResolveAll<TContract>() { return ResolveAll(typeof(TContract)).Cast<TContract>().ToList(); }
-        public List<TContract> ResolveIdAll<TContract>(object identifier) { return ResolveAll(new InjectContext(this, typeof(TContract), identifier), InjectSources.Any).Cast<TContract>().ToList(); }
-        public IList ResolveAll(Type contractType) { return ResolveAll(new InjectContext(this, contractType), InjectSources.Any); }
         internal List<T> ResolveAllLocal<T>() { return ResolveAll(new InjectContext(this, typeof(T)), InjectSources.Local).Cast<T>().ToList(); }
 
         // Builds (or finds in its scope) the instance of one binding for one concrete type.
@@ -352,8 +305,6 @@ namespace Zenject
                     else foreach (var t in r.Info.ToTypes) Provide(new Match { Info = r.Info, Concrete = t }, ctx).ToList();
                 }
         }
-
-        public void QueueForInject(object instance) { _injectQueue.Add(instance); }
 
         public void FlushInjectQueue()
         {
@@ -432,17 +383,6 @@ namespace Zenject
 
         // Injects every MonoBehaviour under the object, children first, leaving nested GameObjectContexts to their own containers.
         public void InjectGameObject(GameObject gameObject) { InjectGameObjectInternal(gameObject, null, null, null); }
-
-        public T InjectGameObjectForComponent<T>(GameObject gameObject, IEnumerable<object> extraArgs = null) where T : Component
-        {
-            return (T)InjectGameObjectForComponent(gameObject, typeof(T), extraArgs);
-        }
-
-        public object InjectGameObjectForComponent(GameObject gameObject, Type componentType, IEnumerable<object> extraArgs)
-        {
-            InjectGameObjectInternal(gameObject, componentType, InjectUtil.CreateArgList(extraArgs), null);
-            return ZenUnity.GetComponentInChildren(gameObject, componentType);
-        }
 
         internal void InjectGameObjectInternal(GameObject gameObject, Type argsTarget, List<TypeValuePair> args, HashSet<object> skip)
         {
@@ -554,7 +494,6 @@ namespace Zenject
         }
 
         public TContract InstantiateComponent<TContract>(GameObject gameObject) where TContract : Component { return (TContract)InstantiateComponent(typeof(TContract), gameObject, null); }
-        public TContract InstantiateComponent<TContract>(GameObject gameObject, IEnumerable<object> extraArgs) where TContract : Component { return (TContract)InstantiateComponent(typeof(TContract), gameObject, extraArgs); }
         public Component InstantiateComponent(Type componentType, GameObject gameObject) { return InstantiateComponent(componentType, gameObject, null); }
 
         public Component InstantiateComponent(Type componentType, GameObject gameObject, IEnumerable<object> extraArgs)
@@ -574,17 +513,8 @@ namespace Zenject
             return ClonePrefab(prefab, parentTransform, null, null, null, null);
         }
 
-        public GameObject InstantiatePrefab(UnityEngine.Object prefab, Vector3 position, Quaternion rotation, Transform parentTransform)
-        {
-            var go = ClonePrefab(prefab, parentTransform, null, null, null, null);
-            go.transform.SetPositionAndRotation(position, rotation);
-            return go;
-        }
-
         public T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab) { return (T)InstantiatePrefabForComponent(typeof(T), prefab, DefaultParent, null); }
-        public T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab, IEnumerable<object> extraArgs) { return (T)InstantiatePrefabForComponent(typeof(T), prefab, DefaultParent, extraArgs); }
         public T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab, Transform parentTransform) { return (T)InstantiatePrefabForComponent(typeof(T), prefab, parentTransform, null); }
-        public T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab, Transform parentTransform, IEnumerable<object> extraArgs) { return (T)InstantiatePrefabForComponent(typeof(T), prefab, parentTransform, extraArgs); }
 
         public object InstantiatePrefabForComponent(Type componentType, UnityEngine.Object prefab, Transform parentTransform, IEnumerable<object> extraArgs)
         {
@@ -596,17 +526,5 @@ namespace Zenject
 
         public GameObject InstantiatePrefabResource(string resourcePath) { return InstantiatePrefab(LoadPrefab(resourcePath), DefaultParent); }
         public GameObject InstantiatePrefabResource(string resourcePath, Transform parentTransform) { return InstantiatePrefab(LoadPrefab(resourcePath), parentTransform); }
-        public T InstantiatePrefabResourceForComponent<T>(string resourcePath) { return InstantiatePrefabForComponent<T>(LoadPrefab(resourcePath)); }
-        public T InstantiatePrefabResourceForComponent<T>(string resourcePath, IEnumerable<object> extraArgs) { return InstantiatePrefabForComponent<T>(LoadPrefab(resourcePath), extraArgs); }
-        public T InstantiatePrefabResourceForComponent<T>(string resourcePath, Transform parentTransform, IEnumerable<object> extraArgs) { return InstantiatePrefabForComponent<T>(LoadPrefab(resourcePath), parentTransform, extraArgs); }
-
-        public T InstantiateScriptableObjectResource<T>(string resourcePath, IEnumerable<object> extraArgs = null) where T : ScriptableObject
-        {
-            var asset = Resources.Load<T>(resourcePath);
-            if (asset == null) throw new ZenjectException("Could not find ScriptableObject at resource path '" + resourcePath + "'");
-            var copy = UnityEngine.Object.Instantiate(asset);
-            Inject(copy, extraArgs);
-            return copy;
-        }
     }
 }

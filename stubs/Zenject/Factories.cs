@@ -1,7 +1,6 @@
-// Stand-in for Zenject's factories: IFactory, PlaceholderFactory/Factory with up to five arguments, and BindFactory/BindIFactory.
+// Stand-in for Zenject's factories: IFactory, PlaceholderFactory/Factory with up to three arguments, and BindFactory/BindIFactory.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace Zenject
 {
@@ -10,8 +9,6 @@ namespace Zenject
     public interface IFactory<TParam1, TValue> : IFactory { TValue Create(TParam1 param); }
     public interface IFactory<TParam1, TParam2, TValue> : IFactory { TValue Create(TParam1 param1, TParam2 param2); }
     public interface IFactory<TParam1, TParam2, TParam3, TValue> : IFactory { TValue Create(TParam1 param1, TParam2 param2, TParam3 param3); }
-    public interface IFactory<TParam1, TParam2, TParam3, TParam4, TValue> : IFactory { TValue Create(TParam1 param1, TParam2 param2, TParam3 param3, TParam4 param4); }
-    public interface IFactory<TParam1, TParam2, TParam3, TParam4, TParam5, TValue> : IFactory { TValue Create(TParam1 param1, TParam2 param2, TParam3 param3, TParam4 param4, TParam5 param5); }
 
     public interface IPlaceholderFactory : IValidatable { }
 
@@ -55,30 +52,9 @@ namespace Zenject
         }
     }
 
-    public class PlaceholderFactory<TParam1, TParam2, TParam3, TParam4, TValue> : PlaceholderFactoryBase, IFactory<TParam1, TParam2, TParam3, TParam4, TValue>
-    {
-        public virtual TValue Create(TParam1 param1, TParam2 param2, TParam3 param3, TParam4 param4)
-        {
-            return (TValue)CreateInternal(new TypeValuePair(typeof(TParam1), param1), new TypeValuePair(typeof(TParam2), param2), new TypeValuePair(typeof(TParam3), param3),
-                new TypeValuePair(typeof(TParam4), param4));
-        }
-    }
-
-    public class PlaceholderFactory<TParam1, TParam2, TParam3, TParam4, TParam5, TValue> : PlaceholderFactoryBase, IFactory<TParam1, TParam2, TParam3, TParam4, TParam5, TValue>
-    {
-        public virtual TValue Create(TParam1 param1, TParam2 param2, TParam3 param3, TParam4 param4, TParam5 param5)
-        {
-            return (TValue)CreateInternal(new TypeValuePair(typeof(TParam1), param1), new TypeValuePair(typeof(TParam2), param2), new TypeValuePair(typeof(TParam3), param3),
-                new TypeValuePair(typeof(TParam4), param4), new TypeValuePair(typeof(TParam5), param5));
-        }
-    }
-
     public class Factory<TValue> : PlaceholderFactory<TValue> { }
     public class Factory<TParam1, TValue> : PlaceholderFactory<TParam1, TValue> { }
-    public class Factory<TParam1, TParam2, TValue> : PlaceholderFactory<TParam1, TParam2, TValue> { }
     public class Factory<TParam1, TParam2, TParam3, TValue> : PlaceholderFactory<TParam1, TParam2, TParam3, TValue> { }
-    public class Factory<TParam1, TParam2, TParam3, TParam4, TValue> : PlaceholderFactory<TParam1, TParam2, TParam3, TParam4, TValue> { }
-    public class Factory<TParam1, TParam2, TParam3, TParam4, TParam5, TValue> : PlaceholderFactory<TParam1, TParam2, TParam3, TParam4, TParam5, TValue> { }
 
     // The chain after BindFactory: From*/To/UnderTransform* say how each value is made; WithId/When*/As*/NonLazy apply to the factory binding.
     public class FactoryBinder<TContract>
@@ -110,71 +86,28 @@ namespace Zenject
         }
 
         protected FactoryBinder<TContract> Do(Action a) { a(); return this; }
-
-        public FactoryBinder<TContract> To<TConcrete>() where TConcrete : TContract { return Do(() => Value.To<TConcrete>()); }
-        public FactoryBinder<TContract> FromNew() { return Do(() => Value.FromNew()); }
-        public FactoryBinder<TContract> FromResolve(object subIdentifier = null) { return Do(() => Value.FromResolve(subIdentifier)); }
         public FactoryBinder<TContract> FromFactory<TFactory>() { return Do(() => Value.FromFactory<TFactory>()); }
         public FactoryBinder<TContract> FromComponentInNewPrefab(UnityEngine.Object prefab) { return Do(() => Value.FromComponentInNewPrefab(prefab)); }
-        public FactoryBinder<TContract> FromComponentInNewPrefabResource(string resourcePath) { return Do(() => Value.FromComponentInNewPrefabResource(resourcePath)); }
-        public FactoryBinder<TContract> FromNewComponentOnNewPrefab(UnityEngine.Object prefab) { return Do(() => Value.FromNewComponentOnNewPrefab(prefab)); }
-        public FactoryBinder<TContract> FromNewComponentOnNewPrefabResource(string resourcePath) { return Do(() => Value.FromNewComponentOnNewPrefabResource(resourcePath)); }
         public FactoryBinder<TContract> FromNewComponentOnNewGameObject() { return Do(() => Value.FromNewComponentOnNewGameObject()); }
-        public FactoryBinder<TContract> FromNewComponentOn(GameObject gameObject) { return Do(() => Value.FromNewComponentOn(gameObject)); }
-        public FactoryBinder<TContract> FromComponentInHierarchy() { return Do(() => Value.FromComponentInHierarchy()); }
-        public FactoryBinder<TContract> UnderTransform(Transform parent) { return Do(() => Value.UnderTransform(parent)); }
-        public FactoryBinder<TContract> UnderTransform(Func<InjectContext, Transform> parentGetter) { return Do(() => Value.UnderTransform(parentGetter)); }
         public FactoryBinder<TContract> UnderTransformGroup(string groupName) { return Do(() => Value.UnderTransformGroup(groupName)); }
-        public FactoryBinder<TContract> WithGameObjectName(string name) { return Do(() => Value.WithGameObjectName(name)); }
-        public FactoryBinder<TContract> WithFactoryArguments(params object[] args) { return Do(() => FactoryBinding.WithArguments(args)); }
-        public FactoryBinder<TContract> OnInstantiated<T>(Action<InjectContext, T> callback) { return Do(() => Value.OnInstantiated(callback)); }
         public FactoryBinder<TContract> WithId(object identifier) { return Do(() => FactoryBinding.WithId(identifier)); }
-        public FactoryBinder<TContract> When(BindingCondition condition) { return Do(() => FactoryBinding.When(condition)); }
         public FactoryBinder<TContract> WhenInjectedInto<T>() { return Do(() => FactoryBinding.WhenInjectedInto<T>()); }
         public FactoryBinder<TContract> WhenInjectedInto(params Type[] targets) { return Do(() => FactoryBinding.WhenInjectedInto(targets)); }
-        public FactoryBinder<TContract> AsSingle() { return Do(() => FactoryBinding.AsSingle()); }
-        public FactoryBinder<TContract> AsCached() { return Do(() => FactoryBinding.AsCached()); }
-        public FactoryBinder<TContract> NonLazy() { return Do(() => FactoryBinding.NonLazy()); }
-        public FactoryBinder<TContract> Lazy() { return Do(() => FactoryBinding.Lazy()); }
-        public FactoryBinder<TContract> CopyIntoAllSubContainers() { return Do(() => FactoryBinding.CopyIntoAllSubContainers()); }
-
-        protected FactoryBinder<TContract> FromDelegate(Func<DiContainer, object[], object> method)
-        {
-            Value.Info.Create = (c, t, ctx, args, done) => method(c, args.ConvertAll(a => a.Value).ToArray());
-            return this;
-        }
-
-        public FactoryBinder<TContract> FromMethod(Func<DiContainer, TContract> method) { return FromDelegate((c, a) => method(c)); }
     }
 
     public class FactoryBinder<TParam1, TContract> : FactoryBinder<TContract>
     {
         public FactoryBinder(DiContainer c, Type contract, Type concrete) : base(c, contract, concrete) { }
-        public FactoryBinder<TContract> FromMethod(Func<DiContainer, TParam1, TContract> method) { return FromDelegate((c, a) => method(c, (TParam1)a[0])); }
     }
 
     public class FactoryBinder<TParam1, TParam2, TContract> : FactoryBinder<TContract>
     {
         public FactoryBinder(DiContainer c, Type contract, Type concrete) : base(c, contract, concrete) { }
-        public FactoryBinder<TContract> FromMethod(Func<DiContainer, TParam1, TParam2, TContract> method) { return FromDelegate((c, a) => method(c, (TParam1)a[0], (TParam2)a[1])); }
     }
 
     public class FactoryBinder<TParam1, TParam2, TParam3, TContract> : FactoryBinder<TContract>
     {
         public FactoryBinder(DiContainer c, Type contract, Type concrete) : base(c, contract, concrete) { }
-        public FactoryBinder<TContract> FromMethod(Func<DiContainer, TParam1, TParam2, TParam3, TContract> method) { return FromDelegate((c, a) => method(c, (TParam1)a[0], (TParam2)a[1], (TParam3)a[2])); }
-    }
-
-    public class FactoryBinder<TParam1, TParam2, TParam3, TParam4, TContract> : FactoryBinder<TContract>
-    {
-        public FactoryBinder(DiContainer c, Type contract, Type concrete) : base(c, contract, concrete) { }
-        public FactoryBinder<TContract> FromMethod(Func<DiContainer, TParam1, TParam2, TParam3, TParam4, TContract> method) { return FromDelegate((c, a) => method(c, (TParam1)a[0], (TParam2)a[1], (TParam3)a[2], (TParam4)a[3])); }
-    }
-
-    public class FactoryBinder<TParam1, TParam2, TParam3, TParam4, TParam5, TContract> : FactoryBinder<TContract>
-    {
-        public FactoryBinder(DiContainer c, Type contract, Type concrete) : base(c, contract, concrete) { }
-        public FactoryBinder<TContract> FromMethod(Func<DiContainer, TParam1, TParam2, TParam3, TParam4, TParam5, TContract> method) { return FromDelegate((c, a) => method(c, (TParam1)a[0], (TParam2)a[1], (TParam3)a[2], (TParam4)a[3], (TParam5)a[4])); }
     }
 
     public partial class DiContainer
@@ -189,24 +122,9 @@ namespace Zenject
             return new FactoryBinder<TParam1, TContract>(this, typeof(TFactory), typeof(TFactory));
         }
 
-        public FactoryBinder<TParam1, TParam2, TContract> BindFactory<TParam1, TParam2, TContract, TFactory>() where TFactory : PlaceholderFactoryBase
-        {
-            return new FactoryBinder<TParam1, TParam2, TContract>(this, typeof(TFactory), typeof(TFactory));
-        }
-
         public FactoryBinder<TParam1, TParam2, TParam3, TContract> BindFactory<TParam1, TParam2, TParam3, TContract, TFactory>() where TFactory : PlaceholderFactoryBase
         {
             return new FactoryBinder<TParam1, TParam2, TParam3, TContract>(this, typeof(TFactory), typeof(TFactory));
-        }
-
-        public FactoryBinder<TParam1, TParam2, TParam3, TParam4, TContract> BindFactory<TParam1, TParam2, TParam3, TParam4, TContract, TFactory>() where TFactory : PlaceholderFactoryBase
-        {
-            return new FactoryBinder<TParam1, TParam2, TParam3, TParam4, TContract>(this, typeof(TFactory), typeof(TFactory));
-        }
-
-        public FactoryBinder<TParam1, TParam2, TParam3, TParam4, TParam5, TContract> BindFactory<TParam1, TParam2, TParam3, TParam4, TParam5, TContract, TFactory>() where TFactory : PlaceholderFactoryBase
-        {
-            return new FactoryBinder<TParam1, TParam2, TParam3, TParam4, TParam5, TContract>(this, typeof(TFactory), typeof(TFactory));
         }
 
         public FactoryBinder<TContract> BindIFactory<TContract>()
@@ -214,19 +132,9 @@ namespace Zenject
             return new FactoryBinder<TContract>(this, typeof(IFactory<TContract>), typeof(PlaceholderFactory<TContract>));
         }
 
-        public FactoryBinder<TParam1, TContract> BindIFactory<TParam1, TContract>()
-        {
-            return new FactoryBinder<TParam1, TContract>(this, typeof(IFactory<TParam1, TContract>), typeof(PlaceholderFactory<TParam1, TContract>));
-        }
-
         public FactoryBinder<TParam1, TParam2, TContract> BindIFactory<TParam1, TParam2, TContract>()
         {
             return new FactoryBinder<TParam1, TParam2, TContract>(this, typeof(IFactory<TParam1, TParam2, TContract>), typeof(PlaceholderFactory<TParam1, TParam2, TContract>));
-        }
-
-        public FactoryBinder<TParam1, TParam2, TParam3, TContract> BindIFactory<TParam1, TParam2, TParam3, TContract>()
-        {
-            return new FactoryBinder<TParam1, TParam2, TParam3, TContract>(this, typeof(IFactory<TParam1, TParam2, TParam3, TContract>), typeof(PlaceholderFactory<TParam1, TParam2, TParam3, TContract>));
         }
     }
 }

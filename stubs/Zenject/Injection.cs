@@ -23,11 +23,6 @@ namespace Zenject
         public InjectOptionalAttribute() { Optional = true; }
     }
 
-    public class InjectLocalAttribute : InjectAttributeBase
-    {
-        public InjectLocalAttribute() { Source = InjectSources.Local; }
-    }
-
     public class ZenjectException : Exception
     {
         public ZenjectException(string message) : base(message) { }
@@ -47,7 +42,6 @@ namespace Zenject
         public DiContainer Container;
         public Type MemberType;
         public object Identifier;
-        public object ConcreteIdentifier;
         public string MemberName = "";
         public Type ObjectType;
         public object ObjectInstance;
@@ -63,21 +57,6 @@ namespace Zenject
             MemberType = memberType;
             Identifier = identifier;
             Optional = optional;
-        }
-
-        public IEnumerable<InjectContext> ParentContexts
-        {
-            get { for (var c = ParentContext; c != null; c = c.ParentContext) yield return c; }
-        }
-
-        public IEnumerable<InjectContext> ParentContextsAndSelf
-        {
-            get { yield return this; foreach (var c in ParentContexts) yield return c; }
-        }
-
-        public IEnumerable<Type> AllObjectTypes
-        {
-            get { foreach (var c in ParentContextsAndSelf) if (c.ObjectType != null) yield return c.ObjectType; }
         }
 
         public InjectContext CreateSubContext(Type memberType, object identifier = null)

@@ -1,7 +1,5 @@
-// Stand-in for Zenject's installers: Installer, Installer<T>, MonoInstaller, MonoInstaller<T>, ScriptableObjectInstaller.
+// Stand-in for Zenject's installers: Installer, MonoInstaller, MonoInstaller<T>, ScriptableObjectInstaller.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace Zenject
@@ -20,27 +18,6 @@ namespace Zenject
     }
 
     public abstract class Installer : InstallerBase { }
-
-    public abstract class Installer<TDerived> : InstallerBase where TDerived : Installer<TDerived>
-    {
-        public static void Install(DiContainer container) { container.Instantiate<TDerived>().InstallBindings(); }
-    }
-
-    public abstract class Installer<TParam1, TDerived> : InstallerBase where TDerived : Installer<TParam1, TDerived>
-    {
-        public static void Install(DiContainer container, TParam1 p1)
-        {
-            container.Instantiate<TDerived>(new object[] { new TypeValuePair(typeof(TParam1), p1) }).InstallBindings();
-        }
-    }
-
-    public abstract class Installer<TParam1, TParam2, TDerived> : InstallerBase where TDerived : Installer<TParam1, TParam2, TDerived>
-    {
-        public static void Install(DiContainer container, TParam1 p1, TParam2 p2)
-        {
-            container.Instantiate<TDerived>(new object[] { new TypeValuePair(typeof(TParam1), p1), new TypeValuePair(typeof(TParam2), p2) }).InstallBindings();
-        }
-    }
 
     public class MonoInstallerBase : MonoBehaviour, IInstaller
     {
@@ -80,15 +57,5 @@ namespace Zenject
 
     public class ScriptableObjectInstaller<TDerived> : ScriptableObjectInstaller where TDerived : ScriptableObjectInstaller<TDerived>
     {
-        public static TDerived InstallFromResource(DiContainer container) { return InstallFromResource(typeof(TDerived).Name, container); }
-
-        public static TDerived InstallFromResource(string resourcePath, DiContainer container)
-        {
-            var installer = Resources.Load<TDerived>(resourcePath);
-            if (installer == null) throw new ZenjectException("Could not find installer '" + typeof(TDerived).Name + "' at resource path '" + resourcePath + "'");
-            container.Inject(installer);
-            installer.InstallBindings();
-            return installer;
-        }
     }
 }

@@ -24,25 +24,11 @@ namespace Zenject
             SceneManager.LoadScene(sceneName, loadMode);
         }
 
-        public void LoadScene(int sceneIndex, LoadSceneMode loadMode = LoadSceneMode.Single, Action<DiContainer> extraBindings = null,
-            LoadSceneRelationship containerMode = LoadSceneRelationship.None, Action<DiContainer> extraBindingsLate = null)
-        {
-            Prepare(loadMode, extraBindings, extraBindingsLate, containerMode);
-            SceneManager.LoadScene(sceneIndex, loadMode);
-        }
-
         public AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode loadMode = LoadSceneMode.Single, Action<DiContainer> extraBindings = null,
             LoadSceneRelationship containerMode = LoadSceneRelationship.None, Action<DiContainer> extraBindingsLate = null)
         {
             Prepare(loadMode, extraBindings, extraBindingsLate, containerMode);
             return SceneManager.LoadSceneAsync(sceneName, loadMode);
-        }
-
-        public AsyncOperation LoadSceneAsync(int sceneIndex, LoadSceneMode loadMode = LoadSceneMode.Single, Action<DiContainer> extraBindings = null,
-            LoadSceneRelationship containerMode = LoadSceneRelationship.None, Action<DiContainer> extraBindingsLate = null)
-        {
-            Prepare(loadMode, extraBindings, extraBindingsLate, containerMode);
-            return SceneManager.LoadSceneAsync(sceneIndex, loadMode);
         }
 
         void Prepare(LoadSceneMode loadMode, Action<DiContainer> extraBindings, Action<DiContainer> extraBindingsLate, LoadSceneRelationship containerMode)

@@ -1,4 +1,4 @@
-// Stand-in for Zenject's signals: SignalBus, DeclareSignal with its options, SignalBusInstaller.
+// Stand-in for Zenject's signals: SignalBus, DeclareSignal, SignalBusInstaller.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,13 +33,6 @@ namespace Zenject
     {
         readonly SignalDeclaration _declaration;
         public DeclareSignalBinder(SignalDeclaration declaration) { _declaration = declaration; }
-        public DeclareSignalBinder WithId(object identifier) { _declaration.Identifier = identifier; return this; }
-        public DeclareSignalBinder OptionalSubscriber() { _declaration.MissingHandlerResponse = SignalMissingHandlerResponses.Ignore; return this; }
-        public DeclareSignalBinder OptionalSubscriberWithWarning() { _declaration.MissingHandlerResponse = SignalMissingHandlerResponses.Warn; return this; }
-        public DeclareSignalBinder RequireSubscriber() { _declaration.MissingHandlerResponse = SignalMissingHandlerResponses.Throw; return this; }
-        public DeclareSignalBinder RunAsync() { _declaration.RunAsync = true; return this; }
-        public DeclareSignalBinder RunSync() { _declaration.RunAsync = false; return this; }
-        public DeclareSignalBinder CopyIntoAllSubContainers() { return this; }
     }
 
     public static class SignalExtensions
@@ -54,12 +47,6 @@ namespace Zenject
             var declaration = new SignalDeclaration { SignalType = signalType };
             container.Bind<SignalDeclaration>().FromInstance(declaration);
             return new DeclareSignalBinder(declaration);
-        }
-
-        public static DeclareSignalBinder DeclareSignalWithInterfaces<TSignal>(this DiContainer container)
-        {
-            foreach (var i in typeof(TSignal).GetInterfaces()) container.DeclareSignal(i);
-            return container.DeclareSignal<TSignal>();
         }
     }
 
@@ -85,9 +72,6 @@ namespace Zenject
         // Read from the container each time, so that signals declared after the bus was built are found too.
         List<SignalDeclaration> _declarations { get { return _container.ResolveAllLocal<SignalDeclaration>(); } }
 
-        public SignalBus ParentBus { get { return _parentBus; } }
-        public int NumSubscribers { get { return _declarations.Sum(d => d.Subscriptions.Count); } }
-
         SignalDeclaration Find(Type signalType, object identifier, bool required)
         {
             for (var bus = this; bus != null; bus = bus._parentBus)
@@ -99,9 +83,6 @@ namespace Zenject
             return null;
         }
 
-        public bool IsSignalDeclared<TSignal>() { return Find(typeof(TSignal), null, false) != null; }
-        public bool IsSignalDeclared(Type signalType, object identifier = null) { return Find(signalType, identifier, false) != null; }
-
         void FireDeclared(SignalDeclaration d, object signal)
         {
             if (d.RunAsync) d.Pending.Enqueue(signal);
@@ -112,34 +93,14 @@ namespace Zenject
         public void Fire<TSignal>(TSignal signal) { FireId(null, signal); }
         public void FireId<TSignal>(object identifier) { FireDeclared(Find(typeof(TSignal), identifier, true), Activator.CreateInstance(typeof(TSignal))); }
         public void FireId<TSignal>(object identifier, TSignal signal) { FireDeclared(Find(typeof(TSignal), identifier, true), signal); }
-        public void Fire(object signal) { FireId(null, signal); }
-        public void FireId(object identifier, object signal) { FireDeclared(Find(signal.GetType(), identifier, true), signal); }
-
-        public bool TryFire<TSignal>() { return TryFireId(null, (object)Activator.CreateInstance(typeof(TSignal)), typeof(TSignal)); }
-        public bool TryFire<TSignal>(TSignal signal) { return TryFireId(null, signal, typeof(TSignal)); }
-        public bool TryFire(object signal) { return TryFireId(null, signal, signal.GetType()); }
-        public bool TryFireId<TSignal>(object identifier, TSignal signal) { return TryFireId(identifier, signal, typeof(TSignal)); }
-
-        bool TryFireId(object identifier, object signal, Type signalType)
-        {
-            var d = Find(signalType, identifier, false);
-            if (d == null) return false;
-            FireDeclared(d, signal);
-            return true;
-        }
 
         public void Subscribe<TSignal>(Action callback) { SubscribeId<TSignal>(null, callback); }
         public void Subscribe<TSignal>(Action<TSignal> callback) { SubscribeId<TSignal>(null, callback); }
         public void SubscribeId<TSignal>(object identifier, Action callback) { Add(typeof(TSignal), identifier, callback, s => callback()); }
         public void SubscribeId<TSignal>(object identifier, Action<TSignal> callback) { Add(typeof(TSignal), identifier, callback, s => callback((TSignal)s)); }
-        public void Subscribe(Type signalType, Action<object> callback) { Add(signalType, null, callback, callback); }
 
         public void Unsubscribe<TSignal>(Action callback) { Remove(typeof(TSignal), null, callback, true); }
         public void Unsubscribe<TSignal>(Action<TSignal> callback) { Remove(typeof(TSignal), null, callback, true); }
-        public void UnsubscribeId<TSignal>(object identifier, Action<TSignal> callback) { Remove(typeof(TSignal), identifier, callback, true); }
-        public void TryUnsubscribe<TSignal>(Action callback) { Remove(typeof(TSignal), null, callback, false); }
-        public void TryUnsubscribe<TSignal>(Action<TSignal> callback) { Remove(typeof(TSignal), null, callback, false); }
-        public void Unsubscribe(Type signalType, Action<object> callback) { Remove(signalType, null, callback, true); }
 
         void Add(Type signalType, object identifier, object token, Action<object> handler)
         {

@@ -1,7 +1,6 @@
 // Stand-in for Zenject's Unity utilities: which MonoBehaviours to inject under an object, cloning, new objects, scene roots.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -63,17 +62,6 @@ namespace Zenject
         }
 
         public static Component GetComponentInChildren(GameObject go, Type type) { return go.GetComponentInChildren(type, true); }
-
-        public static Component GetComponentInParents(GameObject go, Type type, bool excludeSelf)
-        {
-            var start = excludeSelf ? (go.transform.parent == null ? null : go.transform.parent.gameObject) : go;
-            return start == null ? null : start.GetComponentInParent(type, true);
-        }
-
-        public static IEnumerable<Component> FindComponents(Type type)
-        {
-            return UnityEngine.Object.FindObjectsOfType(type, true).OfType<Component>();
-        }
 
         public static GameObject[] SceneRootsOf(GameObject go) { return SceneManager.GetSceneOf(go).GetRootGameObjects(); }
 

@@ -7,7 +7,7 @@ namespace Zenject
 {
     public class ZenjectBinding : MonoBehaviour
     {
-        public enum BindTypes { Self, AllInterfaces, AllInterfacesAndSelf }
+        public enum BindTypes { Self, AllInterfaces }
 
         [SerializeField] Component[] _components = new Component[0];
         [SerializeField] BindTypes _bindType = BindTypes.Self;
