@@ -1,7 +1,6 @@
 // Stand-in for UNet's NetworkIdentity, NetworkBehaviour and transform sync components: ids, authority and the start/stop callbacks.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 
 namespace UnityEngine.Networking
 {
@@ -27,10 +26,6 @@ namespace UnityEngine.Networking
         public NetworkConnection connectionToClient { get; private set; }
         public NetworkConnection connectionToServer { get; private set; }
         public NetworkConnection clientAuthorityOwner { get; private set; }
-        public ReadOnlyCollection<NetworkConnection> observers { get { return observerList.AsReadOnly(); } }
-
-        public void ForceSceneId(int newSceneId) { sceneId = new NetworkSceneId((uint)newSceneId); }
-        public void RebuildObservers(bool initialize) { }
 
         NetworkBehaviour[] Behaviours() { return GetComponents<NetworkBehaviour>(); }
 
@@ -111,19 +106,6 @@ namespace UnityEngine.Networking
             return true;
         }
 
-        public bool RemoveClientAuthority(NetworkConnection conn)
-        {
-            if (!isServer || clientAuthorityOwner == null || conn != clientAuthorityOwner) return false;
-            conn.clientOwnedObjects.Remove(netId);
-            clientAuthorityOwner = null;
-            if (hasAuthority && conn == NetworkServer.localConnection)
-            {
-                hasAuthority = false;
-                Each(Behaviours(), b => b.OnStopAuthority());
-            }
-            return true;
-        }
-
         internal void OnNetworkDestroyed()
         {
             Each(Behaviours(), b => b.OnNetworkDestroy());
@@ -151,37 +133,13 @@ namespace UnityEngine.Networking
         public NetworkIdentity netIdentity { get { return identity != null ? identity : identity = GetComponent<NetworkIdentity>(); } }
         public bool isServer { get { NetworkIdentity i = netIdentity; return i != null && i.isServer; } }
         public bool isClient { get { NetworkIdentity i = netIdentity; return i != null && i.isClient; } }
-        public bool isLocalPlayer { get { NetworkIdentity i = netIdentity; return i != null && i.isLocalPlayer; } }
         public bool hasAuthority { get { NetworkIdentity i = netIdentity; return i != null && i.hasAuthority; } }
         public bool localPlayerAuthority { get { NetworkIdentity i = netIdentity; return i != null && i.localPlayerAuthority; } }
         public NetworkInstanceId netId { get { NetworkIdentity i = netIdentity; return i == null ? NetworkInstanceId.Zero : i.netId; } }
-        public short playerControllerId { get { NetworkIdentity i = netIdentity; return i == null ? (short)-1 : i.playerControllerId; } }
-        public NetworkConnection connectionToServer { get { NetworkIdentity i = netIdentity; return i == null ? null : i.connectionToServer; } }
-        public NetworkConnection connectionToClient { get { NetworkIdentity i = netIdentity; return i == null ? null : i.connectionToClient; } }
-        public bool isServerOnly { get { return isServer && !isClient; } }
-        public bool isClientOnly { get { return isClient && !isServer; } }
 
         protected uint syncVarDirtyBits { get; private set; }
-        protected bool syncVarHookGuard { get; set; }
-        float lastSendTime;
 
         public void SetDirtyBit(uint dirtyBit) { syncVarDirtyBits |= dirtyBit; }
-        public void ClearAllDirtyBits() { lastSendTime = Time.time; syncVarDirtyBits = 0; }
-
-        protected void SetSyncVar<T>(T value, ref T fieldValue, uint dirtyBit)
-        {
-            if (!EqualityComparer<T>.Default.Equals(value, fieldValue)) SetDirtyBit(dirtyBit);
-            fieldValue = value;
-        }
-
-        protected void SetSyncVarGameObject(GameObject newGameObject, ref GameObject gameObjectField, uint dirtyBit, ref NetworkInstanceId netIdField)
-        {
-            NetworkIdentity id = newGameObject == null ? null : newGameObject.GetComponent<NetworkIdentity>();
-            NetworkInstanceId newId = id == null ? NetworkInstanceId.Zero : id.netId;
-            if (newId != netIdField) SetDirtyBit(dirtyBit);
-            gameObjectField = newGameObject;
-            netIdField = newId;
-        }
 
         public virtual bool OnSerialize(NetworkWriter writer, bool initialState)
         {
@@ -201,29 +159,16 @@ namespace UnityEngine.Networking
         public virtual void OnStartLocalPlayer() { }
         public virtual void OnStartAuthority() { }
         public virtual void OnStopAuthority() { }
-        public virtual bool OnRebuildObservers(HashSet<NetworkConnection> observers, bool initialize) { return false; }
-        public virtual void OnSetLocalVisibility(bool vis) { }
-        public virtual bool OnCheckObserver(NetworkConnection conn) { return true; }
         public virtual int GetNetworkChannel() { return Channels.DefaultReliable; }
         public virtual float GetNetworkSendInterval() { return 0.1f; }
     }
 
     public class NetworkTransform : NetworkBehaviour
     {
-        public enum TransformSyncMode { SyncNone = 0, SyncTransform = 1, SyncRigidbody2D = 2, SyncRigidbody3D = 3, SyncCharacterController = 4 }
-        public enum AxisSyncMode { None, AxisX, AxisY, AxisZ, AxisXY, AxisXZ, AxisYZ, AxisXYZ }
-        public enum CompressionSyncMode { None, Low, High }
+        public enum TransformSyncMode { SyncNone = 0, SyncTransform = 1, SyncRigidbody3D = 3 }
 
         public TransformSyncMode transformSyncMode { get; set; } = TransformSyncMode.SyncNone;
         public float sendInterval { get; set; } = 0.1f;
-        public AxisSyncMode syncRotationAxis { get; set; } = AxisSyncMode.AxisXYZ;
-        public CompressionSyncMode rotationSyncCompression { get; set; }
-        public bool syncSpin { get; set; }
-        public float movementTheshold { get; set; } = 0.001f;
-        public float velocityThreshold { get; set; } = 0.0001f;
-        public float snapThreshold { get; set; } = 5f;
-        public float interpolateRotation { get; set; } = 1f;
-        public float interpolateMovement { get; set; } = 1f;
         public override float GetNetworkSendInterval() { return sendInterval; }
         public override int GetNetworkChannel() { return Channels.DefaultUnreliable; }
     }
@@ -231,13 +176,7 @@ namespace UnityEngine.Networking
     public class NetworkTransformChild : NetworkBehaviour
     {
         public Transform target { get; set; }
-        public uint childIndex { get; internal set; }
         public float sendInterval { get; set; } = 0.1f;
-        public NetworkTransform.AxisSyncMode syncRotationAxis { get; set; } = NetworkTransform.AxisSyncMode.AxisXYZ;
-        public NetworkTransform.CompressionSyncMode rotationSyncCompression { get; set; }
-        public float movementThreshold { get; set; } = 0.001f;
-        public float interpolateRotation { get; set; } = 0.5f;
-        public float interpolateMovement { get; set; } = 0.5f;
         public override float GetNetworkSendInterval() { return sendInterval; }
         public override int GetNetworkChannel() { return Channels.DefaultUnreliable; }
     }

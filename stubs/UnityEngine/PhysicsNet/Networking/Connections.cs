@@ -17,7 +17,6 @@ namespace UnityEngine.Networking
             unetView = go == null ? null : go.GetComponent<NetworkIdentity>();
             this.playerControllerId = playerControllerId;
         }
-        public bool IsValid { get { return playerControllerId != -1; } }
     }
 
     public partial class NetworkConnection : IDisposable
@@ -32,7 +31,6 @@ namespace UnityEngine.Networking
         public bool isReady;
         public string address;
         public float lastMessageTime;
-        public bool logNetworkMessages;
         public NetworkError lastError { get; internal set; }
         public bool isConnected { get; internal set; }
         public List<PlayerController> playerControllers { get; } = new List<PlayerController>();
@@ -48,10 +46,7 @@ namespace UnityEngine.Networking
         }
 
         public void Dispose() { }
-
-        public void RegisterHandler(short msgType, NetworkMessageDelegate handler) { handlers[msgType] = handler; }
         public void UnregisterHandler(short msgType) { handlers.Remove(msgType); }
-        public bool CheckHandler(short msgType) { return FindHandler(msgType) != null; }
 
         NetworkMessageDelegate FindHandler(short msgType)
         {
@@ -79,7 +74,6 @@ namespace UnityEngine.Networking
         }
 
         public virtual bool Send(short msgType, MessageBase msg) { return SendByChannel(msgType, msg, Channels.DefaultReliable); }
-        public virtual bool SendUnreliable(short msgType, MessageBase msg) { return SendByChannel(msgType, msg, Channels.DefaultUnreliable); }
 
         public virtual bool SendByChannel(short msgType, MessageBase msg, int channelId)
         {
@@ -154,15 +148,11 @@ namespace UnityEngine.Networking
         static readonly List<NetworkClient> clients = new List<NetworkClient>();
         internal readonly Dictionary<short, NetworkMessageDelegate> handlers = new Dictionary<short, NetworkMessageDelegate>();
         bool connectFailed;
-
-        public static List<NetworkClient> allClients { get { return clients; } }
         public static bool active { get; private set; }
         public NetworkConnection connection { get; private set; }
         public string serverIp { get; private set; } = "";
         public int serverPort { get; private set; }
         public bool isConnected { get { return connection != null && connection.isConnected; } }
-        public int hostId { get { return -1; } }
-        public int hostPort { get; set; }
 
         public NetworkClient()
         {
@@ -185,7 +175,6 @@ namespace UnityEngine.Networking
 
         public void RegisterHandler(short msgType, NetworkMessageDelegate handler) { handlers[msgType] = handler; }
         public void UnregisterHandler(short msgType) { handlers.Remove(msgType); }
-        public bool Configure(ConnectionConfig config, int maxConnections) { return true; }
 
         public void Connect(string serverIp, int serverPort)
         {
@@ -224,10 +213,6 @@ namespace UnityEngine.Networking
         }
 
         public bool Send(short msgType, MessageBase msg) { return connection != null && connection.Send(msgType, msg); }
-        public bool SendUnreliable(short msgType, MessageBase msg) { return connection != null && connection.SendUnreliable(msgType, msg); }
-        public bool SendByChannel(short msgType, MessageBase msg, int channelId) { return connection != null && connection.SendByChannel(msgType, msg, channelId); }
-        public bool SendWriter(NetworkWriter writer, int channelId) { return connection != null && connection.SendWriter(writer, channelId); }
-        public bool SendBytes(byte[] data, int numBytes, int channelId) { return connection != null && connection.SendBytes(data, numBytes, channelId); }
 
         public void Disconnect()
         {
@@ -250,12 +235,6 @@ namespace UnityEngine.Networking
             active = false;
             ClientScene.Reset();
         }
-    }
-
-    public class ConnectionConfig
-    {
-        public readonly List<QosType> Channels = new List<QosType>();
-        public byte AddChannel(QosType value) { Channels.Add(value); return (byte)(Channels.Count - 1); }
     }
 
     public sealed partial class NetworkServer
@@ -286,11 +265,8 @@ namespace UnityEngine.Networking
         public static int listenPort { get; private set; }
         public static string serverBindAddress { get; private set; }
         public static bool dontListen { get; set; }
-        public static int maxDelay { get; set; }
         public static NetworkConnection localConnection { get; private set; }
         public static ReadOnlyCollection<NetworkConnection> connections { get { return conns.AsReadOnly(); } }
-        public static Dictionary<NetworkInstanceId, NetworkIdentity> objects { get { return NetworkIdentity.spawned; } }
-        public static Dictionary<short, NetworkMessageDelegate> handlersDictionary { get { return handlers; } }
 
         public static bool Listen(int serverPort) { return Listen(null, serverPort); }
 
@@ -336,7 +312,6 @@ namespace UnityEngine.Networking
 
         public static void RegisterHandler(short msgType, NetworkMessageDelegate handler) { handlers[msgType] = handler; }
         public static void UnregisterHandler(short msgType) { handlers.Remove(msgType); }
-        public static void ClearHandlers() { handlers.Clear(); }
 
         static IEnumerable<NetworkConnection> Live()
         {
@@ -344,7 +319,6 @@ namespace UnityEngine.Networking
         }
 
         public static bool SendToAll(short msgType, MessageBase msg) { return SendByChannelToAll(msgType, msg, Channels.DefaultReliable); }
-        public static bool SendUnreliableToAll(short msgType, MessageBase msg) { return SendByChannelToAll(msgType, msg, Channels.DefaultUnreliable); }
 
         public static bool SendByChannelToAll(short msgType, MessageBase msg, int channelId)
         {
@@ -353,45 +327,7 @@ namespace UnityEngine.Networking
             return ok;
         }
 
-        public static bool SendToReady(GameObject contextObj, short msgType, MessageBase msg) { return SendByChannelToReady(contextObj, msgType, msg, Channels.DefaultReliable); }
-
-        public static bool SendByChannelToReady(GameObject contextObj, short msgType, MessageBase msg, int channelId)
-        {
-            bool ok = true;
-            foreach (NetworkConnection c in Live()) if (c.isReady) ok &= c.SendByChannel(msgType, msg, channelId);
-            return ok;
-        }
-
-        public static void SendToClient(int connectionId, short msgType, MessageBase msg)
-        {
-            if (connectionId >= 0 && connectionId < conns.Count && conns[connectionId] != null) conns[connectionId].Send(msgType, msg);
-        }
-
-        public static void SendToClientOfPlayer(GameObject player, short msgType, MessageBase msg)
-        {
-            foreach (NetworkConnection c in Live())
-                foreach (PlayerController p in c.playerControllers)
-                    if (p.gameObject == player) { c.Send(msgType, msg); return; }
-        }
-
-        public static GameObject FindLocalObject(NetworkInstanceId netId) { return ClientScene.FindLocalObject(netId); }
-
         public static void Spawn(GameObject obj) { SpawnObject(obj, null); }
-
-        public static void Spawn(GameObject obj, NetworkHash128 assetId)
-        {
-            NetworkIdentity id = obj == null ? null : obj.GetComponent<NetworkIdentity>();
-            if (id != null) id.assetId = assetId;
-            SpawnObject(obj, null);
-        }
-
-        public static bool SpawnWithClientAuthority(GameObject obj, NetworkConnection conn) { return SpawnObject(obj, conn); }
-
-        public static bool SpawnWithClientAuthority(GameObject obj, GameObject player)
-        {
-            NetworkIdentity p = player == null ? null : player.GetComponent<NetworkIdentity>();
-            return SpawnObject(obj, p == null ? null : p.connectionToClient);
-        }
 
         static bool SpawnObject(GameObject obj, NetworkConnection owner)
         {
@@ -412,8 +348,6 @@ namespace UnityEngine.Networking
                 if (id.netId.IsEmpty() && id.sceneId.Value != 0 || id.netId.IsEmpty() && !id.assetId.IsValid()) SpawnObject(id.gameObject, null);
             return true;
         }
-
-        public static void UnSpawn(GameObject obj) { Remove(obj, false); }
         public static void Destroy(GameObject obj) { Remove(obj, true); }
 
         static void Remove(GameObject obj, bool destroy)
@@ -436,12 +370,6 @@ namespace UnityEngine.Networking
             SetClientReady(conn);
             if (id.netId.IsEmpty() || !NetworkIdentity.spawned.ContainsKey(id.netId)) SpawnObject(player, conn);
             return true;
-        }
-
-        public static bool ReplacePlayerForConnection(NetworkConnection conn, GameObject player, short playerControllerId)
-        {
-            conn.playerControllers.RemoveAll(p => p.playerControllerId == playerControllerId);
-            return AddPlayerForConnection(conn, player, playerControllerId);
         }
 
         public static void DestroyPlayersForConnection(NetworkConnection conn)
@@ -508,7 +436,6 @@ namespace UnityEngine.Networking
         public static List<PlayerController> localPlayers { get { return players; } }
         public static bool ready { get; private set; }
         public static NetworkConnection readyConnection { get; private set; }
-        public static Dictionary<NetworkInstanceId, NetworkIdentity> objects { get { return NetworkIdentity.spawned; } }
         public static Dictionary<NetworkHash128, GameObject> prefabs { get { return prefabTable; } }
 
         public static bool Ready(NetworkConnection conn)
@@ -523,7 +450,6 @@ namespace UnityEngine.Networking
         }
 
         public static bool AddPlayer(short playerControllerId) { return AddPlayer(readyConnection, playerControllerId, null); }
-        public static bool AddPlayer(NetworkConnection readyConn, short playerControllerId) { return AddPlayer(readyConn, playerControllerId, null); }
 
         public static bool AddPlayer(NetworkConnection readyConn, short playerControllerId, MessageBase extraMessage)
         {
@@ -540,13 +466,6 @@ namespace UnityEngine.Networking
             return readyConn.Send(MsgType.AddPlayer, msg);
         }
 
-        public static bool RemovePlayer(short playerControllerId)
-        {
-            int n = players.RemoveAll(p => p.playerControllerId == playerControllerId);
-            if (n > 0 && readyConnection != null) readyConnection.Send(MsgType.RemovePlayer, new IntegerMessage(playerControllerId));
-            return n > 0;
-        }
-
         public static void RegisterPrefab(GameObject prefab)
         {
             NetworkIdentity id = prefab == null ? null : prefab.GetComponent<NetworkIdentity>();
@@ -561,25 +480,12 @@ namespace UnityEngine.Networking
             RegisterPrefab(prefab);
         }
 
-        public static void UnregisterPrefab(GameObject prefab)
-        {
-            NetworkIdentity id = prefab == null ? null : prefab.GetComponent<NetworkIdentity>();
-            if (id != null) prefabTable.Remove(id.assetId);
-        }
-
         public static void ClearSpawners() { prefabTable.Clear(); }
 
         public static GameObject FindLocalObject(NetworkInstanceId netId)
         {
             NetworkIdentity id;
             return NetworkIdentity.spawned.TryGetValue(netId, out id) && id != null ? id.gameObject : null;
-        }
-
-        public static NetworkClient ConnectLocalServer()
-        {
-            NetworkClient client = new NetworkClient();
-            client.ConnectLocal();
-            return client;
         }
 
         internal static void AddLocalPlayer(PlayerController p) { players.RemoveAll(x => x.playerControllerId == p.playerControllerId); players.Add(p); }

@@ -1,5 +1,4 @@
 // Stand-in for UNet's NetworkManager and NetworkDiscovery: host/server/client start and stop with their callbacks, discovery by UDP broadcast (Transport.cs).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Networking
@@ -23,7 +22,6 @@ namespace UnityEngine.Networking
         [SerializeField] GameObject m_PlayerPrefab;
         [SerializeField] bool m_AutoCreatePlayer = true;
         [SerializeField] List<GameObject> m_SpawnPrefabs = new List<GameObject>();
-        [SerializeField] int m_MaxConnections = 4;
         [SerializeField] bool m_DontDestroyOnLoad = true;
 
         public string networkAddress { get { return m_NetworkAddress; } set { m_NetworkAddress = value; } }
@@ -35,8 +33,6 @@ namespace UnityEngine.Networking
         public GameObject playerPrefab { get { return m_PlayerPrefab; } set { m_PlayerPrefab = value; } }
         public bool autoCreatePlayer { get { return m_AutoCreatePlayer; } set { m_AutoCreatePlayer = value; } }
         public List<GameObject> spawnPrefabs { get { return m_SpawnPrefabs; } }
-        public int maxConnections { get { return m_MaxConnections; } set { m_MaxConnections = value; } }
-        public bool dontDestroyOnLoad { get { return m_DontDestroyOnLoad; } set { m_DontDestroyOnLoad = value; } }
         public NetworkClient client;
         public bool isNetworkActive;
         public int numPlayers
@@ -248,18 +244,14 @@ namespace UnityEngine.Networking
         [SerializeField] int m_BroadcastVersion = 1;
         [SerializeField] int m_BroadcastSubVersion = 1;
         [SerializeField] int m_BroadcastInterval = 1000;
-        [SerializeField] bool m_UseNetworkManager;
         [SerializeField] string m_BroadcastData = "HELLO";
-        [SerializeField] bool m_ShowGUI = true;
 
         public int broadcastPort { get { return m_BroadcastPort; } set { m_BroadcastPort = value; } }
         public int broadcastKey { get { return m_BroadcastKey; } set { m_BroadcastKey = value; } }
         public int broadcastVersion { get { return m_BroadcastVersion; } set { m_BroadcastVersion = value; } }
         public int broadcastSubVersion { get { return m_BroadcastSubVersion; } set { m_BroadcastSubVersion = value; } }
         public int broadcastInterval { get { return m_BroadcastInterval; } set { m_BroadcastInterval = value; } }
-        public bool useNetworkManager { get { return m_UseNetworkManager; } set { m_UseNetworkManager = value; } }
         public string broadcastData { get { return m_BroadcastData; } set { m_BroadcastData = value; } }
-        public bool showGUI { get { return m_ShowGUI; } set { m_ShowGUI = value; } }
         public int hostId { get; set; } = -1;
         public bool running { get { return started.Contains(this); } }
         public bool isServer { get; set; }

@@ -11,13 +11,8 @@ namespace UnityEngine.Networking
         readonly BinaryWriter bw;
 
         public NetworkWriter() { bw = new BinaryWriter(stream, new UTF8Encoding(false)); }
-        public NetworkWriter(byte[] buffer) : this() { stream.Write(buffer, 0, buffer.Length); stream.Position = 0; }
-
-        public short Position { get { return (short)stream.Position; } }
         public void SeekZero() { stream.Position = 0; }
         public byte[] ToArray() { return stream.ToArray(); }
-        public byte[] AsArray() { return stream.ToArray(); }
-        public ArraySegment<byte> AsArraySegment() { return new ArraySegment<byte>(stream.GetBuffer(), 0, (int)stream.Length); }
 
         public void StartMessage(short msgType)
         {
@@ -46,19 +41,13 @@ namespace UnityEngine.Networking
             bw.Write((byte)(247 + n));
             for (int i = 0; i < n; i++) bw.Write((byte)(value >> (8 * i)));
         }
-
-        public void Write(char value) { bw.Write((ushort)value); }
         public void Write(byte value) { bw.Write(value); }
-        public void Write(sbyte value) { bw.Write(value); }
         public void Write(short value) { bw.Write(value); }
         public void Write(ushort value) { bw.Write(value); }
         public void Write(int value) { bw.Write(value); }
         public void Write(uint value) { bw.Write(value); }
-        public void Write(long value) { bw.Write(value); }
-        public void Write(ulong value) { bw.Write(value); }
         public void Write(float value) { bw.Write(value); }
         public void Write(double value) { bw.Write(value); }
-        public void Write(decimal value) { bw.Write(value); }
         public void Write(bool value) { bw.Write(value); }
 
         public void Write(string value)
@@ -69,9 +58,6 @@ namespace UnityEngine.Networking
             bw.Write((ushort)bytes.Length);
             bw.Write(bytes);
         }
-
-        public void Write(byte[] buffer, int count) { bw.Write(buffer, 0, count); }
-        public void Write(byte[] buffer, int offset, int count) { bw.Write(buffer, offset, count); }
 
         public void WriteBytesAndSize(byte[] buffer, int count)
         {
@@ -85,29 +71,15 @@ namespace UnityEngine.Networking
             if (buffer == null) { bw.Write((ushort)0); return; }
             WriteBytesAndSize(buffer, buffer.Length);
         }
-
-        public void Write(Vector2 value) { Write(value.x); Write(value.y); }
         public void Write(Vector3 value) { Write(value.x); Write(value.y); Write(value.z); }
-        public void Write(Vector4 value) { Write(value.x); Write(value.y); Write(value.z); Write(value.w); }
         public void Write(Quaternion value) { Write(value.x); Write(value.y); Write(value.z); Write(value.w); }
         public void Write(Color value) { Write(value.r); Write(value.g); Write(value.b); Write(value.a); }
-        public void Write(Color32 value) { Write(value.r); Write(value.g); Write(value.b); Write(value.a); }
 
 
         public void Write(NetworkHash128 value) { bw.Write(value.Bytes()); }
         public void Write(NetworkInstanceId value) { WritePackedUInt32(value.Value); }
-        public void Write(NetworkSceneId value) { WritePackedUInt32(value.Value); }
 
         public void Write(NetworkIdentity value) { WritePackedUInt32(value == null ? 0u : value.netId.Value); }
-        public void Write(Transform value) { Write(value == null ? null : value.gameObject); }
-
-        public void Write(GameObject value)
-        {
-            NetworkIdentity id = value == null ? null : value.GetComponent<NetworkIdentity>();
-            Write(id);
-        }
-
-        public void Write(MessageBase msg) { msg.Serialize(this); }
     }
 
     public class NetworkReader
@@ -118,12 +90,10 @@ namespace UnityEngine.Networking
 
         public NetworkReader() : this(new byte[0]) { }
         public NetworkReader(byte[] buffer) : this(buffer, 0, buffer.Length) { }
-        public NetworkReader(NetworkWriter writer) : this(writer.ToArray()) { }
         internal NetworkReader(byte[] buffer, int offset, int count) { this.buffer = buffer; pos = offset; length = offset + count; }
 
         public uint Position { get { return (uint)pos; } }
         public int Length { get { return length; } }
-        public void SeekZero() { pos = 0; }
 
         byte[] Take(int count)
         {
@@ -160,45 +130,27 @@ namespace UnityEngine.Networking
             for (int i = 2; i < n; i++) v |= (ulong)ReadByte() << (8 * i);
             return v;
         }
-
-        public sbyte ReadSByte() { return (sbyte)ReadByte(); }
         public short ReadInt16() { return BitConverter.ToInt16(Take(2), 0); }
         public ushort ReadUInt16() { return BitConverter.ToUInt16(Take(2), 0); }
         public int ReadInt32() { return BitConverter.ToInt32(Take(4), 0); }
         public uint ReadUInt32() { return BitConverter.ToUInt32(Take(4), 0); }
-        public long ReadInt64() { return BitConverter.ToInt64(Take(8), 0); }
-        public ulong ReadUInt64() { return BitConverter.ToUInt64(Take(8), 0); }
         public float ReadSingle() { return BitConverter.ToSingle(Take(4), 0); }
         public double ReadDouble() { return BitConverter.ToDouble(Take(8), 0); }
-        public char ReadChar() { return (char)ReadUInt16(); }
         public bool ReadBoolean() { return ReadByte() != 0; }
-
-        public decimal ReadDecimal()
-        {
-            byte[] b = Take(16);
-            return new decimal(new[] { BitConverter.ToInt32(b, 0), BitConverter.ToInt32(b, 4), BitConverter.ToInt32(b, 8), BitConverter.ToInt32(b, 12) });
-        }
 
         public string ReadString()
         {
             ushort n = ReadUInt16();
             return n == 0 ? "" : Encoding.UTF8.GetString(Take(n));
         }
-
-        public byte[] ReadBytes(int count) { return Take(count); }
         public byte[] ReadBytesAndSize() { ushort n = ReadUInt16(); return n == 0 ? new byte[0] : Take(n); }
-
-        public Vector2 ReadVector2() { return new Vector2(ReadSingle(), ReadSingle()); }
         public Vector3 ReadVector3() { return new Vector3(ReadSingle(), ReadSingle(), ReadSingle()); }
-        public Vector4 ReadVector4() { return new Vector4(ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle()); }
         public Quaternion ReadQuaternion() { return new Quaternion(ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle()); }
         public Color ReadColor() { return new Color(ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle()); }
-        public Color32 ReadColor32() { return new Color32(ReadByte(), ReadByte(), ReadByte(), ReadByte()); }
 
 
         public NetworkHash128 ReadNetworkHash128() { return NetworkHash128.FromBytes(Take(16)); }
         public NetworkInstanceId ReadNetworkId() { return new NetworkInstanceId(ReadPackedUInt32()); }
-        public NetworkSceneId ReadSceneId() { return new NetworkSceneId(ReadPackedUInt32()); }
 
         public NetworkIdentity ReadNetworkIdentity()
         {
@@ -207,10 +159,6 @@ namespace UnityEngine.Networking
             NetworkIdentity found;
             return NetworkIdentity.spawned.TryGetValue(id, out found) && found != null ? found : null;
         }
-
-        public GameObject ReadGameObject() { NetworkIdentity id = ReadNetworkIdentity(); return id == null ? null : id.gameObject; }
-        public Transform ReadTransform() { GameObject go = ReadGameObject(); return go == null ? null : go.transform; }
-        public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new() { TMsg m = new TMsg(); m.Deserialize(this); return m; }
 
         public override string ToString() { return "NetBuf sz:" + length + " pos:" + pos; }
     }
@@ -240,14 +188,10 @@ namespace UnityEngine.Networking
     public struct NetworkSceneId : IEquatable<NetworkSceneId>
     {
         readonly uint value;
-        public NetworkSceneId(uint value) { this.value = value; }
         public uint Value { get { return value; } }
-        public bool IsEmpty() { return value == 0; }
         public bool Equals(NetworkSceneId other) { return value == other.value; }
         public override bool Equals(object obj) { return obj is NetworkSceneId && Equals((NetworkSceneId)obj); }
         public override int GetHashCode() { return (int)value; }
-        public static bool operator ==(NetworkSceneId c1, NetworkSceneId c2) { return c1.value == c2.value; }
-        public static bool operator !=(NetworkSceneId c1, NetworkSceneId c2) { return c1.value != c2.value; }
         public override string ToString() { return value.ToString(); }
     }
 
@@ -292,8 +236,6 @@ namespace UnityEngine.Networking
         public bool Equals(NetworkHash128 other) { return hi == other.hi && lo == other.lo; }
         public override bool Equals(object obj) { return obj is NetworkHash128 && Equals((NetworkHash128)obj); }
         public override int GetHashCode() { return (hi ^ lo).GetHashCode(); }
-        public static bool operator ==(NetworkHash128 a, NetworkHash128 b) { return a.Equals(b); }
-        public static bool operator !=(NetworkHash128 a, NetworkHash128 b) { return !a.Equals(b); }
     }
 
     public class MsgType
@@ -312,27 +254,19 @@ namespace UnityEngine.Networking
         public const int DefaultUnreliable = 1;
     }
 
-    public enum QosType
-    {
-        Unreliable, UnreliableFragmented, UnreliableSequenced, Reliable, ReliableFragmented, ReliableSequenced, StateUpdate,
-        ReliableStateUpdate, AllCostDelivery, UnreliableFragmentedSequenced, ReliableFragmentedSequenced
-    }
-
     public enum NetworkError
     {
         Ok, WrongHost, WrongConnection, WrongChannel, NoResources, BadMessage, Timeout, MessageToLong, WrongOperation, VersionMismatch,
-        CRCMismatch, DNSFailure, UsageError
+        CRCMismatch, DNSFailure
     }
 
     public class NetworkMessage
     {
-        public const int MaxMessageSize = 65535;
         public short msgType;
         public NetworkConnection conn;
         public NetworkReader reader;
         public int channelId;
         public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new() { TMsg m = new TMsg(); m.Deserialize(reader); return m; }
-        public void ReadMessage<TMsg>(TMsg msg) where TMsg : MessageBase { msg.Deserialize(reader); }
     }
 
     public delegate void NetworkMessageDelegate(NetworkMessage netMsg);
@@ -352,7 +286,6 @@ namespace UnityEngine.Networking
     {
         public int value;
         public IntegerMessage() { }
-        public IntegerMessage(int v) { value = v; }
         public override void Deserialize(NetworkReader reader) { value = (int)reader.ReadPackedUInt32(); }
         public override void Serialize(NetworkWriter writer) { writer.WritePackedUInt32((uint)value); }
     }
@@ -377,20 +310,8 @@ namespace UnityEngine.Networking
     public class CommandAttribute : Attribute { public int channel = Channels.DefaultReliable; }
     [AttributeUsage(AttributeTargets.Method)]
     public class ClientRpcAttribute : Attribute { public int channel = Channels.DefaultReliable; }
-    [AttributeUsage(AttributeTargets.Method)]
-    public class TargetRpcAttribute : Attribute { public int channel = Channels.DefaultReliable; }
-    [AttributeUsage(AttributeTargets.Event)]
-    public class SyncEventAttribute : Attribute { public int channel = Channels.DefaultReliable; }
     [AttributeUsage(AttributeTargets.Field)]
-    public class SyncVarAttribute : Attribute { public string hook; }
-    [AttributeUsage(AttributeTargets.Method)]
-    public class ServerAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Method)]
-    public class ServerCallbackAttribute : Attribute { }
+    public class SyncVarAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Method)]
     public class ClientAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Method)]
-    public class ClientCallbackAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)]
-    public class NetworkSettingsAttribute : Attribute { public int channel = Channels.DefaultReliable; public float sendInterval = 0.1f; }
 }

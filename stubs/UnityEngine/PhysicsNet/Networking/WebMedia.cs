@@ -21,10 +21,7 @@ namespace UnityEngine.Networking
         AudioClip clip;
 
         public DownloadHandlerAudioClip(string url, AudioType audioType) { this.url = url; this.audioType = audioType; }
-        public DownloadHandlerAudioClip(Uri uri, AudioType audioType) : this(uri.ToString(), audioType) { }
         public AudioType audioType { get; private set; }
-        public bool streamAudio { get; set; }
-        public bool compressed { get; set; }
         public AudioClip audioClip { get { return clip ?? (clip = MediaDecode.Audio(data, url)); } }
         public static AudioClip GetContent(UnityWebRequest www) { DownloadHandlerAudioClip h = www.downloadHandler as DownloadHandlerAudioClip; return h == null ? null : h.audioClip; }
     }
@@ -109,8 +106,5 @@ namespace UnityEngine
     {
         Texture2D tex;
         public Texture2D texture { get { return tex ?? (tex = Networking.MediaDecode.Texture(bytes, true) ?? new Texture2D(8, 8)); } }
-        public Texture2D textureNonReadable { get { return texture; } }
-        public AudioClip GetAudioClip() { return Networking.MediaDecode.Audio(bytes, url); }
-        public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
     }
 }
