@@ -1,20 +1,13 @@
 // Stand-in for Unity's RectTransform, RectTransformUtility, Canvas, CanvasGroup, CanvasRenderer, Font and the text/canvas enums.
-using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
-    public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
-    public enum AdditionalCanvasShaderChannels { None = 0, TexCoord1 = 1, TexCoord2 = 2, TexCoord3 = 4, Normal = 8, Tangent = 16 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, WorldSpace = 2 }
+    public enum TextAnchor { UpperLeft }
 
     public sealed class RectTransform : Transform
     {
         public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-        public enum Axis { Horizontal = 0, Vertical = 1 }
 
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchoredPosition, m_SizeDelta = new Vector2(100f, 100f), m_Pivot = new Vector2(0.5f, 0.5f);
@@ -25,14 +18,7 @@ namespace UnityEngine
         public Vector2 anchorMin { get { return m_AnchorMin; } set { Sync(); m_AnchorMin = value; Changed(); } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { Sync(); m_AnchorMax = value; Changed(); } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { Sync(); m_SizeDelta = value; Changed(); } }
-        public Vector2 pivot { get { return m_Pivot; } set { Sync(); m_Pivot = value; Changed(); } }
         public Vector2 anchoredPosition { get { Sync(); return m_AnchoredPosition; } set { m_AnchoredPosition = value; Changed(); } }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { Sync(); return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, localPosition.z); }
-            set { Vector3 p = localPosition; localPosition = new Vector3(p.x, p.y, value.z); m_AnchoredPosition = new Vector2(value.x, value.y); Changed(); }
-        }
 
         public Vector2 offsetMin
         {
@@ -105,17 +91,6 @@ namespace UnityEngine
             m_Synced = true; m_Parent = parent;
         }
 
-        public void ForceUpdateRectTransforms() { Sync(); Changed(); }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Sync();
-            Rect pr = ParentRect;
-            if (axis == Axis.Horizontal) m_SizeDelta.x = size - pr.width * (m_AnchorMax.x - m_AnchorMin.x);
-            else m_SizeDelta.y = size - pr.height * (m_AnchorMax.y - m_AnchorMin.y);
-            Changed();
-        }
-
         public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
         {
             bool vertical = edge == Edge.Top || edge == Edge.Bottom, end = edge == Edge.Top || edge == Edge.Right;
@@ -171,30 +146,9 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public bool overrideSorting { get; set; }
-        public bool pixelPerfect { get; set; }
         public float planeDistance { get; set; } = 100f;
         public int targetDisplay { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public float referencePixelsPerUnit { get; set; } = 100f;
-        public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
-        public bool isRootCanvas { get { return rootCanvas == this; } }
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (Transform t = transform == null ? null : transform.parent; t != null; t = t.parent)
-                {
-                    Canvas c = t.GetComponent<Canvas>();
-                    if (c != null) root = c;
-                }
-                return root;
-            }
-        }
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -209,22 +163,13 @@ namespace UnityEngine
     public sealed class CanvasRenderer : Component
     {
         Color m_Color = new Color(1f, 1f, 1f, 1f);
-        public bool cull { get; set; }
-        public int absoluteDepth { get { return 0; } }
         public void SetColor(Color color) { m_Color = color; }
         public Color GetColor() { return m_Color; }
         public void SetAlpha(float alpha) { m_Color.a = alpha; }
-        public float GetAlpha() { return m_Color.a; }
-        public void Clear() { }
     }
 
     public sealed class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name; }
-        public int fontSize { get; set; }
-        public bool dynamic { get { return true; } }
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname) { fontSize = size }; }
-        public static string[] GetOSInstalledFontNames() { return new string[0]; }
     }
 }

@@ -7,15 +7,6 @@ using UnityEngine.Events;
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0, Additive = 1 }
-    public enum LocalPhysicsMode { None = 0, Physics2D = 1, Physics3D = 2 }
-    [Flags] public enum UnloadSceneOptions { None = 0, UnloadAllEmbeddedSceneObjects = 1 }
-
-    public struct LoadSceneParameters
-    {
-        public LoadSceneMode loadSceneMode;
-        public LocalPhysicsMode localPhysicsMode;
-        public LoadSceneParameters(LoadSceneMode mode) { loadSceneMode = mode; localPhysicsMode = LocalPhysicsMode.None; }
-    }
 
     public struct Scene : IEquatable<Scene>
     {
@@ -24,20 +15,11 @@ namespace UnityEngine.SceneManagement
         internal SceneManager.Record Data { get { return SceneManager.Find(m_Handle); } }
         public int handle { get { return m_Handle; } }
         public string name { get { var d = Data; return d == null ? null : d.name; } set { var d = Data; if (d != null) d.name = value; } }
-        public string path { get { var d = Data; return d == null ? null : d.path; } }
-        public int buildIndex { get { var d = Data; return d == null ? -1 : d.buildIndex; } }
         public bool isLoaded { get { var d = Data; return d != null && d.loaded; } }
-        public bool isDirty { get { return false; } }
-        public bool isSubScene { get; set; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public bool IsValid() { return Data != null; }
         public GameObject[] GetRootGameObjects() { return SceneManager.Roots(m_Handle).ToArray(); }
-        public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(SceneManager.Roots(m_Handle)); }
         public bool Equals(Scene other) { return m_Handle == other.m_Handle; }
         public override bool Equals(object other) { return other is Scene s && Equals(s); }
         public override int GetHashCode() { return m_Handle; }
-        public static bool operator ==(Scene lhs, Scene rhs) { return lhs.m_Handle == rhs.m_Handle; }
-        public static bool operator !=(Scene lhs, Scene rhs) { return lhs.m_Handle != rhs.m_Handle; }
     }
 
     public static class SceneManager
@@ -123,8 +105,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount { get { return s_Loaded.Count; } }
-        public static int loadedSceneCount { get { return s_Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return s_Registered.Count; } }
         public static Scene GetActiveScene() { return new Scene(s_Active); }
         public static Scene GetSceneAt(int index)
         {
@@ -134,12 +114,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneByName(string name)
         {
             Record r = s_Loaded.Find(x => x.name == name || x.path == name);
-            return r == null ? default(Scene) : new Scene(r.handle);
-        }
-        public static Scene GetSceneByPath(string scenePath) { return GetSceneByName(scenePath); }
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            Record r = s_Loaded.Find(x => x.buildIndex == buildIndex);
             return r == null ? default(Scene) : new Scene(r.handle);
         }
 
@@ -163,14 +137,6 @@ namespace UnityEngine.SceneManagement
             s_Owner[go] = scene.handle;
         }
 
-        public static Scene CreateScene(string sceneName)
-        {
-            Record r = NewRecord(sceneName, "", -1);
-            r.loaded = true;
-            s_Loaded.Add(r);
-            return new Scene(r.handle);
-        }
-
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSoon(Resolve(sceneName), mode); }
@@ -182,14 +148,9 @@ namespace UnityEngine.SceneManagement
             if (index < 0) return;
             if (Time.frameCount == 0) Load(index, mode); else SceneOperation.Start(() => Load(index, mode));
         }
-        public static Scene LoadScene(string sceneName, LoadSceneParameters parameters) { return Load(Resolve(sceneName), parameters.loadSceneMode); }
-        public static Scene LoadScene(int sceneBuildIndex, LoadSceneParameters parameters) { return Load(Resolve(sceneBuildIndex), parameters.loadSceneMode); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return LoadAsync(Resolve(sceneName), mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadAsync(Resolve(sceneBuildIndex), mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneParameters parameters) { return LoadAsync(Resolve(sceneName), parameters.loadSceneMode); }
 
         static int Resolve(string sceneName)
         {
@@ -240,14 +201,7 @@ namespace UnityEngine.SceneManagement
             if (index < 0) return null;
             return SceneOperation.Start(() => Load(index, mode));
         }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadAsync(GetSceneByName(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return UnloadAsync(GetSceneByBuildIndex(sceneBuildIndex)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadAsync(scene); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) { return UnloadAsync(scene); }
         [Obsolete("Use SceneManager.UnloadSceneAsync.")] public static bool UnloadScene(string sceneName) { return UnloadNow(GetSceneByName(sceneName)); }
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")] public static bool UnloadScene(int sceneBuildIndex) { return UnloadNow(GetSceneByBuildIndex(sceneBuildIndex)); }
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")] public static bool UnloadScene(Scene scene) { return UnloadNow(scene); }
 
         static bool CanUnload(Scene scene)
         {
@@ -262,12 +216,6 @@ namespace UnityEngine.SceneManagement
             ClaimUnowned();
             Unload(scene.Data);
             return true;
-        }
-
-        static AsyncOperation UnloadAsync(Scene scene)
-        {
-            if (!CanUnload(scene)) return null;
-            return SceneOperation.Start(() => UnloadNow(scene));
         }
     }
 
