@@ -131,7 +131,6 @@ namespace Rewired
 
     public class ControllerMap
     {
-        public int id { get; set; }
         public int sourceMapId { get; set; }
         public int categoryId { get; set; }
         public int layoutId { get; set; }
@@ -146,17 +145,13 @@ namespace Rewired
 
     public abstract class Controller : IDisposable
     {
-        public enum PolicyFlag { None = 0, All = ~0 }
         private readonly Dictionary<int, bool> buttons = new Dictionary<int, bool>();
         public int id { get; set; }
         public string name { get; set; }
         public string tag { get; set; }
-        public abstract ControllerType type { get; }
         public IList<ControllerElementIdentifier> ButtonElementIdentifiers { get; } = new List<ControllerElementIdentifier>();
         public bool GetButtonById(int id) => buttons.TryGetValue(id, out bool v) && v;
         protected void StoreButton(int id, bool value) { buttons[id] = value; }
-        public void ClearPolicy(PolicyFlag flags) { }
-        public void StopConnection() { }
         public void Dispose() { }
     }
 
@@ -170,7 +165,6 @@ namespace Rewired
 
     public sealed class CustomController : ControllerWithAxes
     {
-        public override ControllerType type => ControllerType.Custom;
         internal int AddElement(IList<ControllerElementIdentifier> list, string name)
         {
             ControllerElementIdentifier e = list.FirstOrDefault(x => x.name == name);
