@@ -134,7 +134,6 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type t, bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents(t)).ToArray();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public Component GetComponentInParent(Type t, bool includeInactive) => SelfAndAncestors(includeInactive).Select(g => g.GetComponent(t)).FirstOrDefault(c => c != null);
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive) { foreach (var g in SelfAndAncestors(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; } return default(T); }
         public Component[] GetComponentsInParent(Type t) => GetComponentsInParent(t, false);

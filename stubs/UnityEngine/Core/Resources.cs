@@ -69,7 +69,6 @@ namespace UnityEngine
         }
 
         public static Object Load(string path) => Get(path);
-        public static Object Load(string path, Type systemTypeInstance) => As(Get(path), systemTypeInstance);
         public static T Load<T>(string path) where T : Object => (T)As(Get(path), typeof(T));
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
         public static void UnloadAsset(Object assetToUnload) { }
