@@ -113,24 +113,6 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The on-screen controls' controller (as the performance debugger's input window hands it the "OnGUI" custom
-        /// controller) holding an element of the given action at a value, as DrivingTests feeds the truck.
-        /// </summary>
-        private static void Hold(string actionName, float value)
-        {
-            Rewired.CustomController controller = (Rewired.CustomController)OnGUIControllerForRewired.Instance.GetCurrentController();
-            Rewired.ControllerElementIdentifier axis = controller.AxisElementIdentifiers.FirstOrDefault(e => e.name == actionName);
-            if (axis != null)
-            {
-                OnGUIControllerForRewired.Instance.SetAxis(axis, value);
-            }
-            else
-            {
-                OnGUIControllerForRewired.Instance.SetButton(controller.ButtonElementIdentifiers.First(e => e.name == actionName), value != 0f);
-            }
-        }
-
-        /// <summary>
         /// The mining product's loading practice ("player -Configuration_ProductModel CONSTRUSIM"): the wheel loader, driven
         /// ahead (the key, D, the throttle) into the quarry's pile, cuts it with its bucket (the pile's heights go down
         /// where the bucket went, once the particle solver has stepped, and stay where it did not) and takes the particles
@@ -145,19 +127,10 @@ namespace Simulator.Tests
             ISceneryCargoManager cargo = scene.Resolve<IDeformableTerrainsOperationsService>().GetCargoManager();
             TellaDor.Services.DeformableTerrains.DeformableTerrain pile = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.DeformableTerrain>();
             Transform bucket = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.TerrainModifier>().transform;
-            VehiclePhysics.VehicleBase physics = scene.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
 
-            OnGUIControllerForRewired.Instance.UpdateController(Rewired.ReInput.players.GetPlayer(scene.ResolveId<string>("InputPlayerName")).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI"));
-            OnGUIControllerForRewired.Instance.EnableGetInputs(true);
-            Hold("Vehicle_Key1", 1f);
-            Hold("Vehicle_Key2", 1f);
-            FrameLoop.Run(30);
-            Hold("Vehicle_Key2", 0f);
-            Assert.True(FrameLoop.RunUntil(() => physics.IsEngineWorking(), 60));
-            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Drive);
-            Hold("Vehicle_Throttle", 1f);
+            PlayerWorld.StartDriving(scene);
             Assert.True(FrameLoop.RunUntil(() => bucket.position.z > 6f, 600));
-            Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
             FrameLoop.Run(5);
 
             // The pile is 1 m high; the bucket's bottom, at the ground, cut it on its way (x = 0, 1 m into the pile), not
