@@ -417,7 +417,7 @@ namespace Player
         /// <summary>
         /// A screen prefab: the screen class on a RectTransform root and the given children.
         /// </summary>
-        private static GameObject Screen(string name, string screenClass, params GameObject[] children)
+        internal static GameObject Screen(string name, string screenClass, params GameObject[] children)
         {
             GameObject screen = new GameObject(name);
             screen.AddComponent<RectTransform>();
@@ -464,7 +464,10 @@ namespace Player
             return button.GetComponent<Button>();
         }
 
-        private static GameObject Child(GameObject parent, string name, params System.Type[] components)
+        /// <summary>
+        /// A UI child: a RectTransform with the given components, under the parent.
+        /// </summary>
+        internal static GameObject Child(GameObject parent, string name, params System.Type[] components)
         {
             GameObject child = new GameObject(name);
             child.AddComponent<RectTransform>();

@@ -188,13 +188,13 @@ namespace Player
         private static GameObject MiniMapService()
         {
             GameObject service = SceneBuilder.Object("MiniMapService", "TellaDor.Services.MiniMapService");
-            SceneBuilder.Add(Child(service, "VehicleRelocation"), "MinimapUserVehicleRelocation");
+            SceneBuilder.Add(Gui.Child(service, "VehicleRelocation"), "MinimapUserVehicleRelocation");
             Component component = SceneBuilder.Of(service, "TellaDor.Services.MiniMapService");
             SceneBuilder.Set(component, "_miniMapPrefab", Resources.BuildPrefab(() =>
             {
                 GameObject minimap = new GameObject("MiniMap");
-                Component logic = SceneBuilder.Add(Child(minimap, "LogicMinimap"), "TellaDor.HUD.LogicMinimap");
-                SceneBuilder.Set(logic, "_minimapCamera", Child(logic.gameObject, "MinimapCamera", typeof(Camera)).GetComponent<Camera>());
+                Component logic = SceneBuilder.Add(Gui.Child(minimap, "LogicMinimap"), "TellaDor.HUD.LogicMinimap");
+                SceneBuilder.Set(logic, "_minimapCamera", Gui.Child(logic.gameObject, "MinimapCamera", typeof(Camera)).GetComponent<Camera>());
                 return minimap;
             }));
             SceneBuilder.Set(component, "_playerIcon", new bl_MMItemInfo(Vector3.zero));
@@ -208,12 +208,12 @@ namespace Player
         /// </summary>
         private static GameObject BuildSessionsScreen()
         {
-            GameObject screen = Screen("SimulatorSessionsScreen", "TellaDor.HUD.HSCR_SimulatorSessions");
-            GameObject list = Child(screen, "SimulatorSessions");
+            GameObject screen = Gui.Screen("SimulatorSessionsScreen", "TellaDor.HUD.HSCR_SimulatorSessions");
+            GameObject list = Gui.Child(screen, "SimulatorSessions");
             Component descriptor = SceneBuilder.Add(list, "TellaDor.HUD.HDES_SimulatorSessions");
-            SceneBuilder.Set(descriptor, "Grid", Child(list, "Grid", typeof(VerticalLayoutGroup)).GetComponent<VerticalLayoutGroup>());
-            SceneBuilder.Set(descriptor, "LocalReplayButton", Child(list, "LocalReplayButton", typeof(Button)).GetComponent<Button>());
-            SceneBuilder.Set(descriptor, "ShutdownButton", Child(list, "ShutdownButton", typeof(Button)).GetComponent<Button>());
+            SceneBuilder.Set(descriptor, "Grid", Gui.Child(list, "Grid", typeof(VerticalLayoutGroup)).GetComponent<VerticalLayoutGroup>());
+            SceneBuilder.Set(descriptor, "LocalReplayButton", Gui.Child(list, "LocalReplayButton", typeof(Button)).GetComponent<Button>());
+            SceneBuilder.Set(descriptor, "ShutdownButton", Gui.Child(list, "ShutdownButton", typeof(Button)).GetComponent<Button>());
             return screen;
         }
 
@@ -228,16 +228,16 @@ namespace Player
             SceneBuilder.Set(button, "fsmEvent", ConnectEvent);
             foreach (string text in new[] { "stateText", "serialNumberText", "ipText", "userNameText" })
             {
-                SceneBuilder.Set(button, text, Child(row, text, typeof(Text)).GetComponent<Text>());
+                SceneBuilder.Set(button, text, Gui.Child(row, text, typeof(Text)).GetComponent<Text>());
             }
 
             foreach (string image in new[] { "activeStatusImage", "deactiveStatusImage", "backgroundImage" })
             {
-                SceneBuilder.Set(button, image, Child(row, image, typeof(Image)).GetComponent<Image>());
+                SceneBuilder.Set(button, image, Gui.Child(row, image, typeof(Image)).GetComponent<Image>());
             }
 
-            SceneBuilder.Set(button, "conectButton", Child(row, "ConnectButton", typeof(Button)).GetComponent<Button>());
-            SceneBuilder.Set(button, "loadReplayButton", Child(row, "LoadReplayButton", typeof(Button)).GetComponent<Button>());
+            SceneBuilder.Set(button, "conectButton", Gui.Child(row, "ConnectButton", typeof(Button)).GetComponent<Button>());
+            SceneBuilder.Set(button, "loadReplayButton", Gui.Child(row, "LoadReplayButton", typeof(Button)).GetComponent<Button>());
             return row;
         }
 
@@ -263,7 +263,7 @@ namespace Player
             foreach ((string name, string descriptor) in new[] { ("SessionTime", "TellaDor.HUD.HDES_IG_Timer"), ("VelocityRPM", "TellaDor.HUD.HDES_PI_VelocityRPM"),
                 ("GPS", "TellaDor.HUD.HDES_PI_GPSPanel"), ("Webcam", "TellaDor.HUD.HDES_PI_Webcam") })
             {
-                Widgets(SceneBuilder.Add(Child(panel, name), descriptor));
+                Widgets(SceneBuilder.Add(Gui.Child(panel, name), descriptor));
             }
 
             // The GPS camera follows the vehicle.
@@ -272,10 +272,10 @@ namespace Player
             // The cameras' toggles, each a camera button: the next student (exterior) or instructor (scenery) camera, the
             // driving and free cameras, of the instructor's view (PI) or the trainee's (PO), the clone of the one into the
             // other, and the minimap.
-            Component cameras = SceneBuilder.Add(Child(panel, "Cameras"), "TellaDor.HUD.HDES_PI_GeneralCamera");
+            Component cameras = SceneBuilder.Add(Gui.Child(panel, "Cameras"), "TellaDor.HUD.HDES_PI_GeneralCamera");
             foreach (System.Reflection.FieldInfo field in cameras.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
             {
-                GameObject toggle = Child(cameras.gameObject, field.Name, typeof(Toggle));
+                GameObject toggle = Gui.Child(cameras.gameObject, field.Name, typeof(Toggle));
                 field.SetValue(cameras, toggle.GetComponent<Toggle>());
                 if (field.Name.StartsWith("Minimap"))
                 {
@@ -292,12 +292,12 @@ namespace Player
 
             // The cameras' category header: its button opens and closes the toggles.
             TellaDor.HUD.AbstractHComponentDescriptor.InstructorCategoryComponent category = ((TellaDor.HUD.AbstractHComponentDescriptor)cameras).CategoryComponent;
-            category.CategoryButton = Child(cameras.gameObject, "CategoryButton", typeof(Button)).GetComponent<Button>();
-            category.OpeningSprite = Child(category.CategoryButton.gameObject, "OpeningSprite", typeof(Image)).GetComponent<Image>();
+            category.CategoryButton = Gui.Child(cameras.gameObject, "CategoryButton", typeof(Button)).GetComponent<Button>();
+            category.OpeningSprite = Gui.Child(category.CategoryButton.gameObject, "OpeningSprite", typeof(Image)).GetComponent<Image>();
 
             foreach ((string name, int action) in new[] { ("NoFuel", RewiredActions.Breakdown_No_Fuel), ("BreakMirror", RewiredActions.Breakdown_Break_Mirror) })
             {
-                SceneBuilder.Set(SceneBuilder.Add(Child(panel, name, typeof(Button)), "TellaDor.HUD.HDES_PI_Value"), "actionId", action);
+                SceneBuilder.Set(SceneBuilder.Add(Gui.Child(panel, name, typeof(Button)), "TellaDor.HUD.HDES_PI_Value"), "actionId", action);
             }
 
             return panel;
@@ -315,11 +315,11 @@ namespace Player
                     : field.FieldType == typeof(Graphic) ? typeof(Image) : field.FieldType;
                 if (type == typeof(GameObject))
                 {
-                    field.SetValue(descriptor, Child(descriptor.gameObject, field.Name));
+                    field.SetValue(descriptor, Gui.Child(descriptor.gameObject, field.Name));
                 }
                 else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                 {
-                    GameObject child = Child(descriptor.gameObject, field.Name);
+                    GameObject child = Gui.Child(descriptor.gameObject, field.Name);
                     field.SetValue(descriptor, child.GetComponent(type) ?? SceneBuilder.Serialized(child.AddComponent(type)));
                 }
             }
@@ -330,7 +330,7 @@ namespace Player
         /// </summary>
         private static GameObject BuildInstructorScreen()
         {
-            return Screen("InstructorScreen", "TellaDor.HUD.HSCR_InstructorScreen");
+            return Gui.Screen("InstructorScreen", "TellaDor.HUD.HSCR_InstructorScreen");
         }
 
         /// <summary>
@@ -338,36 +338,15 @@ namespace Player
         /// </summary>
         private static GameObject BuildReplayScreen()
         {
-            GameObject screen = Screen("ReplayScreen", "TellaDor.HUD.HSCR_ReplayScreen");
-            GameObject replay = Child(screen, "Replay");
+            GameObject screen = Gui.Screen("ReplayScreen", "TellaDor.HUD.HSCR_ReplayScreen");
+            GameObject replay = Gui.Child(screen, "Replay");
             Component descriptor = SceneBuilder.Add(replay, "TellaDor.HUD.HDES_Replay");
-            SceneBuilder.Set(descriptor, "slider", SceneBuilder.Add(Child(replay, "Slider"), "TellaDor.HUD.HSlider"));
-            SceneBuilder.Set(descriptor, "labelInformation", Child(replay, "Information", typeof(Text)).GetComponent<Text>());
-            SceneBuilder.Set(descriptor, "playButton", SceneBuilder.Add(Child(replay, "PlayButton", typeof(Button)), "HEventButton"));
-            SceneBuilder.Set(descriptor, "pauseButton", SceneBuilder.Add(Child(replay, "PauseButton", typeof(Button)), "HEventButton"));
-            SceneBuilder.Set(descriptor, "replayTime", Child(replay, "ReplayTime", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "slider", SceneBuilder.Add(Gui.Child(replay, "Slider"), "TellaDor.HUD.HSlider"));
+            SceneBuilder.Set(descriptor, "labelInformation", Gui.Child(replay, "Information", typeof(Text)).GetComponent<Text>());
+            SceneBuilder.Set(descriptor, "playButton", SceneBuilder.Add(Gui.Child(replay, "PlayButton", typeof(Button)), "HEventButton"));
+            SceneBuilder.Set(descriptor, "pauseButton", SceneBuilder.Add(Gui.Child(replay, "PauseButton", typeof(Button)), "HEventButton"));
+            SceneBuilder.Set(descriptor, "replayTime", Gui.Child(replay, "ReplayTime", typeof(Text)).GetComponent<Text>());
             return screen;
-        }
-
-        private static GameObject Screen(string name, string screenClass)
-        {
-            GameObject screen = new GameObject(name);
-            screen.AddComponent<RectTransform>();
-            SceneBuilder.Add(screen, screenClass);
-            return screen;
-        }
-
-        private static GameObject Child(GameObject parent, string name, params System.Type[] components)
-        {
-            GameObject child = new GameObject(name);
-            child.AddComponent<RectTransform>();
-            foreach (System.Type type in components)
-            {
-                child.AddComponent(type);
-            }
-
-            child.transform.SetParent(parent.transform);
-            return child;
         }
     }
 }

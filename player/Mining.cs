@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Reflection;
 using Obi;
 using TellaDor.Services.DeformableTerrains;
 using UnityEngine;
@@ -95,27 +93,17 @@ namespace Player
             data.userVehicles.Add(user);
             VehicleDynamics.SerializedSettings settings = ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>();
             settings.cargoSettings = Load();
-            Write(motor, 2, SceneBuilder.Serialized(settings));
-            Write(user, 4, StatisticsData.Filter());
-            Write(user, 8, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
-            Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
-            Write(user, 13, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
+            VehicleData.Write(motor, 2, SceneBuilder.Serialized(settings));
+            VehicleData.Write(user, 4, StatisticsData.Filter());
+            VehicleData.Write(user, 8, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
+            VehicleData.Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
+            VehicleData.Write(user, 13, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
             if (pieces == null)
             {
                 return;
             }
 
-            MotorVehiclePieceCollection truck = pieces.MotorVehicles[0];
-            MotorVehiclePieceCollection loader = new MotorVehiclePieceCollection { id = motor.id, name = motor.name };
-            foreach (FieldInfo field in typeof(MotorVehiclePieceCollection).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.FieldType == typeof(VehiclePiece)))
-            {
-                field.SetValue(loader, field.GetValue(truck));
-            }
-
-            loader.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Physics(truck.physicsPrefab.prefab)) };
-            loader.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Model(truck.model3DPrefab.prefab)) };
-            pieces.MotorVehicles.Add(loader);
-            pieces.UserVehicles.Add(new UserVehiclePieceCollection { id = user.id, name = user.name, externalCameraPivotsPrefab = new VehiclePiece() });
+            VehicleData.AddPieces(pieces, motor, user, Physics, Model);
         }
 
         /// <summary>
@@ -124,11 +112,6 @@ namespace Player
         private static VehicleDynamics.Cargo.Settings Load()
         {
             return new VehicleDynamics.Cargo.Settings { hasCargo = true, type = VehicleDynamics.Cargo.Type.Bucket, payload = 5000f };
-        }
-
-        private static void Write(ItemWithVariables item, int id, Object value)
-        {
-            item.values.Write(new VariableDefinition { id = id, VarType = VariableDefinition.VariableType.Object }, value);
         }
 
         /// <summary>

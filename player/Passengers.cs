@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using HutongGames.PlayMaker;
 using TellaDor.Services.Passengers;
 using UnityEngine;
@@ -58,31 +57,21 @@ namespace Player
             data.userVehicles.Add(user);
             VehicleDynamics.SerializedSettings settings = ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>();
             settings.cargoSettings = Load();
-            Write(motor, 2, SceneBuilder.Serialized(settings));
+            VehicleData.Write(motor, 2, SceneBuilder.Serialized(settings));
             user.values.Write(new VariableDefinition { id = 1, VarType = VariableDefinition.VariableType.Int }, 1);
-            Write(user, 7, Graphs());
-            Write(user, 10, Graphs());
-            Write(user, 8, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
-            Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
+            VehicleData.Write(user, 7, Graphs());
+            VehicleData.Write(user, 10, Graphs());
+            VehicleData.Write(user, 8, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
+            VehicleData.Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
             HUDConfigurationParametersData hud = SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>());
             SceneBuilder.Set(hud, "_isAdaptedForHandicapped", true);
-            Write(user, 13, hud);
+            VehicleData.Write(user, 13, hud);
             if (pieces == null)
             {
                 return;
             }
 
-            MotorVehiclePieceCollection truck = pieces.MotorVehicles[0];
-            MotorVehiclePieceCollection bus = new MotorVehiclePieceCollection { id = motor.id, name = motor.name };
-            foreach (FieldInfo field in typeof(MotorVehiclePieceCollection).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.FieldType == typeof(VehiclePiece)))
-            {
-                field.SetValue(bus, field.GetValue(truck));
-            }
-
-            bus.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Physics(truck.physicsPrefab.prefab)) };
-            bus.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Model(truck.model3DPrefab.prefab)) };
-            pieces.MotorVehicles.Add(bus);
-            pieces.UserVehicles.Add(new UserVehiclePieceCollection { id = user.id, name = user.name, externalCameraPivotsPrefab = new VehiclePiece() });
+            VehicleData.AddPieces(pieces, motor, user, Physics, Model);
         }
 
         /// <summary>
@@ -91,11 +80,6 @@ namespace Player
         private static VehicleDynamics.Cargo.Settings Load()
         {
             return new VehicleDynamics.Cargo.Settings { hasCargo = true, type = VehicleDynamics.Cargo.Type.Vehicle, payload = 7000f };
-        }
-
-        private static void Write(ItemWithVariables item, int id, Object value)
-        {
-            item.values.Write(new VariableDefinition { id = id, VarType = VariableDefinition.VariableType.Object }, value);
         }
 
         /// <summary>

@@ -43,11 +43,11 @@ namespace Player
             data.userVehicles.Add(user);
             // The variables the helpers read by id: the motor vehicle's serialized settings (2); the user vehicle's statistics filter (4),
             // HUD data (8), allowed lanes (12) and HUD parameters (13).
-            truck.values.Write(new VariableDefinition { id = 2, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
-            user.values.Write(new VariableDefinition { id = 4, VarType = VariableDefinition.VariableType.Object }, StatisticsData.Filter());
-            user.values.Write(new VariableDefinition { id = 8, VarType = VariableDefinition.VariableType.Object }, Instructor.WithEventsPanel(SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>())));
-            user.values.Write(new VariableDefinition { id = 12, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
-            user.values.Write(new VariableDefinition { id = 13, VarType = VariableDefinition.VariableType.Object }, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
+            Write(truck, 2, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
+            Write(user, 4, StatisticsData.Filter());
+            Write(user, 8, Instructor.WithEventsPanel(SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>())));
+            Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
+            Write(user, 13, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
             manager.userData = data;
 
             VehiclePiecesCollection pieces = prefab.GetComponent<VehiclePiecesCollection>();
@@ -87,6 +87,36 @@ namespace Player
         /// sensor's full angles (the limits its inspector allows), and no fifth-wheel breakdown (the truck's dynamics hold no
         /// fifth wheel).
         /// </summary>
+        /// <summary>
+        /// A variable of a database item (a motor or user vehicle) that holds an object.
+        /// </summary>
+        internal static void Write(ItemWithVariables item, int id, Object value)
+        {
+            item.values.Write(new VariableDefinition { id = id, VarType = VariableDefinition.VariableType.Object }, value);
+        }
+
+        /// <summary>
+        /// Another vehicle's pieces: the truck's (the first motor vehicle's), with its own physics and model built from the
+        /// truck's, and its user vehicle's pieces.
+        /// </summary>
+        internal static void AddPieces(VehiclePiecesCollection pieces, MotorVehicle motor, UserVehicle user, System.Func<GameObject, GameObject> physics, System.Func<GameObject, GameObject> model)
+        {
+            MotorVehiclePieceCollection truck = pieces.MotorVehicles[0];
+            MotorVehiclePieceCollection vehicle = new MotorVehiclePieceCollection { id = motor.id, name = motor.name };
+            foreach (FieldInfo field in typeof(MotorVehiclePieceCollection).GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (field.FieldType == typeof(VehiclePiece))
+                {
+                    field.SetValue(vehicle, field.GetValue(truck));
+                }
+            }
+
+            vehicle.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => physics(truck.physicsPrefab.prefab)) };
+            vehicle.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => model(truck.model3DPrefab.prefab)) };
+            pieces.MotorVehicles.Add(vehicle);
+            pieces.UserVehicles.Add(new UserVehiclePieceCollection { id = user.id, name = user.name, externalCameraPivotsPrefab = new VehiclePiece() });
+        }
+
         private static void Root(GameObject root)
         {
             ((Behaviour)SceneBuilder.Of(root, "TellaDor.Vehicles.ConfigurableUserVehicle")).enabled = false;
