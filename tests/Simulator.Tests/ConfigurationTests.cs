@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ResourceSystem.AssetBundleSystem;
 using ResourceSystem.AssetBundleSystem.Tellador;
 using TellaDor;
@@ -23,8 +22,6 @@ namespace Simulator.Tests
     /// </summary>
     public class ConfigurationTests : IDisposable
     {
-        private static readonly FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static);
-        private readonly string[] processCommandLine = Environment.GetCommandLineArgs();
         private string tempRoot;
 
         public void Dispose()
@@ -33,7 +30,7 @@ namespace Simulator.Tests
             {
                 UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
             }
-            CommandLine.SetValue(null, processCommandLine);
+            PlayerWorld.StartedWith(null);
             Application.dataPath = Player.Program.FindDataPath();
             if (tempRoot != null && Directory.Exists(tempRoot))
             {
@@ -54,14 +51,6 @@ namespace Simulator.Tests
             Player.Scenes.Register();
             Player.Prefabs.Register();
             return ProjectContext.Instance.Container;
-        }
-
-        /// <summary>
-        /// The process's command line as the player would be started with: "player -key value ...".
-        /// </summary>
-        private static void StartedWith(params string[] args)
-        {
-            CommandLine.SetValue(null, new[] { "player" }.Concat(args).ToArray());
         }
 
         /// <summary>
@@ -149,7 +138,7 @@ namespace Simulator.Tests
                 ("products/byproductsByCountry/product_config_CAR_PT.xml", Params("product", "Product_Screen_Number=4",
                     "Configuration_FPS_IngameRate=50")),
                 ("products/SimFleetConfig.xml", Params("Configuration", "Configuration_FPS_IngameRate=55")));
-            StartedWith("-frames", "10", "-Configuration_FPS_MenuRate", "90", "-Product_Key", "XX", "-Configuration_OverheatingTime", "7", "8");
+            PlayerWorld.StartedWith("-frames", "10", "-Configuration_FPS_MenuRate", "90", "-Product_Key", "XX", "-Configuration_OverheatingTime", "7", "8");
 
             TellaDor.Configuration.Configuration configuration = Initialized();
 

@@ -20,18 +20,12 @@ namespace Simulator.Tests
     /// </summary>
     public class ExerciseWorldTests : IDisposable
     {
-        /// <summary>
-        /// The process's command line, which a test sets to start another product model (as ModeStartTests does).
-        /// </summary>
-        private static readonly System.Reflection.FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-        private readonly string[] processCommandLine = Environment.GetCommandLineArgs();
-
         public void Dispose()
         {
             PlayerWorld.DestroyRoots();
             PlayerWorld.DestroyProjectContext();
             FrameLoop.Reset();
-            CommandLine.SetValue(null, processCommandLine);
+            PlayerWorld.StartedWith(null);
         }
 
         /// <summary>
@@ -122,7 +116,7 @@ namespace Simulator.Tests
         public void TheWheelLoadersBucketDigsTheQuarrysPileAndItsLoadIsCounted()
         {
             PlayerWorld.DestroyProjectContext();
-            CommandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "CONSTRUSIM" });
+            PlayerWorld.StartedWith("-Configuration_ProductModel", "CONSTRUSIM");
             DiContainer scene = PlayerWorld.LoadExercise("LOADING_PRACTICE");
             ISceneryCargoManager cargo = scene.Resolve<IDeformableTerrainsOperationsService>().GetCargoManager();
             TellaDor.Services.DeformableTerrains.DeformableTerrain pile = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.DeformableTerrain>();

@@ -18,14 +18,12 @@ namespace Simulator.Tests
     /// </summary>
     public class InstructorTests : IDisposable
     {
-        private static readonly FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static);
-        private readonly string[] processCommandLine = Environment.GetCommandLineArgs();
 
         public void Dispose()
         {
             PlayerWorld.DestroyRoots();
             FrameLoop.Reset();
-            CommandLine.SetValue(null, processCommandLine);
+            PlayerWorld.StartedWith(null);
         }
 
         /// <summary>
@@ -36,7 +34,7 @@ namespace Simulator.Tests
         {
             PlayerWorld.DestroyRoots();
             FrameLoop.Reset();
-            CommandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "PI" });
+            PlayerWorld.StartedWith("-Configuration_ProductModel", "PI");
             Player.Program.Start(Player.Program.FindDataPath());
             Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm() != null && PlayerWorld.SimulatorFsm().ActiveStateName == "Error", 600));
             return ProjectContext.Instance.Container;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TellaDor.Services;
 using TellaDor.Services.WorkFlow;
 using TellaDor.SimulatorModes;
@@ -18,13 +17,11 @@ namespace Simulator.Tests
     /// </summary>
     public class ModeStartTests : IDisposable
     {
-        private static readonly FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static);
-        private readonly string[] processCommandLine = Environment.GetCommandLineArgs();
 
         public void Dispose()
         {
             NewWorld();
-            CommandLine.SetValue(null, processCommandLine);
+            PlayerWorld.StartedWith(null);
         }
 
         private static void NewWorld()
@@ -45,7 +42,7 @@ namespace Simulator.Tests
         private static DiContainer StartWithProductModel(string model, List<Type> order)
         {
             NewWorld();
-            CommandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", model });
+            PlayerWorld.StartedWith("-Configuration_ProductModel", model);
             Player.Program.Start(Player.Program.FindDataPath());
             DiContainer global = ProjectContext.Instance.Container;
 

@@ -229,9 +229,7 @@ namespace Simulator.Tests
             Dispose();
             PlayerWorld.DestroyRoots();
             FrameLoop.Reset();
-            System.Reflection.FieldInfo commandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            string[] processCommandLine = Environment.GetCommandLineArgs();
-            commandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "PI" });
+            PlayerWorld.StartedWith("-Configuration_ProductModel", "PI");
             try
             {
                 Player.Program.Start(Player.Program.FindDataPath());
@@ -266,7 +264,7 @@ namespace Simulator.Tests
             }
             finally
             {
-                commandLine.SetValue(null, processCommandLine);
+                PlayerWorld.StartedWith(null);
                 PlayerWorld.DestroyRoots();
             }
         }

@@ -153,5 +153,17 @@ namespace Simulator.Tests
         {
             return PlayMakerFSM.FsmList.FirstOrDefault(f => f.FsmName == "Simulator");
         }
+
+        private static readonly System.Reflection.FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        private static readonly string[] ProcessCommandLine = Environment.GetCommandLineArgs();
+
+        /// <summary>
+        /// The process's command line as the player would be started with ("player -key value ...", e.g. another product's
+        /// "-Configuration_ProductModel PI"); null puts the process's own back.
+        /// </summary>
+        public static void StartedWith(params string[] args)
+        {
+            CommandLine.SetValue(null, args == null ? ProcessCommandLine : new[] { "player" }.Concat(args).ToArray());
+        }
     }
 }

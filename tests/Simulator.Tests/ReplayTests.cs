@@ -202,17 +202,14 @@ namespace Simulator.Tests
             Assert.False(unpacked);
             Assert.Equal(SessionInfo.EmptyValue, unpackedHeader.Vehicle);
         }
-        private static readonly System.Reflection.FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-
         /// <summary>
         /// The player's start with the given command line; frames until its FSM has left the licence check.
         /// </summary>
         private static DiContainer StartToLicenceCheck(params string[] commandLine)
         {
-            string[] process = Environment.GetCommandLineArgs();
             ExerciseOutcomeTests.NewWorld();
             FrameLoop.Reset();
-            CommandLine.SetValue(null, new[] { "player" }.Concat(commandLine).ToArray());
+            PlayerWorld.StartedWith(commandLine);
             try
             {
                 Player.Program.Start(Player.Program.FindDataPath());
@@ -220,7 +217,7 @@ namespace Simulator.Tests
             }
             finally
             {
-                CommandLine.SetValue(null, process);
+                PlayerWorld.StartedWith(null);
             }
 
             return ProjectContext.Instance.Container;
