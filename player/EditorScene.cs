@@ -94,19 +94,21 @@ namespace Player
                 sceneContext.Container.Bind<TMDialogManager>().FromInstance(dialogManager);
             };
 
-            Button(menu, "NewButton", configMenu.CreateExerciseTemplate);
+            Button newButton = Button(menu, "NewButton", configMenu.CreateExerciseTemplate);
             Button(menu, "SaveButton", configMenu.SaveExercise);
-            Button(menu, "LaunchButton", () => { configMenu.ConfigParams(true); configMenu.LaunchNewExercise(); });
+            // The launch saves first (the menu's save makes a new exercise's folders once), as the editing scene's save
+            // writes into the exercise's folder.
+            Button(menu, "LaunchButton", () => { configMenu.SaveExerciseTemplate(); configMenu.ConfigParams(true); configMenu.LaunchNewExercise(); });
             TellaDor.Configuration.IConfiguration configuration = ProjectContext.Instance.Container.Resolve<TellaDor.Configuration.IConfiguration>();
+            TellaDor.Services.TrainingManager.TrainingManagerEditorGlobalService editor = ProjectContext.Instance.Container.Resolve<TellaDor.Services.TrainingManager.TrainingManagerEditorGlobalService>();
             GameObject parameters = Child(menu, "Parameters");
             foreach (TellaDor.Configuration.Param parameter in configuration.ExerciseTemplatesDB[configuration.ProductExercises[0]].Parameters)
             {
-                Parameter(parameters, parameter);
+                Parameter(parameters, parameter, newButton.onClick, editor);
             }
 
             // No script of the project's sets the exercise's title (a text alias) and description: the fields' end of edit
             // sets them on the editor's service.
-            TellaDor.Services.TrainingManager.TrainingManagerEditorGlobalService editor = ProjectContext.Instance.Container.Resolve<TellaDor.Services.TrainingManager.TrainingManagerEditorGlobalService>();
             Field(menu, "TitleInput").onEndEdit.AddListener(text => editor.Title = text);
             Field(menu, "DescriptionInput").onEndEdit.AddListener(text => editor.Description = text);
 
@@ -213,24 +215,45 @@ namespace Player
 
         /// <summary>
         /// The widget of a template parameter, named by its key: a toggle for an ACTIVATE/DEACTIVATE pair, else a dropdown
-        /// of its values showing the first.
+        /// of its values showing the first. Its ExerciseParameterEvent, raised with the value it shows when the user changes
+        /// it and when a new exercise starts (after the new button's call), sets the parameter (one value a key) on the
+        /// editor's exercise; the session time's sets the exercise's time too, which the save writes as SESSION_TIME.
         /// </summary>
-        private static void Parameter(GameObject parent, TellaDor.Configuration.Param parameter)
+        private static void Parameter(GameObject parent, TellaDor.Configuration.Param parameter, UnityEngine.Events.UnityEvent newExercise,
+            TellaDor.Services.TrainingManager.TrainingManagerEditorGlobalService editor)
         {
             GameObject widget = Child(parent, parameter.key);
+            TrainingManager.UI.ExerciseParameterEvent changed = new TrainingManager.UI.ExerciseParameterEvent();
+            changed.AddListener((value, sharedKey) => editor.AddExerciseParam(parameter.key, value.Value, sharedKey));
+            if (parameter.key == "SESSION_TIME")
+            {
+                changed.AddListener((value, sharedKey) => editor.Exercise.ExerciseTime = int.Parse(value.Value));
+            }
+            System.Func<string> shown;
             if (parameter.values.Length == 2 && parameter.values[0] == "ACTIVATE")
             {
-                Child(widget, "Toggle", typeof(Toggle));
-                return;
+                Toggle toggle = Child(widget, "Toggle", typeof(Toggle)).GetComponent<Toggle>();
+                shown = () => toggle.isOn ? "ACTIVATE" : "DEACTIVATE";
+                toggle.onValueChanged.AddListener(on => Raise());
             }
-
-            Dropdown dropdown = Child(widget, "Dropdown", typeof(Dropdown)).GetComponent<Dropdown>();
-            dropdown.captionText = Child(widget, "Label", typeof(Text)).GetComponent<Text>();
-            foreach (string value in parameter.values)
+            else
             {
-                dropdown.options.Add(new Dropdown.OptionData(value));
+                Dropdown dropdown = Child(widget, "Dropdown", typeof(Dropdown)).GetComponent<Dropdown>();
+                dropdown.captionText = Child(widget, "Label", typeof(Text)).GetComponent<Text>();
+                foreach (string value in parameter.values)
+                {
+                    dropdown.options.Add(new Dropdown.OptionData(value));
+                }
+                dropdown.RefreshShownValue();
+                shown = () => dropdown.captionText.text;
+                dropdown.onValueChanged.AddListener(index => Raise());
             }
-            dropdown.RefreshShownValue();
+            newExercise.AddListener(Raise);
+
+            void Raise()
+            {
+                changed.Invoke(new TellaDor.Configuration.ExerciseParamValue { ID = shown(), Value = shown() }, false);
+            }
         }
 
         private static GameObject Child(GameObject parent, string name, params System.Type[] components)
@@ -248,9 +271,11 @@ namespace Player
         /// <summary>
         /// A button whose click calls a method of a menu behaviour (the persistent call of its OnClick).
         /// </summary>
-        private static void Button(GameObject parent, string name, UnityEngine.Events.UnityAction click)
+        private static Button Button(GameObject parent, string name, UnityEngine.Events.UnityAction click)
         {
-            Child(parent, name, typeof(Button)).GetComponent<Button>().onClick.AddListener(click);
+            Button button = Child(parent, name, typeof(Button)).GetComponent<Button>();
+            button.onClick.AddListener(click);
+            return button;
         }
     }
 }

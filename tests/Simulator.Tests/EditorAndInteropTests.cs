@@ -64,8 +64,6 @@ namespace Simulator.Tests
 
         // Job 21: the training-manager editor.
 
-        private static readonly System.Reflection.FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-
         /// <summary>
         /// The player's start as "player -Configuration_ProductModel TM" (the editor's product), once its global services
         /// are up, with the editor's FSM put by the test at the state after the licence check ("Editor Menu"), which loads
@@ -79,15 +77,14 @@ namespace Simulator.Tests
             }
             PlayerWorld.DestroyRoots();
             FrameLoop.Reset();
-            string[] processCommandLine = Environment.GetCommandLineArgs();
-            CommandLine.SetValue(null, new[] { "player", "-Configuration_ProductModel", "TM" });
+            PlayerWorld.StartedWith("-Configuration_ProductModel", "TM");
             try
             {
                 Player.Program.Start(Player.Program.FindDataPath());
             }
             finally
             {
-                CommandLine.SetValue(null, processCommandLine);
+                PlayerWorld.StartedWith(null);
             }
             DiContainer project = ProjectContext.Instance.Container;
             Assert.True(FrameLoop.RunUntil(() => project.Resolve<GlobalOrchestratorFromList>().AreServiceInitialized, 600));
@@ -98,13 +95,19 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The menu's new exercise launched (its launch button): the editing scene, once loaded and its menu shown.
+        /// The menu's new exercise (titled when a title is given) launched (its launch button): the editing scene, once
+        /// loaded and its menu shown.
         /// </summary>
-        private static TMRuntimeMenu LaunchNewExercise()
+        private TMRuntimeMenu LaunchNewExercise(string title = null)
         {
             TMConfigMenu menu = UnityEngine.Object.FindObjectsOfType<TMConfigMenu>().Single();
             Click(menu, "NewButton");
+            if (title != null)
+            {
+                Title(menu, title);
+            }
             Click(menu, "LaunchButton");
+            saved.Add(ProjectContext.Instance.Container.Resolve<TrainingManagerEditorGlobalService>().ExercisePath);
             Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<TMRuntimeMenu>().Any(m => m.canvas.activeSelf), 600));
             return UnityEngine.Object.FindObjectsOfType<TMRuntimeMenu>().Single();
         }
@@ -112,6 +115,20 @@ namespace Simulator.Tests
         private static void Click(Component menu, string button)
         {
             menu.GetComponentsInChildren<UnityEngine.UI.Button>(true).Single(b => b.name == button).onClick.Invoke();
+        }
+
+        /// <summary>
+        /// The exercise's title as the menu gives it: a text of the exercise's own ("title_ex", its text dialog) and the
+        /// title field naming it.
+        /// </summary>
+        private static void Title(TMConfigMenu menu, string text)
+        {
+            TMDialogManager dialogs = UnityEngine.Object.FindObjectsOfType<TMDialogManager>().Single();
+            Click(menu, "LocutionButton");
+            Type(dialogs, "LocutionAlias", "title_ex");
+            Type(dialogs, "LocutionText", text);
+            Click(dialogs.LocutionsDialogInstance.transform, "AcceptButton");
+            Type(menu, "TitleInput", "title_ex");
         }
 
         private static void Type(Component menu, string field, string text)
@@ -123,7 +140,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The editor's menu as its user drives it: a new exercise, its title text, title and description, a goal, the
-        /// save under StreamingAssets/TrainingManager (removed after the test), and the open of the saved file.
+        /// session time on its widget, the save under StreamingAssets/TrainingManager (removed after the test), and the
+        /// open of the saved file with the parameters the widgets showed.
         /// </summary>
         [Fact]
         public void EditorMenuCreatesAndSavesAnExerciseThatItOpensBack()
@@ -135,17 +153,15 @@ namespace Simulator.Tests
             Assert.Equal(TellaDor.Services.WorkFlow.WorkflowStatus.Menu, project.Resolve<TellaDor.Services.WorkFlow.IWorkflowService>().CurrentFlowStatus);
 
             Click(menu, "NewButton");
-            Click(menu, "LocutionButton");
-            Type(dialogs, "LocutionAlias", "title_ex");
-            Type(dialogs, "LocutionText", "Yard drill");
-            Click(dialogs.LocutionsDialogInstance.transform, "AcceptButton");
-            Type(menu, "TitleInput", "title_ex");
+            Title(menu, "Yard drill");
             Type(menu, "DescriptionInput", "Park");
             Click(menu, "GoalButton");
             Type(dialogs, "GoalAlias", "goal_park");
             Type(dialogs, "GoalText", "Park in bay 3");
             Type(dialogs, "GoalCount", "2");
             Click(dialogs.GoalsDialogInstance.transform, "AcceptButton");
+            UnityEngine.UI.Dropdown sessionTime = menu.GetComponentsInChildren<UnityEngine.UI.Dropdown>(true).Single(d => d.transform.parent.name == "SESSION_TIME");
+            sessionTime.value = sessionTime.options.FindIndex(o => o.text == "600");
             string id = editor.Exercise.Id;
             Click(menu, "SaveButton");
             saved.Add(editor.ExercisePath);
@@ -158,6 +174,32 @@ namespace Simulator.Tests
             Assert.Equal(2, Assert.Single(editor.Exercise.TrainingManagerExercise.Goals).Repetitions);
             Assert.Equal("Park in bay 3", editor.GetLocution("goal_park").Text);
             Assert.False(dialogs.GoalsDialogInstance.activeSelf);
+            Assert.Equal(new[] { "SCENARIO=Testland", "SESSION_TIME=600", "SPAWN_POINT=1", "VEHICLE_TYPE=TRUCK_R440", "WEATHER_TYPE=SUNNY" },
+                editor.Exercise.Parameters.Select(p => p.key + "=" + p.value).OrderBy(s => s));
+        }
+
+        /// <summary>
+        /// A new exercise saved from the menu, then a second of the same title launched into the editing scene and saved
+        /// there: the second gets a folder of its own and the first's files stay whole.
+        /// </summary>
+        [Fact]
+        public void ASecondNewExerciseSavedInTheEditingSceneLeavesTheFirstWhole()
+        {
+            TrainingManagerEditorGlobalService editor = StartEditorMenu().Resolve<TrainingManagerEditorGlobalService>();
+            TMConfigMenu menu = UnityEngine.Object.FindObjectsOfType<TMConfigMenu>().Single();
+            Click(menu, "NewButton");
+            Title(menu, "Yard drill");
+            Click(menu, "SaveButton");
+            string first = editor.ExercisePath;
+            string id = editor.Exercise.Id;
+            saved.Add(first);
+            string[] files = Directory.GetFiles(first, "*", SearchOption.AllDirectories);
+
+            Click(LaunchNewExercise("Yard drill"), "SaveButton");
+
+            Assert.NotEqual(first, editor.ExercisePath);
+            Assert.Equal(files, Directory.GetFiles(first, "*", SearchOption.AllDirectories));
+            Assert.Contains(Path.Combine(first, "locutions", id + ".loc"), files);
         }
 
         /// <summary>

@@ -42,5 +42,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
+        public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
+        public void Invoke(T0 arg0, T1 arg1) { InvokeAll(d => ((UnityAction<T0, T1>)d)(arg0, arg1)); }
     }
 }
