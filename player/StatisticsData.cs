@@ -5,8 +5,7 @@ namespace Player
 {
     /// <summary>
     /// The statistics filter assets: the product's (Resources "Statistics/StatisticsFilter", which the product file's
-    /// Product_Statistics_Filter names) and the truck's, each as the filter's Reset makes a new asset (every statistic)
-    /// but the one the vehicles can't give.
+    /// Product_Statistics_Filter names) and the truck's, each as the filter's Reset makes a new asset (every statistic).
     /// </summary>
     public static class StatisticsData
     {
@@ -22,9 +21,6 @@ namespace Player
             StatisticsFilter filter = ScriptableObject.CreateInstance<StatisticsFilter>();
             filter.name = "StatisticsFilter";
             filter.IdsToAdd = ReflectionUtils.GetAllPublicStaticFieldsInType<StatisticId>();
-            // All but the collision acceleration's average: the product's vehicles carry no accelerometer (IAccelerometer,
-            // whose writer puts it on the bus), and a results-screen statistic missing from the bus stops the results.
-            filter.IdsToAdd.Remove(StatisticId.CollisionAccelerationAverage);
             return filter;
         }
     }

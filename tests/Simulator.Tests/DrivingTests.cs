@@ -1,3 +1,4 @@
+using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using UnityEngine;
@@ -42,13 +43,15 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void ADriveOverTheTrucksSpeedLimitIsCountedAndTheResultsHoldItWithTheDistanceAndDrivingTime()
+        public void ADriveOverTheTrucksSpeedLimitIsCountedAndTheResultsHoldItWithTheDistanceTheDrivingTimeAndTheCollisionsAcceleration()
         {
             DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "15"));
             IInfractionService infractions = scene.Resolve<IInfractionService>();
-            PlayerWorld.StartDriving(scene);
+            VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
             Assert.True(FrameLoop.RunUntil(() => infractions.Count(InfractionId.SettedSpeedLimit) > 0, 15 * 60));
             Assert.Equal(1, infractions.Count(Category.Security));
+            // The truck runs into an obstacle: the physics stops its body at once (the physics' stand-in has no collisions).
+            physics.cachedRigidbody.velocity = Vector3.zero;
 
             // The exercise's end consolidates its results: the infraction and the statistics of the drive.
             IContextService context = ProjectContext.Instance.Container.Resolve<IContextService>();
@@ -57,6 +60,13 @@ namespace Simulator.Tests
             Assert.Single(result.Infractions);
             Assert.True(float.Parse(result.Statistics["DISTANCE_TRAVELED"], System.Globalization.CultureInfo.InvariantCulture) > 0.05f);
             Assert.True(float.Parse(result.Statistics["DRIVING_TIME"], System.Globalization.CultureInfo.InvariantCulture) > 0.1f);
+            // The collision's acceleration (in g) reaches the results and the results screen's statistics.
+            float collision = float.Parse(result.Statistics["COLLISION_ACCELERATION_AVERAGE"], System.Globalization.CultureInfo.InvariantCulture);
+            Assert.True(collision > 2f);
+            IGUIService gui = ProjectContext.Instance.Container.Resolve<IGUIService>();
+            Assert.True(FrameLoop.RunUntil(() => ((Component)gui.CurrentScreen).gameObject.name == "ResultsScreen(Clone)", 600));
+            ((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>().Single(r => r.ButtonTitle.text == "Statistics").OnPointerClick(null);
+            Assert.Contains(((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>(), r => r.SelectionValueLabel.text == collision.ToString("0.00"));
         }
     }
 }
