@@ -41,8 +41,6 @@ namespace Player
             FsmObject confirmData = b.Var<FsmObject>("ConfirmationData");
             FsmBool teachingPlan = b.Var<FsmBool>("IsTeachingPlan");
             FsmVar popup = new FsmVar { variableName = result.Name, NamedVar = result, Type = VariableType.Object };
-            // ErrorHandler.RaiseError fills gLoginError and sends gOnError, from whatever state the flow is in.
-            FsmObject raised = b.Var<FsmObject>("gLoginError");
             // The free exercise that the login's answer offers (FREE_EXERCISE) is the product's exercise, whose template the
             // login's screen data holds (Product_Exercises' first one).
             FsmString freeExercise = b.Var<FsmString>("FreeExerciseID");
@@ -136,10 +134,6 @@ namespace Player
                 .State("Error",
                     Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup, "popupData", popup,
                         "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true))
-                .State("Raised Error",
-                    Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup,
-                        "popupData", new FsmVar { variableName = raised.Name, NamedVar = raised, Type = VariableType.Object },
-                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true))
                 .State("Quit",
                     Action("TellaDor.PlayMaker.Actions.SetFlowStatusAction", "flowStatus", "End"),
                     Action("TellaDor.PlayMaker.Actions.CloseLogAction"),
@@ -173,10 +167,25 @@ namespace Player
                 .On("Simulation", Gui.ExitEvent, "Finalize Exercise").On("Finalize Exercise", "EXERCISE_FINALIZED", "Back To Menu").On("Simulation", "SESSION_TIME_UP", "Back To Menu")
                 .On("Back To Menu", "FINISHED", "Main Menu")
                 .On("Logout", "CONTINUE", "Initial Login").On("Logout", "ERROR", "Error")
-                .On("Error", "ACCEPT", "Quit").On("Raised Error", "ACCEPT", "Quit")
-                .Global("gOnError", "Raised Error")
+                .On("Error", "ACCEPT", "Quit")
                 .Global(Gui.QuitEvent, "Quit");
+            RaisedError(b);
             return b.Start("Wait Start");
+        }
+
+        /// <summary>
+        /// The global error popup of a station's FSM: ErrorHandler.RaiseError fills gLoginError and sends gOnError, from
+        /// whatever state the flow is in; the popup's accept quits.
+        /// </summary>
+        internal static void RaisedError(FsmBuilder b)
+        {
+            FsmObject raised = b.Var<FsmObject>("gLoginError");
+            b.State("Raised Error",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup,
+                        "popupData", new FsmVar { variableName = raised.Name, NamedVar = raised, Type = VariableType.Object },
+                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true))
+                .On("Raised Error", "ACCEPT", "Quit")
+                .Global("gOnError", "Raised Error");
         }
 
         /// <summary>

@@ -74,6 +74,7 @@ namespace Player
         /// connection and SimulationScene in instructor mode; a lost connection ("gDisconnected") goes back to the list.
         /// The screen's local replay ("LocalReplay", the file in ReplayFilePath) switches to the replay mode and loads
         /// the same scene; once its services are up (the orchestrator's "EXERCISE_STARTED") the replay screen plays it back.
+        /// An error a service raises ("gOnError") shows the simulator's error popup.
         /// </summary>
         private static GameObject BuildInstructorFsm()
         {
@@ -143,6 +144,7 @@ namespace Player
                 .On("Error", "ACCEPT", "Quit")
                 .Global("gDisconnected", "Disconnected")
                 .Global(Gui.QuitEvent, "Quit");
+            Fsms.RaisedError(b);
             return b.Start("Wait Start");
         }
 

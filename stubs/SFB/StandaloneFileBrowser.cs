@@ -1,4 +1,7 @@
-// Stand-in for Standalone File Browser (SFB): native file dialogs; none can open here, so nothing is ever chosen.
+// Stand-in for Standalone File Browser (SFB): the native file dialog as a console prompt (its title, folder and extensions); the path typed is chosen, an empty line cancels.
+using System;
+using System.Linq;
+
 namespace SFB
 {
     public struct ExtensionFilter
@@ -10,6 +13,12 @@ namespace SFB
 
     public static class StandaloneFileBrowser
     {
-        public static string[] OpenFilePanel(string title, string directory, ExtensionFilter[] extensions, bool multiselect) => new string[0];
+        public static string[] OpenFilePanel(string title, string directory, ExtensionFilter[] extensions, bool multiselect)
+        {
+            Console.WriteLine(title + " [" + directory + "] " + string.Join("; ", extensions.Select(e => e.Name + " (*." + string.Join(", *.", e.Extensions) + ")")));
+            Console.Write("> ");
+            string path = Console.ReadLine();
+            return string.IsNullOrWhiteSpace(path) ? new string[0] : new[] { path.Trim() };
+        }
     }
 }

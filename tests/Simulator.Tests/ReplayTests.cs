@@ -202,6 +202,41 @@ namespace Simulator.Tests
             Assert.False(unpacked);
             Assert.Equal(SessionInfo.EmptyValue, unpackedHeader.Vehicle);
         }
+        /// <summary>
+        /// The instructor's sessions screen: its local-replay button asks for the file on the console, where a path to no
+        /// file is typed; the replay mode's load raises the file's error and the instructor shows the error popup.
+        /// </summary>
+        [Fact]
+        public void AMissingReplayFileTypedForTheInstructorsLocalReplayShowsTheErrorPopup()
+        {
+            StartToLicenceCheck("-Configuration_ProductModel", "PI");
+            PlayerWorld.SimulatorFsm().SetState("Sessions");
+            FrameLoop.Run(60);
+            string missing = System.IO.Path.GetFullPath("Temp/replay_missing.smkrz");
+            System.IO.File.Delete(missing);
+            ChooseLocalReplay(missing);
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Raised Error", 600));
+            FrameLoop.Run(2);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text.Contains(missing) && t.gameObject.activeInHierarchy);
+        }
+
+        /// <summary>
+        /// The sessions screen's local-replay button, with the given path typed at the file chooser's console prompt.
+        /// </summary>
+        private static void ChooseLocalReplay(string path)
+        {
+            System.IO.TextReader console = Console.In;
+            Console.SetIn(new System.IO.StringReader(path + Environment.NewLine));
+            try
+            {
+                UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorSessions>().LocalReplayButton.onClick.Invoke();
+            }
+            finally
+            {
+                Console.SetIn(console);
+            }
+        }
+
         private static readonly System.Reflection.FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
 
         /// <summary>
@@ -278,14 +313,12 @@ namespace Simulator.Tests
             ((UnityEngine.EventSystems.IPointerClickHandler)exit).OnPointerClick(null);
             Assert.True(FrameLoop.RunUntil(() => System.IO.File.Exists("Temp/replay_driven.smkrz"), 600));
 
-            // The instructor station, behind its licence check, on its sessions screen: the local replay's file (as the
-            // screen's file chooser stores it in the context) and the screen's event switch to the replay mode and load
-            // the scene with the replay's services.
+            // The instructor station, behind its licence check, on its sessions screen: the local-replay button, with the
+            // file's path typed at its file chooser, switches to the replay mode and loads the scene with the replay's services.
             DiContainer instructor = StartToLicenceCheck("-Configuration_ProductModel", "PI");
             PlayerWorld.SimulatorFsm().SetState("Sessions");
             FrameLoop.Run(60);
-            instructor.Resolve<IContextService>().SetVariableValue("ReplayFilePath", System.IO.Path.GetFullPath("Temp/replay_driven.smkrz"));
-            PlayerWorld.SimulatorFsm().SendEvent("LocalReplay");
+            ChooseLocalReplay(System.IO.Path.GetFullPath("Temp/replay_driven.smkrz"));
             Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Wait Replay Scene", 600));
             Assert.True(instructor.Resolve<TellaDor.SimulatorModes.ISimulatorModes>().IsReplayMode());
             SceneContext replay = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
