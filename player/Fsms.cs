@@ -40,6 +40,7 @@ namespace Player
             FsmObject screenData = b.Var<FsmObject>("ScreenData");
             FsmObject confirmData = b.Var<FsmObject>("ConfirmationData");
             FsmBool teachingPlan = b.Var<FsmBool>("IsTeachingPlan");
+            FsmObject options = b.Var<FsmObject>("ExerciseMultivalueResponse");
             FsmVar popup = new FsmVar { variableName = result.Name, NamedVar = result, Type = VariableType.Object };
             // ErrorHandler.RaiseError fills gLoginError and sends gOnError, from whatever state the flow is in.
             FsmObject raised = b.Var<FsmObject>("gLoginError");
@@ -84,12 +85,17 @@ namespace Player
                 .State("Exercise Info",
                     Action("TellaDor.PlayMaker.Actions.ExerciseInfoAction", "eventSendToConfirmation", "CONFIRMATION",
                         "eventSendToConfiguration", "CONFIGURATION", "eventError", "ERROR", "eventDownloadTMError", "ERROR",
-                        "ExerciseMultivalueResponse", screenData, "IsTeachingPlan", teachingPlan, "storeInteropResultsIn", result))
+                        "ExerciseMultivalueResponse", options, "IsTeachingPlan", teachingPlan, "storeInteropResultsIn", result))
                 .State("Select Menu",
                     Action("TellaDor.PlayMaker.Actions.SelectConfirmMenuAction", "ShowFreePracticeScreen", "FREE_PRACTICE_SCREEN",
                         "ShowTeachingPlanScreen", "TEACHING_PLAN_SCREEN", "IsTeachingPlan", teachingPlan))
                 .State("Free Practice",
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.FreePractice, "ScreenData", screenData,
+                        "eventSendToError", "ERROR"))
+                // A plan's exercise that offers more than one value of an option: the options to choose (the exercise
+                // info's screen data); the continue puts the chosen values in the context.
+                .State("Teaching Plan Configuration",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.FreePractice, "ScreenData", options,
                         "eventSendToError", "ERROR"))
                 // The exercise's options as the exercise info (or the scheduled exercise) put them in the context.
                 .State("Confirmation Data",
@@ -163,7 +169,8 @@ namespace Player
                 .On("Free Exercise", "FINISHED", "Exercise Info")
                 .On("Exercise Info", "CONFIGURATION", "Select Menu").On("Exercise Info", "CONFIRMATION", "Confirmation Data")
                 .On("Exercise Info", "ERROR", "Error")
-                .On("Select Menu", "FREE_PRACTICE_SCREEN", "Free Practice").On("Select Menu", "TEACHING_PLAN_SCREEN", "Confirmation Data")
+                .On("Select Menu", "FREE_PRACTICE_SCREEN", "Free Practice").On("Select Menu", "TEACHING_PLAN_SCREEN", "Teaching Plan Configuration")
+                .On("Teaching Plan Configuration", Gui.ContinueEvent, "Confirmation Data").On("Teaching Plan Configuration", Gui.BackEvent, "Teaching Plan Exercises")
                 .On("Free Practice", Gui.ContinueEvent, "Confirmation Data").On("Free Practice", Gui.BackEvent, "Main Menu")
                 .On("Confirmation Data", "FINISHED", "Exercise Confirmation")
                 .On("Exercise Confirmation", Gui.AcceptEvent, "Begin Exercise").On("Exercise Confirmation", Gui.BackEvent, "Cancel Exercise")

@@ -283,6 +283,11 @@ namespace Player
                 SceneBuilder.Set(component, "SelectionValueLabel", Child(widget, "Value", typeof(Text)).GetComponent<Text>());
                 SceneBuilder.Set(component, "LeftArrowButton", Child(widget, "LeftArrow", typeof(Button)).GetComponent<Button>());
                 SceneBuilder.Set(component, "RightArrowButton", Child(widget, "RightArrow", typeof(Button)).GetComponent<Button>());
+                if (component is TellaDor.HUD.HWID_ExerciseParameterHSelectionButton option)
+                {
+                    option.LeftArrowButton.onClick.AddListener(option.LeftArrowClick);
+                    option.RightArrowButton.onClick.AddListener(option.RightArrowClick);
+                }
             }
 
             return widget;

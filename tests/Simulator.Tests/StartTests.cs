@@ -167,8 +167,16 @@ namespace Simulator.Tests
             Click(Player.Gui.CourseEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "TeachingPlanExercisesScreen(Clone)", 10));
             Click(Player.Gui.ExerciseEvent);
+            // Its TM file offers two session times: the configuration shows the first, its right arrow picks the other.
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "FreePracticeScreen(Clone)", 60));
+            TellaDor.HUD.HWID_ExerciseParameterHSelectionButton time = ((Component)gui.CurrentScreen)
+                .GetComponentsInChildren<TellaDor.HUD.HWID_ExerciseParameterHSelectionButton>().Single(b => b.ButtonTitle.text == "Session time");
+            Assert.Equal("< 10 min >", time.SelectionValueLabel.text);
+            time.RightArrowButton.onClick.Invoke();
+            Click(Player.Gui.ContinueEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
             Assert.Equal("TP-1", context.GetVariableValue<string>("ExerciseID"));
+            Assert.Equal("60", context.OriginalExerciseParameteres["SESSION_TIME"]);
             BeginExercise();
             string second = context.GetVariableValue<string>("SessionID");
             Assert.NotEqual(session, second);

@@ -51,7 +51,8 @@ namespace TellaDor.HUD
 
         /// <summary>
         /// Writes the stored values into the exercise configuration: a parameter it already has
-        /// takes the new value, and one it lacks is added.
+        /// takes the new value, and one it lacks is added; the context's exercise parameters take
+        /// them too.
         /// </summary>
         public virtual void SaveParameters()
         {
@@ -65,6 +66,9 @@ namespace TellaDor.HUD
 
             foreach (KeyValuePair<string, string> stored in storedParameters)
             {
+                if (_context != null)
+                    _context.OriginalExerciseParameteres[stored.Key] = stored.Value;
+
                 Param existing = parameters.Find(p => p != null && p.key == stored.Key);
 
                 if (existing != null)
