@@ -222,13 +222,17 @@ namespace Player
                         "eventSendToError", "LOGIN_ERROR"))
                 .State("Login Error",
                     Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup, "popupData", popup,
-                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true));
+                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true))
+                // After the refusal the login screen again, whose login asks a CPF anew.
+                .State("Login Screen",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.LoginScreen, "ScreenData", b.Var<FsmObject>("NoData"),
+                        "eventSendToError", "LOGIN_ERROR"));
 
             b.On("Idle", Gui.LoginEvent, "CPF Data").On("CPF Data", "FINISHED", "CPF Entry")
                 .On("CPF Entry", Gui.CpfReadEvent, "Set CPF").On("CPF Entry", "LOGIN_ERROR", "Login Error").On("Set CPF", "FINISHED", "Login")
                 .On("Login", "LOGIN_OK", "Main Menu").On("Login", "SCHEDULED", "Exercise Confirmation").On("Login", "LOGIN_ERROR", "Login Error")
                 .On("Main Menu", "FINISHED", "Idle").On("Exercise Confirmation", "FINISHED", "Idle")
-                .On("Login Error", "ACCEPT", "Idle");
+                .On("Login Error", "ACCEPT", "Login Screen").On("Login Screen", "FINISHED", "Idle");
             return b.Start("Idle");
         }
 

@@ -120,10 +120,10 @@ namespace Simulator.Tests
         /// practice and the teaching plan, the free exercise is confirmed, begun with a new session, loaded and run until its
         /// time (2 s in the centre's store) is up; its results reach the server's store and the results screen with their
         /// values; the exit goes back to the menu, a next choice is cancelled at its confirmation; the teaching plan's exercise
-        /// (its course, then the exercise) runs the same way, SimulationScene loaded once each time; and the disconnect logs
+        /// (its course, then the exercise, whose option is chosen in its configuration) runs the same way, SimulationScene loaded once each time; and the disconnect logs
         /// out (the station then has no student, so the login screen shows);
         /// there a CPF the centre doesn't know, entered in the login's credential entry, gets the server's refusal in the error
-        /// popup, and an error a service raises
+        /// popup, whose accept shows the login screen again, where a known CPF logs in; and an error a service raises
         /// shows in the popup too.
         /// </summary>
         [Fact]
@@ -200,6 +200,27 @@ namespace Simulator.Tests
             ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()
                 .Any(t => t.text == "User not registered in the training centre" && t.gameObject.activeInHierarchy), 10));
+
+            // The popup's accept brings the login screen back; there a CPF the centre knows, its digits stepped up with
+            // the arrow key, logs the student in.
+            ((UnityEngine.EventSystems.IPointerClickHandler)UnityEngine.Object.FindObjectsOfType<HDialogButton>()
+                .First(b => b.DialogSignal == TellaDor.HUD.DIALOG_SIGNAL.ACCEPT && b.gameObject.activeInHierarchy)).OnPointerClick(null);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 10));
+            Click(Player.Gui.LoginEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "CPFScreen(Clone)"
+                && ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>().Length == 11, 60));
+            HUD_E_CPFDigit[] digits = ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>();
+            for (int i = 0; i < digits.Length; i++)
+            {
+                for (int up = 0; up < "39053344705"[i] - '0'; up++)
+                {
+                    digits[i].OnMove(new UnityEngine.EventSystems.AxisEventData(null) { moveDir = UnityEngine.EventSystems.MoveDirection.Up });
+                }
+            }
+
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 10));
+            Assert.Equal("Bruno Costa", context.CurrentStudent.Name);
 
             // An error a service raises (here the network's, as SimNetworkManager.OnServerError does) reaches the
             // simulator FSM wherever it is and shows in the error popup.
