@@ -47,7 +47,10 @@ namespace Player
             Write(user, 4, StatisticsData.Filter());
             Write(user, 8, Instructor.WithEventsPanel(SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>())));
             Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
-            Write(user, 13, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>()));
+            // The truck's gearbox is driven as a manual or an automatic one.
+            HUDConfigurationParametersData hud = SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>());
+            SceneBuilder.Set(hud, "_transmissionTypeList", new System.Collections.Generic.List<TransmissionType> { TransmissionType.MANUAL, TransmissionType.AUTOMATIC });
+            Write(user, 13, hud);
             manager.userData = data;
 
             VehiclePiecesCollection pieces = prefab.GetComponent<VehiclePiecesCollection>();

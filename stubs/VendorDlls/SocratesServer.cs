@@ -141,8 +141,8 @@ namespace SMKsocratesCOMDLL
         }
 
         /// <summary>
-        /// The exercise's type, configuration and points; a teaching plan's exercise also its training-manager file (the
-        /// centre's file shared into the station's streaming assets).
+        /// The exercise's type, configuration, points and infractions (the ones it evaluates, each with its points); a
+        /// teaching plan's exercise also its training-manager file (the centre's file shared into the station's streaming assets).
         /// </summary>
         private static XElement ExerciseInfo(string id)
         {
@@ -164,7 +164,8 @@ namespace SMKsocratesCOMDLL
                     new XElement("SECURITY_POINTS", (string)points?.Attribute("SECURITY_POINTS")),
                     new XElement("EFFICIENCY_POINTS", (string)points?.Attribute("EFFICIENCY_POINTS"))),
                 new XElement(exercise.Element("EXERCISE_CONFIG")),
-                new XElement("EXERCISE_INFRACTIONS"));
+                new XElement("EXERCISE_INFRACTIONS", exercise.Elements("INFRACTION").Select(i =>
+                    new XElement("INFRACTION", new XElement("ID", (string)i.Attribute("ID")), new XElement("POINTS", (string)i.Attribute("POINTS"))))));
             return answer;
         }
 

@@ -144,7 +144,7 @@ namespace Simulator.Tests
             // The results screen shows the exercise's values: its errors by kind, and the statistics' row opens their values.
             Assert.Equal("0", Row(gui, "Security").SelectionValueLabel.text);
             Row(gui, "Statistics").OnPointerClick(null);
-            Assert.Equal("0.00", Row(gui, "Locution_1523").SelectionValueLabel.text);
+            Assert.Equal("0.00", Row(gui, "Cargas movidas").SelectionValueLabel.text);
             ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
             Click(Player.Gui.ExitEvent);
@@ -177,12 +177,29 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
             Assert.Equal("TP-1", context.GetVariableValue<string>("ExerciseID"));
             Assert.Equal("60", context.OriginalExerciseParameteres["SESSION_TIME"]);
-            BeginExercise();
+            DiContainer scene = BeginExercise().Container;
             string second = context.GetVariableValue<string>("SessionID");
             Assert.NotEqual(session, second);
+            // A drive over the truck's speed limit: the exercise evaluates that infraction (the store lists it), so it counts,
+            // and reaches the server and the results screen.
+            Assert.True(FrameLoop.RunUntil(() => scene.Resolve<IOrchestrator>().OrchestratorReady, 600));
+            PlayerWorld.StartDriving(scene);
+            TellaDor.Services.Infraction.IInfractionService infractions = scene.Resolve<TellaDor.Services.Infraction.IInfractionService>();
+            Assert.True(FrameLoop.RunUntil(() => infractions.Count(TellaDor.Services.Infraction.InfractionId.SettedSpeedLimit) > 0, 40 * 60));
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ResultsScreen(Clone)", 70 * 60));
-            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SocratesServer", second + ".xml")));
-            Assert.Equal("0", Row(gui, "Security").SelectionValueLabel.text);
+            kept = System.Xml.Linq.XElement.Load(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SocratesServer", second + ".xml"));
+            Assert.Equal("355", (string)kept.Descendants("SECURITY_ERROR_ID").Single());
+            Assert.Equal("1", Row(gui, "Security").SelectionValueLabel.text);
+            Row(gui, "Security").OnPointerClick(null);
+            Assert.Equal("x1", Row(gui, "Speed limit").SelectionValueLabel.text);
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            // The TM exercise's goal: its row (reached of required) opens the goal's own.
+            Assert.Equal("0/1", Row(gui, "Goals").SelectionValueLabel.text);
+            Row(gui, "Goals").OnPointerClick(null);
+            Assert.Equal("0/1", Row(gui, "Reverse to the dock").SelectionValueLabel.text);
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Click(Player.Gui.ExitEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 600));
             // The host's stop went back to the starting scene: the exercise's scenes are gone.

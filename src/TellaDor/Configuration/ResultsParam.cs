@@ -95,11 +95,13 @@ namespace TellaDor.Configuration
         }
 
         /// <summary>
-        /// The row with the id, or null.
+        /// The row with the id among the rows as loaded (once saved; the results screen replaces Values with an
+        /// exercise's rows), or null.
         /// </summary>
         public ResultsParamValue GetValue(string id)
         {
-            return Values == null ? null : Values.FirstOrDefault(v => v.ID == id);
+            ResultsParamValue[] rows = OriginalValues ?? Values;
+            return rows == null ? null : rows.FirstOrDefault(v => v.ID == id);
         }
 
         /// <summary>
