@@ -120,7 +120,8 @@ namespace Simulator.Tests
         /// practice and the teaching plan, the free exercise is confirmed, begun with a new session, loaded and run until its
         /// time (2 s in the centre's store) is up; its results reach the server's store and the results screen with their
         /// values; the exit goes back to the menu, a next choice is cancelled at its confirmation; the teaching plan's exercise
-        /// (its course, then the exercise, whose option is chosen in its configuration) runs the same way, SimulationScene loaded once each time; and the disconnect logs
+        /// (its course, then the exercise, whose option is chosen in its configuration) runs the same way, driven over the
+        /// speed limit, whose infraction and the exercise's goal show in its results, SimulationScene loaded once each time; and the disconnect logs
         /// out (the station then has no student, so the login screen shows);
         /// there a CPF the centre doesn't know, entered in the login's credential entry, gets the server's refusal in the error
         /// popup, whose accept shows the login screen again, where a known CPF logs in; and an error a service raises
