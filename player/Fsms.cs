@@ -40,6 +40,7 @@ namespace Player
             FsmObject screenData = b.Var<FsmObject>("ScreenData");
             FsmObject confirmData = b.Var<FsmObject>("ConfirmationData");
             FsmBool teachingPlan = b.Var<FsmBool>("IsTeachingPlan");
+            FsmObject options = b.Var<FsmObject>("ExerciseMultivalueResponse");
             FsmVar popup = new FsmVar { variableName = result.Name, NamedVar = result, Type = VariableType.Object };
             // The free exercise that the login's answer offers (FREE_EXERCISE) is the product's exercise, whose template the
             // login's screen data holds (Product_Exercises' first one).
@@ -82,12 +83,17 @@ namespace Player
                 .State("Exercise Info",
                     Action("TellaDor.PlayMaker.Actions.ExerciseInfoAction", "eventSendToConfirmation", "CONFIRMATION",
                         "eventSendToConfiguration", "CONFIGURATION", "eventError", "ERROR", "eventDownloadTMError", "ERROR",
-                        "ExerciseMultivalueResponse", screenData, "IsTeachingPlan", teachingPlan, "storeInteropResultsIn", result))
+                        "ExerciseMultivalueResponse", options, "IsTeachingPlan", teachingPlan, "storeInteropResultsIn", result))
                 .State("Select Menu",
                     Action("TellaDor.PlayMaker.Actions.SelectConfirmMenuAction", "ShowFreePracticeScreen", "FREE_PRACTICE_SCREEN",
                         "ShowTeachingPlanScreen", "TEACHING_PLAN_SCREEN", "IsTeachingPlan", teachingPlan))
                 .State("Free Practice",
                     Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.FreePractice, "ScreenData", screenData,
+                        "eventSendToError", "ERROR"))
+                // A plan's exercise that offers more than one value of an option: the options to choose (the exercise
+                // info's screen data); the continue puts the chosen values in the context.
+                .State("Teaching Plan Configuration",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.FreePractice, "ScreenData", options,
                         "eventSendToError", "ERROR"))
                 // The exercise's options as the exercise info (or the scheduled exercise) put them in the context.
                 .State("Confirmation Data",
@@ -157,7 +163,8 @@ namespace Player
                 .On("Free Exercise", "FINISHED", "Exercise Info")
                 .On("Exercise Info", "CONFIGURATION", "Select Menu").On("Exercise Info", "CONFIRMATION", "Confirmation Data")
                 .On("Exercise Info", "ERROR", "Error")
-                .On("Select Menu", "FREE_PRACTICE_SCREEN", "Free Practice").On("Select Menu", "TEACHING_PLAN_SCREEN", "Confirmation Data")
+                .On("Select Menu", "FREE_PRACTICE_SCREEN", "Free Practice").On("Select Menu", "TEACHING_PLAN_SCREEN", "Teaching Plan Configuration")
+                .On("Teaching Plan Configuration", Gui.ContinueEvent, "Confirmation Data").On("Teaching Plan Configuration", Gui.BackEvent, "Teaching Plan Exercises")
                 .On("Free Practice", Gui.ContinueEvent, "Confirmation Data").On("Free Practice", Gui.BackEvent, "Main Menu")
                 .On("Confirmation Data", "FINISHED", "Exercise Confirmation")
                 .On("Exercise Confirmation", Gui.AcceptEvent, "Begin Exercise").On("Exercise Confirmation", Gui.BackEvent, "Cancel Exercise")
@@ -224,13 +231,17 @@ namespace Player
                         "eventSendToError", "LOGIN_ERROR"))
                 .State("Login Error",
                     Action("TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction", "popupPrefabNameID", Gui.DefaultPopup, "popupData", popup,
-                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true));
+                        "acceptEvent", "ACCEPT", "showAcceptButton", true, "closeOnClick", true))
+                // After the refusal the login screen again, whose login asks a CPF anew.
+                .State("Login Screen",
+                    Action("TellaDor.PlayMaker.Actions.GUIServiceChangeScreenAction", "ScreenNameID", Gui.LoginScreen, "ScreenData", b.Var<FsmObject>("NoData"),
+                        "eventSendToError", "LOGIN_ERROR"));
 
             b.On("Idle", Gui.LoginEvent, "CPF Data").On("CPF Data", "FINISHED", "CPF Entry")
                 .On("CPF Entry", Gui.CpfReadEvent, "Set CPF").On("CPF Entry", "LOGIN_ERROR", "Login Error").On("Set CPF", "FINISHED", "Login")
                 .On("Login", "LOGIN_OK", "Main Menu").On("Login", "SCHEDULED", "Exercise Confirmation").On("Login", "LOGIN_ERROR", "Login Error")
                 .On("Main Menu", "FINISHED", "Idle").On("Exercise Confirmation", "FINISHED", "Idle")
-                .On("Login Error", "ACCEPT", "Idle");
+                .On("Login Error", "ACCEPT", "Login Screen").On("Login Screen", "FINISHED", "Idle");
             return b.Start("Idle");
         }
 

@@ -120,10 +120,11 @@ namespace Simulator.Tests
         /// practice and the teaching plan, the free exercise is confirmed, begun with a new session, loaded and run until its
         /// time (2 s in the centre's store) is up; its results reach the server's store and the results screen with their
         /// values; the exit goes back to the menu, a next choice is cancelled at its confirmation; the teaching plan's exercise
-        /// (its course, then the exercise) runs the same way, SimulationScene loaded once each time; and the disconnect logs
+        /// (its course, then the exercise, whose option is chosen in its configuration) runs the same way, driven over the
+        /// speed limit, whose infraction and the exercise's goal show in its results, SimulationScene loaded once each time; and the disconnect logs
         /// out (the station then has no student, so the login screen shows);
         /// there a CPF the centre doesn't know, entered in the login's credential entry, gets the server's refusal in the error
-        /// popup, and an error a service raises
+        /// popup, whose accept shows the login screen again, where a known CPF logs in; and an error a service raises
         /// shows in the popup too.
         /// </summary>
         [Fact]
@@ -144,7 +145,7 @@ namespace Simulator.Tests
             // The results screen shows the exercise's values: its errors by kind, and the statistics' row opens their values.
             Assert.Equal("0", Row(gui, "Security").SelectionValueLabel.text);
             Row(gui, "Statistics").OnPointerClick(null);
-            Assert.Equal("0.00", Row(gui, "Locution_1523").SelectionValueLabel.text);
+            Assert.Equal("0.00", Row(gui, "Cargas movidas").SelectionValueLabel.text);
             ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
             Click(Player.Gui.ExitEvent);
@@ -167,14 +168,39 @@ namespace Simulator.Tests
             Click(Player.Gui.CourseEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "TeachingPlanExercisesScreen(Clone)", 10));
             Click(Player.Gui.ExerciseEvent);
+            // Its TM file offers two session times: the configuration shows the first, its right arrow picks the other.
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "FreePracticeScreen(Clone)", 60));
+            TellaDor.HUD.HWID_ExerciseParameterHSelectionButton time = ((Component)gui.CurrentScreen)
+                .GetComponentsInChildren<TellaDor.HUD.HWID_ExerciseParameterHSelectionButton>().Single(b => b.ButtonTitle.text == "Session time");
+            Assert.Equal("< 10 min >", time.SelectionValueLabel.text);
+            time.RightArrowButton.onClick.Invoke();
+            Click(Player.Gui.ContinueEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
             Assert.Equal("TP-1", context.GetVariableValue<string>("ExerciseID"));
-            BeginExercise();
+            Assert.Equal("60", context.OriginalExerciseParameteres["SESSION_TIME"]);
+            DiContainer scene = BeginExercise().Container;
             string second = context.GetVariableValue<string>("SessionID");
             Assert.NotEqual(session, second);
+            // A drive over the truck's speed limit: the exercise evaluates that infraction (the store lists it), so it counts,
+            // and reaches the server and the results screen.
+            Assert.True(FrameLoop.RunUntil(() => scene.Resolve<IOrchestrator>().OrchestratorReady, 600));
+            PlayerWorld.StartDriving(scene);
+            TellaDor.Services.Infraction.IInfractionService infractions = scene.Resolve<TellaDor.Services.Infraction.IInfractionService>();
+            Assert.True(FrameLoop.RunUntil(() => infractions.Count(TellaDor.Services.Infraction.InfractionId.SettedSpeedLimit) > 0, 40 * 60));
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ResultsScreen(Clone)", 70 * 60));
-            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SocratesServer", second + ".xml")));
-            Assert.Equal("0", Row(gui, "Security").SelectionValueLabel.text);
+            kept = System.Xml.Linq.XElement.Load(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SocratesServer", second + ".xml"));
+            Assert.Equal("355", (string)kept.Descendants("SECURITY_ERROR_ID").Single());
+            Assert.Equal("1", Row(gui, "Security").SelectionValueLabel.text);
+            Row(gui, "Security").OnPointerClick(null);
+            Assert.Equal("x1", Row(gui, "Speed limit").SelectionValueLabel.text);
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            // The TM exercise's goal: its row (reached of required) opens the goal's own.
+            Assert.Equal("0/1", Row(gui, "Goals").SelectionValueLabel.text);
+            Row(gui, "Goals").OnPointerClick(null);
+            Assert.Equal("0/1", Row(gui, "Reverse to the dock").SelectionValueLabel.text);
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Click(Player.Gui.ExitEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 600));
             // The host's stop went back to the starting scene: the exercise's scenes are gone.
@@ -192,6 +218,27 @@ namespace Simulator.Tests
             ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()
                 .Any(t => t.text == "User not registered in the training centre" && t.gameObject.activeInHierarchy), 10));
+
+            // The popup's accept brings the login screen back; there a CPF the centre knows, its digits stepped up with
+            // the arrow key, logs the student in.
+            ((UnityEngine.EventSystems.IPointerClickHandler)UnityEngine.Object.FindObjectsOfType<HDialogButton>()
+                .First(b => b.DialogSignal == TellaDor.HUD.DIALOG_SIGNAL.ACCEPT && b.gameObject.activeInHierarchy)).OnPointerClick(null);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 10));
+            Click(Player.Gui.LoginEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "CPFScreen(Clone)"
+                && ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>().Length == 11, 60));
+            HUD_E_CPFDigit[] digits = ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>();
+            for (int i = 0; i < digits.Length; i++)
+            {
+                for (int up = 0; up < "39053344705"[i] - '0'; up++)
+                {
+                    digits[i].OnMove(new UnityEngine.EventSystems.AxisEventData(null) { moveDir = UnityEngine.EventSystems.MoveDirection.Up });
+                }
+            }
+
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 10));
+            Assert.Equal("Bruno Costa", context.CurrentStudent.Name);
 
             // An error a service raises (here the network's, as SimNetworkManager.OnServerError does) reaches the
             // simulator FSM wherever it is and shows in the error popup.
