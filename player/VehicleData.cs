@@ -205,8 +205,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The truck's physics: the vehicle-physics controller on a rigidbody, two axles of two wheels, the steering wheel's
-        /// device input (linear: its bias at a half), and its integration (no collider layer to change).
+        /// The truck's physics: the vehicle-physics controller on a rigidbody, two axles of two wheels, its final drive, the
+        /// steering wheel's device input (linear: its bias at a half), and its integration (no collider layer to change).
         /// </summary>
         private static GameObject BuildPhysics()
         {
@@ -219,6 +219,7 @@ namespace Player
             }
 
             controller.axles = axles.ToArray();
+            controller.differential.gearRatio = 4f;
             physics.GetComponent<VehiclePhysics.JALTALOR_VPWheelDeviceInput>().steeringNonLinearBias = 0.5f;
             Component integration = SceneBuilder.Of(physics, "VPPIntegration");
             SceneBuilder.Set(integration, "vehicle", controller);

@@ -99,7 +99,7 @@ namespace VehiclePhysics
             InitializeAxles(tireFriction, m_steering, m_brakes);
         }
 
-        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox); UpdateMotion(m_engine, m_gearbox, steering.maxSteerAngle); }
+        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox, differential.gearRatio); UpdateMotion(m_engine, m_gearbox, steering.maxSteerAngle, differential.gearRatio); }
 
         protected override void DoUpdateData() { base.DoUpdateData(); WritePowertrainData(m_engine, m_gearbox); }
 
@@ -129,7 +129,7 @@ namespace VehiclePhysics
 
         private Engine m_engine;
         private Gearbox m_gearbox;
-        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox); }
+        protected override void DoUpdateBlocks() { UpdatePowertrain(m_engine, m_gearbox, primaryTransmissionRatio * finalTransmissionRatio); }
         protected override void DoUpdateData() { base.DoUpdateData(); WritePowertrainData(m_engine, m_gearbox); }
         public override object GetInternalObject(Type type) => InternalBlock(type, m_engine, m_gearbox);
     }

@@ -126,10 +126,11 @@ namespace VehiclePhysics
         /// <summary>
         /// The engine and gearbox as the project drives them through the data bus: the ignition state that the project's
         /// ignition publishes (Ignite starts an engine that has fuel, Off stops it), a running engine stalls when its fuel
-        /// is cut and it may stall, its rpm go from idle to the maximum with the throttle; the gearbox takes the manual gear
-        /// asked for within its gears and the automatic mode asked for.
+        /// is cut and it may stall; the gearbox takes the manual gear asked for within its gears and the automatic mode asked
+        /// for, in D shifting by the engine's rpm; in gear the rpm follow the wheels through the gear's and the final ratio
+        /// (at least idle), out of gear they go from idle to the maximum with the throttle.
         /// </summary>
-        protected void UpdatePowertrain(Engine engine, Gearbox gearbox)
+        protected void UpdatePowertrain(Engine engine, Gearbox gearbox, float finalRatio = 1f)
         {
             int[] input = data.Get(0);
             int ignition = data.Get(1, VehicleData.IgnitionState);
@@ -152,13 +153,36 @@ namespace VehiclePhysics
             }
 
             Engine.Settings s = engine.settings;
-            engine.sensorRpm = engine.sensorWorking ? s.idleRpm + engine.throttleInput * engine.allowedFuelRatio * (s.maxRpm - s.idleRpm) : 0f;
             int manual = Math.Clamp(input[InputData.ManualGear], -gearbox.settings.reverseGearRatios.Length, gearbox.settings.forwardGearRatios.Length);
             gearbox.modeInput = input[InputData.AutomaticGear];
             Gearbox.AutomaticGear mode = (Gearbox.AutomaticGear)gearbox.modeInput;
+            float wheelRpm = Math.Abs(speed) / WheelRadius() / Block.RpmToW * finalRatio;
             gearbox.gearInput = gearbox.settings.type == Gearbox.Type.Manual || mode == Gearbox.AutomaticGear.M ? manual
-                : mode == Gearbox.AutomaticGear.R ? -1 : mode == Gearbox.AutomaticGear.D || mode == Gearbox.AutomaticGear.L ? 1 : 0;
+                : mode == Gearbox.AutomaticGear.R ? -1 : mode == Gearbox.AutomaticGear.L ? 1
+                : mode == Gearbox.AutomaticGear.D ? AutomaticGear(gearbox, wheelRpm, s.peakRpm, engine.throttleInput) : 0;
+            engine.sensorRpm = !engine.sensorWorking ? 0f : gearbox.gearInput == 0 ? s.idleRpm + engine.throttleInput * engine.allowedFuelRatio * (s.maxRpm - s.idleRpm)
+                : Mathf.Clamp(wheelRpm * GearRatio(gearbox, gearbox.gearInput), s.idleRpm, s.maxRpm);
         }
+
+        /// <summary>
+        /// The automatic gear in D: from the gear engaged (first when none), one up once the engine turns over its peak rpm
+        /// (with throttle when the settings ask for it), one down once the gear below would turn under three quarters of it.
+        /// </summary>
+        private static int AutomaticGear(Gearbox gearbox, float wheelRpm, float peakRpm, float throttle)
+        {
+            int count = gearbox.settings.forwardGearRatios.Length;
+            int gear = Math.Clamp(gearbox.gearInput, 1, Math.Max(1, count));
+            if (gear < count && wheelRpm * GearRatio(gearbox, gear) > peakRpm && (throttle > 0f || !gearbox.settings.automaticGearUpRequiresThrottle)) return gear + 1;
+            return gear > 1 && wheelRpm * GearRatio(gearbox, gear - 1) < 0.75f * peakRpm ? gear - 1 : gear;
+        }
+
+        private static float GearRatio(Gearbox gearbox, int gear)
+        {
+            float[] ratios = gear > 0 ? gearbox.settings.forwardGearRatios : gearbox.settings.reverseGearRatios;
+            return ratios.Length == 0 ? 1f : Math.Abs(ratios[Math.Min(Math.Abs(gear), ratios.Length) - 1]);
+        }
+
+        private float WheelRadius() => wheels.Length > 0 && wheels[0].radius > 0f ? wheels[0].radius : 0.5f;
 
         /// <summary>The suspension's compression of a wheel resting on the ground (a ratio of its travel).</summary>
         public const float RestingCompression = 0.4f;
@@ -166,11 +190,11 @@ namespace VehiclePhysics
         /// <summary>
         /// A plain motion in place of the tyres and the suspension: every wheel rests on the ground at the resting
         /// compression; with the engine running and a gear engaged the body's forward speed grows with the throttle, in
-        /// the gear's direction, up to the gear's top speed (the engine's maximum rpm through the gear's ratio at the wheel's
-        /// radius); the brakes, the handbrake and a rolling drag take it towards rest; the yaw follows the steering's
+        /// the gear's direction, up to the gear's top speed (the engine's maximum rpm through the gear's and the final ratio at
+        /// the wheel's radius); the brakes, the handbrake and a rolling drag take it towards rest; the yaw follows the steering's
         /// angle as a single-track vehicle of the axles' spacing. The rigidbody then moves the body at that speed.
         /// </summary>
-        protected void UpdateMotion(Engine engine, Gearbox gearbox, float maxSteerAngle)
+        protected void UpdateMotion(Engine engine, Gearbox gearbox, float maxSteerAngle, float finalRatio = 1f)
         {
             const float driveAcceleration = 3f, brakeDeceleration = 8f, handbrakeDeceleration = 4f, rollingDrag = 0.1f;
             float dt = Time.fixedDeltaTime;
@@ -185,10 +209,7 @@ namespace VehiclePhysics
             float v = speed;
             if (engine.sensorWorking && gear != 0)
             {
-                float[] ratios = gear > 0 ? gearbox.settings.forwardGearRatios : gearbox.settings.reverseGearRatios;
-                float ratio = ratios.Length == 0 ? 1f : Math.Abs(ratios[Math.Min(Math.Abs(gear), ratios.Length) - 1]);
-                float radius = wheels.Length > 0 && wheels[0].radius > 0f ? wheels[0].radius : 0.5f;
-                float top = engine.settings.maxRpm / ratio * Block.RpmToW * radius;
+                float top = engine.settings.maxRpm / (GearRatio(gearbox, gear) * finalRatio) * Block.RpmToW * WheelRadius();
                 v += Math.Sign(gear) * engine.throttleInput * driveAcceleration * Mathf.Clamp01(1f - Math.Abs(v) / top) * dt;
             }
 

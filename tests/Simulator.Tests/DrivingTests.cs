@@ -29,7 +29,13 @@ namespace Simulator.Tests
             Assert.Equal((int)VehiclePhysics.Gearbox.AutomaticGear.D, System.Convert.ToInt32(bus.Read(DataBusKey.AutomaticGear).Value));
             Assert.True(physics.speed > 2f);
             Assert.True((physics.transform.position - start).magnitude > 2f);
-            Assert.Equal(physics.speed * 3.6f, System.Convert.ToSingle(bus.Read(DataBusKey.Velocity).Value), 0);
+            Assert.Equal(physics.speed * 3.6f, System.Convert.ToSingle(bus.Read(DataBusKey.Velocity).Value), 0.5f);
+
+            // The automatic gearbox shifts up as the engine's rpm follow the wheels, and (below) down as the brake slows the truck.
+            System.Func<int> gear = () => System.Convert.ToInt32(bus.Read(DataBusKey.Gear).Value);
+            Assert.Equal(1, gear());
+            Assert.True(FrameLoop.RunUntil(() => gear() == 2, 600));
+            Assert.True(System.Convert.ToSingle(bus.Read(DataBusKey.RPM).Value) < 2000f);
 
             // The wheel turns the truck; then the brake stops it.
             Quaternion heading = physics.transform.rotation;
@@ -39,6 +45,7 @@ namespace Simulator.Tests
             PlayerWorld.Hold("Vehicle_Throttle", 0f);
             PlayerWorld.Hold("Vehicle_Brake", 1f);
             Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
+            Assert.Equal(1, gear());
         }
 
         [Fact]

@@ -230,7 +230,7 @@ namespace Simulator.Tests
         public void ADriveRecordedAndPickedOnTheInstructorsSessionsScreenIsPlayedBackInTheReplayModeAlongItsPathWithItsInfraction()
         {
             // The simulator, behind its checks: the test's own calls put the free practice in the context (as the
-            // exercise choice stores it, 10 s long) and the flow at the state after the begin.
+            // exercise choice stores it, 15 s long) and the flow at the state after the begin.
             DiContainer simulator = StartToLicenceCheck();
             IContextService context = simulator.Resolve<IContextService>();
             context.SetVariableValue("SessionID", "driven");
@@ -240,7 +240,7 @@ namespace Simulator.Tests
             TellaDor.ExerciseTemplate template = simulator.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
             context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
             Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
-            options["SESSION_TIME"] = "10";
+            options["SESSION_TIME"] = "15";
             context.ValidateParameters(options);
             PlayerWorld.SimulatorFsm().SetState("Occlusion Scene");
             Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation", 60));
@@ -264,7 +264,7 @@ namespace Simulator.Tests
                 path.Add((record.CurrentIndex, truck.position));
             }
             Assert.True(Vector3.Distance(path[0].position, path[2].position) > 5f);
-            Assert.True(FrameLoop.RunUntil(() => scene.Container.Resolve<IInfractionService>().Count(InfractionId.SettedSpeedLimit) > 0, 300));
+            Assert.True(FrameLoop.RunUntil(() => scene.Container.Resolve<IInfractionService>().Count(InfractionId.SettedSpeedLimit) > 0, 600));
 
             // The time runs out, the results go to the results server (whose stand-in refuses: the answer comes on the web
             // service's own thread) and are shown; their exit finalizes the scene, whose record service leaves the recording.
@@ -313,7 +313,7 @@ namespace Simulator.Tests
                 Assert.True(FrameLoop.RunUntil(() => player.CurrentReplayIndex >= index, 600));
                 Assert.True(Vector3.Distance(position, player.GraphicVehicles[0].transform.position) < 1.5f);
             }
-            Assert.True(FrameLoop.RunUntil(() => shown.Contains(InfractionId.SettedSpeedLimit), 300));
+            Assert.True(FrameLoop.RunUntil(() => shown.Contains(InfractionId.SettedSpeedLimit), 600));
         }
     }
 }
