@@ -5,7 +5,8 @@ namespace Player
 {
     /// <summary>
     /// The localization data asset of GlobalInstaller (its LocalizationDataSetting): the DEFAULT localization's settings,
-    /// each an asset with its default values; traffic drives on the right.
+    /// each an asset with its default values; the terrain setting has an entry for Testland and the quarry (no texture
+    /// arrays: their terrains keep their material); traffic drives on the right.
     /// </summary>
     public static class LocalizationData
     {
@@ -17,6 +18,11 @@ namespace Player
             localization.VegetationLocalizationSetting = ScriptableObject.CreateInstance<VegetationLocalizationSetting>();
             localization.TrafficSpeedsSetting = ScriptableObject.CreateInstance<TrafficSpeedsSetting>();
             localization.TerrainSetting = ScriptableObject.CreateInstance<TerrainLocalizationSetting>();
+            SceneBuilder.Set(localization.TerrainSetting, "_dataModifiers", new System.Collections.Generic.List<TerrainLocalizationSetting.TerrainDataModifier>
+            {
+                new TerrainLocalizationSetting.TerrainDataModifier { Scenery = SceneryParams.TScenery.TESTLAND },
+                new TerrainLocalizationSetting.TerrainDataModifier { Scenery = SceneryParams.TScenery.QUARRY },
+            });
             localization.SpawnPointSetting = ScriptableObject.CreateInstance<CirculationDirectionSetting>();
             localization.SpawnPointSetting.CirculationDirectionType = TellaDor.Services.EnvironmentService.EnvironmentParams.TCirculationDirection.RIGHT;
             return setting;

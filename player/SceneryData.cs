@@ -13,7 +13,9 @@ namespace Player
     /// The scenery data asset of SceneryServiceInstaller (its ScenesData): the DEFAULT scenery's settings, each an asset
     /// with its default values (the environment setting with a preset of each modifier type, the traffic setting all Focus cars, the sky setting with an Enviro weather preset for each
     /// weather and intensity), and its spawn points for either circulation direction: one zone (index 1, the exercise
-    /// templates' default SPAWN_POINT) with one spawn point at the origin of the ground.
+    /// templates' default SPAWN_POINT) with one spawn point at the origin of the ground. Testland and the quarry take
+    /// DEFAULT's settings but their spawn points, laid out alike, where their vehicles may spawn (the truck and the bus
+    /// in Testland, the wheel loader in the quarry).
     /// </summary>
     public static class SceneryData
     {
@@ -46,8 +48,16 @@ namespace Player
             scenery.CameraScenerySetting = ScriptableObject.CreateInstance<CameraScenerySetting>();
             scenery.MinimapSetting = ScriptableObject.CreateInstance<MinimapSetting>();
 
+            scenery.SpawnPointSetting = SpawnPoints();
+            setting.Setting[new ScenesDataKey(SceneryParams.TScenery.TESTLAND)].SpawnPointSetting = SpawnPoints(VehicleData.TruckMenuKey, Passengers.BusMenuKey);
+            setting.Setting[new ScenesDataKey(SceneryParams.TScenery.QUARRY)].SpawnPointSetting = SpawnPoints(Mining.LoaderMenuKey);
+            return setting;
+        }
+
+        private static SpawnPointSetting SpawnPoints(params string[] vehicles)
+        {
             SpawnPointSetting spawnPoints = ScriptableObject.CreateInstance<SpawnPointSetting>();
-            GameObject prefab = Resources.BuildPrefab(BuildSpawnPoints);
+            GameObject prefab = Resources.BuildPrefab(() => BuildSpawnPoints(vehicles));
             List<SpawnPointSetting.SpawnPointPackageSetting> packages = new List<SpawnPointSetting.SpawnPointPackageSetting>();
             foreach (EnvironmentParams.TCirculationDirection direction in new[] { EnvironmentParams.TCirculationDirection.RIGHT, EnvironmentParams.TCirculationDirection.LEFT })
             {
@@ -55,11 +65,10 @@ namespace Player
             }
 
             SceneBuilder.Set(spawnPoints, "_spawnPointSettings", packages);
-            scenery.SpawnPointSetting = spawnPoints;
-            return setting;
+            return spawnPoints;
         }
 
-        private static GameObject BuildSpawnPoints()
+        private static GameObject BuildSpawnPoints(string[] vehicles)
         {
             GameObject root = new GameObject("SpawnPoints");
             GameObject zone = new GameObject("SpawnZone1");
@@ -68,7 +77,7 @@ namespace Player
             GameObject point = new GameObject("SpawnPoint");
             point.transform.SetParent(zone.transform);
             point.transform.position = new Vector3(0f, 1f, 0f);
-            point.AddComponent<SpawnPointDescriptor>();
+            point.AddComponent<SpawnPointDescriptor>().vehicles = vehicles.Select(v => new SpawnPointDescriptor.VehicleIsSpawnable(v, true)).ToList();
             return root;
         }
     }

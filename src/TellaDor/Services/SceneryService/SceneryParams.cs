@@ -8,7 +8,9 @@ namespace TellaDor.Services
         /// </summary>
         public enum TScenery
         {
-            DEFAULT
+            DEFAULT,
+            TESTLAND,
+            QUARRY
         }
     }
 }
