@@ -62,7 +62,7 @@ namespace Player
             Resources.Register("TeachingPlanExercisesScreen", () => BuildTeachingPlan("TeachingPlanExercisesScreen", "TellaDor.HUD.HDES_ExercisesTeachingPlan"));
             Resources.Register("ExerciseConfirmationScreen", BuildExerciseConfirmation);
             Resources.Register("XMLParamsInfoButton", BuildParamInfo);
-            Resources.Register("InGameScreen", () => Screen("InGameScreen", "TellaDor.HUD.HSCR_InGameScreen"));
+            Resources.Register("InGameScreen", BuildInGame);
             Resources.Register("ResultsScreen", BuildResults);
             // The widgets that the components create by type (data/configuration/hud/Resources/DefaultParameters.xml).
             Resources.Register("ExerciseParamHUnselectableButton", () => Widget("ExerciseParamHUnselectableButton", "TellaDor.HUD.HWID_ExerciseParamHUnselectableButton", false));
@@ -234,6 +234,22 @@ namespace Player
             Component descriptor = SceneBuilder.Add(list, descriptorClass);
             SceneBuilder.Set(descriptor, "GridGameObject", Child(list, "Grid", typeof(VerticalLayoutGroup)).GetComponent<VerticalLayoutGroup>());
             SceneBuilder.Set(descriptor, "BackButton", ButtonIn(list, "BackButton", BackEvent));
+            return screen;
+        }
+
+        /// <summary>
+        /// The in-game screen: the indications panel (HCOM_IG_IndicationsPanel), whose body shows an indication's icon and
+        /// text.
+        /// </summary>
+        private static GameObject BuildInGame()
+        {
+            GameObject screen = Screen("InGameScreen", "TellaDor.HUD.HSCR_InGameScreen");
+            GameObject panel = Child(screen, "IndicationsPanel");
+            Component descriptor = SceneBuilder.Add(panel, "TellaDor.HUD.HDES_IG_IndicationsPanel");
+            GameObject body = Child(panel, "IndicationBody", typeof(CanvasGroup));
+            SceneBuilder.Set(descriptor, "indicationBody", body.GetComponent<CanvasGroup>());
+            SceneBuilder.Set(descriptor, "indicationImage", Child(body, "Icon", typeof(Image)).GetComponent<Image>());
+            SceneBuilder.Set(descriptor, "indicationText", Child(body, "Text", typeof(Text)).GetComponent<Text>());
             return screen;
         }
 

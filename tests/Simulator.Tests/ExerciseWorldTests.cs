@@ -162,16 +162,20 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// TM_YARD (its vehicle and weather as the free practice's) loads its scene and its vehicle, and a video of the
-        /// exercise's folder shows on the special screen, which hides itself when the video has played.
+        /// TM_YARD (its vehicle and weather as the free practice's) loads its scene and its vehicle; its start script's
+        /// message (the text of its locution) shows on the in-game screen's indications panel; a video of the exercise's
+        /// folder shows on the special screen, which hides itself when the video has played.
         /// </summary>
         [Fact]
-        public void TmYardLoadsItsSceneAndAVideoOfItsFolderShowsOnTheSpecialScreenUntilItHasPlayed()
+        public void TmYardLoadsItsSceneItsScriptsMessageShowsOnTheInGamePanelAndAVideoOfItsFolderShowsUntilItHasPlayed()
         {
             string path = Path.Combine(Player.Program.FindDataPath(), "StreamingAssets", "TrainingManager", "TM_YARD", "TM_YARD.tm");
             DiContainer scene = PlayerWorld.LoadExercise(path);
             ISpecialScreenService screens = scene.Resolve<ISpecialScreenService>();
             Assert.True(scene.Resolve<IVehicleService>().IsServiceReady);
+            TellaDor.HUD.HDES_IG_IndicationsPanel indications = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_IG_IndicationsPanel>();
+            Assert.True(FrameLoop.RunUntil(() => indications.indicationBody.alpha == 1f, 120));
+            Assert.Equal("Welcome to the yard", indications.indicationText.text);
 
             screens.ShowScreen(SpecialScreenID.Video, 0f, 0f, 640f, 360f, "intro.mp4");
             VideoScreen video = UnityEngine.Object.FindObjectOfType<VideoScreen>();

@@ -27,10 +27,12 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// Destroys the project context a former test left (its services close what they opened, e.g. the UDP port).
+        /// Destroys the project context a former test left (its services close what they opened, e.g. the UDP port), and the
+        /// HUD's static hold of its localization service (the next project's is taken).
         /// </summary>
         public static void DestroyProjectContext()
         {
+            TellaDor.HUD.Localization.Service = null;
             if (ProjectContext.HasInstance)
             {
                 UnityEngine.Object.DestroyImmediate(ProjectContext.Instance.gameObject);
@@ -91,6 +93,8 @@ namespace Simulator.Tests
             }
             else
             {
+                // As the training manager's file load does: the exercise's scripts start once the scene has loaded.
+                context.SetVariableValue<bool>("ExerciseType", true);
                 context.SetVariableValue<string>("TMFilePath", exercise);
                 template = global.Resolve<TellaDor.Services.TrainingManager.ITrainingManagerGlobalService>().LoadExercise(exercise);
             }
