@@ -37,7 +37,8 @@ namespace Player
 
         /// <summary>
         /// The traffic vehicle factory's car (a Focus; the creation service pools its pieces by name, so each has the car's): its root (the simple car, its AI and navigation, its rigidbody),
-        /// its physics (the body collider) and its graphics (a 5 m long body), each a prefab piece.
+        /// its physics (the body collider) and its graphics (a 5 m long body; its minimap icon above it, its dust cloud behind
+        /// and its dipped headlight in front, each a blank prefab that the graphics creator places on its pivot), each a prefab piece.
         /// </summary>
         public static TrafficVehiclePieceCollection TrafficCar()
         {
@@ -60,7 +61,17 @@ namespace Player
                 GameObject model = SceneBuilder.Object("FocusGraphics", "JALTALORTrafficVehicleGraphicsDescriptor");
                 MeshRenderer body = model.AddComponent<MeshRenderer>();
                 body.localBounds = new Bounds(Vector3.zero, new Vector3(2f, 1.5f, 5f));
-                SceneBuilder.Set(model.GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>(), "_chasisRenderer", body);
+                JALTALORTrafficVehicleGraphicsDescriptor descriptor = model.GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+                SceneBuilder.Set(descriptor, "_chasisRenderer", body);
+                descriptor.MinimapIcon = new GameObject("MinimapIcon");
+                descriptor.MinimapIconPivot = Child(model, "MinimapIconPivot").transform;
+                descriptor.MinimapIconPivot.localPosition = new Vector3(0f, 3f, 0f);
+                descriptor.DustParticleSystem = new GameObject("DustCloud").AddComponent<ParticleSystem>();
+                descriptor.DustParticleSystemPivot = Child(model, "DustPivot").transform;
+                descriptor.DustParticleSystemPivot.localPosition = new Vector3(0f, 0f, -2.5f);
+                descriptor.DipLight = new GameObject("DipLight", typeof(Light)).transform;
+                descriptor.DipLightPivot = Child(model, "DipLightPivot").transform;
+                descriptor.DipLightPivot.localPosition = new Vector3(0f, 0.7f, 2.5f);
                 return model;
             });
             TrafficVehiclePieceCollection car = new TrafficVehiclePieceCollection();

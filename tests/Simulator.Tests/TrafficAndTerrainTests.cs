@@ -76,7 +76,8 @@ namespace Simulator.Tests
         /// <summary>
         /// The scene's traffic as the orchestrator brings it up: the traffic service has the factory build the setting's
         /// share of cars and hands them to the spawner, which puts each on a lane point facing along the lane, reserves the
-        /// point, takes its share of the lane, gives it the lane's speed limit and the next lane of its path.
+        /// point, takes its share of the lane, gives it the lane's speed limit and the next lane of its path; the car's
+        /// dipped headlight, which its graphics creator placed, is among its lights.
         /// </summary>
         [Fact]
         public void TrafficServicePutsItsShareOfFactoryCarsOnTheLaneReservingTheirPointsAtTheLanesSpeed()
@@ -99,6 +100,7 @@ namespace Simulator.Tests
             Assert.Equal(14f, navigation.currentMaxSpeed);
             Assert.Equal(Mathf.Round(5f / 100f * 100f), road.totalOcupation);
             Assert.Equal(1, Assert.Single(navigation.nextLanesPath).lane);
+            Assert.NotNull(Assert.Single(car.GetComponent<JALTALORTrafficSimpleCar>().DipLights.LightsComponents));
         }
 
         /// <summary>
