@@ -1,4 +1,4 @@
-// Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages; of the drivetrain only the engine's on/off/stall and the gear asked for; a plain motion in place of tyres and suspension.
+// Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages; of the drivetrain only the engine's on/off/stall and the gear asked for (D shifting by the rpm, which follow the wheels in gear); a plain motion in place of tyres and suspension.
 using System;
 using UnityEngine;
 
