@@ -79,6 +79,7 @@ namespace Player
 
             Fill(context, "VehicleAdditionalComponentsInstaller", ("settings.lightController", "VehicleLightsController"),
                 ("settings.wiperManager", "VehicleWiperManager"), ("settings.sceneAudio", "TellaDor.Services.Audio.SceneAudioService"));
+            Sounds.Managers((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "VehicleAdditionalComponentsInstaller"), "settings.sceneAudio"));
             // The live data bus with its writer, which publishes the main vehicle's state to it (the live mode's alone).
             Fill(context, "DataBusInstaller", ("dataBusService", "LiveDataBusService,DataBusWriter"));
             Fill(context, "CameraInstaller", ("frameRateService", "TellaDor.Services.FrameRateService.FrameRateService,TellaDor.Services.FrameRateService.FPSCounter"),
@@ -119,6 +120,8 @@ namespace Player
             Component physicEnvironment = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.physicEnvironmentServicePrefab");
             SceneBuilder.Set(physicEnvironment, "snowManager", SceneBuilder.Of(physicEnvironment.gameObject, "TellaDor.Services.PhysicSnowManager"));
             Component ground = (Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller"), "environmentSettings.extendedGroundManagerPrefab");
+            // The wind's air: its density in kg/m3.
+            ground.GetComponent<DragForceManager>().density = 1.225f;
             SceneBuilder.Set(ground, "extendedGroundMaterials", new System.Collections.Generic.List<VehicleDynamics.ExtendedGroundMaterial> { Ground(ground, asphalt), Ground(ground, new PhysicMaterial("DegradedAsphalt")) });
             ((System.Collections.Generic.List<VehicleDynamics.ExtendedGroundMaterial>)SceneBuilder.Get(ground, "extendedGroundMaterials"))[0].weathers = ExerciseWorld.AsphaltWeathers();
 

@@ -43,7 +43,10 @@ namespace Player
             data.userVehicles.Add(user);
             // The variables the helpers read by id: the motor vehicle's serialized settings (2); the user vehicle's statistics filter (4),
             // HUD data (8), allowed lanes (12) and HUD parameters (13).
-            Write(truck, 2, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
+            VehicleDynamics.SerializedSettings settings = SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>());
+            // The drag coefficients of the truck's sides, roof and front.
+            settings.asimetricDragCoefficient = new Vector3(1f, 1f, 0.7f);
+            Write(truck, 2, settings);
             Write(user, 4, StatisticsData.Filter());
             Write(user, 8, Instructor.WithEventsPanel(SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>())));
             Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
@@ -122,6 +125,8 @@ namespace Player
             ((Behaviour)SceneBuilder.Of(root, "TellaDor.Vehicles.ConfigurableUserVehicle")).enabled = false;
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Sensor.SensorController"), "rotation"), "maxAngles", new Vector3(30f, 180f, 30f));
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Breakdown.MotorVehicleBreakdownController"), "fifthWheelBroken"), "enabled", false);
+            SceneBuilder.Add(root, "VehicleDynamics.ComponentBasedModel.StaticInfoComponent");
+            SceneBuilder.Add(root, "VehicleDynamics.VehicleDragForce");
             Input(root);
         }
 
@@ -206,7 +211,7 @@ namespace Player
 
         /// <summary>
         /// The truck's physics: the vehicle-physics controller on a rigidbody, two axles of two wheels, the steering wheel's
-        /// device input (linear: its bias at a half), and its integration (no collider layer to change).
+        /// device input (linear: its bias at a half), its integration (no collider layer to change) and its body.
         /// </summary>
         private static GameObject BuildPhysics()
         {
@@ -223,6 +228,13 @@ namespace Player
             Component integration = SceneBuilder.Of(physics, "VPPIntegration");
             SceneBuilder.Set(integration, "vehicle", controller);
             SceneBuilder.Set(SceneBuilder.Get(integration, "layerChanger"), "changeLayers", false);
+            // The body's collider on the vehicle's layer, from which its size (and the wind's area on it) is measured.
+            SceneBuilder.Set(SceneBuilder.Get(integration, "layerChanger"), "defaultLayer", "Default");
+            GameObject body = new GameObject("Body");
+            body.transform.SetParent(physics.transform);
+            BoxCollider box = body.AddComponent<BoxCollider>();
+            box.center = new Vector3(0f, 2f, 0f);
+            box.size = new Vector3(2.5f, 3f, 8f);
             return physics;
         }
 

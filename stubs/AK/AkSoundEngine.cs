@@ -1,5 +1,6 @@
-// Stand-in for the Wwise sound engine (AkSoundEngine and its component, callback and aux send types): it plays nothing; it keeps the states, switches, game parameter values and aux sends it is given and hands out an id for each event posted.
+// Stand-in for the Wwise sound engine (AkSoundEngine and its component, callback and aux send types): it plays nothing; it keeps the states, switches, game parameter values and aux sends it is given, and the events playing on each object (an id each, until stopped).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public enum AKRESULT { AK_Success = 1, AK_Fail = 2, AK_IDNotFound = 15 }
@@ -38,10 +39,23 @@ public static class AkSoundEngine
     public static AKRESULT SetRTPCValue(uint rtpcId, float value) => AKRESULT.AK_Fail;
     public static AKRESULT SetRTPCValue(uint rtpcId, float value, GameObject gameObject) => AKRESULT.AK_Fail;
 
+    static readonly Dictionary<uint, (uint eventId, GameObject gameObject)> playing = new Dictionary<uint, (uint, GameObject)>();
+
     // The playing id of the event (0 would be a refusal).
-    public static uint PostEvent(string in_pszEventName, GameObject in_gameObjectID) { return ++lastPlayingId; }
-    public static void StopPlayingID(uint in_playingID) { }
-    public static void StopAll() { }
+    public static uint PostEvent(string in_pszEventName, GameObject in_gameObjectID) { playing[++lastPlayingId] = (GetIDFromString(in_pszEventName), in_gameObjectID); return lastPlayingId; }
+    public static void StopPlayingID(uint in_playingID) { playing.Remove(in_playingID); }
+    public static void StopAll() { playing.Clear(); }
+    public static uint GetEventIDFromPlayingID(uint in_playingID) => playing.TryGetValue(in_playingID, out var p) ? p.eventId : 0;
+
+    // The ids of the events playing on the object: as many as io_ruNumIDs allows (0 asks only for the count).
+    public static AKRESULT GetPlayingIDsFromGameObject(GameObject in_GameObjId, ref uint io_ruNumIDs, uint[] out_aPlayingIDList)
+    {
+        uint[] ids = playing.Where(p => p.Value.gameObject == in_GameObjId).Select(p => p.Key).ToArray();
+        if (io_ruNumIDs == 0) { io_ruNumIDs = (uint)ids.Length; return AKRESULT.AK_Success; }
+        io_ruNumIDs = (uint)System.Math.Min(io_ruNumIDs, ids.Length);
+        System.Array.Copy(ids, out_aPlayingIDList, io_ruNumIDs);
+        return AKRESULT.AK_Success;
+    }
     public static AKRESULT SetState(string in_pszStateGroup, string in_pszState) { states[in_pszStateGroup] = in_pszState; return AKRESULT.AK_Success; }
     public static AKRESULT SetSwitch(string in_pszSwitchGroup, string in_pszSwitchState, GameObject in_gameObjectID) { switches[(in_pszSwitchGroup, in_gameObjectID)] = in_pszSwitchState; return AKRESULT.AK_Success; }
     public static AKRESULT SetRTPCValue(string in_pszRtpcName, float in_value) { return SetRTPCValue(in_pszRtpcName, in_value, null); }

@@ -1,3 +1,4 @@
+using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using UnityEngine;
@@ -39,6 +40,45 @@ namespace Simulator.Tests
             PlayerWorld.Hold("Vehicle_Throttle", 0f);
             PlayerWorld.Hold("Vehicle_Brake", 1f);
             Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
+        }
+
+        [Fact]
+        public void StartingAndDrivingTheTruckPostItsEngineSoundsAndItsRpmToTheSoundEngine()
+        {
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
+            GameObject truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+            int type = 0;
+            PlayerWorld.StartDriving(scene);
+
+            // The running engine plays on the truck, the gear it takes in D sounds, and the throttle's rpm and the speed are
+            // its parameters; off the throttle the rpm falls.
+            Assert.True(FrameLoop.RunUntil(() => Playing(truck).Contains(AkSoundEngine.GetIDFromString("Marcha_In")), 60));
+            Assert.Contains(AkSoundEngine.GetIDFromString("Motor_On"), Playing(truck));
+            FrameLoop.Run(60);
+            AkSoundEngine.GetRTPCValue("Rpm", null, 0, out float driving, ref type);
+            AkSoundEngine.GetRTPCValue("Velocity", truck, 0, out float speed, ref type);
+            Assert.True(speed > 0f);
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            FrameLoop.Run(60);
+            AkSoundEngine.GetRTPCValue("Rpm", null, 0, out float idle, ref type);
+            Assert.True(driving > idle, idle + " " + driving);
+
+            // The key off stops the engine: its stop sound plays in place of its run.
+            PlayerWorld.Hold("Vehicle_Key1", 0f);
+            Assert.True(FrameLoop.RunUntil(() => Playing(truck).Contains(AkSoundEngine.GetIDFromString("Motor_Off")), 60));
+            Assert.DoesNotContain(AkSoundEngine.GetIDFromString("Motor_On"), Playing(truck));
+        }
+
+        /// <summary>
+        /// The events that the sound engine plays on an object.
+        /// </summary>
+        private static uint[] Playing(GameObject gameObject)
+        {
+            uint count = 0;
+            AkSoundEngine.GetPlayingIDsFromGameObject(gameObject, ref count, null);
+            uint[] ids = new uint[count];
+            AkSoundEngine.GetPlayingIDsFromGameObject(gameObject, ref count, ids);
+            return System.Array.ConvertAll(ids, AkSoundEngine.GetEventIDFromPlayingID);
         }
 
         [Fact]

@@ -309,12 +309,18 @@ namespace Simulator.Tests
 
             environment.SetWindIntensity(TIntensity.HIGH);
             Assert.Equal(new Vector3(37f, 0f, 0f), wind.mainVelocity);
+            // The truck's drag takes the wind from the east: a force to the west on its side.
+            IDragForce drag = scene.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IDragForce>();
+            FrameLoop.Run(2);
+            Assert.True(drag.Force.x > 100f, drag.Force.ToString());
             environment.UpWindIntensity();
             environment.DownWindIntensity();
             Assert.Equal(new Vector3(30f, 0f, 0f), wind.mainVelocity);
             environment.SetWindIntensity(TIntensity.NONE);
             environment.DownWindIntensity();
             Assert.Equal(Vector3.zero, wind.mainVelocity);
+            FrameLoop.Run(2);
+            Assert.Equal(0f, drag.ForceMagnitude);
             Assert.Equal(new[] { (TIntensity.HIGH, TDirection.EAST), (TIntensity.MODERATE, TDirection.EAST), (TIntensity.NONE, TDirection.EAST) }, winds);
         }
 
