@@ -113,6 +113,7 @@ namespace Player
             driving.ScreenConfigurations.Add(new TellaDor.Services.LogicCameraSetting.CameraScreenConfiguration { Location = ScreenConfiguration.ScreenPosition.MainRight });
             ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).CameraSettings.Add(driving);
             ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).BehaviourData.Add(ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.SimDriverParentTransformBehaviourData>());
+            ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).BehaviourData.Add(ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.SmoothFollowCameraBehaviourData>());
             Component frameRate = SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "CameraInstaller"), "frameRateService"), "TellaDor.Services.FrameRateService.FrameRateService");
             SceneBuilder.Set(frameRate, "FrameRateSetting", SceneBuilder.Asset("TellaDor.Services.FrameRateService.FrameRateSetting"));
             SceneBuilder.Set(frameRate, "FpsCounter", SceneBuilder.Of(frameRate.gameObject, "TellaDor.Services.FrameRateService.FPSCounter"));

@@ -57,6 +57,7 @@ namespace Player
             if (pieces != null)
             {
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
+                userPieces.externalCameraPivotsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(ExternalCameras) };
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
                 motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ForcefeedbackHardwareConnection",
                     "VehicleDynamics.IgnitionControllerComponent", "VehicleDynamics.SteeringWheelComponent", "VehicleDynamics.Input.MotorVehicleInput", "VehicleDynamics.Input.CommonInput");
@@ -117,7 +118,7 @@ namespace Player
             vehicle.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => physics(truck.physicsPrefab.prefab)) };
             vehicle.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => model(truck.model3DPrefab.prefab)) };
             pieces.MotorVehicles.Add(vehicle);
-            pieces.UserVehicles.Add(new UserVehiclePieceCollection { id = user.id, name = user.name, externalCameraPivotsPrefab = new VehiclePiece() });
+            pieces.UserVehicles.Add(new UserVehiclePieceCollection { id = user.id, name = user.name, externalCameraPivotsPrefab = pieces.UserVehicles[0].externalCameraPivotsPrefab });
         }
 
         private static void Root(GameObject root)
@@ -262,6 +263,30 @@ namespace Player
             }
 
             return model;
+        }
+
+        /// <summary>
+        /// The user vehicle's external cameras, which the camera service puts on its model: the external pivots behind, in
+        /// front and on each side looking at it, and the traffic pivot high behind it.
+        /// </summary>
+        private static GameObject ExternalCameras()
+        {
+            GameObject cameras = new GameObject("ExtCam");
+            foreach ((string name, TellaDor.Services.AWSCamera.PIVOT_TYPE type, Vector3 position, float yaw) in new[]
+            {
+                ("Behind", TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, new Vector3(0f, 4f, -12f), 0f), ("Front", TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, new Vector3(0f, 3f, 10f), 180f),
+                ("Left", TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, new Vector3(-8f, 3f, 0f), 90f), ("Right", TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, new Vector3(8f, 3f, 0f), -90f),
+                ("Traffic", TellaDor.Services.AWSCamera.PIVOT_TYPE.TRAFFIC, new Vector3(0f, 12f, -25f), 0f),
+            })
+            {
+                GameObject pivot = new GameObject(name);
+                pivot.transform.SetParent(cameras.transform);
+                pivot.transform.localPosition = position;
+                pivot.transform.localRotation = Quaternion.Euler(0f, yaw, 0f);
+                pivot.AddComponent<TellaDor.Services.AWSCamera.Pivot>().Pivots.Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(type, true));
+            }
+
+            return cameras;
         }
 
         private static Transform ModelWheel(GameObject model, string name, float x, float z)

@@ -40,6 +40,16 @@ namespace Simulator.Tests
             PlayerWorld.Hold("Vehicle_Throttle", 0f);
             PlayerWorld.Hold("Vehicle_Brake", 1f);
             Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
+
+            // The external and traffic cameras' buttons take the camera to the truck's pivots of their kind.
+            IAWSCameraService cameras = scene.Resolve<IAWSCameraService>();
+            foreach ((string button, string pivot) in new[] { ("Camera_External", "Behind"), ("Camera_Traffic", "Traffic") })
+            {
+                PlayerWorld.Hold(button, 1f);
+                Assert.True(FrameLoop.RunUntil(() => cameras.CurrentPivot != null && cameras.CurrentPivot.name == pivot, 10), button);
+                PlayerWorld.Hold(button, 0f);
+                Assert.Equal(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform, cameras.CurrentPivot.transform.parent.parent);
+            }
         }
 
         [Fact]

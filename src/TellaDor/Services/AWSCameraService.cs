@@ -268,8 +268,21 @@ namespace TellaDor.Services
         private void HandleOnVehicleReady()
         {
             if (_vehicleService.MainVehicle != null && _vehicleService.MainVehicle.Model3D != null)
+            {
+                AddExternalPivots(_vehicleService.MainVehicle.Model3D.transform);
                 AddPivots(_vehicleService.MainVehicle.Model3D.transform.gameObject);
+            }
             _vehicleReady = true;
+        }
+
+        /// <summary>
+        /// The user vehicle's external camera pivots (its factory's piece, when it has one), put on its model.
+        /// </summary>
+        private void AddExternalPivots(Transform model)
+        {
+            GameObject pivots = _vehicleFactoryService?.UserVehicleFactory?.IntantiateExternalCameraPivots();
+            if (pivots != null)
+                model.AddChildAndResetItsLocalPositionAndRotation(pivots.transform);
         }
 
         protected void HandleOnGameObjectCreation(GameObject obj)
