@@ -295,7 +295,7 @@ namespace Player
             category.CategoryButton = Gui.Child(cameras.gameObject, "CategoryButton", typeof(Button)).GetComponent<Button>();
             category.OpeningSprite = Gui.Child(category.CategoryButton.gameObject, "OpeningSprite", typeof(Image)).GetComponent<Image>();
 
-            foreach ((string name, int action) in new[] { ("NoFuel", RewiredActions.Breakdown_No_Fuel), ("BreakMirror", RewiredActions.Breakdown_Break_Mirror) })
+            foreach ((string name, int action) in new[] { ("NoFuel", RewiredActions.Breakdown_No_Fuel), ("BreakMirror", RewiredActions.Breakdown_Break_Left_Mirror) })
             {
                 SceneBuilder.Set(SceneBuilder.Add(Gui.Child(panel, name, typeof(Button)), "TellaDor.HUD.HDES_PI_Value"), "actionId", action);
             }

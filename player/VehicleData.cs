@@ -298,11 +298,13 @@ namespace Player
         }
 
         /// <summary>
-        /// A prefab as a network object: its network identity, and its registrable identity marked for the network registry.
+        /// A prefab as a network object: its network identity, its registrable identity marked for the network registry, and
+        /// its transform sync where the sync takes it (the model: the instructor's copy follows it).
         /// </summary>
         private static GameObject Networked(GameObject prefab)
         {
             prefab.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+            NetAuthorityBehaviour.AddBehaviour<TransformSync>(prefab);
             ((TellaDor.Services.Registry.RegistrableIdentity)SceneBuilder.Add(prefab, "TellaDor.Services.Registry.RegistrableIdentity")).AddRegistryType(TellaDor.Services.Registry.RegistryType.Network);
             return prefab;
         }

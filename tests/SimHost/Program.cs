@@ -12,7 +12,8 @@ namespace SimHost
     /// A test-only host for the instructor's tests: the simulator's player as a second process on this machine. Its run
     /// begins behind the licence check, as the tests' do: once the check has refused, it puts the free practice in the
     /// context (as the exercise choice stores it) and the simulator FSM at the state after the begin, so the simulator
-    /// hosts and announces the exercise; then it runs frames at about the real rate until it is stopped.
+    /// hosts and announces the exercise; the trainee starts the truck and drives off; then it runs frames at about the
+    /// real rate until it is stopped.
     /// </summary>
     public static class Program
     {
@@ -36,6 +37,14 @@ namespace SimHost
                 return 2;
             }
 
+            DiContainer scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").GetRootGameObjects()
+                .Select(g => g.GetComponent<SceneContext>()).Single(c => c != null).Container;
+            if (!FrameLoop.RunUntil(() => scene.Resolve<IOrchestrator>().OrchestratorReady, 600))
+            {
+                return 3;
+            }
+
+            Drive(scene);
             Console.WriteLine("SimHost: hosting");
             while (!FrameLoop.QuitRequested)
             {
@@ -44,6 +53,26 @@ namespace SimHost
             }
 
             return 0;
+        }
+
+        /// <summary>
+        /// The trainee's drive, with the on-screen controls: the key to both contacts and back to the drive contact, D (the
+        /// stick's scripted event) and the throttle a third down.
+        /// </summary>
+        private static void Drive(DiContainer scene)
+        {
+            OnGUIControllerForRewired controls = OnGUIControllerForRewired.Instance;
+            Rewired.CustomController controller = Rewired.ReInput.players.GetPlayer(scene.ResolveId<string>("InputPlayerName")).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+            controls.UpdateController(controller);
+            controls.EnableGetInputs(true);
+            foreach ((string key, bool turned, int frames) in new[] { ("Vehicle_Key1", true, 0), ("Vehicle_Key2", true, 30), ("Vehicle_Key2", false, 60) })
+            {
+                controls.SetButton(controller.ButtonElementIdentifiers.First(e => e.name == key), turned);
+                FrameLoop.Run(frames);
+            }
+
+            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Drive);
+            controls.SetAxis(controller.AxisElementIdentifiers.First(e => e.name == "Vehicle_Throttle"), 0.3f);
         }
 
         private static PlayMakerFSM Fsm()

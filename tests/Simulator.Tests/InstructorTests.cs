@@ -119,6 +119,17 @@ namespace Simulator.Tests
                 Assert.True(RunUntil(() => sessionTime.text.Contains(">29:"), 10), sessionTime.text);
                 TellaDor.Services.Telemetry.ITelemetryService telemetry = scene.Container.Resolve<TellaDor.Services.Telemetry.ITelemetryService>();
                 Assert.True(RunUntil(() => telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.Velocity, out _) && telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.IgnitionKey, out _), 10));
+
+                // The trainee drives off: the instructor's copy of the truck follows it, and the GPS camera follows the copy.
+                VehicleDynamics.IVehicleService vehicles = scene.Container.Resolve<VehicleDynamics.IVehicleService>();
+                Transform copy = vehicles.RemoteMotorVehicle.GraphicVehicle.transform;
+                Vector3 seen = copy.position;
+                Assert.True(RunUntil(() => Vector3.Distance(seen, copy.position) > 3f, 10), copy.position.ToString());
+                Assert.Same(copy, panel.GetComponentInChildren<TellaDor.HUD.HDES_PI_GPSPanel>().gpsCamera.GetComponent<minimap.JALTALORSmoothFollow>().Target);
+
+                // The mirror breakdown button breaks a mirror of the simulator's truck.
+                panel.transform.Find("BreakMirror").GetComponent<TellaDor.HUD.HCOM_PI_Value>().OnPointerClick(null);
+                Assert.True(RunUntil(() => telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.BreakdownId, out float broken) && broken == (int)VehicleDynamics.Breakdown.Id.LeftMirrorBroken, 10));
             }
             finally
             {

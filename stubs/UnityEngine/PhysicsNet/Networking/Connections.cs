@@ -276,6 +276,7 @@ namespace UnityEngine.Networking
             if (!dontListen && !OpenListener(ipAddress, serverPort)) return false;
             listenPort = serverPort;
             active = true;
+            Weave();
             return true;
         }
 

@@ -67,7 +67,7 @@ namespace UnityEngine.Networking
         /// <summary>The remote client's spawn handlers, under those the client registers.</summary>
         internal static readonly Dictionary<short, NetworkMessageDelegate> systemHandlers = new Dictionary<short, NetworkMessageDelegate>
         {
-            { MsgType.ObjectSpawn, OnObjectSpawn }, { MsgType.ObjectDestroy, OnObjectDestroy }
+            { MsgType.ObjectSpawn, OnObjectSpawn }, { MsgType.ObjectDestroy, OnObjectDestroy }, { MsgType.Rpc, OnRpc }
         };
 
         /// <summary>
