@@ -43,7 +43,10 @@ namespace Player
             data.userVehicles.Add(user);
             // The variables the helpers read by id: the motor vehicle's serialized settings (2); the user vehicle's statistics filter (4),
             // HUD data (8), allowed lanes (12) and HUD parameters (13).
-            Write(truck, 2, SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>()));
+            VehicleDynamics.SerializedSettings settings = SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>());
+            // The drag coefficients of the truck's sides, roof and front.
+            settings.asimetricDragCoefficient = new Vector3(1f, 1f, 0.7f);
+            Write(truck, 2, settings);
             Write(user, 4, StatisticsData.Filter());
             Write(user, 8, Instructor.WithEventsPanel(SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>())));
             Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
@@ -57,6 +60,7 @@ namespace Player
             if (pieces != null)
             {
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
+                userPieces.externalCameraPivotsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(ExternalCameras) };
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
                 motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ForcefeedbackHardwareConnection",
                     "VehicleDynamics.IgnitionControllerComponent", "VehicleDynamics.SteeringWheelComponent", "VehicleDynamics.Input.MotorVehicleInput", "VehicleDynamics.Input.CommonInput");
@@ -117,7 +121,7 @@ namespace Player
             vehicle.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => physics(truck.physicsPrefab.prefab)) };
             vehicle.model3DPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => model(truck.model3DPrefab.prefab)) };
             pieces.MotorVehicles.Add(vehicle);
-            pieces.UserVehicles.Add(new UserVehiclePieceCollection { id = user.id, name = user.name, externalCameraPivotsPrefab = new VehiclePiece() });
+            pieces.UserVehicles.Add(new UserVehiclePieceCollection { id = user.id, name = user.name, externalCameraPivotsPrefab = pieces.UserVehicles[0].externalCameraPivotsPrefab });
         }
 
         private static void Root(GameObject root)
@@ -126,6 +130,8 @@ namespace Player
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Sensor.SensorController"), "rotation"), "maxAngles", new Vector3(30f, 180f, 30f));
             SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(root, "VehicleDynamics.Breakdown.MotorVehicleBreakdownController"), "fifthWheelBroken"), "enabled", false);
             root.AddComponent<VehicleDynamics.ComponentBasedModel.AccelerometerComponent>();
+            SceneBuilder.Add(root, "VehicleDynamics.ComponentBasedModel.StaticInfoComponent");
+            SceneBuilder.Add(root, "VehicleDynamics.VehicleDragForce");
             Input(root);
         }
 
@@ -210,7 +216,7 @@ namespace Player
 
         /// <summary>
         /// The truck's physics: the vehicle-physics controller on a rigidbody, two axles of two wheels, its final drive, the
-        /// steering wheel's device input (linear: its bias at a half), and its integration (no collider layer to change).
+        /// steering wheel's device input (linear: its bias at a half), its integration (no collider layer to change) and its body.
         /// </summary>
         private static GameObject BuildPhysics()
         {
@@ -228,6 +234,13 @@ namespace Player
             Component integration = SceneBuilder.Of(physics, "VPPIntegration");
             SceneBuilder.Set(integration, "vehicle", controller);
             SceneBuilder.Set(SceneBuilder.Get(integration, "layerChanger"), "changeLayers", false);
+            // The body's collider on the vehicle's layer, from which its size (and the wind's area on it) is measured.
+            SceneBuilder.Set(SceneBuilder.Get(integration, "layerChanger"), "defaultLayer", "Default");
+            GameObject body = new GameObject("Body");
+            body.transform.SetParent(physics.transform);
+            BoxCollider box = body.AddComponent<BoxCollider>();
+            box.center = new Vector3(0f, 2f, 0f);
+            box.size = new Vector3(2.5f, 3f, 8f);
             return physics;
         }
 
@@ -257,6 +270,30 @@ namespace Player
             return model;
         }
 
+        /// <summary>
+        /// The user vehicle's external cameras, which the camera service puts on its model: the external pivots behind, in
+        /// front and on each side looking at it, and the traffic pivot high behind it.
+        /// </summary>
+        private static GameObject ExternalCameras()
+        {
+            GameObject cameras = new GameObject("ExtCam");
+            foreach ((string name, TellaDor.Services.AWSCamera.PIVOT_TYPE type, Vector3 position, float yaw) in new[]
+            {
+                ("Behind", TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, new Vector3(0f, 4f, -12f), 0f), ("Front", TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, new Vector3(0f, 3f, 10f), 180f),
+                ("Left", TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, new Vector3(-8f, 3f, 0f), 90f), ("Right", TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, new Vector3(8f, 3f, 0f), -90f),
+                ("Traffic", TellaDor.Services.AWSCamera.PIVOT_TYPE.TRAFFIC, new Vector3(0f, 12f, -25f), 0f),
+            })
+            {
+                GameObject pivot = new GameObject(name);
+                pivot.transform.SetParent(cameras.transform);
+                pivot.transform.localPosition = position;
+                pivot.transform.localRotation = Quaternion.Euler(0f, yaw, 0f);
+                pivot.AddComponent<TellaDor.Services.AWSCamera.Pivot>().Pivots.Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(type, true));
+            }
+
+            return cameras;
+        }
+
         private static Transform ModelWheel(GameObject model, string name, float x, float z)
         {
             Transform wheel = new GameObject(name).transform;
@@ -266,11 +303,13 @@ namespace Player
         }
 
         /// <summary>
-        /// A prefab as a network object: its network identity, and its registrable identity marked for the network registry.
+        /// A prefab as a network object: its network identity, its registrable identity marked for the network registry, and
+        /// its transform sync where the sync takes it (the model: the instructor's copy follows it).
         /// </summary>
         private static GameObject Networked(GameObject prefab)
         {
             prefab.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+            NetAuthorityBehaviour.AddBehaviour<TransformSync>(prefab);
             ((TellaDor.Services.Registry.RegistrableIdentity)SceneBuilder.Add(prefab, "TellaDor.Services.Registry.RegistrableIdentity")).AddRegistryType(TellaDor.Services.Registry.RegistryType.Network);
             return prefab;
         }
