@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver }
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Component : Object
     {

@@ -14,6 +14,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         PhysicMaterial ownMaterial;
+        public Collider() { Physics.Track(this); }
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public float contactOffset { get; set; } = 0.01f;
