@@ -37,9 +37,30 @@ namespace Player
             ("TellaDor.Services.Infraction.WrongIgnitionInfraction", InfractionId.WrongIgnition, Category.Efficiency),
         };
 
+        /// <summary>
+        /// The detectors of the machinery infractions prefab that apply to the wheel loader: its speed limit, collisions,
+        /// overturn and inclination, the handbrake, and its unloading (out of a right zone, or while moving).
+        /// </summary>
+        private static readonly (string className, InfractionId id, Category category)[] MachineryDetectors =
+        {
+            Detectors[0], Detectors[6], Detectors[8], Detectors[9], Detectors[14],
+            ("TellaDor.Services.Infraction.UnloadInWrongPlaceInfraction", InfractionId.UnloadInWrongPlace, Category.Efficiency),
+            ("TellaDor.Services.Infraction.UnloadWhileMovingInfraction", InfractionId.UnloadWhileMoving, Category.Security),
+        };
+
         public static void AddDetectors(GameObject prefab)
         {
-            foreach ((string className, InfractionId id, Category category) in Detectors)
+            Add(prefab, Detectors);
+        }
+
+        public static void AddMachineryDetectors(GameObject prefab)
+        {
+            Add(prefab, MachineryDetectors);
+        }
+
+        private static void Add(GameObject prefab, (string className, InfractionId id, Category category)[] detectors)
+        {
+            foreach ((string className, InfractionId id, Category category) in detectors)
             {
                 GameObject child = new GameObject(id.ToString());
                 child.SetActive(false);

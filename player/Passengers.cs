@@ -27,18 +27,31 @@ namespace Player
         public const string ModelAsset = "7a0c3e51b9d24f6e8c1a5b7d9e2f4a62";
 
         /// <summary>
-        /// The passengers' bodies that the factory loads by name (as bundle assets, found in Resources).
+        /// The asset name of the bus's root, a network prefab of its own.
         /// </summary>
-        private static readonly string[] Bodies = { "PassengerMale", "PassengerFemale" };
+        public const string RootAsset = "7a0c3e51b9d24f6e8c1a5b7d9e2f4a64";
 
         /// <summary>
-        /// Registers the passengers' bodies and the flow FSM as Resources.
+        /// The passengers' bodies that the factory loads by name (as bundle assets, found in Resources), a man's and a
+        /// woman's: network prefabs (hexadecimal names, as the network manager parses them).
+        /// </summary>
+        private static readonly string[] Bodies = { "7a0c3e51b9d24f6e8c1a5b7d9e2f4a65", "7a0c3e51b9d24f6e8c1a5b7d9e2f4a66" };
+
+        private static readonly List<GameObject> BodyPrefabs = new List<GameObject>();
+
+        /// <summary>
+        /// Registers the passengers' bodies (network prefabs) and the flow FSM as Resources.
         /// </summary>
         public static void Register()
         {
-            foreach (string body in Bodies)
+            BodyPrefabs.Clear();
+            for (int i = 0; i < Bodies.Length; i++)
             {
-                Resources.Register(body, () => Resources.BuildPrefab(() => Body(body)));
+                GenderType gender = i == 0 ? GenderType.Man : GenderType.Woman;
+                string body = Bodies[i];
+                GameObject prefab = VehicleData.Networked(Resources.BuildPrefab(() => Body(body, gender)));
+                BodyPrefabs.Add(prefab);
+                Resources.Register(body, () => prefab);
             }
 
             Resources.Register("FlowPassengerFsm", () => Resources.BuildPrefab(FlowFsm));
@@ -46,8 +59,10 @@ namespace Player
 
         /// <summary>
         /// The bus: user vehicle 2 under its menu key, marked as a bus (1), with its passengers' walking graphs for each
-        /// circulation direction (7, 10) and the HUD parameters of a bus adapted for the handicapped (13); on its motor
-        /// vehicle (2), the truck's pieces with the bus's physics and model (which holds its interior).
+        /// circulation direction (7, 10), its statistics filter (4) and the HUD parameters of a bus adapted for the
+        /// handicapped (13); on its motor vehicle (2), the truck's pieces with the bus's root (its doors and ramp), physics,
+        /// model (which holds its interior) and perception (which sees the stops ahead); the passengers' bodies are network
+        /// prefabs.
         /// </summary>
         public static void Bus(UserData data, VehiclePiecesCollection pieces)
         {
@@ -61,6 +76,7 @@ namespace Player
             user.values.Write(new VariableDefinition { id = 1, VarType = VariableDefinition.VariableType.Int }, 1);
             VehicleData.Write(user, 7, Graphs());
             VehicleData.Write(user, 10, Graphs());
+            VehicleData.Write(user, 4, StatisticsData.Filter());
             VehicleData.Write(user, 8, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
             VehicleData.Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
             HUDConfigurationParametersData hud = SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>());
@@ -72,6 +88,40 @@ namespace Player
             }
 
             VehicleData.AddPieces(pieces, motor, user, Physics, Model);
+            MotorVehiclePieceCollection bus = pieces.MotorVehicles[pieces.MotorVehicles.Count - 1];
+            GameObject truckRoot = bus.rootPrefab.prefab, truckPerception = bus.perceptionPrefab.prefab;
+            bus.rootPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Root(truckRoot)) };
+            bus.perceptionPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Perception(truckPerception)) };
+            VehicleData.NetworkPrefabs.AddRange(BodyPrefabs.Where(body => body != null));
+        }
+
+        /// <summary>
+        /// The bus's root (a network prefab of its own): the truck's, as a motor vehicle with doors (the front one the main
+        /// door, opened by the driver's button) and a ramp.
+        /// </summary>
+        private static GameObject Root(GameObject truckRoot)
+        {
+            GameObject root = Object.Instantiate(truckRoot);
+            root.name = RootAsset;
+            VehicleData.NetworkPrefabs.Add(root);
+            Object.DestroyImmediate(SceneBuilder.Of(root, "VehicleDynamics.ConfigurableMotorVehicle"));
+            Component vehicle = SceneBuilder.Add(root, "VehicleDynamics.MotorVehicle");
+            SceneBuilder.Set(SceneBuilder.Get(vehicle, "doors"), "doors", new[] { new VehicleDynamics.Door { position = new Vector3(-1.3f, 1f, 5f) }, new VehicleDynamics.Door { position = new Vector3(-1.3f, 1f, 0f) } });
+            SceneBuilder.Object("Ramp", "VehicleDynamics.RampControl").transform.SetParent(root.transform, false);
+            root.GetComponent<VehicleDynamics.Input.MotorVehicleInput>().doorsInput.enabled = true;
+            return root;
+        }
+
+        /// <summary>
+        /// The bus's perception: the truck's, with the awareness of the bus stops' areas ahead (their layer).
+        /// </summary>
+        private static GameObject Perception(GameObject truckPerception)
+        {
+            GameObject perception = Object.Instantiate(truckPerception);
+            GameObject awareness = SceneBuilder.Object("BusStopAwareness", "Perception.Awareness.BusStopAwareness");
+            awareness.transform.SetParent(perception.transform, false);
+            awareness.GetComponent<Perception.Awareness.BusStopAwareness>().layerMask = LayerMask.GetMask("P_Obstacle");
+            return perception;
         }
 
         /// <summary>
@@ -96,7 +146,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The bus's physics: the truck's, with its centre of mass (which its load moves) 1 m up.
+        /// The bus's physics: the truck's, with its centre of mass (which its load moves) 1 m up, its body (the user vehicle's
+        /// layer, which gives its size) and its ramp's collider under the front door.
         /// </summary>
         private static GameObject Physics(GameObject truckPhysics)
         {
@@ -106,6 +157,16 @@ namespace Player
             centre.transform.SetParent(physics.transform, false);
             centre.transform.localPosition = Vector3.up;
             physics.GetComponent<VehiclePhysics.VPVehicleController>().centerOfMass = centre.transform;
+            GameObject body = new GameObject("Body");
+            body.transform.SetParent(physics.transform, false);
+            body.transform.localPosition = new Vector3(0f, 1.6f, 0f);
+            body.layer = LayerMask.NameToLayer("P_UserVehicle");
+            body.AddComponent<BoxCollider>().size = new Vector3(2.5f, 3f, 12f);
+            SceneBuilder.Set(SceneBuilder.Get(SceneBuilder.Of(physics, "VPPIntegration"), "layerChanger"), "defaultLayer", "P_UserVehicle");
+            GameObject ramp = new GameObject("Ramp");
+            ramp.transform.SetParent(physics.transform, false);
+            ramp.transform.localPosition = new Vector3(-1f, 0.3f, 5f);
+            SceneBuilder.Set(SceneBuilder.Add(physics, "VehicleDynamics.RampCollider"), "rampCollider", ramp.AddComponent<BoxCollider>());
             return physics;
         }
 
@@ -175,27 +236,54 @@ namespace Player
         }
 
         /// <summary>
-        /// The passengers' flow at a stop: waiting for the bus at a stop, the flow started there (or the bus leaving
-        /// it), the flow's end; forced to the flow or back to waiting.
+        /// The passengers' flow at a stop (its FSM a child of the flow, whose methods it calls by message): waiting for the
+        /// bus at a stop; in the stop until the driver opens the doors (or the bus leaves it); the flow started, those who
+        /// asked to get off alighting until they all did, then those waiting at the stop boarding until they all did (a
+        /// bus moving meanwhile ends it); the flow's end; forced to the flow or back to waiting.
         /// </summary>
         private static GameObject FlowFsm()
         {
             FsmBuilder b = new FsmBuilder("FlowPassengerFsm", "FlowPassenger");
             FsmObject busStop = b.Var<FsmObject>("BusStopSelected");
+            FsmBool doorsOpen = b.Var<FsmBool>("DoorsOpen");
             b.State("Wait Bus Stop",
                     Action("TellaDor.PlayMaker.Actions.EnterBusStop", "EnterBusStopEvent", "ENTER", "BusStopSelected", busStop))
                 .State("In Bus Stop",
-                    Action("TellaDor.PlayMaker.Actions.PassengersFlowStart", "FlowStartedEvent", "STARTED", "ResetRequestEvent", "EXIT"),
-                    Action("TellaDor.PlayMaker.Actions.ExitBusStop", "ExitBusStopEvent", "EXIT", "BusStopSelected", busStop))
+                    Action("TellaDor.PlayMaker.Actions.ExitBusStop", "ExitBusStopEvent", "EXIT", "BusStopSelected", busStop),
+                    Action("TellaDor.PlayMaker.Actions.AreDoorsOpen", "DoorsOpen", doorsOpen, "everyFrame", true),
+                    Action("HutongGames.PlayMaker.Actions.BoolTest", "boolVariable", doorsOpen, "isTrue", "DOORS OPEN", "everyFrame", true))
+                .State("Unboard",
+                    Action("TellaDor.PlayMaker.Actions.PassengersFlowStart", "FlowStartedEvent", "STARTED", "ResetRequestEvent", "EXIT", "passengerEvent", "StopRequest", "passengerType", "Common"),
+                    Call("NotifyStartFlow"), Call("PrepareToFlow"), Call("UnboardCommon"))
                 .State("Flow",
-                    Action("TellaDor.PlayMaker.Actions.PassengersFlowEnd", "FlowFinishedEvent", "FINISHED", "InfractionEvent", "FINISHED"))
+                    Action("TellaDor.PlayMaker.Actions.PassengersFlowEnd", "FlowFinishedEvent", "FINISHED", "InfractionEvent", "FINISHED", "passengerEvent", "StopRequest", "passengerType", "Common"))
+                .State("Board",
+                    Action("TellaDor.PlayMaker.Actions.PassengersFlowStart", "FlowStartedEvent", "STARTED", "ResetRequestEvent", "EXIT", "passengerEvent", "UploadRequest", "passengerType", "Common"),
+                    Call("BoardCommon"))
+                .State("Boarding",
+                    Action("TellaDor.PlayMaker.Actions.PassengersFlowEnd", "FlowFinishedEvent", "FINISHED", "InfractionEvent", "FINISHED", "passengerEvent", "UploadRequest", "passengerType", "Common"))
+                .State("Flow End", Call("NotifyFinishFlow"))
                 .On("Wait Bus Stop", "ENTER", "In Bus Stop")
-                .On("In Bus Stop", "STARTED", "Flow")
+                .On("In Bus Stop", "DOORS OPEN", "Unboard")
                 .On("In Bus Stop", "EXIT", "Wait Bus Stop")
-                .On("Flow", "FINISHED", "Wait Bus Stop")
+                .On("Unboard", "STARTED", "Flow")
+                .On("Unboard", "EXIT", "Wait Bus Stop")
+                .On("Flow", "FINISHED", "Board")
+                .On("Board", "STARTED", "Boarding")
+                .On("Board", "EXIT", "Flow End")
+                .On("Boarding", "FINISHED", "Flow End")
+                .On("Flow End", "FINISHED", "Wait Bus Stop")
                 .Global("FORCE FLOW", "Flow")
                 .Global("FORCE START", "Wait Bus Stop");
             return b.Start("Wait Bus Stop");
+        }
+
+        /// <summary>
+        /// PlayMaker's message to a method of the FSM's object or its parents.
+        /// </summary>
+        private static FsmStateAction Call(string method, string delivery = "SendMessageUpwards")
+        {
+            return Action("HutongGames.PlayMaker.Actions.SendMessage", "delivery", delivery, "functionName", method);
         }
 
         /// <summary>
@@ -216,19 +304,35 @@ namespace Player
         }
 
         /// <summary>
-        /// A passenger's logic: its FSM (with the animator, walking graph and place manager it is given) and its collider.
+        /// A passenger's logic: its FSM (with the animator, walking graph and place manager it is given; to board or
+        /// alight it leaves its place, takes the best free one of the other side's place manager, walks there for a
+        /// second and tells its passenger the transfer is done) and its collider.
         /// </summary>
         private static GameObject Logic()
         {
             FsmBuilder b = new FsmBuilder("PassengerLogic", "Passenger");
-            foreach (string variable in new[] { "Animator", "GraphManager", "PlaceManager" })
+            foreach (string variable in new[] { "Animator", "GraphManager", "PlaceManager", "Place" })
             {
                 b.Var<FsmObject>(variable);
             }
 
-            b.State("Idle").State("Board").State("Unboard").Global("BOARD", "Board").Global("UNBOARD", "Unboard");
+            FsmObject self = b.Var<FsmObject>("Passenger");
+            foreach (string transfer in new[] { "Board", "Unboard" })
+            {
+                b.State(transfer,
+                    Action("TellaDor.Services.Passengers.FSM.ReservePlace", "passenger", self, "place", b.Var<FsmObject>("Place"), "reserve", false),
+                    Action("TellaDor.Services.Passengers.FSM.GetPlace", "origin", self, "placeManager", b.Var<FsmObject>("PlaceManager"), "place", b.Var<FsmObject>("Place"),
+                        "pose", b.Var<FsmEnum>("Pose"), "targetPosition", b.Var<FsmVector3>("Target"), "targetRotation", b.Var<FsmQuaternion>("TargetRotation")),
+                    Action("TellaDor.Services.Passengers.FSM.ReservePlace", "passenger", self, "place", b.Var<FsmObject>("Place"), "reserve", true),
+                    Action("HutongGames.PlayMaker.Actions.Wait", "time", 1f, "finishEvent", "ARRIVED"))
+                    .On(transfer, "ARRIVED", "Arrived");
+            }
+
+            b.State("Idle").State("Arrived", Call("NotifyOnTransferCompleted", "SendMessage")).On("Arrived", "FINISHED", "Idle")
+                .Global("BOARD", "Board").Global("UNBOARD", "Unboard");
             GameObject logic = b.Start("Idle");
             Component passenger = SceneBuilder.Add(logic, "TellaDor.Services.Passengers.Passenger");
+            self.Value = passenger;
             SceneBuilder.Set(passenger, "fsm", logic.GetComponent<PlayMakerFSM>());
             Component collider = SceneBuilder.Add(logic, "TellaDor.Services.Passengers.PassengerCollider");
             SceneBuilder.Set(collider, "passengerCollider", logic.AddComponent<CharacterController>());
@@ -240,12 +344,12 @@ namespace Player
         /// A passenger's body: its descriptor (its gender, its hair and shirt to choose from), its animation controller and
         /// animator, and the transform sync that the bus sends it with.
         /// </summary>
-        private static GameObject Body(string name)
+        private static GameObject Body(string name, GenderType gender)
         {
             GameObject body = SceneBuilder.Object(name, "TellaDor.Services.Passengers.PassengerDescriptor", "TellaDor.Services.Passengers.PassengerAnimationController", "TransformSync");
             body.AddComponent<Animator>();
             PassengerDescriptor descriptor = body.GetComponent<PassengerDescriptor>();
-            descriptor._genderType = name.Contains("Female") ? GenderType.Woman : GenderType.Man;
+            descriptor._genderType = gender;
             descriptor._hairs = new[] { Piece(name + "Hair", TypeAssetPassenger.Piece_Hair, descriptor._genderType) };
             descriptor._shirts = new[] { Piece(name + "Shirt", TypeAssetPassenger.Piece_Shirt, descriptor._genderType) };
             return body;
@@ -260,8 +364,8 @@ namespace Player
         }
 
         /// <summary>
-        /// Testland's bus stop beside the road's northbound lane: its area (the collider the stop manager sizes to the
-        /// bus), its direction, two places of passengers waiting to board and two of those who got off.
+        /// Testland's bus stop beside the road's northbound lane: its area on the lane, ending at the stop (the collider the
+        /// stop manager sizes to the bus, which it spans from its corner back and left), its direction, two places of passengers waiting to board and six of those who got off.
         /// </summary>
         public static void BusStop()
         {
@@ -271,13 +375,18 @@ namespace Player
             descriptor.Reset();
             GameObject area = new GameObject("Area");
             area.transform.SetParent(stop.transform, false);
+            area.transform.localPosition = new Vector3(-5.3f, 0f, 0f);
             descriptor.busStopCollider = area.transform;
             GameObject direction = new GameObject("Direction");
             direction.transform.SetParent(stop.transform, false);
             descriptor.Direction = direction.transform;
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < 6; i++)
             {
-                descriptor.boardPassengers.Add(Place(stop, new Vector3(-1f, 0f, i), PassengerPose.Stand, PassengerType.Common));
+                if (i < 2)
+                {
+                    descriptor.boardPassengers.Add(Place(stop, new Vector3(-1f, 0f, i), PassengerPose.Stand, PassengerType.Common));
+                }
+
                 descriptor.unboardPassengers.Add(Place(stop, new Vector3(-2f, 0f, i), PassengerPose.Stand, PassengerType.Common));
             }
         }

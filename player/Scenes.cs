@@ -88,6 +88,7 @@ namespace Player
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"), ("settings.machineryInfractionServicePrefab", "TellaDor.Services.Infractions"));
             InfractionsData.AddDetectors(((Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.infractionServicePrefab")).gameObject);
+            InfractionsData.AddMachineryDetectors(((Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.machineryInfractionServicePrefab")).gameObject);
             Fill(context, "TellaDor.Services.InfractionInstaller", ("_replayInfractionService", "TellaDor.Services.Infraction.ReplayInfractionService"));
             Fill(context, "TellaDor.Services.EnvironmentService.EnvironmentInstaller", ("environmentSettings.environmentService", "TellaDor.Services.EnvironmentService.EnvironmentService"),
 ("environmentSettings._envEvents", "TellaDor.Services.EnvironmentService.DustCloudEnvironment"), ("environmentSettings.physicEnvironmentServicePrefab", "TellaDor.Services.PhysicEnvironmentService,TellaDor.Services.PhysicSnowManager"),

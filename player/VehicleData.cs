@@ -263,7 +263,7 @@ namespace Player
         /// <summary>
         /// A prefab as a network object: its network identity, and its registrable identity marked for the network registry.
         /// </summary>
-        private static GameObject Networked(GameObject prefab)
+        internal static GameObject Networked(GameObject prefab)
         {
             prefab.AddComponent<UnityEngine.Networking.NetworkIdentity>();
             ((TellaDor.Services.Registry.RegistrableIdentity)SceneBuilder.Add(prefab, "TellaDor.Services.Registry.RegistrableIdentity")).AddRegistryType(TellaDor.Services.Registry.RegistryType.Network);

@@ -94,7 +94,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The bus exercise: the bus's passenger service starts in the product's scene order, and a passenger's request for
-        /// the next stop (the bus away from any stop) is taken: passengers sit on the bus for it.
+        /// the next stop (the bus away from any stop) is taken: passengers sit on the bus for it; at the stop they alight
+        /// and those waiting board.
         /// </summary>
         [Fact]
         public void OnTheBusAPassengerRequestsTheNextStop()
@@ -110,6 +111,39 @@ namespace Simulator.Tests
             Assert.True(passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common));
             Assert.Equal(new[] { TellaDor.Services.Passengers.PassengerType.Common }, requests);
             Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>());
+
+            // Someone waits at the stop; the driver drives to it, stops in its area and opens the front door: those who
+            // asked alight, those waiting board, the flow ends; the door closed, the bus goes on.
+            passengers.UploadRequested(TellaDor.Services.Passengers.PassengerType.Common);
+            VehicleDynamics.IVehicle bus = scene.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            PlayMakerFSM flow = PlayMakerFSM.FsmList.Single(f => f.FsmName == "FlowPassenger");
+            List<string> steps = new List<string>();
+            passengers.OnUnboardingCompleted += t => steps.Add("alighted");
+            passengers.OnBoardingCompleted += t => steps.Add("boarded");
+            passengers.OnFinishFlow += () => steps.Add("flow ended");
+            VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
+            Assert.True(FrameLoop.RunUntil(() => physics.transform.position.z > 68f, 1200));
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
+            Assert.True(FrameLoop.RunUntil(() => bus.VehicleRigidbody.SpeedInKilometersPerHour() < 0.1f, 1200));
+            Assert.Equal("In Bus Stop", flow.ActiveStateName);
+            PressDoorButton();
+            Assert.True(bus.GetInteriorComponent<VehicleDynamics.IDoorCollection>().IsMainDoorOpen());
+            Assert.True(FrameLoop.RunUntil(() => steps.Contains("flow ended"), 600));
+            Assert.Equal(new[] { "alighted", "boarded", "flow ended" }, steps);
+            Assert.Equal("Wait Bus Stop", flow.ActiveStateName);
+            PressDoorButton();
+            PlayerWorld.Hold("Vehicle_Brake", 0f);
+            PlayerWorld.Hold("Vehicle_Throttle", 1f);
+            Assert.True(FrameLoop.RunUntil(() => bus.VehicleRigidbody.SpeedInKilometersPerHour() > 5f, 600));
+        }
+
+        private static void PressDoorButton()
+        {
+            PlayerWorld.Hold("Special_Systems_MainDoor", 1f);
+            FrameLoop.Run(2);
+            PlayerWorld.Hold("Special_Systems_MainDoor", 0f);
+            FrameLoop.Run(2);
         }
 
         /// <summary>
