@@ -22,6 +22,11 @@ namespace Player
         /// </summary>
         public const string ModelAsset = "7a0c3e51b9d24f6e8c1a5b7d9e2f4a63";
 
+        /// <summary>
+        /// The asset name of the loader's root, a network prefab of its own.
+        /// </summary>
+        public const string RootAsset = "7a0c3e51b9d24f6e8c1a5b7d9e2f4a67";
+
         public static void Register()
         {
             SceneManager.RegisterScene(Quarry, BuildQuarry);
@@ -32,7 +37,9 @@ namespace Player
         /// system (Testland's lanes, where the dumpers that carry the cargo away drive, and the spawner); the deformable terrains'
         /// manager with its particle solver, emitter (its material) and renderer, at a sand density of 1600 kg/m3; the
         /// pile ahead of the spawn point, a Unity terrain of 16 x 16 m in 0.5 m samples, 1 m high (of 4 m), registered by
-        /// its wrapper (injected with the scene's injectables); and the sand dumper's zone beside it.
+        /// its wrapper (injected with the scene's injectables), within its loading area (a tagged trigger); and the sand
+        /// dumper's zone past it, at the ground, where the
+        /// loader unloads what it took.
         /// </summary>
         private static void BuildQuarry(Scene scene)
         {
@@ -72,9 +79,15 @@ namespace Player
             pile.AddComponent<DeformableTerrainWrapper>();
             SceneBuilder.Set(pile.GetComponent<MultiTag>(), "tags", new System.Collections.Generic.List<Tags> { Tags.SceneInjectable });
             pile.SetActive(true);
+            GameObject loading = new GameObject("LoadingArea");
+            loading.transform.position = new Vector3(0f, 1f, 12.5f);
+            BoxCollider area = loading.AddComponent<BoxCollider>();
+            area.isTrigger = true;
+            area.size = new Vector3(16f, 2f, 16f);
+            SceneBuilder.Set(loading.AddComponent<MultiTag>(), "tags", new System.Collections.Generic.List<Tags> { Tags.LoadingArea });
 
             GameObject dumper = new GameObject("SandDumperZone");
-            dumper.transform.position = new Vector3(-12f, 1f, 0f);
+            dumper.transform.position = new Vector3(0f, 1f, 27f);
             dumper.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 6f);
             UnloadZoneContainer zone = dumper.AddComponent<UnloadZoneContainer>();
             zone._unloadZone = UnloadZone.SandDumper;
@@ -83,7 +96,8 @@ namespace Player
 
         /// <summary>
         /// The wheel loader: its user vehicle under its menu key on its motor vehicle, whose load is its bucket's (up to
-        /// 5 t); the truck's pieces with the loader's physics (its bucket) and model (its load).
+        /// 5 t); the truck's pieces with the loader's root (a motor vehicle, whose wheel loader the machinery input's bucket
+        /// control moves), physics (its bucket) and model (its load).
         /// </summary>
         public static void Loader(UserData data, VehiclePiecesCollection pieces)
         {
@@ -104,6 +118,8 @@ namespace Player
             }
 
             VehicleData.AddPieces(pieces, motor, user, Physics, Model);
+            VehicleData.MotorVehicleRoot(pieces, RootAsset, (root, vehicle) =>
+                ((VehicleDynamics.Input.MachineryInput)SceneBuilder.Add(root, "VehicleDynamics.Input.MachineryInput")).wheelLoaderInput.enabled = true);
         }
 
         /// <summary>
@@ -118,7 +134,9 @@ namespace Player
         /// The loader's physics: the truck's, with its body (the collider that particles hit, on the machine's layer) and its
         /// bucket at the front, lowered to the ground: a 2.4 m wide box that counts the particles it takes (their volume,
         /// once each: it takes them in) and cuts the terrain in a 0.6 m sphere; its cargo container (the vehicle's load)
-        /// filled by its cargo manager with the counted mass, and the unload-zone checker below it.
+        /// filled by its cargo manager with the counted mass, and the unload-zone checker below it; the loader's control turns
+        /// the bucket (its joint), and its unloading manager empties the container into the zone it is over once the bucket
+        /// tips past 20 degrees (all of it past 40).
         /// </summary>
         private static GameObject Physics(GameObject truckPhysics)
         {
@@ -144,6 +162,12 @@ namespace Player
             cargo.cargoContainer = container;
             cargo.detector = detector;
             SceneBuilder.Set(cargo, "_checker", checker.AddComponent<UnloadZoneChecker>());
+            ((VehiclePhysics.Specialized.WheelLoaderControl)SceneBuilder.Add(physics, "VehiclePhysics.Specialized.WheelLoaderControl")).bucketJoint = bucket.AddComponent<VehiclePhysics.VPVehicleJoint>();
+            UserVirtualCargoManager unloading = (UserVirtualCargoManager)SceneBuilder.Add(bucket, "UserVirtualCargoManager");
+            unloading.container = container;
+            unloading.degreesToBeginUnload = 20f;
+            unloading.degreesToEndUnload = 40f;
+            SceneBuilder.Set(unloading, "_checker", checker.GetComponent<UnloadZoneChecker>());
             GameObject body = new GameObject("Body");
             body.transform.SetParent(physics.transform, false);
             body.transform.localPosition = new Vector3(0f, 1.5f, 0f);

@@ -88,28 +88,21 @@ namespace Player
             }
 
             VehicleData.AddPieces(pieces, motor, user, Physics, Model);
+            VehicleData.MotorVehicleRoot(pieces, RootAsset, Root);
             MotorVehiclePieceCollection bus = pieces.MotorVehicles[pieces.MotorVehicles.Count - 1];
-            GameObject truckRoot = bus.rootPrefab.prefab, truckPerception = bus.perceptionPrefab.prefab;
-            bus.rootPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Root(truckRoot)) };
+            GameObject truckPerception = bus.perceptionPrefab.prefab;
             bus.perceptionPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() => Perception(truckPerception)) };
             VehicleData.NetworkPrefabs.AddRange(BodyPrefabs.Where(body => body != null));
         }
 
         /// <summary>
-        /// The bus's root (a network prefab of its own): the truck's, as a motor vehicle with doors (the front one the main
-        /// door, opened by the driver's button) and a ramp.
+        /// The bus's root: its doors (the front one the main door, opened by the driver's button) and its ramp.
         /// </summary>
-        private static GameObject Root(GameObject truckRoot)
+        private static void Root(GameObject root, Component vehicle)
         {
-            GameObject root = Object.Instantiate(truckRoot);
-            root.name = RootAsset;
-            VehicleData.NetworkPrefabs.Add(root);
-            Object.DestroyImmediate(SceneBuilder.Of(root, "VehicleDynamics.ConfigurableMotorVehicle"));
-            Component vehicle = SceneBuilder.Add(root, "VehicleDynamics.MotorVehicle");
             SceneBuilder.Set(SceneBuilder.Get(vehicle, "doors"), "doors", new[] { new VehicleDynamics.Door { position = new Vector3(-1.3f, 1f, 5f) }, new VehicleDynamics.Door { position = new Vector3(-1.3f, 1f, 0f) } });
             SceneBuilder.Object("Ramp", "VehicleDynamics.RampControl").transform.SetParent(root.transform, false);
             root.GetComponent<VehicleDynamics.Input.MotorVehicleInput>().doorsInput.enabled = true;
-            return root;
         }
 
         /// <summary>
@@ -305,8 +298,8 @@ namespace Player
 
         /// <summary>
         /// A passenger's logic: its FSM (with the animator, walking graph and place manager it is given; to board or
-        /// alight it leaves its place, takes the best free one of the other side's place manager, walks there for a
-        /// second and tells its passenger the transfer is done) and its collider.
+        /// alight it leaves its place, takes the best free one of the other side's place manager, walks straight there
+        /// and tells its passenger the transfer is done) and its collider.
         /// </summary>
         private static GameObject Logic()
         {
@@ -324,7 +317,7 @@ namespace Player
                     Action("TellaDor.Services.Passengers.FSM.GetPlace", "origin", self, "placeManager", b.Var<FsmObject>("PlaceManager"), "place", b.Var<FsmObject>("Place"),
                         "pose", b.Var<FsmEnum>("Pose"), "targetPosition", b.Var<FsmVector3>("Target"), "targetRotation", b.Var<FsmQuaternion>("TargetRotation")),
                     Action("TellaDor.Services.Passengers.FSM.ReservePlace", "passenger", self, "place", b.Var<FsmObject>("Place"), "reserve", true),
-                    Action("HutongGames.PlayMaker.Actions.Wait", "time", 1f, "finishEvent", "ARRIVED"))
+                    Action("HutongGames.PlayMaker.Actions.MoveTowards", "targetPosition", b.Var<FsmVector3>("Target"), "maxSpeed", 3f, "finishDistance", 0.05f, "finishEvent", "ARRIVED"))
                     .On(transfer, "ARRIVED", "Arrived");
             }
 

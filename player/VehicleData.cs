@@ -117,6 +117,26 @@ namespace Player
             pieces.UserVehicles.Add(new UserVehiclePieceCollection { id = user.id, name = user.name, externalCameraPivotsPrefab = new VehiclePiece() });
         }
 
+        /// <summary>
+        /// The last vehicle's root: the truck's, as a motor vehicle (which holds doors, a ramp and the machines'
+        /// controllers), a network prefab of its own (listed with the roots, ahead of the models), with the parts the vehicle
+        /// adds.
+        /// </summary>
+        internal static void MotorVehicleRoot(VehiclePiecesCollection pieces, string asset, System.Action<GameObject, Component> parts)
+        {
+            MotorVehiclePieceCollection vehicle = pieces.MotorVehicles[pieces.MotorVehicles.Count - 1];
+            GameObject truckRoot = vehicle.rootPrefab.prefab;
+            vehicle.rootPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(() =>
+            {
+                GameObject root = Object.Instantiate(truckRoot);
+                root.name = asset;
+                Object.DestroyImmediate(SceneBuilder.Of(root, "VehicleDynamics.ConfigurableMotorVehicle"));
+                parts(root, SceneBuilder.Add(root, "VehicleDynamics.MotorVehicle"));
+                return root;
+            }) };
+            NetworkPrefabs.Insert(0, vehicle.rootPrefab.prefab);
+        }
+
         private static void Root(GameObject root)
         {
             ((Behaviour)SceneBuilder.Of(root, "TellaDor.Vehicles.ConfigurableUserVehicle")).enabled = false;

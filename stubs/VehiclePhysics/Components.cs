@@ -58,7 +58,9 @@ namespace VehiclePhysics
         public Transform thisAnchor, otherAnchor;
         public Vector3 targetPosition, referencePosition;
         public Quaternion targetRotation = Quaternion.identity, referenceRotation = Quaternion.identity, originalRotation = Quaternion.identity;
-        public void ResetTargetRotation(Quaternion rotation) { referenceRotation = originalRotation = targetRotation = rotation; }
+        // A driven joint: its part turns to the target rotation at each physics step; a reset puts it there at once.
+        public void ResetTargetRotation(Quaternion rotation) { targetRotation = rotation; transform.localRotation = rotation; }
+        void FixedUpdate() { transform.localRotation = targetRotation; }
     }
 
     public class VPVehicleController : PlatformVehicleBase

@@ -132,6 +132,9 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => steps.Contains("flow ended"), 600));
             Assert.Equal(new[] { "alighted", "boarded", "flow ended" }, steps);
             Assert.Equal("Wait Bus Stop", flow.ActiveStateName);
+            // Those who alighted walked to the stop's places.
+            TellaDor.Services.Passengers.BusStopPassengersDescriptor stop = UnityEngine.Object.FindObjectOfType<TellaDor.Services.Passengers.BusStopPassengersDescriptor>();
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>(), p => stop.unboardPassengers.Any(place => Vector3.Distance(p.transform.position, place.transform.position) < 0.1f));
             PressDoorButton();
             PlayerWorld.Hold("Vehicle_Brake", 0f);
             PlayerWorld.Hold("Vehicle_Throttle", 1f);
@@ -150,7 +153,9 @@ namespace Simulator.Tests
         /// The mining product's loading practice ("player -Configuration_ProductModel CONSTRUSIM"): the wheel loader, driven
         /// ahead (the key, D, the throttle) into the quarry's pile, cuts it with its bucket (the pile's heights go down
         /// where the bucket went, once the particle solver has stepped, and stay where it did not) and takes the particles
-        /// of the cut: their mass (at the sand's density) is the machine's load, which the scenery's cargo manager counts.
+        /// of the cut: their mass (at the sand's density) is the machine's load, which the scenery's cargo manager counts;
+        /// tipped over the dumper's zone, the load is unloaded there and counted; driving with the handbrake pulled is counted
+        /// as an infraction of the machine.
         /// </summary>
         [Fact]
         public void TheWheelLoadersBucketDigsTheQuarrysPileAndItsLoadIsCounted()
@@ -176,6 +181,32 @@ namespace Simulator.Tests
             // The load is the mass of what the bucket took, at most what went from the pile (1600 kg/m3, 0.5 m samples).
             float dug = Enumerable.Range(0, 33 * 33).Sum(i => 1f - pile.GetHeight(i % 33, i / 33, false, true)) * 0.25f * 1600f;
             Assert.InRange(cargo.CargoInVehicle, 1f, dug);
+
+            // Driven on past the pile over the dumper's zone and stopped, the loader tips its bucket (its control's
+            // button): its load goes into the zone, which the scenery's cargo manager counts (in tons) as unloaded on the
+            // dumper once the bucket is empty.
+            UnloadZoneContainer dumper = UnityEngine.Object.FindObjectOfType<UnloadZoneContainer>();
+            PlayerWorld.Hold("Vehicle_Throttle", 1f);
+            Assert.True(FrameLoop.RunUntil(() => bucket.position.z > 21f, 600));
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
+            FrameLoop.Run(60);
+            float load = cargo.CargoInVehicle;
+            PlayerWorld.Hold("Machinery_Bucket", 1f);
+            Assert.True(FrameLoop.RunUntil(() => cargo.SandUnloadedOnDumper > 0f, 600));
+            PlayerWorld.Hold("Machinery_Bucket", 0f);
+            Assert.Equal(0f, cargo.CargoInVehicle);
+            Assert.Equal(load, dumper.GetCargo(), 1);
+            Assert.Equal(load / 1000f, cargo.SandUnloadedOnDumper, 2);
+
+            // Driving off with the handbrake pulled is one of the machine's infractions: it is counted; digging in the
+            // pile's loading area was not unloading in a wrong place.
+            TellaDor.Services.Infraction.IInfractionService infractions = scene.Resolve<TellaDor.Services.Infraction.IInfractionService>();
+            PlayerWorld.Hold("Vehicle_Brake", 0f);
+            PlayerWorld.Hold("Vehicle_Handbrake", 1f);
+            PlayerWorld.Hold("Vehicle_Throttle", 1f);
+            Assert.True(FrameLoop.RunUntil(() => infractions.Count(TellaDor.Services.Infraction.InfractionId.HandBrake) > 0, 120));
+            Assert.Equal(0, infractions.Count(TellaDor.Services.Infraction.InfractionId.UnloadInWrongPlace));
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
-// Stand-in for PlayMaker's stock SendMessage, BoolTest and Wait actions: a method called by name on the owner (and up its
-// parents), an event sent by a bool's value, and the state finished after a time.
+// Stand-in for PlayMaker's stock SendMessage, BoolTest, Wait and MoveTowards actions: a method called by name on the owner
+// (and up its parents), an event sent by a bool's value, the state finished after a time, the owner moved to a point.
 using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
@@ -61,6 +61,28 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnUpdate()
         {
             if (Time.time - start >= time.Value)
+            {
+                Finish();
+                Fsm.Event(finishEvent);
+            }
+        }
+    }
+
+    [ActionCategory(ActionCategory.Movement)]
+    public class MoveTowards : FsmStateAction
+    {
+        public FsmVector3 targetPosition;
+        public FsmFloat maxSpeed;
+        public FsmFloat finishDistance;
+        public FsmEvent finishEvent;
+
+        public override void OnUpdate()
+        {
+            Transform owner = Owner.transform;
+            Vector3 way = targetPosition.Value - owner.position;
+            float step = maxSpeed.Value * Time.deltaTime;
+            owner.position = way.magnitude <= step ? targetPosition.Value : owner.position + way.normalized * step;
+            if (Vector3.Distance(owner.position, targetPosition.Value) <= finishDistance.Value)
             {
                 Finish();
                 Fsm.Event(finishEvent);
