@@ -38,8 +38,7 @@ namespace Player
         /// manager with its particle solver, emitter (its material) and renderer, at a sand density of 1600 kg/m3; the
         /// pile ahead of the spawn point, a Unity terrain of 16 x 16 m in 0.5 m samples, 1 m high (of 4 m), registered by
         /// its wrapper (injected with the scene's injectables), within its loading area (a tagged trigger); and the sand
-        /// dumper's zone past it, at the ground, where the
-        /// loader unloads what it took.
+        /// dumper's zone past it, at the ground, where the loader unloads what it took.
         /// </summary>
         private static void BuildQuarry(Scene scene)
         {

@@ -206,8 +206,8 @@ namespace Player
         /// <summary>
         /// The bus passenger service's prefab: a sub-context with the service and its managers, each bound to its
         /// interfaces (the service itself, the bus's transform parent, the bus's and the stops' passengers, the stop
-        /// manager, the prop passengers, the flow, the sync handler, the input and the reset; not the passenger camera,
-        /// which follows doors that the bus's dynamics do not hold).
+        /// manager, the prop passengers, the flow, the sync handler, the input, the reset and the passenger camera, which
+        /// follows the bus's doors).
         /// </summary>
         public static GameObject ServicePrefab()
         {
@@ -219,7 +219,7 @@ namespace Player
                     "TellaDor.Services.Passengers.BusStopPassengersManager", "TellaDor.Services.Passengers.Managers.BusStopManager",
                     "TellaDor.Services.Passengers.BusPropPassengersManager", "TellaDor.Services.Passengers.PassengersFlow",
                     "TellaDor.Services.Passengers.PassengersReceiverSyncHandler", "TellaDor.Services.Passengers.PassengerServiceInput",
-                    "TellaDor.Services.Passengers.PassengersReset");
+                    "TellaDor.Services.Passengers.PassengersReset", "TellaDor.Services.Passengers.PassengerCameraManager");
                 ZenjectBinding binding = service.AddComponent<ZenjectBinding>();
                 binding.Components = parts;
                 binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
