@@ -116,7 +116,7 @@ namespace Simulator.Tests
             passengers.OnBoardingCompleted += t => steps.Add("boarded");
             passengers.OnFinishFlow += () => steps.Add("flow ended");
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
-            Assert.True(FrameLoop.RunUntil(() => physics.transform.position.z > 68f, 1200));
+            Assert.True(FrameLoop.RunUntil(() => physics.transform.position.z > 82f, 1200));
             PlayerWorld.Hold("Vehicle_Throttle", 0f);
             PlayerWorld.Hold("Vehicle_Brake", 1f);
             Assert.True(FrameLoop.RunUntil(() => bus.VehicleRigidbody.SpeedInKilometersPerHour() < 0.1f, 1200));
