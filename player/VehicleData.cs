@@ -90,11 +90,6 @@ namespace Player
         }
 
         /// <summary>
-        /// The root's inspector values: the user vehicle left disabled (it runs from its OnReady on), the rotation
-        /// sensor's full angles (the limits its inspector allows), and no fifth-wheel breakdown (the truck's dynamics hold no
-        /// fifth wheel).
-        /// </summary>
-        /// <summary>
         /// A variable of a database item (a motor or user vehicle) that holds an object.
         /// </summary>
         internal static void Write(ItemWithVariables item, int id, Object value)
@@ -144,6 +139,11 @@ namespace Player
             NetworkPrefabs.Insert(0, vehicle.rootPrefab.prefab);
         }
 
+        /// <summary>
+        /// The root's inspector values: the user vehicle left disabled (it runs from its OnReady on), the rotation
+        /// sensor's full angles (the limits its inspector allows), and no fifth-wheel breakdown (the truck's dynamics hold no
+        /// fifth wheel); its accelerometer, static info and drag force.
+        /// </summary>
         private static void Root(GameObject root)
         {
             ((Behaviour)SceneBuilder.Of(root, "TellaDor.Vehicles.ConfigurableUserVehicle")).enabled = false;
