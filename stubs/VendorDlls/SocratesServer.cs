@@ -142,7 +142,8 @@ namespace SMKsocratesCOMDLL
 
         /// <summary>
         /// The exercise's type, configuration, points and infractions (the ones it evaluates, each with its points); a
-        /// teaching plan's exercise also its training-manager file (the centre's file shared into the station's streaming assets).
+        /// teaching plan's exercise also its training-manager file (the centre's file shared into the station's streaming assets;
+        /// where the centre has an exercise's folder as the editor saves it, the .tm file in it).
         /// </summary>
         private static XElement ExerciseInfo(string id)
         {
@@ -156,7 +157,8 @@ namespace SMKsocratesCOMDLL
             answer.Add(new XElement("EXERCISE_TYPE", (string)exercise.Attribute("TYPE")));
             if (exercise.Attribute("TM_FILE") != null)
             {
-                answer.Add(new XElement("TM_FILEPATH", Path.Combine(Application.streamingAssetsPath, (string)exercise.Attribute("TM_FILE"))));
+                string tm = Path.Combine(Application.streamingAssetsPath, (string)exercise.Attribute("TM_FILE"));
+                answer.Add(new XElement("TM_FILEPATH", Directory.Exists(tm) ? Directory.GetFiles(tm, "*.tm").FirstOrDefault() : tm));
             }
 
             XElement points = exercise.Element("EXERCISE_POINTS");

@@ -141,7 +141,8 @@ namespace Simulator.Tests
         /// <summary>
         /// The editor's menu as its user drives it: a new exercise, its title text, title and description, a goal, the
         /// session time on its widget, the save under StreamingAssets/TrainingManager (removed after the test), and the
-        /// open of the saved file with the parameters the widgets showed.
+        /// open of the saved file with the parameters the widgets showed; then, on the simulator, the teaching plan's exercise
+        /// that the centre has as that saved folder (its store's TP-2) runs from the plan's screens with the saved session time.
         /// </summary>
         [Fact]
         public void EditorMenuCreatesAndSavesAnExerciseThatItOpensBack()
@@ -176,6 +177,21 @@ namespace Simulator.Tests
             Assert.False(dialogs.GoalsDialogInstance.activeSelf);
             Assert.Equal(new[] { "SCENARIO=Testland", "SESSION_TIME=600", "SPAWN_POINT=1", "VEHICLE_TYPE=TRUCK_R440", "WEATHER_TYPE=SUNNY" },
                 editor.Exercise.Parameters.Select(p => p.key + "=" + p.value).OrderBy(s => s));
+
+            PlayerWorld.DestroyProjectContext();
+            IGUIService gui = PlayerWorld.StartToLicenceCheck().Resolve<IGUIService>();
+            PlayerWorld.SimulatorFsm().SetState("Initial Login");
+            Assert.True(FrameLoop.RunUntil(() => StartTests.Screen(gui) == "MainMenuScreen(Clone)", 60));
+            StartTests.Click(Player.Gui.TeachingPlanEvent);
+            Assert.True(FrameLoop.RunUntil(() => StartTests.Screen(gui) == "TeachingPlanCoursesScreen(Clone)", 10));
+            StartTests.Click(Player.Gui.CourseEvent);
+            Assert.True(FrameLoop.RunUntil(() => StartTests.Screen(gui) == "TeachingPlanExercisesScreen(Clone)", 10));
+            ((UnityEngine.EventSystems.IPointerClickHandler)UnityEngine.Object.FindObjectsOfType<TellaDor.HUD.HButtonExerciseAction>()
+                .Single(b => b.gameObject.activeInHierarchy && b.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == "Yard drill"))).OnPointerClick(null);
+            Assert.True(FrameLoop.RunUntil(() => StartTests.Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
+            ExerciseTimeManager time = StartTests.BeginExercise().Container.Resolve<ExerciseTimeManager>();
+            Assert.True(FrameLoop.RunUntil(() => time.GetCurrentTime() > 0f, 600));
+            Assert.Equal(600f - time.GetCurrentTime(), time.GetTime(), 2);
         }
 
         /// <summary>
@@ -374,7 +390,7 @@ namespace Simulator.Tests
             Assert.Equal("1001", context.CurrentStudent.ID);
             TellaDor.FreePracticeScreenData menu = (TellaDor.FreePracticeScreenData)simulator.FsmVariables.GetFsmObject("ScreenData").Value;
             Assert.True(menu.FreeExercise.IsFreeExercise());
-            Assert.Equal("TP-1", menu.Exercises.Course.Single().Exercise.Single().ID);
+            Assert.Equal(new[] { "TP-1", "TP-2" }, menu.Exercises.Course.Single().Exercise.Select(e => e.ID));
 
             // (the CPF as the login's credential entry puts it in the context)
             context.CurrentStudent.CPF = "11144477735";

@@ -58,7 +58,7 @@ namespace Simulator.Tests
         /// The confirmation's accept: frames until the exercise runs in SimulationScene (loaded once, on the scenery's
         /// occlusion scene); its scene context.
         /// </summary>
-        private static SceneContext BeginExercise()
+        internal static SceneContext BeginExercise()
         {
             Click(Player.Gui.AcceptEvent);
             Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation"
@@ -100,7 +100,7 @@ namespace Simulator.Tests
         /// <summary>
         /// Clicks the shown button of the current screen that sends the given event, as the trainee does.
         /// </summary>
-        private static void Click(string fsmEvent)
+        internal static void Click(string fsmEvent)
         {
             HFsmEventButton button = UnityEngine.Object.FindObjectsOfType<HFsmEventButton>().First(b => b.fsmEvent == fsmEvent && b.gameObject.activeInHierarchy);
             ((UnityEngine.EventSystems.IPointerClickHandler)button).OnPointerClick(null);
@@ -112,7 +112,7 @@ namespace Simulator.Tests
         private static TellaDor.HUD.HWID_ResultsParameterHSelectionButton Row(IGUIService gui, string title) =>
             ((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>().Single(r => r.ButtonTitle.text == title && r.gameObject.activeInHierarchy);
 
-        private static string Screen(IGUIService gui) => ((Component)gui.CurrentScreen).gameObject.name;
+        internal static string Screen(IGUIService gui) => ((Component)gui.CurrentScreen).gameObject.name;
 
         /// <summary>
         /// Behind the licence check the test's own call puts the flow at the initial login; from there only the screens'
