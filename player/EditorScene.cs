@@ -75,8 +75,8 @@ namespace Player
 
         /// <summary>
         /// The menu's scene context, with the menu and dialog manager bound for the scene's objects that take them (its
-        /// ZenjectBinding components); the config menu with its buttons (new, save, launch, and those that open the goal
-        /// and text dialogs) and the parameter widgets it reads by the parameter's name; the exercise's title and
+        /// ZenjectBinding components); the config menu with its buttons (new, open, save, launch, and those that open the
+        /// goal and text dialogs) and the parameter widgets it reads by the parameter's name; the exercise's title and
         /// description fields; the dialog manager with its goal and text dialogs (accept stores and closes); the wizard
         /// and the goals table.
         /// </summary>
@@ -96,6 +96,7 @@ namespace Player
 
             Button newButton = Button(menu, "NewButton", configMenu.CreateExerciseTemplate);
             Button(menu, "SaveButton", configMenu.SaveExercise);
+            Button(menu, "OpenButton", () => dialogManager.OpenFileList((int)ResourceType.Exercise));
             // The launch saves first (the menu's save makes a new exercise's folders once), as the editing scene's save
             // writes into the exercise's folder.
             Button(menu, "LaunchButton", () => { configMenu.SaveExerciseTemplate(); configMenu.ConfigParams(true); configMenu.LaunchNewExercise(); });
@@ -217,7 +218,8 @@ namespace Player
         /// The widget of a template parameter, named by its key: a toggle for an ACTIVATE/DEACTIVATE pair, else a dropdown
         /// of its values showing the first. Its ExerciseParameterEvent, raised with the value it shows when the user changes
         /// it and when a new exercise starts (after the new button's call), sets the parameter (one value a key) on the
-        /// editor's exercise; the session time's sets the exercise's time too, which the save writes as SESSION_TIME.
+        /// editor's exercise; the session time's sets the exercise's time too, which the save writes as SESSION_TIME. An
+        /// opened exercise's value is shown and raised, as the exercise's option toggles show it on the load's event.
         /// </summary>
         private static void Parameter(GameObject parent, TellaDor.Configuration.Param parameter, UnityEngine.Events.UnityEvent newExercise,
             TellaDor.Services.TrainingManager.TrainingManagerEditorGlobalService editor)
@@ -230,10 +232,12 @@ namespace Player
                 changed.AddListener((value, sharedKey) => editor.Exercise.ExerciseTime = int.Parse(value.Value));
             }
             System.Func<string> shown;
+            System.Action<string> show;
             if (parameter.values.Length == 2 && parameter.values[0] == "ACTIVATE")
             {
                 Toggle toggle = Child(widget, "Toggle", typeof(Toggle)).GetComponent<Toggle>();
                 shown = () => toggle.isOn ? "ACTIVATE" : "DEACTIVATE";
+                show = value => toggle.isOn = value == "ACTIVATE";
                 toggle.onValueChanged.AddListener(on => Raise());
             }
             else
@@ -246,9 +250,19 @@ namespace Player
                 }
                 dropdown.RefreshShownValue();
                 shown = () => dropdown.captionText.text;
+                show = value => dropdown.value = System.Array.IndexOf(parameter.values, value);
                 dropdown.onValueChanged.AddListener(index => Raise());
             }
             newExercise.AddListener(Raise);
+            editor.OnLoadExerciseTemplateSuccess += () =>
+            {
+                TellaDor.Configuration.Param opened = editor.Exercise.Parameters.FirstOrDefault(p => p.key == parameter.key);
+                if (opened != null)
+                {
+                    show(opened.value);
+                }
+                Raise();
+            };
 
             void Raise()
             {

@@ -140,8 +140,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The editor's menu as its user drives it: a new exercise, its title text, title and description, a goal, the
-        /// session time on its widget, the save under StreamingAssets/TrainingManager (removed after the test), and the
-        /// open of the saved file with the parameters the widgets showed; then, on the simulator, the teaching plan's exercise
+        /// session time on its widget, the save under StreamingAssets/TrainingManager (removed after the test), the open of
+        /// the saved file (the open button's file chooser), whose values the widgets show, and its save again unchanged with
+        /// the parameters it had; then, on the simulator, the teaching plan's exercise
         /// that the centre has as that saved folder (its store's TP-2) runs from the plan's screens with the saved session time.
         /// </summary>
         [Fact]
@@ -166,7 +167,10 @@ namespace Simulator.Tests
             string id = editor.Exercise.Id;
             Click(menu, "SaveButton");
             saved.Add(editor.ExercisePath);
-            editor.LoadExerciseTemplate(Path.Combine(editor.ExercisePath, id + ".tm"));
+            string file = Path.Combine(editor.ExercisePath, id + ".tm");
+            sessionTime.value = sessionTime.options.FindIndex(o => o.text == "60");
+            PlayerWorld.Typed(file, () => Click(menu, "OpenButton"));
+            Click(menu, "SaveButton");
 
             Assert.Equal(Path.Combine(Application.streamingAssetsPath, "TrainingManager", "Yard drill"), Path.GetFullPath(editor.ExercisePath));
             Assert.Equal(32, id.Length);
@@ -175,8 +179,9 @@ namespace Simulator.Tests
             Assert.Equal(2, Assert.Single(editor.Exercise.TrainingManagerExercise.Goals).Repetitions);
             Assert.Equal("Park in bay 3", editor.GetLocution("goal_park").Text);
             Assert.False(dialogs.GoalsDialogInstance.activeSelf);
+            Assert.Equal("600", sessionTime.captionText.text);
             Assert.Equal(new[] { "SCENARIO=Testland", "SESSION_TIME=600", "SPAWN_POINT=1", "VEHICLE_TYPE=TRUCK_R440", "WEATHER_TYPE=SUNNY" },
-                editor.Exercise.Parameters.Select(p => p.key + "=" + p.value).OrderBy(s => s));
+                TellaDor.Configuration.ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().Parameters.Select(p => p.key + "=" + p.value).OrderBy(s => s));
 
             PlayerWorld.DestroyProjectContext();
             IGUIService gui = PlayerWorld.StartToLicenceCheck().Resolve<IGUIService>();

@@ -158,6 +158,23 @@ namespace Simulator.Tests
             return PlayMakerFSM.FsmList.FirstOrDefault(f => f.FsmName == "Simulator");
         }
 
+        /// <summary>
+        /// A user's act (e.g. a click that opens a file chooser) with the given line typed at the console's prompt.
+        /// </summary>
+        public static void Typed(string line, Action act)
+        {
+            System.IO.TextReader console = Console.In;
+            Console.SetIn(new System.IO.StringReader(line + Environment.NewLine));
+            try
+            {
+                act();
+            }
+            finally
+            {
+                Console.SetIn(console);
+            }
+        }
+
         private static readonly System.Reflection.FieldInfo CommandLine = typeof(Environment).GetField("s_commandLineArgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
         private static readonly string[] ProcessCommandLine = Environment.GetCommandLineArgs();
 

@@ -225,16 +225,7 @@ namespace Simulator.Tests
         /// </summary>
         private static void ChooseLocalReplay(string path)
         {
-            System.IO.TextReader console = Console.In;
-            Console.SetIn(new System.IO.StringReader(path + Environment.NewLine));
-            try
-            {
-                UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorSessions>().LocalReplayButton.onClick.Invoke();
-            }
-            finally
-            {
-                Console.SetIn(console);
-            }
+            PlayerWorld.Typed(path, UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorSessions>().LocalReplayButton.onClick.Invoke);
         }
 
         /// <summary>
