@@ -107,7 +107,7 @@ namespace VehicleDynamics {
             // frame.
             base.Update();
             SleepWheelPatch();
-            this.engine.Update();
+            this.engine?.Update();
         }
     }
 
