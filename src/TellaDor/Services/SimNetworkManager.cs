@@ -146,10 +146,12 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// Assumes InitUdpCommunication ran; OnDestroy calls this unconditionally.
+        /// Does nothing when InitUdpCommunication never ran (OnDestroy calls this unconditionally).
         /// </summary>
         private void CloseUdpCommunication()
         {
+            if (udpClient == null)
+                return;
             udpClient.OnMessageReceived -= Receive;
             udpClient.Close();
             udpClient = null;
