@@ -5,6 +5,7 @@
       <parameter key="SCENARIO" value="Testland"><value>Testland</value></parameter>
       <parameter key="VEHICLE_TYPE" value="TRUCK_R440"><value>TRUCK_R440</value></parameter>
       <parameter key="WEATHER_TYPE" value="SUNNY"><value>SUNNY</value></parameter>
+      <parameter key="WEATHER_INTENSITY" value="LOW"><value>LOW</value></parameter>
       <parameter key="SESSION_TIME" value="600"><value>600</value></parameter>
     </Parameters>
     <TrainingManagerExercise version="3.1" product="SIM" country="ES" language="EN" evaluationModeObjectives="true" totalLicensePoints="12">
