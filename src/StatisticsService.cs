@@ -127,8 +127,8 @@ public class StatisticsService : MonoService, IStatisticService
                 statisticsKvp.Value.OnFinalValue();
                 // Invariant culture keeps decimal separators stable, e.g. 12.5 stays "12.5" on a
                 // machine whose locale writes "12,5".
-                context.CurrentExerciseStatistics[statisticsKvp.Value.Header] =
-                    Convert.ToString(statisticsKvp.Value.GetResponse(), CultureInfo.InvariantCulture);
+                context.CurrentExerciseStatistics.Add(statisticsKvp.Value.Header,
+                    Convert.ToString(statisticsKvp.Value.GetResponse(), CultureInfo.InvariantCulture));
                 xmlStatistics += statisticsKvp.Value.BuildXmlNode();
             }
             context.XmlStatistics = xmlStatistics;
