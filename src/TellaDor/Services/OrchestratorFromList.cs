@@ -64,6 +64,8 @@ namespace TellaDor.Services
 
         private Status                      orchestratorStatus;
 
+        private bool                        exerciseEnded;
+
         /// <summary>Indice del plugin de inicialización actual.</summary>
         private int                         _currentPlugin;
 
@@ -209,6 +211,7 @@ namespace TellaDor.Services
         /// </summary>
         public void InvokeEndExercise()
         {
+            exerciseEnded = true;
             _servicesPlugin.FinalizeInExercise();
 
             FinalizeInExerciseCallback();
@@ -313,11 +316,12 @@ namespace TellaDor.Services
 
         private void OnDestroy()
         {
-            // If the object is destroyed without a normal teardown, the end-of-exercise and
-            // scene-finalize steps run here, with no callback.
+            // If the object is destroyed without a normal teardown, the end-of-exercise (unless it
+            // already ran) and scene-finalize steps run here, with no callback.
             if (orchestratorStatus != Status.Closed)
             {
-                InvokeEndExercise();
+                if (!exerciseEnded)
+                    InvokeEndExercise();
                 InvokeFinalizeInScene(null);
             }
         }
