@@ -174,12 +174,20 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (destroyed) return;
+            // As the engine does, the whole hierarchy is deactivated (its OnDisable calls) before anything in it goes.
+            DisableTree();
             foreach (var child in transform.children.ToArray()) child.gameObject.DestroyNow();
             foreach (var c in components.ToArray().Reverse()) if (!(c is Transform)) c.DestroyNow();
             transform.DetachFromParent();
             transform.destroyed = true;
             live.Remove(transform);
             base.DestroyNow();
+        }
+
+        void DisableTree()
+        {
+            foreach (var c in components.ToArray().OfType<MonoBehaviour>()) if (!c.destroyed && c.lcOn) { c.lcOn = false; Messages.Call(c, "OnDisable"); }
+            foreach (var child in transform.children.ToArray()) child.gameObject.DisableTree();
         }
     }
 }
