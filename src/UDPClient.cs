@@ -26,7 +26,7 @@ public class UDPClient
 
     public void Close()
     {
-        client?.Close();
+        client.Close();
     }
 
     void Receive(IAsyncResult ar)

@@ -146,12 +146,10 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// Does nothing when InitUdpCommunication never ran (OnDestroy calls this unconditionally).
+        /// Assumes InitUdpCommunication ran; OnDestroy calls this unconditionally.
         /// </summary>
         private void CloseUdpCommunication()
         {
-            if (udpClient == null)
-                return;
             udpClient.OnMessageReceived -= Receive;
             udpClient.Close();
             udpClient = null;

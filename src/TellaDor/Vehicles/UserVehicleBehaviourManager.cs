@@ -77,13 +77,10 @@ namespace TellaDor.Vehicles
 
         /// <summary>
         /// Also called from OnDestroy; removing handlers that were never added is harmless, so it
-        /// works even if the vehicle never became ready; a copy never injected (the network's, on
-        /// the instructor station) has nothing to release.
+        /// works even if the vehicle never became ready.
         /// </summary>
         public void Dispose()
         {
-            if (_vehicleService == null)
-                return;
             _vehicleService.OnStartSpawn -= HandleOnStartSpawn;
             _vehicleService.OnCompletedSpawn -= HandleOnCompletedSpawn;
             
