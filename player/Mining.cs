@@ -106,7 +106,7 @@ namespace Player
             data.userVehicles.Add(user);
             VehicleDynamics.SerializedSettings settings = ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>();
             settings.cargoSettings = Load();
-            settings.asimetricDragCoefficient = new Vector3(1f, 1f, 0.7f);
+            settings.asimetricDragCoefficient = VehicleData.DragCoefficients;
             VehicleData.Write(motor, 2, SceneBuilder.Serialized(settings));
             VehicleData.Write(user, 4, StatisticsData.Filter());
             VehicleData.Write(user, 8, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));

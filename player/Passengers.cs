@@ -72,7 +72,7 @@ namespace Player
             data.userVehicles.Add(user);
             VehicleDynamics.SerializedSettings settings = ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>();
             settings.cargoSettings = Load();
-            settings.asimetricDragCoefficient = new Vector3(1f, 1f, 0.7f);
+            settings.asimetricDragCoefficient = VehicleData.DragCoefficients;
             VehicleData.Write(motor, 2, SceneBuilder.Serialized(settings));
             user.values.Write(new VariableDefinition { id = 1, VarType = VariableDefinition.VariableType.Int }, 1);
             VehicleData.Write(user, 7, Graphs());

@@ -44,8 +44,7 @@ namespace Player
             // The variables the helpers read by id: the motor vehicle's serialized settings (2); the user vehicle's statistics filter (4),
             // HUD data (8), allowed lanes (12) and HUD parameters (13).
             VehicleDynamics.SerializedSettings settings = SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleDynamics.SerializedSettings>());
-            // The drag coefficients of the truck's sides, roof and front.
-            settings.asimetricDragCoefficient = new Vector3(1f, 1f, 0.7f);
+            settings.asimetricDragCoefficient = DragCoefficients;
             Write(truck, 2, settings);
             Write(user, 4, StatisticsData.Filter());
             Write(user, 8, Instructor.WithEventsPanel(SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>())));
@@ -88,6 +87,11 @@ namespace Player
             Mining.Loader(data, pieces);
             return manager;
         }
+
+        /// <summary>
+        /// The drag coefficients of a vehicle's sides, roof and front (the truck's, which the bus and the loader take).
+        /// </summary>
+        internal static readonly Vector3 DragCoefficients = new Vector3(1f, 1f, 0.7f);
 
         /// <summary>
         /// A variable of a database item (a motor or user vehicle) that holds an object.

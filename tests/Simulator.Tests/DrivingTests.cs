@@ -120,8 +120,8 @@ namespace Simulator.Tests
             float collision = float.Parse(result.Statistics["COLLISION_ACCELERATION_AVERAGE"], System.Globalization.CultureInfo.InvariantCulture);
             Assert.True(collision > 2f);
             IGUIService gui = ProjectContext.Instance.Container.Resolve<IGUIService>();
-            Assert.True(FrameLoop.RunUntil(() => ((Component)gui.CurrentScreen).gameObject.name == "ResultsScreen(Clone)", 600));
-            ((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>().Single(r => r.ButtonTitle.text == "Statistics").OnPointerClick(null);
+            Assert.True(FrameLoop.RunUntil(() => StartTests.Screen(gui) == "ResultsScreen(Clone)", 600));
+            StartTests.Row(gui, "Statistics").OnPointerClick(null);
             Assert.Contains(((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>(), r => r.SelectionValueLabel.text == collision.ToString("0.00"));
         }
     }

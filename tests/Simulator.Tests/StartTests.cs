@@ -109,8 +109,14 @@ namespace Simulator.Tests
         /// <summary>
         /// The shown row of the results screen with the given title.
         /// </summary>
-        private static TellaDor.HUD.HWID_ResultsParameterHSelectionButton Row(IGUIService gui, string title) =>
+        internal static TellaDor.HUD.HWID_ResultsParameterHSelectionButton Row(IGUIService gui, string title) =>
             ((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>().Single(r => r.ButtonTitle.text == title && r.gameObject.activeInHierarchy);
+
+        /// <summary>
+        /// The results screen's back button, from a kind's rows to the first level.
+        /// </summary>
+        private static void ResultsBack(IGUIService gui) =>
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
         internal static string Screen(IGUIService gui) => ((Component)gui.CurrentScreen).gameObject.name;
 
@@ -146,7 +152,7 @@ namespace Simulator.Tests
             Assert.Equal("0", Row(gui, "Security").SelectionValueLabel.text);
             Row(gui, "Statistics").OnPointerClick(null);
             Assert.Equal("0.00", Row(gui, "Cargas movidas").SelectionValueLabel.text);
-            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            ResultsBack(gui);
 
             Click(Player.Gui.ExitEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 600));
@@ -195,12 +201,12 @@ namespace Simulator.Tests
             Assert.Equal("1", Row(gui, "Security").SelectionValueLabel.text);
             Row(gui, "Security").OnPointerClick(null);
             Assert.Equal("x1", Row(gui, "Speed limit").SelectionValueLabel.text);
-            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            ResultsBack(gui);
             // The TM exercise's goal: its row (reached of required) opens the goal's own.
             Assert.Equal("0/1", Row(gui, "Goals").SelectionValueLabel.text);
             Row(gui, "Goals").OnPointerClick(null);
             Assert.Equal("0/1", Row(gui, "Reverse to the dock").SelectionValueLabel.text);
-            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().BackButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            ResultsBack(gui);
             Click(Player.Gui.ExitEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 600));
             // The host's stop went back to the starting scene: the exercise's scenes are gone.
