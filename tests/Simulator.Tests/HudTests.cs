@@ -17,17 +17,15 @@ namespace Simulator.Tests
         /// </summary>
         private static IGUIService StartedGuiService()
         {
-            if (!ProjectContext.HasInstance)
+            // A project that a former test filled without the player's start never initializes its GUI: start afresh.
+            if (!ProjectContext.HasInstance || !ProjectContext.Instance.Container.Resolve<IGUIService>().IsServiceReady)
             {
-                Player.Program.Start(Player.Program.FindDataPath());
+                PlayerWorld.DestroyProjectContext();
+                PlayerWorld.Start();
             }
 
             IGUIService gui = ProjectContext.Instance.Container.Resolve<IGUIService>();
-            for (int i = 0; i < 300 && !gui.IsServiceReady; i++)
-            {
-                FrameLoop.Step();
-            }
-
+            Assert.True(FrameLoop.RunUntil(() => gui.IsServiceReady, 300));
             return gui;
         }
 
