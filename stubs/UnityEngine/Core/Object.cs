@@ -11,7 +11,7 @@ namespace UnityEngine
     public class Object
     {
         static int nextId;
-        internal static readonly LiveObjects live = new LiveObjects();
+        internal static readonly List<Object> live = new List<Object>();
         int instanceId = --nextId;
         string objName = "";
         internal bool destroyed;
@@ -97,22 +97,5 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type, bool includeInactive) => live.FirstOrDefault(o => type.IsInstanceOfType(o) && IsFindable(o, includeInactive));
         public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => live.OfType<T>().FirstOrDefault(o => IsFindable(o, includeInactive));
-    }
-
-    // The engine's registry of live objects. Another thread (a web service's, a socket's) may create or destroy an object
-    // while the main thread looks objects up: each enumeration walks a copy, as the engine's lookups never fail that way.
-    internal sealed class LiveObjects : IEnumerable<Object>
-    {
-        readonly List<Object> items = new List<Object>();
-        public void Add(Object o) { lock (items) items.Add(o); }
-        public bool Remove(Object o) { lock (items) return items.Remove(o); }
-        public void Clear() { lock (items) items.Clear(); }
-        public IEnumerator<Object> GetEnumerator()
-        {
-            Object[] copy;
-            lock (items) copy = items.ToArray();
-            return ((IEnumerable<Object>)copy).GetEnumerator();
-        }
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }
