@@ -337,14 +337,6 @@ namespace VehicleDynamics
         {
             vehicle.data.Set(channel, id, value);
         }
-
-        /// <summary>
-        /// Stops coroutines that would otherwise keep using this instance after it is collected.
-        /// </summary>
-        ~GearboxController()
-        {
-            coroutineService?.StopAllCoroutines(this);
-        }
     }
 
     /// <summary>
