@@ -37,7 +37,9 @@ namespace Player
         {
             FsmBuilder b = new FsmBuilder(Simulator, "Simulator");
             FsmObject result = b.Var<FsmObject>("InteropResult");
-            FsmObject screenData = b.Var<FsmObject>("ScreenData");
+            // The login's answer (the student's exercises), which the menus show: the initial login's, or the login FSM's
+            // once a user logs in there.
+            FsmObject screenData = FsmVariables.GlobalVariables.GetFsmObject("gLoginResponse");
             FsmObject confirmData = b.Var<FsmObject>("ConfirmationData");
             FsmBool teachingPlan = b.Var<FsmBool>("IsTeachingPlan");
             FsmObject options = b.Var<FsmObject>("ExerciseMultivalueResponse");
@@ -156,6 +158,7 @@ namespace Player
                 // The login screen's buttons drive the login FSM; once it has shown the main menu, the menu's buttons
                 // reach this FSM while it still waits here.
                 .On("Login", Gui.FreePracticeEvent, "Free Exercise").On("Login", Gui.DisconnectEvent, "Logout").On("Login", "ERROR", "Error")
+                .On("Login", Gui.TeachingPlanEvent, "Teaching Plan Courses")
                 .On("Main Menu", Gui.FreePracticeEvent, "Free Exercise").On("Main Menu", Gui.DisconnectEvent, "Logout")
                 .On("Main Menu", "ERROR", "Error").On("Main Menu", Gui.TeachingPlanEvent, "Teaching Plan Courses")
                 .On("Teaching Plan Courses", Gui.CourseEvent, "Teaching Plan Exercises").On("Teaching Plan Courses", Gui.BackEvent, "Main Menu")
@@ -202,7 +205,7 @@ namespace Player
         private static GameObject BuildLoginFsm()
         {
             FsmBuilder b = new FsmBuilder(Login, "Login");
-            FsmObject response = b.Var<FsmObject>("LoginResponse");
+            FsmObject response = FsmVariables.GlobalVariables.GetFsmObject("gLoginResponse");
             FsmObject error = b.Var<FsmObject>("LoginError");
             FsmVar popup = new FsmVar { variableName = error.Name, NamedVar = error, Type = VariableType.Object };
 

@@ -393,7 +393,7 @@ namespace Simulator.Tests
             Assert.Equal("Main Menu", simulator.Fsm.PreviousActiveState.Name);
             Assert.Equal("Ana Ribeiro", context.GetVariableValue<string>("StudentName"));
             Assert.Equal("1001", context.CurrentStudent.ID);
-            TellaDor.FreePracticeScreenData menu = (TellaDor.FreePracticeScreenData)simulator.FsmVariables.GetFsmObject("ScreenData").Value;
+            TellaDor.FreePracticeScreenData menu = (TellaDor.FreePracticeScreenData)simulator.FsmVariables.GetFsmObject("gLoginResponse").Value;
             Assert.True(menu.FreeExercise.IsFreeExercise());
             Assert.Equal(new[] { "TP-1", "TP-2" }, menu.Exercises.Course.Single().Exercise.Select(e => e.ID));
 
