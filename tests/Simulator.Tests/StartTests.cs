@@ -41,16 +41,30 @@ namespace Simulator.Tests
         /// exercise with the screens' buttons: the main menu's free practice, the confirmation's accept; frames until
         /// SimulationScene has loaded.
         /// </summary>
-        private static SceneContext LoadExercise(DiContainer global)
+        private static SceneContext LoadExercise(DiContainer global, string sessionTime = null)
         {
             IGUIService gui = global.Resolve<IGUIService>();
             PlayerWorld.SimulatorFsm().SetState("Initial Login");
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 60));
+            return FreePractice(global, sessionTime);
+        }
 
+        /// <summary>
+        /// The main menu's free practice: its confirmation lists the exercise's options, the session time the centre's (30
+        /// min); a test that needs a short exercise shortens it in its own run (the context's SESSION_TIME); the accept.
+        /// </summary>
+        private static SceneContext FreePractice(DiContainer global, string sessionTime)
+        {
+            IGUIService gui = global.Resolve<IGUIService>();
             Click(Player.Gui.FreePracticeEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
-            // The confirmation lists the exercise's options.
-            Assert.Contains(((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HDES_InfoParam>(), p => p.m_Title.text != "");
+            TellaDor.HUD.HDES_InfoParam time = ((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HDES_InfoParam>()
+                .Single(p => p.m_Title.text == "Session time");
+            Assert.Equal("30 min", time.transform.Find("Value").GetComponent<UnityEngine.UI.Text>().text);
+            if (sessionTime != null)
+            {
+                global.Resolve<IContextService>().OriginalExerciseParameteres["SESSION_TIME"] = sessionTime;
+            }
             return BeginExercise();
         }
 
@@ -93,8 +107,8 @@ namespace Simulator.Tests
             float started = time.GetCurrentTime();
             FrameLoop.Run(60);
             Assert.Equal(1f, time.GetCurrentTime() - started, 2);
-            // The exercise's time (SESSION_TIME) is the centre's: 2 s in its store.
-            Assert.Equal(2f - time.GetCurrentTime(), time.GetTime(), 2);
+            // The exercise's time (SESSION_TIME) is the centre's: 30 min in its store.
+            Assert.Equal(1800f - time.GetCurrentTime(), time.GetTime(), 2);
         }
 
         /// <summary>
@@ -123,15 +137,16 @@ namespace Simulator.Tests
         /// <summary>
         /// Behind the licence check the test's own call puts the flow at the initial login; from there only the screens'
         /// buttons: the training centre's server (its stand-in) logs the station's student in, the menu offers the free
-        /// practice and the teaching plan, the free exercise is confirmed, begun with a new session, loaded and run until its
-        /// time (2 s in the centre's store) is up; its results reach the server's store and the results screen with their
-        /// values; the exit goes back to the menu, a next choice is cancelled at its confirmation; the teaching plan's exercise
-        /// (its course, then the exercise, whose option is chosen in its configuration) runs the same way, driven over the
-        /// speed limit, whose infraction and the exercise's goal show in its results, SimulationScene loaded once each time; and the disconnect logs
-        /// out (the station then has no student, so the login screen shows);
+        /// practice and the teaching plan, the free exercise is confirmed (its session time the centre's), begun with a new
+        /// session, loaded and run until its time (shortened to 2 s in this run) is up; its results reach the server's store
+        /// and the results screen with their values; the exit goes back to the menu, a next choice is cancelled at its
+        /// confirmation; and the disconnect logs out (the station then has no student, so the login screen shows);
         /// there a CPF the centre doesn't know, entered in the login's credential entry, gets the server's refusal in the error
-        /// popup, whose accept shows the login screen again, where a known CPF logs in; and an error a service raises
-        /// shows in the popup too.
+        /// popup, whose accept shows the login screen again, where a known CPF logs in: that student opens the teaching plan,
+        /// runs two exercises in a row, the free practice and the plan's exercise (its course, then the exercise, whose option
+        /// is chosen in its configuration), driven over the speed limit, whose infraction and the exercise's goal show in its
+        /// results, each back to the menu that the login showed, SimulationScene loaded once each time, and logs out; and an
+        /// error a service raises shows in the popup too.
         /// </summary>
         [Fact]
         public void FromTheInitialLoginTheScreensButtonsRunAnExerciseToItsResultsAndLogOut()
@@ -139,9 +154,8 @@ namespace Simulator.Tests
             DiContainer global = PlayerWorld.StartToLicenceCheck();
             IGUIService gui = global.Resolve<IGUIService>();
             IContextService context = global.Resolve<IContextService>();
-            LoadExercise(global);
+            LoadExercise(global, "2");
             Assert.Equal("Ana Ribeiro", context.GetVariableValue<string>("StudentName"));
-            Assert.Equal("2", context.OriginalExerciseParameteres["SESSION_TIME"]);
             string session = context.GetVariableValue<string>("SessionID");
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ResultsScreen(Clone)", 5 * 60));
             string received = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SocratesServer", session + ".xml");
@@ -167,8 +181,53 @@ namespace Simulator.Tests
             Click(Player.Gui.BackEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 10));
 
-            // The teaching plan's exercise: its course, then the exercise (its TM file from the exercise info), run the same
-            // way with a new session.
+            Click(Player.Gui.DisconnectEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 120));
+
+            // The login screen's login asks the student's CPF (its digits); one the centre doesn't know gets the server's
+            // refusal in the error popup.
+            Click(Player.Gui.LoginEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "CPFScreen(Clone)"
+                && ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>().Length == 11, 60));
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()
+                .Any(t => t.text == "User not registered in the training centre" && t.gameObject.activeInHierarchy), 10));
+
+            // The popup's accept brings the login screen back; there a CPF the centre knows, its digits stepped up with
+            // the arrow key, logs the student in.
+            ((UnityEngine.EventSystems.IPointerClickHandler)UnityEngine.Object.FindObjectsOfType<HDialogButton>()
+                .First(b => b.DialogSignal == TellaDor.HUD.DIALOG_SIGNAL.ACCEPT && b.gameObject.activeInHierarchy)).OnPointerClick(null);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 10));
+            Click(Player.Gui.LoginEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "CPFScreen(Clone)"
+                && ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>().Length == 11, 60));
+            HUD_E_CPFDigit[] digits = ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>();
+            for (int i = 0; i < digits.Length; i++)
+            {
+                for (int up = 0; up < "52998224725"[i] - '0'; up++)
+                {
+                    digits[i].OnMove(new UnityEngine.EventSystems.AxisEventData(null) { moveDir = UnityEngine.EventSystems.MoveDirection.Up });
+                }
+            }
+
+            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 10));
+            Assert.Equal("52998224725", context.CurrentStudent.CPF);
+
+            // The login's menu opens the teaching plan (its courses) and goes back.
+            Click(Player.Gui.TeachingPlanEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "TeachingPlanCoursesScreen(Clone)", 10));
+            Click(Player.Gui.BackEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 10));
+
+            // Two exercises in a row: the free practice, back to the menu that the login showed, ...
+            FreePractice(global, "2");
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ResultsScreen(Clone)", 5 * 60));
+            Click(Player.Gui.ExitEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 600));
+
+            // ... then the teaching plan's exercise: its course, then the exercise (its TM file from the exercise info), run
+            // the same way with a new session.
             Click(Player.Gui.TeachingPlanEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "TeachingPlanCoursesScreen(Clone)", 10));
             Click(Player.Gui.CourseEvent);
@@ -212,39 +271,8 @@ namespace Simulator.Tests
             // The host's stop went back to the starting scene: the exercise's scenes are gone.
             Assert.Equal("StartingScene", UnityEngine.SceneManagement.SceneManager.GetSceneAt(0).name);
             Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.sceneCount);
-
             Click(Player.Gui.DisconnectEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 120));
-
-            // The login screen's login asks the student's CPF (its digits); one the centre doesn't know gets the server's
-            // refusal in the error popup.
-            Click(Player.Gui.LoginEvent);
-            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "CPFScreen(Clone)"
-                && ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>().Length == 11, 60));
-            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()
-                .Any(t => t.text == "User not registered in the training centre" && t.gameObject.activeInHierarchy), 10));
-
-            // The popup's accept brings the login screen back; there a CPF the centre knows, its digits stepped up with
-            // the arrow key, logs the student in.
-            ((UnityEngine.EventSystems.IPointerClickHandler)UnityEngine.Object.FindObjectsOfType<HDialogButton>()
-                .First(b => b.DialogSignal == TellaDor.HUD.DIALOG_SIGNAL.ACCEPT && b.gameObject.activeInHierarchy)).OnPointerClick(null);
-            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "LoginScreen(Clone)", 10));
-            Click(Player.Gui.LoginEvent);
-            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "CPFScreen(Clone)"
-                && ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>().Length == 11, 60));
-            HUD_E_CPFDigit[] digits = ((Component)gui.CurrentScreen).GetComponentsInChildren<HUD_E_CPFDigit>();
-            for (int i = 0; i < digits.Length; i++)
-            {
-                for (int up = 0; up < "39053344705"[i] - '0'; up++)
-                {
-                    digits[i].OnMove(new UnityEngine.EventSystems.AxisEventData(null) { moveDir = UnityEngine.EventSystems.MoveDirection.Up });
-                }
-            }
-
-            ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 10));
-            Assert.Equal("Bruno Costa", context.CurrentStudent.Name);
 
             // An error a service raises (here the network's, as SimNetworkManager.OnServerError does) reaches the
             // simulator FSM wherever it is and shows in the error popup.
