@@ -123,6 +123,10 @@ namespace VehiclePhysics
             return null;
         }
 
+        /// <summary>The time the starter cranks an engine before it runs (a plain figure for a starter: a third of a second).</summary>
+        private const float StarterTime = 0.3f;
+        private float crankingTime;
+
         /// <summary>
         /// The engine and gearbox as the project drives them through the data bus: the ignition state that the project's
         /// ignition publishes (Ignite starts an engine that has fuel, Off stops it), a running engine stalls when its fuel
@@ -143,7 +147,10 @@ namespace VehiclePhysics
             }
             else if (ignition == 1 && !engine.sensorWorking && engine.allowedFuelRatio > 0f)
             {
-                engine.sensorWorking = engine.sensorStarting = true;
+                // The starter cranks the engine while the key is held at start; it runs once cranked for the starter's time.
+                crankingTime += Time.fixedDeltaTime;
+                engine.sensorStarting = true;
+                engine.sensorWorking = crankingTime >= StarterTime;
                 engine.sensorStalled = false;
             }
             else if (engine.sensorWorking && engine.allowedFuelRatio <= 0f && engine.settings.canStall)
@@ -151,6 +158,7 @@ namespace VehiclePhysics
                 engine.sensorWorking = false;
                 engine.sensorStalled = true;
             }
+            if (!engine.sensorStarting) crankingTime = 0f;
 
             Engine.Settings s = engine.settings;
             int manual = Math.Clamp(input[InputData.ManualGear], -gearbox.settings.reverseGearRatios.Length, gearbox.settings.forwardGearRatios.Length);

@@ -65,7 +65,12 @@ namespace Simulator.Tests
             DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
             GameObject truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
             int type = 0;
-            PlayerWorld.StartDriving(scene);
+            // The key at start cranks the engine: its starter's sound posts before the engine runs and plays its run sound.
+            System.Collections.Generic.List<uint> posted = new System.Collections.Generic.List<uint>();
+            System.Action listen = () => posted.AddRange(Playing(truck).Except(posted));
+            FrameLoop.OnEndOfFrame += listen;
+            try { PlayerWorld.StartDriving(scene); } finally { FrameLoop.OnEndOfFrame -= listen; }
+            Assert.InRange(posted.IndexOf(AkSoundEngine.GetIDFromString("Motor_In")), 0, posted.IndexOf(AkSoundEngine.GetIDFromString("Motor_On")) - 1);
 
             // The running engine plays on the truck, the gear it takes in D sounds, and the throttle's rpm and the speed are
             // its parameters; off the throttle the rpm falls.

@@ -247,14 +247,15 @@ namespace Simulator.Tests
         // ---- 15: vehicle dynamics
 
         /// <summary>
-        /// The project's ignition on the truck, as IgnitionControllerComponent joins it, with the key at Ignite.
+        /// The project's ignition on the truck, as IgnitionControllerComponent joins it, with the key at Ignite until the starter
+        /// has cranked the engine.
         /// </summary>
         private static IgnitionController Ignite(IUserVehicle truck)
         {
             IgnitionController ignition = new IgnitionController();
             ignition.SetVehicle((Vehicle)truck.Dynamics);
             ignition.SetKeyStatus(IgnitionState.Ignite);
-            FrameLoop.Run(3);
+            Assert.True(FrameLoop.RunUntil(() => truck.Dynamics.VehicleBase.IsEngineWorking(), 60));
             return ignition;
         }
 
