@@ -78,7 +78,7 @@ namespace Player
             VehicleData.Write(user, 7, Graphs());
             VehicleData.Write(user, 10, Graphs());
             VehicleData.Write(user, 4, StatisticsData.Filter());
-            VehicleData.Write(user, 8, SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>()));
+            VehicleData.Write(user, 8, Instructor.WithEventsPanel(SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDVehicleData>())));
             VehicleData.Write(user, 12, SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.Infraction.VehicleAllowedLanes>()));
             HUDConfigurationParametersData hud = SceneBuilder.Serialized(ScriptableObject.CreateInstance<HUDConfigurationParametersData>());
             SceneBuilder.Set(hud, "_isAdaptedForHandicapped", true);

@@ -10,10 +10,10 @@ namespace SimHost
 {
     /// <summary>
     /// A test-only host for the instructor's tests: the simulator's player as a second process on this machine. Its run
-    /// begins behind the licence check, as the tests' do: once the check has refused, it puts the free practice in the
-    /// context (as the exercise choice stores it) and the simulator FSM at the state after the begin, so the simulator
-    /// hosts and announces the exercise; the trainee starts the truck and drives off; then it runs frames at about the
-    /// real rate until it is stopped.
+    /// begins behind the licence check, as the tests' do: once the check has refused, it puts the exercise that its argument
+    /// names (the free practice when none) in the context (as the exercise choice stores it) and the simulator FSM at the
+    /// state after the begin, so the simulator hosts and announces the exercise; the trainee starts the vehicle and drives
+    /// off; then it runs frames at about the real rate until it is stopped.
     /// </summary>
     public static class Program
     {
@@ -27,7 +27,7 @@ namespace SimHost
 
             DiContainer global = ProjectContext.Instance.Container;
             IContextService context = global.Resolve<IContextService>();
-            TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"];
+            TellaDor.ExerciseTemplate template = global.Resolve<TellaDor.Configuration.IConfiguration>().ExerciseTemplatesDB[args.Length > 0 ? args[0] : "FREE_PRACTICE"];
             context.CurrentExerciseConfiguration = new TellaDor.ExerciseConfiguration(template);
             Dictionary<string, string> options = template.Parameters.ToDictionary(p => p.key, p => p.value);
             context.ValidateParameters(options);

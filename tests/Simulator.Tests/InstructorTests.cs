@@ -42,9 +42,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulator as a second process on this machine (tests/SimHost: the player behind its licence check, hosting
-        /// the free practice); returns once it hosts.
+        /// the exercise); returns once it hosts.
         /// </summary>
-        private static Process StartSimulator()
+        private static Process StartSimulator(string exercise)
         {
             // What a former test left goes first: a host it left listening here would hold the simulator's ports.
             PlayerWorld.DestroyRoots();
@@ -53,7 +53,7 @@ namespace Simulator.Tests
             DirectoryInfo output = new DirectoryInfo(AppContext.BaseDirectory);
             string root = Path.GetDirectoryName(Player.Program.FindDataPath());
             string host = Path.Combine(root, "tests", "SimHost", "bin", output.Parent.Name, output.Name, "SimHost.dll");
-            ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\"")
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\" " + exercise)
             {
                 RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "simulator-host")).FullName
             };
@@ -65,10 +65,12 @@ namespace Simulator.Tests
             return simulator;
         }
 
-        [Fact]
-        public void BehindItsLicenceCheckTheInstructorListsTheAnnouncedSessionsAndJoinsOne()
+        [Theory]
+        [InlineData("FREE_PRACTICE", "BreakMirror", "BreakdownId", (int)VehicleDynamics.Breakdown.Id.LeftMirrorBroken)]
+        [InlineData("BUS_PRACTICE", "NoFuel", "MotorStatus", 0)]
+        public void BehindItsLicenceCheckTheInstructorListsTheAnnouncedSessionsAndJoinsOne(string exercise, string command, string value, int commanded)
         {
-            using Process simulator = StartSimulator();
+            using Process simulator = StartSimulator(exercise);
             try
             {
                 DiContainer global = StartToLicenceCheck();
@@ -107,7 +109,7 @@ namespace Simulator.Tests
                     id => id.isClient && !id.isServer && id.GetComponent<TellaDor.Vehicles.ConfigurableUserVehicle>() != null);
 
                 // The instructor's HUD: the vehicle's events panel with its panels joined, the time being the simulator's
-                // exercise time (asked over the network: the free practice's 30 minutes running down) and the vehicle's
+                // exercise time (asked over the network: the exercise's 30 minutes running down) and the vehicle's
                 // values its telemetry.
                 Assert.True(RunUntil(() => gui.CurrentScreen is TellaDor.HUD.HSCR_InstructorScreen && UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HCOM_PI_VelocityRPM>() != null, 20));
                 GameObject panel = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HCOM_PI_VelocityRPM>().transform.parent.gameObject;
@@ -118,16 +120,18 @@ namespace Simulator.Tests
                 TellaDor.Services.Telemetry.ITelemetryService telemetry = scene.Container.Resolve<TellaDor.Services.Telemetry.ITelemetryService>();
                 Assert.True(RunUntil(() => telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.Velocity, out _) && telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.IgnitionKey, out _), 10));
 
-                // The trainee drives off: the instructor's copy of the truck follows it, and the GPS camera follows the copy.
+                // The trainee drives off: the instructor's copy of the vehicle follows it, and the GPS camera follows the copy.
                 VehicleDynamics.IVehicleService vehicles = scene.Container.Resolve<VehicleDynamics.IVehicleService>();
                 Transform copy = vehicles.RemoteMotorVehicle.GraphicVehicle.transform;
                 Vector3 seen = copy.position;
                 Assert.True(RunUntil(() => Vector3.Distance(seen, copy.position) > 3f, 10), copy.position.ToString());
                 Assert.Same(copy, panel.GetComponentInChildren<TellaDor.HUD.HDES_PI_GPSPanel>().gpsCamera.GetComponent<minimap.JALTALORSmoothFollow>().Target);
 
-                // The mirror breakdown button breaks a mirror of the simulator's truck.
-                panel.transform.Find("BreakMirror").GetComponent<TellaDor.HUD.HCOM_PI_Value>().OnPointerClick(null);
-                Assert.True(RunUntil(() => telemetry.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.BreakdownId, out float broken) && broken == (int)VehicleDynamics.Breakdown.Id.LeftMirrorBroken, 10));
+                // A command button reaches the simulator's vehicle: the mirror breakdown's breaks a mirror of the truck, the
+                // fuel's empties the bus's tank and its engine stops.
+                panel.transform.Find(command).GetComponent<TellaDor.HUD.HCOM_PI_Value>().OnPointerClick(null);
+                TellaDor.Services.Telemetry.TelemetryId id = TellaDor.Services.Telemetry.TelemetryId.GetTelemetryByName(value);
+                Assert.True(RunUntil(() => telemetry.TryGetValue(id, out float got) && got == commanded, 10));
             }
             finally
             {
