@@ -61,7 +61,7 @@ namespace Player
                 UserVehiclePieceCollection userPieces = Pieces(new UserVehiclePieceCollection { id = 1, name = "Truck Scania R440" });
                 userPieces.externalCameraPivotsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(ExternalCameras) };
                 MotorVehiclePieceCollection motor = Pieces(new MotorVehiclePieceCollection { id = truck.id, name = truck.name });
-                motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ForcefeedbackHardwareConnection",
+                motor.rootPrefab = Piece(RootAsset, "TellaDor.Vehicles.ConfigurableUserVehicle", "TellaDor.Vehicles.UserVehicleBehaviourManager", "VehicleDynamics.ConfigurableMotorVehicle", "VehicleDynamics.Breakdown.MotorVehicleBreakdownController", "VehicleDynamics.Sensor.SensorController", "VehicleDynamics.ComponentBasedModel.InclinometerComponent", "VehicleDynamics.ComponentBasedModel.AidsComponent", "VehicleDynamics.ComponentBasedModel.VehicleGetter", "VehicleDynamics.ComponentBasedModel.Gearbox", "VehicleDynamics.ComponentBasedModel.GearboxPreselector", "VehicleDynamics.ForcefeedbackHardwareConnection",
                     "VehicleDynamics.IgnitionControllerComponent", "VehicleDynamics.SteeringWheelComponent", "VehicleDynamics.Input.MotorVehicleInput", "VehicleDynamics.Input.CommonInput");
                 Root(motor.rootPrefab.prefab);
                 motor.physicsPrefab = new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.Prefab, prefab = Resources.BuildPrefab(BuildPhysics) };
@@ -161,7 +161,8 @@ namespace Player
 
         /// <summary>
         /// The truck's input modules as its inspector enabled them: the two-contact key (Key1, Key2), the steering wheel, the throttle pedal to the
-        /// throttle channel, the brake pedal and handbrake, the automatic gearbox's stick (P, R, N, D), and the breakdowns: the
+        /// throttle channel, the brake pedal and handbrake, the clutch pedal, the manual gearbox's stick (each gear's position to its gear, R
+        /// to reverse, N to neutral) and its sequential shifts (up, down), the automatic gearbox's stick (P, R, N, D), and the breakdowns: the
         /// repair and each of the truck's breakdowns toggled by its action (the instructor's failure buttons send them); the other
         /// modules of the input components are off.
         /// </summary>
@@ -175,8 +176,28 @@ namespace Player
             motor.throttle.axisId = VehiclePhysics.InputData.Throttle;
             motor.brakes.enabled = true;
             motor.brakes.brakeAxis = RewiredActions.Vehicle_Brake;
+            motor.clutch.enabled = true;
+            motor.clutch.clutchId = RewiredActions.Vehicle_Clutch;
             motor.gearInput.enabled = true;
             motor.gearInput.hasManualPreselectorShift = false;
+            motor.gearInput.gearStick = new List<VehicleDynamics.Input.BaseInputModule.SeveralInputToValue>
+            {
+                new VehicleDynamics.Input.BaseInputModule.SeveralInputToValue { name = "R", value = -1, actionsId = new[] { RewiredActions.Gearbox_GearR1 } },
+                new VehicleDynamics.Input.BaseInputModule.SeveralInputToValue { name = "N", value = 0, actionsId = new[] { RewiredActions.Gearbox_GearN } },
+            };
+            int[] gears = { RewiredActions.Gearbox_Gear1, RewiredActions.Gearbox_Gear2, RewiredActions.Gearbox_Gear3, RewiredActions.Gearbox_Gear4, RewiredActions.Gearbox_Gear5, RewiredActions.Gearbox_Gear6,
+                RewiredActions.Gearbox_Gear7, RewiredActions.Gearbox_Gear8, RewiredActions.Gearbox_Gear9, RewiredActions.Gearbox_Gear10, RewiredActions.Gearbox_Gear11, RewiredActions.Gearbox_Gear12,
+                RewiredActions.Gearbox_Gear13, RewiredActions.Gearbox_Gear14, RewiredActions.Gearbox_Gear15, RewiredActions.Gearbox_Gear16 };
+            for (int i = 0; i < gears.Length; i++)
+            {
+                motor.gearInput.gearStick.Add(new VehicleDynamics.Input.BaseInputModule.SeveralInputToValue { name = (i + 1).ToString(), value = i + 1, actionsId = new[] { gears[i] } });
+            }
+
+            motor.gearInput.gearShift = new[]
+            {
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("Up", 1, RewiredActions.Gearbox_GearShiftUp),
+                new VehicleDynamics.Input.BaseInputModule.InputToValue("Down", -1, RewiredActions.Gearbox_GearShiftDown),
+            };
             motor.gearInput.automaticStick = new List<VehicleDynamics.Input.BaseInputModule.InputToValue>
             {
                 new VehicleDynamics.Input.BaseInputModule.InputToValue("P", (int)VehiclePhysics.Gearbox.AutomaticGear.P, RewiredActions.Gearbox_Parking),

@@ -153,16 +153,24 @@ namespace VehiclePhysics
             }
 
             Engine.Settings s = engine.settings;
-            int manual = Math.Clamp(input[InputData.ManualGear], -gearbox.settings.reverseGearRatios.Length, gearbox.settings.forwardGearRatios.Length);
             gearbox.modeInput = input[InputData.AutomaticGear];
             Gearbox.AutomaticGear mode = (Gearbox.AutomaticGear)gearbox.modeInput;
+            bool manualGears = gearbox.settings.type == Gearbox.Type.Manual || mode == Gearbox.AutomaticGear.M;
+            // A shift asked for (+1 or -1) moves the manual gear on from the gear engaged; the request is taken once.
+            if (manualGears && input[InputData.GearShift] != 0) input[InputData.ManualGear] = gearbox.gearInput + input[InputData.GearShift];
+            input[InputData.GearShift] = 0;
+            int manual = Math.Clamp(input[InputData.ManualGear], -gearbox.settings.reverseGearRatios.Length, gearbox.settings.forwardGearRatios.Length);
             float wheelRpm = Math.Abs(speed) / WheelRadius() / Block.RpmToW * finalRatio;
-            gearbox.gearInput = gearbox.settings.type == Gearbox.Type.Manual || mode == Gearbox.AutomaticGear.M ? manual
+            gearbox.gearInput = manualGears ? manual
                 : mode == Gearbox.AutomaticGear.R ? -1 : mode == Gearbox.AutomaticGear.L ? 1
                 : mode == Gearbox.AutomaticGear.D ? AutomaticGear(gearbox, wheelRpm, s.peakRpm, engine.throttleInput) : 0;
-            engine.sensorRpm = !engine.sensorWorking ? 0f : gearbox.gearInput == 0 ? s.idleRpm + engine.throttleInput * engine.allowedFuelRatio * (s.maxRpm - s.idleRpm)
-                : Mathf.Clamp(wheelRpm * GearRatio(gearbox, gearbox.gearInput), s.idleRpm, s.maxRpm);
+            // The clutch pedal (pressed: 10000) frees the engine from the wheels: its rpm go from the wheels' towards the free ones.
+            float free = s.idleRpm + engine.throttleInput * engine.allowedFuelRatio * (s.maxRpm - s.idleRpm);
+            engine.sensorRpm = !engine.sensorWorking ? 0f : gearbox.gearInput == 0 ? free
+                : Mathf.Lerp(Mathf.Clamp(wheelRpm * GearRatio(gearbox, gearbox.gearInput), s.idleRpm, s.maxRpm), free, Clutch(input));
         }
+
+        private static float Clutch(int[] input) => Mathf.Clamp01(input[InputData.Clutch] / 10000f);
 
         /// <summary>
         /// The automatic gear in D: from the gear engaged (first when none), one up once the engine turns over its peak rpm
@@ -189,10 +197,11 @@ namespace VehiclePhysics
 
         /// <summary>
         /// A plain motion in place of the tyres and the suspension: every wheel rests on the ground at the resting
-        /// compression; with the engine running and a gear engaged the body's forward speed grows with the throttle, in
-        /// the gear's direction, up to the gear's top speed (the engine's maximum rpm through the gear's and the final ratio at
-        /// the wheel's radius); the brakes, the handbrake and a rolling drag take it towards rest; the yaw follows the steering's
-        /// angle as a single-track vehicle of the axles' spacing. The rigidbody then moves the body at that speed.
+        /// compression; with the engine running and a gear engaged the body's forward speed grows with the throttle (as far as
+        /// the clutch pedal lets the engine drive the wheels), in the gear's direction, up to the gear's top speed (the
+        /// engine's maximum rpm through the gear's and the final ratio at the wheel's radius); the brakes, the handbrake and a
+        /// rolling drag take it towards rest; the yaw follows the steering's angle as a single-track vehicle of the axles'
+        /// spacing. The rigidbody then moves the body at that speed.
         /// </summary>
         protected void UpdateMotion(Engine engine, Gearbox gearbox, float maxSteerAngle, float finalRatio = 1f)
         {
@@ -210,7 +219,7 @@ namespace VehiclePhysics
             if (engine.sensorWorking && gear != 0)
             {
                 float top = engine.settings.maxRpm / (GearRatio(gearbox, gear) * finalRatio) * Block.RpmToW * WheelRadius();
-                v += Math.Sign(gear) * engine.throttleInput * driveAcceleration * Mathf.Clamp01(1f - Math.Abs(v) / top) * dt;
+                v += Math.Sign(gear) * engine.throttleInput * (1f - Clutch(input)) * driveAcceleration * Mathf.Clamp01(1f - Math.Abs(v) / top) * dt;
             }
 
             float brake = Mathf.Clamp01(input[InputData.Brake] / 10000f) * brakeDeceleration + Mathf.Clamp01(input[InputData.Handbrake] / 10000f) * handbrakeDeceleration + rollingDrag;

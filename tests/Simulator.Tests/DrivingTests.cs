@@ -60,6 +60,41 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AManualTruckIsDrivenInFirstAndSecondGearWithTheClutch()
+        {
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"), ("TRANSMISSION_TYPE", "MANUAL"));
+            VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            System.Func<int> gear = () => System.Convert.ToInt32(bus.Read(DataBusKey.Gear).Value);
+
+            // In neutral the throttle only revs the engine; with the clutch down the stick's first gear engages and the
+            // truck stays until the clutch comes up.
+            FrameLoop.Run(30);
+            Assert.Equal(0, gear());
+            Assert.True(physics.speed < 0.1f);
+            PlayerWorld.Hold("Vehicle_Clutch", 1f);
+            PlayerWorld.Hold("Gearbox_Gear1", 1f);
+            Assert.True(FrameLoop.RunUntil(() => gear() == 1, 10));
+            FrameLoop.Run(30);
+            Assert.True(physics.speed < 0.1f);
+            PlayerWorld.Hold("Vehicle_Clutch", 0f);
+            FrameLoop.Run(60);
+            float first = physics.speed;
+            Assert.True(first > 1f, first.ToString());
+
+            // The stick out of gear and the shift up with the clutch down take second gear, in which the truck drives on.
+            PlayerWorld.Hold("Vehicle_Clutch", 1f);
+            PlayerWorld.Hold("Gearbox_Gear1", 0f);
+            PlayerWorld.Hold("Gearbox_GearShiftUp", 1f);
+            Assert.True(FrameLoop.RunUntil(() => gear() == 2, 10));
+            PlayerWorld.Hold("Gearbox_GearShiftUp", 0f);
+            PlayerWorld.Hold("Vehicle_Clutch", 0f);
+            FrameLoop.Run(120);
+            Assert.Equal(2, gear());
+            Assert.True(physics.speed > first + 1f, physics.speed.ToString());
+        }
+
+        [Fact]
         public void StartingAndDrivingTheTruckPostItsEngineSoundsAndItsRpmToTheSoundEngine()
         {
             DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));

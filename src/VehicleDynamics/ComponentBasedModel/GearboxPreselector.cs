@@ -19,9 +19,7 @@ namespace VehicleDynamics.ComponentBasedModel
 
         public override void InjectDependencies(IContainer container)
         {
-            // Resolves VehicleBase directly from the container, unlike the other components, which
-            // go through Vehicle.
-            vehicle = container.GetVehicleComponent<VehicleBase>();
+            vehicle = container.GetVehicleComponent<Vehicle>().VehicleBase;
         }
         
         public override void InitWithDependencies()
