@@ -142,6 +142,8 @@ namespace Player
         {
             GameObject physics = Object.Instantiate(truckPhysics);
             physics.name = "LoaderPhysics";
+            // The vehicle's data hold no mass: the body weighs as a wheel loader of a 5 t bucket does, 20 t.
+            physics.GetComponent<Rigidbody>().mass = 20000f;
             GameObject bucket = new GameObject("Bucket");
             bucket.transform.SetParent(physics.transform, false);
             bucket.transform.localPosition = new Vector3(0f, -0.4f, 3.8f);

@@ -147,6 +147,8 @@ namespace Player
         {
             GameObject physics = Object.Instantiate(truckPhysics);
             physics.name = "BusPhysics";
+            // The vehicle's data hold no mass: the body weighs as a 12 m city bus does empty, 12 t.
+            physics.GetComponent<Rigidbody>().mass = 12000f;
             GameObject centre = new GameObject("CenterOfMass");
             centre.transform.SetParent(physics.transform, false);
             centre.transform.localPosition = Vector3.up;

@@ -266,6 +266,8 @@ namespace Player
         private static GameObject BuildPhysics()
         {
             GameObject physics = SceneBuilder.Object("Physics", "VPPIntegration", "UnityEngine.Rigidbody", "VehiclePhysics.JALTALOR_VPWheelDeviceInput");
+            // The vehicle's data hold no mass: the body weighs as a two-axle rigid truck does empty, 10 t.
+            physics.GetComponent<Rigidbody>().mass = 10000f;
             VehiclePhysics.VPVehicleController controller = physics.AddComponent<VehiclePhysics.VPVehicleController>();
             List<VehiclePhysics.PlatformVehicleBase.Axle> axles = new List<VehiclePhysics.PlatformVehicleBase.Axle>();
             foreach (float z in new[] { 2.5f, -2.5f })

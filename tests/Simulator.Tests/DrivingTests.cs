@@ -16,7 +16,8 @@ namespace Simulator.Tests
         [Fact]
         public void TheKeyTheDriveStickThePedalsAndTheWheelFedThroughTheProjectsControllersStartMoveTurnAndStopTheTruck()
         {
-            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
+            // A moderate wind blows the way the truck heads (north): its drag pushes the truck's body, of a truck's mass.
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"), ("WIND_INTENSITY", "MODERATE"), ("WIND_DIRECTION", "NORTH"));
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
             // The wheels rest on the ground: the suspension settles (then the force-feedback connection sends its values; this
             // station has no platform or force-feedback device, so they go to the output services that stand for none).
@@ -25,10 +26,12 @@ namespace Simulator.Tests
             Vector3 start = physics.transform.position;
             FrameLoop.Run(120);
 
-            // The truck moves in D, and the data bus (which the speedometer reads) shows the gear and the speed.
+            // The truck moves in D at a truck's pace with the wind behind it, and the data bus (which the speedometer reads)
+            // shows the gear and the speed.
             IDataBusService bus = scene.Resolve<IDataBusService>();
             Assert.Equal((int)VehiclePhysics.Gearbox.AutomaticGear.D, System.Convert.ToInt32(bus.Read(DataBusKey.AutomaticGear).Value));
-            Assert.True(physics.speed > 2f);
+            Assert.True(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IDragForce>().Force.z > 0f);
+            Assert.InRange(physics.speed, 2f, 10f);
             Assert.True((physics.transform.position - start).magnitude > 2f);
             Assert.Equal(physics.speed * 3.6f, System.Convert.ToSingle(bus.Read(DataBusKey.Velocity).Value), 0.5f);
 
