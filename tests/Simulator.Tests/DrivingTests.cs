@@ -16,7 +16,8 @@ namespace Simulator.Tests
         [Fact]
         public void TheKeyTheDriveStickThePedalsAndTheWheelFedThroughTheProjectsControllersStartMoveTurnAndStopTheTruck()
         {
-            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
+            // A moderate wind blows the way the truck heads (north): its drag pushes the truck's body, of a truck's mass.
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"), ("WIND_INTENSITY", "MODERATE"), ("WIND_DIRECTION", "NORTH"));
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
             // The wheels rest on the ground: the suspension settles (then the force-feedback connection sends its values; this
             // station has no platform or force-feedback device, so they go to the output services that stand for none).
@@ -25,10 +26,12 @@ namespace Simulator.Tests
             Vector3 start = physics.transform.position;
             FrameLoop.Run(120);
 
-            // The truck moves in D, and the data bus (which the speedometer reads) shows the gear and the speed.
+            // The truck moves in D at a truck's pace with the wind behind it, and the data bus (which the speedometer reads)
+            // shows the gear and the speed.
             IDataBusService bus = scene.Resolve<IDataBusService>();
             Assert.Equal((int)VehiclePhysics.Gearbox.AutomaticGear.D, System.Convert.ToInt32(bus.Read(DataBusKey.AutomaticGear).Value));
-            Assert.True(physics.speed > 2f);
+            Assert.True(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IDragForce>().Force.z > 0f);
+            Assert.InRange(physics.speed, 2f, 10f);
             Assert.True((physics.transform.position - start).magnitude > 2f);
             Assert.Equal(physics.speed * 3.6f, System.Convert.ToSingle(bus.Read(DataBusKey.Velocity).Value), 0.5f);
 
@@ -57,6 +60,41 @@ namespace Simulator.Tests
                 PlayerWorld.Hold(button, 0f);
                 Assert.Equal(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform, cameras.CurrentPivot.transform.parent.parent);
             }
+        }
+
+        [Fact]
+        public void AManualTruckIsDrivenInFirstAndSecondGearWithTheClutch()
+        {
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"), ("TRANSMISSION_TYPE", "MANUAL"));
+            VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            System.Func<int> gear = () => System.Convert.ToInt32(bus.Read(DataBusKey.Gear).Value);
+
+            // In neutral the throttle only revs the engine; with the clutch down the stick's first gear engages and the
+            // truck stays until the clutch comes up.
+            FrameLoop.Run(30);
+            Assert.Equal(0, gear());
+            Assert.True(physics.speed < 0.1f);
+            PlayerWorld.Hold("Vehicle_Clutch", 1f);
+            PlayerWorld.Hold("Gearbox_Gear1", 1f);
+            Assert.True(FrameLoop.RunUntil(() => gear() == 1, 10));
+            FrameLoop.Run(30);
+            Assert.True(physics.speed < 0.1f);
+            PlayerWorld.Hold("Vehicle_Clutch", 0f);
+            FrameLoop.Run(60);
+            float first = physics.speed;
+            Assert.True(first > 1f, first.ToString());
+
+            // The stick out of gear and the shift up with the clutch down take second gear, in which the truck drives on.
+            PlayerWorld.Hold("Vehicle_Clutch", 1f);
+            PlayerWorld.Hold("Gearbox_Gear1", 0f);
+            PlayerWorld.Hold("Gearbox_GearShiftUp", 1f);
+            Assert.True(FrameLoop.RunUntil(() => gear() == 2, 10));
+            PlayerWorld.Hold("Gearbox_GearShiftUp", 0f);
+            PlayerWorld.Hold("Vehicle_Clutch", 0f);
+            FrameLoop.Run(120);
+            Assert.Equal(2, gear());
+            Assert.True(physics.speed > first + 1f, physics.speed.ToString());
         }
 
         [Fact]
