@@ -180,7 +180,8 @@ namespace Simulator.Tests
             Assert.Equal("Park in bay 3", editor.GetLocution("goal_park").Text);
             Assert.False(dialogs.GoalsDialogInstance.activeSelf);
             Assert.Equal("600", sessionTime.captionText.text);
-            Assert.Equal(new[] { "SCENARIO=Testland", "SESSION_TIME=600", "SPAWN_POINT=1", "VEHICLE_TYPE=TRUCK_R440", "WEATHER_TYPE=SUNNY" },
+            Assert.Equal(new[] { "SCENARIO=Testland", "SESSION_TIME=600", "SPAWN_POINT=1", "TRANSMISSION_TYPE=AUTOMATIC", "VEHICLE_TYPE=TRUCK_R440",
+                "WEATHER_INTENSITY=LOW", "WEATHER_TYPE=SUNNY" },
                 TellaDor.Configuration.ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().Parameters.Select(p => p.key + "=" + p.value).OrderBy(s => s));
 
             PlayerWorld.DestroyProjectContext();

@@ -180,16 +180,22 @@ namespace Simulator.Tests
                 .GetComponentsInChildren<TellaDor.HUD.HWID_ExerciseParameterHSelectionButton>().Single(b => b.ButtonTitle.text == "Session time");
             Assert.Equal("< 10 min >", time.SelectionValueLabel.text);
             time.RightArrowButton.onClick.Invoke();
+            // ... and sunny or rain: the weather row's right arrow picks the rain.
+            ((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HWID_ExerciseParameterHSelectionButton>()
+                .Single(b => b.ButtonTitle.text == "Weather").RightArrowButton.onClick.Invoke();
             Click(Player.Gui.ContinueEvent);
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
             Assert.Equal("TP-1", context.GetVariableValue<string>("ExerciseID"));
             Assert.Equal("60", context.OriginalExerciseParameteres["SESSION_TIME"]);
+            Assert.Equal(("RAINY", "LOW"), (context.OriginalExerciseParameteres["WEATHER_TYPE"], context.OriginalExerciseParameteres["WEATHER_INTENSITY"]));
             DiContainer scene = BeginExercise().Container;
             string second = context.GetVariableValue<string>("SessionID");
             Assert.NotEqual(session, second);
             // A drive over the truck's speed limit: the exercise evaluates that infraction (the store lists it), so it counts,
             // and reaches the server and the results screen.
             Assert.True(FrameLoop.RunUntil(() => scene.Resolve<IOrchestrator>().OrchestratorReady, 600));
+            Assert.Equal(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY,
+                scene.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().EnvironmentConfig.CurrentWeather);
             PlayerWorld.StartDriving(scene);
             TellaDor.Services.Infraction.IInfractionService infractions = scene.Resolve<TellaDor.Services.Infraction.IInfractionService>();
             Assert.True(FrameLoop.RunUntil(() => infractions.Count(TellaDor.Services.Infraction.InfractionId.SettedSpeedLimit) > 0, 40 * 60));

@@ -5,7 +5,7 @@
       <parameter key="SCENARIO" value="Testland"><value>Testland</value></parameter>
       <parameter key="VEHICLE_TYPE" value="TRUCK_R440"><value>TRUCK_R440</value></parameter>
       <parameter key="TRANSMISSION_TYPE" value="AUTOMATIC"><value>AUTOMATIC</value></parameter>
-      <parameter key="WEATHER_TYPE" value="SUNNY"><value>SUNNY</value></parameter>
+      <parameter key="WEATHER_TYPE" value="SUNNY"><value>SUNNY</value><value>RAINY</value></parameter>
       <parameter key="WEATHER_INTENSITY" value="LOW"><value>LOW</value></parameter>
       <parameter key="SESSION_TIME" value="60"><value>60</value><value>600</value></parameter>
     </Parameters>
