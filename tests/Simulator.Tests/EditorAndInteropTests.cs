@@ -332,6 +332,10 @@ namespace Simulator.Tests
             int twoInitialSpawnPoints = editor.ValidateExercise();
 
             Assert.Equal(new[] { 2, 3, 6, 11, 5 }, new[] { noTitle, noDescription, noSpawnPoint, sameGoalTwice, twoInitialSpawnPoints });
+            // The editor's dialogs show each code's text in the station's language, not its key.
+            ILocalizationService texts = ProjectContext.Instance.Container.Resolve<ILocalizationService>();
+            Assert.Equal(new[] { "Falta la descripción del ejercicio", "El ejercicio no tiene ningún punto de salida" },
+                new[] { noDescription, noSpawnPoint }.Select(code => texts.Get(ErrorTemplates.GetErrorMessage(code))));
             Assert.Equal(new[] { "SpawnPoint_0", "SpawnPoint_1" }, editor.Exercise.TrainingManagerExercise.SpawnPoints.Select(s => s.Name).OrderBy(n => n));
         }
 
