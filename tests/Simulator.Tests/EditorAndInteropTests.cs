@@ -180,7 +180,8 @@ namespace Simulator.Tests
             Assert.Equal("Park in bay 3", editor.GetLocution("goal_park").Text);
             Assert.False(dialogs.GoalsDialogInstance.activeSelf);
             Assert.Equal("600", sessionTime.captionText.text);
-            Assert.Equal(new[] { "SCENARIO=Testland", "SESSION_TIME=600", "SPAWN_POINT=1", "VEHICLE_TYPE=TRUCK_R440", "WEATHER_TYPE=SUNNY" },
+            Assert.Equal(new[] { "SCENARIO=Testland", "SESSION_TIME=600", "SPAWN_POINT=1", "TRANSMISSION_TYPE=AUTOMATIC", "VEHICLE_TYPE=TRUCK_R440",
+                "WEATHER_INTENSITY=LOW", "WEATHER_TYPE=SUNNY" },
                 TellaDor.Configuration.ExerciseTemplateDB.LoadExerciseTemplateFile(file, true).GetTemplate().Parameters.Select(p => p.key + "=" + p.value).OrderBy(s => s));
 
             PlayerWorld.DestroyProjectContext();
@@ -331,6 +332,10 @@ namespace Simulator.Tests
             int twoInitialSpawnPoints = editor.ValidateExercise();
 
             Assert.Equal(new[] { 2, 3, 6, 11, 5 }, new[] { noTitle, noDescription, noSpawnPoint, sameGoalTwice, twoInitialSpawnPoints });
+            // The editor's dialogs show each code's text in the station's language, not its key.
+            ILocalizationService texts = ProjectContext.Instance.Container.Resolve<ILocalizationService>();
+            Assert.Equal(new[] { "Falta la descripción del ejercicio", "El ejercicio no tiene ningún punto de salida" },
+                new[] { noDescription, noSpawnPoint }.Select(code => texts.Get(ErrorTemplates.GetErrorMessage(code))));
             Assert.Equal(new[] { "SpawnPoint_0", "SpawnPoint_1" }, editor.Exercise.TrainingManagerExercise.SpawnPoints.Select(s => s.Name).OrderBy(n => n));
         }
 
