@@ -8,14 +8,14 @@ namespace Player
 {
     /// <summary>
     /// What the scene's Rewired Input Manager held: the actions (the project's action ids of <see cref="RewiredActions"/>,
-    /// in their categories, which are also the map categories after the default one; the pedals, the wheel and the handbrake are axes, every other action a button) and the custom
+    /// in their categories, which are also the map categories after the default one; the pedals, the wheel, the handbrake and the machinery's boom and bucket are axes, every other action a button) and the custom
     /// controllers that the project's own code feeds, each with one map (in the default category) from an element to each action it can give: the
     /// scripted events ("FalseEvents") press buttons, the instructor's events ("Net") press the buttons of the instructor's
     /// commands, the on-screen controls ("OnGUI") set buttons and axes.
     /// </summary>
     public static class InputManagerData
     {
-        private static readonly int[] Axes = { RewiredActions.Vehicle_Brake, RewiredActions.Vehicle_Throttle, RewiredActions.Vehicle_Clutch, RewiredActions.Vehicle_Wheel, RewiredActions.Vehicle_Handbrake };
+        private static readonly int[] Axes = { RewiredActions.Vehicle_Brake, RewiredActions.Vehicle_Throttle, RewiredActions.Vehicle_Clutch, RewiredActions.Vehicle_Wheel, RewiredActions.Vehicle_Handbrake, RewiredActions.Machinery_Boom, RewiredActions.Machinery_Bucket };
 
         /// <summary>
         /// The categories of the instructor's command panels (a PI button sends its action as a PI event): the breakdowns, the
