@@ -158,16 +158,15 @@ namespace Player
             checker.transform.SetParent(bucket.transform, false);
             checker.transform.localPosition = new Vector3(0f, -1f, 0f);
             checker.AddComponent<BoxCollider>().isTrigger = true;
-            UserPhysicCargoManager cargo = bucket.AddComponent<UserPhysicCargoManager>();
+            PhysicCargoManager cargo = bucket.AddComponent<PhysicCargoManager>();
             cargo.cargoContainer = container;
             cargo.detector = detector;
-            SceneBuilder.Set(cargo, "_checker", checker.AddComponent<UnloadZoneChecker>());
             ((VehiclePhysics.Specialized.WheelLoaderControl)SceneBuilder.Add(physics, "VehiclePhysics.Specialized.WheelLoaderControl")).bucketJoint = bucket.AddComponent<VehiclePhysics.VPVehicleJoint>();
             UserVirtualCargoManager unloading = (UserVirtualCargoManager)SceneBuilder.Add(bucket, "UserVirtualCargoManager");
             unloading.container = container;
             unloading.degreesToBeginUnload = 20f;
             unloading.degreesToEndUnload = 40f;
-            SceneBuilder.Set(unloading, "_checker", checker.GetComponent<UnloadZoneChecker>());
+            SceneBuilder.Set(unloading, "_checker", checker.AddComponent<UnloadZoneChecker>());
             GameObject body = new GameObject("Body");
             body.transform.SetParent(physics.transform, false);
             body.transform.localPosition = new Vector3(0f, 1.5f, 0f);

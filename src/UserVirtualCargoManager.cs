@@ -69,6 +69,8 @@ public class UserVirtualCargoManager : MonoBehaviour, DeformableTerrainsCargoMan
             // The returned delta may be smaller than requested when the bed holds less, so the
             // zone receives the actual amount removed.
             var deltaCargo = container.AddCargo(-unloadedCargo, false);
+            // What is left is set as from others, so that a manager counting the load (the physic one) goes on from it.
+            container.SetCargoRatioFromOthers(container.GetCargoRatio);
             UpdateUnloadZone(-deltaCargo);
             // Unloading counts only when cargo really left the container.
             IsUnloading = deltaCargo < 0 || IsUnloading;

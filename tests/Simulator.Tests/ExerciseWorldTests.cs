@@ -149,14 +149,16 @@ namespace Simulator.Tests
         /// where the bucket went, once the particle solver has stepped, and stay where it did not) and takes the particles
         /// of the cut: their mass (at the sand's density) is the machine's load, which the scenery's cargo manager counts;
         /// tipped over the dumper's zone, the load is unloaded there and counted; driving with the handbrake pulled is counted
-        /// as an infraction of the machine.
+        /// as an infraction of the machine; the bucket's axis curls it back; a second load starts from the empty bucket, and
+        /// a part of it tipped out of any zone is unloading in a wrong place (on the results screen), the rest counted in the
+        /// dumper's zone after the first load.
         /// </summary>
         [Fact]
         public void TheWheelLoadersBucketDigsTheQuarrysPileAndItsLoadIsCounted()
         {
             PlayerWorld.DestroyProjectContext();
             PlayerWorld.StartedWith("-Configuration_ProductModel", "CONSTRUSIM");
-            DiContainer scene = PlayerWorld.LoadExercise("LOADING_PRACTICE");
+            DiContainer scene = PlayerWorld.LoadExercise("LOADING_PRACTICE", ("SESSION_TIME", "45"));
             ISceneryCargoManager cargo = scene.Resolve<IDeformableTerrainsOperationsService>().GetCargoManager();
             TellaDor.Services.DeformableTerrains.DeformableTerrain pile = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.DeformableTerrain>();
             Transform bucket = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.TerrainModifier>().transform;
@@ -201,6 +203,64 @@ namespace Simulator.Tests
             PlayerWorld.Hold("Vehicle_Throttle", 1f);
             Assert.True(FrameLoop.RunUntil(() => infractions.Count(TellaDor.Services.Infraction.InfractionId.HandBrake) > 0, 120));
             Assert.Equal(0, infractions.Count(TellaDor.Services.Infraction.InfractionId.UnloadInWrongPlace));
+
+            // The bucket's axis held the other way curls it back past where it began.
+            VehiclePhysics.Specialized.WheelLoaderControl control = UnityEngine.Object.FindObjectOfType<VehiclePhysics.Specialized.WheelLoaderControl>();
+            PlayerWorld.Hold("Vehicle_Handbrake", 0f);
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Machinery_Bucket", -1f);
+            Assert.True(FrameLoop.RunUntil(() => control.bucketPosition < control.startBucketPosition, 120));
+            PlayerWorld.Hold("Machinery_Bucket", 0f);
+
+            // Backed through the pile with the wheel turned a while, the bucket takes a second load from a strip not yet
+            // cut, from the empty bucket on. Out of the loading area, a part of it tipped onto the ground is unloading in
+            // a wrong place; the rest, carried to the dumper's zone, is counted there after the first load.
+            Quaternion heading = bucket.rotation;
+            PlayerWorld.Hold("Vehicle_Wheel", 0.5f);
+            Drive(scene, RewiredActions.Gearbox_Reverse, () => Quaternion.Angle(heading, bucket.rotation) > 8f);
+            PlayerWorld.Hold("Vehicle_Wheel", 0f);
+            Drive(scene, RewiredActions.Gearbox_Reverse, () => cargo.CargoInVehicle > 0f);
+            Assert.InRange(cargo.CargoInVehicle, 1f, load / 2f);
+            Drive(scene, RewiredActions.Gearbox_Reverse, () => bucket.position.z < 2f);
+            float second = cargo.CargoInVehicle;
+            PlayerWorld.Hold("Machinery_Bucket", 1f);
+            Assert.True(FrameLoop.RunUntil(() => cargo.CargoInVehicle < second, 120));
+            PlayerWorld.Hold("Machinery_Bucket", -1f);
+            Assert.True(FrameLoop.RunUntil(() => control.bucketPosition < control.startBucketPosition, 120));
+            PlayerWorld.Hold("Machinery_Bucket", 0f);
+            Assert.Equal(1, infractions.Count(TellaDor.Services.Infraction.InfractionId.UnloadInWrongPlace));
+            float rest = cargo.CargoInVehicle;
+            Drive(scene, RewiredActions.Gearbox_Drive, () => bucket.position.z > 21f);
+            PlayerWorld.Hold("Machinery_Bucket", 1f);
+            Assert.True(FrameLoop.RunUntil(() => cargo.SandUnloadedOnDumper > load / 1000f, 600));
+            Assert.InRange(rest, 1f, second - 1f);
+            Assert.Equal(load + rest, dumper.GetCargo(), 1);
+            Assert.Equal((load + rest) / 1000f, cargo.SandUnloadedOnDumper, 2);
+
+            // At the exercise's end the results screen shows the unloading in a wrong place among the efficiency errors.
+            TellaDor.Services.IGUIService gui = ProjectContext.Instance.Container.Resolve<TellaDor.Services.IGUIService>();
+            Assert.True(FrameLoop.RunUntil(() => StartTests.Screen(gui) == "ResultsScreen(Clone)", 60 * 60));
+            StartTests.Row(gui, "Efficiency").OnPointerClick(null);
+            Assert.Equal("x1", StartTests.Row(gui, "Unloading in the wrong place").SelectionValueLabel.text);
+        }
+
+        /// <summary>
+        /// Stops the loader with the brake, throws the gear stick's position (a scripted event) and drives with the
+        /// throttle until the condition holds; then stops it again.
+        /// </summary>
+        private static void Drive(DiContainer scene, int gear, Func<bool> until)
+        {
+            VehiclePhysics.VehicleBase physics = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
+            Assert.True(FrameLoop.RunUntil(() => Mathf.Abs(physics.speed) < 0.1f, 300));
+            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(gear);
+            PlayerWorld.Hold("Vehicle_Brake", 0f);
+            PlayerWorld.Hold("Vehicle_Throttle", 1f);
+            Assert.True(FrameLoop.RunUntil(until, 900));
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
+            Assert.True(FrameLoop.RunUntil(() => Mathf.Abs(physics.speed) < 0.1f, 300));
         }
 
         /// <summary>
