@@ -303,7 +303,8 @@ namespace Player
         /// <summary>
         /// The logic camera template (AWSCameraInstaller's logicCameraTemplate) that LogicCameraFactory instantiates: the
         /// camera FSM with the variables LogicCamera reads (the behaviour's target, pivot and data, the input and behaviour
-        /// switches), the "Cameras" and "Canvas" children, the camera's perception (its ceiling sensor) and collider.
+        /// switches) and a state for each behaviour the camera services send, the "Cameras" (where LogicCamera puts the
+        /// scene cameras of its setting) and "Canvas" children, the camera's perception (its ceiling sensor) and collider.
         /// </summary>
         public static GameObject LogicCamera()
         {
@@ -312,16 +313,30 @@ namespace Player
                 FsmBuilder b = new FsmBuilder("LogicCamera", "LogicCamera");
                 b.Var<FsmBool>("EnableInputs");
                 b.Var<FsmBool>("EnableBehaviours");
-                b.Var<FsmGameObject>("BehaviourTarget");
-                b.Var<FsmGameObject>("BehaviourPivot");
-                b.Var<FsmObject>("BehaviourData");
-                b.State("Idle");
+                FsmGameObject target = b.Var<FsmGameObject>("BehaviourTarget");
+                FsmGameObject pivot = b.Var<FsmGameObject>("BehaviourPivot");
+                FsmObject data = b.Var<FsmObject>("BehaviourData");
+                // Each behaviour's state, entered by its name from any state: the driver's views put the camera on the pivot,
+                // the follow views move it after the vehicle each frame. It starts in the parent view, on the pivot of the first
+                // behaviour (the driver's), which the camera services send as they make the camera, before its FSM starts.
+                foreach (string parent in new[] { "PARENT", "SIM_DRIVER" })
+                {
+                    b.State(parent, Action("HutongGames.PlayMaker.Actions.SetParent", "gameObject", new FsmOwnerDefault(), "parent", pivot, "resetLocalPosition", true, "resetLocalRotation", true));
+                }
+
+                b.State("SMOOTH_FOLLOW", Action("TellaDor.Services.AWSCamera.SmoothFollowBehaviour", "gameObject", new FsmOwnerDefault(), "targetObject", target, "cameraBehaviourData", data));
+                b.State("PARENT_FOLLOW", Action("TellaDor.Services.AWSCamera.ExternalFollowBehaviourAction", "gameObject", new FsmOwnerDefault(), "targetObject", target, "cameraBehaviourData", data));
+                foreach (FsmState state in b.Fsm.States)
+                {
+                    b.Global(state.Name, state.Name);
+                }
+
                 new GameObject("Cameras").transform.SetParent(b.GameObject.transform);
                 new GameObject("Canvas").transform.SetParent(b.GameObject.transform);
                 b.GameObject.AddComponent<SphereCollider>();
                 SceneBuilder.Add(b.GameObject, "Perception.CameraPerceptionController");
                 SceneBuilder.Add(b.GameObject, "TellaDor.Services.LogicCamera");
-                return b.Start("Idle");
+                return b.Start("PARENT");
             });
         }
 

@@ -46,6 +46,10 @@ namespace Player
             scenery.ShadowSetting = ScriptableObject.CreateInstance<ShadowSetting>();
             scenery.VegetationSetting = ScriptableObject.CreateInstance<VegetationSetting>();
             scenery.CameraScenerySetting = ScriptableObject.CreateInstance<CameraScenerySetting>();
+            // The cameras' cull distance of each layer (0: the far plane's), in clear and low visibility.
+            scenery.CameraScenerySetting.CullDistances = ScriptableObject.CreateInstance<LogicCameraLayerCullDistanceScriptable>();
+            scenery.CameraScenerySetting.CullDistances.cullDistances = new float[32];
+            scenery.CameraScenerySetting.LowVisibilityCullDistances = scenery.CameraScenerySetting.CullDistances;
             scenery.MinimapSetting = ScriptableObject.CreateInstance<MinimapSetting>();
 
             scenery.SpawnPointSetting = SpawnPoints();

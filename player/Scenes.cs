@@ -85,7 +85,7 @@ namespace Player
             Fill(context, "CameraInstaller", ("frameRateService", "TellaDor.Services.FrameRateService.FrameRateService,TellaDor.Services.FrameRateService.FPSCounter"),
                 ("rearviewCamera", "RearviewCameras"), ("rearviewRuntimeTool", "RearviewRuntimeTool"));
             Fill(context, "AWSCameraInstaller", ("installSettings.debugCameraService", "TellaDor.Services.DebugCameraService"), ("cameraService", "TellaDor.Services.AWSCameraService"),
-                ("environmentCameraTemplate", "UnityEngine.Camera"), ("globalCameraTemplate", "UnityEngine.Camera"),
+                ("environmentCameraTemplate", "UnityEngine.Camera,Core.CullingSystem.CullingCamera"), ("globalCameraTemplate", "UnityEngine.Camera"),
                 ("passengerCameraTemplate", "UnityEngine.Camera"), ("cameraSettings", "VehicleCameraSettings"));
             Fill(context, "TellaDor.Services.InfractionInstaller", ("settings.infractionServicePrefab", "TellaDor.Services.Infractions"), ("settings.machineryInfractionServicePrefab", "TellaDor.Services.Infractions"));
             InfractionsData.AddDetectors(((Component)SceneBuilder.Get(SceneBuilder.Of(context, "TellaDor.Services.InfractionInstaller"), "settings.infractionServicePrefab")).gameObject);
@@ -112,9 +112,18 @@ namespace Player
             TellaDor.Services.LogicCameraSetting driving = SceneBuilder.Serialized(ScriptableObject.CreateInstance<TellaDor.Services.LogicCameraSetting>());
             driving.Id = "Main";
             driving.ScreenConfigurations.Add(new TellaDor.Services.LogicCameraSetting.CameraScreenConfiguration { Location = ScreenConfiguration.ScreenPosition.MainRight });
+            // Its one scene camera, of the environment layer (the template's camera, put in the logic camera's "Cameras").
+            TellaDor.Services.LogicCameraLayer environment = ScriptableObject.CreateInstance<TellaDor.Services.LogicCameraLayer>();
+            environment.Id = "Environment";
+            driving.CameraLayersWithNumber.Add(new TellaDor.Services.LogicCameraSetting.CameraLayerNumberCameras { layer = environment, numberOfCameras = 1, positionsToOverride = new System.Collections.Generic.List<ScreenConfiguration.ScreenPosition>() });
             ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).CameraSettings.Add(driving);
             ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).BehaviourData.Add(ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.SimDriverParentTransformBehaviourData>());
-            ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).BehaviourData.Add(ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.SmoothFollowCameraBehaviourData>());
+            // The smooth follow (the traffic view) from high behind the vehicle, where its traffic pivot is; the external views
+            // follow it from their pivots.
+            TellaDor.Services.AWSCamera.SmoothFollowCameraBehaviourData follow = ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.SmoothFollowCameraBehaviourData>();
+            (follow.Distance, follow.Height, follow.HeightDamping, follow.RotationDamping) = (25f, 12f, 2f, 3f);
+            ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).BehaviourData.Add(follow);
+            ((VehicleCameraSettings)SceneBuilder.Get(cameras, "cameraSettings")).BehaviourData.Add(ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.FollowTransformBehaviourData>());
             Component frameRate = SceneBuilder.Of((GameObject)SceneBuilder.Get(SceneBuilder.Of(context, "CameraInstaller"), "frameRateService"), "TellaDor.Services.FrameRateService.FrameRateService");
             SceneBuilder.Set(frameRate, "FrameRateSetting", SceneBuilder.Asset("TellaDor.Services.FrameRateService.FrameRateSetting"));
             SceneBuilder.Set(frameRate, "FpsCounter", SceneBuilder.Of(frameRate.gameObject, "TellaDor.Services.FrameRateService.FPSCounter"));

@@ -48,15 +48,25 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
             Assert.Equal(1, gear());
 
-            // The external and traffic cameras' buttons take the camera to the truck's pivots of their kind.
+            // The camera starts in the cab, on the driver's pivot. The external and traffic cameras' buttons take it to the
+            // truck's pivots of their kind, from where it follows the truck driven again; the driving camera's puts it back.
             IAWSCameraService cameras = scene.Resolve<IAWSCameraService>();
-            foreach ((string button, string pivot) in new[] { ("Camera_External", "Behind"), ("Camera_Traffic", "Traffic") })
+            Transform truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform;
+            Assert.Equal(truck.Find("DrivingPivot").position, cameras.MainCamera.position);
+            PlayerWorld.Hold("Vehicle_Brake", 0f);
+            PlayerWorld.Hold("Vehicle_Throttle", 1f);
+            foreach ((string button, string pivot) in new[] { ("Camera_External", "Behind"), ("Camera_External", "Front"), ("Camera_Traffic", "Traffic"), ("Camera_Driving", "DrivingPivot") })
             {
                 PlayerWorld.Hold(button, 1f);
                 Assert.True(FrameLoop.RunUntil(() => cameras.CurrentPivot != null && cameras.CurrentPivot.name == pivot, 10), button);
                 PlayerWorld.Hold(button, 0f);
-                Assert.Equal(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform, cameras.CurrentPivot.transform.parent.parent);
+                Assert.Contains(cameras.CurrentPivot.transform, truck.GetComponentsInChildren<Transform>());
+                Vector3 from = truck.position;
+                Assert.True(FrameLoop.RunUntil(() => (cameras.CurrentPivot.transform.position - cameras.MainCamera.position).magnitude < 0.1f && (truck.position - from).magnitude > 5f, 300), pivot);
             }
+
+            // The logic camera's scene camera, which moves with it, is the culling system's.
+            Assert.Equal(cameras.MainCamera, Assert.Single(Object.FindObjectOfType<Core.CullingSystem.CullingManager>().Cameras).transform.parent.parent.parent);
         }
 
         [Fact]

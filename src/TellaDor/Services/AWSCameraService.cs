@@ -253,7 +253,7 @@ namespace TellaDor.Services
                 case PIVOT_TYPE.DRIVING:
                     return behaviourByType.ContainsKey(CAMERA_BEHAVIOUR.SIM_DRIVER) ? CAMERA_BEHAVIOUR.SIM_DRIVER : CAMERA_BEHAVIOUR.PARENT;
                 case PIVOT_TYPE.EXTERNAL:
-                    return behaviourByType.ContainsKey(CAMERA_BEHAVIOUR.ORBITAL) ? CAMERA_BEHAVIOUR.ORBITAL : CAMERA_BEHAVIOUR.SMOOTH_FOLLOW;
+                    return behaviourByType.ContainsKey(CAMERA_BEHAVIOUR.ORBITAL) ? CAMERA_BEHAVIOUR.ORBITAL : behaviourByType.ContainsKey(CAMERA_BEHAVIOUR.PARENT_FOLLOW) ? CAMERA_BEHAVIOUR.PARENT_FOLLOW : CAMERA_BEHAVIOUR.SMOOTH_FOLLOW;
                 case PIVOT_TYPE.TRAFFIC:
                     return CAMERA_BEHAVIOUR.SMOOTH_FOLLOW;
                 case PIVOT_TYPE.HEAD_OUT:
@@ -438,12 +438,13 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// What an external camera looks at: the vehicle that holds the pivot.
+        /// What an external camera looks at: the vehicle that holds the pivot, the body that moves it (a vehicle's root
+        /// stays where it was spawned while its physics moves), or the pivot's root when no body holds it.
         /// </summary>
         protected static GameObject TargetOf(Pivot pivot)
         {
-            Transform root = pivot.transform.root;
-            return root != null ? root.gameObject : pivot.gameObject;
+            Rigidbody body = pivot.GetComponentInParent<Rigidbody>();
+            return body != null ? body.gameObject : pivot.transform.root.gameObject;
         }
 
         public virtual void EnableCameras(bool enable)

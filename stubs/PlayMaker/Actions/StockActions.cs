@@ -1,5 +1,6 @@
-// Stand-in for PlayMaker's stock SendMessage, BoolTest, Wait and MoveTowards actions: a method called by name on the owner
-// (and up its parents), an event sent by a bool's value, the state finished after a time, the owner moved to a point.
+// Stand-in for PlayMaker's stock SendMessage, BoolTest, Wait, MoveTowards and SetParent actions: a method called by name on
+// the owner (and up its parents), an event sent by a bool's value, the state finished after a time, the owner moved to a
+// point, an object put under a parent (at its origin when asked).
 using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
@@ -87,6 +88,28 @@ namespace HutongGames.PlayMaker.Actions
                 Finish();
                 Fsm.Event(finishEvent);
             }
+        }
+    }
+
+    [ActionCategory(ActionCategory.GameObject)]
+    public class SetParent : FsmStateAction
+    {
+        public FsmOwnerDefault gameObject;
+        public FsmGameObject parent;
+        public FsmBool resetLocalPosition;
+        public FsmBool resetLocalRotation;
+
+        public override void OnEnter()
+        {
+            GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (go != null)
+            {
+                go.transform.parent = parent.Value == null ? null : parent.Value.transform;
+                if (resetLocalPosition.Value) go.transform.localPosition = Vector3.zero;
+                if (resetLocalRotation.Value) go.transform.localRotation = Quaternion.identity;
+            }
+
+            Finish();
         }
     }
 }
