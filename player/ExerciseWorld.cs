@@ -169,14 +169,16 @@ namespace Player
         }
 
         /// <summary>
-        /// The performance debugger of the starting scene: its manager, and the VR debugger (a child) that it shows with
-        /// it when a headset is present. Built inactive: it wakes once its scene's context has injected it.
+        /// The performance debugger of the starting scene: its manager, the FPS counter beside it (which its hotkey shows and
+        /// hides, and the FPS window reads), and the VR debugger (a child) that it shows with it when a headset is present.
+        /// Built inactive: it wakes once its scene's context has injected it.
         /// </summary>
         public static GameObject PerformanceDebugger()
         {
             GameObject debugger = new GameObject("PerformanceDebugger");
             debugger.SetActive(false);
             Component manager = SceneBuilder.Add(debugger, "FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager");
+            SceneBuilder.Set(SceneBuilder.Add(debugger, "FENVENIA.PerformanceDebugger.Windows.PerformanceFPSManager"), "afps", debugger.AddComponent<CodeStage.AdvancedFPSCounter.AFPSCounter>());
             GameObject vr = new GameObject("VRPerformanceDebugger");
             vr.transform.SetParent(debugger.transform);
             SceneBuilder.Set(manager, "vrpd", vr);

@@ -30,18 +30,45 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The starting scene holds one performance debugger, which starts hidden with its VR debugger and listens to the
-        /// input service for the action that opens it.
+        /// input service for the action that opens it; beside it its FPS counter, hidden until its hotkey shows it, which the
+        /// FPS window (opened from the station's saved layout) logs.
         /// </summary>
         [Fact]
-        public void TheStartingScenesPerformanceDebuggerStartsHidden()
+        public void TheStartingScenesPerformanceDebuggerStartsHiddenAndItsFpsWindowLogsTheCounterItsHotkeyShows()
         {
-            PlayerWorld.StartToLicenceCheck();
+            Application.dataPath = Player.Program.FindDataPath();
+            FENVENIA.FileManager.FileWriterUtils.CreateFile("PQPerformanceLayout", "pdlt");
+            FENVENIA.FileManager.FileWriterUtils.Write((int)FENVENIA.PerformanceDebugger.Windows.WindowsID.Id.FPS);
+            FENVENIA.FileManager.FileWriterUtils.Write(new Rect(10f, 10f, 10f, 10f));
+            FENVENIA.FileManager.FileWriterUtils.Write(Color.white);
+            FENVENIA.FileManager.FileWriterUtils.CloseFile();
+            try
+            {
+                PlayerWorld.StartToLicenceCheck();
 
-            FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager debugger = Assert.Single(UnityEngine.Object.FindObjectsOfType<FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager>());
-            Assert.False(debugger.enabled);
-            Assert.False(debugger.vrpd.activeSelf);
-            // Injected by the starting scene's context: it listens to the input service for its action.
-            Assert.NotNull(Player.SceneBuilder.Get(debugger, "inputService"));
+                FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager debugger = Assert.Single(UnityEngine.Object.FindObjectsOfType<FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager>());
+                Assert.False(debugger.enabled);
+                Assert.False(debugger.vrpd.activeSelf);
+                // Injected by the starting scene's context: it listens to the input service for its action.
+                Assert.NotNull(Player.SceneBuilder.Get(debugger, "inputService"));
+
+                CodeStage.AdvancedFPSCounter.AFPSCounter counter = debugger.GetComponent<FENVENIA.PerformanceDebugger.Windows.PerformanceFPSManager>().afps;
+                Assert.False(counter.enabled);
+                ProjectContext.Instance.Container.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Debug_FPSDisplay);
+                FrameLoop.Run(30);
+                Assert.True(counter.enabled);
+                Assert.True(debugger.IsOpen(FENVENIA.PerformanceDebugger.Windows.WindowsID.Id.FPS));
+                // The program's end closes the window and its logs.
+                UnityEngine.Object.DestroyImmediate(debugger.gameObject);
+                string[] log = File.ReadAllLines("Temp/FpsMemory/FpsLog.csv");
+                Assert.Equal("Current;Average;", log[0]);
+                Assert.True(int.Parse(log.Last().Split(';')[0]) > 0, string.Join("|", log));
+            }
+            finally
+            {
+                File.Delete(FENVENIA.FileManager.FileUtils.Path("PQPerformanceLayout", "pdlt"));
+                Directory.Delete("Temp/FpsMemory", true);
+            }
         }
 
         /// <summary>
