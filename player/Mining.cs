@@ -8,13 +8,13 @@ using VehicleFactory;
 namespace Player
 {
     /// <summary>
-    /// What the mining exercise's scenes and prefabs held: the quarry scenery (the deformable terrains' manager, the pile
+    /// What the mining exercise's scenes and prefabs held: the Mineland scenery (the deformable terrains' manager, the pile
     /// as a deformable terrain and the sand dumper's zone) and the wheel loader in the vehicle database, whose bucket
     /// cuts the terrain and loads the particles it takes.
     /// </summary>
     public static class Mining
     {
-        public const string Quarry = "Quarry";
+        public const string Mineland = "Mineland";
         public const string LoaderMenuKey = VehicleDatabase.MenuKey.IxberiaWA900;
 
         /// <summary>
@@ -29,18 +29,18 @@ namespace Player
 
         public static void Register()
         {
-            SceneManager.RegisterScene(Quarry, BuildQuarry);
+            SceneManager.RegisterScene(Mineland, BuildMineland);
         }
 
         /// <summary>
-        /// The quarry (SCENARIO Quarry, loaded additively into SimulationScene): flat ground; the haul road's traffic
+        /// Mineland (SCENARIO Mineland, loaded additively into SimulationScene): flat ground; the haul road's traffic
         /// system (Testland's lanes, where the dumpers that carry the cargo away drive, and the spawner); the deformable terrains'
         /// manager with its particle solver, emitter (its material) and renderer, at a sand density of 1600 kg/m3; the
         /// pile ahead of the spawn point, a Unity terrain of 16 x 16 m in 0.5 m samples, 1 m high (of 4 m), registered by
         /// its wrapper (injected with the scene's injectables), within its loading area (a tagged trigger); and the sand
         /// dumper's zone past it, at the ground, where the loader unloads what it took.
         /// </summary>
-        private static void BuildQuarry(Scene scene)
+        private static void BuildMineland(Scene scene)
         {
             GameObject ground = new GameObject("Ground");
             ground.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);

@@ -12,7 +12,7 @@ namespace Player
     {
         public static void Register()
         {
-            foreach (string scenery in new[] { Scenes.Testland, Mining.Quarry })
+            foreach (string scenery in new[] { Scenes.Testland, Mining.Mineland })
             {
                 SceneManager.RegisterScene(scenery + "_oc", scene => SceneBuilder.Object("LoadSimScene", "LoadSimScene"));
             }

@@ -13,9 +13,9 @@ namespace Player
     /// The scenery data asset of SceneryServiceInstaller (its ScenesData): the DEFAULT scenery's settings, each an asset
     /// with its default values (the environment setting with a preset of each modifier type, the traffic setting all Focus cars, the sky setting with an Enviro weather preset for each
     /// weather and intensity), and its spawn points for either circulation direction: one zone (index 1, the exercise
-    /// templates' default SPAWN_POINT) with one spawn point at the origin of the ground. Testland and the quarry take
+    /// templates' default SPAWN_POINT) with one spawn point at the origin of the ground. Testland and Mineland take
     /// DEFAULT's settings but their spawn points, laid out alike, where their vehicles may spawn (the truck and the bus
-    /// in Testland, the wheel loader in the quarry).
+    /// in Testland, the wheel loader in Mineland).
     /// </summary>
     public static class SceneryData
     {
@@ -54,7 +54,7 @@ namespace Player
 
             scenery.SpawnPointSetting = SpawnPoints();
             setting.Setting[new ScenesDataKey(SceneryParams.TScenery.TESTLAND)].SpawnPointSetting = SpawnPoints(VehicleData.TruckMenuKey, Passengers.BusMenuKey);
-            setting.Setting[new ScenesDataKey(SceneryParams.TScenery.QUARRY)].SpawnPointSetting = SpawnPoints(Mining.LoaderMenuKey);
+            setting.Setting[new ScenesDataKey(SceneryParams.TScenery.MINELAND)].SpawnPointSetting = SpawnPoints(Mining.LoaderMenuKey);
             return setting;
         }
 

@@ -334,13 +334,13 @@ namespace Simulator.Tests
         {
             DiContainer project = ProjectContainer();
             List<string> loaded = new List<string>();
-            foreach (string name in new[] { "Quarry", "Quarry_oc", "Quarry_lighting" })
+            foreach (string name in new[] { "Mineland", "Mineland_oc", "Mineland_lighting" })
             {
                 UnityEngine.SceneManagement.SceneManager.RegisterScene(name, built => loaded.Add(built.name));
             }
             IContextService context = project.Resolve<IContextService>();
             context.CurrentExerciseConfiguration = new ExerciseConfiguration(project.Resolve<IConfiguration>().ExerciseTemplatesDB["FREE_PRACTICE"]);
-            context.OriginalExerciseParameteres["SCENARIO"] = "Quarry";
+            context.OriginalExerciseParameteres["SCENARIO"] = "Mineland";
             // The scene context of SimulationScene, with the bindings of SimulationSceneInstaller that the loader uses.
             SceneContext.ExtraBindingsInstallMethod = container =>
             {
@@ -360,7 +360,7 @@ namespace Simulator.Tests
             FrameLoop.RunUntil(() => initialized, 300);
 
             Assert.True(initialized);
-            Assert.Equal(new[] { "Quarry", "Quarry_lighting" }, loaded);
+            Assert.Equal(new[] { "Mineland", "Mineland_lighting" }, loaded);
         }
     }
 }

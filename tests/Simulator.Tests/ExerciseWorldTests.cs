@@ -172,7 +172,7 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The mining product's loading practice ("player -Configuration_ProductModel CONSTRUSIM"): the wheel loader, driven
-        /// ahead (the key, D, the throttle) into the quarry's pile, cuts it with its bucket (the pile's heights go down
+        /// ahead (the key, D, the throttle) into Mineland's pile, cuts it with its bucket (the pile's heights go down
         /// where the bucket went, once the particle solver has stepped, and stay where it did not) and takes the particles
         /// of the cut: their mass (at the sand's density) is the machine's load, which the scenery's cargo manager counts;
         /// tipped over the dumper's zone, the load is unloaded there and counted; driving with the handbrake pulled is counted
@@ -181,7 +181,7 @@ namespace Simulator.Tests
         /// dumper's zone after the first load.
         /// </summary>
         [Fact]
-        public void TheWheelLoadersBucketDigsTheQuarrysPileAndItsLoadIsCounted()
+        public void TheWheelLoadersBucketDigsMinelandsPileAndItsLoadIsCounted()
         {
             PlayerWorld.DestroyProjectContext();
             PlayerWorld.StartedWith("-Configuration_ProductModel", "CONSTRUSIM");

@@ -10,7 +10,7 @@ namespace TellaDor.Services
         {
             DEFAULT,
             TESTLAND,
-            QUARRY
+            MINELAND
         }
     }
 }
