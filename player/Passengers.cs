@@ -97,13 +97,14 @@ namespace Player
         }
 
         /// <summary>
-        /// The bus's root: its doors (the front one the main door, opened by the driver's button) and its ramp.
+        /// The bus's root: its doors (the front one the main door, opened by the driver's button) and its ramp (the secondary
+        /// doors' button held extends it, a short press retracts it).
         /// </summary>
         private static void Root(GameObject root, Component vehicle)
         {
             SceneBuilder.Set(SceneBuilder.Get(vehicle, "doors"), "doors", new[] { new VehicleDynamics.Door { position = new Vector3(-1.3f, 1f, 5f) }, new VehicleDynamics.Door { position = new Vector3(-1.3f, 1f, 0f) } });
             SceneBuilder.Object("Ramp", "VehicleDynamics.RampControl").transform.SetParent(root.transform, false);
-            root.GetComponent<VehicleDynamics.Input.MotorVehicleInput>().doorsInput.enabled = true;
+            root.GetComponent<VehicleDynamics.Input.MotorVehicleInput>().doorsWithramp.enabled = true;
         }
 
         /// <summary>
@@ -233,15 +234,20 @@ namespace Player
 
         /// <summary>
         /// The passengers' flow at a stop (its FSM a child of the flow, whose methods it calls by message): waiting for the
-        /// bus at a stop; in the stop until the driver opens the doors (or the bus leaves it); the flow started, those who
-        /// asked to get off alighting until they all did, then those waiting at the stop boarding until they all did (a
-        /// bus moving meanwhile ends it); the flow's end; forced to the flow or back to waiting.
+        /// bus at a stop; in the stop until the driver opens the doors (or the bus leaves it); the flow started, the common
+        /// passengers who asked to get off alighting until they all did, then those waiting at the stop boarding until they
+        /// all did (a bus moving meanwhile ends it); then, while a handicapped passenger's request is left, the handicapped
+        /// route: the ramp extended by the driver where the stop requires it and blocked, those in a wheelchair who asked
+        /// alighting, then those waiting boarding, the ramp unblocked; a type with nobody to transfer (no transfer started)
+        /// is passed; the flow's end; forced to the flow or back to waiting.
         /// </summary>
         private static GameObject FlowFsm()
         {
             FsmBuilder b = new FsmBuilder("FlowPassengerFsm", "FlowPassenger");
             FsmObject busStop = b.Var<FsmObject>("BusStopSelected");
             FsmBool doorsOpen = b.Var<FsmBool>("DoorsOpen");
+            FsmBool rampRequired = b.Var<FsmBool>("RampRequired");
+            FsmBool rampExtended = b.Var<FsmBool>("RampExtended");
             b.State("Wait Bus Stop",
                     Action("TellaDor.PlayMaker.Actions.EnterBusStop", "EnterBusStopEvent", "ENTER", "BusStopSelected", busStop))
                 .State("In Bus Stop",
@@ -250,28 +256,71 @@ namespace Player
                     Action("HutongGames.PlayMaker.Actions.BoolTest", "boolVariable", doorsOpen, "isTrue", "DOORS OPEN", "everyFrame", true))
                 .State("Unboard",
                     Action("TellaDor.PlayMaker.Actions.PassengersFlowStart", "FlowStartedEvent", "STARTED", "ResetRequestEvent", "EXIT", "passengerEvent", "StopRequest", "passengerType", "Common"),
-                    Call("NotifyStartFlow"), Call("PrepareToFlow"), Call("UnboardCommon"))
+                    Call("NotifyStartFlow"), Call("PrepareToFlow"), Call("UnboardCommon"), NoneStarted())
                 .State("Flow",
                     Action("TellaDor.PlayMaker.Actions.PassengersFlowEnd", "FlowFinishedEvent", "FINISHED", "InfractionEvent", "FINISHED", "passengerEvent", "StopRequest", "passengerType", "Common"))
                 .State("Board",
                     Action("TellaDor.PlayMaker.Actions.PassengersFlowStart", "FlowStartedEvent", "STARTED", "ResetRequestEvent", "EXIT", "passengerEvent", "UploadRequest", "passengerType", "Common"),
-                    Call("BoardCommon"))
+                    Call("BoardCommon"), NoneStarted())
                 .State("Boarding",
                     Action("TellaDor.PlayMaker.Actions.PassengersFlowEnd", "FlowFinishedEvent", "FINISHED", "InfractionEvent", "FINISHED", "passengerEvent", "UploadRequest", "passengerType", "Common"))
+                .State("Handicapped Request",
+                    Action("TellaDor.PlayMaker.Actions.AnyPassengerRequest", "TransitionEvent", "REQUEST"), NoneStarted())
+                .State("Ramp Required",
+                    Action("TellaDor.PlayMaker.Actions.BusStopRequieresRamp", "requieresRamp", rampRequired),
+                    Action("HutongGames.PlayMaker.Actions.BoolTest", "boolVariable", rampRequired, "isTrue", "RAMP"))
+                .State("Extend Ramp",
+                    Action("VehicleDynamics.FSM.GetRampValues", "isFullyExtended", rampExtended, "everyFrame", true),
+                    Action("HutongGames.PlayMaker.Actions.BoolTest", "boolVariable", rampExtended, "isTrue", "RAMP EXTENDED", "everyFrame", true))
+                .State("Unboard Handicapped",
+                    Action("TellaDor.PlayMaker.Actions.PassengersFlowStart", "FlowStartedEvent", "STARTED", "ResetRequestEvent", "EXIT", "passengerEvent", "StopRequest", "passengerType", "Handicapped"),
+                    Action("VehicleDynamics.FSM.BlockRamp", "block", true), Call("UnboardHandicapped"), NoneStarted())
+                .State("Flow Handicapped",
+                    Action("TellaDor.PlayMaker.Actions.PassengersFlowEnd", "FlowFinishedEvent", "FINISHED", "InfractionEvent", "FINISHED", "passengerEvent", "StopRequest", "passengerType", "Handicapped"))
+                .State("Board Handicapped",
+                    Action("TellaDor.PlayMaker.Actions.PassengersFlowStart", "FlowStartedEvent", "STARTED", "ResetRequestEvent", "EXIT", "passengerEvent", "UploadRequest", "passengerType", "Handicapped"),
+                    Call("BoardHandicapped"), NoneStarted())
+                .State("Boarding Handicapped",
+                    Action("TellaDor.PlayMaker.Actions.PassengersFlowEnd", "FlowFinishedEvent", "FINISHED", "InfractionEvent", "FINISHED", "passengerEvent", "UploadRequest", "passengerType", "Handicapped"))
+                .State("Unblock Ramp", Action("VehicleDynamics.FSM.BlockRamp", "block", false))
                 .State("Flow End", Call("NotifyFinishFlow"))
                 .On("Wait Bus Stop", "ENTER", "In Bus Stop")
                 .On("In Bus Stop", "DOORS OPEN", "Unboard")
                 .On("In Bus Stop", "EXIT", "Wait Bus Stop")
                 .On("Unboard", "STARTED", "Flow")
                 .On("Unboard", "EXIT", "Wait Bus Stop")
+                .On("Unboard", "NONE", "Board")
                 .On("Flow", "FINISHED", "Board")
                 .On("Board", "STARTED", "Boarding")
                 .On("Board", "EXIT", "Flow End")
-                .On("Boarding", "FINISHED", "Flow End")
+                .On("Board", "NONE", "Handicapped Request")
+                .On("Boarding", "FINISHED", "Handicapped Request")
+                .On("Handicapped Request", "REQUEST", "Ramp Required")
+                .On("Handicapped Request", "NONE", "Flow End")
+                .On("Ramp Required", "RAMP", "Extend Ramp")
+                .On("Ramp Required", "FINISHED", "Unboard Handicapped")
+                .On("Extend Ramp", "RAMP EXTENDED", "Unboard Handicapped")
+                .On("Unboard Handicapped", "STARTED", "Flow Handicapped")
+                .On("Unboard Handicapped", "EXIT", "Unblock Ramp")
+                .On("Unboard Handicapped", "NONE", "Board Handicapped")
+                .On("Flow Handicapped", "FINISHED", "Board Handicapped")
+                .On("Board Handicapped", "STARTED", "Boarding Handicapped")
+                .On("Board Handicapped", "EXIT", "Unblock Ramp")
+                .On("Board Handicapped", "NONE", "Unblock Ramp")
+                .On("Boarding Handicapped", "FINISHED", "Unblock Ramp")
+                .On("Unblock Ramp", "FINISHED", "Flow End")
                 .On("Flow End", "FINISHED", "Wait Bus Stop")
                 .Global("FORCE FLOW", "Flow")
                 .Global("FORCE START", "Wait Bus Stop");
             return b.Start("Wait Bus Stop");
+        }
+
+        /// <summary>
+        /// A frame on: no transfer of the state's type started (its start leaves the state at once), so "NONE" passes it.
+        /// </summary>
+        private static FsmStateAction NoneStarted()
+        {
+            return Action("HutongGames.PlayMaker.Actions.Wait", "time", 0f, "finishEvent", "NONE");
         }
 
         /// <summary>
@@ -361,7 +410,8 @@ namespace Player
 
         /// <summary>
         /// Testland's bus stop beside the road's northbound lane: its area on the lane, ending at the stop (the collider the
-        /// stop manager sizes to the bus, which it spans from its corner back and left), its direction, two places of passengers waiting to board and six of those who got off.
+        /// stop manager sizes to the bus, which it spans from its corner back and left), its direction, two places of passengers waiting to board and six of those who got off,
+        /// and a wheelchair place of each; its kerb requires the bus's ramp.
         /// </summary>
         public static void BusStop()
         {
@@ -385,6 +435,10 @@ namespace Player
 
                 descriptor.unboardPassengers.Add(Place(stop, new Vector3(-2f, 0f, i), PassengerPose.Stand, PassengerType.Common));
             }
+
+            descriptor.boardPassengers.Add(Place(stop, new Vector3(-1f, 0f, 3f), PassengerPose.Seat, PassengerType.Handicapped));
+            descriptor.unboardPassengers.Add(Place(stop, new Vector3(-2f, 0f, 6f), PassengerPose.Seat, PassengerType.Handicapped));
+            descriptor.RampRequired = true;
         }
     }
 }

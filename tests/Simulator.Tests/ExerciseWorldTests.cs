@@ -116,7 +116,9 @@ namespace Simulator.Tests
         /// <summary>
         /// The bus exercise: the bus's passenger service starts in the product's scene order, and a passenger's request for
         /// the next stop (the bus away from any stop) is taken: passengers sit on the bus for it; at the stop they alight
-        /// and those waiting board.
+        /// and those waiting board. The instructor's Passenger buttons ask the stop for a passenger in a wheelchair (374)
+        /// and for one waiting at it (376): after the common passengers, with the ramp extended by the driver, the one on
+        /// the bus alights and the one waiting boards.
         /// </summary>
         [Fact]
         public void OnTheBusAPassengerRequestsTheNextStop()
@@ -132,6 +134,14 @@ namespace Simulator.Tests
             Assert.True(passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common));
             Assert.Equal(new[] { TellaDor.Services.Passengers.PassengerType.Common }, requests);
             Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>());
+            UnityEngine.Networking.NetworkClient instructor = new UnityEngine.Networking.NetworkClient();
+            UnityEngine.Networking.NetworkManager host = (UnityEngine.Networking.NetworkManager)ProjectContext.Instance.Container.Resolve<INetworkService>();
+            instructor.Connect(host.networkAddress, host.networkPort);
+            Assert.True(FrameLoop.RunUntil(() => instructor.isConnected, 10));
+            instructor.Send((short)NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Passenger_StopRequestedByHandicapped));
+            instructor.Send((short)NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Passenger_UploadRequestedByHandicapped));
+            Assert.True(FrameLoop.RunUntil(() => requests.Count == 2, 20));
+            Assert.Equal(TellaDor.Services.Passengers.PassengerType.Handicapped, requests[1]);
 
             // Someone waits at the stop; the driver drives to it, stops in its area and opens the front door: those who
             // asked alight, those waiting board, the flow ends; the door closed, the bus goes on.
@@ -139,8 +149,8 @@ namespace Simulator.Tests
             VehicleDynamics.IVehicle bus = scene.Resolve<IVehicleService>().MainVehicle.Dynamics;
             PlayMakerFSM flow = PlayMakerFSM.FsmList.Single(f => f.FsmName == "FlowPassenger");
             List<string> steps = new List<string>();
-            passengers.OnUnboardingCompleted += t => steps.Add("alighted");
-            passengers.OnBoardingCompleted += t => steps.Add("boarded");
+            passengers.OnUnboardingCompleted += t => steps.Add("alighted " + t);
+            passengers.OnBoardingCompleted += t => steps.Add("boarded " + t);
             passengers.OnFinishFlow += () => steps.Add("flow ended");
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
             Assert.True(FrameLoop.RunUntil(() => physics.transform.position.z > 82f, 1200));
@@ -150,23 +160,35 @@ namespace Simulator.Tests
             Assert.Equal("In Bus Stop", flow.ActiveStateName);
             PressDoorButton();
             Assert.True(bus.GetInteriorComponent<VehicleDynamics.IDoorCollection>().IsMainDoorOpen());
-            Assert.True(FrameLoop.RunUntil(() => steps.Contains("flow ended"), 600));
-            Assert.Equal(new[] { "alighted", "boarded", "flow ended" }, steps);
+            // The stop requires the ramp: the driver holds the secondary doors' button, which opens them and extends it.
+            PlayerWorld.Hold("Special_Systems_SecondaryDoors", 1f);
+            Assert.True(FrameLoop.RunUntil(() => bus.GetInteriorComponent<VehicleDynamics.IRampControl>().IsExtending, 180));
+            PlayerWorld.Hold("Special_Systems_SecondaryDoors", 0f);
+            Assert.True(FrameLoop.RunUntil(() => steps.Contains("flow ended"), 900));
+            Assert.Equal(new[] { "alighted Common", "boarded Common", "alighted Handicapped", "boarded Handicapped", "flow ended" }, steps);
             Assert.Equal("Wait Bus Stop", flow.ActiveStateName);
-            // Those who alighted walked to the stop's places.
+            Assert.False(passengers.AnyRequest());
+            // Those who alighted walked to the stop's places, the one in a wheelchair to its wheelchair place; the one waiting
+            // in a wheelchair to the bus's.
             TellaDor.Services.Passengers.BusStopPassengersDescriptor stop = UnityEngine.Object.FindObjectOfType<TellaDor.Services.Passengers.BusStopPassengersDescriptor>();
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>(), p => stop.unboardPassengers.Any(place => Vector3.Distance(p.transform.position, place.transform.position) < 0.1f));
+            TellaDor.Services.Passengers.PassengersDescriptor onBus = scene.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<TellaDor.Services.Passengers.PassengersDescriptor>();
+            TellaDor.Services.Passengers.Passenger[] all = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>();
+            Assert.Contains(all, p => stop.unboardPassengers.Any(place => place.Type == TellaDor.Services.Passengers.PassengerType.Common && Vector3.Distance(p.transform.position, place.transform.position) < 0.1f));
+            Assert.All(stop.unboardPassengers.Concat(onBus.boardPassengers).Where(place => place.Type == TellaDor.Services.Passengers.PassengerType.Handicapped),
+                place => Assert.Contains(all, p => p.GetComponentInChildren<TellaDor.Services.Passengers.PassengerDescriptor>().WheelChair != null && Vector3.Distance(p.transform.position, place.transform.position) < 0.1f));
+            // A short press retracts the ramp and closes the secondary doors.
+            PressDoorButton("Special_Systems_SecondaryDoors");
             PressDoorButton();
             PlayerWorld.Hold("Vehicle_Brake", 0f);
             PlayerWorld.Hold("Vehicle_Throttle", 1f);
             Assert.True(FrameLoop.RunUntil(() => bus.VehicleRigidbody.SpeedInKilometersPerHour() > 5f, 600));
         }
 
-        private static void PressDoorButton()
+        private static void PressDoorButton(string button = "Special_Systems_MainDoor")
         {
-            PlayerWorld.Hold("Special_Systems_MainDoor", 1f);
+            PlayerWorld.Hold(button, 1f);
             FrameLoop.Run(2);
-            PlayerWorld.Hold("Special_Systems_MainDoor", 0f);
+            PlayerWorld.Hold(button, 0f);
             FrameLoop.Run(2);
         }
 
