@@ -4,6 +4,7 @@
     <Parameters>
       <parameter key="SCENARIO" value="Testland"><value>Testland</value></parameter>
       <parameter key="VEHICLE_TYPE" value="TRUCK_R440"><value>TRUCK_R440</value></parameter>
+      <parameter key="TRANSMISSION_TYPE" value="AUTOMATIC"><value>AUTOMATIC</value></parameter>
       <parameter key="WEATHER_TYPE" value="SUNNY"><value>SUNNY</value></parameter>
       <parameter key="WEATHER_INTENSITY" value="LOW"><value>LOW</value></parameter>
       <parameter key="SESSION_TIME" value="600"><value>600</value></parameter>
