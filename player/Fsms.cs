@@ -320,15 +320,20 @@ namespace Player
                 FsmGameObject pivot = b.Var<FsmGameObject>("BehaviourPivot");
                 FsmObject data = b.Var<FsmObject>("BehaviourData");
                 // Each behaviour's state, entered by its name from any state: the driver's views put the camera on the pivot,
-                // the follow views move it after the vehicle each frame. It starts in the parent view, on the pivot of the first
-                // behaviour (the driver's), which the camera services send as they make the camera, before its FSM starts.
+                // the follow views take it off the pivot as they are entered and move it after the vehicle each frame. It starts
+                // in the parent view, on the pivot of the first behaviour (the driver's), which the camera services send as they
+                // make the camera, before its FSM starts.
                 foreach (string parent in new[] { "PARENT", "SIM_DRIVER" })
                 {
                     b.State(parent, Action("HutongGames.PlayMaker.Actions.SetParent", "gameObject", new FsmOwnerDefault(), "parent", pivot, "resetLocalPosition", true, "resetLocalRotation", true));
                 }
 
-                b.State("SMOOTH_FOLLOW", Action("TellaDor.Services.AWSCamera.SmoothFollowBehaviour", "gameObject", new FsmOwnerDefault(), "targetObject", target, "cameraBehaviourData", data));
-                b.State("PARENT_FOLLOW", Action("TellaDor.Services.AWSCamera.ExternalFollowBehaviourAction", "gameObject", new FsmOwnerDefault(), "targetObject", target, "cameraBehaviourData", data));
+                foreach ((string follow, string behaviour) in new[] { ("SMOOTH_FOLLOW", "SmoothFollowBehaviour"), ("PARENT_FOLLOW", "ExternalFollowBehaviourAction") })
+                {
+                    b.State(follow, Action("HutongGames.PlayMaker.Actions.SetParent", "gameObject", new FsmOwnerDefault(), "parent", new FsmGameObject(), "resetLocalPosition", false, "resetLocalRotation", false),
+                        Action("TellaDor.Services.AWSCamera." + behaviour, "gameObject", new FsmOwnerDefault(), "targetObject", target, "cameraBehaviourData", data));
+                }
+
                 foreach (FsmState state in b.Fsm.States)
                 {
                     b.Global(state.Name, state.Name);

@@ -51,14 +51,14 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
             Assert.Equal(1, gear());
 
-            // The camera starts in the cab, on the driver's pivot. The external and traffic cameras' buttons take it to the
-            // truck's pivots of their kind, from where it follows the truck driven again; the driving camera's puts it back.
+            // The camera starts in the cab, on the driver's pivot. The external cameras' buttons take it to the truck's pivots
+            // of their kind, from where it follows the truck driven again; the driving camera's puts it back.
             IAWSCameraService cameras = scene.Resolve<IAWSCameraService>();
             Transform truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform;
             Assert.Equal(truck.Find("DrivingPivot").position, cameras.MainCamera.position);
             PlayerWorld.Hold("Vehicle_Brake", 0f);
             PlayerWorld.Hold("Vehicle_Throttle", 1f);
-            foreach ((string button, string pivot) in new[] { ("Camera_External", "Behind"), ("Camera_External", "Front"), ("Camera_Traffic", "Traffic"), ("Camera_Driving", "DrivingPivot") })
+            foreach ((string button, string pivot) in new[] { ("Camera_External", "Behind"), ("Camera_External", "Front"), ("Camera_Driving", "DrivingPivot") })
             {
                 PlayerWorld.Hold(button, 1f);
                 Assert.True(FrameLoop.RunUntil(() => cameras.CurrentPivot != null && cameras.CurrentPivot.name == pivot, 10), button);
@@ -68,8 +68,30 @@ namespace Simulator.Tests
                 Assert.True(FrameLoop.RunUntil(() => (cameras.CurrentPivot.transform.position - cameras.MainCamera.position).magnitude < 0.1f && (truck.position - from).magnitude > 5f, 300), pivot);
             }
 
+            // From the driver's view the traffic camera's button takes the camera off the pivot: it trails the turning truck
+            // 25 m behind and 12 m above it, its heading lagging the truck's by the turn's rate over its rotation damping (3).
+            PlayerWorld.Hold("Camera_Traffic", 1f);
+            Assert.True(FrameLoop.RunUntil(() => cameras.CurrentPivot.name == "Traffic", 10));
+            PlayerWorld.Hold("Camera_Traffic", 0f);
+            FrameLoop.Run(60);
+            (float yaw, float time) = (truck.eulerAngles.y, Time.time);
+            FrameLoop.Run(20);
+            float rate = Mathf.DeltaAngle(yaw, truck.eulerAngles.y) / (Time.time - time);
+            Vector3 behind = truck.position - cameras.MainCamera.position;
+            Assert.Null(cameras.MainCamera.parent);
+            Assert.Equal(25f, new Vector3(behind.x, 0f, behind.z).magnitude, 2);
+            Assert.Equal(-12f, behind.y, 2);
+            Assert.Equal(rate / 3f, Mathf.DeltaAngle(cameras.MainCamera.eulerAngles.y, truck.eulerAngles.y), 1.5f);
+
             // The logic camera's scene camera, which moves with it, is the culling system's.
             Assert.Equal(cameras.MainCamera, Assert.Single(Object.FindObjectOfType<Core.CullingSystem.CullingManager>().Cameras).transform.parent.parent.parent);
+
+            // The performance debugger's cameras window (opened with its button) lists the scene's cameras: the HUD's and that one.
+            FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager debugger = Object.FindObjectOfType<FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager>();
+            debugger.GetType().GetMethod("SwitchWindow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(debugger, new object[] { FENVENIA.PerformanceDebugger.Windows.WindowsID.Id.Cameras });
+            FrameLoop.Step();
+            Camera[] listed = (Camera[])Player.SceneBuilder.Get(debugger.GetComponentInChildren<FENVENIA.PerformanceDebugger.Windows.CamerasWindow>(), "allCameras");
+            Assert.Equal(new[] { "Camera_0", "HUDCamera" }, listed.Select(camera => camera.name).OrderBy(name => name));
         }
 
         [Fact]

@@ -86,6 +86,8 @@ namespace UnityEngine
             if (o.destroyed) return false;
             var go = o as GameObject ?? (o as Component)?.gameObject;
             if (go == null) return !(o is Component);
+            // A component made with new (as a field of one being added) is not one of the object's.
+            if (o is Component c && !go.components.Contains(c)) return false;
             if (go.IsAsset) return false;
             return includeInactive || go.activeInHierarchy;
         }

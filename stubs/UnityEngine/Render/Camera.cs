@@ -24,7 +24,7 @@ namespace UnityEngine
                 lock (cameras)
                 {
                     cameras.RemoveAll(c => c == null);
-                    foreach (var c in cameras) if (c.isActiveAndEnabled) list.Add(c);
+                    foreach (var c in cameras) if (c.enabled && IsFindable(c, false)) list.Add(c);
                 }
                 list.Sort((a, b) => a.depth.CompareTo(b.depth));
                 return list.ToArray();
