@@ -46,6 +46,7 @@ namespace Player
             {
                 GameObject body = SceneBuilder.Object("Focus", "JALTALORTrafficSimpleCar", "JALTALORTrafficAI", "JALTALORTrafficNavigator");
                 body.AddComponent<Rigidbody>();
+                Sounds.TrafficCar(body);
                 return body;
             });
             GameObject physics = Resources.BuildPrefab(() =>

@@ -4,8 +4,8 @@ namespace Player
 {
     /// <summary>
     /// The audio managers that the SceneAudioService prefab holds as its children, for the product's road vehicles: the
-    /// engine (its speed and rpm, the reverse alarm in reverse, gear -1), the truck's ignition (start, run, stop), the gears,
-    /// the horn and the bus's doors and stop bell.
+    /// engine (its speed and rpm, the reverse alarm in reverse, gear -1), the gears, the horn and the bus's doors and stop
+    /// bell; and each vehicle's own (its VehicleSounds, which the scene audio puts on it) as its kind has them.
     /// </summary>
     public static class Sounds
     {
@@ -13,7 +13,7 @@ namespace Player
         {
             foreach ((string name, string manager) in new[]
             {
-                ("Engine", "MotorAudioManager"), ("Ignition", "TruckIgnitionAudioManager"), ("Gears", "GearAudioManager"),
+                ("Engine", "MotorAudioManager"), ("Gears", "GearAudioManager"),
                 ("Horn", "HornAudioManager"), ("BusDoors", "OpenBusDoorAudioManager"),
             })
             {
@@ -22,6 +22,36 @@ namespace Player
             }
 
             SceneBuilder.Set(sceneAudio.GetComponentInChildren<TellaDor.Services.Audio.Managers.MotorAudioManager>(true), "ReverseGear", -1);
+        }
+
+        /// <summary>
+        /// Each user vehicle's own audio managers (its VehicleSounds, variable 3): the truck's and the bus's ignition (start,
+        /// run, stop); the bus's crowd, interior, ramp and passengers' noises by how full it is; the wheel loader's machinery
+        /// engine (start, run, stop and the starter, in place of the truck's ignition), its rolling and its bucket's sand
+        /// (loading and dumping).
+        /// </summary>
+        public static void Vehicles(VehicleDatabase.DataModel.UserData data)
+        {
+            foreach ((string key, string[] managers) in new[]
+            {
+                (VehicleData.TruckMenuKey, new[] { "TruckIgnitionAudioManager" }), (Passengers.BusMenuKey, new[] { "TruckIgnitionAudioManager", "BusAudioManager" }),
+                (Mining.LoaderMenuKey, new[] { "MachineryEngineAudioManager", "MachineryRollingAudioManager", "MachinerySandAudioManager" }),
+            })
+            {
+                VehicleSounds sounds = SceneBuilder.Serialized(ScriptableObject.CreateInstance<VehicleSounds>());
+                SceneBuilder.Set(sounds, "_audioManagers", System.Array.ConvertAll(managers, manager => SceneBuilder.Prefab(manager, "TellaDor.Services.Audio.Managers." + manager)));
+                VehicleData.Write(data.userVehicles.GetByMenuKey(key), 3, sounds);
+            }
+        }
+
+        /// <summary>
+        /// A traffic car's sound, which the spawner finds in the car: its manager (a car's engine, by the car's speed).
+        /// </summary>
+        public static void TrafficCar(GameObject car)
+        {
+            GameObject sound = SceneBuilder.Object("Sound", "TrafficAudioManager");
+            SceneBuilder.Set(sound.GetComponent<TrafficAudioManager>(), "trafficType", TrafficAudioManager.TrafficType.Car);
+            sound.transform.SetParent(car.transform, false);
         }
     }
 }

@@ -85,6 +85,7 @@ namespace Player
 
             Passengers.Bus(data, pieces);
             Mining.Loader(data, pieces);
+            Sounds.Vehicles(data);
             return manager;
         }
 

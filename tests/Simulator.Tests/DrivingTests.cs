@@ -164,7 +164,7 @@ namespace Simulator.Tests
         /// <summary>
         /// The events that the sound engine plays on an object.
         /// </summary>
-        private static uint[] Playing(GameObject gameObject)
+        internal static uint[] Playing(GameObject gameObject)
         {
             uint count = 0;
             AkSoundEngine.GetPlayingIDsFromGameObject(gameObject, ref count, null);

@@ -142,6 +142,8 @@ namespace Simulator.Tests
             instructor.Send((short)NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Passenger_UploadRequestedByHandicapped));
             Assert.True(FrameLoop.RunUntil(() => requests.Count == 2, 20));
             Assert.Equal(TellaDor.Services.Passengers.PassengerType.Handicapped, requests[1]);
+            // The bus's passengers are heard in it (its crowd).
+            Assert.Contains(AkSoundEngine.GetIDFromString("Crowd_Bus_In"), DrivingTests.Playing(UnityEngine.Object.FindObjectOfType<TellaDor.Services.Audio.Managers.BusAudioManager>().gameObject));
 
             // Someone waits at the stop; the driver drives to it, stops in its area and opens the front door: those who
             // asked alight, those waiting board, the flow ends; the door closed, the bus goes on.
@@ -226,6 +228,7 @@ namespace Simulator.Tests
             // The load is the mass of what the bucket took, at most what went from the pile (1600 kg/m3, 0.5 m samples).
             float dug = Enumerable.Range(0, 33 * 33).Sum(i => 1f - pile.GetHeight(i % 33, i / 33, false, true)) * 0.25f * 1600f;
             Assert.InRange(cargo.CargoInVehicle, 1f, dug);
+            Assert.Contains(AkSoundEngine.GetIDFromString("Sholve_In_On"), DrivingTests.Playing(scene.Resolve<IVehicleService>().MainVehicle.Model3D));
 
             // Driven on past the pile over the dumper's zone and stopped, the loader tips its bucket (its control's
             // button): its load goes into the zone, which the scenery's cargo manager counts (in tons) as unloaded on the

@@ -710,7 +710,7 @@ namespace Simulator.Tests
         /// <summary>
         /// A scene container under the project one with the data bus (DataBusInstaller and its bus prefab), the scene's
         /// infractions and the scene audio service as VehicleAdditionalComponentsInstaller binds it, from its prefab with
-        /// the seat belt alarm (its manager and audio source) under it.
+        /// the seat belt alarm (its manager and audio source) under it, with the vehicle sounds' factory, and a vehicle service.
         /// </summary>
         private static DiContainer AudioScene(out InfractionsOfTheScene infractions)
         {
@@ -729,6 +729,8 @@ namespace Simulator.Tests
                 return audio;
             });
             scene.BindInterfacesTo<TellaDor.Services.Audio.SceneAudioService>().FromComponentInNewPrefab(sceneAudio).AsSingle();
+            scene.BindIFactory<GameObject[], GameObject, bool>().FromFactory<VehicleSoundsFactory>();
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
             return scene;
         }
 
