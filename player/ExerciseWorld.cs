@@ -37,7 +37,7 @@ namespace Player
 
         /// <summary>
         /// The traffic vehicle factory's car (a Focus; the creation service pools its pieces by name, so each has the car's): its root (the simple car, its AI and navigation, its rigidbody),
-        /// its physics (the body collider) and its graphics (a 5 m long body; its minimap icon above it, its dust cloud behind
+        /// its physics (the body collider, standing on its base) and its graphics (a 5 m long body; its minimap icon above it, its dust cloud behind
         /// and its dipped headlight in front, each a blank prefab that the graphics creator places on its pivot), each a prefab piece.
         /// </summary>
         public static TrafficVehiclePieceCollection TrafficCar()
@@ -53,6 +53,7 @@ namespace Player
                 GameObject body = SceneBuilder.Object("FocusPhysics", "JALTALORTrafficVehiclePhysicsDescriptor");
                 BoxCollider collider = body.AddComponent<BoxCollider>();
                 collider.size = new Vector3(2f, 1.5f, 5f);
+                collider.center = new Vector3(0f, 0.75f, 0f);
                 SceneBuilder.Set(body.GetComponent<JALTALORTrafficVehiclePhysicsDescriptor>(), "_collider", collider);
                 return body;
             });

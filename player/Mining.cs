@@ -57,6 +57,7 @@ namespace Player
             particles.AddComponent<Manager>().CargoDensity = 1600f;
 
             GameObject pile = new GameObject("Pile");
+            pile.layer = LayerMask.NameToLayer("P_SandTerrain");
             pile.SetActive(false);
             pile.transform.position = new Vector3(-8f, 0f, 4.5f);
             TerrainData heights = new TerrainData { heightmapResolution = 33, size = new Vector3(16f, 4f, 16f) };
@@ -91,6 +92,7 @@ namespace Player
             UnloadZoneContainer zone = dumper.AddComponent<UnloadZoneContainer>();
             zone._unloadZone = UnloadZone.SandDumper;
             zone.zoneMaxCargo = 20000f;
+            Sounds.Mineland();
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages; of the drivetrain only the engine's on/off/stall and the gear asked for (D shifting by the rpm, which follow the wheels in gear); a plain motion in place of tyres and suspension.
+// Stand-in for Vehicle Physics Pro's vehicle core (VehicleBase, VehicleBehaviour, the data bus, wheel state): runs the lifecycle overrides from Unity's messages; of the drivetrain only the engine's on/off/stall and the gear asked for (D shifting by the rpm, which follow the wheels in gear); a plain motion in place of tyres and suspension; the body's collisions as impacts and raw contacts.
 using System;
 using UnityEngine;
 
@@ -85,6 +85,25 @@ namespace VehiclePhysics
         }
 
         private void OnDisable() { if (initialized) OnDisableVehicle(); }
+
+        // The body's contacts: each is a raw collision with the collider touched; a collider's first contact is an impact, at
+        // the contact's point and the body's velocity against it (both in the vehicle's space).
+        private void OnCollisionEnter(Collision collision)
+        {
+            if (disableContactProcessing) return;
+            lastImpactedCollider = collision.collider;
+            localImpactVelocity = transform.InverseTransformDirection(collision.relativeVelocity);
+            localImpactPosition = transform.InverseTransformPoint(collision.GetContact(0).point);
+            onImpact?.Invoke();
+            OnCollisionStay(collision);
+        }
+
+        private void OnCollisionStay(Collision collision)
+        {
+            if (disableContactProcessing) return;
+            lastContactedCollider = collision.collider;
+            onRawCollision?.Invoke();
+        }
 
         private void FixedUpdate()
         {

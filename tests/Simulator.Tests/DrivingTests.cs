@@ -139,6 +139,37 @@ namespace Simulator.Tests
             Assert.DoesNotContain(AkSoundEngine.GetIDFromString("Motor_On"), Playing(truck));
         }
 
+        [Fact]
+        public void ARainyDriveTheInstructorsNoFuelAndACollisionPostTheirSoundsThroughTheScenesAudio()
+        {
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"), ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
+            GameObject truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+            // The rain's ambience plays from the weather's sources, which follow the truck.
+            GameObject weather = Object.FindObjectOfType<TellaDor.Services.Audio.Managers.EnvironmentAudioManager>().gameObject;
+            Assert.Same(truck.transform, weather.transform.parent);
+            Assert.Contains(AkSoundEngine.GetIDFromString("Weather_On"), Playing(weather));
+            VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
+
+            // The truck turns onto the road beside the yard and stops across it: the traffic that comes runs into it, and the
+            // collision sounds where they touch.
+            PlayerWorld.Hold("Vehicle_Wheel", 1f);
+            Assert.True(FrameLoop.RunUntil(() => physics.transform.forward.x > 0.95f, 1200), physics.transform.forward.ToString());
+            PlayerWorld.Hold("Vehicle_Wheel", 0f);
+            Assert.True(FrameLoop.RunUntil(() => physics.transform.position.x > 10f, 1200), physics.transform.position.ToString());
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
+            GameObject contact = GameObject.Find("Collision Sound Pivot");
+            uint[] collisions = { AkSoundEngine.GetIDFromString("Collision_Low"), AkSoundEngine.GetIDFromString("Collision_Mid"), AkSoundEngine.GetIDFromString("Collision_Hard") };
+            Assert.True(FrameLoop.RunUntil(() => Playing(contact).Intersect(collisions).Any(), 3600), physics.transform.position.ToString());
+
+            // The instructor's no-fuel button (a PI event) cuts the running engine's fuel: the error panel's warning plays.
+            UnityEngine.Networking.NetworkClient instructor = new UnityEngine.Networking.NetworkClient();
+            instructor.Connect("127.0.0.1", ((UnityEngine.Networking.NetworkManager)ProjectContext.Instance.Container.Resolve<INetworkService>()).networkPort);
+            Assert.True(FrameLoop.RunUntil(() => instructor.isConnected, 10));
+            instructor.Send((short)NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Breakdown_No_Fuel));
+            Assert.True(FrameLoop.RunUntil(() => Playing(truck).Contains(AkSoundEngine.GetIDFromString("Piloto_Error")), 20));
+        }
+
         /// <summary>
         /// The events that the sound engine plays on an object.
         /// </summary>
@@ -159,7 +190,7 @@ namespace Simulator.Tests
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
             Assert.True(FrameLoop.RunUntil(() => infractions.Count(InfractionId.SettedSpeedLimit) > 0, 15 * 60));
             Assert.Equal(1, infractions.Count(Category.Security));
-            // The truck runs into an obstacle: the physics stops its body at once (the physics' stand-in has no collisions).
+            // The truck runs into an obstacle: the physics stops its body at once (the physics' stand-in tells of contacts but stops no body).
             physics.cachedRigidbody.velocity = Vector3.zero;
 
             // The exercise's end consolidates its results: the infraction and the statistics of the drive.

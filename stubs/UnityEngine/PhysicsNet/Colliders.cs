@@ -1,4 +1,5 @@
-// Stand-in for Unity's colliders, wheel colliders, character controller and collision data: values kept, no contacts.
+// Stand-in for Unity's colliders, wheel colliders, character controller and collision data: values kept; the contacts are the
+// trigger and collision messages' (Triggers.cs).
 using System;
 
 namespace UnityEngine
@@ -110,6 +111,7 @@ namespace UnityEngine
         public Collider collider { get; set; }
         public Rigidbody rigidbody { get; set; }
         public Vector3 impulse { get; set; }
+        public Vector3 relativeVelocity { get; set; }
         public int contactCount { get { return contacts.Length; } }
         public Transform transform { get { return collider != null ? collider.transform : rigidbody != null ? rigidbody.transform : null; } }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : rigidbody != null ? rigidbody.gameObject : null; } }
