@@ -4,40 +4,31 @@ namespace Player
 {
     /// <summary>
     /// The audio managers that the SceneAudioService prefab holds as its children, for the product's road vehicles: the
-    /// engine (its speed and rpm, the reverse alarm in reverse, gear -1), the gears, the horn and the bus's doors and stop
-    /// bell; and each vehicle's own (its VehicleSounds, which the scene audio puts on it) as its kind has them.
+    /// engine (its speed and rpm, the reverse alarm in reverse, gear -1), the gears, the horn, the bus's doors and stop
+    /// bell, the weather, the breakdowns' and warnings' sounds and the driving's; and each vehicle's own (its VehicleSounds,
+    /// which the scene audio puts on it) as its kind has them.
     /// </summary>
     public static class Sounds
     {
         public static void Managers(GameObject sceneAudio)
         {
+            // The engine, the gears, the horn, the bus's doors; the weather's ambience; the breakdowns' and warnings' sounds
+            // (the error panel's, the tyre's blowout, the speed limiter's and an infraction's notification, played by its
+            // audio source); the driving's (a gear change without the clutch, collisions, the cabin).
             foreach ((string name, string manager) in new[]
             {
-                ("Engine", "MotorAudioManager"), ("Gears", "GearAudioManager"),
-                ("Horn", "HornAudioManager"), ("BusDoors", "OpenBusDoorAudioManager"),
+                ("Engine", "MotorAudioManager"), ("Gears", "GearAudioManager"), ("Horn", "HornAudioManager"), ("BusDoors", "OpenBusDoorAudioManager"),
+                ("Weather", "EnvironmentAudioManager"), ("ErrorPanel", "ErrorPanelAudioManager"), ("TireBlast", "TireBlastAudioManager"),
+                ("SpeedLimit", "SpeedLimitAudioManager"), ("Infractions", "InfractionsAudioManager"), ("WrongGear", "WrongGearAudioManager"),
+                ("Collision", "VehicleCollisionAudioManager"), ("Interior", "VehicleInteriorAudioManager"),
             })
             {
-                GameObject child = Resources.BuildPrefab(() => SceneBuilder.Object(name, "TellaDor.Services.Audio.Managers." + manager));
+                GameObject child = Resources.BuildPrefab(() => name == "Infractions" ? SceneBuilder.Object(name, manager, "UnityEngine.AudioSource")
+                    : SceneBuilder.Object(name, "TellaDor.Services.Audio.Managers." + manager));
                 child.transform.SetParent(sceneAudio.transform);
             }
 
             SceneBuilder.Set(sceneAudio.GetComponentInChildren<TellaDor.Services.Audio.Managers.MotorAudioManager>(true), "ReverseGear", -1);
-
-            // The weather's ambience; the breakdowns' and warnings' sounds (the error panel's, the tyre's blowout, the speed
-            // limiter's and an infraction's notification, played by its audio source); the driving's (a gear change without
-            // the clutch, collisions, the cabin).
-            foreach ((string name, string manager) in new[]
-            {
-                ("Weather", "TellaDor.Services.Audio.Managers.EnvironmentAudioManager"), ("ErrorPanel", "TellaDor.Services.Audio.Managers.ErrorPanelAudioManager"),
-                ("TireBlast", "TellaDor.Services.Audio.Managers.TireBlastAudioManager"), ("SpeedLimit", "TellaDor.Services.Audio.Managers.SpeedLimitAudioManager"),
-                ("Infractions", "InfractionsAudioManager,UnityEngine.AudioSource"), ("WrongGear", "TellaDor.Services.Audio.Managers.WrongGearAudioManager"),
-                ("Collision", "TellaDor.Services.Audio.Managers.VehicleCollisionAudioManager"), ("Interior", "TellaDor.Services.Audio.Managers.VehicleInteriorAudioManager"),
-            })
-            {
-                GameObject child = Resources.BuildPrefab(() => SceneBuilder.Object(name, manager.Split(',')));
-                child.transform.SetParent(sceneAudio.transform);
-            }
-
             SceneBuilder.Set(sceneAudio.GetComponentInChildren<InfractionsAudioManager>(true), "_audioSource", sceneAudio.GetComponentInChildren<AudioSource>(true));
         }
 
