@@ -10,7 +10,8 @@ namespace SMKsocratesCOMDLL
 {
     /// <summary>
     /// The server: reads a request's root element, works out the answer from the store (stations, students, plans,
-    /// exercises, return codes) and what it was told (who is logged in on the station, the sessions begun), keeps the
+    /// exercises, return codes) and what it was told (the station's software type and who is logged in on it, the sessions
+    /// begun), keeps the
     /// sessions' results it receives in files under the temp folder, and hands the answer back on a later frame, as a
     /// reply over the network would come.
     /// </summary>
@@ -21,7 +22,8 @@ namespace SMKsocratesCOMDLL
         private static readonly List<(int frame, Action answer)> pending = new List<(int, Action)>();
         private static XElement store;
         private static XElement loggedStudent;
-        private static readonly HashSet<string> releasedStations = new HashSet<string>();
+        private static string softwareType;
+        private static readonly HashSet<XElement> releasedStations = new HashSet<XElement>();
         private static int lastSession;
 
         /// <summary>The folder where the server keeps the results of the sessions it received (one file a session).</summary>
@@ -31,7 +33,7 @@ namespace SMKsocratesCOMDLL
         {
             FrameLoop.OnFrameUpdate += AnswerPending;
             // A new world (a test's fresh start) is a new day at the centre: the store is read again.
-            FrameLoop.OnReset += () => { pending.Clear(); store = null; loggedStudent = null; releasedStations.Clear(); };
+            FrameLoop.OnReset += () => { pending.Clear(); store = null; loggedStudent = null; softwareType = null; releasedStations.Clear(); };
         }
 
         public static void Send(string request, Action<string> onResponse)
@@ -65,22 +67,25 @@ namespace SMKsocratesCOMDLL
         }
 
         /// <summary>
-        /// The initial login (no AUTHENTICATION_TYPE: the student the station has, 106 where it has none) and the login screen's
-        /// (the identity sent in the form AUTHENTICATION_TYPE names: BIOMETRY the fingerprint, otherwise the CPF, e-mail or CIP).
+        /// The initial login (no AUTHENTICATION_TYPE: the student the station has, 106 where it has none; the station known by
+        /// its serial number and software type) and the login screen's (the identity sent in the form AUTHENTICATION_TYPE
+        /// names: BIOMETRY the fingerprint, otherwise the CPF, e-mail or CIP). The software type sent chooses the exercises.
         /// </summary>
         private static XElement Login(XElement request)
         {
             XElement student;
+            softwareType = (string)request.Element("SW_TYPE");
             if (request.Element("AUTHENTICATION_TYPE") == null)
             {
                 string serial = (string)request.Element("SIM_INFO")?.Element("SERIAL_NUMBER");
-                XElement station = store.Elements("STATION").FirstOrDefault(s => (string)s.Attribute("SERIAL_NUMBER") == serial);
+                XElement station = store.Elements("STATION").FirstOrDefault(s => (string)s.Attribute("SERIAL_NUMBER") == serial
+                    && (string)s.Attribute("SW_TYPE") == softwareType);
                 if (station == null)
                 {
                     return Reply("LOGIN_RESPONSE", "UNKNOWN_STATION");
                 }
 
-                student = releasedStations.Contains(serial) ? null : Student("ID", (string)station.Attribute("STUDENT"));
+                student = releasedStations.Contains(station) ? null : Student("ID", (string)station.Attribute("STUDENT"));
                 if (student == null)
                 {
                     return Reply("LOGIN_RESPONSE", "NO_STUDENT");
@@ -213,7 +218,7 @@ namespace SMKsocratesCOMDLL
 
             foreach (XElement station in store.Elements("STATION").Where(s => (string)s.Attribute("STUDENT") == (string)loggedStudent.Attribute("ID")))
             {
-                releasedStations.Add((string)station.Attribute("SERIAL_NUMBER"));
+                releasedStations.Add(station);
             }
 
             loggedStudent = null;
@@ -232,9 +237,11 @@ namespace SMKsocratesCOMDLL
             return string.IsNullOrEmpty(value) ? null : store.Elements("STUDENT").FirstOrDefault(s => (string)s.Attribute(attribute) == value);
         }
 
+        /// <summary>The exercise of that id among the logged station's software type's.</summary>
         private static XElement Exercise(string id)
         {
-            return string.IsNullOrEmpty(id) ? null : store.Elements("EXERCISE").FirstOrDefault(e => (string)e.Attribute("ID") == id);
+            return string.IsNullOrEmpty(id) ? null : store.Elements("EXERCISE")
+                .FirstOrDefault(e => (string)e.Attribute("ID") == id && (string)e.Attribute("SW_TYPE") == softwareType);
         }
 
         private static string NewSessionId()

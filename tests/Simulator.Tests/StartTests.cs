@@ -12,8 +12,13 @@ namespace Simulator.Tests
     /// The start as the player does it: the global services, the simulator FSM and its licence check, and what a run can
     /// reach behind that check when a test puts the flow at the state that follows it.
     /// </summary>
-    public class StartTests
+    public class StartTests : IDisposable
     {
+        public void Dispose()
+        {
+            PlayerWorld.StartedWith(null);
+        }
+
         [Fact]
         public void SimulationStartReadiesTheGlobalServicesInOrderThenTheLicenceCheckRefuses()
         {
@@ -72,14 +77,14 @@ namespace Simulator.Tests
         /// The confirmation's accept: frames until the exercise runs in SimulationScene (loaded once, on the scenery's
         /// occlusion scene); its scene context.
         /// </summary>
-        internal static SceneContext BeginExercise()
+        internal static SceneContext BeginExercise(string scenery = "Testland")
         {
             Click(Player.Gui.AcceptEvent);
             Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Simulation"
                 && UnityEngine.SceneManagement.SceneManager.GetSceneByName("SimulationScene").isLoaded, 60));
             UnityEngine.SceneManagement.Scene[] scenes = Enumerable.Range(0, UnityEngine.SceneManagement.SceneManager.sceneCount)
                 .Select(UnityEngine.SceneManagement.SceneManager.GetSceneAt).ToArray();
-            Assert.Equal(new[] { "Testland_oc", "SimulationScene" }, scenes.Select(s => s.name).Take(2));
+            Assert.Equal(new[] { scenery + "_oc", "SimulationScene" }, scenes.Select(s => s.name).Take(2));
             Assert.Single(scenes, s => s.name == "SimulationScene");
             return scenes[1].GetRootGameObjects().Select(g => g.GetComponent<SceneContext>()).Single(c => c != null);
         }
@@ -109,6 +114,35 @@ namespace Simulator.Tests
             Assert.Equal(1f, time.GetCurrentTime() - started, 2);
             // The exercise's time (SESSION_TIME) is the centre's: 30 min in its store.
             Assert.Equal(1800f - time.GetCurrentTime(), time.GetTime(), 2);
+        }
+
+        /// <summary>
+        /// The mining product ("player -Configuration_ProductModel CONSTRUSIM") behind the licence check: the centre knows its
+        /// station by the serial number and software type that its login sends, so the main menu's free practice, with the
+        /// screens' buttons, is that station's loading practice: the confirmation shows Mineland and the wheel loader, with
+        /// the infractions of the loader's unloading among the exercise's; the accept loads them.
+        /// </summary>
+        [Fact]
+        public void TheMiningProductsFreePracticeLoadsTheLoadingPracticeInMinelandWithTheWheelLoader()
+        {
+            PlayerWorld.DestroyProjectContext();
+            PlayerWorld.StartedWith("-Configuration_ProductModel", "CONSTRUSIM");
+            DiContainer global = PlayerWorld.StartToLicenceCheck();
+            IGUIService gui = global.Resolve<IGUIService>();
+            PlayerWorld.SimulatorFsm().SetState("Initial Login");
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 60));
+            Click(Player.Gui.FreePracticeEvent);
+            Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "ExerciseConfirmationScreen(Clone)", 60));
+            Dictionary<string, string> shown = ((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HDES_InfoParam>()
+                .ToDictionary(p => p.m_Title.text, p => p.transform.Find("Value").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(("Mineland", "Wheel loader"), (shown["Scenario"], shown["Vehicle"]));
+            Assert.Subset(global.Resolve<IContextService>().ExerciseInfractions.Select(i => i.ID).ToHashSet(), new HashSet<string> { "360", "368" });
+
+            DiContainer scene = BeginExercise(Player.Mining.Mineland).Container;
+            Assert.True(FrameLoop.RunUntil(() => scene.Resolve<IOrchestrator>().OrchestratorReady, 600));
+            Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName(Player.Mining.Mineland).isLoaded);
+            Assert.NotNull(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase
+                .GetComponent<VehiclePhysics.Specialized.WheelLoaderControl>());
         }
 
         /// <summary>
