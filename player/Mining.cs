@@ -38,7 +38,7 @@ namespace Player
         /// manager with its particle solver, emitter (its material) and renderer, at a sand density of 1600 kg/m3; the
         /// pile ahead of the spawn point, a Unity terrain of 16 x 16 m in 0.5 m samples, 1 m high (of 4 m), registered by
         /// its wrapper (injected with the scene's injectables), within its loading area (a tagged trigger); and the sand
-        /// dumper's zone past it, at the ground, where the loader unloads what it took.
+        /// dumper's zone past it, its bed 2 to 4 m above the ground, where the loader unloads what it took with its boom raised.
         /// </summary>
         private static void BuildMineland(Scene scene)
         {
@@ -86,7 +86,7 @@ namespace Player
             SceneBuilder.Set(loading.AddComponent<MultiTag>(), "tags", new System.Collections.Generic.List<Tags> { Tags.LoadingArea });
 
             GameObject dumper = new GameObject("SandDumperZone");
-            dumper.transform.position = new Vector3(0f, 1f, 27f);
+            dumper.transform.position = new Vector3(0f, 3f, 27f);
             dumper.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 6f);
             UnloadZoneContainer zone = dumper.AddComponent<UnloadZoneContainer>();
             zone._unloadZone = UnloadZone.SandDumper;
@@ -131,12 +131,13 @@ namespace Player
         }
 
         /// <summary>
-        /// The loader's physics: the truck's, with its body (the collider that particles hit, on the machine's layer) and its
-        /// bucket at the front, lowered to the ground: a 2.4 m wide box that counts the particles it takes (their volume,
-        /// once each: it takes them in) and cuts the terrain in a 0.6 m sphere; its cargo container (the vehicle's load)
-        /// filled by its cargo manager with the counted mass, and the unload-zone checker below it; the loader's control turns
-        /// the bucket (its joint), and its unloading manager empties the container into the zone it is over once the bucket
-        /// tips past 20 degrees (all of it past 40).
+        /// The loader's physics: the truck's, with its body (the collider that particles hit, on the machine's layer), its
+        /// boom (its joint at the body's front, 2 m above the ground) and under it the bucket at the front, lowered to the
+        /// ground: a 2.4 m wide box that counts the particles it takes (their volume, once each: it takes them in) and cuts the
+        /// terrain in a 0.6 m sphere; its cargo container (the vehicle's load) filled by its cargo manager with the counted
+        /// mass, and the unload-zone checker below it; the loader's control raises the boom and turns the bucket (their
+        /// joints; the boom starts lowered), and its unloading manager empties the container into the zone it is over once the
+        /// bucket tips forward past 20 degrees (all of it past 40); curled back it holds its load.
         /// </summary>
         private static GameObject Physics(GameObject truckPhysics)
         {
@@ -144,9 +145,12 @@ namespace Player
             physics.name = "LoaderPhysics";
             // The vehicle's data hold no mass: the body weighs as a wheel loader of a 5 t bucket does, 20 t.
             physics.GetComponent<Rigidbody>().mass = 20000f;
+            GameObject boom = new GameObject("Boom");
+            boom.transform.SetParent(physics.transform, false);
+            boom.transform.localPosition = new Vector3(0f, 1f, 2f);
             GameObject bucket = new GameObject("Bucket");
-            bucket.transform.SetParent(physics.transform, false);
-            bucket.transform.localPosition = new Vector3(0f, -0.4f, 3.8f);
+            bucket.transform.SetParent(boom.transform, false);
+            bucket.transform.localPosition = new Vector3(0f, -1.4f, 1.8f);
             BoxCollider box = bucket.AddComponent<BoxCollider>();
             box.size = new Vector3(2.4f, 1.2f, 1.2f);
             ParticleDetector detector = bucket.AddComponent<ParticleDetector>();
@@ -163,9 +167,13 @@ namespace Player
             PhysicCargoManager cargo = bucket.AddComponent<PhysicCargoManager>();
             cargo.cargoContainer = container;
             cargo.detector = detector;
-            ((VehiclePhysics.Specialized.WheelLoaderControl)SceneBuilder.Add(physics, "VehiclePhysics.Specialized.WheelLoaderControl")).bucketJoint = bucket.AddComponent<VehiclePhysics.VPVehicleJoint>();
+            VehiclePhysics.Specialized.WheelLoaderControl control = (VehiclePhysics.Specialized.WheelLoaderControl)SceneBuilder.Add(physics, "VehiclePhysics.Specialized.WheelLoaderControl");
+            control.boomJoint = boom.AddComponent<VehiclePhysics.VPVehicleJoint>();
+            control.bucketJoint = bucket.AddComponent<VehiclePhysics.VPVehicleJoint>();
+            control.startBoomPosition = 0f;
             UserVirtualCargoManager unloading = (UserVirtualCargoManager)SceneBuilder.Add(bucket, "UserVirtualCargoManager");
             unloading.container = container;
+            unloading.angleSign = Vector3.down;
             unloading.degreesToBeginUnload = 20f;
             unloading.degreesToEndUnload = 40f;
             SceneBuilder.Set(unloading, "_checker", checker.AddComponent<UnloadZoneChecker>());

@@ -58,9 +58,10 @@ namespace VehiclePhysics
         public Transform thisAnchor, otherAnchor;
         public Vector3 targetPosition, referencePosition;
         public Quaternion targetRotation = Quaternion.identity, referenceRotation = Quaternion.identity, originalRotation = Quaternion.identity;
-        // A driven joint: its part turns to the target rotation at each physics step; a reset puts it there at once.
-        public void ResetTargetRotation(Quaternion rotation) { targetRotation = rotation; transform.localRotation = rotation; }
-        void FixedUpdate() { transform.localRotation = targetRotation; }
+        // A driven joint: at each physics step its part turns as a configurable joint's target rotation drives it, to the
+        // target's inverse (so a wheel loader's boom driven up, to its -84 degrees, rises); a reset puts it there at once.
+        public void ResetTargetRotation(Quaternion rotation) { targetRotation = rotation; transform.localRotation = Quaternion.Inverse(rotation); }
+        void FixedUpdate() { transform.localRotation = Quaternion.Inverse(targetRotation); }
     }
 
     public class VPVehicleController : PlatformVehicleBase

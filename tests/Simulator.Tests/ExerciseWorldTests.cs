@@ -175,10 +175,10 @@ namespace Simulator.Tests
         /// ahead (the key, D, the throttle) into Mineland's pile, cuts it with its bucket (the pile's heights go down
         /// where the bucket went, once the particle solver has stepped, and stay where it did not) and takes the particles
         /// of the cut: their mass (at the sand's density) is the machine's load, which the scenery's cargo manager counts;
-        /// tipped over the dumper's zone, the load is unloaded there and counted; driving with the handbrake pulled is counted
-        /// as an infraction of the machine; the bucket's axis curls it back; a second load starts from the empty bucket, and
-        /// a part of it tipped out of any zone is unloading in a wrong place (on the results screen), the rest counted in the
-        /// dumper's zone after the first load.
+        /// the bucket curled back and the boom raised, which lifts the bucket, keep the load; tipped over the dumper's zone,
+        /// the load is unloaded there and counted; driving with the handbrake pulled is counted as an infraction of the
+        /// machine; a second load starts from the empty bucket, and a part of it tipped out of any zone is unloading in a
+        /// wrong place (on the results screen), the rest counted in the dumper's zone after the first load.
         /// </summary>
         [Fact]
         public void TheWheelLoadersBucketDigsMinelandsPileAndItsLoadIsCounted()
@@ -205,17 +205,24 @@ namespace Simulator.Tests
             float dug = Enumerable.Range(0, 33 * 33).Sum(i => 1f - pile.GetHeight(i % 33, i / 33, false, true)) * 0.25f * 1600f;
             Assert.InRange(cargo.CargoInVehicle, 1f, dug);
 
-            // Driven on past the pile over the dumper's zone and stopped, the loader tips its bucket (its control's
-            // button): its load goes into the zone, which the scenery's cargo manager counts (in tons) as unloaded on the
-            // dumper once the bucket is empty.
+            // Driven on past the pile to the dumper's zone and stopped, the loader curls its bucket back fully (the bucket's
+            // axis) and raises its boom (the boom's axis), which lifts the bucket over the dumper: both keep the load. The
+            // bucket tipped forward (its axis the other way), its load goes into the zone, which the scenery's cargo manager
+            // counts (in tons) as unloaded on the dumper once the bucket is empty.
             UnloadZoneContainer dumper = UnityEngine.Object.FindObjectOfType<UnloadZoneContainer>();
             PlayerWorld.Hold("Vehicle_Throttle", 1f);
             Assert.True(FrameLoop.RunUntil(() => bucket.position.z > 21f, 600));
             PlayerWorld.Hold("Vehicle_Throttle", 0f);
             PlayerWorld.Hold("Vehicle_Brake", 1f);
             FrameLoop.Run(60);
-            float load = cargo.CargoInVehicle;
-            PlayerWorld.Hold("Machinery_Bucket", 1f);
+            float load = cargo.CargoInVehicle, ground = bucket.position.y;
+            VehiclePhysics.Specialized.WheelLoaderControl control = UnityEngine.Object.FindObjectOfType<VehiclePhysics.Specialized.WheelLoaderControl>();
+            Raise("Machinery_Bucket", () => control.bucketPosition);
+            Assert.Equal(load, cargo.CargoInVehicle);
+            Raise("Machinery_Boom", () => control.boomPosition);
+            Assert.InRange(bucket.position.y - ground, 2.5f, 3.5f);
+            Assert.Equal(load, cargo.CargoInVehicle);
+            PlayerWorld.Hold("Machinery_Bucket", -1f);
             Assert.True(FrameLoop.RunUntil(() => cargo.SandUnloadedOnDumper > 0f, 600));
             PlayerWorld.Hold("Machinery_Bucket", 0f);
             Assert.Equal(0f, cargo.CargoInVehicle);
@@ -231,17 +238,19 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => infractions.Count(TellaDor.Services.Infraction.InfractionId.HandBrake) > 0, 120));
             Assert.Equal(0, infractions.Count(TellaDor.Services.Infraction.InfractionId.UnloadInWrongPlace));
 
-            // The bucket's axis held the other way curls it back past where it began.
-            VehiclePhysics.Specialized.WheelLoaderControl control = UnityEngine.Object.FindObjectOfType<VehiclePhysics.Specialized.WheelLoaderControl>();
+            // The bucket curled back past where it began and the boom lowered, the bucket is at the ground again.
             PlayerWorld.Hold("Vehicle_Handbrake", 0f);
             PlayerWorld.Hold("Vehicle_Throttle", 0f);
-            PlayerWorld.Hold("Machinery_Bucket", -1f);
-            Assert.True(FrameLoop.RunUntil(() => control.bucketPosition < control.startBucketPosition, 120));
+            PlayerWorld.Hold("Machinery_Bucket", 1f);
+            Assert.True(FrameLoop.RunUntil(() => control.bucketPosition > control.startBucketPosition, 120));
             PlayerWorld.Hold("Machinery_Bucket", 0f);
+            PlayerWorld.Hold("Machinery_Boom", -1f);
+            Assert.True(FrameLoop.RunUntil(() => bucket.position.y < ground + 0.05f, 600));
+            PlayerWorld.Hold("Machinery_Boom", 0f);
 
             // Backed through the pile with the wheel turned a while, the bucket takes a second load from a strip not yet
-            // cut, from the empty bucket on. Out of the loading area, a part of it tipped onto the ground is unloading in
-            // a wrong place; the rest, carried to the dumper's zone, is counted there after the first load.
+            // cut, from the empty bucket on. Out of the loading area, a part of it tipped from the raised boom onto the
+            // ground is unloading in a wrong place; the rest, carried to the dumper's zone, is counted there after the first load.
             Quaternion heading = bucket.rotation;
             PlayerWorld.Hold("Vehicle_Wheel", 0.5f);
             Drive(scene, RewiredActions.Gearbox_Reverse, () => Quaternion.Angle(heading, bucket.rotation) > 8f);
@@ -250,15 +259,16 @@ namespace Simulator.Tests
             Assert.InRange(cargo.CargoInVehicle, 1f, load / 2f);
             Drive(scene, RewiredActions.Gearbox_Reverse, () => bucket.position.z < 2f);
             float second = cargo.CargoInVehicle;
-            PlayerWorld.Hold("Machinery_Bucket", 1f);
-            Assert.True(FrameLoop.RunUntil(() => cargo.CargoInVehicle < second, 120));
+            Raise("Machinery_Boom", () => control.boomPosition);
             PlayerWorld.Hold("Machinery_Bucket", -1f);
-            Assert.True(FrameLoop.RunUntil(() => control.bucketPosition < control.startBucketPosition, 120));
+            Assert.True(FrameLoop.RunUntil(() => cargo.CargoInVehicle < second, 120));
+            PlayerWorld.Hold("Machinery_Bucket", 1f);
+            Assert.True(FrameLoop.RunUntil(() => control.bucketPosition > control.startBucketPosition, 120));
             PlayerWorld.Hold("Machinery_Bucket", 0f);
             Assert.Equal(1, infractions.Count(TellaDor.Services.Infraction.InfractionId.UnloadInWrongPlace));
             float rest = cargo.CargoInVehicle;
             Drive(scene, RewiredActions.Gearbox_Drive, () => bucket.position.z > 21f);
-            PlayerWorld.Hold("Machinery_Bucket", 1f);
+            PlayerWorld.Hold("Machinery_Bucket", -1f);
             Assert.True(FrameLoop.RunUntil(() => cargo.SandUnloadedOnDumper > load / 1000f, 600));
             Assert.InRange(rest, 1f, second - 1f);
             Assert.Equal(load + rest, dumper.GetCargo(), 1);
@@ -269,6 +279,16 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => StartTests.Screen(gui) == "ResultsScreen(Clone)", 60 * 60));
             StartTests.Row(gui, "Efficiency").OnPointerClick(null);
             Assert.Equal("x1", StartTests.Row(gui, "Unloading in the wrong place").SelectionValueLabel.text);
+        }
+
+        /// <summary>
+        /// Holds the loader's axis of that action up until its position is at the top.
+        /// </summary>
+        private static void Raise(string action, Func<float> position)
+        {
+            PlayerWorld.Hold(action, 1f);
+            Assert.True(FrameLoop.RunUntil(() => position() > 0.99f, 600));
+            PlayerWorld.Hold(action, 0f);
         }
 
         /// <summary>
