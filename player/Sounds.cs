@@ -19,17 +19,18 @@ namespace Player
             {
                 ("Engine", "MotorAudioManager"), ("Gears", "GearAudioManager"), ("Horn", "HornAudioManager"), ("BusDoors", "OpenBusDoorAudioManager"),
                 ("Weather", "EnvironmentAudioManager"), ("ErrorPanel", "ErrorPanelAudioManager"), ("TireBlast", "TireBlastAudioManager"),
-                ("SpeedLimit", "SpeedLimitAudioManager"), ("Infractions", "InfractionsAudioManager"), ("WrongGear", "WrongGearAudioManager"),
+                ("SpeedLimit", "SpeedLimitAudioManager"), ("WrongGear", "WrongGearAudioManager"),
                 ("Collision", "VehicleCollisionAudioManager"), ("Interior", "VehicleInteriorAudioManager"),
             })
             {
-                GameObject child = Resources.BuildPrefab(() => name == "Infractions" ? SceneBuilder.Object(name, manager, "UnityEngine.AudioSource")
-                    : SceneBuilder.Object(name, "TellaDor.Services.Audio.Managers." + manager));
+                GameObject child = Resources.BuildPrefab(() => SceneBuilder.Object(name, "TellaDor.Services.Audio.Managers." + manager));
                 child.transform.SetParent(sceneAudio.transform);
             }
 
             SceneBuilder.Set(sceneAudio.GetComponentInChildren<TellaDor.Services.Audio.Managers.MotorAudioManager>(true), "ReverseGear", -1);
-            SceneBuilder.Set(sceneAudio.GetComponentInChildren<InfractionsAudioManager>(true), "_audioSource", sceneAudio.GetComponentInChildren<AudioSource>(true));
+            GameObject infractions = Resources.BuildPrefab(() => SceneBuilder.Object("Infractions", "InfractionsAudioManager", "UnityEngine.AudioSource"));
+            infractions.transform.SetParent(sceneAudio.transform);
+            SceneBuilder.Set(infractions.GetComponent<InfractionsAudioManager>(), "_audioSource", infractions.GetComponent<AudioSource>());
         }
 
         /// <summary>

@@ -185,9 +185,7 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => Playing(contact).Intersect(collisions).Any(), 3600), physics.transform.position.ToString());
 
             // The instructor's no-fuel button (a PI event) cuts the running engine's fuel: the error panel's warning plays.
-            UnityEngine.Networking.NetworkClient instructor = new UnityEngine.Networking.NetworkClient();
-            instructor.Connect("127.0.0.1", ((UnityEngine.Networking.NetworkManager)ProjectContext.Instance.Container.Resolve<INetworkService>()).networkPort);
-            Assert.True(FrameLoop.RunUntil(() => instructor.isConnected, 10));
+            UnityEngine.Networking.NetworkClient instructor = NetworkTests.Instructor(ProjectContext.Instance.Container.Resolve<INetworkService>());
             instructor.Send((short)NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Breakdown_No_Fuel));
             Assert.True(FrameLoop.RunUntil(() => Playing(truck).Contains(AkSoundEngine.GetIDFromString("Piloto_Error")), 20));
         }

@@ -134,10 +134,7 @@ namespace Simulator.Tests
             Assert.True(passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common));
             Assert.Equal(new[] { TellaDor.Services.Passengers.PassengerType.Common }, requests);
             Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>());
-            UnityEngine.Networking.NetworkClient instructor = new UnityEngine.Networking.NetworkClient();
-            UnityEngine.Networking.NetworkManager host = (UnityEngine.Networking.NetworkManager)ProjectContext.Instance.Container.Resolve<INetworkService>();
-            instructor.Connect(host.networkAddress, host.networkPort);
-            Assert.True(FrameLoop.RunUntil(() => instructor.isConnected, 10));
+            UnityEngine.Networking.NetworkClient instructor = NetworkTests.Instructor(ProjectContext.Instance.Container.Resolve<INetworkService>());
             instructor.Send((short)NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Passenger_StopRequestedByHandicapped));
             instructor.Send((short)NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Passenger_UploadRequestedByHandicapped));
             Assert.True(FrameLoop.RunUntil(() => requests.Count == 2, 20));

@@ -57,7 +57,7 @@ namespace Simulator.Tests
         /// <summary>
         /// An instructor station joining the host, as the other end of the link (its own process in a classroom).
         /// </summary>
-        private static NetworkClient Instructor(INetworkService net)
+        internal static NetworkClient Instructor(INetworkService net)
         {
             NetworkClient instructor = new NetworkClient();
             instructor.Connect(((NetworkManager)net).networkAddress, ((NetworkManager)net).networkPort);
