@@ -38,7 +38,8 @@ namespace Player
         /// manager with its particle solver, emitter (its material) and renderer, at a sand density of 1600 kg/m3; the
         /// pile ahead of the spawn point, a Unity terrain of 16 x 16 m in 0.5 m samples, 1 m high (of 4 m), registered by
         /// its wrapper (injected with the scene's injectables), within its loading area (a tagged trigger); and the sand
-        /// dumper's zone past it, its bed 2 to 4 m above the ground, where the loader unloads what it took with its boom raised.
+        /// dumper's zone past it, a trigger 2 to 4 m above the ground, which the bucket raised by the boom reaches into without
+        /// hitting it, to unload what it took.
         /// </summary>
         private static void BuildMineland(Scene scene)
         {
@@ -88,7 +89,9 @@ namespace Player
 
             GameObject dumper = new GameObject("SandDumperZone");
             dumper.transform.position = new Vector3(0f, 3f, 27f);
-            dumper.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 6f);
+            BoxCollider unloadArea = dumper.AddComponent<BoxCollider>();
+            unloadArea.isTrigger = true;
+            unloadArea.size = new Vector3(3f, 2f, 6f);
             UnloadZoneContainer zone = dumper.AddComponent<UnloadZoneContainer>();
             zone._unloadZone = UnloadZone.SandDumper;
             zone.zoneMaxCargo = 20000f;

@@ -295,6 +295,8 @@ namespace Simulator.Tests
             Assert.InRange(rest, 1f, second - 1f);
             Assert.Equal(load + rest, dumper.GetCargo(), 1);
             Assert.Equal((load + rest) / 1000f, cargo.SandUnloadedOnDumper, 2);
+            // The raised bucket hovers in the dumper's zone, which it does not hit: neither tip was a collision.
+            Assert.Equal(0, infractions.Count(TellaDor.Services.Infraction.InfractionId.Collision));
 
             // At the exercise's end the results screen shows the unloading in a wrong place among the efficiency errors.
             TellaDor.Services.IGUIService gui = ProjectContext.Instance.Container.Resolve<TellaDor.Services.IGUIService>();
