@@ -170,6 +170,8 @@ namespace Simulator.Tests
             GameObject weather = Object.FindObjectOfType<TellaDor.Services.Audio.Managers.EnvironmentAudioManager>().gameObject;
             Assert.Same(truck.transform, weather.transform.parent);
             Assert.Contains(AkSoundEngine.GetIDFromString("Weather_On"), Playing(weather));
+            // The infractions' notification sound is off by default: its manager is disabled.
+            Assert.False(Object.FindObjectOfType<InfractionsAudioManager>().enabled);
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
 
             // The truck turns onto the road beside the yard and stops across it: the traffic that comes runs into it, and the
@@ -205,11 +207,17 @@ namespace Simulator.Tests
         [Fact]
         public void ADriveOverTheTrucksSpeedLimitIsCountedAndTheResultsHoldItWithTheDistanceTheDrivingTimeAndTheCollisionsAcceleration()
         {
+            // The station is started with the infractions' notification sound on: the infraction plays its clip.
+            PlayerWorld.DestroyProjectContext();
+            PlayerWorld.StartedWith("-Configuration_NotificationErrorSound", "true");
             DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "15"));
+            PlayerWorld.StartedWith(null);
             IInfractionService infractions = scene.Resolve<IInfractionService>();
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
             Assert.True(FrameLoop.RunUntil(() => infractions.Count(InfractionId.SettedSpeedLimit) > 0, 15 * 60));
             Assert.Equal(1, infractions.Count(Category.Security));
+            AudioSource notification = Object.FindObjectOfType<InfractionsAudioManager>()._audioSource;
+            Assert.True(notification.isPlaying && notification.clip != null);
             // The truck runs into an obstacle: the physics stops its body at once (the physics' stand-in tells of contacts but stops no body).
             physics.cachedRigidbody.velocity = Vector3.zero;
 
@@ -227,6 +235,7 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => StartTests.Screen(gui) == "ResultsScreen(Clone)", 600));
             StartTests.Row(gui, "Statistics").OnPointerClick(null);
             Assert.Contains(((Component)gui.CurrentScreen).GetComponentsInChildren<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>(), r => r.SelectionValueLabel.text == collision.ToString("0.00"));
+            PlayerWorld.DestroyProjectContext();
         }
     }
 }
