@@ -237,9 +237,10 @@ namespace Player
         /// bus at a stop; in the stop until the driver opens the doors (or the bus leaves it); the flow started, the common
         /// passengers who asked to get off alighting until they all did, then those waiting at the stop boarding until they
         /// all did (a bus moving meanwhile ends it); then, while a handicapped passenger's request is left, the handicapped
-        /// route: the ramp extended by the driver where the stop requires it and blocked, those in a wheelchair who asked
-        /// alighting, then those waiting boarding, the ramp unblocked; a type with nobody to transfer (no transfer started)
-        /// is passed; the flow's end; forced to the flow or back to waiting.
+        /// route: the ramp extended by the driver where the stop requires it (the bus leaving the stop first ends the flow,
+        /// the request left for the next visit) and blocked, those in a wheelchair who asked alighting, then those waiting
+        /// boarding, the ramp unblocked; a type with nobody to transfer (no transfer started) is passed; the flow's end;
+        /// forced to the flow or back to waiting.
         /// </summary>
         private static GameObject FlowFsm()
         {
@@ -270,6 +271,7 @@ namespace Player
                     Action("TellaDor.PlayMaker.Actions.BusStopRequieresRamp", "requieresRamp", rampRequired),
                     Action("HutongGames.PlayMaker.Actions.BoolTest", "boolVariable", rampRequired, "isTrue", "RAMP"))
                 .State("Extend Ramp",
+                    Action("TellaDor.PlayMaker.Actions.ExitBusStop", "ExitBusStopEvent", "EXIT", "BusStopSelected", busStop),
                     Action("VehicleDynamics.FSM.GetRampValues", "isFullyExtended", rampExtended, "everyFrame", true),
                     Action("HutongGames.PlayMaker.Actions.BoolTest", "boolVariable", rampExtended, "isTrue", "RAMP EXTENDED", "everyFrame", true))
                 .State("Unboard Handicapped",
@@ -300,6 +302,7 @@ namespace Player
                 .On("Ramp Required", "RAMP", "Extend Ramp")
                 .On("Ramp Required", "FINISHED", "Unboard Handicapped")
                 .On("Extend Ramp", "RAMP EXTENDED", "Unboard Handicapped")
+                .On("Extend Ramp", "EXIT", "Flow End")
                 .On("Unboard Handicapped", "STARTED", "Flow Handicapped")
                 .On("Unboard Handicapped", "EXIT", "Unblock Ramp")
                 .On("Unboard Handicapped", "NONE", "Board Handicapped")

@@ -117,8 +117,9 @@ namespace Simulator.Tests
         /// The bus exercise: the bus's passenger service starts in the product's scene order, and a passenger's request for
         /// the next stop (the bus away from any stop) is taken: passengers sit on the bus for it; at the stop they alight
         /// and those waiting board. The instructor's Passenger buttons ask the stop for a passenger in a wheelchair (374)
-        /// and for one waiting at it (376): after the common passengers, with the ramp extended by the driver, the one on
-        /// the bus alights and the one waiting boards.
+        /// and for one waiting at it (376): after the common passengers, the bus leaving the stop before the driver extends
+        /// the ramp ends the flow, the requests kept; back at the stop, with the ramp extended, the one on the bus alights and
+        /// the one waiting boards.
         /// </summary>
         [Fact]
         public void OnTheBusAPassengerRequestsTheNextStop()
@@ -152,27 +153,40 @@ namespace Simulator.Tests
             passengers.OnBoardingCompleted += t => steps.Add("boarded " + t);
             passengers.OnFinishFlow += () => steps.Add("flow ended");
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
-            Assert.True(FrameLoop.RunUntil(() => physics.transform.position.z > 82f, 1200));
-            PlayerWorld.Hold("Vehicle_Throttle", 0f);
-            PlayerWorld.Hold("Vehicle_Brake", 1f);
-            Assert.True(FrameLoop.RunUntil(() => bus.VehicleRigidbody.SpeedInKilometersPerHour() < 0.1f, 1200));
+            float start = physics.transform.position.z;
+            DriveUntil(() => physics.transform.position.z > 82f);
             Assert.Equal("In Bus Stop", flow.ActiveStateName);
             PressDoorButton();
             Assert.True(bus.GetInteriorComponent<VehicleDynamics.IDoorCollection>().IsMainDoorOpen());
+            // Driven on before the ramp is extended, the bus leaves the stop: the flow ends, the wheelchair requests kept for
+            // the next visit. The bus backs up to where it started and drives to the stop again.
+            Assert.True(FrameLoop.RunUntil(() => flow.ActiveStateName == "Extend Ramp", 300));
+            // Those who alighted walked to the stop's places.
+            TellaDor.Services.Passengers.BusStopPassengersDescriptor stop = UnityEngine.Object.FindObjectOfType<TellaDor.Services.Passengers.BusStopPassengersDescriptor>();
+            TellaDor.Services.Passengers.PassengersDescriptor onBus = scene.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<TellaDor.Services.Passengers.PassengersDescriptor>();
+            TellaDor.Services.Passengers.Passenger[] all = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>();
+            Assert.Contains(all, p => stop.unboardPassengers.Any(place => place.Type == TellaDor.Services.Passengers.PassengerType.Common && Vector3.Distance(p.transform.position, place.transform.position) < 0.1f));
+            PressDoorButton();
+            DriveUntil(() => flow.ActiveStateName == "Wait Bus Stop");
+            Assert.Equal(new[] { "alighted Common", "boarded Common", "flow ended" }, steps);
+            Assert.True(passengers.AnyRequest());
+            steps.Clear();
+            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Reverse);
+            DriveUntil(() => physics.transform.position.z < start);
+            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Drive);
+            DriveUntil(() => physics.transform.position.z > 82f);
+            Assert.Equal("In Bus Stop", flow.ActiveStateName);
+            PressDoorButton();
             // The stop requires the ramp: the driver holds the secondary doors' button, which opens them and extends it.
             PlayerWorld.Hold("Special_Systems_SecondaryDoors", 1f);
             Assert.True(FrameLoop.RunUntil(() => bus.GetInteriorComponent<VehicleDynamics.IRampControl>().IsExtending, 180));
             PlayerWorld.Hold("Special_Systems_SecondaryDoors", 0f);
             Assert.True(FrameLoop.RunUntil(() => steps.Contains("flow ended"), 900));
-            Assert.Equal(new[] { "alighted Common", "boarded Common", "alighted Handicapped", "boarded Handicapped", "flow ended" }, steps);
+            Assert.Equal(new[] { "alighted Handicapped", "boarded Handicapped", "flow ended" }, steps);
             Assert.Equal("Wait Bus Stop", flow.ActiveStateName);
             Assert.False(passengers.AnyRequest());
-            // Those who alighted walked to the stop's places, the one in a wheelchair to its wheelchair place; the one waiting
-            // in a wheelchair to the bus's.
-            TellaDor.Services.Passengers.BusStopPassengersDescriptor stop = UnityEngine.Object.FindObjectOfType<TellaDor.Services.Passengers.BusStopPassengersDescriptor>();
-            TellaDor.Services.Passengers.PassengersDescriptor onBus = scene.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<TellaDor.Services.Passengers.PassengersDescriptor>();
-            TellaDor.Services.Passengers.Passenger[] all = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>();
-            Assert.Contains(all, p => stop.unboardPassengers.Any(place => place.Type == TellaDor.Services.Passengers.PassengerType.Common && Vector3.Distance(p.transform.position, place.transform.position) < 0.1f));
+            // The one in a wheelchair who alighted went to the stop's wheelchair place; the one waiting in one to the bus's.
+            all = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>();
             Assert.All(stop.unboardPassengers.Concat(onBus.boardPassengers).Where(place => place.Type == TellaDor.Services.Passengers.PassengerType.Handicapped),
                 place => Assert.Contains(all, p => p.GetComponentInChildren<TellaDor.Services.Passengers.PassengerDescriptor>().WheelChair != null && Vector3.Distance(p.transform.position, place.transform.position) < 0.1f));
             // A short press retracts the ramp and closes the secondary doors.
@@ -181,6 +195,16 @@ namespace Simulator.Tests
             PlayerWorld.Hold("Vehicle_Brake", 0f);
             PlayerWorld.Hold("Vehicle_Throttle", 1f);
             Assert.True(FrameLoop.RunUntil(() => bus.VehicleRigidbody.SpeedInKilometersPerHour() > 5f, 600));
+
+            void DriveUntil(Func<bool> there)
+            {
+                PlayerWorld.Hold("Vehicle_Brake", 0f);
+                PlayerWorld.Hold("Vehicle_Throttle", 1f);
+                Assert.True(FrameLoop.RunUntil(there, 1800));
+                PlayerWorld.Hold("Vehicle_Throttle", 0f);
+                PlayerWorld.Hold("Vehicle_Brake", 1f);
+                Assert.True(FrameLoop.RunUntil(() => Math.Abs(bus.VehicleRigidbody.SpeedInKilometersPerHour()) < 0.1f, 1200));
+            }
         }
 
         private static void PressDoorButton(string button = "Special_Systems_MainDoor")
