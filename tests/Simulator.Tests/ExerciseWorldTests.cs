@@ -153,28 +153,28 @@ namespace Simulator.Tests
             passengers.OnBoardingCompleted += t => steps.Add("boarded " + t);
             passengers.OnFinishFlow += () => steps.Add("flow ended");
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
-            float start = physics.transform.position.z;
-            DriveUntil(() => physics.transform.position.z > 82f);
+            Assert.True(FrameLoop.RunUntil(() => physics.transform.position.z > 82f, 1200));
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
+            Assert.True(FrameLoop.RunUntil(() => bus.VehicleRigidbody.SpeedInKilometersPerHour() < 0.1f, 1200));
             Assert.Equal("In Bus Stop", flow.ActiveStateName);
             PressDoorButton();
             Assert.True(bus.GetInteriorComponent<VehicleDynamics.IDoorCollection>().IsMainDoorOpen());
-            // Driven on before the ramp is extended, the bus leaves the stop: the flow ends, the wheelchair requests kept for
-            // the next visit. The bus backs up to where it started and drives to the stop again.
+            // The flow waits for the ramp; those who alighted walked to the stop's places.
             Assert.True(FrameLoop.RunUntil(() => flow.ActiveStateName == "Extend Ramp", 300));
-            // Those who alighted walked to the stop's places.
             TellaDor.Services.Passengers.BusStopPassengersDescriptor stop = UnityEngine.Object.FindObjectOfType<TellaDor.Services.Passengers.BusStopPassengersDescriptor>();
             TellaDor.Services.Passengers.PassengersDescriptor onBus = scene.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<TellaDor.Services.Passengers.PassengersDescriptor>();
             TellaDor.Services.Passengers.Passenger[] all = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.Passenger>();
             Assert.Contains(all, p => stop.unboardPassengers.Any(place => place.Type == TellaDor.Services.Passengers.PassengerType.Common && Vector3.Distance(p.transform.position, place.transform.position) < 0.1f));
+            // Driven on before the ramp is extended, the bus leaves the stop: the flow ends, the wheelchair requests kept for
+            // the next visit. The bus backs up and drives to the stop again.
             PressDoorButton();
-            DriveUntil(() => flow.ActiveStateName == "Wait Bus Stop");
+            Drive(scene, RewiredActions.Gearbox_Drive, () => flow.ActiveStateName == "Wait Bus Stop");
             Assert.Equal(new[] { "alighted Common", "boarded Common", "flow ended" }, steps);
             Assert.True(passengers.AnyRequest());
             steps.Clear();
-            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Reverse);
-            DriveUntil(() => physics.transform.position.z < start);
-            scene.Resolve<FalseEventsControllerForRewired>().ThrowsAction(RewiredActions.Gearbox_Drive);
-            DriveUntil(() => physics.transform.position.z > 82f);
+            Drive(scene, RewiredActions.Gearbox_Reverse, () => physics.transform.position.z < 40f);
+            Drive(scene, RewiredActions.Gearbox_Drive, () => physics.transform.position.z > 86f);
             Assert.Equal("In Bus Stop", flow.ActiveStateName);
             PressDoorButton();
             // The stop requires the ramp: the driver holds the secondary doors' button, which opens them and extends it.
@@ -195,16 +195,6 @@ namespace Simulator.Tests
             PlayerWorld.Hold("Vehicle_Brake", 0f);
             PlayerWorld.Hold("Vehicle_Throttle", 1f);
             Assert.True(FrameLoop.RunUntil(() => bus.VehicleRigidbody.SpeedInKilometersPerHour() > 5f, 600));
-
-            void DriveUntil(Func<bool> there)
-            {
-                PlayerWorld.Hold("Vehicle_Brake", 0f);
-                PlayerWorld.Hold("Vehicle_Throttle", 1f);
-                Assert.True(FrameLoop.RunUntil(there, 1800));
-                PlayerWorld.Hold("Vehicle_Throttle", 0f);
-                PlayerWorld.Hold("Vehicle_Brake", 1f);
-                Assert.True(FrameLoop.RunUntil(() => Math.Abs(bus.VehicleRigidbody.SpeedInKilometersPerHour()) < 0.1f, 1200));
-            }
         }
 
         private static void PressDoorButton(string button = "Special_Systems_MainDoor")
