@@ -111,7 +111,7 @@ public class ActiveStatusSync : NetAuthorityBehaviour
     /// </summary>
     private void OnDisable()
     {
-        if (SkipOnDisable || !isServer)
+        if (SkipOnDisable || !hasAuthority)
         {
             return;
         }
