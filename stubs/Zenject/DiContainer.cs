@@ -85,6 +85,7 @@ namespace Zenject
         }
 
         public ConcreteIdArgConditionCopyNonLazyBinder Bind<TContract>() { return Bind(typeof(TContract)); }
+        public ConcreteIdArgConditionCopyNonLazyBinder Bind<TContract1, TContract2>() { return Bind(typeof(TContract1), typeof(TContract2)); }
         public ConcreteIdArgConditionCopyNonLazyBinder Bind(params Type[] contractTypes) { return Bind((IEnumerable<Type>)contractTypes); }
 
         public ConcreteIdArgConditionCopyNonLazyBinder Bind(IEnumerable<Type> contractTypes)

@@ -24,12 +24,10 @@ namespace Assets.platform.installers
 
         public override void InstallBindings()
         {
-            Container.Bind<ITrafficVehicleFactoryService>().To<TrafficVehicleFactoryService>().FromComponentInNewPrefab(_trafficVehiclesFactory.gameObject).AsSingle();
-            // This is a separate binding from the one above, so it creates a second instance of
-            // the factory prefab. The same holds for the traffic service bindings.
-            Container.Bind<ISceneService>().To<TrafficVehicleFactoryService>().FromComponentInNewPrefab(_trafficVehiclesFactory.gameObject).AsSingle();
-            Container.Bind<ITrafficService>().To<DebugTrafficService>().FromComponentInNewPrefab(_trafficService).AsSingle();
-            Container.Bind<ISceneService>().To<DebugTrafficService>().FromComponentInNewPrefab(_trafficService).AsSingle();
+            // Both interfaces share a single binding, so only one instance of
+            // the factory prefab is created. The same holds for the traffic service bindings.
+            Container.Bind<ITrafficVehicleFactoryService, ISceneService>().To<TrafficVehicleFactoryService>().FromComponentInNewPrefab(_trafficVehiclesFactory.gameObject).AsSingle();
+            Container.Bind<ITrafficService, ISceneService>().To<DebugTrafficService>().FromComponentInNewPrefab(_trafficService).AsSingle();
             // These factories are visible only to DebugTrafficService, not to other consumers.
             Container.BindFactory<EncapsulateColliderUtility, DebugTrafficService.ColliderFactory>()
                 .FromComponentInNewPrefab(settings.encapsulateColliderPrefab.gameObject)
