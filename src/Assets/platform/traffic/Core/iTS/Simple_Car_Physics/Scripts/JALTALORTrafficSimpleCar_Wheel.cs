@@ -104,6 +104,7 @@ namespace Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts
             _wheelCollider.enabled = true;
             _simpleCarScript = transform.GetComponentInParent<JALTALORTrafficSimpleCar>();
             _suspensionTravel = _wheelCollider.suspensionDistance;
+            wheelCircumference = 2f * Mathf.PI * _wheelCollider.radius;
 
             if (ObjectUtil.IsNotNull(_visualWheelTransform))
             {
