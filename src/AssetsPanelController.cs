@@ -122,7 +122,10 @@ public class AssetsPanelController : PanelController
                 buttonUi.onClick.AddListener(() =>
                 {
                     panelController.TogglePanel();
-                    TogglePanel();
+                    if (panelController != this)
+                    {
+                        TogglePanel();
+                    }
                     AddItem(item.Prefab);
                 });
 
@@ -145,9 +148,12 @@ public class AssetsPanelController : PanelController
 
         foreach (var newList in list.Sublists)
         {
-            // Unlike InitItems, null sublists are not filtered here before InitList is called.
-            panelController.InitList(newList);
-            panelRect.sizeDelta += new Vector2(0, buttonSize.y);
+            // As in InitItems, null sublists are skipped and add no height.
+            if (ObjectUtil.IsNotNull(newList))
+            {
+                panelController.InitList(newList);
+                panelRect.sizeDelta += new Vector2(0, buttonSize.y);
+            }
         }
     }
 
