@@ -81,17 +81,22 @@ public class AttachRotaryLightSync : NetAuthorityBehaviour
             return;
         }
 
-        lastId = id;
-
-        if (lastId == NetworkInstanceId.Invalid)
+        if (id == NetworkInstanceId.Invalid)
         {
+            lastId = id;
             transform.parent = null;
         }
         else
         {
-            // Returns null if this client has not spawned that object, which makes the
-            // GetComponent call below fail.
-            GameObject localSceneObject = ClientScene.FindLocalObject(lastId);
+            // Returns null if this client has not spawned that object yet; the id is then not
+            // stored, so a later repeat of it is tried again.
+            GameObject localSceneObject = ClientScene.FindLocalObject(id);
+            if (ObjectUtil.IsNull(localSceneObject))
+            {
+                return;
+            }
+
+            lastId = id;
             SetParentRotaryLights(localSceneObject);
         }
     }
