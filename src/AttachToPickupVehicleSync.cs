@@ -100,8 +100,9 @@ public class AttachToPickupVehicleSync : NetAuthorityBehaviour {
             return;
         }
 
-        // The id is stored before the lookup. If the lookup or parenting fails, the same id is not
-        // retried.
+        // The id is stored before the lookup. If the lookup finds nothing, the previous id is
+        // restored so the same id is retried; if parenting fails, it is not retried.
+        var previousId = lastId;
         lastId = id;
 
         // An invalid id detaches the object to the scene root.
@@ -112,6 +113,12 @@ public class AttachToPickupVehicleSync : NetAuthorityBehaviour {
         }
 
         var localSceneObject = ClientScene.FindLocalObject(lastId);
+
+        if (ObjectUtil.IsNull(localSceneObject)) {
+            lastId = previousId;
+
+            return;
+        }
 
         SetParent(localSceneObject);
     }
