@@ -121,6 +121,13 @@ public class AttachToSnowPlowVehicleSync : NetAuthorityBehaviour {
 
         var localSceneObject = ClientScene.FindLocalObject(lastId);
 
+        // The vehicle may not exist locally yet; forget the id so a later send retries.
+        if (ObjectUtil.IsNull(localSceneObject)) {
+            lastId = NetworkInstanceId.Invalid;
+
+            return;
+        }
+
         // Each step checks its own condition on this object. More than one step may match, and the
         // later step's parent wins.
         SetParentLights(localSceneObject);
