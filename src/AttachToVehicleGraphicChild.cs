@@ -119,6 +119,13 @@ public class AttachToVehicleGraphicChild : NetAuthorityBehaviour {
 
         var localSceneObject = ClientScene.FindLocalObject(lastId);
 
+        // The object may not exist locally yet, so the id is forgotten and retried on a later update.
+        if (ObjectUtil.IsNull(localSceneObject)) {
+            lastId = NetworkInstanceId.Invalid;
+
+            return;
+        }
+
         SetParent(localSceneObject);
     }
 
