@@ -80,6 +80,9 @@ public class AttachToVehicleGraphicSync : NetAuthorityBehaviour {
     // Repeats of the same id are dropped, so the transform is only reset when the parent changes.
     if (id == lastId) return;
 
+    // A parent that is not spawned here yet is skipped, so a later resend can still attach it.
+    if (id != NetworkInstanceId.Invalid && ObjectUtil.IsNull(ClientScene.FindLocalObject(id))) return;
+
     lastId = id;
 
     if (lastId == NetworkInstanceId.Invalid) {
