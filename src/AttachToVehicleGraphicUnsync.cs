@@ -70,6 +70,12 @@ public class AttachToVehicleGraphicUnsync : NetAuthorityBehaviour {
 
     GameObject parent = ClientScene.FindLocalObject(lastId);
 
+    // The parent may not be spawned locally yet; forget the id so the next resend retries.
+    if (ObjectUtil.IsNull(parent)) {
+      lastId = NetworkInstanceId.Invalid;
+      return;
+    }
+
     // Overheat smoke sits at the descriptor's smokePosition, but only when both the parent
     // descriptor and this object's tag match.
     if(ObjectUtil.IsNotNull(parent.GetComponent<OverHeatSmokeDescriptor>()) && GetComponent<MultiTag>().Tags.Contains(Tags.OverheatSmokeParticle)) {
