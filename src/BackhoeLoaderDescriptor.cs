@@ -37,7 +37,7 @@ public class BackhoeLoaderDescriptor : MachineryDescriptor
     {
         // Its swing, stick and bucket cylinders and the linkages listed here are checked;
         // RotatingSeat is not.
-        var objectsToCheck = new object[] { ExcavatorSwingCylinder, ExcavatorBucketCylinder, ExcavatorBellcrank, 
+        var objectsToCheck = new object[] { ExcavatorSwingCylinder, ExcavatorStickCylinder, ExcavatorBucketCylinder, ExcavatorBellcrank, 
             LoaderBoomCylinder, LoaderBucketCylinder, LoaderBoomBellcrank, LoaderShovelBellcrank };
         
         ValidateMsg = string.Empty;
