@@ -152,9 +152,9 @@ public abstract class BaseDragForce : MonoBehaviour, IDragForce {
     }
 
     private void CalculateAngleOfAttack() {
-        // Combines the projection rotation with the body's rotation to give the Euler angles
+        // Takes the body's rotation relative to the projection rotation to give the Euler angles
         // reported as the angle of attack.
-        Quaternion rbRotationDifference = projectedArea.rotation * rb.transform.rotation;
+        Quaternion rbRotationDifference = Quaternion.Inverse(projectedArea.rotation) * rb.transform.rotation;
         AngleOfAttack = rbRotationDifference.eulerAngles;
     }
 
