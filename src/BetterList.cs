@@ -92,14 +92,14 @@ public class BetterList<T>
     public bool Contains(T item)
     {
         if (buffer == null) return false;
-        for (int i = 0; i < size; ++i) if (buffer[i].Equals(item)) return true;
+        for (int i = 0; i < size; ++i) if (EqualityComparer<T>.Default.Equals(buffer[i], item)) return true;
         return false;
     }
 
     public int IndexOf(T item)
     {
         if (buffer == null) return -1;
-        for (int i = 0; i < size; ++i) if (buffer[i].Equals(item)) return i;
+        for (int i = 0; i < size; ++i) if (EqualityComparer<T>.Default.Equals(buffer[i], item)) return i;
         return -1;
     }
 
