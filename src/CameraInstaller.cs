@@ -49,7 +49,7 @@ public class CameraInstaller : JALTALORMonoInstaller
                 impl = Type.GetType(services.RearviewServiceImpl);
             }
         }
-        Container.BindInterfacesTo<RearviewService>().AsSingle();
+        Container.BindInterfacesTo(impl).AsSingle();
 
         Container.Bind<RearviewCameras>().To<RearviewCameras>().FromComponentInNewPrefab(rearviewCamera).AsTransient().WhenInjectedInto<RearviewDescriptor>();
         Container.Bind<RearviewRuntimeTool>().FromComponentInNewPrefab(rearviewRuntimeTool).AsSingle().NonLazy();
