@@ -39,9 +39,12 @@ public class CargoAndRetarder : MonoBehaviour
         // The first vehicle that has an ICargo replaces the CargoManager found above.
         foreach (IUserVehicle user in vs)
         {
-            cargo = user.Dynamics.GetInteriorComponent<ICargo>();
-            if(cargo != null)
+            var found = user.Dynamics.GetInteriorComponent<ICargo>();
+            if(found != null)
+            {
+                cargo = found;
                 break;
+            }
         }
         retarder = vs.MainVehicle.Dynamics.GetInteriorComponent<IRetarder>();
         if (retarder != null && retarder.HasSettings)
