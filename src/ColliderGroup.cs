@@ -92,6 +92,7 @@ public class ColliderGroup
 
         parentTransform.rotation = Quaternion.identity;
         parentTransform.position = Vector3.zero;   
+        Physics.SyncTransforms();
 
         SetBoundsWithoutRotation();
         SetCornersWithoutRotation();
@@ -279,10 +280,10 @@ public class ColliderGroup
     /// </summary>
     public bool IsInBounds(Vector3 point)
     {
-        Vector3 localPoint = parent.transform.InverseTransformPoint(point);
+        Vector3 localPoint = Vector3.Scale(parent.transform.InverseTransformPoint(point), parentTransform.lossyScale);
         Vector3 center = bounds.center;
 
-        bounds.center = localCenter;
+        bounds.center = Vector3.Scale(localCenter, parentTransform.lossyScale);
         bool contains = bounds.Contains(localPoint);
         bounds.center = center;
 

@@ -37,6 +37,8 @@ namespace UnityEngine
         {
             if (Layers(layer1, layer2)) ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore;
         }
+        // Colliders read their transforms live here, so there is nothing to push.
+        public static void SyncTransforms() { }
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
         {
             if (ignore) { ignoredPairs.Add((collider1, collider2)); ignoredPairs.Add((collider2, collider1)); }
