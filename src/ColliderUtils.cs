@@ -12,6 +12,7 @@ public static class ColliderUtils
 
         var maxZ = parent.position.z;
         var forward = parent.forward;
+        var rotation = parent.rotation;
         
         parent.forward = Vector3.forward;
         foreach (var collider in colliders)
@@ -24,7 +25,7 @@ public static class ColliderUtils
         }
 
         var displacement = maxZ - parent.position.z;
-        parent.forward = forward;
+        parent.rotation = rotation;
 
         return parent.position + forward * displacement;
     }
@@ -59,11 +60,8 @@ public static class ColliderUtils
                     myCollider.enabled = false;
                     return true;
                 }
-                else
-                {
-                    myCollider.enabled = false;
-                }
             }
+            myCollider.enabled = false;
         }
         
         return false;
@@ -113,7 +111,7 @@ public static class ColliderUtils
     {
         var remotesCollider = remoteGO.GetComponentsInChildren<Collider>(true);
         var localsColliders = localGO.GetComponentsInChildren<Collider>(true);
-        localsColliders = localsColliders.Where(x => x.gameObject.layer == (int) layerMask).ToArray();
+        localsColliders = localsColliders.Where(x => (layerMask.value & (1 << x.gameObject.layer)) != 0).ToArray();
 
         foreach (var remoteCollider in remotesCollider)
         {
