@@ -21,6 +21,7 @@ namespace Core.CullingSystem.Behaviours{
             // Each entry replaces the snapshot, so a second entry without an exit loses the
             // earlier values.
             GetCurrentValues ();
+            SetNewValues ();
         }
 
         public override void SetOutsideBehaviour () {
@@ -31,8 +32,10 @@ namespace Core.CullingSystem.Behaviours{
         {
             for (int i = 0; i < this.cameras.Count; i++)
             {
-                cameras[i].nearClipPlane = this.near;
-                cameras[i].farClipPlane = this.far;
+                if (this.changeNear)
+                    cameras[i].nearClipPlane = this.near;
+                if (this.changeFar)
+                    cameras[i].farClipPlane = this.far;
             }
         }
 
