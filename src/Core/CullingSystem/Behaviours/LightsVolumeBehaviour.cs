@@ -26,7 +26,9 @@ namespace Core.CullingSystem.Behaviours{
         {
             // Stored before reapplying, so outLights use the new daytime.
             _currentDaytime = environmentConfiguration.CurrentDaytime;
-            SetOutsideBehaviour();
+            if (!IsInsideVolume) {
+                SetOutsideBehaviour();
+            }
         }
 
         public override void SetInsideBehaviour()
