@@ -102,6 +102,10 @@ namespace Core.CullingSystem.Behaviours
             {
                 environmentService.OnEnvConfiguration -= OnEnvConfiguration;
             }
+            if (vehicleService != null)
+            {
+                vehicleService.OnCompletedSpawn -= OnSpawnVehicle;
+            }
             if (this != null)
             {
                 StopCoroutine(DelayedRenderProbe());
