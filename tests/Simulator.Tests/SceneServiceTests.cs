@@ -322,6 +322,35 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void SphereStaysShownWhileOneCameraThatSeesItHasAClearView()
+        {
+            DiContainer scene = CullingScene(out CullingManager manager);
+            manager.occlusionSettings.doOcclusion = true;
+            manager.occlusionSettings.occlusionRate = 0.5f;
+            CullingSphere house = new GameObject("House").AddComponent<CullingSphere>();
+            house.Occludable = true;
+            house.OccludableDistance = 50f;
+            RendererCullingBehaviour walls = Behaviour<RendererCullingBehaviour>(house, "Walls", LodLevel.VeryFar);
+            Camera driving = new GameObject("Driving").AddComponent<Camera>();
+            driving.transform.position = new Vector3(0f, 0f, -20f);
+            Camera distant = new GameObject("Distant").AddComponent<Camera>();
+            distant.transform.position = new Vector3(0f, 0f, -200f);
+            scene.Resolve<ICullingService>().InitializeInScene(null);
+
+            house.OnStateChanged(driving, true, LodLevel.Near);
+            house.OnStateChanged(distant, true, LodLevel.Far);
+            FrameLoop.RunFor(1.5f);
+            manager.Queue.Flush();
+            bool shownWhileTheDrivingCameraSeesIt = walls.GetComponent<Renderer>().enabled;
+            driving.transform.position = new Vector3(0f, 0f, -100f);
+            FrameLoop.RunFor(1.5f);
+            manager.Queue.Flush();
+
+            Assert.True(shownWhileTheDrivingCameraSeesIt);
+            Assert.False(walls.GetComponent<Renderer>().enabled);
+        }
+
+        [Fact]
         public void CullingChangesRunAFewAFrameHighPriorityFirstAndOnlyTheLatestOfEach()
         {
             DiContainer scene = CullingScene(out CullingManager manager);

@@ -95,7 +95,8 @@ namespace Core.CullingSystem
         }
 
         /// <summary>
-        /// Combines all cameras: visible or occluded if any camera says so, and the LOD is the
+        /// Combines all cameras: visible if any camera says so, occluded only if every frustum-visible
+        /// camera is occluded, and the LOD is the
         /// closest among frustum-visible cameras. Example: cameras at Mid (visible) and VeryNear
         /// (not visible) give Mid. With no visible camera the LOD stays Invalid.
         /// </summary>
@@ -107,11 +108,11 @@ namespace Core.CullingSystem
             foreach (var item in cameraCullingStatus.Values)
             {
                 currentCullingStatus.isFrustumVisible |= item.isFrustumVisible;
-                // Being occluded from one camera marks the whole sphere occluded, even if another
-                // camera sees it clearly.
-                currentCullingStatus.isOccluded |= item.isOccluded;
                 currentCullingStatus.lodLevel = CullingUtils.GetCloser(currentCullingStatus.lodLevel, item.isFrustumVisible ? item.lodLevel : LodLevel.Invalid);
             }
+            // The sphere counts as occluded only when no frustum-visible camera sees it clearly.
+            currentCullingStatus.isOccluded = currentCullingStatus.isFrustumVisible
+                && !cameraCullingStatus.Values.Any(c => c.isFrustumVisible && !c.isOccluded);
         }
 
         #endregion
