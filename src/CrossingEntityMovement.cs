@@ -55,7 +55,7 @@ public class CrossingEntityMovement : MonoBehaviour, IInitializable
     {
         if (Animator != null)
         {
-            Animator.StopPlayback();
+            Animator.enabled = false;
         }
     }
 
@@ -223,6 +223,10 @@ public class CrossingEntityMovement : MonoBehaviour, IInitializable
         _stop = false;
         GetComponent<Rigidbody>().isKinematic = true;
         GetComponent<Rigidbody>().useGravity = false;
+        if (Animator != null)
+        {
+            Animator.enabled = true;
+        }
         if (_configuration != null)
         {
             transform.position = _configuration.GetSetting<TellaDor.Services.SceneryService.BasicScenerySetting>().unusedAssetsPosition;
