@@ -60,7 +60,7 @@ public class DoorsHandler : BaseVehicleDescriptor
     private void OnToggled(int index, Door door)
     {
         // Toggles for doors with no descriptor are ignored.
-        if (index >= doorsDescritors.Count)
+        if (singleAnimator ? doorsDescritors.Count == 0 : index >= doorsDescritors.Count)
         {
             return;
         }
