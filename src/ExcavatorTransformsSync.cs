@@ -11,6 +11,7 @@ public class ExcavatorTransformsSync : NetAuthorityBehaviour
       // Each cylinder, the bellcrank and the main swing, boom, arm and bucket axes become network
       // children of this object. Every listed transform must be non-null.
       AddAsNetChild(excavatorDescriptor.boomCylinder.axis, excavatorDescriptor.boomCylinder.piston, excavatorDescriptor.boomCylinder.link);
+      AddAsNetChild(excavatorDescriptor.armCylinder.axis, excavatorDescriptor.armCylinder.piston, excavatorDescriptor.armCylinder.link);
       AddAsNetChild(excavatorDescriptor.bucketCylinder.axis, excavatorDescriptor.bucketCylinder.piston, excavatorDescriptor.bucketCylinder.link);
       AddAsNetChild(excavatorDescriptor.bellcrank.axis, excavatorDescriptor.bellcrank.front, excavatorDescriptor.bellcrank.bucketAxis, excavatorDescriptor.bellcrank.bucketLink);
 
