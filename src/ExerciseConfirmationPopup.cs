@@ -53,8 +53,15 @@ internal class ExerciseConfirmationPopup : COM_Popup
 
     private void CreateParamsHUDElement(ExerciseParamsPopupData paramsPopupData)
     {
-        // Loaded from Resources each call; rows are appended, so showing twice duplicates them.
+        // Loaded from Resources each call; rows from a previous show are removed first.
         var componentDescriptor = Resources.Load<GameObject>("XMLParamsInfoButton");
+
+        for (int i = _gridComponent.transform.childCount - 1; i >= 0; i--)
+        {
+            var oldRow = _gridComponent.transform.GetChild(i).gameObject;
+            oldRow.SetActive(false);
+            Destroy(oldRow);
+        }
 
         foreach (var keyValuePair in paramsPopupData.Params)
         {
