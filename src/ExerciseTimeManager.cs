@@ -25,6 +25,8 @@ public class ExerciseTimeManager : TimeManager
 
 	private Coroutine _requestTimeCoroutine;
 
+	private Coroutine _timeOutCoroutine;
+
 	public void InitializeExercise()
 	{
         // Parses with the current culture and throws if the key is missing or not a number.
@@ -158,10 +160,10 @@ public class ExerciseTimeManager : TimeManager
         // Throws if the message is not a FloatNetMessage.
         _currentTime = parsedMessage.value;
 
-		if (IsInfinite)
+		if (IsInfinite || _timeOutCoroutine != null)
 			return;
 
-		StartCoroutine(CheckTimeOut());
+		_timeOutCoroutine = StartCoroutine(CheckTimeOut());
     }
 
     public void FinalizeExercise()
@@ -173,6 +175,7 @@ public class ExerciseTimeManager : TimeManager
             _networkMessageService.UnRegisterServerMessageHandler(NetMessageType.SESSIONTIME_REQUEST);
 
         StopAllCoroutines();
+        _timeOutCoroutine = null;
         _definedTime = 0;
         _initialized = false;
     }

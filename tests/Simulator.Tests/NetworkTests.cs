@@ -153,6 +153,24 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void InstructorsExerciseClockEndsTheExerciseOnceWhenTheTimeIsAnsweredTwice()
+        {
+            DiContainer project = Host(out _, out INetworkMessageService messages);
+            project.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { { "SESSION_TIME", "1800" } });
+            project.Resolve<TellaDor.SimulatorModes.ISimulatorModes>().Mode = TellaDor.SimulatorModes.Mode.Instructor;
+            ExerciseTimeManager clock = project.CreateSubContainer().InstantiateComponentOnNewGameObject<ExerciseTimeManager>();
+            int completed = 0;
+            clock.OnExerciseCompleted += () => completed++;
+
+            clock.InitializeExercise();
+            messages.ServerSendMessageToAll(NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(1f));
+            messages.ServerSendMessageToAll(NetMessageType.SESSIONTIME_RESPONSE, new FloatNetMessage(1f));
+            FrameLoop.RunFor(3f);
+
+            Assert.Equal(1, completed);
+        }
+
+        [Fact]
         public void AnInstructorOverTheSocketsTalksWithTheHostAndEachEndHearsTheOtherLeave()
         {
             Host(out INetworkService net, out INetworkMessageService messages);
