@@ -43,6 +43,7 @@ namespace FENVENIA.DeformableSurfaceCulling
 
 		TellaDor.Services.IBundleService bundleService;
 		Coroutine coroutine;
+		int loadRequest;
 
 		public event Action<DeformableSurface> OnSpawn;
 		public event Action<DeformableSurface> OnDestroy;
@@ -101,7 +102,8 @@ namespace FENVENIA.DeformableSurfaceCulling
 			{
 				spawned = true;
 
-				bundleService.LoadAssets(bundleItems.ToArray(), "prefab", OnLoad);
+				var request = ++loadRequest;
+				bundleService.LoadAssets(bundleItems.ToArray(), "prefab", objects => { if (request == loadRequest) OnLoad(objects); });
 			}
 		}
 
@@ -124,6 +126,8 @@ namespace FENVENIA.DeformableSurfaceCulling
 			// A stream that was never spawned has nothing to unload.
 			if(spawned == false)
 				return;
+
+			++loadRequest;
 				
 			// Children are collected first and destroyed in a second pass, because unparenting
 			// during the index loop would shift the child indices.
