@@ -22,7 +22,7 @@ namespace FENVENIA.FileManager
                 CloseFile();
             try
             {
-                reader = new BinaryReader(File.Open(fullPath, FileMode.Open));
+                reader = new BinaryReader(File.Open(fullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
             }
             catch (Exception)
             {
@@ -44,7 +44,7 @@ namespace FENVENIA.FileManager
 
             try
             {
-                reader = new BinaryReader(File.Open(FileUtils.Path(fileName, extension), FileMode.Open));
+                reader = new BinaryReader(File.Open(FileUtils.Path(fileName, extension), FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
             }
             catch (Exception)
             {
