@@ -30,6 +30,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
         private PostProcessLayer[] postLayers;
         private Camera cameraLayersInUse;
+        private PseudoSimescarGUIService guiService;
         private LayersWindow layersWindow;
         private PostProcessVolume postVolume;
         private string[] antialiasingNames;
@@ -94,11 +95,13 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.BeginHorizontal();
             if (GUILayout.Button("Disable GUI"))
             {
-                GameObject.FindObjectOfType<PseudoSimescarGUIService>().gameObject.SetActive(false);
+                if (guiService == null) guiService = GameObject.FindObjectOfType<PseudoSimescarGUIService>();
+                guiService.gameObject.SetActive(false);
             }
             if (GUILayout.Button("Enable GUI"))
             {
-                GameObject.FindObjectOfType<PseudoSimescarGUIService>().gameObject.SetActive(true);
+                if (guiService == null) guiService = GameObject.FindObjectOfType<PseudoSimescarGUIService>();
+                guiService.gameObject.SetActive(true);
             }
             GUILayout.EndHorizontal();
 
@@ -225,11 +228,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             GUILayout.BeginHorizontal();
             GUILayout.Label("Near: ");
-            // float.Parse runs on every GUI pass, so an empty or partly typed entry such as "-"
-            // throws a FormatException.
-            nearClipPlane[index] = float.Parse(GUILayout.TextArea(nearClipPlane[index].ToString()));
+            // Parsing runs on every GUI pass, so an empty or partly typed entry such as "-"
+            // keeps the previous value.
+            nearClipPlane[index] = ParseOr(GUILayout.TextArea(nearClipPlane[index].ToString()), nearClipPlane[index]);
             GUILayout.Label("Far: ");
-            farClipPlane[index] = float.Parse(GUILayout.TextArea(farClipPlane[index].ToString()));
+            farClipPlane[index] = ParseOr(GUILayout.TextArea(farClipPlane[index].ToString()), farClipPlane[index]);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 allCameras[index].nearClipPlane = nearClipPlane[index];
@@ -250,13 +253,13 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             GUILayout.BeginHorizontal();
             GUILayout.Label("Near: ");
-            expNearClipPlane[index] = float.Parse(GUILayout.TextArea(expNearClipPlane[index].ToString()));
+            expNearClipPlane[index] = ParseOr(GUILayout.TextArea(expNearClipPlane[index].ToString()), expNearClipPlane[index]);
             GUILayout.Label("Far: ");
-            expFarClipPlane[index] = float.Parse(GUILayout.TextArea(expFarClipPlane[index].ToString()));
+            expFarClipPlane[index] = ParseOr(GUILayout.TextArea(expFarClipPlane[index].ToString()), expFarClipPlane[index]);
             GUILayout.Label("Fov: ");
-            expFov[index] = float.Parse(GUILayout.TextArea(expFov[index].ToString()));
+            expFov[index] = ParseOr(GUILayout.TextArea(expFov[index].ToString()), expFov[index]);
             GUILayout.Label("Aspect: ");
-            expAspect[index] = float.Parse(GUILayout.TextArea(expAspect[index].ToString()));
+            expAspect[index] = ParseOr(GUILayout.TextArea(expAspect[index].ToString()), expAspect[index]);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 // Matrix4x4.Perspective takes the field of view in degrees; once projectionMatrix
@@ -280,6 +283,12 @@ namespace FENVENIA.PerformanceDebugger.Windows
             
 
             GUILayout.EndHorizontal();
+        }
+
+        private static float ParseOr(string text, float fallback)
+        {
+            float value;
+            return float.TryParse(text, out value) ? value : fallback;
         }
 
         private void DisableCameras()
