@@ -41,8 +41,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.BeginHorizontal();
             GUILayout.Label("Fog Density: ");
             // This writes to the preset object, so every zone using it changes; an entry that is
-            // not a number throws on parse.
-            preset.fogDensity = float.Parse(GUILayout.TextField(preset.fogDensity.ToString()));
+            // not a number is ignored.
+            if (float.TryParse(GUILayout.TextField(preset.fogDensity.ToString()), out float density))
+            {
+                preset.fogDensity = density;
+            }
             GUILayout.EndHorizontal();
 
         }
