@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using VehicleDynamics;
 using VehiclePhysics.Specialized;
@@ -406,13 +407,13 @@ namespace FENVENIA.PerformanceDebugger.Windows
         }
 
         /// <summary>
-        /// Any text containing "." is rejected even when Single.TryParse accepts it. Parsing
-        /// follows the current culture.
+        /// Parsing follows the current culture without group separators, so where the decimal
+        /// mark is a comma, text such as "2.5" is rejected rather than read as 25.
         /// </summary>
         private bool TryParse(string s, out float result)
         {
             result = 0;
-            return Single.TryParse(s, out result) && !s.Contains(".");
+            return Single.TryParse(s, NumberStyles.Float, CultureInfo.CurrentCulture, out result);
         }
     }
 }
