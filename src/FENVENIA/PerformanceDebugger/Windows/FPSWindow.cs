@@ -21,6 +21,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
         private Vector2 windowSize = new Vector2(300, 250);
         private int targetFPS = 24;
+        private string targetFPSText;
         
         private StreamWriter fpsStream;
         private StreamWriter fpsSnapStream;
@@ -130,7 +131,10 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.Label("Fixed Time");
             // Writes the parsed text back on every GUI pass, so the field changes physics timing
             // directly.
-            Time.fixedDeltaTime = float.Parse(GUILayout.TextField(Time.fixedDeltaTime.ToString()));
+            if (float.TryParse(GUILayout.TextField(Time.fixedDeltaTime.ToString()), out float fixedTime))
+            {
+                Time.fixedDeltaTime = fixedTime;
+            }
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
@@ -144,7 +148,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.BeginHorizontal();
             // Only stored while typing. Application.targetFrameRate changes when the button is
             // pressed.
-            targetFPS = int.Parse(GUILayout.TextField(targetFPS.ToString()));
+            targetFPSText = GUILayout.TextField(targetFPSText ?? targetFPS.ToString());
+            if (int.TryParse(targetFPSText, out int parsedFPS))
+            {
+                targetFPS = parsedFPS;
+            }
             if (GUILayout.Button("Set Target FPS"))
             {
                 Application.targetFrameRate = targetFPS;
