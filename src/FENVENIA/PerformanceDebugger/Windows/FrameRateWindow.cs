@@ -23,6 +23,16 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
         }
 
+        private static float ParseOr(string text, float current)
+        {
+            return float.TryParse(text, out var value) ? value : current;
+        }
+
+        private static int ParseOr(string text, int current)
+        {
+            return int.TryParse(text, out var value) ? value : current;
+        }
+
         protected override void PrintWindow()
         {
             // The injection may leave the field null, so the window shows a notice instead of the
@@ -52,49 +62,49 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.Label($"WaitingTimeToRefresh");
             // Every field is parsed and written back to the service on every GUI pass, so an edit
             // applies at once.
-            frameRateService.WaitingTimeToRefresh = float.Parse(GUILayout.TextField($"{frameRateService.WaitingTimeToRefresh}"));
+            frameRateService.WaitingTimeToRefresh = ParseOr(GUILayout.TextField($"{frameRateService.WaitingTimeToRefresh}"), frameRateService.WaitingTimeToRefresh);
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
             GUILayout.Label($"HighFrameRate");
             // The four frame-rate levels are integers and the four update intervals are floats,
             // matching the Parse calls used for each.
-            frameRateService.RateSetting.HighFrameRate = int.Parse(GUILayout.TextField($"{frameRateService.RateSetting.HighFrameRate}"));
+            frameRateService.RateSetting.HighFrameRate = ParseOr(GUILayout.TextField($"{frameRateService.RateSetting.HighFrameRate}"), frameRateService.RateSetting.HighFrameRate);
             GUILayout.EndHorizontal();
         
             GUILayout.BeginHorizontal();
             GUILayout.Label($"MidHighFrameRate");
-            frameRateService.RateSetting.MidHighFrameRate = int.Parse(GUILayout.TextField($"{frameRateService.RateSetting.MidHighFrameRate}"));
+            frameRateService.RateSetting.MidHighFrameRate = ParseOr(GUILayout.TextField($"{frameRateService.RateSetting.MidHighFrameRate}"), frameRateService.RateSetting.MidHighFrameRate);
             GUILayout.EndHorizontal();
         
             GUILayout.BeginHorizontal();
             GUILayout.Label($"MidLowFrameRate");
-            frameRateService.RateSetting.MidLowFrameRate = int.Parse(GUILayout.TextField($"{frameRateService.RateSetting.MidLowFrameRate}"));
+            frameRateService.RateSetting.MidLowFrameRate = ParseOr(GUILayout.TextField($"{frameRateService.RateSetting.MidLowFrameRate}"), frameRateService.RateSetting.MidLowFrameRate);
             GUILayout.EndHorizontal();
         
             GUILayout.BeginHorizontal();
             GUILayout.Label($"LowFrameRate");
-            frameRateService.RateSetting.LowFrameRate = int.Parse(GUILayout.TextField($"{frameRateService.RateSetting.LowFrameRate}"));
+            frameRateService.RateSetting.LowFrameRate = ParseOr(GUILayout.TextField($"{frameRateService.RateSetting.LowFrameRate}"), frameRateService.RateSetting.LowFrameRate);
             GUILayout.EndHorizontal();
         
             GUILayout.BeginHorizontal();
             GUILayout.Label($"HighUpdateInterval");
-            frameRateService.RateSetting.HighUpdateInterval = float.Parse(GUILayout.TextField($"{frameRateService.RateSetting.HighUpdateInterval}"));
+            frameRateService.RateSetting.HighUpdateInterval = ParseOr(GUILayout.TextField($"{frameRateService.RateSetting.HighUpdateInterval}"), frameRateService.RateSetting.HighUpdateInterval);
             GUILayout.EndHorizontal();
         
             GUILayout.BeginHorizontal();
             GUILayout.Label($"MidHighUpdateInterval");
-            frameRateService.RateSetting.MidHighUpdateInterval = float.Parse(GUILayout.TextField($"{frameRateService.RateSetting.MidHighUpdateInterval}"));
+            frameRateService.RateSetting.MidHighUpdateInterval = ParseOr(GUILayout.TextField($"{frameRateService.RateSetting.MidHighUpdateInterval}"), frameRateService.RateSetting.MidHighUpdateInterval);
             GUILayout.EndHorizontal();
         
             GUILayout.BeginHorizontal();
             GUILayout.Label($"MidLowUpdateInterval");
-            frameRateService.RateSetting.MidLowUpdateInterval = float.Parse(GUILayout.TextField($"{frameRateService.RateSetting.MidLowUpdateInterval}"));
+            frameRateService.RateSetting.MidLowUpdateInterval = ParseOr(GUILayout.TextField($"{frameRateService.RateSetting.MidLowUpdateInterval}"), frameRateService.RateSetting.MidLowUpdateInterval);
             GUILayout.EndHorizontal();
         
             GUILayout.BeginHorizontal();
             GUILayout.Label($"LowUpdateInterval");
-            frameRateService.RateSetting.LowUpdateInterval = float.Parse(GUILayout.TextField($"{frameRateService.RateSetting.LowUpdateInterval}"));
+            frameRateService.RateSetting.LowUpdateInterval = ParseOr(GUILayout.TextField($"{frameRateService.RateSetting.LowUpdateInterval}"), frameRateService.RateSetting.LowUpdateInterval);
             GUILayout.EndHorizontal();
 
             GUILayout.EndVertical();
