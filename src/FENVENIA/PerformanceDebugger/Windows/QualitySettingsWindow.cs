@@ -30,14 +30,21 @@ namespace FENVENIA.PerformanceDebugger.Windows
         #region Private Values
         #region LOD
         private float lodBias;
+        private string lodBiasText;
         private int maximumLODLevel;
         #endregion
         #region Shadows
         private float shadowDistance;
+        private string shadowDistanceText;
         private float shadowNearPlaneOffset;
+        private string shadowNearPlaneOffsetText;
         private Vector3 shadowCascade4Split = Vector3.zero;
+        private string shadowCascade4SplitXText;
+        private string shadowCascade4SplitYText;
+        private string shadowCascade4SplitZText;
         private int shadowCascades;
         private float shadowCascade2Split;
+        private string shadowCascade2SplitText;
         #endregion
         #region VSync
         private int vSyncCount;
@@ -234,9 +241,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("LOD Maximum Level: {0}", QualitySettings.maximumLODLevel));
-            // Parsed again on every GUI pass, so a field left empty or holding a non-number makes
-            // Int32.Parse throw, and the rest of this window's pass is skipped.
-            maximumLODLevel = Int32.Parse(GUILayout.TextArea(maximumLODLevel.ToString()));
+            // Parsed again on every GUI pass; a field left empty or holding a non-number keeps the
+            // last valid value.
+            maximumLODLevel = ParseOr(GUILayout.TextArea(maximumLODLevel.ToString()), maximumLODLevel);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 QualitySettings.maximumLODLevel = maximumLODLevel;
@@ -252,9 +259,10 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("LOD Bias: {0}", QualitySettings.lodBias));
-            // Single.Parse uses the current culture, so where the decimal separator is a comma, a
-            // value typed with a dot parses differently or throws.
-            lodBias = Single.Parse(GUILayout.TextArea(lodBias.ToString()));
+            // Parsing uses the current culture, so where the decimal separator is a comma, a
+            // value typed with a dot parses differently or is not accepted.
+            lodBiasText = GUILayout.TextArea(lodBiasText ?? lodBias.ToString());
+            lodBias = ParseOr(lodBiasText, lodBias);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 QualitySettings.lodBias = lodBias;
@@ -329,7 +337,8 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("Shadow Distance: {0}", QualitySettings.shadowDistance));
-            shadowDistance = Single.Parse(GUILayout.TextArea(shadowDistance.ToString()));
+            shadowDistanceText = GUILayout.TextArea(shadowDistanceText ?? shadowDistance.ToString());
+            shadowDistance = ParseOr(shadowDistanceText, shadowDistance);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 QualitySettings.shadowDistance = shadowDistance;
@@ -341,7 +350,8 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("Shadow Near Offset: {0}", QualitySettings.shadowNearPlaneOffset));
-            shadowNearPlaneOffset = Single.Parse(GUILayout.TextArea(shadowNearPlaneOffset.ToString()));
+            shadowNearPlaneOffsetText = GUILayout.TextArea(shadowNearPlaneOffsetText ?? shadowNearPlaneOffset.ToString());
+            shadowNearPlaneOffset = ParseOr(shadowNearPlaneOffsetText, shadowNearPlaneOffset);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 QualitySettings.shadowNearPlaneOffset = shadowNearPlaneOffset;
@@ -397,7 +407,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("Shadow Cascade: {0}", QualitySettings.shadowCascades));
-            shadowCascades = Int32.Parse(GUILayout.TextArea(shadowCascades.ToString()));
+            shadowCascades = ParseOr(GUILayout.TextArea(shadowCascades.ToString()), shadowCascades);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 QualitySettings.shadowCascades = shadowCascades;
@@ -409,7 +419,8 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("Shadow Cascade 2 Split: {0}", QualitySettings.shadowCascade2Split));
-            shadowCascade2Split = Single.Parse(GUILayout.TextArea(shadowCascade2Split.ToString()));
+            shadowCascade2SplitText = GUILayout.TextArea(shadowCascade2SplitText ?? shadowCascade2Split.ToString());
+            shadowCascade2Split = ParseOr(shadowCascade2SplitText, shadowCascade2Split);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 QualitySettings.shadowCascade2Split = shadowCascade2Split;
@@ -425,9 +436,12 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("Shadow Cascade 4 Split: {0}", QualitySettings.shadowCascade4Split));
-            shadowCascade4Split.x = Single.Parse(GUILayout.TextArea(shadowCascade4Split.x.ToString()));
-            shadowCascade4Split.y = Single.Parse(GUILayout.TextArea(shadowCascade4Split.y.ToString()));
-            shadowCascade4Split.z = Single.Parse(GUILayout.TextArea(shadowCascade4Split.z.ToString()));
+            shadowCascade4SplitXText = GUILayout.TextArea(shadowCascade4SplitXText ?? shadowCascade4Split.x.ToString());
+            shadowCascade4Split.x = ParseOr(shadowCascade4SplitXText, shadowCascade4Split.x);
+            shadowCascade4SplitYText = GUILayout.TextArea(shadowCascade4SplitYText ?? shadowCascade4Split.y.ToString());
+            shadowCascade4Split.y = ParseOr(shadowCascade4SplitYText, shadowCascade4Split.y);
+            shadowCascade4SplitZText = GUILayout.TextArea(shadowCascade4SplitZText ?? shadowCascade4Split.z.ToString());
+            shadowCascade4Split.z = ParseOr(shadowCascade4SplitZText, shadowCascade4Split.z);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 // The whole vector is applied at once; partial edits stay in the buffer until Set
@@ -464,7 +478,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("VSync Count: {0}", QualitySettings.vSyncCount));
-            vSyncCount = Int32.Parse(GUILayout.TextArea(vSyncCount.ToString()));
+            vSyncCount = ParseOr(GUILayout.TextArea(vSyncCount.ToString()), vSyncCount);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 QualitySettings.vSyncCount = vSyncCount;
@@ -506,7 +520,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("Pixel Light Count: {0}", QualitySettings.pixelLightCount));
-            pixelLightCount = Int32.Parse(GUILayout.TextArea(pixelLightCount.ToString()));
+            pixelLightCount = ParseOr(GUILayout.TextArea(pixelLightCount.ToString()), pixelLightCount);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 QualitySettings.pixelLightCount = pixelLightCount;
@@ -540,7 +554,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             GUILayout.BeginHorizontal();
             GUILayout.Label(String.Format("Max Queued Frames: {0}", QualitySettings.maxQueuedFrames));
-            maxQueuedFrames = Int32.Parse(GUILayout.TextArea(maxQueuedFrames.ToString()));
+            maxQueuedFrames = ParseOr(GUILayout.TextArea(maxQueuedFrames.ToString()), maxQueuedFrames);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 QualitySettings.maxQueuedFrames = maxQueuedFrames;
@@ -557,6 +571,18 @@ namespace FENVENIA.PerformanceDebugger.Windows
         public override void DoSave(string fileName)
         {
             QualitySettingsFileManager.Write(fileName);
+        }
+
+        private static float ParseOr(string text, float fallback)
+        {
+            float value;
+            return Single.TryParse(text, out value) ? value : fallback;
+        }
+
+        private static int ParseOr(string text, int fallback)
+        {
+            int value;
+            return Int32.TryParse(text, out value) ? value : fallback;
         }
     }
 }
