@@ -93,10 +93,13 @@ namespace FENVENIA.PerformanceDebugger.Windows
             }
 
             // With no Profile set, the ?. shows an empty name instead of throwing.
-            GUILayout.Label("Current CTS profile: " + cts.Profile?.name);
-            if (GUILayout.Button("Change Profile"))
+            if (cts != null)
             {
-                profileSwitcher.Switch(cts);
+                GUILayout.Label("Current CTS profile: " + cts.Profile?.name);
+                if (GUILayout.Button("Change Profile"))
+                {
+                    profileSwitcher.Switch(cts);
+                }
             }
 
             GUILayout.EndScrollView();
