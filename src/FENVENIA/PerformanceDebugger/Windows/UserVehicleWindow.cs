@@ -38,11 +38,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
-            // int.Parse takes whole numbers only; text like "1.5", an empty field or a lone "-"
-            // throws.
-            spawnPosition.x = int.Parse(GUILayout.TextField($"{spawnPosition.x}"));
-            spawnPosition.y = int.Parse(GUILayout.TextField($"{spawnPosition.y}"));
-            spawnPosition.z = int.Parse(GUILayout.TextField($"{spawnPosition.z}"));
+            // Only whole numbers are taken; text like "1.5", an empty field or a lone "-"
+            // keeps the previous value.
+            spawnPosition.x = int.TryParse(GUILayout.TextField($"{spawnPosition.x}"), out int parsedX) ? parsedX : spawnPosition.x;
+            spawnPosition.y = int.TryParse(GUILayout.TextField($"{spawnPosition.y}"), out int parsedY) ? parsedY : spawnPosition.y;
+            spawnPosition.z = int.TryParse(GUILayout.TextField($"{spawnPosition.z}"), out int parsedZ) ? parsedZ : spawnPosition.z;
             GUILayout.EndHorizontal();
 
             if (GUILayout.Button("Respawn"))
