@@ -164,6 +164,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
         /// </summary>
         private void SwapWindshield3()
         {
+            if (!_renderer)
+            {
+                return;
+            }
+
             _renderer.GetPropertyBlock(_block);
             
             GUILayout.Label("Time");
@@ -220,6 +225,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
         /// </summary>
         private void SetWindshieldSetting()
         {
+            if (!_renderer)
+            {
+                return;
+            }
+
             _block.SetFloat("_TimeSpeed", _windshieldSetting.TimeSpeed);
             _block.SetFloat("_Distortion", _windshieldSetting.Distortion);
             _block.SetFloat("_DynamicDropsGrid", _windshieldSetting.DynamicDropsGrid);
@@ -250,6 +260,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
         /// </summary>
         private void SwapWindshield2()
         {
+            if (!_renderer)
+            {
+                return;
+            }
+
             _renderer.GetPropertyBlock(_block);
 
             _block.SetFloat("_RainDropIntensity", GUIFloatFieldHelper.FloatField(new GUIContent("_RainDropIntensity"), _block.GetFloat("_RainDropIntensity")));
