@@ -116,6 +116,7 @@ namespace FENVENIA.TreeSystem
         public void ReleaseForce(bool b)
         {
             forced = false;
+            SetActive();
         }
 
         public void Checking()
