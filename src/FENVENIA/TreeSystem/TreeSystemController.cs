@@ -197,10 +197,11 @@ namespace FENVENIA.TreeSystem
                     // Aims half a radius above the sphere centre.
                     var dirShow = new Vector3(0, cullingCont.Radius / 2, 0);
 
-                    ray = c.ViewportPointToRay(cullingCont.transform.position + dirShow);
-                    if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask))
+                    direction = cullingCont.transform.position + dirShow - c.transform.position;
+                    ray = new Ray(c.transform.position, direction);
+                    if (Physics.Raycast(ray, out hit, direction.magnitude, layerMask))
                     {
-                        if (hit.transform.parent.gameObject.layer != LayerMask.NameToLayer("G_Vegetation"))
+                        if (hit.transform.parent == null || hit.transform.parent.gameObject.layer != LayerMask.NameToLayer("G_Vegetation"))
                         {
                             nOculedCameras++;
                         }
