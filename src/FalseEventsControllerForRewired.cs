@@ -81,8 +81,11 @@ public class FalseEventsControllerForRewired : CustomControllerForRewired {
         foreach (KeyValuePair<int, bool> action in currentStatus) {
             int actionId = action.Key;
             bool isActive = action.Value;
-            // An action id with no button in the controller map throws KeyNotFoundException here.
-            int elementId = actionIdToButtonElementIdDict[actionId];
+            // An action id with no button in the controller map is skipped here.
+            int elementId;
+            if (!actionIdToButtonElementIdDict.TryGetValue(actionId, out elementId)) {
+                continue;
+            }
             FalseEventsCustomController.SetButtonValueById(elementId, isActive);
         }
         // Resets every known action to false after sending, which makes each press last a single
