@@ -93,8 +93,8 @@ public static class FileManager
 
     /// <summary>
     /// A missing source counts as success because there is nothing to move. A new target is filled
-    /// by one MoveTo; an existing target is merged: subfolders, then files, then the emptied source
-    /// is deleted.
+    /// by one MoveTo; an existing target is merged: subfolders, then files, then the source is
+    /// deleted if it is empty.
     /// </summary>
     public static bool MoveDirectory(string sourcePath, string targetPath, bool old = false)
     {
@@ -142,7 +142,8 @@ public static class FileManager
 
                 try
                 {
-                    dir.Delete(true);
+                    if (dir.GetFileSystemInfos().Length == 0)
+                        dir.Delete(true);
                 }
                 catch (Exception e)
                 {
@@ -779,7 +780,7 @@ public static class FileManager
     /// </summary>
     public static String GetChecksum(FileInfo fileinfo)
     {
-        FileStream f = fileinfo.Open(FileMode.Open);
+        FileStream f = fileinfo.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         f.Position = 0;
         var sha = new SHA256Managed();
         byte[] checkSum = sha.ComputeHash(f);
