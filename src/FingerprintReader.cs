@@ -175,6 +175,10 @@ public class FingerprintReader : MonoBehaviour
         {
             string path = FileNames.GetApplicationPath() + "Data/Fingerprint/reader.ok";
             bool num = File.Exists(path);
+            if (num)
+            {
+                File.Delete(path);
+            }
             IsWorkingAnswerReceived(num);
         }
         catch (Exception)
