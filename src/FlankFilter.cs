@@ -175,9 +175,10 @@ public class FlankFilter : InputServiceDecorator
 
             // Callbacks run in subscription order; a callback that unsubscribes during the loop
             // changes the list being walked.
-            for (int i = 0; i < pressedEventDic[actionId].Count; i++)
+            List<Action<InputEventData>> pressedEvents = pressedEventDic[actionId];
+            for (int i = 0; i < pressedEvents.Count; i++)
             {
-                pressedEventDic[actionId][i].Invoke(obj);
+                pressedEvents[i].Invoke(obj);
             }
         }
         else
@@ -187,9 +188,10 @@ public class FlankFilter : InputServiceDecorator
                 return;
             }
 
-            for (int i = 0; i < releasedEventDic[actionId].Count; i++)
+            List<Action<InputEventData>> releasedEvents = releasedEventDic[actionId];
+            for (int i = 0; i < releasedEvents.Count; i++)
             {
-                releasedEventDic[actionId][i].Invoke(obj);
+                releasedEvents[i].Invoke(obj);
             }
         }
     }
