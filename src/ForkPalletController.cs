@@ -31,7 +31,10 @@ public class ForkPalletController : MonoBehaviour
 			if (OnPalletOut != null)
 				OnPalletOut();
 			if(tmpPallet == currentPalletController)
+			{
 				currentPalletController.OnPalletNoHitOnGroundOrFurniture -= HandleOnPalletNoHitOnGroundOrFurniture;
+				currentPalletController.OnPalletHitOnGroundOrFurniture -= HandleOnPalletHitOnGroundOrFurniture;
+			}
 			return;
 		}
 		
@@ -48,16 +51,18 @@ public class ForkPalletController : MonoBehaviour
 	{
 		Debug.Log(string.Format("Colision {0}", collision.gameObject.name));
 		Vector3 collisionNormal = Vector3.zero;
-		// Any collision overwrites currentPalletController, so it is null after a hit on something
-		// other than a pallet.
-		currentPalletController = collision.collider.GetComponent<PalletController>();
-		if (currentPalletController != null)
+		// Only a collision with a pallet replaces currentPalletController.
+		var enteredPallet = collision.collider.GetComponent<PalletController>();
+		if (enteredPallet != null)
 		{
+			currentPalletController = enteredPallet;
 			if (OnPalletIn != null)
 				OnPalletIn(currentPalletController.gameObject);
-			// Each entry adds the handlers again; exit removes only the no-hit handler, and the
-			// hit handler only when it fires.
+			// Handlers are removed before being added so each entry keeps one subscription; exit
+			// removes both, and the hit handler also removes itself when it fires.
+			currentPalletController.OnPalletHitOnGroundOrFurniture -= HandleOnPalletHitOnGroundOrFurniture;
 			currentPalletController.OnPalletHitOnGroundOrFurniture += HandleOnPalletHitOnGroundOrFurniture;
+			currentPalletController.OnPalletNoHitOnGroundOrFurniture -= HandleOnPalletNoHitOnGroundOrFurniture;
 			currentPalletController.OnPalletNoHitOnGroundOrFurniture += HandleOnPalletNoHitOnGroundOrFurniture;
 			return;
 		}
@@ -103,12 +108,12 @@ public class ForkPalletController : MonoBehaviour
 		bool hasFlagCon = false, hasFlagCargo = false;
 		
 		MultiTag collisionObjTag = collision.gameObject.GetComponent<MultiTag>();
-		if (collisionObjTag == null)
+		if (collisionObjTag == null && collision.transform.parent != null)
 		{
 			collisionObjTag = collision.transform.parent.GetComponent<MultiTag>();
 		}
 		
-		if (collision.transform.parent.GetComponent<MultiTag>() != null) {
+		if (collision.transform.parent != null && collision.transform.parent.GetComponent<MultiTag>() != null) {
 			hasFlagCargo = true;
 		}
 
