@@ -40,7 +40,7 @@ public class FreeRouteEntityAnimationSync : NetAuthorityBehaviour
    /// Whether the animator is enabled stands for whether the entity is moving. Receivers mirror it
    /// by toggling their own animator.
    /// </summary>
-   private bool getIsCurrentlyMoving() => _animator.enabled;
+   private bool getIsCurrentlyMoving() => ObjectUtil.IsNotNull(_animator) && _animator.enabled;
 
    private float getCurrentSpeed()
    {
