@@ -6,12 +6,12 @@ using System.Collections.Generic;
 using static TellaDor.Services.Audio.AudioConstants;
 
 /// <summary>
-/// The material map is static and shared; every instance's InitManager adds the same keys, so a
-/// second instance throws on duplicate keys.
+/// The material map is static and shared; every instance's InitManager writes the same keys.
 /// </summary>
 public class FurnitureAudioManager : BaseAudioManager
 {
     static Dictionary<CollisionMaterial, AudioGroupID> matToAudio = new Dictionary<CollisionMaterial, AudioGroupID>();
+    static int instanceCount;
 
     [SerializeField]
     private CollisionMaterial mat;
@@ -21,11 +21,16 @@ public class FurnitureAudioManager : BaseAudioManager
 
     protected override void InitManager()
     {
-        matToAudio.Add(CollisionMaterial.Box, AudioConstants.Switch.Collision_Material_Box);
-        matToAudio.Add(CollisionMaterial.Can, AudioConstants.Switch.Collision_Material_Can);
-        matToAudio.Add(CollisionMaterial.Concrete, AudioConstants.Switch.Collision_Material_Concrete);
-        matToAudio.Add(CollisionMaterial.Container, AudioConstants.Switch.Collision_Material_Container);
-        matToAudio.Add(CollisionMaterial.Shelving, AudioConstants.Switch.Collision_Material_Shelving);
+        if (matToAudio == null)
+        {
+            matToAudio = new Dictionary<CollisionMaterial, AudioGroupID>();
+        }
+        instanceCount++;
+        matToAudio[CollisionMaterial.Box] = AudioConstants.Switch.Collision_Material_Box;
+        matToAudio[CollisionMaterial.Can] = AudioConstants.Switch.Collision_Material_Can;
+        matToAudio[CollisionMaterial.Concrete] = AudioConstants.Switch.Collision_Material_Concrete;
+        matToAudio[CollisionMaterial.Container] = AudioConstants.Switch.Collision_Material_Container;
+        matToAudio[CollisionMaterial.Shelving] = AudioConstants.Switch.Collision_Material_Shelving;
     }
 
     void OnCollisionEnter(Collision col)
@@ -56,13 +61,18 @@ public class FurnitureAudioManager : BaseAudioManager
     }
 
     /// <summary>
-    /// Nulling the static map leaves later collisions or inits on other instances with a null map.
+    /// The static map is released once the last instance is finalized.
     /// </summary>
     protected override void FinalizeManager()
     {
         StopEvent(ref collisionSound);
-        matToAudio.Clear();
-        matToAudio = null;
+        instanceCount--;
+        if (instanceCount <= 0)
+        {
+            instanceCount = 0;
+            matToAudio.Clear();
+            matToAudio = null;
+        }
     }
 
     IEnumerator Co_CoolDown()
