@@ -46,6 +46,7 @@ public class GifPlayer : SpecialScreen
         var framesCount = pngNames.Length;
 
         startTimeStamp = Time.time;
+        Frame shownFrame = null;
         Frame nextFrame = new Frame(image, pngNames[0]);
         Coroutine nextTextureLoading = StartCoroutine(nextFrame.GetTexture());
         yield return nextTextureLoading;
@@ -69,11 +70,22 @@ public class GifPlayer : SpecialScreen
             }
 
             yield return PlayFrame(currentFrame);
+            if (currentFrame.Sucess)
+            {
+                shownFrame?.Release();
+                shownFrame = currentFrame;
+            }
+            else
+            {
+                currentFrame.Release();
+            }
         }
         yield return PlayFrame(nextFrame);
 
         IsPlaying = false;
         specialScreens.HideScreen(SpecialScreenID.Gif);
+        shownFrame?.Release();
+        nextFrame.Release();
     }
 
     IEnumerator PlayFrame(Frame f)
@@ -138,7 +150,14 @@ public class GifPlayer : SpecialScreen
         private readonly RawImage image;
         private readonly string url;
         private Texture2D texture;
+        private bool released;
         public bool Sucess { get; private set; }
+
+        public void Release()
+        {
+            released = true;
+            if (texture != null) Object.Destroy(texture);
+        }
 
         public Frame(RawImage image, string url)
         {
@@ -171,6 +190,7 @@ public class GifPlayer : SpecialScreen
                 else
                 {
                     texture = DownloadHandlerTexture.GetContent(uwr);
+                    if (released) Object.Destroy(texture);
                 }
             }
         }
