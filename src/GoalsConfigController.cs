@@ -105,6 +105,9 @@ public class GoalsConfigController : MonoBehaviour
       Refresh();
 
       var localizaciones = tmGlobalService.Exercise.TrainingManagerExercise.Goals;
+      if(localizaciones == null){
+        return;
+      }
       foreach(TrainingManager.TMGoal goal in localizaciones){
         string titulo = tmGlobalService.GetLocution(goal.Alias).Text;
         AddGoalPrefab(goal.Alias, titulo, goal.Repetitions);
