@@ -47,7 +47,10 @@ public class HDialogButton : HButton {
             _guiService.EvaluatePopupSignal(dialogSignal.ToString());
         }
         // Runs even when the callback held back the signal, so the popup closes either way.
-        _guiService.CloseLastPopup();
+        if (_guiService != null)
+        {
+            _guiService.CloseLastPopup();
+        }
     }
     public override void ProcessOnSelect()
     {
