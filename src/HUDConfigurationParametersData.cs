@@ -57,9 +57,9 @@ public class HUDConfigurationParametersData : ScriptableObject
     [SerializeField] VehicleType _vehicleType;
 
     /// <summary>
-    /// This field is not serialized, so it stays null unless something assigns it at runtime.
+    /// This field is serialized, so it is set in the inspector like the other values.
     /// </summary>
-    List<TellaDor.Services.TrafficObstacles> _trafficObstacles;
+    [SerializeField] List<TellaDor.Services.TrafficObstacles> _trafficObstacles;
 
     #region Getters
     public bool LongitudinalLoadPosition => _longitudinalLoadPosition;
