@@ -73,6 +73,12 @@ public class HierachySync : NetAuthorityBehaviour
          return;
       }
 
+      // A parent not spawned on this client yet is skipped, so a later resend can still attach it.
+      if (id != NetworkInstanceId.Invalid && ObjectUtil.IsNull(ClientScene.FindLocalObject(id)))
+      {
+         return;
+      }
+
       lastId = id;
       if (lastId == NetworkInstanceId.Invalid)
       {
@@ -81,12 +87,11 @@ public class HierachySync : NetAuthorityBehaviour
          return;
       }
 
-      // The parent must already exist on this client under that net id.
       var newParent = ClientScene.FindLocalObject(lastId);
       transform.parent = newParent.transform;
       netTransform.enabled = false;
-      // The new parent's local rotation is reset to identity on receiving stations.
-      newParent.transform.localRotation = Quaternion.identity;
+      // The object's local rotation is reset to identity on receiving stations.
+      transform.localRotation = Quaternion.identity;
    }
 
    protected override bool ShouldAddBehaviour() => ObjectUtil.IsNotNull(GetComponent<NetworkTransform>())
