@@ -81,11 +81,11 @@ namespace HutongGames.PlayMaker.Actions
             // The band is a percentage of float1, not float2. For example, float1 100 with 10
             // percent sends lessThan when float2 is above 110 and greaterThan when float2 is below
             // 90. Values inside the band, edges included, send no event.
-            if (float1.Value * tolerancePercentage.Value/100 + float1.Value < float2.Value)
+            if (Mathf.Abs(float1.Value) * tolerancePercentage.Value/100 + float1.Value < float2.Value)
 			{
 				Fsm.Event(lessThan);
 			}
-            else if ((float1.Value - float1.Value * tolerancePercentage.Value / 100f) > float2.Value)
+            else if ((float1.Value - Mathf.Abs(float1.Value) * tolerancePercentage.Value / 100f) > float2.Value)
 			{
 				Fsm.Event(greaterThan);
 			}
