@@ -116,8 +116,8 @@ namespace HutongGames.PlayMaker.Actions
                 camX = _inputService.GetAxis(InputAxis.MouseY);
             }            
 
-            _mRotH += camX * CamSens.Value;
-            _mRotV += camY * CamSens.Value;
+            _mRotH += camY * CamSens.Value;
+            _mRotV += camX * CamSens.Value;
 
             _mRotH = BaseCameraBehaviourAction.ClampAngle(_mRotH, MinHorizontalAngle.Value, MaxHorizontalAngle.Value);
             _mRotV = BaseCameraBehaviourAction.ClampAngle(_mRotV, MinVerticalAngle.Value, MaxVerticalAngle.Value);
