@@ -93,7 +93,10 @@ public class InfractionsAudioManager : BaseAudioManager {
 
     protected override void FinalizeManager()
     {
-        _audioSource.enabled = false;
+        if (_audioSource != null)
+        {
+            _audioSource.enabled = false;
+        }
         if (_infractionService != null)
         {
             _infractionService.UnSubscribeAnyInfraction(OnInfraction);
