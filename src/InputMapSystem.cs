@@ -189,9 +189,9 @@ public class InputMapSystem : MonoBehaviour, IInputMapService, IInitializable
     var maps = player.controllers.maps.GetAllMaps();
     foreach (var map in maps)
     {
-      // The map's source map id is looked up against category ids; maps with no matching category
+      // The map's category id is looked up against category ids; maps with no matching category
       // are left out.
-      var mapId = map.sourceMapId;
+      var mapId = map.categoryId;
       var category = ReInput.mapping.MapCategories.FirstOrDefault((mapIter) => mapIter.id == mapId);
       if (category != null)
         assignedMaps.Add(category.name);
