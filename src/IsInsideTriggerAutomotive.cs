@@ -60,12 +60,15 @@ public class IsInsideTriggerAutomotive : IsInsideTriggerHelper, IIsInsideTrigger
             // Four extra corners for each trailer
             _uvWorldCorners = new Vector3[4 + 4 * _trailerCount];
 
-            // Stays true once set; a later init without trailers keeps it, along with the old
-            // trailer arrays.
+            // Set again on each init; a later init without trailers clears it.
             _hasTrailers = true;
         }
         else
+        {
             _uvWorldCorners = new Vector3[4];
+            _hasTrailers = false;
+            _trailerCount = 0;
+        }
 
         if (_hasTrailers)
         {
