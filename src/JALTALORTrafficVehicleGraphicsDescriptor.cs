@@ -57,7 +57,6 @@ public class JALTALORTrafficVehicleGraphicsDescriptor : BaseDescriptor
     public Transform DustParticleSystemPivot { get => _dustParticleSystemPivot; set => _dustParticleSystemPivot = value; }
     public Transform DipLightPivot { get => _dipLightPivot; set => _dipLightPivot = value; }
 
-    [SerializeField]
     void OnDestroy()
     {
         // Reading materials yields per-renderer instances, which are destroyed here along with the
