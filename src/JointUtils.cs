@@ -128,11 +128,12 @@ public class JointUtils
     }
 
     /// <summary>
-    /// Sorts by b's local z as seen from a, rounded up.
+    /// Sorts by local z in the behind vehicle's frame, frontmost first.
     /// </summary>
     private int Sort(VPVehicleJoint a, VPVehicleJoint b)
     {
-        return Mathf.CeilToInt(a.transform.InverseTransformPoint(b.transform.position).z);
+        Transform frame = behindVehicle.transform;
+        return frame.InverseTransformPoint(b.transform.position).z.CompareTo(frame.InverseTransformPoint(a.transform.position).z);
     }
     
     public static JointDescriptor GetFrontJointDescritor(Component component)
