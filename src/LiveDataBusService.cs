@@ -206,7 +206,7 @@ public class LiveDataBusService : MonoService, IDataBusService {
         }
         // Callbacks run synchronously on the writer's thread, so a slow subscriber slows the
         // writer's physics step.
-        foreach (var callback in dictionaryToCallBack[id])
+        foreach (var callback in dictionaryToCallBack[id].ToList())
         {
             callback(value);
         }
