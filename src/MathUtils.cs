@@ -199,18 +199,18 @@ public static class MathUtils
 
     public static float LerpAngle(float current, float next, float time, float tolerance = Tolerance)
     {
-        // Shifts current up one turn when the raw gap exceeds half a turn, before the tolerance
-        // test runs.
+        // Shifts current one turn toward next when the raw gap exceeds half a turn, before the
+        // tolerance test runs.
         if (Mathf.Abs(next - current) > 180.0f)
         {
-            current += 360.0f;
+            current += (next > current) ? 360.0f : -360.0f;
         }
 
         // A gap larger than tolerance, 30 degrees by default, returns current unchanged instead of
         // interpolating.
         if (Mathf.Abs(next - current) > tolerance)
         {
-            return current;
+            return current.To360Limit();
         }
 
         return (Mathf.LerpAngle(current, next, time)).To360Limit();
