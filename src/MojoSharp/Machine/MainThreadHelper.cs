@@ -15,6 +15,7 @@ namespace MojoSharp.Machine
         private Queue<FuncWithKey> toMainThreadFuncs;
         private List<FuncWithKey> permanentFuncs;
         private Dictionary<string, object> funcsReturnedValue;
+        private readonly object syncRoot = new object();
 
         public void Awake()
         {
@@ -28,17 +29,17 @@ namespace MojoSharp.Machine
         }
 
         /// <summary>
-        /// The queues are plain Queue instances with no locking, so every caller shares them as
-        /// they are.
+        /// The queues are plain Queue instances guarded by syncRoot, so every caller shares them
+        /// under that lock.
         /// </summary>
         public void Execute(Action methodToExecute)
         {
-            toMainThreadActions.Enqueue(methodToExecute);
+            lock(syncRoot) { toMainThreadActions.Enqueue(methodToExecute); }
         }
 
         public void Execute(Func<object> methodToExecute, string key)
         {
-            toMainThreadFuncs.Enqueue(new FuncWithKey(methodToExecute, key));
+            lock(syncRoot) { toMainThreadFuncs.Enqueue(new FuncWithKey(methodToExecute, key)); }
         }
 
         /// <summary>
@@ -47,7 +48,7 @@ namespace MojoSharp.Machine
         /// </summary>
         public object GetValue(string key)
         {
-            return funcsReturnedValue[key];
+            lock(syncRoot) { return funcsReturnedValue[key]; }
         }
 
         public void OnDestroy()
@@ -66,21 +67,34 @@ namespace MojoSharp.Machine
         /// </summary>
         private void Update()
         {
-            while(toMainThreadActions.Count > 0)
+            while(true)
             {
-                toMainThreadActions.Dequeue().Invoke();
+                Action action;
+                lock(syncRoot)
+                {
+                    if(toMainThreadActions.Count == 0) break;
+                    action = toMainThreadActions.Dequeue();
+                }
+                action.Invoke();
             }
 
-            while(toMainThreadFuncs.Count > 0)
+            while(true)
             {
-                FuncWithKey funcWithKey = toMainThreadFuncs.Dequeue();
+                FuncWithKey funcWithKey;
+                lock(syncRoot)
+                {
+                    if(toMainThreadFuncs.Count == 0) break;
+                    funcWithKey = toMainThreadFuncs.Dequeue();
+                }
                 // A later func with the same key overwrites the earlier result.
-                funcsReturnedValue[funcWithKey.key] = funcWithKey.method.Invoke();
+                object result = funcWithKey.method.Invoke();
+                lock(syncRoot) { funcsReturnedValue[funcWithKey.key] = result; }
             }
 
             foreach(FuncWithKey funcWithKey in permanentFuncs)
             {
-                funcsReturnedValue[funcWithKey.key] = funcWithKey.method.Invoke();
+                object result = funcWithKey.method.Invoke();
+                lock(syncRoot) { funcsReturnedValue[funcWithKey.key] = result; }
             }
         }
 
