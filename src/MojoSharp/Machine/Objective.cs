@@ -47,7 +47,8 @@ namespace MojoSharp.Machine
             bool display = Stack.PopBoolean();
             MainThread.Execute(() =>
             {
-                tmService.SetDisplayObjectives(display);
+                if (tmService != null)
+                    tmService.SetDisplayObjectives(display);
             });
         }
     }
