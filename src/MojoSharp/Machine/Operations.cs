@@ -9,6 +9,8 @@ namespace MojoSharp.Machine
     /// </summary>
     public class Operations : Class
     {
+        private static readonly System.Random random = new System.Random();
+
         public Operations(VirtualMachine vm, Stack stack, MojoSharp.Context.Context context, MainThreadHelper mainThread) : base(vm, stack, context, mainThread)
         {
         }
@@ -52,8 +54,11 @@ namespace MojoSharp.Machine
             int max = (int)Stack.PopNumber();
             int min = (int)Stack.PopNumber();
 
-            var seed = new System.Random();
-            Stack.Push(seed.Next(min, max));
+            // The generator is shared by every script thread, so each draw takes its lock.
+            lock (random)
+            {
+                Stack.Push(random.Next(min, max));
+            }
         }
 
         /// <summary>
