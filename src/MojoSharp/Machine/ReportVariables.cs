@@ -32,11 +32,9 @@ namespace MojoSharp.Machine
             Stack.Push(this.tmService.GetReportVariable(str));
         }
 
-        [ClassMethod("string", "string key", "Removes the variable with the given key.")]
+        [ClassMethod("void", "string key", "Removes the variable with the given key.")]
         public void Remove()
         {
-            // The result of the service call is not pushed, so a script gets nothing back despite
-            // the declared string return.
             string str = Stack.PopString();
             this.tmService.RemoveReportVariable(str);
         }
