@@ -74,6 +74,10 @@ namespace Simulator.Tests
             ParseError error = Assert.Single(broken.GetAllErrors());
             Assert.Equal(2, error.ErrorLine);
             Assert.Contains("[*Error*]", error.ErrorText);
+
+            // A lone endif is parsed behind an "if(true) ", so its error column lies past the line's end.
+            ParseError past = Assert.Single(ParseReporter.Report("var x = 1\nendif )").GetAllErrors());
+            Assert.Equal("endif )[*Error*]", past.ErrorText);
         }
 
         [Fact]

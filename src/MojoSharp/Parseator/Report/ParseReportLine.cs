@@ -37,9 +37,9 @@ namespace MojoSharp.Parseator.Report
         /// </summary>
         public void CalculateErrorString(int aproxPosition)
         {
-            ErrorString = (aproxPosition > 0 ? Code.Substring(0, aproxPosition - 1) : string.Empty)
+            ErrorString = (aproxPosition > 0 ? Code.Substring(0, System.Math.Min(aproxPosition - 1, Code.Length)) : string.Empty)
                 + "[*Error*]"
-                + (aproxPosition < 0 ? Code : (aproxPosition < Code.Length ? Code.Substring(aproxPosition - 1) : string.Empty));
+                + (aproxPosition < 0 ? Code : (aproxPosition > 0 && aproxPosition < Code.Length ? Code.Substring(aproxPosition - 1) : string.Empty));
         }
     }
 }
