@@ -66,7 +66,7 @@ public class NetControllerForRewired : CustomControllerForRewired
     private void InitMap()
     {
         var map = GetMap(NetCustomController);
-        actionIdToButtonElementIdDict = CreateActionIdToButtonElementIdDict(map);
+        actionIdToButtonElementIdDict = map != null ? CreateActionIdToButtonElementIdDict(map) : new Dictionary<int, int>();
     }
 
     private ControllerMap GetMap(CustomController controller)
@@ -111,8 +111,10 @@ public class NetControllerForRewired : CustomControllerForRewired
         {
             var actionId = kvp.Key;
             var value = kvp.Value;
-            // Throws if a received actionId has no button in the map.
-            int buttonElementIdByActionId = actionIdToButtonElementIdDict[actionId];
+            // Skips a received actionId that has no button in the map.
+            int buttonElementIdByActionId;
+            if (!actionIdToButtonElementIdDict.TryGetValue(actionId, out buttonElementIdByActionId))
+                continue;
             NetCustomController.SetButtonValueById(buttonElementIdByActionId, value);
         }
 

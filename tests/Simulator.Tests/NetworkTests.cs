@@ -226,6 +226,8 @@ namespace Simulator.Tests
             VehicleDynamics.Breakdown.IBreakdownController breakdowns = truck.GetInteriorComponent<VehicleDynamics.Breakdown.IBreakdownController>();
             float torque = ((VehiclePhysics.VPVehicleController)truck.VehicleBase).brakes.maxBrakeTorque;
 
+            // An event of an action outside the Net controller's map (the horn) presses nothing and holds up no later command.
+            instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Vehicle_Horn));
             instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Breakdown_Break_Brakes));
 
             Assert.True(FrameLoop.RunUntil(() => net.GetButtonById(button), 20));
