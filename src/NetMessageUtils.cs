@@ -24,6 +24,12 @@ public static class NetMessageUtils
 
     public static void WriteArray(this NetworkWriter writer, bool[] array)
     {
+        // A null array is written as length 0 and read back as null.
+        if (array == null)
+        {
+            writer.Write("0");
+            return;
+        }
         // The count is written as a string so that ReadArray's int.Parse can read it back.
         writer.Write(array.Length.ToString());
 
