@@ -178,6 +178,10 @@ public class NitgenFingerprintService : IFingerprintService, IGlobalService, ISe
         {
             string path = FileNamesPaths.GetApplicationDataPath() + "/Fingerprint/reader.ok";
             bool n = File.Exists(path);
+            if (n)
+            {
+                File.Delete(path);
+            }
             if (this.IsWorkingAnswerReceived != null)
             {
                 this.IsWorkingAnswerReceived(n);
