@@ -75,9 +75,10 @@ namespace NorvoVia
 
         public void Invoke()
         {
-            for (int i = 0, cnt = m_delegates.Count; i < cnt; i++)
+            (Delegate method, int order)[] snapshot = m_delegates.ToArray();
+            for (int i = 0, cnt = snapshot.Length; i < cnt; i++)
             {
-                m_delegates[i].method();
+                snapshot[i].method();
             }
         }
 
