@@ -108,14 +108,14 @@ public class ObjectsPanelController : PanelController
 
 	/// <summary>
 	/// The product string is compared without regard to case. If the configuration has no value,
-	/// product is null and Equals throws.
+	/// product is null and the automotive line is assumed.
 	/// </summary>
 	private bool IsMachineryProduct()
 	{
 		string product;
 		this.configuration.TryGetValue("Configuration_TMBaseProduct", out product);
 
-		return product.Equals("CONSTRUSIM", StringComparison.OrdinalIgnoreCase) || product.Equals(@"MS", 
+		return string.Equals(product, "CONSTRUSIM", StringComparison.OrdinalIgnoreCase) || string.Equals(product, @"MS", 
 			StringComparison.OrdinalIgnoreCase);
 	}
 }
