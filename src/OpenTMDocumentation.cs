@@ -7,6 +7,6 @@ public class OpenTMDocumentation : MonoBehaviour
     {
         string path = Path.Combine(Application.streamingAssetsPath, "TrainingManager/Doc/Mojo#.pdf");
         // Opens the bundled PDF through a file URL with the system's default handler.
-        Application.OpenURL("file:///" + path);
+        Application.OpenURL("file:///" + path.Replace("#", "%23"));
     }
 }
