@@ -34,7 +34,7 @@ public class OrthoCamera : MonoBehaviour
 
         // Update camera cam zoom
         // --------------------------------------------------------------------
-        UpdateCameraZoom(size);
+        UpdateCameraZoom(size / OrthoMaxSize);
 
         //Moves the main cam form its middle /center mouse button
         if (Input.GetMouseButtonDown(2))

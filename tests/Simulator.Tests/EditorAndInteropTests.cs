@@ -242,6 +242,12 @@ namespace Simulator.Tests
             TMRuntimeDialog dialog = UnityEngine.Object.FindObjectsOfType<TMRuntimeDialog>().Single(d => d.gameObject.activeSelf);
             Assert.Equal(project.Resolve<ILocalizationService>().Get(ErrorTemplates.GetErrorMessage(2)),
                 dialog.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).Single(t => t.name == "Subtitle").text);
+
+            // The editor's 2D camera keeps its zoom while the scroll wheel is still.
+            Camera camera = UnityEngine.Object.FindObjectsOfType<OrthoCamera>().Single().GetComponent<Camera>();
+            camera.orthographicSize = 100f;
+            FrameLoop.Step();
+            Assert.Equal(100f, camera.orthographicSize, 2);
         }
 
         /// <summary>
