@@ -213,15 +213,15 @@ public class OutputService : MonoBehaviour, IOutputService
     }
 
     /// <summary>
-    /// Only x (roll) and z (pitch) of the rotation are used, and y is ignored.
+    /// Only x (pitch) and z (roll) of the rotation are used, and y is ignored.
     /// </summary>
     public void SetPlatformRotation(Vector3 normalizedRotation)
     {
-        float roll = normalizedRotation.x;
-        float pitch = normalizedRotation.z;
+        float pitch = normalizedRotation.x;
+        float roll = normalizedRotation.z;
 
-        // The interface takes (roll, pitch) in that order, so pitch is passed first here.
-        _platformService.UpdatePitch(pitch, roll);
+        // The interface takes (roll, pitch) in that order.
+        _platformService.UpdatePitch(roll, pitch);
     }
 
     public void RumbleOnSmoothTerrain(float intensity)
