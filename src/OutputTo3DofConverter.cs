@@ -65,9 +65,9 @@ public class OutputTo3DofConverter
     public static Vector3 ToVehicleAcceleration(Vector3 dofAcceleration)
     {
         return new Vector3(
-            -1 * MathUtils.Scale(dofAcceleration.y, 0, 1, -1, 1),
+            MathUtils.Scale(dofAcceleration.y, 0, 1, -1, 1),
             MathUtils.Scale(dofAcceleration.z, 0, 1, -1, 1),
-            MathUtils.Scale(dofAcceleration.x, 0, 1, -1, 1)
+            -1 * MathUtils.Scale(dofAcceleration.x, 0, 1, -1, 1)
             );
     }
 
