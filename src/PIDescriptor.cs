@@ -31,7 +31,7 @@ public class PIDescriptor : OptionalGameObjectsDescriptor
         {
             _configuration.TryGetValue("Product_InstVehicle_Billboard", out string billboardInstStatus);
             // Any value other than "NONE" enables the billboard.
-            return !billboardInstStatus.Equals("NONE");
+            return !"NONE".Equals(billboardInstStatus);
         }
         else
         {
