@@ -13,8 +13,8 @@ public class PalletController : MonoBehaviour
         if (OnPalletHitOnGroundOrFurniture == null)
 		    return;
 
-		// Enter looks for a tag in the parents, but exit checks only the struck object, so a tag
-		// placed only on a parent never raises the no-hit callback.
+		// Enter and exit both look for a tag in the parents, so a tag placed only on a parent
+		// raises both the hit and the no-hit callback.
 		MultiTag tag = collision.gameObject.GetComponentInParent<MultiTag>();
 		if (tag != null)
 		{
@@ -30,7 +30,7 @@ public class PalletController : MonoBehaviour
 		if (OnPalletNoHitOnGroundOrFurniture == null)
 			return;
 
-		MultiTag tag = collision.gameObject.GetComponent<MultiTag>();
+		MultiTag tag = collision.gameObject.GetComponentInParent<MultiTag>();
 		if (tag != null)
 		{
 			if (MultiTagUtils.HasTag(tag.gameObject, Tags.Furniture) || MultiTagUtils.HasTag(tag.gameObject, Tags.Ground))
