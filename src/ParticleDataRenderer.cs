@@ -188,14 +188,15 @@ public class ParticleDataRenderer : MonoBehaviour
                 }
             }
             // Drawing runs even while paused, repeating the last computed matrices.
-            if (particlesAlive > 0)
+            int particlesToDraw = particlesAlive;
+            if (particlesToDraw > 0)
             {
                 for (int i = 0; i <= matricesArrayIndex; i++)
                 {
                     // Each call draws a full batch or the remainder; with 2500 alive the counts
                     // are 1024, 1024 and 452.
-                    Graphics.DrawMeshInstanced(particleMesh, 0, particleMaterial, matrices[i], Math.Min(RENDERER_LIMIT_SIZE, particlesAlive));
-                    particlesAlive -= RENDERER_LIMIT_SIZE;
+                    Graphics.DrawMeshInstanced(particleMesh, 0, particleMaterial, matrices[i], Math.Min(RENDERER_LIMIT_SIZE, particlesToDraw));
+                    particlesToDraw -= RENDERER_LIMIT_SIZE;
                 }
             }
         }
