@@ -33,9 +33,7 @@ namespace Perception.Awareness
         }
 
         /// <summary>
-        /// Every handler attached in Init is detached here except OnNodeReached and
-        /// OnVehicleBehind, so both remain attached to the service after this component is
-        /// destroyed.
+        /// Every handler attached in Init is detached here.
         /// </summary>
         void OnDestroy()
         {
@@ -46,6 +44,8 @@ namespace Perception.Awareness
             trafficService.TrafficLightCrossed -= OnTrafficLightCrossed;
             trafficService.TrafficLightFinished -= OnLeaveTrafficLight;
             trafficService.PlacedInPriorityNode -= OnStepOnReservedNode;           
+            trafficService.NewNodeReached -= OnNodeReached;
+            trafficService.VehicleBehind -= OnVehicleBehind;
             trafficService.UpdatedLaneInfo -= OnLaneInfoUpdate;
         }
 
