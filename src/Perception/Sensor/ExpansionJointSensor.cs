@@ -240,15 +240,15 @@ namespace Perception.Sensor
 
             // Fallback: sweeps a sphere from last frame's position to this one over ground layers,
             // so a narrow joint crossed between frames is still found. The radius is the wheel's
-            // normalizedLoad. The guard compares the wheel's distance from the world origin, not
-            // the travel length.
-            if (!isOnExpansionJoint && thisWheelPosition.magnitude < maxRaycastDistance)
+            // normalizedLoad. The guard compares the travel length between frames against
+            // maxRaycastDistance.
+            if (!isOnExpansionJoint && auxDirection.magnitude < maxRaycastDistance)
             {
                 RaycastHit[] rch = Physics.SphereCastAll(wheelPosition[wheel], wheel.normalizedLoad,auxDirection ,auxDirection.magnitude, pGroundLayer);
 
                 for(int i = 0; i < rch.Length; i++)
                 {
-                    if (rch[i].collider.material != null && rch[i].collider.material.name.Equals(expansionJointPhysicMaterialName))
+                    if (rch[i].collider.sharedMaterial != null && rch[i].collider.sharedMaterial.name.Equals(expansionJointPhysicMaterialName))
                     {
                         isOnExpansionJoint = true;
                         break;
