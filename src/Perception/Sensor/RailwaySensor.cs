@@ -49,9 +49,7 @@ namespace Perception.Sensor
         {
             foreach (var stimulus in EntitiesDetected)
             {
-                // Held as a field because the exit handler reads it later, so it always points at
-                // the last stimulus visited, not at the collider that fired.
-                stimulusGO = (stimulus.Source as Transform).gameObject;
+                GameObject stimulusGO = (stimulus.Source as Transform).gameObject;
                 bool isCorrectTag = ObjectUtil.IsNotNull(stimulus.multiTag) &&
                                     stimulus.multiTag.Tags.Contains(Tags.Railway);
                 bool hasObservable = _railwayObservables.Keys.Contains(stimulusGO);
@@ -91,17 +89,18 @@ namespace Perception.Sensor
 
         private void PowerLineOutContact(Collider col, GameObject self)
         {
-            bool hasObservable = _railwayObservables.Keys.Contains(stimulusGO);
+            // Like the enter, only a non-player, non-trigger collider counts.
+            if (col.CompareTag("Player") || col.isTrigger) return;
+
+            bool hasObservable = _railwayObservables.Keys.Contains(self);
             
-            // Any exit clears the flag, even when other contacts are still in progress.
             _inARailway = false;
             if (hasObservable)
             {
-                RemoveObservable(stimulusGO, _railwayObservables[stimulusGO]);
+                RemoveObservable(self, _railwayObservables[self]);
             }
         }
 
-        GameObject stimulusGO;
         private void PowerLineInContact(Collider col, GameObject self)
         {
             if (col.CompareTag("Player") || col.isTrigger) return;
