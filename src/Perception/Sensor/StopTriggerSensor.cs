@@ -15,7 +15,8 @@ namespace Perception.Sensor
     {
         private Dictionary<GameObject, RigidBodyObservable> _stopTriggersObservables;
         private IEnumerable<Stimulus.SightStimulus> EntitiesDetected { get; set; }
-        private Stimulus.SightStimulus _stimulusDetected;
+        private readonly Dictionary<GameObject, Stimulus.SightStimulus> _stimuliByTrigger =
+            new Dictionary<GameObject, Stimulus.SightStimulus>();
 
         /// <summary>
         /// Invoked without a null check, so a subscriber must exist before the first trigger
@@ -50,12 +51,12 @@ namespace Perception.Sensor
 
                 if (ObjectUtil.IsNotNull(stimulus.multiTag) && stimulus.multiTag.Tags.Contains(Tags.StopTrigger))
                 {
-                    // Only the most recently found stop trigger is kept, and both handlers measure
-                    // the angle against it, whichever trigger actually fired.
-                    _stimulusDetected = stimulus;
+                    // Each trigger keeps its own stimulus, so both handlers measure the angle
+                    // against the trigger that actually fired.
                     RigidBodyObservable rigidBodyObservable = stimulusGO.GetComponent<RigidBodyObservable>();
                     if (ObjectUtil.IsNotNull(rigidBodyObservable))
                     {
+                        _stimuliByTrigger[stimulusGO] = stimulus;
                         AddObservable(stimulusGO, rigidBodyObservable);
                     }
                 }
@@ -64,7 +65,7 @@ namespace Perception.Sensor
 
         private void OnStopTriggerEnterFromRightAngle(Collider col, GameObject self)
         {
-            if (col.CompareTag("Player") && _stimulusDetected.YAngleDiff() <= 30f)
+            if (col.CompareTag("Player") && _stimuliByTrigger[self].YAngleDiff() <= 30f)
             {
                 onStopTriggerEnterFromRightAngle();
             }
@@ -74,7 +75,7 @@ namespace Perception.Sensor
         {
             if (col.CompareTag("Player"))
             {
-                if (_stimulusDetected.YAngleDiff() <= 30f)
+                if (_stimuliByTrigger[self].YAngleDiff() <= 30f)
                 {
                     onStopTriggerExit();
                 }
@@ -115,6 +116,10 @@ namespace Perception.Sensor
             // When the sensor is disabled the dictionary is neither cleared nor dropped, and its
             // subscriptions stay in place.
             if (!enabled) return;
+            foreach (var pair in _stopTriggersObservables.ToList())
+            {
+                RemoveObservable(pair.Key, pair.Value);
+            }
             _stopTriggersObservables.Clear();
             _stopTriggersObservables = null;
         }
