@@ -107,6 +107,9 @@ namespace Perception
         /// </summary>
         void OnTriggerEnter(Collider c)
         {
+            if (_dict == null)
+                return;
+
             foreach (var item in _dict)
             {
                 if (item.Key == c || isPIVehicle)
