@@ -146,7 +146,7 @@ public class RearviewDescriptor : MonoBehaviour
 
                 // Contains, not equality, so a material named after the texture with a suffix
                 // still matches.
-                if (material.name.Contains(targetRenderTexture.name))
+                if (ObjectUtil.IsNotNull(targetRenderTexture) && material.name.Contains(targetRenderTexture.name))
                 {
                     rearviewRenderer = rend;
                     break;
