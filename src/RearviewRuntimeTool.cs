@@ -86,6 +86,13 @@ public class RearviewRuntimeTool : MonoBehaviour
 
     private void OnDestroy()
     {
+        // The tool may be destroyed before the input service is ready, so both subscriptions go.
+        if (inputService != null)
+        {
+            inputService.OnServiceReady -= OnInputReady;
+            inputService.UnsubscribeButtonPressed(OnButtonPressed, cameraToolInputName);
+        }
+
         rearViews.Clear();
         rearViews = null;
         scaleFactors.Clear();
