@@ -171,7 +171,10 @@ namespace ResourceSystem.AssetBundleSystem
         {
             if (cache.ContainsObject(assetName))
             {
-                return cache.GetObject(assetName);
+                var cached = cache.GetObject(assetName);
+                // An entry whose object was destroyed by a bundle unload is reloaded below.
+                if (cached != null)
+                    return cached;
             }
 
             var bundleName = assetBundleMap.GetBundleContainingAsset(assetName);
@@ -187,7 +190,7 @@ namespace ResourceSystem.AssetBundleSystem
             var obj = bundle.LoadAsset(assetName);
 
             // Only found objects are cached, so a missing asset is looked up again on every call.
-            if (obj != null)
+            if (obj != null && !cache.ContainsObject(assetName))
                 cache.AddObject(assetName, obj);
 
             return obj;
