@@ -54,9 +54,11 @@ namespace ResourceSystem.AssetBundleSystem.Tellador {
 
             // Sorted by priority
             var variants = new System.Collections.Generic.List<string>();
-            // Our own product comes first: product with country, then product alone.
-            variants.Add(ProductCountryVariant(country, product));
-            variants.Add(ProductVariant(product));
+            // Our own product, when set, comes first: product with country, then product alone.
+            if (product != null) {
+                variants.Add(ProductCountryVariant(country, product));
+                variants.Add(ProductVariant(product));
+            }
 
             // First we give priority to products that do not have our product as compatible. They may have our country as compatible.
             for (var i = 0; i < products.Length; ++i) {
