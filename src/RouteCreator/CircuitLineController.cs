@@ -255,8 +255,15 @@ namespace RouteCreator
             }
             else
             {
+                Vector3[] previousFloorPath = _floorPath;
                 _floorPath = new Vector3[RoutesCreatorUtilities.getPathPoints(lineData.lineRendererPath).Length];
+                Vector3[] unprojectedFloorPath = _floorPath;
                 SetFloorPath();
+                if (_floorPath == unprojectedFloorPath)
+                {
+                    _floorPath = previousFloorPath;
+                    return;
+                }
             }
 
             // With fewer than two nodes the floor path is still built, but lengths, partials and
