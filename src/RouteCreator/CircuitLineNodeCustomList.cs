@@ -35,6 +35,7 @@ namespace RouteCreator
         public CircuitLineNodeCustomList(List<T> listArgument)
         {
             _list = listArgument;
+            _isDirty = true;
         }
 
         public List<T> _list { get; private set; }
@@ -85,16 +86,16 @@ namespace RouteCreator
         public T this[int index]
         {
             get { return _list[index]; }
-            set { _list[index] = value; }
+            set { _list[index] = value; _isDirty = true; }
         }
 
         /// <summary>
-        /// Clear does not set the dirty flag, so the cached paths keep the old transforms until
-        /// another mutation marks them dirty.
+        /// Clear sets the dirty flag, so the cached paths are rebuilt on the next read.
         /// </summary>
         public void Clear()
         {
             _list.Clear();
+            _isDirty = true;
         }
 
         /// <summary>
