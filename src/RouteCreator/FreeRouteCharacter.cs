@@ -910,14 +910,14 @@ namespace RouteCreator
             try
             {
                 // An exact name match is tried first. If none is found, the "_TM" variant is
-                // tried. If neither matches, FirstOrDefault returns a default pair whose null
-                // Value throws.
+                // tried. If neither matches, FirstOrDefault returns a default pair and the type
+                // stays pedestrian.
                 var chara = _charOptions.First(character => character.Value.Item1 == name);
                 returnType = chara.Value.Item2;
             }
             catch (Exception)
             {
-                returnType = _charOptions.FirstOrDefault(character => character.Value.Item1 == name + tmSuffix).Value.Item2;
+                returnType = _charOptions.FirstOrDefault(character => character.Value.Item1 == name + tmSuffix).Value?.Item2 ?? returnType;
             }
             return returnType;
         }
