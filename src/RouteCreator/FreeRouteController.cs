@@ -672,12 +672,11 @@ namespace RouteCreator
                         if (i == 0 && routeData.initialSpeed == 0) nodeSpeed = routeData.nodes[0].forcedSpeed;
                         timeForNode = distanceBetweenNodes / nodeSpeed;
                         routeTime += timeForNode;
-                        nodeSpeed = routeData.nodes[i].forcedSpeed;
                     }
                 }
                 else
                 {
-                    if (i == 0 && routeData.initialSpeed == 0) nodeSpeed = routeData.nodes[0].forcedSpeed;
+                    nodeSpeed = node.forcedSpeed;
 
                     timeForNode = distanceBetweenNodes / nodeSpeed;
                     nodeSpeed = routeData.nodes[i].forcedSpeed;
@@ -780,7 +779,7 @@ namespace RouteCreator
 
         /// <summary>
         /// Removing the first node makes the second one active, and removing an active node makes
-        /// the next one active. Removing the last active node indexes past the end of the list.
+        /// the next one active, when there is a next one.
         /// </summary>
         public void DeleteNode(FreeRouteNode node)
         {
@@ -789,7 +788,7 @@ namespace RouteCreator
                 var secNode = routeData.nodes.Find(nodeElement => nodeElement.Id == 1);
                 secNode.IsPasiveNode = false;
             }
-            if (!node.IsPasiveNode) routeData.nodes[node.Id + 1].IsPasiveNode = false;
+            if (!node.IsPasiveNode && node.Id + 1 < routeData.nodes.NodeCount) routeData.nodes[node.Id + 1].IsPasiveNode = false;
             routeData.nodes.Remove(node);
             NodeIdsReset();
         }
@@ -1386,11 +1385,11 @@ namespace RouteCreator
             if (character.speed.magnitude <= routeData.nodes[_currentNode].MaxSpeed && !routeData.nodes[_currentNode].ForceVehicleSpeed)
             {
                 // The speed turning to point backwards while braking means the character has
-                // reversed past zero, so it stops. Stop() always stops the main character.
+                // reversed past zero, so it stops.
                 if (character.isDecelerating && RoutesCreatorUtilities.nearlyEqualFloats(Vector3.Dot(prevSpeed, character.transform.forward) / (prevSpeed.magnitude * 1), -1, 0.01f))
                 {
                     character.isStopped = true;
-                    Stop();
+                    Stop(character);
                     return;
                 }
 
