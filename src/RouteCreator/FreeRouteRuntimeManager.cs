@@ -214,7 +214,7 @@ namespace RouteCreator
             else
             {
                 //if character is an extra character
-                route = _freeRoutes.FirstOrDefault(pair => pair.Value.extraChars.Select(extraChar => extraChar.transform).Contains(character)).Value;
+                route = _freeRoutes.FirstOrDefault(pair => pair.Value.extraChars != null && pair.Value.extraChars.Select(extraChar => extraChar.transform).Contains(character)).Value;
                 if (route.IsNotNull())
                 {
                     route.Stop();
@@ -777,14 +777,14 @@ namespace RouteCreator
             try
             {
                 // First throws when currentAngle exceeds every cumulative angle. The exception is
-                // logged, chosenAngle stays 0, and the search continues with whatever index holds
-                // 0.
+                // logged and chosenAngle falls back to the last cumulative angle.
                 chosenAngle = points.First(angle => angle >= currentAngle);
             }
             catch (Exception e)
             {
                 Debug.LogError(currentAngle.ToString());
                 Debug.LogError(string.Format("Error finding angle: \n {0}", e));
+                chosenAngle = points[points.Length - 1];
 
             }
 
