@@ -407,11 +407,11 @@ namespace RouteCreator
                     {
                         _distanceToNextNode = Vector3.Distance(Nodepos, mouseWorldPos);
 
-                        // Truncates to two decimals by finding a comma, which assumes a comma
-                        // decimal separator. If no comma is found the index is -1, so the first
+                        // Truncates to two decimals by finding a comma or dot decimal
+                        // separator. If neither is found the index is -1, so the first
                         // two characters are kept; a value with fewer than two decimals keeps the
                         // previous text.
-                        int comaPos = _distanceToNextNode.ToString().IndexOf(',');
+                        int comaPos = _distanceToNextNode.ToString().IndexOfAny(new[] { ',', '.' });
                         if (_distanceToNextNode.ToString().Length > (comaPos + 3))
                         {
                             _distanceDisplayText = _distanceToNextNode.ToString().Substring(0, comaPos + 3) + " m";
