@@ -65,7 +65,7 @@ public class RouteDefaultSettings
             Param rootProductType;
             productModelForConfiguration.ProductConfigParameters.TryGetValue("Product_Root", out rootProductType);
             // The comparison ignores case, so "logsim" also selects the logsim vehicle type.
-            isTMLogSim = rootProductType.value.Equals("LOGSIM", StringComparison.InvariantCultureIgnoreCase);
+            isTMLogSim = rootProductType != null && rootProductType.value.Equals("LOGSIM", StringComparison.InvariantCultureIgnoreCase);
 
             if (!isTMLogSim)
             {
