@@ -170,7 +170,7 @@ public class RuntimeOnGUIUtils
 
     public static void PrintColor(string title, Color value,  out Color outValue)
     {
-        Color result = new Color();
+        Color result = value;
         // Each channel's slider is tinted with its colour. The background is reset to white
         // afterwards so controls drawn later are unaffected.
         GUI.backgroundColor = Color.red;
