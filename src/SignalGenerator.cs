@@ -53,7 +53,7 @@ public class SignalGenerator
 
         if (hasNoise && Random.value < noiseProbability)
         {
-            noise = Random.value * noiseStrength;
+            noise = Random.value;
 
             noise *= noiseStrength;
             // Each spike's sign is chosen at random, about half up and half down.
