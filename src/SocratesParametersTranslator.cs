@@ -253,8 +253,13 @@ public static class SocratesParametersTranslator
     /// <returns>The SOCRATES TransmissionType</returns>
     public static string TranslateTransmissionTypeToSocrates(string val)
     {
-        // Anything but "MANUAL", null included, gives "1"; the reverse mapping reads only 2 as
-        // automatic, so "1" comes back as MANUAL.
+        // "AUTOMATIC" gives "2", the only code the reverse mapping reads as automatic. Anything
+        // else but "MANUAL", null included, gives "1", which comes back as MANUAL.
+        if (val == "AUTOMATIC")
+        {
+            return "2";
+        }
+
         if (!(val == "MANUAL"))
         {
             return "1";
