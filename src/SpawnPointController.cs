@@ -67,6 +67,12 @@ public class SpawnPointController : ItemController
         }
 
         initialToggle.GetComponent<ItemToggleController>().ChangeBackground();
+        if (enableToggle.isOn != _sp.Enabled)
+        {
+            enableToggle.isOn = _sp.Enabled;
+        }
+
+        enableToggle.GetComponent<ItemToggleController>().ChangeBackground();
         nameDisplay.text = InternVariable;
     }
 
