@@ -85,10 +85,9 @@ public class StatefulGODescriptor : MonoBehaviour
             gameObject.SetActive(false);
             rigidBody.isKinematic = true;
             var childGOState = goStates[0];
-            // The saved value here is a world pose written as local; it matches only when there is
-            // no parent or the parent is at the origin.
-            transform.localPosition = childGOState.position;
-            transform.localRotation = childGOState.rotarion;
+            // The saved value here is a world pose and is written back as a world pose.
+            transform.position = childGOState.position;
+            transform.rotation = childGOState.rotarion;
             rigidBody.velocity = Vector3.zero;
             rigidBody.Sleep();
             rigidBody.isKinematic = false;
@@ -102,8 +101,8 @@ public class StatefulGODescriptor : MonoBehaviour
                 var childGOState = goStates[i];
                 child.gameObject.SetActive(false);
                 var childRigidBody = child.GetComponent<Rigidbody>();
-                // Every child is assumed to have a Rigidbody; a child without one throws here.
-                childRigidBody.isKinematic = true;
+                // A child without a Rigidbody only has its pose and joint restored.
+                if (childRigidBody != null) childRigidBody.isKinematic = true;
                 child.localPosition = childGOState.position;
                 child.localRotation = childGOState.rotarion;
                 if (childGOState.hasJoint)
@@ -115,9 +114,12 @@ public class StatefulGODescriptor : MonoBehaviour
                     fixedJoint.connectedBody = childGOState.connectedBody;
                     fixedJoint.breakForce = childGOState.breakforce;
                 }
-                childRigidBody.velocity = Vector3.zero;
-                childRigidBody.Sleep();
-                childRigidBody.isKinematic = false;
+                if (childRigidBody != null)
+                {
+                    childRigidBody.velocity = Vector3.zero;
+                    childRigidBody.Sleep();
+                    childRigidBody.isKinematic = false;
+                }
                 child.gameObject.SetActive(true);
             }
         }
