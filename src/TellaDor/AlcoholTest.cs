@@ -16,6 +16,11 @@ namespace TellaDor {
 			}
 		}
 
+		// The integer view is written only once State holds a value, so a fresh instance serializes.
+		public bool ShouldSerialize_State () {
+			return State != null;
+		}
+
 		[XmlElement ("ALCOHOL_TEST_STATE")]
 		public string State { 
 			get;
