@@ -17,9 +17,8 @@ namespace TellaDor.Configuration
 	{
 
 		/// <summary>
-		/// The dictionary is built only through the Parameters setter, which the XmlSerializer
-		/// calls on load. Until then GetParamByID has no dictionary, and AddParameter and
-		/// RemoveParameter never update it.
+		/// The dictionary is rebuilt by the Parameters setter, which the XmlSerializer
+		/// calls on load, and is kept in step by AddParameter and RemoveParameter.
 		/// </summary>
 		private List<ConfigurationParam> _parameters;
 		private Dictionary<String, ConfigurationParam> _parametersDictionary;
@@ -27,6 +26,7 @@ namespace TellaDor.Configuration
 		public ConfigurationParamDB()
 		{
 			_parameters = new List<ConfigurationParam>();
+			_parametersDictionary = new Dictionary<String, ConfigurationParam>();
 		}
 
 		/// <summary>
@@ -81,11 +81,15 @@ namespace TellaDor.Configuration
 		public void AddParameter(ConfigurationParam p)
 		{
 			_parameters.Add(p);
+			_parametersDictionary[p.key] = p;
 		}
 
 		public void RemoveParameter(ConfigurationParam p)
 		{
 			_parameters.Remove(p);
+			ConfigurationParam current;
+			if (_parametersDictionary.TryGetValue(p.key, out current) && current == p)
+				_parametersDictionary.Remove(p.key);
 		}
 
 		/// <summary>
