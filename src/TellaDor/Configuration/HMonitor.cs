@@ -149,6 +149,9 @@ namespace TellaDor.Configuration
 			{
 				monitorsDB = new HMonitorContainer(numMonitors);
 			}
+			// Assigning Monitors builds the id index, which neither the serializer nor the count
+			// constructor does.
+			monitorsDB.Monitors = monitorsDB.Monitors;
 			return monitorsDB;
 		}
 
