@@ -72,6 +72,7 @@ namespace TellaDor.Configuration
 		{
 			_parameters = new List<ExerciseParam> ();
 			_categories = new List<ParamCategory> ();
+			_parametersDictionary = new Dictionary<string, ExerciseParam>();
 		}
 
 		/// <summary>
@@ -80,8 +81,7 @@ namespace TellaDor.Configuration
 		/// <param name="id">Identifier.</param>
 		public ExerciseParam GetParamByID(string id)
 		{
-			// The table only exists once Parameters has been assigned, so a ParamDB built with the
-			// constructor alone cannot be looked up.
+			// The table is created by the constructor and rebuilt whenever the parameters change.
 			if (_parametersDictionary.ContainsKey (id))
 				return _parametersDictionary [id];
 			else
@@ -117,9 +117,9 @@ namespace TellaDor.Configuration
 		/// <param name="p">P.</param>
 		public void AddParameter(ExerciseParam p)
 		{
-			// Added or removed parameters are not entered into the lookup table until Parameters
-			// is assigned again.
+			// Added or removed parameters are entered into the lookup table by reassigning Parameters.
 			_parameters.Add (p);
+			Parameters = _parameters.ToArray ();
 		}
 
 		/// <summary>
@@ -129,6 +129,7 @@ namespace TellaDor.Configuration
 		public void RemoveParameter(ExerciseParam p)
 		{
 			_parameters.Remove (p);
+			Parameters = _parameters.ToArray ();
 		}
 
         public void AddCategory(ParamCategory category)
