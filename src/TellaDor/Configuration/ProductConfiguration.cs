@@ -60,7 +60,7 @@ namespace TellaDor.Configuration
 		/// With no identifier the type is bound without an id; otherwise consumers must inject it
 		/// by that id.
 		/// </summary>
-		public void Bind (DiContainer container)
+		public virtual void Bind (DiContainer container)
 		{
 			if (string.IsNullOrEmpty(this.identifier))
 			{
@@ -85,10 +85,9 @@ namespace TellaDor.Configuration
 		public string prefab;
 
 		/// <summary>
-		/// These Bind methods use "new", not override, so which one runs depends on the static type
-		/// of the reference used to call it.
+		/// These Bind methods override the base one, so the runtime type decides which one runs.
 		/// </summary>
-		public new void Bind (DiContainer container)
+		public override void Bind (DiContainer container)
 		{
 			Type _implType = Type.GetType(this.implementationType);
 
@@ -112,21 +111,22 @@ namespace TellaDor.Configuration
 		[XmlAttribute]
 		public string interfaceType;
 		
-		public new void Bind (DiContainer container)
+		public override void Bind (DiContainer container)
 		{
-			// The implementation type is resolved but not passed to the binding; only the
-			// interface type is bound.
+			// The interface type is bound to the resolved implementation type.
 			Type _infType = Type.GetType(this.interfaceType);
             Type _instanceType = Type.GetType(this.implementationType);
 
             if (string.IsNullOrEmpty (this.identifier)) {
                 container
                     .Bind(_infType)
+                    .To(_instanceType)
 					.AsSingle();
 			} else {
 				container
 					.Bind(_infType)
 					.WithId(this.identifier)
+					.To(_instanceType)
 					.AsSingle();
 			}
 		}
@@ -137,7 +137,7 @@ namespace TellaDor.Configuration
 		[XmlAttribute]
 		public string interfaceType;
 		
-		public new void Bind (DiContainer container)
+		public override void Bind (DiContainer container)
 		{
 			Type _infType = Type.GetType(this.interfaceType);
             Type _instanceType = Type.GetType(this.implementationType);
@@ -147,11 +147,13 @@ namespace TellaDor.Configuration
             if (string.IsNullOrEmpty (this.identifier))
 				throw new SMKException(0, SMKDefinitions.ErrorType.EXTERNAL_ERROR, "Identifier for InterfaceToSinglePrefabBindingDefinition cannot be null");
 
-            // No AsSingle is applied here, unlike the other prefab binding.
+            // AsSingle is applied here, as in the other prefab binding.
             container
                     .Bind(_infType)
                     .WithId(this.identifier)
-                    .FromComponentInNewPrefabResource(prefab);
+                    .To(_instanceType)
+                    .FromComponentInNewPrefabResource(prefab)
+                    .AsSingle();
 		}
 	}
 }
