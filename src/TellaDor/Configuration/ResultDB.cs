@@ -45,6 +45,8 @@ namespace TellaDor.Configuration
 		/// <param name="id">Identifier.</param>
 		public ResultsParam GetParamByID(string id)
 		{
+			if (_parametersDictionary == null)
+				Refresh();
 			if (_parametersDictionary.ContainsKey (id))
 				return _parametersDictionary [id];
 			else
