@@ -40,10 +40,9 @@ namespace TellaDor
 			this.SessionTime = SetParameter("SESSION_TIME", parameters);
 			this.SnowThickness = SetParameter("SNOW_THICKNESS", parameters);
 			this.DayTime = SetParameter("DAYTIME", parameters);
-			// The key here is empty, so DaySpeed is set only if the map holds an entry under the
-			// empty string. The same holds for the drink, driver, ingestion and fatigue fields
-			// below.
-			this.DaySpeed = SetParameter("", parameters);
+			// The key here matches the XML element name. The same holds for the drink, driver,
+			// ingestion and fatigue fields below.
+			this.DaySpeed = SetParameter("DAYSPEED", parameters);
 			this.WindDirection = SetParameter("WIND_DIRECTION", parameters);
 			this.WindIntensity = SetParameter("WIND_INTENSITY", parameters);
 			this.WeatherType = SetParameter("WEATHER_TYPE", parameters);
@@ -78,17 +77,17 @@ namespace TellaDor
 			this.PedestrianType = SetParameter("PEDESTRIAN_TYPE", parameters);
 			this.TrafficIntensity = SetParameter("TRAFFIC_INTENSITY", parameters);
 			this.TrafficStress = SetParameter("TRAFFIC_STRESS", parameters);
-			this.Beer = SetParameter("", parameters);
-			this.Wine = SetParameter("", parameters);
-			this.Champagne = SetParameter("", parameters);
-			this.Vodka = SetParameter("", parameters);
-			this.Whiskey = SetParameter("", parameters);
-			this.DriverWeight = SetParameter("", parameters);
-			this.IngestionTime = SetParameter("", parameters);
-			this.Ingestion_Speed = SetParameter("", parameters);
+			this.Beer = SetParameter("BEER", parameters);
+			this.Wine = SetParameter("WINE", parameters);
+			this.Champagne = SetParameter("CHAMPAGNE", parameters);
+			this.Vodka = SetParameter("VODKA", parameters);
+			this.Whiskey = SetParameter("WHISKEY", parameters);
+			this.DriverWeight = SetParameter("DRIVER_WEIGHT", parameters);
+			this.IngestionTime = SetParameter("INGESTION_TIME", parameters);
+			this.Ingestion_Speed = SetParameter("INGESTION_SPEED", parameters);
 			// FinalRepetition and CarBreakdown are never set here, so this constructor leaves them
 			// null.
-			this.Fatigue = SetParameter("", parameters);
+			this.Fatigue = SetParameter("FATIGUE", parameters);
 
 		}
 
