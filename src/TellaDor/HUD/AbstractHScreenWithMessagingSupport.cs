@@ -27,6 +27,8 @@ namespace TellaDor.HUD
         {
             base.ShowScreen(screenData);
 
+            componentsThatCanShowMessages.Clear();
+
             AbstractHComponentWithMessagingSupport[] childComponents =
                 transform.GetComponentsInChildren<AbstractHComponentWithMessagingSupport>();
 
@@ -34,7 +36,7 @@ namespace TellaDor.HUD
             {
                 if (childComponents[i] != null)
                 {
-                    // The list is never cleared, so a child is added again each time ShowScreen
+                    // The list is cleared above, so each child is added once each time ShowScreen
                     // runs.
                     componentsThatCanShowMessages.Add(childComponents[i]);
                 }
