@@ -45,9 +45,9 @@ namespace TellaDor.HUD {
                         entry.Value.Enabled = value;
                     }
                 }
-            } else {
-                // Throws KeyNotFoundException for an id not among the four registered ones.
-                SetActive(AdditionalBreakdowns[id].Sprite, false);
+            } else if (AdditionalBreakdowns.TryGetValue(id, out var settings)) {
+                // Ids not among the four registered ones have nothing to hide.
+                SetActive(settings.Sprite, false);
             }
         }
 
@@ -77,12 +77,12 @@ namespace TellaDor.HUD {
         }
  
         private IEnumerator<float> LateCall(float seconds, Image image) {
-            SetAdditionalBreakdownState(CurrentId, false);
+            if (AdditionalBreakdowns.TryGetValue(CurrentId, out var hidden) && hidden.Sprite)
+                SetActive(hidden.Sprite, false);
             yield return CoroutineUtils.WaitForSeconds(seconds);
             SetActive(image, false);
-            // The breakdown is shown again even if it had been cleared meanwhile, since this
-            // passes true.
-            SetAdditionalBreakdownState(CurrentId, true);
+            // The breakdown is shown again only if it is still enabled after the wait.
+            SetAdditionalBreakdownState(CurrentId, AdditionalBreakdowns.TryGetValue(CurrentId, out var current) && current.Enabled);
         }
         public override void ShutoffBreakdowns() {
             base.ShutoffBreakdowns();
