@@ -46,6 +46,7 @@ namespace TellaDor.HUD {
                     // Disabling stops any blink so a running coroutine cannot turn the light back
                     // on while hidden.
                     _coroutineService.StopAllCoroutines(this);
+                    _descriptor.BrakeAssistant.enabled = true;
                     SetActive(_descriptor.BrakeAssistant, false);
                     break;
                 default:
@@ -92,6 +93,9 @@ namespace TellaDor.HUD {
         private void UpdateMode(Color color) {
             _coroutineService.StopAllCoroutines(this);
             _descriptor.BrakeAssistant.enabled = true;
+            if (Status == BrakeAssistantDevice.Status.DISABLED) {
+                color.a = 0f;
+            }
             _descriptor.BrakeAssistant.color = color;
         }
  
