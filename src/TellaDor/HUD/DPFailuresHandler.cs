@@ -103,7 +103,7 @@ namespace TellaDor.HUD
                     StartCoroutine("Caution");
 
                 }
-                else {
+                else if (!IsAnyFailure()) {
 
                     _Caution = false;
                
