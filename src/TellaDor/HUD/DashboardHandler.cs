@@ -45,6 +45,7 @@ namespace TellaDor.HUD
 
         private int _separatorsCount;
         private bool _lastOn;
+        private IDriverTargetService _driverTargetService;
 
         protected abstract void OverwriteAndRegisterNeedle(AbstractHComponentDescriptor.Needle needle, Mode simulation);
 
@@ -65,6 +66,7 @@ namespace TellaDor.HUD
             if (_dashboardDescriptor._hasTarget)
             {
                 driverTargetService.OnTargetChange += DriverTargetServiceOnTargetChange;
+                _driverTargetService = driverTargetService;
                 _dashboardDescriptor.TargetTransform.gameObject.SetActive(false);
             }
         }
@@ -246,6 +248,11 @@ namespace TellaDor.HUD
 
         public void OnDestroy()
         {
+            if (_driverTargetService != null)
+            {
+                _driverTargetService.OnTargetChange -= DriverTargetServiceOnTargetChange;
+                _driverTargetService = null;
+            }
             _needleHandler.Close();
         }
     }
