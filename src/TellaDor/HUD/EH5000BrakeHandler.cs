@@ -158,8 +158,11 @@ namespace TellaDor.HUD
                         StopCoroutine(brakesCoroutine);
                         // After blinking stops, the lamps go back to the plain brake states
                         // without the blocked-brake mask.
-                        SetActive(_descBrakes.ParkingBrake, GetValue<bool>(DataBusKey.HandBrake, false));
-                        SetActive(_descBrakes.LoadDumpBrake, GetValue<bool>(DataBusKey.LoadDumpBrake, false));
+                        if (_keyState != -1 && !_isInitialAnimation)
+                        {
+                            SetActive(_descBrakes.ParkingBrake, GetValue<bool>(DataBusKey.HandBrake, false));
+                            SetActive(_descBrakes.LoadDumpBrake, GetValue<bool>(DataBusKey.LoadDumpBrake, false));
+                        }
                     }
                 }
             }
