@@ -118,7 +118,7 @@ namespace TellaDor.HUD
                 // running; setting it false ends the running loop on its next tick.
                 if (IsAnyFailure() && !_Caution)
                     StartCoroutine("Caution");
-                else
+                else if (!IsAnyFailure())
                     _Caution = false;
 
             }
@@ -199,6 +199,9 @@ namespace TellaDor.HUD
 
             if (_descFailures.crawlerTension != null)
                 SetActive(_descFailures.crawlerTension, state);
+
+            if (_descFailures.warning != null)
+                SetActive(_descFailures.warning, state);
 
             if (_descFailures.hydraulicTempRed != null)
                 SetActive(_descFailures.hydraulicTempRed, _isHighHydraulicOilTemperatureFailure);
