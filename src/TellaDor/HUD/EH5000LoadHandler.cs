@@ -198,8 +198,8 @@ namespace TellaDor.HUD
 
             string realValue = determinedReal.ToString();
 
-            // The culture-dependent ToString decides the separator; only a comma is searched for,
-            // so with a dot no decimals are taken.
+            // The culture-dependent ToString decides the separator; a comma or a point is searched
+            // for.
             string sumedValueContainer = ((float)dataBusObject.Value).ToString();
 
             char unit = '\0';
@@ -207,19 +207,16 @@ namespace TellaDor.HUD
             char hundredths = '\0';
             char thousandths = '\0';
 
-            if (sumedValueContainer.Length >= 4)
-            {
-                //Here i take the x.xxx of the sumedvalue into the value 
-                int comma = sumedValueContainer.IndexOf(',');
+            //Here i take the x.xxx of the sumedvalue into the value 
+            int comma = sumedValueContainer.IndexOfAny(new[] { ',', '.' });
 
-                if (comma >= 0)
-                {
-                    // unit stores the comma itself, which is the separator shown on the panel.
-                    unit = sumedValueContainer[comma];
-                    if (comma + 1 < sumedValueContainer.Length) tenths = sumedValueContainer[comma + 1];
-                    if (comma + 2 < sumedValueContainer.Length) hundredths = sumedValueContainer[comma + 2];
-                    if (comma + 3 < sumedValueContainer.Length) thousandths = sumedValueContainer[comma + 3];
-                }
+            if (comma >= 0)
+            {
+                // unit stores the separator itself, which is shown on the panel.
+                unit = sumedValueContainer[comma];
+                if (comma + 1 < sumedValueContainer.Length) tenths = sumedValueContainer[comma + 1];
+                if (comma + 2 < sumedValueContainer.Length) hundredths = sumedValueContainer[comma + 2];
+                if (comma + 3 < sumedValueContainer.Length) thousandths = sumedValueContainer[comma + 3];
             }
 
             // Unset chars stay '\0' but still lengthen the string, which is why the length check
@@ -228,7 +225,7 @@ namespace TellaDor.HUD
 
             // Below 0.1 only the integer part is shown, so no decimal place is ever displayed as
             // 0.
-            bool stillContentValue = latestValue.Length >= 4 && ((float)dataBusObject.Value) >= 0.1f;
+            bool stillContentValue = unit != '\0' && tenths != '\0' && latestValue.Length >= 4 && ((float)dataBusObject.Value) >= 0.1f;
 
             // The length of the integer part plus 2 keeps the separator and one decimal.
             _descLoad.unloadedTon.text = stillContentValue ? latestValue.Substring(0, realValue.Length + 2) : realValue;
