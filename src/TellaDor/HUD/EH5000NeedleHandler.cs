@@ -19,6 +19,8 @@ namespace TellaDor.HUD
 
         private List<IEnumerator> NeedleCoroutines = new List<IEnumerator>();
 
+        private Dictionary<Transform, IEnumerator> _needleCoroutineByPivot = new Dictionary<Transform, IEnumerator>();
+
         private float _coolLiqNeedleSpeed;
 
         private float _oilPressureNeedleSpeed;
@@ -152,6 +154,7 @@ namespace TellaDor.HUD
         private void RegisterNeedle(AbstractHComponentDescriptor.Needle needle, Func<float> needleValue, float needleSpeed = 1)
         {
             var iEnumerator = SmoothRotationToValue(needle, needleValue, needleSpeed);
+            TrackNeedleCoroutine(needle, iEnumerator);
             NeedleCoroutines.Add(iEnumerator);
             StartCoroutine(iEnumerator);
         }
@@ -159,8 +162,19 @@ namespace TellaDor.HUD
         private void MoveNeedleToValue(AbstractHComponentDescriptor.Needle needle, Func<float> needleValue, float needleSpeed)
         {
             var iEnumerator = SmoothRotationToValue(needle, needleValue, needleSpeed);
+            TrackNeedleCoroutine(needle, iEnumerator);
             NeedleCoroutines.Add(iEnumerator);
             StartCoroutine(iEnumerator);
+        }
+
+        private void TrackNeedleCoroutine(AbstractHComponentDescriptor.Needle needle, IEnumerator iEnumerator)
+        {
+            IEnumerator running;
+            if (_needleCoroutineByPivot.TryGetValue(needle.Pivot, out running))
+            {
+                StopCoroutine(running);
+            }
+            _needleCoroutineByPivot[needle.Pivot] = iEnumerator;
         }
 
         /// <summary>
@@ -236,8 +250,7 @@ namespace TellaDor.HUD
                     // 0.5 to 0.6.
                     if(isBrokenDown) _fakeCoolingLiquidTemperature = 1;
                     if(!isBrokenDown) _fakeCoolingLiquidTemperature = 0.5f + UnityEngine.Random.Range(0.0f, 0.1f);
-                    // This starts an extra coroutine without stopping the running one for the same
-                    // needle.
+                    // This replaces the running coroutine for the same needle.
                     MoveNeedleToValue(_descIndicators.coolingLiqNeedleON, ()=> { return _fakeCoolingLiquidTemperature; }, _coolLiqNeedleSpeed);
                 }
                 if (((VehicleDynamics.Breakdown.Breakdown)dataBusObject.Value).Id == VehicleDynamics.Breakdown.Id.MissingCoolingLiquidTemperatureFeedback)
