@@ -204,8 +204,8 @@ namespace TellaDor.HUD
                 }
                 else if (failure.Id == Id.MissingCoolingLiquidTemperatureFeedback)
                 {
-                    if (state) { DrawFilledBar(_descIndicators.coolingLiqBar, null, 0); }
-                    if (!state) { DrawFilledBar(_descIndicators.coolingLiqBar, null, _fakeCoolingLiquidTemperature); }
+                    if (state) { DrawFilledBar(_descIndicators.coolingLiqBar, null, _isHighCoolingLiquidTemperatureFailure ? 1 : 0); }
+                    if (!state) { DrawFilledBar(_descIndicators.coolingLiqBar, null, _isHighCoolingLiquidTemperatureFailure ? 1 : _fakeCoolingLiquidTemperature); }
 
                     _isMissingCoolingLiquidTemperatureFeedbackFailure = state;
                 }
