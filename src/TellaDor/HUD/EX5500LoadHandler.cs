@@ -173,22 +173,22 @@ namespace TellaDor.HUD
             string toRnd = ((float)dataBusObject.Value).ToString();
 
             char a = '\0', b = '\0', c = '\0',d='\0';
-            // Only a comma decimal separator is recognised, and the separator plus at least three
-            // following digits must be present. Otherwise a, b, c and d stay '\0'.
-            int indexComa = toRnd.IndexOf(',');
-            if (indexComa >= 0 && indexComa + 3 < toRnd.Length)
+            // A comma or point decimal separator is recognised, and it must be followed by at least
+            // one digit; missing later digits become '0'. Otherwise a, b, c and d stay '\0'.
+            int indexComa = toRnd.IndexOfAny(new[] { ',', '.' });
+            if (indexComa >= 0 && indexComa + 1 < toRnd.Length)
             {
                 a = toRnd[indexComa];
                 b = toRnd[indexComa + 1];
-                c = toRnd[indexComa + 2];
-                d = toRnd[indexComa + 3];
+                c = indexComa + 2 < toRnd.Length ? toRnd[indexComa + 2] : '0';
+                d = indexComa + 3 < toRnd.Length ? toRnd[indexComa + 3] : '0';
             }
             
 
             toRnd = toSplit + a.ToString() + b.ToString() + c.ToString() + d.ToString();
 
             // Below 0.1 t only the whole part is shown.
-            bool showSuccessor = toRnd.Length >= 4 && (float)dataBusObject.Value >= 0.1f;
+            bool showSuccessor = a != '\0' && toRnd.Length >= 4 && (float)dataBusObject.Value >= 0.1f;
             // Keeps the integer part, the separator and one decimal. For example, "12,3456"
             // becomes "12,345" and is cut to "12,3".
             _descLoad.unloadedTonOnDumper.text = showSuccessor ? toRnd.Substring(0, entera.ToString().Length + 2) : entera.ToString();
