@@ -38,6 +38,7 @@ namespace TellaDor.HUD
 
 		internal void SetEconometerNeedle(float value)
 		{
+			_coroutineService.StopAllCoroutines(this);
 			// Values within [-1, 1] are treated as neutral and snap the needle straight to 0
 			// degrees with no animation.
 			if (value <= 1 && value >= -1)
@@ -45,8 +46,8 @@ namespace TellaDor.HUD
 				_needleHandler.SetRotation(_descriptor.econometerNeedle.Pivot, 0);
 				return;
 			}
-			// Each call starts a new coroutine without stopping earlier ones, so motions started
-			// earlier can still be running.
+			// Each call stops earlier motions before starting a new coroutine, so only one motion
+			// runs at a time.
 			if (_userVehicleHelper.HudData.keepEconometerAngleInBounds)
 			{
 				_coroutineService.StartCoroutine(this,
