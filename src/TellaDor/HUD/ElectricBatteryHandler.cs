@@ -14,6 +14,7 @@ namespace TellaDor.HUD
 		private ICoroutineService _coroutineService;
 		private UserVehicleHelper _userVehicleHelper;
 		private NeedleHandler _needleHandler;
+		private int _batteryRotationId;
 		
 		public ElectricBatteryHandler
 		(HDES_ElectricBattery descriptor, ICoroutineService coroutineService, UserVehicleHelper userVehicleHelper, NeedleHandler needleHandler)
@@ -28,22 +29,31 @@ namespace TellaDor.HUD
 		{
 			if (ObjectUtil.IsNotNull(_descriptor.batteryNeedle.Pivot))
 			{
-				// Unlike the econometer, this reset stops no coroutines before moving the needle
-				// to 0.
+				// Unlike the econometer, this reset stops no coroutines directly; moving the needle
+				// to 0 supersedes any earlier rotation.
 				SetBatteryNeedle(0);
 			}
 		}
 
 		internal void SetBatteryNeedle(float value)
 		{
+			int rotationId = ++_batteryRotationId;
 			if (_userVehicleHelper.HudData.keepElectricBatteryAngleInBounds)
 			{
 				_coroutineService.StartCoroutine(this, 
-					SimulatedRotation(_descriptor.batteryNeedle, () => value));
+					RunWhileLatest(SimulatedRotation(_descriptor.batteryNeedle, () => value), rotationId));
 				return;
 			}
 			_coroutineService.StartCoroutine(this, 
-					SimulatedReverseRotation(_descriptor.batteryNeedle, () => value));
+					RunWhileLatest(SimulatedReverseRotation(_descriptor.batteryNeedle, () => value), rotationId));
+		}
+
+		private IEnumerator<float> RunWhileLatest(IEnumerator<float> rotation, int rotationId)
+		{
+			while (rotationId == _batteryRotationId && rotation.MoveNext())
+			{
+				yield return rotation.Current;
+			}
 		}
 		
 		private IEnumerator<float> SimulatedReverseRotation(
