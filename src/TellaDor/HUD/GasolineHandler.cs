@@ -6,7 +6,7 @@ using VehicleDatabase;
 namespace TellaDor.HUD
 {
     /// <summary>
-    /// Drives the fuel and engine temperature needles through per-call coroutines on the shared
+    /// Drives the fuel and engine temperature needles through one coroutine per needle on the shared
     /// coroutine service.
     /// </summary>
     public class GasolineHandler
@@ -15,6 +15,10 @@ namespace TellaDor.HUD
 		ICoroutineService _coroutineService;
 		UserVehicleHelper _userVehicleHelper;
 		NeedleHandler _needleHandler;
+		float _fuelValue;
+		bool _fuelAnimating;
+		float _temperatureValue;
+		bool _temperatureAnimating;
 		public GasolineHandler(
 			HDES_TP_Gasoline descriptor,
 		    ICoroutineService coroutineService,
@@ -40,40 +44,61 @@ namespace TellaDor.HUD
                 SetEngineTemperatureNeedle(0f);
         }
         /// <summary>
-        /// The vehicle's HUD data decides which rotation path is used. Both paths start a new
-        /// coroutine on every call, without stopping the one already running.
+        /// The vehicle's HUD data decides which rotation path is used. A coroutine is started only
+        /// when none is running for the needle; a running one follows the latest value.
         /// </summary>
         internal void SetEngineTemperatureNeedle(float value)
         {
+            _temperatureValue = value;
+            if (_temperatureAnimating)
+                return;
+            _temperatureAnimating = true;
             if (_userVehicleHelper.HudData.keepHeatAngleInBounds)
                 _coroutineService.StartCoroutine(
 					this, 
-					SimulatedRotation(
+					RunTracked(SimulatedRotation(
 						_descriptor.EngineTemperatureNeedle,
-						() => value));
+						() => _temperatureValue), () => _temperatureAnimating = false));
             else
                 _coroutineService.StartCoroutine(
 					this, 
-					SimulatedReverseRotation(
+					RunTracked(SimulatedReverseRotation(
 						_descriptor.EngineTemperatureNeedle,
-						() => value));
+						() => _temperatureValue), () => _temperatureAnimating = false));
 		}
 
         internal void SetFuelNeedle(float value)
         {
+            _fuelValue = value;
+            if (_fuelAnimating)
+                return;
+            _fuelAnimating = true;
             if (_userVehicleHelper.HudData.keepGasolineAngleInBounds)
                 _coroutineService.StartCoroutine(
 					this, 
-					SimulatedRotation(
+					RunTracked(SimulatedRotation(
 						_descriptor.FuelNeedle,
-						() => value));
+						() => _fuelValue), () => _fuelAnimating = false));
             else
                 _coroutineService.StartCoroutine(
 					this, 
-					SimulatedReverseRotation(
+					RunTracked(SimulatedReverseRotation(
 						_descriptor.FuelNeedle,
-						() => value));
+						() => _fuelValue), () => _fuelAnimating = false));
         }
+
+		IEnumerator<float> RunTracked(IEnumerator<float> routine, System.Action onEnd)
+		{
+			try
+			{
+				while (routine.MoveNext())
+					yield return routine.Current;
+			}
+			finally
+			{
+				onEnd();
+			}
+		}
 
 		/// <summary>
 		/// Eases the needle toward its target using the raw euler angle, with no wrapping. The
