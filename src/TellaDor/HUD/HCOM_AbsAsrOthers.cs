@@ -88,9 +88,9 @@ namespace TellaDor.HUD
             if (ObjectUtil.IsNotNull(_descriptor.ESP)) databus.UnsubscribeOnChangeValue(DataBusKey.Esp, ApplyReverseOnPanel);
             if (ObjectUtil.IsNotNull(_descriptor.ASREngaged)) databus.UnsubscribeOnChangeValue(DataBusKey.AsrEngaged, ApplyOnPanel);
             if (ObjectUtil.IsNotNull(_descriptor.ESPEngaged)) databus.UnsubscribeOnChangeValue(DataBusKey.EspEngaged, ApplyOnPanel);
-            // This removes a change handler, while the belt was added as a write handler, so the
-            // two calls do not pair up.
-            if (ObjectUtil.IsNotNull(_descriptor.Belt)) databus.UnsubscribeOnChangeValue(DataBusKey.Belt, ApplyReverseOnPanel);
+            // This removes a write handler, matching the belt's write subscription, so the
+            // two calls pair up.
+            if (ObjectUtil.IsNotNull(_descriptor.Belt)) databus.UnsubscribeOnWriteValue(DataBusKey.Belt, ApplyReverseOnPanel);
             if (ObjectUtil.IsNotNull(_descriptor.DifferentialLock))
                 databus.UnsubscribeOnChangeValue(DataBusKey.DifferentialLock, ApplyOnPanel);
             if (ObjectUtil.IsNotNull(_descriptor.StopRequestedCommon))
