@@ -244,7 +244,13 @@ namespace Simulator.Tests
                 }
             }
 
+            // The accept hands the CPF on to the login without writing it to the log.
+            List<string> logged = new List<string>();
+            Application.LogCallback capture = (message, stack, type) => logged.Add(message);
+            Application.logMessageReceived += capture;
             ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_CPFDigits>().acceptButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Application.logMessageReceived -= capture;
+            Assert.DoesNotContain(logged, m => m.Contains("52998224725"));
             Assert.True(FrameLoop.RunUntil(() => Screen(gui) == "MainMenuScreen(Clone)", 10));
             Assert.Equal("52998224725", context.CurrentStudent.CPF);
 

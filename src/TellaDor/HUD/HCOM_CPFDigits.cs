@@ -77,7 +77,7 @@ namespace TellaDor.HUD
         {
             var cpf = GetCPF();
 
-            Debug.Log($"CPF Confirmado: {cpf}");
+            Debug.Log("CPF Confirmado");
                 
             if (simulatorFsm != null && loginFsm != null)
             {
@@ -134,6 +134,9 @@ namespace TellaDor.HUD
             // A direct cast throws on any non-CPFScreenData object; only null passes through to
             // the check below.
             var cpfScreenData = (CPFScreenData) screenData;
+            var acceptButton = _descriptorCpfDigits.acceptButton.GetComponent<Button>();
+            acceptButton.onClick.RemoveListener(HandleCPF);
+            acceptButton.onClick.AddListener(HandleCPF);
             if (cpfScreenData != null)
             {
                 _fsmCpfReadEvent = cpfScreenData.CpfReadFsmEventName;
