@@ -98,8 +98,9 @@ namespace TellaDor.HUD
                 Button firstHWidgetButton = null;
                 Button lastHWidgetButton = null;
                 
-                // Only the map is cleared, not MenuGrid, so each call adds a new set of widgets
-                // under the grid.
+                // The widgets built by a previous call are destroyed before the map is cleared.
+                foreach (var oldWidget in menuButtons.Values)
+                    Destroy(oldWidget.gameObject);
                 menuButtons.Clear();
 
 
