@@ -92,6 +92,17 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void ATeachingPlanWithoutCoursesShowsOnlyItsHeader()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.Courses, new FreePracticeScreenData { Exercises = new Exercises { State = "0", Course = new Course[0] } });
+
+            AbstractHScreen courses = (AbstractHScreen)gui.CurrentScreen;
+            Assert.True(courses.gameObject.activeInHierarchy);
+            Assert.Single(courses.GetComponentsInChildren<HWID_ExerciseParamHUnselectableButton>());
+        }
+
+        [Fact]
         public void ADashboardComponentLightsTheLampOfAValueWrittenOnTheDataBus()
         {
             AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);

@@ -153,9 +153,10 @@ namespace TellaDor.HUD
             
             MenuGrid.SetLayoutHorizontal();
             MenuGrid.SetLayoutVertical();
-            // firstButton is null when there are no courses, so this line throws on an empty
+            // firstButton is null when there are no courses, so selection is skipped on an empty
             // course list.
-            EventSystem.current.SetSelectedGameObject(firstButton.gameObject);
+            if (firstButton != null)
+                EventSystem.current.SetSelectedGameObject(firstButton.gameObject);
         }
 
 		public void OnDrag (PointerEventData eventData)
