@@ -212,8 +212,9 @@ namespace TellaDor.HUD
             {
                 if (_sufficientSpeed)
                 {
-                    // Each call starts a new one-second loop without stopping the previous one.
+                    // Each call stops the previous one-second loop and starts a new one.
                     // The field keeps only the latest handle.
+                    coroutineService.StopCoroutine(this, _fuelCoroutine);
                     _fuelCoroutine = coroutineService.StartCoroutine(this, SetFuelCoroutine(1f));
                 }
                 else
@@ -253,6 +254,7 @@ namespace TellaDor.HUD
             {
                 // Average fuel uses a five-second loop that restarts on every call, including
                 // every SufficientSpeed change.
+                coroutineService.StopCoroutine(this, _avgFuelCoroutine);
                 _avgFuelCoroutine = coroutineService.StartCoroutine(this, SetAvgFuelCoroutine(5f));
                 return;
             }
