@@ -242,8 +242,10 @@ namespace TellaDor.HUD
 		private void OnParamChange (ExerciseParam param)
 		{
 			// The category must exist in paramDB, otherwise Find returns null and the Icon access
-			// throws. The common atlas must also be loaded, since there is no null check here.
-			exerciseParametersDescriptor.CategoryImage.sprite = commonAtlas.GetSprite (paramDB.Categories.Find (x => x.Id.Equals (param.Category)).Icon);
+			// throws. The sprite is only set once the common atlas is loaded.
+			if (commonAtlas != null) {
+				exerciseParametersDescriptor.CategoryImage.sprite = commonAtlas.GetSprite (paramDB.Categories.Find (x => x.Id.Equals (param.Category)).Icon);
+			}
 			exerciseParametersDescriptor.CategoryImage.CrossFadeAlpha (1f, 0.4f, false);
 		}
 
@@ -383,7 +385,7 @@ namespace TellaDor.HUD
                 
 				case "weightCharge": parameterValue = exerciseParametersDescriptor.ChargeLevelInVehicle.parameterValue; break;
 				case "chargeViscosity": parameterValue = exerciseParametersDescriptor.ChargeViscosityInVehicle.parameterValue; break;
-				case "positionCharge": parameterValue = exerciseParametersDescriptor.ChargePositionInVehicle.parameterValue; break;
+				case "positionCharge": parameterValue = exerciseParametersDescriptor.LongitudinalChargePositionInVehicle.parameterValue; break;
 				case "latPositionCharge": parameterValue = exerciseParametersDescriptor.LateralChargePositionInVehicle.parameterValue; break;
 				case "verPositionCharge": parameterValue = exerciseParametersDescriptor.VerticalChargePositionInVehicle.parameterValue; break;
 				case "chargeType": parameterValue = exerciseParametersDescriptor.ChargeTypeInVehicle.parameterValue; break;
@@ -405,12 +407,12 @@ namespace TellaDor.HUD
 				case "brakeAssistant": parameterValue = exerciseParametersDescriptor.BrakeAssistantInAdvVehicle.parameterValue; break;
 
 					// PICKUP Vehicle Category
-				case "CHAINS": parameterValue = exerciseParametersDescriptor.ChainsInVehicle.parameterValue; break;
-				case "INCLINOMETER": parameterValue = exerciseParametersDescriptor.InclinometerInVehicle.parameterValue; break;
+				case "chains": parameterValue = exerciseParametersDescriptor.ChainsInVehicle.parameterValue; break;
+				case "inclinometer": parameterValue = exerciseParametersDescriptor.InclinometerInVehicle.parameterValue; break;
 
 					// User Category.
-				case "BREATHALYZER_LEVEL": parameterValue = exerciseParametersDescriptor.BreathalyzerInUser.parameterValue; break;
-				case "TIREDNESS_LEVEL": parameterValue = exerciseParametersDescriptor.TirednessInUser.parameterValue; break;
+				case "breathalyzer": parameterValue = exerciseParametersDescriptor.BreathalyzerInUser.parameterValue; break;
+				case "tiredness": parameterValue = exerciseParametersDescriptor.TirednessInUser.parameterValue; break;
 
 				default: break;
 			}
@@ -505,7 +507,7 @@ namespace TellaDor.HUD
 					if (exerciseParametersDescriptor.VehicleInVehicle.parameterValue != null)
 						paramSprite.sprite = vehiclesAtlas.GetSprite(exerciseParametersDescriptor.VehicleInVehicle.parameterValue.Icon);
 					break;
-				case "VERT_POSITION_CHARGE":
+				case "verPositionCharge":
 					if (exerciseParametersDescriptor.VehicleInVehicle.parameterValue != null)
 						paramSprite.sprite = vehiclesAtlas.GetSprite(exerciseParametersDescriptor.VehicleInVehicle.parameterValue.Icon);
 					break;
@@ -1437,8 +1439,8 @@ namespace TellaDor.HUD
 
 			// Row i shows AdditionalInfo entry i of the current scene or vehicle. For example, 2
 			// entries and 4 rows fill rows 0 and 1 and clear rows 2 and 3. Rows with a null key
-			// keep their previous text. DescriptionsRowText must be at least as long as
-			// DescriptionsRowLabel, because the clearing branch indexes it unguarded.
+			// keep their previous text. Rows past the end of DescriptionsRowText have only their
+			// label cleared.
 			for (int i = 0; i < exerciseParametersDescriptor.DescriptionsRowLabel.Length; i++) {
 				// The row text is only written when the index also exists in DescriptionsRowText
 				// and the value is not null. Otherwise the old text stays.
@@ -1453,7 +1455,9 @@ namespace TellaDor.HUD
 					}
 				} else {
 					exerciseParametersDescriptor.DescriptionsRowLabel [i].text = string.Empty;
-					exerciseParametersDescriptor.DescriptionsRowText [i].text = string.Empty;
+					if (i < exerciseParametersDescriptor.DescriptionsRowText.Length) {
+						exerciseParametersDescriptor.DescriptionsRowText [i].text = string.Empty;
+					}
 				}
 			}
 		}
@@ -1461,8 +1465,8 @@ namespace TellaDor.HUD
 		/// <summary>
 		/// Atlas callback: it may run after values were already chosen. It retries the parked
 		/// picture, and LoadCurrentIcon parks it again if the other atlas is still missing.
-		/// Clearing loadParamSprite afterwards is harmless in that case, because the retry has
-		/// already parked it again.
+		/// loadParamSprite is cleared before the retry, so a value parked again by it stays
+		/// parked.
 		/// </summary>
 		private void HandleOnAtlasReady(Object atlas)
         {
@@ -1470,8 +1474,9 @@ namespace TellaDor.HUD
 
 			//Load Menu Option Sprite if exists
 			if (loadParamSprite != null) {
-				LoadCurrentIcon (exerciseParametersDescriptor.ParamSprite, loadParamSprite);
+				ExerciseParamValue parked = loadParamSprite;
 				loadParamSprite = null;
+				LoadCurrentIcon (exerciseParametersDescriptor.ParamSprite, parked);
 			}
         }
 
@@ -1485,8 +1490,9 @@ namespace TellaDor.HUD
 
 			//Load Menu Option Sprite if exists
 			if (loadParamSprite != null) {
-				LoadCurrentIcon (exerciseParametersDescriptor.ParamSprite, loadParamSprite);
+				ExerciseParamValue parked = loadParamSprite;
 				loadParamSprite = null;
+				LoadCurrentIcon (exerciseParametersDescriptor.ParamSprite, parked);
 			}
 		}
 
