@@ -103,6 +103,17 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void ACourseWithoutExercisesShowsOnlyItsHeader()
+        {
+            IGUIService gui = StartedGuiService();
+            gui.ChangeScreen(Player.Gui.Exercises, new HUDTeachingPlanScreenData { course = new Course { Name = "Course", Exercise = new Exercises.Exercise[0] } });
+
+            AbstractHScreen exercises = (AbstractHScreen)gui.CurrentScreen;
+            Assert.True(exercises.gameObject.activeInHierarchy);
+            Assert.Single(exercises.GetComponentsInChildren<HWID_ExerciseParamHUnselectableButton>());
+        }
+
+        [Fact]
         public void ADashboardComponentLightsTheLampOfAValueWrittenOnTheDataBus()
         {
             AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);

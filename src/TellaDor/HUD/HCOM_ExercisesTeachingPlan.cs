@@ -161,8 +161,9 @@ namespace TellaDor.HUD
             
             MenuGrid.SetLayoutHorizontal();
             MenuGrid.SetLayoutVertical();
-            // Throws when the course has no exercises, because firstButton stays null.
-            EventSystem.current.SetSelectedGameObject(firstButton.gameObject);
+            // Selects the first exercise when the course has one.
+            if (firstButton != null)
+                EventSystem.current.SetSelectedGameObject(firstButton.gameObject);
 
 
         }
