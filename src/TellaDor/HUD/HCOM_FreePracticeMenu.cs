@@ -299,7 +299,7 @@ namespace TellaDor.HUD
                 // Keeps only the values the exercise template allows, in the template's order. For
                 // example, with template values [B, A] and database values [A, B, C], the result
                 // is [B, A]. Index 0 is therefore the exercise default used by the cases below.
-                param.Values = param.Values
+                param.Values = _originalParamDB.GetClonedParamByID(param.key).Values
                     .Where(exerciseParamValue => exercisePossibleValues.Contains(exerciseParamValue.Value))
                     .OrderBy(exerciseParamValue => exercisePossibleValues.IndexOf(exerciseParamValue.Value))
                     .ToArray();
@@ -511,7 +511,8 @@ namespace TellaDor.HUD
             MenuGrid.SetLayoutHorizontal();
             MenuGrid.SetLayoutVertical();
 
-            EventSystem.current.SetSelectedGameObject(firstButton.gameObject);
+            if (firstButton != null)
+                EventSystem.current.SetSelectedGameObject(firstButton.gameObject);
 
         }
 
@@ -800,9 +801,9 @@ namespace TellaDor.HUD
 
                         RefreshWeatherComponents();
                         RefreshSceneComponents();
-
-                        ((HWID_ExerciseParameterHSelectionButton)menuButtons[param.key]).ApplyData(param);
                     }
+
+                    ((HWID_ExerciseParameterHSelectionButton)menuButtons[param.key]).ApplyData(param);
                 }
             }
         }
