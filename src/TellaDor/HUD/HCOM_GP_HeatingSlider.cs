@@ -35,7 +35,9 @@ namespace TellaDor.HUD
 		protected override void SetInitialValues ()
 		{
 			base.SetInitialValues ();
-			_descriptor.heatingSlider.value = 0;
+			if (_descriptor.heatingSlider != null) {
+				_descriptor.heatingSlider.value = 0;
+			}
 		}
 
 		protected override void UnsubscribeToBus ()
