@@ -39,7 +39,7 @@ namespace TellaDor.HUD
                 Initialized = true;
             }
 
-            if (_descriptor.EngineTemperatureNeedle.Pivot != null)
+            if (_userVehicleHelper != null && _descriptor.EngineTemperatureNeedle.Pivot != null)
                 SetDefaultTempValues();
         }
 
