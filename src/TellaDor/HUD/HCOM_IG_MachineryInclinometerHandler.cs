@@ -141,7 +141,7 @@ namespace TellaDor.HUD
 
             var magnitude = output.x * output.x + output.y * output.y;
 
-            output = input / (magnitude * magnitude);
+            output = input / Mathf.Sqrt(magnitude);
 
             return output;
         }
