@@ -17,6 +17,7 @@ namespace TellaDor.HUD
         protected ExerciseTimeManager JaltalorTimeManager;
         protected HDES_IG_Timer TimerDescriptor;
         private WaitForSecondsRealtime _waitForSecRT;
+        private Coroutine _updateShowTimeRoutine;
         
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
@@ -29,9 +30,14 @@ namespace TellaDor.HUD
         {
             if (ObjectUtil.IsNotNull(JaltalorTimeManager))
             {
-                // Each ShowComponent call adds another handler and starts another coroutine.
+                // Each ShowComponent call replaces the previous handler and coroutine.
+                JaltalorTimeManager.OnExerciseCompleted -= OnExerciseCompleted;
                 JaltalorTimeManager.OnExerciseCompleted += OnExerciseCompleted;
-                StartCoroutine(UpdateShowTime());
+                if (_updateShowTimeRoutine != null)
+                {
+                    StopCoroutine(_updateShowTimeRoutine);
+                }
+                _updateShowTimeRoutine = StartCoroutine(UpdateShowTime());
             }
         }
 
