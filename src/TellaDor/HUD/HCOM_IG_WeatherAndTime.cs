@@ -114,5 +114,20 @@ namespace TellaDor.HUD
         {
             environmentService.OnEnvConfiguration -= OnEnvConfiguration;
         }
+
+        /// <summary>
+        /// Reattaches to the environment event once the component has been initialized, and
+        /// refreshes the icons with the current configuration.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (weatherAndTimeDescriptor == null)
+            {
+                return;
+            }
+            environmentService.OnEnvConfiguration -= OnEnvConfiguration;
+            environmentService.OnEnvConfiguration += OnEnvConfiguration;
+            OnEnvConfiguration(environmentService.EnvironmentConfig);
+        }
     }
 }
