@@ -49,7 +49,8 @@ namespace TellaDor.HUD
         {
             _isRunning = false;
             // Called before any message has been shown, _updateTimerProc is still null.
-            StopCoroutine(_updateTimerProc);
+            if (_updateTimerProc != null)
+                StopCoroutine(_updateTimerProc);
         }
 
         private IEnumerator UpdateTimer(string message)
