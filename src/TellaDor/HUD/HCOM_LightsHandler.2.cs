@@ -593,6 +593,11 @@ namespace TellaDor.HUD
         /// </summary>
         public void SetActive(Image sprite, bool set)
         {
+            if (!sprite)
+            {
+                return;
+            }
+
             var c = sprite.color;
             c.a = set ? 1f : 0f;
             sprite.color = c;
