@@ -54,6 +54,7 @@ namespace TellaDor.HUD
 
             busDescriptor.StopRequestedForCommonSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
             busDescriptor.UploadRequestedForCommonSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            busDescriptor.ReleaseRequestsSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
 
             if (isAdaptedForHandicapped)
             {
@@ -184,6 +185,7 @@ namespace TellaDor.HUD
 
             busDescriptor.StopRequestedForCommonSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton -= OnClickPIButton;
             busDescriptor.UploadRequestedForCommonSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton -= OnClickPIButton;
+            busDescriptor.ReleaseRequestsSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton -= OnClickPIButton;
 
             passengersService.OnNetRequestBusStop -= ReceiveReleaseStopRequested;
             passengersService.OnNetUploadRequested -= ReceiveReleaseUploadRequested;
