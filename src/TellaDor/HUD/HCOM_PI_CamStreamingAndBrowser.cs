@@ -105,8 +105,8 @@ namespace TellaDor.HUD
                 {
                     _url = GetUrl();
                     // GetUrl returns an empty string rather than null when no entry is found, so
-                    // this check passes on an empty URL too.
-                    if (ObjectUtil.IsNotNull(_url))
+                    // this check rejects an empty URL too.
+                    if (!string.IsNullOrEmpty(_url))
                     {
                         _descriptor.PlayVlc.PlayFoscam(_url);
                         FoscamPlaying = true;
