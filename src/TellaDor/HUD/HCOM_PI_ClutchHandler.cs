@@ -43,7 +43,7 @@ namespace TellaDor.HUD
             float isAutomatic = -1;
             while (isAutomatic == -1)
             {
-                _telemetryService.TryGetValue(TelemetryId.IsAutomatic, out isAutomatic);
+                isAutomatic = _telemetryService.TryGetValue(TelemetryId.IsAutomatic, out float read) ? read : -1;
                 yield return wait;
             }
 
