@@ -188,7 +188,8 @@ namespace TellaDor.HUD
                 if (_sufficientSpeed)
                 {
                    // A new one-second loop starts on each call while the speed flag is set, and
-                   // earlier loops are not stopped first.
+                   // the earlier loop is stopped first.
+                   coroutineService.StopCoroutine(this, _fuelCoroutine);
                    _fuelCoroutine = coroutineService.StartCoroutine(this, SetFuelCoroutine(1f));
                 }
                 else
@@ -227,6 +228,7 @@ namespace TellaDor.HUD
 
             if (IsEngineRunning || IsInitialAnimation)
             {
+                coroutineService.StopCoroutine(this, _avgFuelCoroutine);
                 _avgFuelCoroutine = coroutineService.StartCoroutine(this, SetAvgFuelCoroutine(5f));
                 return;
             }
