@@ -183,12 +183,13 @@ namespace TellaDor.HUD
     #endregion
 
     /// <summary>
-    /// Unlike the other telemetry gauges, this one has no Initialized guard, so polling runs even
-    /// before InitializeComponent.
+    /// Like the other telemetry gauges, polling waits until InitializeComponent has run.
     /// </summary>
     protected override void Update()
     {
       base.Update();
+      if (!Initialized)
+        return;
       CheckValues();
     }
   }
