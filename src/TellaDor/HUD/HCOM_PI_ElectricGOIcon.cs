@@ -24,6 +24,7 @@ namespace TellaDor.HUD
     #endregion
 
     private HDES_ElectricGOIcon _descriptor;
+    private IHScreen _screen;
     private VehicleDatabase.UserVehicleHelper _userVehicleHelper;
 
 
@@ -42,6 +43,7 @@ namespace TellaDor.HUD
     public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
     {
       _descriptor = (HDES_ElectricGOIcon) descriptor;
+      _screen = screen;
 
       if (_vehicleService.IsServiceReady)
       {
@@ -64,6 +66,12 @@ namespace TellaDor.HUD
     {
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
       _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+      if (_userVehicleHelper != null)
+      {
+        _electricGOHandler = new ElectricGOIconHandler(_descriptor, coroutineService);
+        base.InitializeComponent(_screen, _descriptor);
+        Initialized = true;
+      }
     }
     
     protected override void SetInitialValues()
