@@ -91,8 +91,10 @@ namespace TellaDor.HUD
                 // on its own below.
                 breakdownSelecable.component.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
             }
+            failureDescriptor.restoreButton.component.GetComponent<HCOM_PI_Value>().OnClickPIButton -= OnClickPIButton;
             failureDescriptor.restoreButton.component.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
 
+            networkMessageService.onNetError -= OnNetError;
             networkMessageService.onNetError += OnNetError;
         }
 
@@ -180,7 +182,7 @@ namespace TellaDor.HUD
 
         /// <summary>
         /// Unsubscribes only the buttons still visible at this moment. The restore button and
-        /// onNetError are not unsubscribed here, while the message handlers are unregistered.
+        /// onNetError are not unsubscribed here, and the message handlers stay registered until destroy.
         /// </summary>
         private void OnDisable()
         {
@@ -188,7 +190,11 @@ namespace TellaDor.HUD
             {
                 breakdownSelecable.component.GetComponent<HCOM_PI_Value>().OnClickPIButton -= OnClickPIButton;
             }
+        }
 
+        private void OnDestroy()
+        {
+            networkMessageService.onNetError -= OnNetError;
             networkMessageService.UnRegisterClientMessageHandler(networkMessageId);
             networkMessageService.UnRegisterClientMessageHandler(networkMessageRepairFailureId);
         }
