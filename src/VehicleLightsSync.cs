@@ -99,6 +99,11 @@ public class VehicleLightsSync : NetAuthorityBehaviour
         // the vehicle's net id known here.
         if (_firstTime)
         {
+            // The vehicle may not be spawned on this client yet; a later status then tries again.
+            if (ObjectUtil.IsNull(ClientScene.FindLocalObject(fullStatus.instanceId)))
+            {
+                return;
+            }
             _firstTime = false;
             SetParent(fullStatus);
             LoadMaterials();
@@ -192,7 +197,6 @@ public class VehicleLightsSync : NetAuthorityBehaviour
 
     private void SetParent(SyncLights fullStatus)
     {
-        // Assumes the vehicle object already exists on this client when the first message arrives.
         GameObject vehicle = ClientScene.FindLocalObject(fullStatus.instanceId);
         descriptor.Vehicle = vehicle.GetComponentInChildren<VehicleMeshDescriptor>();
         _meshRenderer = descriptor.Vehicle.mainSkinnedMesh;
