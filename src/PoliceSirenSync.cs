@@ -103,7 +103,6 @@ public class PoliceSirenSync : NetAuthorityBehaviour
 
         if (_firstTime)
         {
-            _firstTime = false;
             SetParent(status);
         }
 
@@ -111,7 +110,7 @@ public class PoliceSirenSync : NetAuthorityBehaviour
     }
 
     /// <summary>
-    /// Assumes the vehicle object already exists on this client when the first message arrives.
+    /// A vehicle not spawned on this client yet is skipped, so a later message tries again.
     /// </summary>
     private void SetParent(SyncSiren status)
     {
@@ -120,6 +119,7 @@ public class PoliceSirenSync : NetAuthorityBehaviour
         {
             return;
         }
+        _firstTime = false;
         transform.SetParent(vehicle.transform);
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;
