@@ -67,8 +67,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             GUILayout.Label("Wiper Duration: ");
             // Parsed with the invariant culture to match the invariant formatting above; a
-            // non-numeric entry makes float.Parse throw during GUI drawing.
-            wipersManager.duration = float.Parse(GUILayout.TextField(wipersManager.duration.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+            // non-numeric entry keeps the previous duration.
+            if (float.TryParse(GUILayout.TextField(wipersManager.duration.ToString(CultureInfo.InvariantCulture)), NumberStyles.Float, CultureInfo.InvariantCulture, out float duration))
+            {
+                wipersManager.duration = duration;
+            }
 
             GUILayout.EndHorizontal();
         }
