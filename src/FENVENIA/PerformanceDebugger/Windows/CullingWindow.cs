@@ -66,9 +66,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.EndHorizontal();
             GUILayout.BeginHorizontal();
             GUILayout.Label("Reflection Refresh Delay: ");
-            // Parsing each frame throws while the field holds text that is not a number, such as
-            // an empty field.
-            delayTime = float.Parse(GUILayout.TextField(delayTime.ToString()));
+            // Parsed each frame; text that is not a number, such as an empty field, keeps the
+            // previous value.
+            delayTime = float.TryParse(GUILayout.TextField(delayTime.ToString()), out float delay) ? delay : delayTime;
             if(GUILayout.Button("Apply"))
             {
                 ApplyDelay();
@@ -104,7 +104,8 @@ namespace FENVENIA.PerformanceDebugger.Windows
                     GUILayout.Label(lodLevel.ToString());
                     // Only the first culling camera's distances are edited; the array is indexed
                     // by the LodLevel value, so every valid level must lie inside the array.
-                    cullingCameras[0].cullingDistanceScriptable.cullingDistances[(int)lodLevel] = float.Parse(GUILayout.TextField(cullingCameras[0].cullingDistanceScriptable.cullingDistances[(int)lodLevel].ToString()));
+                    float[] distances = cullingCameras[0].cullingDistanceScriptable.cullingDistances;
+                    distances[(int)lodLevel] = float.TryParse(GUILayout.TextField(distances[(int)lodLevel].ToString()), out float distance) ? distance : distances[(int)lodLevel];
                     GUILayout.EndHorizontal();
                 }
             }
