@@ -137,7 +137,7 @@ public class TextureManager {
             var tex = new Texture2D(rt.width, rt.height, TextureFormat.ARGB32, false);
             if (File.Exists(filename))
             {
-                using (var reader = new BinaryReader(File.Open(filename, FileMode.Open)))
+                using (var reader = new BinaryReader(File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 {
                     int pixelsCount = reader.ReadInt32();
                     var pixels = new Color[pixelsCount];
@@ -202,7 +202,7 @@ public class TextureManager {
         Texture2D tex = new Texture2D(rt.width, rt.height, TextureFormat.ARGB32, false);
         if (File.Exists(filename))
         {
-            using (var reader = new BinaryReader(File.Open(filename, FileMode.Open)))
+            using (var reader = new BinaryReader(File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             {
                 int pixelsCount = reader.ReadInt32();
                 var pixels = new Color[pixelsCount];
@@ -239,7 +239,7 @@ public class TextureManager {
             var id = GetIndex(LoadedTexturesFiles[i]);
             if (File.Exists(filename))
             {
-                using (var reader = new BinaryReader(File.Open(filename, FileMode.Open)))
+                using (var reader = new BinaryReader(File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 {
                     int pixelsCount = reader.ReadInt32();
                     var pixels = new List<float>();
