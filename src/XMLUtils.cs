@@ -22,7 +22,7 @@ public class XMLUtils
     public static T ParseMessageFromFile<T>(string path) where T : class
     {
         // FileMode.Open throws if the file does not exist.
-        var sr = new FileStream(path, FileMode.Open);
+        var sr = new FileStream(path, FileMode.Open, FileAccess.Read);
 
         // Deserialize the XML data
         var serializer = new XmlSerializer(typeof(T));
@@ -38,7 +38,7 @@ public class XMLUtils
         // Encryption.ReadEncryptedFile_ToString in builds.
         if (Application.isEditor)
         {
-            var sr = new FileStream(path, FileMode.Open);
+            var sr = new FileStream(path, FileMode.Open, FileAccess.Read);
 
             // Deserialize the XML data
             var serializer = new XmlSerializer(typeof(T));
