@@ -20,7 +20,7 @@ public class ParamUtils {
         Dictionary<string, Param> paramDict;
         if (Application.isEditor)
         {
-            FileStream fs = new FileStream(path, FileMode.Open);
+            FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
             XmlSerializer ser = new XmlSerializer(typeof(Param[]), new XmlRootAttribute
             {
                 ElementName = rootNodeName
