@@ -78,7 +78,7 @@ namespace TellaDor.Exceptions
 
         private Dictionary<string, ErrorDescriptor> Load(string path)
         {
-            FileStream fs = new FileStream(path, FileMode.Open);
+            FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
             XmlReader reader = XmlReader.Create(fs, new XmlReaderSettings() { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null });
             XmlSerializer serializer = new XmlSerializer(typeof(ErrorDescriptor[]), new XmlRootAttribute() { ElementName = ERROR_ROOT_NODE_NAME });
             ErrorDescriptor[] deserializedErrors = (ErrorDescriptor[])serializer.Deserialize(reader);
