@@ -58,7 +58,7 @@ namespace TellaDor.Services.Replay
                 file = temporal;
             }
 
-            stream = new FileStream(file, FileMode.Open);
+            stream = new FileStream(file, FileMode.Open, FileAccess.Read);
             Reader = new BinaryReader(stream);
             IsOpen = true;
 
