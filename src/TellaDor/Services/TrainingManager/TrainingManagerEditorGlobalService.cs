@@ -259,7 +259,7 @@ namespace TellaDor.Services.TrainingManager
             string[] localizationFiles = Directory.GetFiles(folderPath, Exercise.Id + "*loc");
             if (localizationFiles.Count() > 0)
             {
-                var fs = new FileStream(localizationFiles[0], FileMode.Open);
+                var fs = new FileStream(localizationFiles[0], FileMode.Open, FileAccess.Read);
                 var serializer = new XmlSerializer(typeof(TMExerciseLocutions), new XmlRootAttribute { ElementName = "TMExerciseLocutions" });
                 // DTDs are prohibited and no resolver is set, so the file cannot pull in external
                 // entities while being read.
