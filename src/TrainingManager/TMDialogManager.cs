@@ -214,10 +214,9 @@ namespace TrainingManager
             }
 
             string current;
-            // If the key is absent, current stays null and Equals throws.
             _configuration.TryGetValue("Configuration_TMBaseProduct", out current);
             var exerciseProduct = exerciseTemplate.TrainingManagerExercise.Product;
-            if (current.Equals(exerciseProduct, StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(current, exerciseProduct, StringComparison.OrdinalIgnoreCase))
             {
                 _configMenu.SaveWarning = false;
                 LoadExercise(path);
