@@ -234,7 +234,8 @@ namespace TellaDor.Services
                 RearviewDescriptor[] rearviews = _rearviewPivots.GetComponentsInChildren<RearviewDescriptor>();
                 foreach (var rearview in rearviews)
                 {
-                    rearview.targetRenderTexture.Release();
+                    if (rearview.targetRenderTexture != null)
+                        rearview.targetRenderTexture.Release();
                     rearview.targetRenderTexture = null;
                 }
 
