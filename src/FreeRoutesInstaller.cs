@@ -241,8 +241,8 @@ public class FreeRoutesInstaller : SMKMonoInstaller
             Param productRoot;
             ProductModelFromFile.Load(baseProduct, country).ProductConfigParameters.TryGetValue("Product_Root", out productRoot);
 
-            // productRoot.value is read with no check that the TryGetValue above succeeded.
-            isLogsim = productRoot.value.Equals("LOGSIM", StringComparison.InvariantCultureIgnoreCase);
+            // A base product without Product_Root is not LOGSIM.
+            isLogsim = productRoot != null && productRoot.value.Equals("LOGSIM", StringComparison.InvariantCultureIgnoreCase);
         }
         else if (SimMode.IsSimulationMode())
         {
