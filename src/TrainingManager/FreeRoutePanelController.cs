@@ -123,7 +123,7 @@ namespace TrainingManager
 
             // LOGSIM products remove the "Ball" and "Animal" types. Single throws if either option
             // is missing or appears twice.
-            if (param.value.Equals("LOGSIM", StringComparison.OrdinalIgnoreCase))
+            if (param != null && param.value.Equals("LOGSIM", StringComparison.OrdinalIgnoreCase))
             {
                 entitytypeDropdown.options.Remove(entitytypeDropdown.options.Single(item => item.text == "Ball"));
                 entitytypeDropdown.options.Remove(entitytypeDropdown.options.Single(item => item.text == "Animal"));
