@@ -169,11 +169,10 @@ public class TMLoaderPlugin : BaseOrchestratorPlugin, ITMLoaderPlugin
     {
         Param productRoot;
 
-        // The TryGetValue result is ignored, so the comparison on the next line expects
-        // Product_Root to be present.
+        // A product without Product_Root is not LOGSIM.
         productParams.TryGetValue("Product_Root", out productRoot);
 
-        return productRoot.value.Equals("LOGSIM", System.StringComparison.OrdinalIgnoreCase);
+        return productRoot != null && productRoot.value.Equals("LOGSIM", System.StringComparison.OrdinalIgnoreCase);
     }
 }
 
