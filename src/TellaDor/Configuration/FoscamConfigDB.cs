@@ -34,7 +34,7 @@ namespace TellaDor.Configuration
 		public FoscamConfigParam GetParamByID(string id)
 		{
 			// If the XmlSerializer never called the Parameters setter, the index is built lazily
-			// on the first lookup. Parameters added later are not indexed.
+			// on the first lookup.
 			if (_parametersDictionary == null)
 			{
 				_parametersDictionary = new Dictionary<string, FoscamConfigParam>();
@@ -76,11 +76,13 @@ namespace TellaDor.Configuration
 		public void AddParameter(FoscamConfigParam p)
 		{
 			_parameters.Add(p);
+			Parameters = _parameters.ToArray();
 		}
 
 		public void RemoveParameter(FoscamConfigParam p)
 		{
 			_parameters.Remove(p);
+			Parameters = _parameters.ToArray();
 		}
 
 		/// <summary>
