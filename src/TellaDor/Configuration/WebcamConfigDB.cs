@@ -72,6 +72,7 @@ namespace TellaDor.Configuration
 		public void AddParameter(WebcamConfigParam p)
 		{
 			_parameters.Add (p);
+			Parameters = _parameters.ToArray ();
 		}
 
 		/// <summary>
@@ -81,6 +82,7 @@ namespace TellaDor.Configuration
 		public void RemoveParameter(WebcamConfigParam p)
 		{
 			_parameters.Remove (p);
+			Parameters = _parameters.ToArray ();
 		}
 
 		/// <summary>
