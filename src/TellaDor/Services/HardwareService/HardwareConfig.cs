@@ -45,17 +45,18 @@ namespace TellaDor.Services.HardwareService
         }
         
         /// <summary>
-        /// Add and Remove change only the list and leave the lookup stale until Parameters is
-        /// assigned again.
+        /// Add and Remove reassign Parameters, so the lookup is rebuilt.
         /// </summary>
         public void AddParameter(HardwareConfigParam p)
         {
             _parameters.Add(p);
+            Parameters = _parameters.ToArray();
         }
 
         public void RemoveParameter(HardwareConfigParam p)
         {
             _parameters.Remove(p);
+            Parameters = _parameters.ToArray();
         }
         
         
@@ -102,7 +103,7 @@ namespace TellaDor.Services.HardwareService
             {
                 return null;
             }
-            var fileStream = new FileStream(configFilePath, FileMode.Open);
+            var fileStream = new FileStream(configFilePath, FileMode.Open, FileAccess.Read);
             var serializer = new XmlSerializer(typeof(HardwareConfig));
             // DTDs are prohibited and external references are not resolved while reading the file.
             var readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
