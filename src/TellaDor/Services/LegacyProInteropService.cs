@@ -595,7 +595,7 @@ namespace TellaDor.Services
             loginRequest.InstructorCIP              = instructor.CIP;
 
             String message = XMLUtils.ConvertToString<LoginRequest>(loginRequest);
-            Debug.Log(ServiceName + String.Format( " Login Request [{0}]", message));
+            Debug.Log(ServiceName + " Login Request");
 
             if (!fakeExecution)
             {
