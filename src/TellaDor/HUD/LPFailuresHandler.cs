@@ -108,7 +108,7 @@ namespace TellaDor.HUD
                 {
                     StartCoroutine("Caution");
                 }
-                else
+                else if (!IsAnyFailure())
                 {
                     _Caution = false;
                 }
