@@ -21,6 +21,7 @@ namespace TellaDor.HUD
 
         internal void SetInitialValues(NeedleHandler needleHandler)
         {
+            _coroutineService.StopAllCoroutines(this);
             // Both needles are driven to zero; this is the parked position used before the key is
             // on.
             if (ObjectUtil.IsNotNull(_descriptor.AirPressureMainNeedle.Pivot))
@@ -35,6 +36,8 @@ namespace TellaDor.HUD
 
         internal void SetAirPressureNeedles(NeedleHandler needleHandler, float value)
         {
+            // Earlier motions are stopped first, so only the latest value drives the needles.
+            _coroutineService.StopAllCoroutines(this);
             if (ObjectUtil.IsNotNull(_descriptor.AirPressureMainNeedle.Pivot))
             {
                 // Each needle adds its own offset, so with a value of 6 and a MainNeedleOffset of
