@@ -15,6 +15,7 @@ namespace TellaDor.HUD
 
         private float AmmeterMidValue;
         private float DieselExhaustMidValue;
+        private System.Collections.Generic.IEnumerator<float> _brakeRotation;
 
         public FakeNeedles(HDES_TP_FakeNeedles descriptor, IInputService inputService, ICoroutineService coroutineService)
         {
@@ -55,12 +56,14 @@ namespace TellaDor.HUD
                 // A value from 0 to 1 maps linearly onto 5% to 75% of the needle span. For
                 // example, on a 0–100 needle, 0.5 gives 40.
                 value = value * (CalculatePercentageValue(needle, 75) - CalculatePercentageValue(needle, 5)) + CalculatePercentageValue(needle, 5);
-                // Each call starts another rotation coroutine and stops none of the earlier ones.
-                _coroutineService.StartCoroutine(this, needleHandler.SimulatedRotation(_descriptor.BrakePressureNeedle, () => { return value; }));
+                // Each call stops the rotation that the previous call started.
+                if (_brakeRotation != null) _coroutineService.StopCoroutine(this, _brakeRotation);
+                _brakeRotation = _coroutineService.StartCoroutine(this, needleHandler.SimulatedRotation(_descriptor.BrakePressureNeedle, () => { return value; }));
             }
             else if (_descriptor.BrakePressureNeedle.Pivot.IsNotNull() && !isEngineRunning)
             {
-                _coroutineService.StartCoroutine(this, needleHandler.SimulatedRotation(_descriptor.BrakePressureNeedle, () => { return CalculatePercentageValue(_descriptor.BrakePressureNeedle, 5); }));
+                if (_brakeRotation != null) _coroutineService.StopCoroutine(this, _brakeRotation);
+                _brakeRotation = _coroutineService.StartCoroutine(this, needleHandler.SimulatedRotation(_descriptor.BrakePressureNeedle, () => { return CalculatePercentageValue(_descriptor.BrakePressureNeedle, 5); }));
             }
         }
 
