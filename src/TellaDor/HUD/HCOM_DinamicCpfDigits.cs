@@ -64,6 +64,9 @@ namespace TellaDor.HUD
                     HUDTools.Destroy(button_group_cpf.GetChild(i).gameObject);
                 }
             }
+            // The digits of an earlier show are dropped with their objects, so GetCPF reads only
+            // the new ones.
+            hudElements.Clear();
             
             // Waits a frame so destroyed digits are gone before the new ones are added to the
             // grid.
