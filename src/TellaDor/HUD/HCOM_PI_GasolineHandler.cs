@@ -44,7 +44,7 @@ namespace TellaDor.HUD
                 Initialized = true;
             }
 
-            if (!ObjectUtil.IsNull(_descriptor.EngineTemperatureNeedle.Pivot))
+            if (_userVehicleHelper != null && !ObjectUtil.IsNull(_descriptor.EngineTemperatureNeedle.Pivot))
                 SetDefaultTempValues();
         }
 
