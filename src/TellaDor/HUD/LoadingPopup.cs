@@ -7,7 +7,7 @@ namespace TellaDor.HUD
 	{
 		public override void Show(IPopupData data)
 		{
-			base.Show(data, null);
+			Show(data, null);
 		}
 
 		/// <summary>
