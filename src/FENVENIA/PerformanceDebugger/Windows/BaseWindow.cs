@@ -266,5 +266,19 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			return value;
 		}
 
+		/// <summary>
+		/// Parses a field's text in the current culture; text that is not a number, such as an
+		/// empty field or a lone "-" typed on the way to a value, keeps the current value.
+		/// </summary>
+		protected static float ParseOr(string text, float current)
+		{
+			return float.TryParse(text, out float value) ? value : current;
+		}
+
+		protected static int ParseOr(string text, int current)
+		{
+			return int.TryParse(text, out int value) ? value : current;
+		}
+
 	}
 }

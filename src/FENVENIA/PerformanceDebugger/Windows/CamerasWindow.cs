@@ -285,12 +285,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.EndHorizontal();
         }
 
-        private static float ParseOr(string text, float fallback)
-        {
-            float value;
-            return float.TryParse(text, out value) ? value : fallback;
-        }
-
         private void DisableCameras()
         {
             for (int i = 0; i < allCameras.Length; i++)

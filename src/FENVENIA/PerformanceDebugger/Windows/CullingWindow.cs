@@ -68,7 +68,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.Label("Reflection Refresh Delay: ");
             // Parsed each frame; text that is not a number, such as an empty field, keeps the
             // previous value.
-            delayTime = float.TryParse(GUILayout.TextField(delayTime.ToString()), out float delay) ? delay : delayTime;
+            delayTime = ParseOr(GUILayout.TextField(delayTime.ToString()), delayTime);
             if(GUILayout.Button("Apply"))
             {
                 ApplyDelay();
@@ -105,7 +105,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
                     // Only the first culling camera's distances are edited; the array is indexed
                     // by the LodLevel value, so every valid level must lie inside the array.
                     float[] distances = cullingCameras[0].cullingDistanceScriptable.cullingDistances;
-                    distances[(int)lodLevel] = float.TryParse(GUILayout.TextField(distances[(int)lodLevel].ToString()), out float distance) ? distance : distances[(int)lodLevel];
+                    distances[(int)lodLevel] = ParseOr(GUILayout.TextField(distances[(int)lodLevel].ToString()), distances[(int)lodLevel]);
                     GUILayout.EndHorizontal();
                 }
             }

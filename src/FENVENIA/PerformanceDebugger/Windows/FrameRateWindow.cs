@@ -23,15 +23,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
         }
 
-        private static float ParseOr(string text, float current)
-        {
-            return float.TryParse(text, out var value) ? value : current;
-        }
-
-        private static int ParseOr(string text, int current)
-        {
-            return int.TryParse(text, out var value) ? value : current;
-        }
 
         protected override void PrintWindow()
         {

@@ -572,17 +572,5 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             QualitySettingsFileManager.Write(fileName);
         }
-
-        private static float ParseOr(string text, float fallback)
-        {
-            float value;
-            return Single.TryParse(text, out value) ? value : fallback;
-        }
-
-        private static int ParseOr(string text, int fallback)
-        {
-            int value;
-            return Int32.TryParse(text, out value) ? value : fallback;
-        }
     }
 }

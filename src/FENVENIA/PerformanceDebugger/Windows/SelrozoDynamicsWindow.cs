@@ -24,11 +24,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
             vp = FindObjectOfType<VPVehicleController>();
         }
 
-        private static float ParseOr(string text, float current)
-        {
-            return float.TryParse(text, out float value) ? value : current;
-        }
-
         protected override void PrintWindow()
         {
             if (vp == null)
