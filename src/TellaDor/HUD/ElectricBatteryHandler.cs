@@ -14,7 +14,6 @@ namespace TellaDor.HUD
 		private ICoroutineService _coroutineService;
 		private UserVehicleHelper _userVehicleHelper;
 		private NeedleHandler _needleHandler;
-		private int _batteryRotationId;
 		
 		public ElectricBatteryHandler
 		(HDES_ElectricBattery descriptor, ICoroutineService coroutineService, UserVehicleHelper userVehicleHelper, NeedleHandler needleHandler)
@@ -29,31 +28,22 @@ namespace TellaDor.HUD
 		{
 			if (ObjectUtil.IsNotNull(_descriptor.batteryNeedle.Pivot))
 			{
-				// Unlike the econometer, this reset stops no coroutines directly; moving the needle
-				// to 0 supersedes any earlier rotation.
+				// Moving the needle to 0 stops any earlier rotation, as every value does.
 				SetBatteryNeedle(0);
 			}
 		}
 
 		internal void SetBatteryNeedle(float value)
 		{
-			int rotationId = ++_batteryRotationId;
+			_coroutineService.StopAllCoroutines(this);
 			if (_userVehicleHelper.HudData.keepElectricBatteryAngleInBounds)
 			{
 				_coroutineService.StartCoroutine(this, 
-					RunWhileLatest(SimulatedRotation(_descriptor.batteryNeedle, () => value), rotationId));
+					SimulatedRotation(_descriptor.batteryNeedle, () => value));
 				return;
 			}
 			_coroutineService.StartCoroutine(this, 
-					RunWhileLatest(SimulatedReverseRotation(_descriptor.batteryNeedle, () => value), rotationId));
-		}
-
-		private IEnumerator<float> RunWhileLatest(IEnumerator<float> rotation, int rotationId)
-		{
-			while (rotationId == _batteryRotationId && rotation.MoveNext())
-			{
-				yield return rotation.Current;
-			}
+					SimulatedReverseRotation(_descriptor.batteryNeedle, () => value));
 		}
 		
 		private IEnumerator<float> SimulatedReverseRotation(
