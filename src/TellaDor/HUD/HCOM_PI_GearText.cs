@@ -20,6 +20,7 @@ namespace TellaDor.HUD
         [Inject] private IVehicleService _vehicleService;
 
         private int _currentGear;
+        private int _lastRawGear;
         private int _multiplier = 1;
 
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
@@ -36,7 +37,7 @@ namespace TellaDor.HUD
         private void OnServiceReady()
         {
             // Until the vehicle is ready, _multiplier stays 1 and _userVehicleHelper stays null,
-            // and SetGear reads HudData from it.
+            // and SetGear skips the low-gear rules of its HudData.
             _multiplier = _vehicleService.RemoteStaticInfo.HudData.multiplier;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
         }
@@ -48,6 +49,7 @@ namespace TellaDor.HUD
 
         private void SetGear(int value)
         {
+            _lastRawGear = value;
             // The gear is shown while the engine runs, or when the engine is off and KeyState is
             // 0; in every other key state the text is cleared.
             if (IsEngineRunning || (KeyState == 0 && !IsEngineRunning))
@@ -58,7 +60,7 @@ namespace TellaDor.HUD
                 bool isOdd = Math.Abs(value) % _multiplier == 1;
                 _currentGear = value < 0 ? value : ((isOdd ? value + 1 : value) / _multiplier);
 
-                if (_userVehicleHelper.HudData.logear)
+                if (_userVehicleHelper != null && _userVehicleHelper.HudData.logear)
                 {
                     if (_currentGear == 0)
                     {
@@ -78,7 +80,7 @@ namespace TellaDor.HUD
                     return;
                 }
 
-                if (_userVehicleHelper.HudData.loPreviousGear)
+                if (_userVehicleHelper != null && _userVehicleHelper.HudData.loPreviousGear)
                 {
                     if (_currentGear == 0)
                     {
@@ -113,9 +115,9 @@ namespace TellaDor.HUD
             if (_telemetryService.TryGetValue(TelemetryId.GearShift, out float value))
             {
                 int gear = (int)value;
-                // Only redraws on a change. _currentGear holds the converted gear, not the raw
-                // value, so with a multiplier above 1 this can still redraw on every frame.
-                if (_currentGear != gear)
+                // Only redraws on a change. _lastRawGear holds the last raw value passed to
+                // SetGear, so it is compared with the raw value here.
+                if (_lastRawGear != gear)
                 {
                     SetGear(gear);
                 }
