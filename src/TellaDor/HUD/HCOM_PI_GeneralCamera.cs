@@ -221,7 +221,9 @@ namespace TellaDor.HUD
         private void ShowMiniMap()
         {
             minimapViewable = !minimapViewable;
-            _minimapService.EnableMiniMap(minimapViewable);
+            if (ObjectUtil.IsNotNull(_minimapService)) {
+                _minimapService.EnableMiniMap(minimapViewable);
+            }
         }
     }
 }
