@@ -94,7 +94,7 @@ namespace TellaDor.HUD
         {
             // The _loaded flag makes this run at most once. In replay nothing is built unless the
             // telemetry file named by the context variable exists.
-            if (((_simulatorModes.Mode == Mode.Replay) && !Services.Replay.ReplayFileManager.Exists(_contextService.GetVariableValue<string>("TelemetryFilePath"))) || _loaded || (ObjectUtil.IsNull(_vehicleService) && ObjectUtil.IsNull(_hudVehicleData)))
+            if (((_simulatorModes.Mode == Mode.Replay) && !Services.Replay.ReplayFileManager.Exists(_contextService.GetVariableValue<string>("TelemetryFilePath"))) || _loaded || ObjectUtil.IsNull(_vehicleService) || ObjectUtil.IsNull(_hudVehicleData))
                 return;
             _loaded = true;            
 
