@@ -46,6 +46,10 @@ namespace TellaDor.HUD {
 			}else if (KeyState == -1) {
 				ResetSpeedandBurstLeds();
 				_automaticInflationHandler.LightsOffIgnition();
+				onValue = 0;
+				currentPressure = -1;
+				loadValue = -1;
+				standByValue = -1;
 			}
 		}
 		
