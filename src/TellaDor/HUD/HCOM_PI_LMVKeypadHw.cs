@@ -286,7 +286,8 @@ namespace TellaDor.HUD
                         // input is on and the key is active. For example, input 1 with the key off
                         // gives toggle on and image off.
                         _absKeyValue = _absInput && _keyActiveValue ? 1f : 0f;
-                        ApplyOnPanel(TelemetryId.AbsInput, _absKeyValue);
+                        if (_descriptor.ABSActiveImage != null)
+                            ApplyOnPanel(TelemetryId.AbsInput, _absKeyValue);
                     }
                 }
             }
