@@ -44,9 +44,21 @@ namespace TellaDor.HUD
             _globalTelemetryService = globalTelemetryService;
             _globalOrchestrator = globalOrchestrator;
 
-            // These handlers are registered here and are not removed anywhere in this class.
+            // These handlers are registered here and are removed in OnDestroy.
             _globalTelemetryService.OnSceneTelemetryServiceReady += OnTelemetryServiceReady;
             _globalOrchestrator.OnBackFromSimulationEvent += this.OnExitSimulation;
+        }
+
+        private void OnDestroy()
+        {
+            if (_globalTelemetryService != null)
+            {
+                _globalTelemetryService.OnSceneTelemetryServiceReady -= OnTelemetryServiceReady;
+            }
+            if (_globalOrchestrator != null)
+            {
+                _globalOrchestrator.OnBackFromSimulationEvent -= this.OnExitSimulation;
+            }
         }
 
         //IHComponent
