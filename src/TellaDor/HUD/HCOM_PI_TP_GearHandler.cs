@@ -120,8 +120,8 @@ namespace TellaDor.HUD
         #region MonoBehaviour Methods
         /// <summary>
         /// The handler is built straight after the vehicle-ready subscription. It gets whatever
-        /// _userVehicleHelper holds at that moment, and OnServiceReady only updates this class's
-        /// field.
+        /// _userVehicleHelper holds at that moment, and OnServiceReady rebuilds it with the
+        /// vehicle helper once the service is ready, carrying the current gear state over.
         /// </summary>
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
@@ -137,6 +137,22 @@ namespace TellaDor.HUD
         void OnServiceReady()
         {
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+            if (_gearHandler == null)
+                return;
+            // Ends a blink of the handler that is replaced.
+            _gearHandler.IsPreselectedGear = false;
+            _gearHandler = new TP_GearHandler(_descriptor, _userVehicleHelper, coroutineService);
+            IsAutomatic = _isAutomatic;
+            IsManual = _isManual;
+            IsPreselectedGear = _isPreselectedGear;
+            IsGearboxShifting = _isGearboxShifting;
+            Gear = _gear;
+            GearInSecuencial = _gearInSecuencial;
+            AutomaticGear = _automaticGear;
+            IsTemporalMode = _isTemporalMode;
+            IsStartPositionKey = _isStartPositionKey;
+            IsEngineRunning = base.IsEngineRunning;
+            _gearHandler.SetGear();
         }
         #endregion
 
