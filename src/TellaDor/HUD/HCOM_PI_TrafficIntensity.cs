@@ -35,8 +35,9 @@ namespace TellaDor.HUD
             }
 
 			// Subscribed on each show but removed only in OnDisable; the network error handler is
-			// never removed here.
+			// also removed before it is added again.
 			trafficService.OnTrafficIntensityChanged += OnTrafficIntensityChanged;
+			networkMessageService.onNetError -= RestoreCurrentState;
 			networkMessageService.onNetError += RestoreCurrentState;
 		}
 
@@ -128,6 +129,7 @@ namespace TellaDor.HUD
 			}
 
 			trafficService.OnTrafficIntensityChanged -= OnTrafficIntensityChanged;
+			networkMessageService.onNetError -= RestoreCurrentState;
 		}
 	}
 }
