@@ -16,6 +16,7 @@ namespace TellaDor.HUD
         private HDES_TP_Trailer _descriptor;
         private TrailerHandler _trailerHandler;
         private UserVehicleHelper _userVehicleHelper;
+        private IHScreen _screen;
 
         private bool _lockedFifthWheel;
 
@@ -23,11 +24,12 @@ namespace TellaDor.HUD
 
         /// <summary>
         /// If the vehicle service is not ready, only the ready callback is set here; the base
-        /// initialize and Initialized are not reached in that call, so Update stays idle.
+        /// initialize and Initialized are not reached in that call, so Update stays idle until the callback runs.
         /// </summary>
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_TP_Trailer) descriptor;
+            _screen = screen;
             if (_vehicleService.IsServiceReady)
                 _userVehicleHelper = _vehicleService.RemoteStaticInfo;
             else
@@ -48,6 +50,12 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+            if (_userVehicleHelper != null)
+            {
+                _trailerHandler = new TrailerHandler(_descriptor, _userVehicleHelper);
+                base.InitializeComponent(_screen, _descriptor);
+                Initialized = true;
+            }
         }
 
         /// <summary>
