@@ -304,6 +304,11 @@ namespace TellaDor.HUD
             resultsDescriptor.AcceptButton.gameObject.SetActive(true);
             resultsDescriptor.BackButton.gameObject.SetActive(false);
 
+            foreach (Transform child in resultsDescriptor.GridLevel1.transform)
+            {
+                Destroy(child.gameObject);
+            }
+
             HWidget prevButton = null;
             HWidget firstButton = null;
             Button firstButtonUI = null;
