@@ -20,6 +20,8 @@ namespace TellaDor.HUD {
 
         protected HDES_StudentInfo studentInfoDescriptor;
 
+        private Vector3? _basePosition;
+
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor) {
             base.InitializeComponent(screen, descriptor);
             this.studentInfoDescriptor = (HDES_StudentInfo) descriptor;
@@ -28,9 +30,12 @@ namespace TellaDor.HUD {
         public override void ShowComponent(object screenData) {
             HUDInfoScreenData screenSetting = screenData as HUDInfoScreenData;
             if (screenSetting != null) {
-                // The screen's position is added to the current position, so each show with screen
-                // data moves the panel again.
-                Vector3 pos = (Vector3) this.gameObject.GetComponent<RectTransform>().localPosition + screenSetting.position;
+                // The screen's position is added to the panel's original position, so each show with
+                // screen data places the panel at the same spot.
+                if (!this._basePosition.HasValue) {
+                    this._basePosition = this.gameObject.GetComponent<RectTransform>().localPosition;
+                }
+                Vector3 pos = this._basePosition.Value + screenSetting.position;
                 this.gameObject.GetComponent<RectTransform>().localPosition = pos;
                 this.studentInfoDescriptor.background.gameObject.SetActive(screenSetting.background);
             }
