@@ -7,6 +7,7 @@ using System;
 using UnityEngine.EventSystems;
 using TellaDor.Services.TrainingManager;
 using System.Linq;
+using System.Collections.Generic;
 using TrainingManager;
 
 namespace TellaDor.HUD
@@ -22,6 +23,8 @@ namespace TellaDor.HUD
         private ITrainingManagerGlobalService _trainingManagerGlobalService;
 
         private ParamDB _paramDB;
+
+        private readonly List<GameObject> _goalRows = new List<GameObject>();
 
         [Inject]
         void PostInject(IConfiguration configuration,
@@ -75,6 +78,15 @@ namespace TellaDor.HUD
 
         private void CreateGoalParameters()
         {
+            foreach (GameObject row in _goalRows)
+            {
+                if (row != null)
+                {
+                    Destroy(row);
+                }
+            }
+            _goalRows.Clear();
+
             // Also returns when the objective list is empty, leaving an empty goal grid.
             if (!_trainingManagerGlobalService.GetOptions().ShowGoalsAtStart || _trainingManagerGlobalService.GetObjectives().Count == 0)
             {
@@ -89,6 +101,7 @@ namespace TellaDor.HUD
             foreach (var param in goals)
             {
                 GameObject instanciatedParam = HUDTools.AddChild(_teachingPlanDescriptor.gridGoals.gameObject, resourceGameObject);
+                _goalRows.Add(instanciatedParam);
 
                 HDES_InfoParam hDES_InfoParam = instanciatedParam.GetComponent<HDES_InfoParam>();
 
