@@ -28,8 +28,8 @@ namespace TellaDor.HUD
         private Subscription<ExerciseInfo> exercisesButtonsSubscription;
 
         /// <summary>
-        /// Subscribes once at injection, while OnDisable unsubscribes, so a panel that is disabled
-        /// and then re-enabled no longer gets updates.
+        /// Subscribes at injection, while OnDisable unsubscribes and OnEnable subscribes again, so a
+        /// panel that is disabled and then re-enabled keeps getting updates.
         /// </summary>
         [Zenject.Inject]
         private void Init(IEventHUB eventHub)
@@ -98,9 +98,8 @@ namespace TellaDor.HUD
                 // Foot Background.
                 if (ObjectUtil.IsNotNull(FootBackground))
                 {
-                    // FootBackground is checked against null on the panel but not on the info, so
-                    // a null FootBackground string in the data throws here.
-                    if (!info.FootBackground.Equals(string.Empty))
+                    // A null or empty FootBackground string in the data fades the foot out.
+                    if (ObjectUtil.IsNotNull(info.FootBackground) && !info.FootBackground.Equals(string.Empty))
                     {
                         Sprite sprite = atlas.GetSprite(info.FootBackground);
 
@@ -127,11 +126,24 @@ namespace TellaDor.HUD
             CategoryImage.CrossFadeAlpha(0, 0.4f, false);
         }
 
+        private void OnEnable()
+        {
+            if (_eventHub != null && descriptionInfoSubscription == null)
+            {
+                descriptionInfoSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>(OnControlButtonChange);
+                coursesSubscription = _eventHub.Subscribe<CourseInfo>(OnControlButtonChange);
+                exercisesButtonsSubscription = _eventHub.Subscribe<ExerciseInfo>(OnControlButtonChange);
+            }
+        }
+
         private void OnDisable()
         {
             _eventHub.UnSubscribe(descriptionInfoSubscription);
             _eventHub.UnSubscribe(coursesSubscription);
             _eventHub.UnSubscribe(exercisesButtonsSubscription);
+            descriptionInfoSubscription = null;
+            coursesSubscription = null;
+            exercisesButtonsSubscription = null;
         }
 
         public override void ShowComponent(object screenData) { }
