@@ -48,6 +48,10 @@ namespace TellaDor.HUD
         private void OnRemoteVehicle()
         {
             vehicleService.OnRemoteVehicle -= OnRemoteVehicle;
+            if (this == null)
+            {
+                return;
+            }
             ShowPanel();
         }
 
