@@ -36,9 +36,10 @@ namespace TellaDor.HUD
 
         public override void ShowScreen(object screenData)
         {
-            // Only the 2D dashboard entry is checked, even when running in VR. Descriptors are not
+            // The dashboard entry matching the current VR mode is checked. Descriptors are not
             // built by the base here.
-            if (vehicleService.StaticInfo.HudData.Panels[HUDVehicleData.PanelType.DASHBOARD].Panel == null)
+            HUDVehicleData.PanelType panelType = globalVrService.IsVR() ? HUDVehicleData.PanelType.DASHBOARD_VR : HUDVehicleData.PanelType.DASHBOARD;
+            if (vehicleService.StaticInfo.HudData.Panels[panelType].Panel == null)
             {
                 return; 
             }
