@@ -89,6 +89,7 @@ namespace TellaDor.HUD
             {
                 cameraService.OnCameraPivotChanged += CameraServiceOnCameraPivotChanged;
 
+                _dashboardCanvasGroup.Clear();
                 foreach (GameObject go in instantiated)
                 {
                     _dashboardCanvasGroup.Add(go.GetComponent<CanvasGroup>());
