@@ -63,11 +63,11 @@ namespace TellaDor.HUD
             float panelLimitTop = normalizeY + (m_SelectedRectTransform.rect.height / 2);
                 
             // Lerp del scroll content
-            if (selectedPosition > panelLimitBottom)
+            if (contentDifference > 0f && selectedPosition > panelLimitBottom)
             {
                 float newY = (selectedPosition - panelLimitBottom);
-                // Converts the needed offset back to 0..1. The division assumes the content is
-                // taller than the viewport, otherwise the range is zero or negative.
+                // Converts the needed offset back to 0..1. Only content taller than the viewport
+                // gets here, so the range is positive.
                 float scrollAmount = ((normalizeY + newY) / (contentDifference));
                 // Lerp with scrollSpeed*deltaTime moves part of the way each frame, so the
                 // movement eases instead of jumping.
@@ -75,7 +75,7 @@ namespace TellaDor.HUD
                     scrollSpeed * Time.deltaTime);
             }
 
-            else if (selectedPosition < panelLimitTop)
+            else if (contentDifference > 0f && selectedPosition < panelLimitTop)
             {
                 float newY = selectedPosition - panelLimitTop;
                 float scrollAmount = ((normalizeY + newY) / (contentDifference));
