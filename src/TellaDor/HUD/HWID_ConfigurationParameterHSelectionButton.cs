@@ -115,8 +115,7 @@ namespace TellaDor.HUD
         {
             eventHUB.Publish(currentParameter);
             // The first value is republished only when it matches what the parent has stored.
-            // Otherwise its Value is overwritten with "-1" on the shared value object before
-            // publishing.
+            // Otherwise a copy of it marked with "-1" is published.
             if (this._storeParams != null && this._storeParams.GetParameter(this.currentParameter.key) != null
                 && currentParameter.Values != null && currentParameter.Values.Length != 0)
             {
@@ -126,8 +125,9 @@ namespace TellaDor.HUD
                 }
                 else
                 {
-                    currentParameterValue.Value = "-1";
-                    eventHUB.Publish(currentParameterValue);
+                    ConfigurationParamValue mismatchValue = currentParameterValue.Clone();
+                    mismatchValue.Value = "-1";
+                    eventHUB.Publish(mismatchValue);
                 }
             }
         }
@@ -233,7 +233,7 @@ namespace TellaDor.HUD
 
         private ConfigurationParamValue NextTeachingPlan()
         {
-            if (currentParameter.Values.Length == 0)
+            if (currentParameter.Values == null || currentParameter.Values.Length == 0)
             {
                 return null;
             }
@@ -246,7 +246,7 @@ namespace TellaDor.HUD
 
         private ConfigurationParamValue PreviousTeachingPlan()
         {
-            if (currentParameter.Values.Length == 0)
+            if (currentParameter.Values == null || currentParameter.Values.Length == 0)
             {
                 return null;
             }
