@@ -125,9 +125,10 @@ namespace TellaDor.HUD
                     }
                     else
                     {
-                        // A mismatch marks the shared value object with "-1" before publishing it.
-                        currentParameterValue.Value = "-1";
-                        eventHUB.Publish(currentParameterValue);
+                        // A mismatch publishes a copy of the value marked with "-1".
+                        ExerciseParamValue mismatchValue = currentParameterValue.Clone();
+                        mismatchValue.Value = "-1";
+                        eventHUB.Publish(mismatchValue);
                     }
                 }
             }
@@ -253,7 +254,7 @@ namespace TellaDor.HUD
                 string lang;
                 _configuration.TryGetValue("Configuration_Language", out lang);
 
-                if(ObjectUtil.IsNotNull(_storeParams.GetParameter("VEHICLE_TYPE")) && currentTP.ID.ToLower().Equals("chargetype") && prodModel.ToLower().Equals("st") && 
+                if(_storeParams != null && ObjectUtil.IsNotNull(_storeParams.GetParameter("VEHICLE_TYPE")) && currentTP.ID.ToLower().Equals("chargetype") && prodModel.ToLower().Equals("st") && 
                     lang.ToLower().Equals("es-mx") && _storeParams.GetParameter("VEHICLE_TYPE").Equals("RIGID_TRUCK_2_AXES"))
                 {
                     SelectionValueLabel.text =  _localization.Get("locution_0624");
