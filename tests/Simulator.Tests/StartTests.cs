@@ -306,6 +306,8 @@ namespace Simulator.Tests
             Assert.Equal("1", Row(gui, "Security").SelectionValueLabel.text);
             Row(gui, "Security").OnPointerClick(null);
             Assert.Equal("x1", Row(gui, "Speed limit").SelectionValueLabel.text);
+            // The rows' heading names the kind clicked, not the last row that the screen filled.
+            Assert.Equal("Security", ((Component)gui.CurrentScreen).GetComponentInChildren<TellaDor.HUD.HDES_Results>().SubtittleText.text);
             ResultsBack(gui);
             // The TM exercise's goal: its row (reached of required) opens the goal's own.
             Assert.Equal("0/1", Row(gui, "Goals").SelectionValueLabel.text);

@@ -76,12 +76,13 @@ namespace TellaDor.HUD
 
         public override void ProcessOnClick()
         {
-            // Only the top level opens the next one, and only when the parameter has values.
-            // Second-level entries do nothing on click.
+            // Only the top level opens the next one, and only when the parameter has values; its
+            // parameter is announced first. Second-level entries do nothing on click.
             if (!_menuLevel2)
             {
                 if (_currentParameter.Values.Length != 0)
                 {
+                    eventHUB.Publish(_currentParameter);
                     eventHUB.Publish(_currentParameter.Values);
                 }
 
@@ -91,8 +92,6 @@ namespace TellaDor.HUD
         protected void SetValue(ResultsParam td)
         {
             _currentParameter = td;
-
-            eventHUB.Publish(_currentParameter);
 
             ButtonTitle.text = _localization.Get(_currentParameter.Title);
 
