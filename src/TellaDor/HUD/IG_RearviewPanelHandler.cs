@@ -92,6 +92,7 @@ namespace TellaDor.HUD
                 return;
             }
             vehiclePerception = vehicleService.MainVehicle.PerceptionController;
+            ShowBlindSpotInRearview();
         }
 
         /// <summary>
@@ -121,9 +122,9 @@ namespace TellaDor.HUD
             // redraw when a side is occupied.
             _isEntityInBlindSpotOnTheLeft = false;
             _isEntityInBlindSpotOnTheRight = false;
-            _isEngineRunning = false;
+            _isEngineRunning = registered && GetValue(DataBusKey.EngineRunning, false);
 
-            HideRearview();
+            ShowBlindSpotInRearview();
         }
 
         private void OnDestroy()
@@ -178,7 +179,7 @@ namespace TellaDor.HUD
         /// </summary>
         private void ShowBlindSpotInRearview()
         {
-            if (_isEngineRunning && vehiclePerception.IsBlindSpotSensorEnabled)
+            if (_isEngineRunning && !ObjectUtil.IsNull(vehiclePerception) && vehiclePerception.IsBlindSpotSensorEnabled)
             {
 
                 if (!ObjectUtil.IsNull(animRoutine))
