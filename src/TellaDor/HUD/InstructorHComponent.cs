@@ -15,6 +15,7 @@ namespace TellaDor.HUD
         /// </summary>
         private bool openingState = true;
         protected bool Available;
+        private bool removed;
 
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
@@ -24,7 +25,7 @@ namespace TellaDor.HUD
 
         public override void ShowComponent(object screenData)
         {
-            // An unavailable category destroys its root panel on every show, so it cannot come
+            // An unavailable category destroys its root panel on its first show, so it cannot come
             // back later.
             if (!Available)
             {
@@ -34,17 +35,19 @@ namespace TellaDor.HUD
 
             if (ObjectUtil.IsNotNull(ComponentDescriptor.CategoryComponent))
             {
-                // A listener is added on every show without removing earlier ones. Repeated shows
-                // make one click toggle several times.
-                ComponentDescriptor.CategoryComponent.CategoryButton.onClick.AddListener(() =>
-                {
-                    ShowOrHideComponent();
-                });
+                // The listener is replaced on every show, so one click toggles exactly once.
+                ComponentDescriptor.CategoryComponent.CategoryButton.onClick.RemoveListener(ShowOrHideComponent);
+                ComponentDescriptor.CategoryComponent.CategoryButton.onClick.AddListener(ShowOrHideComponent);
             }
         }
 
         private void RemoveCategory()
         {
+            if (removed)
+            {
+                return;
+            }
+            removed = true;
             ComponentDescriptor.RootPanel.gameObject.SetActive(false);
             Destroy(ComponentDescriptor.RootPanel.gameObject);
         }
