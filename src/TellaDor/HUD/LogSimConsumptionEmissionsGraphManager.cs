@@ -13,6 +13,8 @@ namespace TellaDor.HUD
         public Selectable FuelToggle;
         public Selectable EmissionToggle;
 
+        int emissionChannelIndex = 1;
+
         void Start()
         {
             (FuelToggle as Toggle).onValueChanged.AddListener(OnFuelValueChanged);
@@ -26,7 +28,7 @@ namespace TellaDor.HUD
 
         void OnEmissionValueChanged(bool status)
         {
-            ShowChannel(1, (EmissionToggle as Toggle).isOn);
+            ShowChannel(emissionChannelIndex, (EmissionToggle as Toggle).isOn);
         }
 
         /// <summary>
@@ -42,6 +44,7 @@ namespace TellaDor.HUD
 
             if (EmissionToggle.gameObject.activeInHierarchy)
             {
+                emissionChannelIndex = FuelToggle.gameObject.activeInHierarchy ? 1 : 0;
                 AddChannel(Color.red, TelemetryId.Emissions, true);
             }
         }
