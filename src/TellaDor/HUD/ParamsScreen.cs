@@ -83,6 +83,7 @@ namespace TellaDor.HUD
 
             // i ends at Count - 1, so the bottom row gets the last pair. With a single pair, pair
             // 0 is used both as the total and as the bottom row.
+            i = rowsInfo.Count - 1;
             CreateRow(enterParamPrefab, rowsInfo[i], i, bottonMenu);
 
             // Child 0 is the placeholder total row made at the start. It is swapped for the
