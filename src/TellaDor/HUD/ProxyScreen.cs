@@ -69,7 +69,7 @@ namespace TellaDor.HUD
             }
             // Selection runs after every screen is shown, because the default object may not have
             // been selectable when the screen was set up.
-            if (defaultSelectedObjectInScreen != null)
+            if (m_screens.Count > 0 && defaultSelectedObjectInScreen != null)
                 EventSystem.current.SetSelectedGameObject(defaultSelectedObjectInScreen);
         }
 
