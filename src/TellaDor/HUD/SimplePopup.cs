@@ -100,9 +100,9 @@ namespace TellaDor.HUD
 				// presses the default button after closeAt seconds.
 				if (data.closeAt > 0f)
 				{
-					// Any defaultButtonSignal other than "ACCEPT" picks the cancel button, which
-					// may be null when no cancel button exists.
-					StartCoroutine(WaitForClose((data.defaultButtonSignal == "ACCEPT") ? acceptDialogButton : cancelDialogButton, data));
+					// Any defaultButtonSignal other than "ACCEPT" picks the cancel button, or the
+					// accept button when no cancel button exists.
+					StartCoroutine(WaitForClose((data.defaultButtonSignal == "ACCEPT" || cancelDialogButton == null) ? acceptDialogButton : cancelDialogButton, data));
 				}
 			}
 			// With no buttons, autoClose closes the top popup after closeAt seconds; a closeAt of
