@@ -43,15 +43,15 @@ namespace TellaDor.Log
                 streamWriter.WriteLine(string.Format("\\n\\r**************** {0}", logType.ToString()));
             }
 
-            // A two-argument call is treated as tag plus message; otherwise only args[0] is
-            // written and format itself never reaches the file.
+            // A two-argument call is treated as tag plus message; otherwise the formatted
+            // message is written.
             if (HasTag(args))
             {
                 streamWriter.WriteLine(string.Format("[{0:yyyy/MM/dd hh:mm:ss}] [{1}] [{2}] {3}", DateTime.Now, logType, args[0], args[1]));
             }
             else
             {
-                streamWriter.WriteLine(string.Format("[{0:yyyy/MM/dd hh:mm:ss}] [{1}] {2}", DateTime.Now, logType, args[0]));
+                streamWriter.WriteLine(string.Format("[{0:yyyy/MM/dd hh:mm:ss}] [{1}] {2}", DateTime.Now, logType, string.Format(format, args)));
             }
             streamWriter.Flush();
         }
