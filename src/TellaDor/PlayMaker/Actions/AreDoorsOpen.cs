@@ -26,7 +26,7 @@ namespace TellaDor.PlayMaker.Actions
         {
             this.vehicleService = vehicleService;
             // Door collections are only set once the vehicle is ready; entering the state before
-            // then reads null collections.
+            // then reports the doors as closed.
             vehicleService.SubscribeVehicleReady(OnVehicleReady);
         }
 
@@ -60,6 +60,11 @@ namespace TellaDor.PlayMaker.Actions
         {
             // Secondary doors are checked only when there is more than one door. A trailer counts
             // only when all its doors are open, the main vehicle when any one is.
+            if (doorsOfMainVehicle == null || doorsInTrailers == null)
+            {
+                DoorsOpen.Value = false;
+                return;
+            }
             DoorsOpen.Value = doorsOfMainVehicle.IsMainDoorOpen() || (doorsOfMainVehicle.DoorsState.Count() > 1 && doorsOfMainVehicle.IsSecondaryDoorsOpen()) || doorsInTrailers.Any(doors => doors.AreAllDoorsOpen());
         }
     }
