@@ -45,7 +45,7 @@ namespace TellaDor.PlayMaker.Actions
         }
 
         /// <summary>
-        /// With no passengers service the output keeps its previous value.
+        /// With no passengers service or no selected bus stop the output keeps its previous value.
         /// </summary>
         void DoNeedsRamp()
 		{
@@ -54,7 +54,13 @@ namespace TellaDor.PlayMaker.Actions
                 return;
             }
 
-            requieresRamp.Value = passengersService.GetSelectedBusStop().RampRequired;
+            var selectedBusStop = passengersService.GetSelectedBusStop();
+            if (ObjectUtil.IsNull(selectedBusStop))
+            {
+                return;
+            }
+
+            requieresRamp.Value = selectedBusStop.RampRequired;
 		}
 	}
 
@@ -144,11 +150,11 @@ namespace TellaDor.PlayMaker.Actions
 		}
 		
 		/// <summary>
-		/// A bus stop must be selected here; it is read twice without any null check.
+		/// With no passengers service or no selected bus stop no event is sent.
 		/// </summary>
 		public override void OnEnter()
 		{
-			if (ObjectUtil.IsNull(passengersService))
+			if (ObjectUtil.IsNull(passengersService) || ObjectUtil.IsNull(passengersService.GetSelectedBusStop()))
 			{
 				return;
 			}
@@ -186,8 +192,7 @@ namespace TellaDor.PlayMaker.Actions
 					}
 				}
 			}
-			
-			if (ContinueEvent != null)
+			else if (ContinueEvent != null)
 			{
 				Fsm.Event(ContinueEvent);
 			}
