@@ -68,7 +68,7 @@ namespace TellaDor.PlayMaker.Actions
                 return;
             }
             
-            // IsSnowy here is true only for the Snow0 thickness with deformation enabled.
+            // IsSnowy here is true for any thickness other than Snow0 with deformation enabled.
             if (!IsSnowy())
             {
                 _reportedAvailable = true;
@@ -103,7 +103,7 @@ namespace TellaDor.PlayMaker.Actions
                 return false;
             }
 
-            return _environmentComponents.DeformableSurfaceEnvironment.ThicknessSnowDefault.Equals(
+            return !_environmentComponents.DeformableSurfaceEnvironment.ThicknessSnowDefault.Equals(
                 ThicknessSnowMode.Snow0);
         }
 
