@@ -59,12 +59,13 @@ namespace TellaDor.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            // Leaving the bridge sends sendBridgeEvent but does not return, so the later checks
-            // still run on that frame.
+            // Leaving the bridge sends sendBridgeEvent and returns, so the later checks
+            // do not run on that frame.
             if (!IsOnABridge())
             {
                 _reportedAvailable = true;
                 Fsm.Event(eventTarget, sendBridgeEvent);
+                return;
             }
 
             // Only the lane with no lane linked to its right (laneLinkRight -1) counts as outer; a
@@ -138,7 +139,7 @@ namespace TellaDor.PlayMaker.Actions
         
         private bool IsOnABridge()
         {
-            return _vehiclePerception.isOnABridge;
+            return ObjectUtil.IsNotNull(_vehiclePerception) && _vehiclePerception.isOnABridge;
         }
         
         private bool IsSnowy()
