@@ -285,6 +285,8 @@ namespace Simulator.Tests
             bus.Write(DataBusKey.EngineRunning, true);
             FrameLoop.RunFor(1.5f);
             context.CurrentExerciseStatistics["DISTANCE_TRAVELED"] = "12.5";
+            // The exercise has a goal, but this scene has no training manager's scene service to resolve it.
+            project.Resolve<TellaDor.Services.TrainingManager.ITrainingManagerGlobalService>().GetObjectives().Add(new TrainingManager.TMGoal());
             PlayMakerFSM fsm = PlayMakerFSM.FsmList.Single(f => f.FsmName == "Orchestrator");
 
             fsm.SendEvent("EXERCISE_END");

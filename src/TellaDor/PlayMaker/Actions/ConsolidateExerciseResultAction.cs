@@ -71,12 +71,12 @@ namespace TellaDor.PlayMaker.Actions
 		}
 
 		/// <summary>
-		/// Returns null, not an empty list, when there is no global training manager or it has no
-		/// objectives, and in that case both totals stay zero.
+		/// Returns null, not an empty list, when there is no global training manager, no scene
+		/// training manager, or no objectives, and in that case both totals stay zero.
 		/// </summary>
 		private List<Goal> GetResultObjetives()
 		{
-			if (ObjectUtil.IsNull(TrainingManagerGlobalService) || TrainingManagerGlobalService.GetObjectives().Count == 0)
+			if (ObjectUtil.IsNull(TrainingManagerGlobalService) || ObjectUtil.IsNull(TrainingManagerSceneService) || TrainingManagerGlobalService.GetObjectives().Count == 0)
 			{
 				return null;
 			}
@@ -85,8 +85,8 @@ namespace TellaDor.PlayMaker.Actions
 
 			foreach (TrainingManager.TMGoal goal in TrainingManagerGlobalService.GetObjectives())
 			{
-				// Each global goal is resolved through the scene service, so a global service
-				// without a scene service would fail here.
+				// Each global goal is resolved through the scene service, which the check above
+				// requires to be present.
 				Objective objetive = TrainingManagerSceneService.GetObjective(goal);
 				Goal resultGoal = new Goal();
 				resultGoal.Name = LocalizationService.Get(objetive.Name);
