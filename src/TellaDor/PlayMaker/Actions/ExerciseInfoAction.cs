@@ -176,10 +176,18 @@ namespace TellaDor.PlayMaker.Actions
                         #endregion
 
                         // Only the first product exercise's template decides what is supported.
-                        // Every key in it must exist in the loaded template, or First throws.
+                        // Every key in it must exist in the loaded template, or the flow stops
+                        // with an error.
                         foreach (Param param in Configuration.ExerciseTemplatesDB[Configuration.ProductExercises[0]].Parameters)
                         {
-                            var result2 = template.Parameters.First(x => x.key == param.key);
+                            var result2 = template.Parameters.FirstOrDefault(x => x.key == param.key);
+                            if (result2 == null)
+                            {
+                                lastInteropResult.Message = "Unsupported exercise";
+                                Debug.LogError(logTag + lastInteropResult.Message);
+                                nextEvent = eventError;
+                                return;
+                            }
                             // Keeps only values present in both lists, in product order. For
                             // example, product [DAY, NIGHT] and template [NIGHT, DUSK] give
                             // [NIGHT], which becomes the selected value below.
