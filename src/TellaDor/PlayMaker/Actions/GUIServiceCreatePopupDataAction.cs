@@ -20,11 +20,9 @@ namespace TellaDor.PlayMaker.Actions
 		/// </summary>
 		public override void OnEnter()
 		{
-			PopUpData result = new PopUpData
-			{
-				title = Title,
-				message = Message
-			};
+			PopUpData result = ScriptableObject.CreateInstance<PopUpData>();
+			result.title = Title;
+			result.message = Message;
 			PopupDataContainer.Value = result;
 			Finish();
 		}
