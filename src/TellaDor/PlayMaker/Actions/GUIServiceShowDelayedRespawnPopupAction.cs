@@ -30,7 +30,7 @@ namespace TellaDor.PlayMaker.Actions
         /// <summary>
         /// Close after this time the popup.
         /// </summary>
-        [Tooltip("Close at the time of the variable.")]
+        [HutongGames.PlayMaker.Tooltip("Close at the time of the variable.")]
         public FsmFloat closeAtVar;
         [UIHint(UIHint.Variable)]
         public FsmEvent spawnCompletedEvent;
