@@ -46,8 +46,11 @@ namespace TellaDor.PlayMaker.Actions
 
         private void DoGetRearGear()
         {
-            // Reverse is any negative gear index. There is no null check, so the vehicle must be
-            // ready before this runs.
+            // Reverse is any negative gear index. Nothing is read until the vehicle is ready.
+            if (gearboxController == null)
+            {
+                return;
+            }
             IsRearGear.Value = gearboxController.Gear() < 0;
         }
     }
