@@ -50,7 +50,11 @@ namespace TellaDor.PlayMaker.Actions
 
         private void DoGetRetarderLevel()
         {
-            // There is no null check, so the vehicle must be ready before this state runs.
+            // Nothing is stored until the vehicle is ready.
+            if (_vehicleBrakes == null)
+            {
+                return;
+            }
             RetarderLevel.Value = _vehicleBrakes.RetarderLevel();
         }
     }
