@@ -15,9 +15,9 @@ namespace TellaDor.PlayMaker.Actions
 		{
 			if (HeadTrackingService.IsServiceReady)
 			{
-				EnableHT = true;
+				EnableHT.Value = true;
 			}
-			else EnableHT = false;
+			else EnableHT.Value = false;
 		}
 
 	}
