@@ -66,13 +66,16 @@ namespace TellaDor.PlayMaker.Actions
 			}
 			else
 			{
-				// Every configured executable name is added, whether or not it is running, so the
-				// warning fires whenever the list is non-empty.
+				// Only configured executable names that have a running process are added, so the
+				// warning fires when any of them is running.
 				System.Collections.ArrayList runningProcess = new System.Collections.ArrayList();
 
 				foreach (string process in ConfigurationExternalExecutables.EXECUTABLE_NAMES)
 				{
-					runningProcess.Add(process);
+					if (Process.GetProcessesByName(process).Length > 0)
+					{
+						runningProcess.Add(process);
+					}
 				}
 
 				if (runningProcess.Count > 0)
