@@ -413,6 +413,7 @@ namespace Simulator.Tests
             login.SetState("Login");
             Assert.True(FrameLoop.RunUntil(() => login.ActiveStateName == "Login Error", 10));
             Assert.Equal("104", login.FsmVariables.GetFsmString("LoginErrorCode").Value);
+            Assert.Equal(104, login.FsmVariables.Get<HutongGames.PlayMaker.FsmInt>("LoginResultCode").Value);
             Assert.Equal("User not registered in the training centre",
                 ((TellaDor.HUD.PopUpData)login.FsmVariables.GetFsmObject("LoginError").Value).message);
         }

@@ -47,7 +47,7 @@ namespace TellaDor.PlayMaker.Actions
             {
                 if (!nextEventFired)
                 {
-                    if (storedResult.ReturnCode != 0)
+                    if (storedResult.ReturnCode != 0 || nextEvent == LoginErrorEvent)
                     {
                         this.loginGroupErrorCode.Value = this.storedResult.ErrorGroup.ToString();
                         this.loginErrorCode.Value = this.storedResult.ErrorCode.ToString();
@@ -78,7 +78,7 @@ namespace TellaDor.PlayMaker.Actions
             InteropService.OnInteropResult -= HandleOnInteropResult;
             storedResult = result;
             LoginInteropResult realResult = result as LoginInteropResult;
-            loginResultCode = result.ReturnCode;
+            loginResultCode.Value = result.ReturnCode;
             loginResultMessage.Value = result.Message;
 
             //SuccessFull
@@ -142,6 +142,13 @@ namespace TellaDor.PlayMaker.Actions
                         default: Debug.LogWarning(logTag + " Estado [" + realResult.loginCodes + "] no definido para la salida. Sale por Continue"); nextEvent = SuccessEvent; break;
                     }
 
+                    _template = Configuration.ExerciseTemplatesDB[Configuration.ProductExercises[0]];
+                }
+                else
+                {
+                    Debug.LogWarning(logTag + " Login sin ejercicio. Sale por Continue");
+                    nextEvent = SuccessEvent;
+                    ContextService.SetVariableValue<bool>("ProgrammedExercise", false);
                     _template = Configuration.ExerciseTemplatesDB[Configuration.ProductExercises[0]];
                 }
             }
@@ -277,7 +284,8 @@ namespace TellaDor.PlayMaker.Actions
             else
             {
                 IExerciseConfiguration exerciseConfig = new ExerciseConfiguration(exerciseTemplate);
-                FreePracticeScreenData freepracticeScreenData = new FreePracticeScreenData{ ExerciseConfiguration = exerciseConfig };
+                FreePracticeScreenData freepracticeScreenData = ScriptableObject.CreateInstance<FreePracticeScreenData>();
+                freepracticeScreenData.ExerciseConfiguration = exerciseConfig;
                 ExerciseInfo.Value = freepracticeScreenData;
                 nextEvent = eventSendToConfiguration;
             }
