@@ -47,8 +47,11 @@ namespace TellaDor.PlayMaker.Actions
 
         void DoGetNeutralGear()
         {
-            // There is no null guard here, so entering before the vehicle is ready dereferences a
-            // null gearbox.
+            // Nothing is written until the vehicle is ready and the gearbox has been assigned.
+            if (gearboxController == null)
+            {
+                return;
+            }
             NeutralGear.Value = gearboxController.Gear() == 0;
         }
     }
