@@ -20,9 +20,10 @@ namespace TellaDor.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // Throws if the folder is missing or has no .tm file; the path found is not used
+            // Null if the folder is missing or has no .tm file; the path found is not used
             // afterwards.
-            string file = Directory.GetFiles("TrainingManager", "*.tm")[0];
+            string[] files = Directory.Exists("TrainingManager") ? Directory.GetFiles("TrainingManager", "*.tm") : new string[0];
+            string file = files.Length > 0 ? files[0] : null;
 
             ExerciseTemplate exerciseTemplate = _configuration.ExerciseTemplatesDB["TM_TestExercise"];
             ExerciseConfiguration exerciseInitParameters = new ExerciseConfiguration(exerciseTemplate);
