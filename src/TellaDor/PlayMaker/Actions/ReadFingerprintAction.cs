@@ -29,6 +29,12 @@ namespace TellaDor.PlayMaker.Actions
 			FingerprintService.ReadFingerPrint();
 		}
 
+		public override void OnExit()
+		{
+			FingerprintService.ReadFingerprintDone -= OnFingerprintReaded;
+			base.OnExit();
+		}
+
 		private void OnFingerprintReaded(bool success)
 		{
 			FingerprintService.ReadFingerprintDone -= OnFingerprintReaded;
