@@ -21,7 +21,7 @@ namespace TellaDor.PlayMaker.Actions
 		{
 			base.OnEnter();
 			// The handler removes itself on the first press, so only one escape is handled per
-			// entry; leaving the state first keeps it subscribed.
+			// entry; leaving the state first also removes it.
 			_inputService.SubscribeButtonPressed(OnEscapePressed, EscapeInputAction);
 		}
 
@@ -30,6 +30,12 @@ namespace TellaDor.PlayMaker.Actions
 			_inputService.UnsubscribeButtonPressed(OnEscapePressed, EscapeInputAction);
 			Fsm.Event(EscapeEndEvent);
 			Finish();
+		}
+
+		public override void OnExit()
+		{
+			_inputService.UnsubscribeButtonPressed(OnEscapePressed, EscapeInputAction);
+			base.OnExit();
 		}
 	}
 }
