@@ -133,7 +133,7 @@ namespace TellaDor.Services.AWSCamera
 
             // In the front position the camera's own rotation eases back to straight ahead at the
             // same rate.
-            if (backhoe.SeatPosition == VehicleDynamics.BackhoeLoader.SeatPositionType.front)
+            if (ObjectUtil.IsNotNull(backhoe) && backhoe.SeatPosition == VehicleDynamics.BackhoeLoader.SeatPositionType.front)
             {
                 _currentCameraTransform.localRotation = Quaternion.RotateTowards(_currentCameraTransform.localRotation, Quaternion.identity, Time.deltaTime * timeSmooth);
             }
