@@ -45,8 +45,8 @@ namespace TellaDor.Services.AWSCamera
 			orbitalData = (OrbitBehaviourData)cameraBehaviourDataValue;
 
 			cachedTarget = orbitalData.Target;
-			// Only the eased distance starts from the data; the requested distance keeps its
-			// previous value, and dist then eases toward it.
+			// Both the eased distance and the requested distance start from the data.
+			distance = orbitalData.Distance;
 			dist = orbitalData.Distance;
 			xSpeed = orbitalData.xSpeed;
 			ySpeed = orbitalData.ySpeed;
