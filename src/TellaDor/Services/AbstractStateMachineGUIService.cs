@@ -817,7 +817,7 @@ namespace TellaDor.Services
 			MonitorSettingsPopupData data = ScriptableObject.CreateInstance<MonitorSettingsPopupData>();
 			data.title = "Monitor settings";
 			data.hideScreenOnShow = false;
-			data.defaultMonitor = false;
+			data.defaultMonitor = true;
 			data.numMonitorContainer = -1;
 			data.autoClose = false;
 			data.buttons = 3;
@@ -847,7 +847,7 @@ namespace TellaDor.Services
 
 		/// <summary>
 		/// Several type names may map to the same file, and a descriptor like "Name.suffix" is
-		/// grouped under the part before the first dot; duplicate descriptors are only processed
+		/// grouped under the part before the first dot; duplicate types are only processed
 		/// once.
 		/// </summary>
 		protected void CacheTypeHudElements()
@@ -858,7 +858,7 @@ namespace TellaDor.Services
 			_PrefabNameToType = new Dictionary<string, List<string>>(_typeHudElementMap.Count);
 			for (int i = 0; i < _typeHudElementMap.Count; i++)
 			{
-				if (!_PrefabNameToType.ContainsKey(_typeHudElementMap[i].value))
+				if (!_PrefabNameToType.Values.Any(list => list.Contains(_typeHudElementMap[i].key)))
 				{
 					string descriptor = _typeHudElementMap[i].value;
 					int x = descriptor.IndexOf('.');
