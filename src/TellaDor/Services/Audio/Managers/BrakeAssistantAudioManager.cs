@@ -52,7 +52,8 @@ namespace TellaDor.Services.Audio.Managers
             // Parenting to the vehicle model and zeroing the pose keeps the alarm sources located
             // on the vehicle.
             transform.SetParent(vehicleService.MainVehicle.Model3D.transform);
-            transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+            transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
 
             _brakeAssistantDevice = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IBrakeAssistantDevice>();
             // A vehicle without a brake assistant needs no alarm, so the manager removes itself
