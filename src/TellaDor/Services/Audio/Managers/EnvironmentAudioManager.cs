@@ -45,6 +45,9 @@ namespace TellaDor.Services.Audio.Managers
             TransformUtils.AddChildAndResetItsLocalPositionAndRotation(vehicleService.MainVehicle.Model3D.transform, transform);
             vehicle = vehicleService.MainVehicle.Dynamics;
 
+            // If the key is missing TryGetValue leaves the volume at 0.
+            _configuration.TryGetValue("Configuration_WeatherVolume", out _weatherVolume);
+
             if (environmentService.IsServiceReady)
             {
                 // A null service marks the direct call, which needs no unsubscribe.
@@ -54,9 +57,6 @@ namespace TellaDor.Services.Audio.Managers
             {
                 environmentService.OnServiceReady += FinishInitialization;
             }
-
-            // If the key is missing TryGetValue leaves the volume at 0.
-            _configuration.TryGetValue("Configuration_WeatherVolume", out _weatherVolume);
         }
 
         protected override void UpdateManager()
@@ -83,6 +83,7 @@ namespace TellaDor.Services.Audio.Managers
         protected override void FinalizeManager()
         {
             StopEvent(ref env);
+            StopEvent(ref aquaplaning);
             // Weather_Off is played after stopping the looping event so the weather state ends
             // silent.
             PlayEvent(AudioConstants.Event.Weather_Off, gameObject);
