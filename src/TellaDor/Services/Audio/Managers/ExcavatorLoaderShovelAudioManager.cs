@@ -54,6 +54,10 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
+            if (ObjectUtil.IsNull(_excavatorOpenableBucket))
+            {
+                return;
+            }
             if (_engine.IsWorking())
             {
                 // Each sound group uses its playing flag so its start event fires once per
@@ -103,10 +107,14 @@ namespace TellaDor.Services.Audio.Managers
             }
             else
             {
-                // On engine stop only a single stop sound is played; the running events are not
-                // stopped here.
+                // On engine stop the running events are stopped and a single stop sound is played.
                 if (_armIsPlaying || _shovelIsPlaying)
                 {
+                    StopEvent(ref _currentArmEvent);
+                    if (ObjectUtil.IsNotNull(_currentShovelEvent))
+                    {
+                        StopEvent(_currentShovelEvent);
+                    }
                     PlayEvent(AudioConstants.Event.SholveArm_Stop, _model3D);
                     _armIsPlaying = false;
                     _shovelIsPlaying = false;
