@@ -95,6 +95,11 @@ namespace TellaDor.Services.Audio.Managers
                 // The stop sound plays only if something was playing when the engine stopped.
                 if (_armIsPlaying || _shovelIsPlaying)
                 {
+                    StopEvent(ref _currentArmEvent);
+                    if (ObjectUtil.IsNotNull(_currentShovelEvent))
+                    {
+                        StopEvent(_currentShovelEvent);
+                    }
                     PlayEvent(AudioConstants.Event.SholveArm_Stop, _model3D);
                     _armIsPlaying = false;
                     _shovelIsPlaying = false;
