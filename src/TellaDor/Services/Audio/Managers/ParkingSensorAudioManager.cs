@@ -71,6 +71,7 @@ namespace TellaDor.Services.Audio.Managers
         protected override void FinalizeManager()
         {
             StopEvent(ref ParkingSound);
+            StopEvent(ref ReverseSound);
 
             if (vehiclePerception != null)
             {
