@@ -54,7 +54,7 @@ namespace TellaDor.Services.Audio.Managers
             {
                 // The stop sound plays only if a running loop had started, so a failed crank plays
                 // no stop.
-                if (IgnitionOn.IsNotNull())
+                if (IgnitionOn.IsNotNull() && !engine.IsStalled())
                 {
                     if (IgnitionOff.IsNull())
                     {
