@@ -65,6 +65,8 @@ namespace TellaDor.Services.Audio.Managers
 			{
 				if (_liftIsPlaying || _tiltIsPlaying)
 				{
+					StopEvent(ref _currentLiftEvent);
+					StopEvent(ref _currentTiltEvent);
 					PlayEvent(AudioConstants.Event.Stabilizer_Off, _model3D);
 					_liftIsPlaying = false;
 					_tiltIsPlaying = false;
