@@ -44,9 +44,9 @@ namespace TellaDor.Services.Audio.Managers
 					_forkSound = PlayEvent(AudioConstants.Event.Fork_Slide_On, vehicleService.MainVehicle.Model3D);
 				}
 	
-			}else
+			}else if (ObjectUtil.IsNotNull(_forkSound))
 			{
-				// While stopped on the ground this plays the slide-off event every frame.
+				// Plays the slide-off event once when the vehicle stops on the ground.
 				PlayEvent(AudioConstants.Event.Fork_Slide_Off, vehicleService.MainVehicle.Model3D);
 				StopEvent(ref _forkSound);
 			}
