@@ -28,7 +28,10 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void InitManager()
         {
-            _configuration.TryGetValue("Configuration_VehicleVolume", out _volume);
+            if (_configuration.TryGetValue("Configuration_VehicleVolume", out float configuredVolume))
+            {
+                _volume = configuredVolume;
+            }
 
             // The vehicle may already be ready. In that case the handler would never fire, so
             // routing is done at once.
