@@ -68,6 +68,7 @@ namespace TellaDor.Services.Audio.Managers
         protected override void FinalizeManager()
         {
             StopEvent(ref _interiorOnEvent, true);
+            StopEvent(ref _interiorOffEvent, true);
         }
     }
 }
