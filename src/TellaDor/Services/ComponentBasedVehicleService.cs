@@ -456,7 +456,10 @@ namespace TellaDor.Services
             if(ObjectUtil.IsNull(remoteTransformSyncs) || (msg.instancesId.Count != remoteTransformSyncs.Count)) {
                 remoteTransformSyncs = new List<TransformSync>();
                 foreach(var id in msg.instancesId) {
-                    remoteTransformSyncs.Add(ClientScene.FindLocalObject(id).GetComponent<TransformSync>());
+                    var remoteObject = ClientScene.FindLocalObject(id);
+                    if(ObjectUtil.IsNotNull(remoteObject)) {
+                        remoteTransformSyncs.Add(remoteObject.GetComponent<TransformSync>());
+                    }
                 }
                 // Answers with the local set so both peers converge, then restarts the
                 // interpolation loop so only one copy runs.
