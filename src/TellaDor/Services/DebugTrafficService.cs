@@ -81,7 +81,7 @@ namespace TellaDor.Services
             private GameObject _spawnedEntitiesContainer = null;
             private int _totalcars = 0;
             private List<GameObject> _trafficVehicles = new List<GameObject>();
-            private int systemsToInitialize = 2;
+            private int systemsToInitialize = 1;
             private int systemsInitialized = 0;
             private Dictionary<TrafficVehicleInfo.Id, int> _maxVehiclePerType = new Dictionary<TrafficVehicleInfo.Id, int>();
             private LogicTrafficLight[] _TrafficLightList;
@@ -537,7 +537,7 @@ namespace TellaDor.Services
             // nothing is created and no event is raised.
             if (_targetposition != null && _targetrotation != null && _laneindex!=null && _pointindex!=null)
             {
-                Action<GameObject> action = OnEmergencySpawn;
+                Action<GameObject> action = OnVehicleSpawn;
                 if (isEmergencyCar)
                     action = OnEmergencySpawn;
                 _trafficVehicleFactoryService.Create(vehicleId, action);
@@ -661,8 +661,7 @@ namespace TellaDor.Services
             {
                 _trafficSpawner.initializeOnStart = false;
                 _trafficSpawner.InitializeMe(_trafficVehicles);
-                // Readiness needs systemsToInitialize (2) completions; only InitSpawner is shown
-                // counting one.
+                // Readiness needs systemsToInitialize (1) completion; InitSpawner counts it.
                 systemsInitialized++;
                 CheckServiceInitialized();
             }
@@ -1148,6 +1147,14 @@ namespace TellaDor.Services
                 {
                     source.enabled = true;
                 }
+        }
+
+            private void OnVehicleSpawn(GameObject gameObject)
+        {
+            gameObject.SetActive(false);
+            _trafficSpawner.AddCarAtPositionWithRotation(gameObject.GetComponent<JALTALORTrafficAI>(), (Vector3)_targetposition,(Quaternion)_targetrotation,(int)_laneindex,(int)_pointindex);
+            gameObject.transform.parent = _spawnedEntitiesContainer.transform;
+            gameObject.SetActive(true);
         }
 
 
