@@ -45,8 +45,8 @@ namespace TellaDor.Services.DeformableTerrains
                 }
             }
 
-            // This is a fixed-capacity list of samples touched in one contact pass. The shown code
-            // adds up to four entries per contact point and never checks the bound.
+            // This is a list of samples touched in one contact pass, with an initial capacity. The
+            // code adds up to four entries per contact point and grows the list when it is full.
             _bucketingListOfDirtySamples = new Vector2[100];
             for (int i = 0; i < 100; i++)
             {
@@ -146,6 +146,10 @@ namespace TellaDor.Services.DeformableTerrains
                 // at most once.
                 if (_bucketingBestContacts[sampleX, sampleZ] <= 0)
                 {
+                    if (_bucketingSampleCounter >= _bucketingListOfDirtySamples.Length)
+                    {
+                        System.Array.Resize(ref _bucketingListOfDirtySamples, _bucketingListOfDirtySamples.Length * 2);
+                    }
                     _bucketingListOfDirtySamples[_bucketingSampleCounter++] = new Vector2(sampleX, sampleZ);
                 }
 
