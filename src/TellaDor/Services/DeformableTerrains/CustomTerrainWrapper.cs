@@ -44,10 +44,10 @@ namespace TellaDor.Services.DeformableTerrains
             TerrainData terrainData = Instantiate(_collider.terrainData);
             // Heightmap resolution is kept at least 33, so a smaller sample grid fills only part
             // of it.
-            terrainData.heightmapResolution = Mathf.Max(numSamplesX, 33);
+            terrainData.heightmapResolution = Mathf.Max(Mathf.Max(numSamplesX, numSamplesZ), 33);
             // Size uses the heightmap resolution so one heightmap step equals sampleSize on both
             // axes.
-            terrainData.size = new Vector3(terrainData.heightmapResolution * sampleSize, maxSizeY, terrainData.heightmapResolution * sampleSize);
+            terrainData.size = new Vector3((terrainData.heightmapResolution - 1) * sampleSize, maxSizeY, (terrainData.heightmapResolution - 1) * sampleSize);
             Terrain terrain = GetComponent<Terrain>();
             if (terrain == null)
             {
@@ -118,9 +118,9 @@ namespace TellaDor.Services.DeformableTerrains
             // Heights are stored [x, z] here but SetHeights takes [z, x], so the grid is
             // transposed.
             float[,] heights = new float[_heightsNew.GetLength(1), _heightsNew.GetLength(0)];
-            for (int i = 0; i < _heightsNew.GetLength(0); i++)
+            for (int i = 0; i < _heightsNew.GetLength(1); i++)
             {
-                for (int j = 0; j < _heightsNew.GetLength(1); j++)
+                for (int j = 0; j < _heightsNew.GetLength(0); j++)
                 {
                     heights[i, j] = _heightsNew[j, i];
                 }
@@ -160,9 +160,9 @@ namespace TellaDor.Services.DeformableTerrains
         /// </summary>
         public void SwapHeightBuffers()
         {
-            for (int row = 0; row < _heightsNew.GetLength(1); row++)
+            for (int row = 0; row < _heightsNew.GetLength(0); row++)
             {
-                for (int col = 0; col < _heightsNew.GetLength(0); col++)
+                for (int col = 0; col < _heightsNew.GetLength(1); col++)
                 {
                     _heightsBackup[row, col] = _heightsNew[row, col];
                 }
