@@ -704,7 +704,7 @@ namespace TellaDor.Services.DeformableTerrains
             bool isNormalized = true)
         {
             // Only cuts downward; a target at or above the current height does nothing.
-            var prevHeight = GetHeight(sampleX, sampleZ, isNormalized);
+            var prevHeight = GetNewHeight(sampleX, sampleZ, isNormalized);
 
             if (prevHeight <= height)
                 return;
@@ -725,6 +725,8 @@ namespace TellaDor.Services.DeformableTerrains
             var newCutPercentage =
                 _particleGenerator.CreateParticleColumn(pendingParticlesData, sampleX, sampleZ, prevHeight - accumulatedCut, GetAccumulatedCutPercentage(sampleX, sampleZ), isNormalized, 0.0f);
 
+            data.sampleX = sampleX;
+            data.sampleZ = sampleZ;
             data.value = newCutPercentage;
             ExecuteSetOperation(ref setAccumulatedHeightPercentageOp, ref data);
         }
