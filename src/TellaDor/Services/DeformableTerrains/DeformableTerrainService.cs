@@ -393,14 +393,16 @@ namespace TellaDor.Services.DeformableTerrains
 
         /// <summary>
         /// Order matters: the samples are queued first, then sent over the net, then raised as an
-        /// event. Each status read clears the pending list, so the event only sees samples added
-        /// after the network send.
+        /// event. Each status read clears the pending list, so the pending samples are compressed
+        /// before the network send and the event carries those same samples.
         /// </summary>
         private void OnTerrainModified(DeformableTerrain.ModifiedTerrainData data)
         {
             AddModifiedVerticesToList(data);
+            int[] pendingCompressed = GetCompressedData(modifiedVertices);
             NetNotifyMeshTileModified(data.id);
-            NotifyTileModified(data.id, 0);//Update the vertices list in other terrains too, otherwise vertices must be placed by order.
+            GetDeformableTerrainStatus();//Update the vertices list in other terrains too, otherwise vertices must be placed by order.
+            OnTileModifiedCompressed(new TileModifiedEventArgs(pendingCompressed));
         }
 
 
