@@ -137,8 +137,8 @@ namespace TellaDor.Services.DeformableTerrains
 
                         if (heightOffset > 0)
                         {
-                            compactionOpData.sampleX = sampleX;
-                            compactionOpData.sampleZ = sampleZ;
+                            compactionOpData.sampleX = x;
+                            compactionOpData.sampleZ = z;
                             compactionOpData.value = heightOffset;
                             compactionOpData.normalized = false;
 
