@@ -293,6 +293,9 @@ namespace TellaDor.Services.DeformableTerrains {
                     }
                 }
 
+                if (terrainData == null)
+                    continue;
+
                 // float.MaxValue means this particle had no terrain contact yet this step, so this
                 // terrain gains one counted particle. Each particle is counted on exactly one
                 // terrain, the closest.
@@ -304,6 +307,7 @@ namespace TellaDor.Services.DeformableTerrains {
                     // A collision of this particle was detected to another solver, but now, a closer one is detected. The old one no longer counts
 
                     _terrainAndContactsDB[_contacts[solverContactId].terrainDBIndex].counter--;
+                    terrainData.counter++;
                 }
 
                 _contacts[solverContactId].terrain = terrainData.terrain;
@@ -856,6 +860,8 @@ namespace TellaDor.Services.DeformableTerrains {
                 // Removing the entry shifts later indices, which is why buffers are cleared at the
                 // end of every collision event instead of holding indices across steps.
                 _terrainAndContactsDB.Remove(dataToRemove);
+                lastTerrainData = null;
+                lastTerrainDBIndex = -1;
             }
             
             OnTerrainUnloaded?.Invoke(terrain.Id);
