@@ -27,9 +27,9 @@ namespace TellaDor.Services.DeformableTerrains
             // zero velocity.
             Vector3 acceleration = (velocity - previousVelocity) / Time.fixedDeltaTime;
             Vector3 force = rb.mass * acceleration;
-            // Adding gravity back gives the force excluding gravity, e.g. at rest it points up
+            // Subtracting gravity gives the force excluding gravity, e.g. at rest it points up
             // with mass times 9.8.
-            Vector3 force2 = rb.mass * (acceleration + gravity);
+            Vector3 force2 = rb.mass * (acceleration - gravity);
             Debug.DrawRay(transform.position, velocity, Color.blue);
             // centerOfMass is local, so this offset ignores the body's rotation.
             Debug.DrawRay(transform.position + rb.centerOfMass, force, Color.red);
