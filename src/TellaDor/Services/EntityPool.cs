@@ -67,8 +67,8 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// Callbacks for the same name accumulate in a list, and each call also asks the factory to
-        /// load the asset.
+        /// Callbacks for the same name accumulate in a list, and only the first call asks the
+        /// factory to load the asset.
         /// </summary>
         public void GetObject(string name, Action<GameObject> onLoad)
         {
@@ -78,13 +78,17 @@ namespace TellaDor.Services
                 return;
             }
 
-            if (!onLoadCallbacks.ContainsKey(name))
+            bool isFirstRequest = !onLoadCallbacks.ContainsKey(name);
+            if (isFirstRequest)
             {
                 onLoadCallbacks.Add(name, new List<Action<GameObject>>());
             }
 
             onLoadCallbacks[name].Add(onLoad);
-            entityFactory.LoadAsset(name, OnObjectLoadedInFactory);
+            if (isFirstRequest)
+            {
+                entityFactory.LoadAsset(name, OnObjectLoadedInFactory);
+            }
         }
         public void GetObject(GameObject prefab, Action<GameObject> onLoad)
         {
@@ -97,18 +101,20 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// The loaded object is pooled under its own name, so it must match the requested name or
-        /// the callback lookup fails.
+        /// An instance of the loaded object is pooled under its name, so it must match the requested
+        /// name or the callback lookup fails.
         /// </summary>
         private void OnObjectLoadedInFactory(GameObject obj)
         {
-            gameObjectPool.Add(obj.name, obj);
+            gameObjectPool.Add(obj.name, entityFactory.CreateInstance(obj));
 
-            // Each callback gets its own instance through GetObject; the list is not cleared
-            // afterwards.
-            for (int i = 0; i < onLoadCallbacks[obj.name].Count; i++)
+            // Each callback gets its own instance through GetObject; the list is removed before
+            // the callbacks run.
+            List<Action<GameObject>> callbacks = onLoadCallbacks[obj.name];
+            onLoadCallbacks.Remove(obj.name);
+            for (int i = 0; i < callbacks.Count; i++)
             {
-                onLoadCallbacks[obj.name][i](GetObject(obj.name));
+                callbacks[i](GetObject(obj.name));
             }
         }
 
