@@ -48,8 +48,7 @@ namespace TellaDor.Services.EnvironmentService
 
         /// <summary>
         /// Returns null when the cast transform is gone, which tells ActiveDeformableSurface to
-        /// keep the current state. Colliders without a DeformableSurface add null entries to the
-        /// list.
+        /// keep the current state. Colliders without a DeformableSurface are skipped.
         /// </summary>
         private List<DeformableSurface> CastDeformableSurfaces()
         {
@@ -67,7 +66,11 @@ namespace TellaDor.Services.EnvironmentService
 
             foreach (var hit in hits)
             {
-                surfaces.Add(hit.collider.gameObject.GetComponent<DeformableSurface>());
+                var surface = hit.collider.gameObject.GetComponent<DeformableSurface>();
+                if (surface != null)
+                {
+                    surfaces.Add(surface);
+                }
             }
 
             return surfaces;
