@@ -103,10 +103,16 @@ namespace TellaDor.Services.EnvironmentService {
                 _enviroSkyMgr.ActivateHDInstance();
             }
 
-            // Replaces the managers created in the constructor, so any ceiling subscription made
-            // in OnCameraServiceReady keeps pointing at the earlier ceiling manager.
+            // Replaces the managers created in the constructor and moves any ceiling subscription
+            // made in OnCameraServiceReady to the new ceiling manager.
+            if (_cameraPerceptionController != null) {
+                _cameraPerceptionController.OnCeilingChanged -= _enviroSkyCeilingManager.OnCeilingChanged;
+            }
             _enviroSkyModifierManager = new EnviroSkyModifierManager();
             _enviroSkyCeilingManager = new EnviroSkyCeilingManager();
+            if (_cameraPerceptionController != null) {
+                _cameraPerceptionController.OnCeilingChanged += _enviroSkyCeilingManager.OnCeilingChanged;
+            }
 
             if (ObjectUtil.IsNotNull(_coroutineService)) {
                 _coroutineService.StartCoroutine(this, EnviroSkyReady());
