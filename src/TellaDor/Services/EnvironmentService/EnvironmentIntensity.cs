@@ -78,8 +78,8 @@ namespace TellaDor.Services.EnvironmentService
 
             var indexIntensity = lstavailableIntensity.IndexOf(currentIntensity);
             // At the lowest level the value stays put and false is returned. An intensity outside
-            // the list gives -1, and indexing -2 throws.
-            if (indexIntensity == 0)
+            // the list gives -1 and is treated the same way.
+            if (indexIntensity <= 0)
             {
                 intensity = currentIntensity;
                 return false;
