@@ -90,12 +90,12 @@ namespace TellaDor.Services.EnvironmentService
         }
         
         /// <summary>
-        /// When the key exists but its preset is null, reading ModifierEnvironment throws instead
-        /// of returning false.
+        /// When the key exists but its preset is null, returns false with a null
+        /// modifierEnvironment.
         /// </summary>
         public bool GetModifier(EnvironmentParams.TModifiers modifierType, out IModifierEnvironment modifierEnvironment)
         {
-            if (Setting.ContainsKey(modifierType))
+            if (Setting.ContainsKey(modifierType) && Setting[modifierType] != null)
             {
                 modifierEnvironment = Setting[modifierType].ModifierEnvironment;
                 return true;
