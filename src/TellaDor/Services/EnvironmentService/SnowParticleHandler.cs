@@ -24,6 +24,7 @@ namespace TellaDor.Services.EnvironmentService
         /// started on top of it.
         /// </summary>
         Dictionary<ParticleSystem, bool> _currentParticleIsStopping;
+        Dictionary<ParticleSystem, IEnumerator<float>> _currentFadeCoroutines;
 
         float _currentAffectedHeight = 0f;
         bool _isOn;
@@ -69,6 +70,14 @@ namespace TellaDor.Services.EnvironmentService
         {
             _currentParticleSystems = new Dictionary<ParticleSystem, BladeParticleSystem.BladePosition>();
             _currentParticleIsStopping = new Dictionary<ParticleSystem, bool>();
+            _currentFadeCoroutines = new Dictionary<ParticleSystem, IEnumerator<float>>();
+        }
+
+        void StartFade(ParticleSystem particleSystem)
+        {
+            var fade = WaitTimeAndBlur(StopParticleFactor, particleSystem);
+            _currentFadeCoroutines[particleSystem] = fade;
+            _coroutineService.StartCoroutine(this, fade);
         }
 
         public void AddParticleSystem(GameObject particleSystemParent, BladeParticleSystem.BladePosition bladePosition)
@@ -271,7 +280,7 @@ namespace TellaDor.Services.EnvironmentService
             {
                 if (_particle.isPlaying && !_currentParticleIsStopping[_particle])
                 {
-                    _coroutineService.StartCoroutine(this, WaitTimeAndBlur(StopParticleFactor, _particle));
+                    StartFade(_particle);
                 }
             }
         }
@@ -281,8 +290,9 @@ namespace TellaDor.Services.EnvironmentService
             bool ableToPlay = false;
             if (particleSystem.isPlaying && _currentParticleIsStopping[particleSystem])
             {
-                // Passes a newly created enumerator, so it is not the running fade instance.
-                _coroutineService.StopCoroutine(this, WaitTimeAndBlur(StopParticleFactor, particleSystem));
+                // Stops the running fade instance and clears its stopping flag.
+                _coroutineService.StopCoroutine(this, _currentFadeCoroutines[particleSystem]);
+                _currentParticleIsStopping[particleSystem] = false;
                 ableToPlay = true;
             }
             if (!particleSystem.isPlaying || ableToPlay)
@@ -302,7 +312,7 @@ namespace TellaDor.Services.EnvironmentService
         {
             if (particleSystem.isPlaying && !_currentParticleIsStopping[particleSystem])
             {
-                _coroutineService.StartCoroutine(this, WaitTimeAndBlur(StopParticleFactor, particleSystem));
+                StartFade(particleSystem);
             }
         }
 
