@@ -405,7 +405,8 @@ namespace TellaDor.Services.FrameRateService
         /// </summary>
         private void StartSecondaryCoroutines()
         {
-            _currentUpdateSecondarySettings = _updateSecondarySettings;
+            _currentUpdateSecondarySettings = _updateSecondarySettings &&
+               (_midLowFrameRate.Count != 0 || _lowFrameRate.Count != 0);
             
             if (_midLowFrameRate.Count != 0)
             {
