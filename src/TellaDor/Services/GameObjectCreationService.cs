@@ -122,12 +122,15 @@ namespace TellaDor.Services
 
         void CallCallback(GameObject spawnedGo)
         {
-            for (int i = 0; i < spawnCallback[spawnedGo.name.RemoveCloneSuffix()].Count; i++)
-            {
-                spawnCallback[spawnedGo.name.RemoveCloneSuffix()][i](spawnedGo);
-            }
-            spawnCallback[spawnedGo.name.RemoveCloneSuffix()].Clear();
-            spawnCallback.Remove(spawnedGo.name.RemoveCloneSuffix());
+            string key = spawnedGo.name.RemoveCloneSuffix();
+            System.Collections.Generic.List<System.Action<GameObject>> callbacks;
+            if (!spawnCallback.TryGetValue(key, out callbacks) || callbacks.Count == 0)
+                return;
+            System.Action<GameObject> callback = callbacks[0];
+            callbacks.RemoveAt(0);
+            if (callbacks.Count == 0)
+                spawnCallback.Remove(key);
+            callback(spawnedGo);
         }
 
         void BroadcastEvents(GameObject spawnedGo)
@@ -225,7 +228,7 @@ namespace TellaDor.Services
             DestroyRequestNetMessage destroyMsg = netmsg.ReadMessage<DestroyRequestNetMessage>();
             if (ObjectUtil.IsNotNull(destroyMsg.identity))
             {
-                GameObject go = ClientScene.FindLocalObject(destroyMsg.identity.netId);
+                GameObject go = NetworkServer.FindLocalObject(destroyMsg.identity.netId);
                 if (ObjectUtil.IsNotNull(go))
                     NetworkServer.Destroy(go);
 

@@ -351,6 +351,13 @@ namespace UnityEngine.Networking
         }
         public static void Destroy(GameObject obj) { Remove(obj, true); }
 
+        /// <summary>The object this server spawned under the net id, or null.</summary>
+        public static GameObject FindLocalObject(NetworkInstanceId netId)
+        {
+            NetworkIdentity id;
+            return NetworkIdentity.spawned.TryGetValue(netId, out id) && id != null && id.isServer ? id.gameObject : null;
+        }
+
         static void Remove(GameObject obj, bool destroy)
         {
             NetworkIdentity id = obj == null ? null : obj.GetComponent<NetworkIdentity>();
