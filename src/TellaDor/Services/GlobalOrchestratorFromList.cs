@@ -81,6 +81,7 @@ namespace TellaDor.Services
                         if (!map.ContainsKey(interfaces[x]))
                         {
                             MapInterfaceToService(interfaces[x], globalServices[i]);
+                            found = true;
                         }
                     }
             }
