@@ -51,9 +51,7 @@ namespace TellaDor.Services
             }
             else
             {
-                _zenjectSceneLoader.LoadScene(sceneName);
-                if (OnSceneryLoaded != null)
-                    OnSceneryLoaded("last");                
+                StartCoroutine(LoadSceneCoroutine(sceneName, LoadSceneMode.Single));
             }
         }
 
@@ -93,7 +91,7 @@ namespace TellaDor.Services
 
         private IEnumerator LoadSceneCoroutine(string sceneName, LoadSceneMode loadSceneMode)
         {
-            AsyncOperation ao = _zenjectSceneLoader.LoadSceneAsync(sceneName, loadSceneMode, null, LoadSceneRelationship.Sibling);
+            AsyncOperation ao = _zenjectSceneLoader.LoadSceneAsync(sceneName, loadSceneMode, null, loadSceneMode == LoadSceneMode.Single ? LoadSceneRelationship.None : LoadSceneRelationship.Sibling);
             while (!ao.isDone)
             {
                 yield return new WaitForEndOfFrame();
