@@ -107,8 +107,8 @@ namespace TellaDor.Services.Infraction
                 }
             }
 
-            // Without a main vehicle body no handlers or edge are set up, and Update would then
-            // fail on the null edge.
+            // Without a main vehicle body no handlers or edge are set up, and Update and
+            // OnDisable then skip the null edge.
             _query = vehicleService.MainVehicle.Dynamics;
             if (_query != null)
             {
@@ -315,7 +315,7 @@ namespace TellaDor.Services.Infraction
         {
             // The edge filter turns short pulses of _isInfringing into one OnHigh event, which
             // fires the count.
-            flankedCollisionSignalEdge.Update(_isInfringing);
+            flankedCollisionSignalEdge?.Update(_isInfringing);
         }
 
         private void OnEnable()
@@ -331,7 +331,8 @@ namespace TellaDor.Services.Infraction
 
         private void OnDisable()
         {
-            flankedCollisionSignalEdge.OnHigh -= OnCollisionSignalEdgeDetected;
+            if (flankedCollisionSignalEdge != null)
+                flankedCollisionSignalEdge.OnHigh -= OnCollisionSignalEdgeDetected;
         }
 
         protected override void FireInfractionEvent()
