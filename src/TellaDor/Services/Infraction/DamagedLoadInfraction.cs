@@ -47,7 +47,7 @@ namespace TellaDor.Services.Infraction
 
         public override void Init()
         {
-            // _initialized is never set here, so Dispose does not remove this handler.
+            // _initialized is never set here; Dispose checks the pallet controller instead.
             forkPalletController = _fork.GetPalletController();
             forkPalletController.OnDamagedLoad += ForkPalletController_OnDamagedLoad;
         }
@@ -80,6 +80,10 @@ namespace TellaDor.Services.Infraction
             {
                 _countDictionary[id]++;
             }
+            else
+            {
+                _countDictionary[id] = 1;
+            }
 
             base.FireInfractionEvent();
         }
@@ -88,7 +92,7 @@ namespace TellaDor.Services.Infraction
         {
             _countDictionary.Clear();
             _countDictionary = null;
-            if (_initialized)
+            if (forkPalletController != null)
             {
                 forkPalletController.OnDamagedLoad -= ForkPalletController_OnDamagedLoad;
             }
