@@ -38,8 +38,8 @@ namespace TellaDor.Services.Infraction
             flankedBlockedIgnition = new FilteredSignalEdge(3f, 1f);
             flankedBlockedIgnition.OnHigh += FireInfractionEvent;
 
-            // ignitionController is not part of this check.
-            if (engine != null && ignitionfailureController != null && prelub != null)
+            // ignitionController is part of this check.
+            if (engine != null && ignitionfailureController != null && prelub != null && ignitionController != null)
             {
                 _initialized = true;
                 enabled = true;
