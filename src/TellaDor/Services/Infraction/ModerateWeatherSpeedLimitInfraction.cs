@@ -47,11 +47,11 @@ namespace TellaDor.Services.Infraction
 
         void Update()
         {
-            if(!_initialized || !_badweather)
+            if(!_initialized)
                 return;
             // Example: lane limit 50 km/h in light rain with 0.7 means anything above 35 km/h
             // infringes. Abs counts reversing too.
-            bool speedLimitWeather = Mathf.Abs(_vehicleRigidbody.SpeedInKilometersPerHour()) > _speedPercent * _trafficService.GetUserLaneSpeed();
+            bool speedLimitWeather = _badweather && Mathf.Abs(_vehicleRigidbody.SpeedInKilometersPerHour()) > _speedPercent * _trafficService.GetUserLaneSpeed();
             _flankedSettedSpeedLimit.Update(speedLimitWeather);
         }
 
