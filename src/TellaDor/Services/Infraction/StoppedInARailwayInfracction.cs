@@ -42,8 +42,8 @@ namespace TellaDor.Services.Infraction
             if (!_initialized) return;
 
             bool inARailway = _vehiclePerception.InARailway;
-            // Signed speed, so reversing at any speed also counts as stopped.
-            bool isStopped = _vehiclePhysics.SpeedInKilometersPerHour() < 2f;
+            // Speed magnitude, so reversing is only stopped below the threshold too.
+            bool isStopped = Mathf.Abs(_vehiclePhysics.SpeedInKilometersPerHour()) < 2f;
             _flankedStoppedInARailway.Update(inARailway && isStopped);
         }
 
