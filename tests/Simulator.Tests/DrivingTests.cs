@@ -127,6 +127,14 @@ namespace Simulator.Tests
             FrameLoop.Run(120);
             Assert.Equal(2, gear());
             Assert.True(physics.speed > first + 1f, physics.speed.ToString());
+
+            // The stick into neutral with the clutch up and left there: resting in neutral is no wrong gear shift.
+            IInfractionService infractions = scene.Resolve<IInfractionService>();
+            int wrongShifts = infractions.Count(InfractionId.WrongGearShift);
+            PlayerWorld.Hold("Gearbox_GearN", 1f);
+            Assert.True(FrameLoop.RunUntil(() => gear() == 0, 10));
+            FrameLoop.RunFor(3f);
+            Assert.Equal(wrongShifts, infractions.Count(InfractionId.WrongGearShift));
         }
 
         [Fact]

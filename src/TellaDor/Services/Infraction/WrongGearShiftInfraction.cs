@@ -127,9 +127,8 @@ namespace TellaDor.Services.Infraction
 
             if (_currentGear == 0)
             {
-                // Neutral with the clutch pressed clears the pending check. Neutral with the
-                // clutch released schedules a check in 2 s that runs only if no later change
-                // cleared _flag.
+                // Neutral with the clutch pressed clears the pending flag. Neutral with the
+                // clutch released sets _flag and schedules its expiry in 2 s.
                 if (_clutchLevel > Tolerance)
                 {
                     _flag = false;
@@ -145,8 +144,7 @@ namespace TellaDor.Services.Infraction
         private void CheckInfraction()
         {
             _flag = false;
-            // The clutch level read during the last gear change is reused, so a delayed check
-            // judges that earlier reading.
+            // The clutch level read during the last gear change is used.
             _isInfringing = (_clutchLevel <= Tolerance) ;
             if (_isInfringing)
             {
@@ -158,7 +156,7 @@ namespace TellaDor.Services.Infraction
         {
             if (_flag)
             {
-                CheckInfraction();
+                _flag = false;
             }
         }
 
