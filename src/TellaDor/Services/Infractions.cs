@@ -24,7 +24,7 @@ namespace TellaDor.Services
 
             set
             {
-                ++infractionsTypeCount;
+                infractionsTypeCount = value;
             }
         }
 
