@@ -23,14 +23,32 @@ namespace TellaDor.Services.Interop
         [XmlElement("title")]
         protected string _Title;
 
-        [XmlAttribute("returnCode")]
         protected int _ReturnCode;
 
         [XmlElement("message")]
         protected string _Message;
 
-        [XmlAttribute("hasToInterrupt")]
         protected bool _HasToInterrupt;
+
+        /// <summary>
+        /// Carries the return code as the returnCode attribute for XmlSerializer.
+        /// </summary>
+        [XmlAttribute("returnCode")]
+        public int ReturnCodeAttribute
+        {
+            get { return _ReturnCode; }
+            set { _ReturnCode = value; }
+        }
+
+        /// <summary>
+        /// Carries the interrupt flag as the hasToInterrupt attribute for XmlSerializer.
+        /// </summary>
+        [XmlAttribute("hasToInterrupt")]
+        public bool HasToInterruptAttribute
+        {
+            get { return _HasToInterrupt; }
+            set { _HasToInterrupt = value; }
+        }
 
         /// <summary>
         /// Excluded from XML, so it is lost when a result is serialized and read back.
