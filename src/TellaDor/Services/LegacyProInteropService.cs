@@ -358,14 +358,16 @@ namespace TellaDor.Services
         private void SocratesBeginSessionResponse(string response)
         {
 	        Debug.Log("DLL Begin Exercise Response. Message -->  " + response);
+            try
+            {
             SessionBeginResponseMessage beginResponseMessage = XMLUtils.ParseMessage<SessionBeginResponseMessage>(response);
             Debug.Log(beginResponseMessage);
 		    // The returned SessionID overwrites the context value even when ReturnCode reports an
 		    // error.
 		    _context.SetVariableValue<string>("SessionID" , beginResponseMessage.SessionID);
 
-            // int.Parse throws on a missing or non-numeric ReturnCode. This handler has no
-            // try/catch, so such a reply propagates to the DLL's callback caller.
+            // int.Parse throws on a missing or non-numeric ReturnCode. Such a reply is reported
+            // as an error result by the catch below.
             IInterOpResult interopResult = new BeginExerciseInteropResult(int.Parse(beginResponseMessage.ReturnCode), beginResponseMessage.ReturnMessage);
             // The return code is compared as a string, so a reply such as "00" is treated as an
             // error here even though it parses to 0.
@@ -376,6 +378,15 @@ namespace TellaDor.Services
             }
 
             SendNotification(interopResult);
+            }
+            catch (Exception ex)
+            {
+                int INTEROP_ERROR_CODE = (ex is System.InvalidOperationException) ? 3 : 0;
+                IInterOpResult interopResult = new BeginExerciseInteropResult(INTEROP_ERROR_CODE, ex.GetType() + " " + ex.Message);
+                interopResult.ErrorCode = INTEROP_ERROR_CODE;
+                interopResult.ErrorGroup = 31;
+                SendNotification(interopResult);
+            }
 
             isOperationInProgress = false;
         }
@@ -519,7 +530,7 @@ namespace TellaDor.Services
             }
 
             // The in-progress flag is cleared even when the reply was dropped because of a
-            // timeout. This stops Tick from reporting further timeouts.
+            // timeout; Tick already cleared it when it reported the timeout.
             isOperationInProgress = false;
         }
 
@@ -861,6 +872,7 @@ namespace TellaDor.Services
                     // arrives after the timeout was reported, so listeners never get both a
                     // timeout and a late result for the same request.
                     isOperationTimeout = true;
+                    isOperationInProgress = false;
  
                     int INTEROP_ERROR_GROUP = 31;
                     // The timeout error code is the numeric value of the pending operation type,
