@@ -55,6 +55,8 @@ namespace TellaDor.Services.Locutions
             locutions.Clear();
             // The RT-Voice events are static, so a handler added here stays attached until
             // removed.
+            Crosstales.RTVoice.Speaker.OnSpeakStart -= OnSpeakStart;
+            Crosstales.RTVoice.Speaker.OnSpeakComplete -= OnSpeakComplete;
             Crosstales.RTVoice.Speaker.OnSpeakStart += OnSpeakStart;
             Crosstales.RTVoice.Speaker.OnSpeakComplete += OnSpeakComplete;
 
@@ -67,6 +69,12 @@ namespace TellaDor.Services.Locutions
 
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
+        }
+
+        private void OnDestroy()
+        {
+            Crosstales.RTVoice.Speaker.OnSpeakStart -= OnSpeakStart;
+            Crosstales.RTVoice.Speaker.OnSpeakComplete -= OnSpeakComplete;
         }
 
         ~GlobalLocutionService()
