@@ -334,6 +334,7 @@ namespace TellaDor.Services
             }
             isCreatingCameras = true;
             ConfigureNewCameraSettings(setting);
+            changeRenderModeCompleteAction?.Invoke(this);
         }
         
         private void ConfigureNewCameraSettings(LogicCameraSetting setting)
@@ -554,7 +555,7 @@ namespace TellaDor.Services
                 // The audio listeners go on only one camera: the first camera whose screen
                 // location matches AudioSourcePosition. The flag stays set across layers, and
                 // DestroyLogicCamera resets it.
-                if (!audioListenerHasBeenAdded & includeAudioSource && screenConfiguration[c].Location == audioPosition)
+                if (!audioListenerHasBeenAdded & includeAudioSource && (c >= screenConfiguration.Count ? screenConfiguration.First() : screenConfiguration[c]).Location == audioPosition)
                 {
                     audioListenerHasBeenAdded = true;
                     
