@@ -32,7 +32,7 @@ namespace TellaDor.Services
     }
 
     // Message: LogoutResponse
-    [XmlRoot("LOGOUT_REQUEST")]
+    [XmlRoot("LOGOUT_RESPONSE")]
     public class LogoutResponse
     {
         [XmlElement("RETURN_CODE")] public string ReturnCode { get; set; }
