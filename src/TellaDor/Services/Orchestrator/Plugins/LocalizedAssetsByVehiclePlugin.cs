@@ -76,6 +76,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
         /// </summary>
         private void LocalizateAssets(LocalizedAssetsByVehicleDescriptor _descriptor)
         {
+            gameObjectsLocalized = false;
             foreach (var vehicleId in _descriptor.vehicleIds)
             {
                 if (contextService.OriginalExerciseParameteres["VEHICLE_TYPE"] != vehicleId.userVehicleId)
@@ -92,8 +93,8 @@ namespace TellaDor.Services.Orchestrator.Plugins
                         gameObject.SetActive(true);
                     }
 
-                    // This flag is a field, not a local, so it is never reset: once one descriptor
-                    // matches, every later descriptor also destroys its default objects.
+                    // This flag is reset for each descriptor, so only a match in this descriptor
+                    // destroys its default objects.
                     gameObjectsLocalized = true;
                 }
             }
