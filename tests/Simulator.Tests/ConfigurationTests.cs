@@ -361,6 +361,16 @@ namespace Simulator.Tests
 
             Assert.True(initialized);
             Assert.Equal(new[] { "Mineland", "Mineland_lighting" }, loaded);
+
+            // A scenery that has no scenes loads nothing, and the step still ends.
+            loader.Dispose();
+            initialized = false;
+            context.OriginalExerciseParameteres["SCENARIO"] = "Nowhere";
+            loader.Initialize(new TellaDor.Simulator.Flow.BasicMessageData());
+            FrameLoop.RunUntil(() => initialized, 300);
+
+            Assert.True(initialized);
+            Assert.Equal(new[] { "Mineland", "Mineland_lighting" }, loaded);
         }
     }
 }

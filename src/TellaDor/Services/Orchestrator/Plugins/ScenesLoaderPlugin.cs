@@ -31,7 +31,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
             base.Initialize(progressMessage);
             bundleService.InitBundlesForScene();
             PrepareScenes();
-            LoadScene();
+            LoadNextScene();
         }
 
         public override void Dispose()
@@ -45,8 +45,8 @@ namespace TellaDor.Services.Orchestrator.Plugins
         {
             string scenery = GetScenery();
             sceneriesToLoad = new Queue<string>();
-            // An empty list is only logged; the step then loads nothing and never calls
-            // Initialized.
+            // An empty list is only logged; the step then loads nothing and finishes at
+            // once.
             var scenes = bundleService.GetLocalizatedScenes(scenery, _globalSceneryService.LoadSceneFrom).ToList();
             
             if (scenes.Count == 0)
