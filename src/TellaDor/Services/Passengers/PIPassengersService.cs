@@ -50,9 +50,9 @@ namespace TellaDor.Services.Passengers
             // The bus system needs both a bus vehicle and at least one BusStopPassengersDescriptor
             // in the scene. FinalizeInScene checks this flag to decide whether to tear down.
             BusSystemAvailable = vehicleDatabaseService.GetByMenuKey(contextService.GetVariableValue<string>("VEHICLE_TYPE_SIM")).IsBus() && busStops.Length > 0;
-            // Non-bus vehicles report ready without initialising managers or registering any
-            // handlers.
-            if (!vehicleDatabaseService.GetByMenuKey(contextService.GetVariableValue<string>("VEHICLE_TYPE_SIM")).IsBus())
+            // Without the bus system the service reports ready without initialising managers or
+            // registering any handlers.
+            if (!BusSystemAvailable)
             {
                 SetServiceReady();
                 return;
