@@ -137,10 +137,10 @@ namespace TellaDor.Services.Passengers
                 }
             }
             // Any positive speed picks a fresh walk type; the upper bound is exclusive for
-            // integers, so with 4 walk types the range is 0 to 2.
+            // integers, so with 4 walk types the range is 0 to 3.
             if (param == PassengerParameter.Speed && value > 0)
             {
-                SetInteger(PassengerParameter.WalkType, UnityEngine.Random.Range(0, passenger._walkTypes - 1));
+                SetInteger(PassengerParameter.WalkType, UnityEngine.Random.Range(0, passenger._walkTypes));
             }
             if (OnFloatParameterChanged.IsNotNull())
             {
