@@ -172,6 +172,7 @@ namespace Simulator.Tests
             Drive(scene, RewiredActions.Gearbox_Drive, () => flow.ActiveStateName == "Wait Bus Stop");
             Assert.Equal(new[] { "alighted Common", "boarded Common", "flow ended" }, steps);
             Assert.True(passengers.AnyRequest());
+            Assert.True(passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Handicapped));
             steps.Clear();
             Drive(scene, RewiredActions.Gearbox_Reverse, () => physics.transform.position.z < 40f);
             Drive(scene, RewiredActions.Gearbox_Drive, () => physics.transform.position.z > 86f);

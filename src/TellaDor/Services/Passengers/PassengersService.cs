@@ -239,7 +239,7 @@ namespace TellaDor.Services.Passengers
 
         public bool IsStopRequested(PassengerType type)
         {
-            return ((IPassengersWithHandicapped) bus).IsStopRequested(PassengerType.Common);
+            return ((IPassengersWithHandicapped) bus).IsStopRequested(type);
         }
 
         public bool IsUploadStopRequested(PassengerType type)
