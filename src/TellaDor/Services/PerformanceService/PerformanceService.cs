@@ -34,8 +34,8 @@ namespace TellaDor.Services.PerformanceService
             GetConfigVariables();
 
             // Performance tuning runs only when the value is exactly "1". A missing key leaves
-            // performanceEnabled null, and Equals then throws.
-            if (performanceEnabled.Equals("1"))
+            // performanceEnabled null, which counts as disabled.
+            if ("1".Equals(performanceEnabled))
             {
                 SetQualitySettings();
                 SubscribeFlowEvents();
