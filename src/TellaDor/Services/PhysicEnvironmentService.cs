@@ -76,15 +76,15 @@ namespace TellaDor.Services
 
             snowManager.Init();
             extendedGroundMaterialManager = groundFactory.Create();
-            InitializeExtendedGroundMat();
-            // The environment manager and adherence manager are created only once the vehicle
-            // service is ready, because both need MainVehicle.
-            vehicleService.OnServiceReady += OnVehicleReady;
 
             // If the factory yields no manager, no wind, collider or tyre-pressure setup happens,
             // and the service reports a critical failure instead of ready.
             if (extendedGroundMaterialManager.IsNotNull())
             {
+                InitializeExtendedGroundMat();
+                // The environment manager and adherence manager are created only once the vehicle
+                // service is ready, because both need MainVehicle.
+                vehicleService.OnServiceReady += OnVehicleReady;
                 transform.AddTransformTo("Environment");
                 extendedGroundMaterialManager.transform.SetParent(transform);
 
@@ -615,6 +615,7 @@ namespace TellaDor.Services
         public void FinalizeInScene()
         {
             if (transfer != null) transfer.OnChains -= OnChains;
+            vehicleService.OnServiceReady -= OnVehicleReady;
             // FinalizeInScene assumes both managers were created. Each one exists only after a
             // successful initialization and a vehicle-ready event.
             windManager.Dispose();
