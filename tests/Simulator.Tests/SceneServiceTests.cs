@@ -650,12 +650,14 @@ namespace Simulator.Tests
             string[] onInstructor = { next(APPLY_ON_CAMERA.PI_CAMERA), next(APPLY_ON_CAMERA.PI_CAMERA), next(APPLY_ON_CAMERA.PI_CAMERA) };
             string onOperator = next(APPLY_ON_CAMERA.PO_CAMERA);
             string onBoth = next(APPLY_ON_CAMERA.BOTH);
+            pivots.NextPivot(PIVOT_SOURCE.REMOTE, external, APPLY_ON_CAMERA.PI_CAMERA, out List<TellaDor.Services.AWSCamera.Pivot> remote);
 
             Assert.Equal(3, pivots.Pivots.Length);
             Assert.Equal(new[] { "Truck/-", "Bus/-", "Truck/-" }, onInstructor);
             Assert.Equal("-/Truck", onOperator);
             Assert.Equal("Bus/Bus", onBoth);
             Assert.Null(pivots.GetPivotsByType(PIVOT_SOURCE.REMOTE, external));
+            Assert.Equal(new TellaDor.Services.AWSCamera.Pivot[] { null, null }, remote);
         }
             // 30 passengers and bus stops
 

@@ -184,6 +184,9 @@ namespace TellaDor.Services
 
 		private void RetrievePivot(APPLY_ON_CAMERA applyOn, PIVOT_TYPE type, List<Pivot> pivots, Dictionary<PIVOT_TYPE, LinkedListNode<Pivot>> pivotsInMonitor, LinkedList<Pivot> currentList, ref PIVOT_TYPE currentType)
 		{
+			if (currentList == null)
+				return;
+
 			LinkedListNode<Pivot> currentPivot;
 			// The key exists after AddPivot, so with a null current node the first call yields
 			// First.
@@ -197,7 +200,7 @@ namespace TellaDor.Services
 			// every time.
 			if (currentPivot == null || currentPivot.Next == null)
 			{
-				// Throws when the type has no pivots for this source, since currentList is null.
+				// currentList is non-null here; a type without pivots returned above.
 				next = currentList.First;
 			}
 			else
@@ -247,8 +250,8 @@ namespace TellaDor.Services
 
 		public bool IsPivotInLocal(Pivot pivot)
 		{
-			// Checks only EXTERNAL pivots and throws when no local EXTERNAL list exists.
-			return localPivotsByType[PIVOT_TYPE.EXTERNAL].Contains(pivot);
+			// Checks the local lists of every pivot type; false when none holds the pivot.
+			return localPivotsByType.Values.Any(list => list.Contains(pivot));
 		}
 
 		public bool IsPivotInRemote(Pivot pivot)
