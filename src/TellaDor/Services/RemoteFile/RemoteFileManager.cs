@@ -49,6 +49,7 @@ namespace TellaDor.Services.RemoteFile
                 // An existing copy is kept, even if the source has since changed.
                 if (!File.Exists(path))
                 {
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
                     file.CopyTo(path);
                 }
 
