@@ -43,14 +43,20 @@ namespace TellaDor.Services.RemoteFile
         }
 
         /// <summary>
-        /// Writes the remote index under the configured network credentials. The coroutine's later
-        /// frames may run after the impersonation scope has ended.
+        /// Writes the remote index under the configured network credentials. The impersonation is
+        /// kept until the coroutine reports completion.
         /// </summary>
         public void ReloadRemoteFolderInfo(string ip, Action onInfoReloaded)
         {
-            using (var impersonator = SimpleImpersonation.Impersonation.LogonUser(remoteFile.GetDirectoryPath(ip), configuration.GetValue("Configuration_LogonFileName"), configuration.GetValue("Configuration_LogonFilePassword"), SimpleImpersonation.LogonType.NewCredentials))
+            var impersonator = SimpleImpersonation.Impersonation.LogonUser(remoteFile.GetDirectoryPath(ip), configuration.GetValue("Configuration_LogonFileName"), configuration.GetValue("Configuration_LogonFilePassword"), SimpleImpersonation.LogonType.NewCredentials);
+            try
             {
-                remoteFile.WriteRemoteFolderInfo(ip, onInfoReloaded, true);
+                remoteFile.WriteRemoteFolderInfo(ip, () => { impersonator.Dispose(); onInfoReloaded?.Invoke(); }, true);
+            }
+            catch
+            {
+                impersonator.Dispose();
+                throw;
             }
         }
 
