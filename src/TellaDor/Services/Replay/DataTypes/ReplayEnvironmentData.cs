@@ -122,7 +122,7 @@ namespace TellaDor.Services.Replay.DataTypes
                 return false;
             }
 
-            // Counts are equal, but the indexer below throws if obj lacks a key this instance has.
+            // Counts must match; each key of this instance is then looked up in obj.
             if (castObj.CurrentModifierEventsState.Count != CurrentModifierEventsState.Count)
             {
                 return false;
@@ -130,7 +130,7 @@ namespace TellaDor.Services.Replay.DataTypes
 
             foreach (KeyValuePair<EnvironmentParams.TModifier, bool> modifierEvent in CurrentModifierEventsState)
             {
-                if (castObj.CurrentModifierEventsState[modifierEvent.Key] != CurrentModifierEventsState[modifierEvent.Key])
+                if (!castObj.CurrentModifierEventsState.TryGetValue(modifierEvent.Key, out bool otherValue) || otherValue != modifierEvent.Value)
                 {
                     return false;
                 }
