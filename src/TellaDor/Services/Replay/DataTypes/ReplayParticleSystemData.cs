@@ -104,8 +104,7 @@ namespace TellaDor.Services.Replay.DataTypes
             if (!MathUtils.AreEquals(this.StartLifeTime, ed.StartLifeTime))
                 return false;
 
-            // GoEnabled is not compared for static records, so a change in it alone does not make
-            // two frames differ.
+            // Dynamic records compare colour and material; static records compare GoEnabled.
             if (this.IsDynamic)
             {
                 if (!MathUtils.AreEquals(this.StartColor, ed.StartColor))
@@ -113,6 +112,10 @@ namespace TellaDor.Services.Replay.DataTypes
 
                 if (!this.MaterialName.Equals(ed.MaterialName))
                     return false;
+            }
+            else if (this.GoEnabled != ed.GoEnabled)
+            {
+                return false;
             }
 
             return true;
