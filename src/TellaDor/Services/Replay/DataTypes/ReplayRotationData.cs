@@ -35,15 +35,15 @@ namespace TellaDor.Services.Replay.DataTypes
         }
 
         /// <summary>
-        /// Components are cast to ushort but read back as signed shorts, so a negative component
-        /// such as -0.5 does not return as -0.5.
+        /// Components are cast to signed shorts, matching Read, so a negative component
+        /// such as -0.5 returns as -0.5.
         /// </summary>
         public override void Write(BinaryWriter writer)
         {
-            writer.Write((ushort)(Rotation.x * 100f));
-            writer.Write((ushort)(Rotation.y * 100f));
-            writer.Write((ushort)(Rotation.z * 100f));
-            writer.Write((ushort)(Rotation.w * 100f));
+            writer.Write((short)(Rotation.x * 100f));
+            writer.Write((short)(Rotation.y * 100f));
+            writer.Write((short)(Rotation.z * 100f));
+            writer.Write((short)(Rotation.w * 100f));
         }
 
         /// <summary>
