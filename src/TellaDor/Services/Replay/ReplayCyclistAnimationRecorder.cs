@@ -35,9 +35,9 @@ namespace TellaDor.Services.Replay
 
         protected override bool HasToRecord()
         {
-            // Note that this returns true when the stored and current values are equal, not when
-            // they differ.
-            return MathUtils.AreEquals(currentStatus.Value, GetAnimatorValue());
+            // Note that this returns true when the stored and current values differ, and on the
+            // first frame so the timeline has a starting entry.
+            return !MathUtils.AreEquals(currentStatus.Value, GetAnimatorValue()) || FirstFrame;
         }
 
         public override bool ShouldAddRecorder()
