@@ -194,6 +194,8 @@ namespace Simulator.Tests
             bool unpacked = file.ReadHeaderAndClose("Temp/unpacked.smkrz", out SessionInfo unpackedHeader);
 
             Assert.True(older);
+            // Reading an uncompressed replay leaves the file itself on disk.
+            Assert.True(System.IO.File.Exists("Temp/older.smkr"));
             Assert.Equal(SessionInfo.EmptyValue, top.header.StudentName);
             Assert.Equal(("FREE_PRACTICE", "7", "Free practice"), (top.exercise.exerciseConfiguration.ExerciseTemplate.Id, top.exercise.exerciseConfiguration.Id, top.exercise.exerciseConfiguration.Title));
             Assert.Equal("Testland", top.exercise.ExerciseParams["SCENARIO"]);

@@ -35,10 +35,11 @@ namespace TellaDor.Services.Replay
         /// <param name="file"></param>
         private bool OpenFile(string file)
         {
-            // Only one file is held open at a time; reopening closes and deletes the previous one.
+            // Only one file is held open at a time; reopening closes the previous one and deletes it if it was a temporary copy.
             if (IsOpen) CloseFile();
             // Compressed replays are unpacked into the Temp folder first and read from there.
-            if (file.Contains("smkrz"))
+            bool isTemporary = file.Contains("smkrz");
+            if (isTemporary)
             {
                 string temporal = Environment.GetEnvironmentVariable("Temp");
                 int begin = file.LastIndexOf("\\");
@@ -62,8 +63,8 @@ namespace TellaDor.Services.Replay
             Reader = new BinaryReader(stream);
             IsOpen = true;
 
-            // Remembered so CloseFile can delete it.
-            openFile = file;
+            // Temporary copies are remembered so CloseFile can delete them.
+            openFile = isTemporary ? file : string.Empty;
 
             return true;
         }
@@ -202,8 +203,8 @@ namespace TellaDor.Services.Replay
         /// </summary>
         public void CloseFile()
         {
-            // CloseFile deletes the open file, which for uncompressed replays is the source file
-            // itself.
+            // CloseFile deletes only the temporary decompressed copy; uncompressed source files
+            // are kept.
             if (!IsOpen) return;
 
             Session = null;
@@ -213,7 +214,7 @@ namespace TellaDor.Services.Replay
             Reader.Close();
             stream.Close();
 
-            File.Delete(openFile);
+            if (!string.IsNullOrEmpty(openFile)) File.Delete(openFile);
             IsOpen = false;
         }
 
