@@ -148,12 +148,11 @@ namespace TellaDor.Services.Replay {
             if (ObjectUtil.IsNull(castObj))
                 return false;
 
-            // Compares the length field, not Tiles.Count, so instances built from a list all have
-            // length 0 and compare equal.
-            if (castObj.length != length)
+            // Compares Tiles.Count, so instances built from a list are compared tile by tile.
+            if (castObj.Tiles.Count != Tiles.Count)
                 return false;
 
-            for (int i = 0; i < length; i++) {
+            for (int i = 0; i < Tiles.Count; i++) {
                 if (!castObj.Tiles[i].Equals(Tiles[i]))
                     return false;
             }
