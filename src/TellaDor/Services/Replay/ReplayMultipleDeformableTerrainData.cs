@@ -70,7 +70,7 @@ namespace TellaDor.Services.Replay {
         private int length;
 
         public ReplayMultipleDeformableTerrainData(int length) {
-            // Only this constructor sets length, which Read and Equals depend on.
+            // Only this constructor sets length, which Read depends on.
             this.length = length;
 
             Tiles = new List<ReplayDeformableTerrainData>(length);
@@ -118,10 +118,10 @@ namespace TellaDor.Services.Replay {
                 return false;
 
             // Tiles are compared by position, so the same tiles in a different order are unequal.
-            if (castObj.length != length)
+            if (castObj.Tiles.Count != Tiles.Count)
                 return false;
 
-            for (int i = 0; i < length; i++) {
+            for (int i = 0; i < Tiles.Count; i++) {
                 if (!castObj.Tiles[i].Equals(Tiles[i]))
                     return false;
             }
