@@ -204,6 +204,43 @@ namespace Simulator.Tests
             Assert.False(unpacked);
             Assert.Equal(SessionInfo.EmptyValue, unpackedHeader.Vehicle);
         }
+
+        /// <summary>
+        /// The instructor's local replay of a file whose recorded object the replay's registry does not hold: the replay
+        /// service's load fails and the instructor shows the error popup.
+        /// </summary>
+        [Fact]
+        public void AReplayOfAnObjectTheRegistryDoesNotHoldShowsTheErrorPopupAtTheInstructor()
+        {
+            StartToLicenceCheck("-Configuration_ProductModel", "PI");
+            PlayerWorld.SimulatorFsm().SetState("Sessions");
+            FrameLoop.Run(60);
+            string path = System.IO.Path.GetFullPath("Temp/replay_unknown.smkr");
+            using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(System.IO.File.Create(path), System.Text.Encoding.ASCII))
+            {
+                writer.Write((int)ReplayVersion.v0);
+                writer.Write(-3);
+                foreach (string value in new[] { "01/02/2026", "10:30", "Ana", "Testland", "TRUCK_R440", "FREE_PRACTICE", "7", "Free practice", "" })
+                {
+                    writer.Write(value);
+                }
+                writer.Write((short)2);
+                foreach (string value in new[] { "VEHICLE_TYPE", "TRUCK_R440", "SCENARIO", "Testland" })
+                {
+                    writer.Write(value);
+                }
+                // The objects: the step, the last frame, then one object by a GUID that no prefab has.
+                writer.Write(0.02f);
+                writer.Write(200);
+                writer.Write("not-registered");
+                writer.Write(1);
+            }
+            ChooseLocalReplay(path);
+            Assert.True(FrameLoop.RunUntil(() => PlayerWorld.SimulatorFsm().ActiveStateName == "Raised Error", 600));
+            FrameLoop.Run(2);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text.Contains("not-registered") && t.gameObject.activeInHierarchy);
+        }
+
         /// <summary>
         /// The instructor's sessions screen: its local-replay button asks for the file on the console, where a path to no
         /// file is typed; the replay mode's load raises the file's error and the instructor shows the error popup.

@@ -192,9 +192,9 @@ namespace TellaDor.Services.Replay
         /// <param name="normalizedTime">Normalized time between (0) & (1)</param>
         public void StartReplay(float normalizedTime)
         {
-            // Example: LastReplayIndex 1000 and normalizedTime 0.25 give index 250.
-            CurrentReplayIndex = Mathf.FloorToInt(LastReplayIndex * normalizedTime);
-            currentTime = CurrentReplayIndex * ReplayStep;
+            // Example: LastReplayIndex 1000, step 0.02 and normalizedTime 0.25 give index 325.
+            currentTime = LastReplayTime * normalizedTime;
+            CurrentReplayIndex = RealTimeToIndex(currentTime);
             StartReplay(CurrentReplayIndex);
         }
 
@@ -270,6 +270,7 @@ namespace TellaDor.Services.Replay
 
         public void GoToIndex(float time)
         {
+            currentTime = time;
             CurrentReplayIndex = RealTimeToIndex(time);
 
             GoToIndex(CurrentReplayIndex);
@@ -325,7 +326,8 @@ namespace TellaDor.Services.Replay
                 if (ObjectUtil.IsNull(currentPrefab))
                 {
                     Debug.LogError(logTag + $" GameObject with replayID [{guid}] not found");
-                    // One unknown GUID ends loading with no ready or failure event.
+                    // One unknown GUID ends loading and reports a failure.
+                    OnServiceFailed?.Invoke(this, FailureType.NullReference, ServiceFailedScenario.ReplayFile, $"GameObject with replayID [{guid}] not found");
                     yield break;
                 }
 
@@ -434,8 +436,8 @@ namespace TellaDor.Services.Replay
 
         public float GetPercentageFromCurrentIndex()
         {
-            float min = CurrentReplayIndex * ReplayStep;
-            float max = min + ReplayStep;
+            float min = MathUtils.Scale(CurrentReplayIndex, firstStableIndex, LastReplayIndex, 0, LastReplayTime);
+            float max = MathUtils.Scale(CurrentReplayIndex + 1, firstStableIndex, LastReplayIndex, 0, LastReplayTime);
 
             // Fraction of the way through the current step, 0 at its start and 1 at its end.
             return MathUtils.Scale(currentTime, min, max, 0, 1);
