@@ -49,7 +49,7 @@ namespace TellaDor.Services.Replay {
 
       protected override bool HasToRecord() {
          // FirstFrame forces an initial sample even when no zone has changed.
-         return cargoManager.HasAnyZoneChange || FirstFrame;
+         return _serviceReady && (cargoManager.HasAnyZoneChange || FirstFrame);
       }
 
       protected override void WriteDefaultData() {
