@@ -54,7 +54,7 @@ namespace TellaDor.Services.Replay {
       protected override bool HasToRecord() {
          // Writes only when the latest event value differs from the last written value; both
          // fields start null until the first event.
-         return !currentData.Value.Equals(data.Value);
+         return data != null && (currentData == null || !currentData.Value.Equals(data.Value));
       }
 
       public override bool ShouldAddRecorder() {
