@@ -76,13 +76,10 @@ namespace TellaDor.Services.Replay
                 currentStatus.Status[2]== ReplayTrafficVehicleLightsCommon.GetPropertyStatus(materialPropertyBlock, "_LBlinker") &&
                 currentStatus.Status[3]== ReplayTrafficVehicleLightsCommon.GetPropertyStatus(materialPropertyBlock, "_RBlinker"))
             {
-                // Index 4 is compared with whether the clone exists, not with its active state.
-                if(currentStatus.Status[4]==ObjectUtil.IsNotNull(descriptor.DipLightClone))
-                    return currentStatus.Status[5] != ReplayTrafficVehicleLightsCommon.GetPropertyStatus(materialPropertyBlock, "_Emergency");
-                else
-                {
-                    return descriptor.DipLightClone.activeSelf;
-                }
+                // Index 4 is compared with the clone's active state while the clone exists.
+                if(ObjectUtil.IsNotNull(descriptor.DipLightClone) && currentStatus.Status[4] != descriptor.DipLightClone.activeSelf)
+                    return true;
+                return currentStatus.Status[5] != ReplayTrafficVehicleLightsCommon.GetPropertyStatus(materialPropertyBlock, "_Emergency");
             }
             return true;
         }
