@@ -19,7 +19,7 @@ namespace TellaDor.Services.Replay {
 
 			// The skin is left as it is when the current skin id already matches the recorded
 			// value.
-			if ((short)descriptor.CurrentSkin.id == currValue.Value) {
+			if ((descriptor.CurrentSkin != null ? (short)descriptor.CurrentSkin.id : (short)0) == currValue.Value) {
 				return;
 			}
 
