@@ -48,6 +48,7 @@ namespace TellaDor.Services.SceneryService
             // The scenery must be resolved first, because every step after it looks up settings by
             // _scenery.
             GetScenary();
+            _dictionary = new Dictionary<System.Type, ISettings>();
             FillScenerySettings();
             Write(_configurationSettings);
             // Managers are built last so they receive settings that are already filled in.
@@ -200,10 +201,12 @@ namespace TellaDor.Services.SceneryService
         
         /// <summary>
         /// Takes the whole setting for the current scenery when it has one; otherwise it takes
-        /// DEFAULT's. Fields are not merged here.
+        /// DEFAULT's. Fields are not merged into the published setting; the merged copy is kept
+        /// for GetSetting.
         /// </summary>
         private void AddFilteredSetting<T>() where T : ScenerySetting
         {
+            ConfigSetting<T>();
             var settingFilter = _scenesDataSetting.GetSetting<T>(_scenery);
             if (settingFilter)
             {
