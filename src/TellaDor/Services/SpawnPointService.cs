@@ -80,6 +80,7 @@ namespace TellaDor.Services
                 return;
             }
             spawnZones = new Dictionary<int, SpawnZoneDescriptor>();
+            numSpawnZones = 0;
             InitializeSpawnPoints();
             // Spawn points must be registered first, and isPi and selectedVehicle are only set
             // afterwards.
@@ -95,7 +96,8 @@ namespace TellaDor.Services
             spawnZones?.Clear();
             spawnZones = null;
             _tmSpawnPointsDictionary?.Clear();
-            _tmSpawnPointsDictionary = null;
+            _tmSpawnPointsDictionary = new Dictionary<int, global::TrainingManager.TMSpawnPoint>();
+            spawnpointByNameCache.Clear();
         }
 
         public void OnExerciseEndInScene()
