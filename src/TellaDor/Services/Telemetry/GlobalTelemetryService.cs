@@ -132,6 +132,8 @@ namespace TellaDor.Services.Telemetry
 
         public void UnsubscribeTelemetryService()
         {
+            if(ObjectUtil.IsNotNull(_telemetryService))
+                _telemetryService.OnServiceReady -= Broadcast;
             _telemetryService = null;
             OnSceneTelemetryServiceNoReady?.Invoke();
         }
