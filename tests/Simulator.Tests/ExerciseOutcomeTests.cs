@@ -379,6 +379,10 @@ namespace Simulator.Tests
             Assert.Equal(new[] { "42,5", "900" }, sampled.Select(d => d.ToValueString()));
             TelemetryData belt = Assert.Single(output);
             Assert.Equal((1f, BabelSignal.BeltLed), (belt.ToValueFloat(), belt.ToBabelSignal()));
+            // A later GetConfig (the next scene's) rebuilds the table: the selections kept from this one read the new one.
+            TelemetryConfig.GetConfig(bus, filter, babel, out _, out _);
+            Assert.Equal(new[] { "Speed", "RPM" }, sampled.Select(d => d.ToHeaderString()));
+            Assert.Single(output);
             Assert.False(global.TryGetValue(TelemetryId.Velocity, out float none));
             Assert.Equal(0f, global.GetValue(TelemetryId.Velocity));
         }

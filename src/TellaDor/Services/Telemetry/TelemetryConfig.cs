@@ -35,14 +35,25 @@ namespace TellaDor.Services.Telemetry
             // order. For example, keys {3, 7, 9} with filter [9, 9, 4, 3] give 3, then 9. An empty
             // idsToAdd gives an empty selection, while a null filter gives every signal.
             telemetryData = ObjectUtil.IsNotNull(filter)
-                ? DefaultConfiguration.Keys.Intersect(filter.idsToAdd).Select(id => DefaultConfiguration[id])
-                : DefaultConfiguration.Values;
+                ? CurrentEntries(filter.idsToAdd)
+                : CurrentValues();
 
             // This selection does not depend on filter, so a signal can reach the cockpit output
             // without being logged. The same Intersect rules apply: unknown ids are ignored,
             // duplicates collapse, and the order follows the catalogue.
-            babelTelemetryData = DefaultConfiguration.Keys.Intersect(babelids.idsToSend)
-                .Select(id => DefaultConfiguration[id]);
+            babelTelemetryData = CurrentEntries(babelids.idsToSend);
+        }
+
+        private static IEnumerable<TelemetryData> CurrentEntries(IEnumerable<int> ids)
+        {
+            foreach (int id in DefaultConfiguration.Keys.Intersect(ids))
+                yield return DefaultConfiguration[id];
+        }
+
+        private static IEnumerable<TelemetryData> CurrentValues()
+        {
+            foreach (TelemetryData data in DefaultConfiguration.Values)
+                yield return data;
         }
 
         /// <summary>
