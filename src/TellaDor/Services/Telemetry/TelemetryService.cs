@@ -76,7 +76,8 @@ namespace TellaDor.Services.Telemetry
 
             LoadData();
             // The file is opened here, before recording starts, so it exists even if recording
-            // never begins; only WriteInfo writes to and closes it.
+            // never begins; only WriteInfo writes to it, and FinalizeInScene closes it if
+            // recording never began.
             OpenReplayFile();
             netTelemetry = new NetTelemetryManager();
 
@@ -120,6 +121,11 @@ namespace TellaDor.Services.Telemetry
             _globalTelemetryService.UnsubscribeTelemetryService();
             // Clearing the flag ends both sampling loops on their next wake-up, and the file
             // writer then leaves its using block and closes the file.
+            if (!_canWrite && ObjectUtil.IsNotNull(_writer))
+            {
+                recordService.OnStartRecord -= OnStartRecord;
+                _writer.Close();
+            }
             _canWrite = false;
             if (ObjectUtil.IsNotNull(netTelemetry))
             {
