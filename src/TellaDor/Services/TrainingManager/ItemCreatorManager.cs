@@ -315,9 +315,9 @@ namespace TellaDor.Services.TrainingManager
                 if (ObjectUtil.IsNotNull(controller))
                 {
                     controller.Restore(assets[i]);
-                    // Log sim assets are registered with TMAssetsManager here, while CreateItem
-                    // registers them with TMLogSimAssetsManager.
-                    tmGlobalService.TMAssetsManager.AddObject(assetInstance);
+                    // Log sim assets are registered with TMLogSimAssetsManager here, as in
+                    // CreateItem.
+                    tmGlobalService.TMLogSimAssetsManager.AddObject(assetInstance);
                     assetInstance.AddComponent<ShowOptionsPanelOnClick>();
                     InstantiateDescriptors(assetInstance);
                     assetInstance.GetComponentInChildren<TMSpecialComponents>()?.AddComponents();
