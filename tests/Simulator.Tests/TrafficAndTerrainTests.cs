@@ -249,6 +249,35 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// A route of the training manager with an amount (as RouteTMStep's traffic route manager plays it) spawns a vehicle
+        /// of its kind every frecuency seconds until it is stopped: its vehicles are then handed back and no more come.
+        /// </summary>
+        [Fact]
+        public void ARouteWithAnAmountSpawnsItsVehiclesUntilItIsStopped()
+        {
+            SceneContext scene = TrafficScene(0, 0, Lane(50f, 21));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            RouteCreator.Route route = new RouteCreator.Route
+            {
+                info = { name = "bus", speed = 36f, amount = 2, frecuency = 1f, vehicleType = new[] { (int)TrafficVehicleInfo.Id.Focus } }
+            };
+            route.Add(new RouteCreator.RoutePoint(new Vector3(50f, 0f, 0f), 0, 0));
+            route.Add(new RouteCreator.RoutePoint(new Vector3(50f, 0f, 100f), 0, 20));
+            TellaDor.Services.TrainingManager.TrafficRouteManager routes = new TellaDor.Services.TrainingManager.TrafficRouteManager(
+                new[] { route }, scene.Container.Resolve<ITrafficService>(), scene.Container.Resolve<ICoroutineService>());
+
+            routes.Play("bus");
+            FrameLoop.RunFor(1.5f);
+            int playing = UnityEngine.Object.FindObjectsOfType<Traffic.TrafficRouteFollower>().Length;
+            routes.Stop("bus");
+            FrameLoop.RunFor(3f);
+
+            Assert.Equal(2, playing);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<Traffic.TrafficRouteFollower>());
+        }
+
+        /// <summary>
         /// The player finder of the scene's traffic installer (which the traffic service hangs on the user vehicle): it takes
         /// the nearest point of a lane that runs the vehicle's way, follows it point by point, and finds nothing on a lane
         /// driven against, on a pedestrian lane or farther than its reach.

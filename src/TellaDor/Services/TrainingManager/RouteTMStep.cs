@@ -71,9 +71,12 @@ namespace TellaDor.Services.TrainingManager
         {
             if (vehicleTransform.Transform != null)
             {
-                // Once the last intersection has been passed, the index stays on the final route
-                // point, so coming near it again repeats its instruction on each frame inside the
-                // radius.
+                // Once the last intersection has been passed, the index moves to the final route
+                // point, and past the end once that point has been reached.
+                if (nextIntersectionIndex >= route.Count)
+                {
+                    return;
+                }
                 RoutePoint nextRoutePoint = route[nextIntersectionIndex];
                 if (Vector3.Distance(vehicleTransform.Position, nextRoutePoint.position) < INTERSECTION_DISTANCE)
                 {
@@ -86,7 +89,7 @@ namespace TellaDor.Services.TrainingManager
         /// <summary>
         /// Moves the index to the next point after the current one with a direction other than
         /// None. When none remains, it is left on the last point of the route, for example Count 5
-        /// gives index 4.
+        /// gives index 4; if it was already there, it moves to Count.
         /// </summary>
         void SerchNextIntersection()
         {
@@ -99,7 +102,7 @@ namespace TellaDor.Services.TrainingManager
                     return;
                 }
             }
-            nextIntersectionIndex = i - 1;
+            nextIntersectionIndex = (i - 1 == nextIntersectionIndex) ? route.Count : i - 1;
         }
 
         void Speak(RoutePoint.Direction direction) => PlayAndShowMessage(locutionId[direction]);
@@ -343,6 +346,7 @@ namespace TellaDor.Services.TrainingManager
 
             public string RouteName => route.info.name;
             List<Traffic.TrafficRouteFollower> playingVehicles;
+            int playGeneration;
 
             public Spawner(Route route, ITrafficService trafficService, ICoroutineService coroutineService)
             {
@@ -359,15 +363,16 @@ namespace TellaDor.Services.TrainingManager
             }
             IEnumerator<float> _Play()
             {
+                int generation = playGeneration;
                 // An amount of 0 spawns a single vehicle. Any other value spawns one every
-                // frecuency seconds with no stop, so amount is not a count here.
+                // frecuency seconds until the route is stopped, so amount is not a count here.
                 if (route.info.amount == 0)
                 {
                     StartCoroutine(_CreateAVehicleAndPlay());
                 }
                 else
                 {
-                    while (true)
+                    while (generation == playGeneration)
                     {
                         // Each spawn finishes before the interval starts, so the period is spawn
                         // time plus frecuency.
@@ -385,8 +390,15 @@ namespace TellaDor.Services.TrainingManager
             }
             IEnumerator<float> _CreateAVehicleAndPlay()
             {
+                int generation = playGeneration;
                 CoroutineResult<TSTrafficAI> coroutineResult = new CoroutineResult<TSTrafficAI>();
                 yield return WaitUntilDone(_Create(coroutineResult));
+                // A vehicle whose spawn ends after the route was stopped is handed back at once.
+                if (generation != playGeneration)
+                {
+                    trafficService.ReleaseTrafficEntity(coroutineResult.result);
+                    yield break;
+                }
 
                 // Relies on the spawn coroutine having filled coroutineResult.result before it
                 // returns.
@@ -472,6 +484,7 @@ namespace TellaDor.Services.TrainingManager
 
             public void StopAndRemoveAllVehicles()
             {
+                playGeneration++;
                 // Iterates a copy because StopAndRemove removes entries from the list.
                 foreach (var pv in playingVehicles.ToArray())
                 {
