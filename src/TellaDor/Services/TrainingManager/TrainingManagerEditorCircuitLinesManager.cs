@@ -178,8 +178,14 @@ namespace TellaDor.Services.TrainingManager
         public void SetRouteEditMode(RouteCreator.CircuitLineController  line, bool status)
         {
             var count = _lines.Where(route => route.EditionStatus).Count();
-            // Does nothing when no line is in edit mode or when more than one is. With exactly
-            // one, that line is switched off and the given line takes its place.
+            // When no line is in edit mode, the given line takes the given status. Does nothing
+            // when more than one is. With exactly one, that line is switched off and the given
+            // line takes its place.
+            if (count == 0)
+            {
+                line.EditionStatus = status;
+                return;
+            }
             if (count > 1) 
             {
                 Debug.LogError("Only one route can be edited at a time");
@@ -302,7 +308,7 @@ namespace TellaDor.Services.TrainingManager
                 }
                 
                 //if loading old prefs, for backwards compatibility
-                var allSettingsFalse = _lines[i].lineData.nodeSettingsSerializable.Any(node => !node.IsPartOfLineRenderPath);
+                var allSettingsFalse = _lines[i].lineData.nodeSettingsSerializable.All(node => !node.IsPartOfLineRenderPath);
                 if (allSettingsFalse)
                 {
                     AllNodesPartOfRenderPath(_lines[i]);
