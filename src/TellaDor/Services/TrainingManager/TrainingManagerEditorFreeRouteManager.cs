@@ -88,11 +88,11 @@ namespace TellaDor.Services.TrainingManager
         public void Initialize()
         {
             var methodsGroundLayerMask = LayerMask.NameToLayer("P_Ground");
-            LayerMask.NameToLayer("P_SandTerrain");
+            var sandLayerMask = LayerMask.NameToLayer("P_SandTerrain");
             var terrainLayerMask = LayerMask.NameToLayer("P_GroundTerrain");
             // Converts layer indices into a bit mask for raycasts. For example, layer 8 becomes 1
             // << 8 = 256, and the layers are combined with OR.
-            groundLayerMask = 1 << methodsGroundLayerMask | 1 << methodsGroundLayerMask | 1 << terrainLayerMask;
+            groundLayerMask = 1 << methodsGroundLayerMask | 1 << sandLayerMask | 1 << terrainLayerMask;
 
             _routeIdsWithMojoScripts = new Dictionary<int, string>();
             _lineRenderers = new Dictionary<int, FreeRouteLineRenderer>();
