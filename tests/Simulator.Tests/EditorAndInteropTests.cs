@@ -282,7 +282,12 @@ namespace Simulator.Tests
             Directory.CreateDirectory(streamingAssets);
             string picture = Path.Combine(streamingAssets, "yard.png");
             File.WriteAllBytes(picture, new byte[] { 1, 2, 3 });
-            string first = SaveNew(editor, "EX3", e => e.CopyResource(picture, ResourceType.IMAGE, true));
+            string first = SaveNew(editor, "EX3", e =>
+            {
+                e.CopyResource(picture, ResourceType.IMAGE, true);
+                e.AddExerciseParam("WEATHER_TYPE", "SUNNY");
+                e.AddExerciseParam("WEATHER_TYPE", "RAIN");
+            });
             string second = SaveNew(editor, "EX4", e => { });
 
             editor.LoadExerciseTemplate(Path.Combine(first, "EX3.tm"));
@@ -294,6 +299,10 @@ namespace Simulator.Tests
             Assert.Equal("Yard drill", editor.GetLocution("title_ex").Text);
             Assert.Equal(new[] { "EX3.loc" }, Directory.GetFiles(Path.Combine(first, "locutions")).Select(Path.GetFileName));
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(editor.GetImagePath()));
+            // Saved again, the reopened exercise keeps the parameters it was saved with.
+            editor.SaveExerciseTemplate();
+            Assert.Equal(new[] { "SUNNY", "RAIN" }, TellaDor.Configuration.ExerciseTemplateDB.LoadExerciseTemplateFile(Path.Combine(first, "EX3.tm"), true)
+                .GetTemplate().Parameters.Single(p => p.key == "WEATHER_TYPE").values);
         }
 
         /// <summary>

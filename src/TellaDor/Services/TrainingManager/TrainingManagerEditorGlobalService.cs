@@ -636,10 +636,24 @@ namespace TellaDor.Services.TrainingManager
             TMUserVehicleScriptsManager.Init(Exercise);
             TMRuntimeScriptsManager.Init(Exercise);
 
-            // Pending resources and parameters are cleared, but the loaded exercise keeps its own
-            // stored resources and Parameters array.
+            // Pending resources are cleared, and the parameter list is rebuilt from the loaded
+            // exercise's Parameters array.
             _resources.Clear();
             _configuredParameters.Clear();
+            if (ObjectUtil.IsNotNull(Exercise.Parameters))
+            {
+                foreach (Param item in Exercise.Parameters)
+                {
+                    if (ObjectUtil.IsNull(item.values))
+                    {
+                        continue;
+                    }
+                    foreach (string value in item.values)
+                    {
+                        _configuredParameters.Add(new Param(item.key, value));
+                    }
+                }
+            }
             
             OnLoadExerciseTemplateSuccess?.Invoke();
         }
