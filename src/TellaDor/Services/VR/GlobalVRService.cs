@@ -109,15 +109,18 @@ namespace TellaDor.Services.VR
         }
 
         /// <summary>
-        /// Falls back to "OpenVR" when reading the key throws. A key that is simply missing may
-        /// still overwrite the default through the out parameter.
+        /// Falls back to "OpenVR" when reading the key throws. A key that is simply missing also
+        /// falls back to "OpenVR".
         /// </summary>
         private string GetVRDevice()
         {
             var device = "OpenVR";
             try
             {
-                _configuration.TryGetValue("Configuration_VR_Device", out device);
+                if (!_configuration.TryGetValue("Configuration_VR_Device", out device))
+                {
+                    device = "OpenVR";
+                }
             }
             catch (Exception)
             {
