@@ -11,6 +11,7 @@ namespace TellaDor.Services.VR
         Color _initialColor;
         private readonly VehicleMovableAxisContinousDescriptor _descriptor;
         private bool _defaultValuesApplied;
+        private bool _restValueApplied;
 
         protected override void SubscribeToInput()
         {
@@ -36,11 +37,17 @@ namespace TellaDor.Services.VR
                 _defaultValuesApplied = true;
             }
 
-            // After that, an axis exactly at the bottom input value is skipped and the last pose
-            // stays.
+            // After that, an axis exactly at the bottom input value is applied once when it
+            // arrives there and skipped while it stays.
             if (InputService.GetAxis(_descriptor.Signal) != _descriptor.BottomValue.inputValue)
             {
                 Apply(axisValue);
+                _restValueApplied = false;
+            }
+            else if (!_restValueApplied)
+            {
+                Apply(axisValue);
+                _restValueApplied = true;
             }
         }
 
