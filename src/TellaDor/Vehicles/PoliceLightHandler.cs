@@ -38,6 +38,7 @@ namespace TellaDor.Vehicles
         public bool leftLightOn { get; private set; }
 
         private MaterialPropertyBlock _block;
+        private int _blinkRun;
 
         [Inject]
         void Inject(IInputService inputService, VehicleDynamics.IVehicleService vehicleService, IOrchestrator orchestrator,
@@ -129,6 +130,7 @@ namespace TellaDor.Vehicles
             if(!_blinking)
             {
                 _blinking = true;
+                _blinkRun++;
                 coroutineService.StartCoroutine(this, Blink(BlinkTimeInterval));
             }
         }
@@ -142,12 +144,13 @@ namespace TellaDor.Vehicles
 
         /// <summary>
         /// Alternates sides every blinkTime seconds, starting with the left side lit, until the
-        /// blinking flag goes false.
+        /// blinking flag goes false or a newer loop has started.
         /// </summary>
         private IEnumerator<float> Blink(float blinkTime)
         {
+            var run = _blinkRun;
             var currentState = true;
-            while (_blinking)
+            while (_blinking && run == _blinkRun)
             {
                 SetLights(currentState);
                 leftLightOn = currentState;
