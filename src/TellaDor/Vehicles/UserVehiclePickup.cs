@@ -158,7 +158,13 @@ namespace TellaDor.Vehicles
             transmissionBroken = broken;
             // On repair, stiffness comes back only outside 2H, so two-wheel drive stays decoupled.
             if (transmissionBroken) vehicleController.torqueSplitter.stiffness = 0;
-            else if (transfer.TransferPosition != TransferState.TwoH) vehicleController.torqueSplitter.stiffness = originStiffness;
+            else
+            {
+                vehicleController.differential.gearRatio = transfer.TransferPosition == TransferState.FourL
+                    ? serializedSettings.lowRangeGearRatio * originalGearRatio
+                    : originalGearRatio;
+                if (transfer.TransferPosition != TransferState.TwoH) vehicleController.torqueSplitter.stiffness = originStiffness;
+            }
         }
 
         void ChangeDifferential()
