@@ -22,6 +22,7 @@ namespace TellaDor.Vehicles
         [Range(1, 5)] public float RaycastIntervalInSeconds = 1f;
         private IEnumerator _rayCastForCeiling;
         private bool _isStarted;
+        private bool _environmentReady;
         private bool _inside;
         private Transform _modelTransform;
         private WaitForSecondsRealtime _waitForSeconds;
@@ -49,13 +50,15 @@ namespace TellaDor.Vehicles
         private void HandleEnvironmentReady(IService service)
         {
             _environmentService.OnServiceReady -= HandleEnvironmentReady;
+            _environmentReady = true;
 
             if (_raycaster == null) { return; }
             
-            // If the vehicle is not ready yet, no model transform exists and raycasting is never
-            // started.
-            if (_modelTransform != null)
+            // If the vehicle is not ready yet, no model transform exists and raycasting is
+            // started once the vehicle becomes ready.
+            if (_modelTransform != null && !_isStarted)
             {
+                _isStarted = true;
                 _raycaster.CasterTransform = _modelTransform;
                 _raycaster.RaycastIntervalInSeconds = RaycastIntervalInSeconds;
                 _raycaster.OnUnderRoof += HandleUnderRoof;
@@ -74,6 +77,7 @@ namespace TellaDor.Vehicles
         private void HandleVehicleReady()
         {
             _modelTransform = _vehicleService.MainVehicle.Model3D.transform;
+            if (_environmentReady) HandleEnvironmentReady(null);
         }
 
         public override void StartSpawn()
