@@ -17,8 +17,8 @@ namespace TellaDor.Vehicles
         const int CARGO_READY_COUNT = 1;
 
         /// <summary>
-        /// This count is never reset, so a second Initialize on the same instance will not reach
-        /// the threshold of 1 again.
+        /// This count is reset by each Initialize, so a second Initialize on the same instance
+        /// reaches the threshold of 1 again.
         /// </summary>
         int cargoReadyCount;
 
@@ -39,6 +39,7 @@ namespace TellaDor.Vehicles
         public void Initialize(VehicleDynamics.SerializedSettings settings, ICargo cargoQuery, System.Action callback)
         {
             IsReady = false;
+            cargoReadyCount = 0;
             cargo = cargoQuery;
             readyCallback = callback;
             if (!settings.CargoSettings.hasCargo)
