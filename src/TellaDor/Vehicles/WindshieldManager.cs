@@ -103,8 +103,8 @@ namespace TellaDor.Vehicles
         }
 
         /// <summary>
-        /// Runs only once per instance. The helper must exist before any weather callback runs,
-        /// because OnWeather and OnIntensity dereference GlassHelper without a check.
+        /// Runs only once per instance. The helper must exist before any intensity callback runs,
+        /// because OnIntensity dereferences GlassHelper without a check.
         /// </summary>
         public void Init(GameObject model)
         {
@@ -126,11 +126,15 @@ namespace TellaDor.Vehicles
             }
 
             _initialized = true;
+            if (_environmentService.IsServiceReady)
+            {
+                OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
+            }
         }
 
         private void OnWeather(EnvironmentParams.TWeather weather)
         {
-            GlassHelper.OnWeather(weather);
+            GlassHelper?.OnWeather(weather);
         }
 
         /// <summary>
@@ -151,6 +155,10 @@ namespace TellaDor.Vehicles
             _materialInitialized = false;
             _environmentService.OnWeather -= OnWeather;
             _environmentService.OnIntensity -= OnIntensity;
+            if (_vehiclePerceptionController != null)
+            {
+                _vehiclePerceptionController.OnCeilingChanged -= OnCeilingChanged;
+            }
             GlassHelper.DisabledOnWeather();
             _glassHelper = null;
         }
