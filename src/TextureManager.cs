@@ -180,6 +180,7 @@ public class TextureManager {
         tex.Apply();
         RenderTexture.active = null;
         var pixels = tex.GetPixels();
+        UnityEngine.Object.Destroy(tex);
         using (var writer = new BinaryWriter(File.Open(path, FileMode.Create)))
         {
             writer.Write(pixels.Length);
@@ -218,6 +219,7 @@ public class TextureManager {
 
         Debug.Log("Loaded " + filename + " time " + (Time.realtimeSinceStartup - time).ToString());
         
+        UnityEngine.Object.Destroy(tex);
         tex = null;
     }
 
