@@ -97,7 +97,7 @@ public class TrafficAudioManager : BaseAudioManager
         if (ObjectUtil.IsNull(trafficSound))
         {
             globalAudioService.SetSwitch(Switch.Velocity_Entities_Idle, gameObject);
-            // Train has no entry in typeToAudio, so a Train instance throws here.
+            // Train maps to Event.None in typeToAudio, so a Train instance plays no engine loop.
             trafficSound = globalAudioService.PlayEvent(typeToAudio[trafficType], gameObject);
         }
         if(sirenType != SirenTypes.None && ObjectUtil.IsNull(sirenSound) && SirenAllowed)
@@ -194,6 +194,7 @@ public class TrafficAudioManager : BaseAudioManager
         typeToAudio.Add(TrafficType.Moto, Event.Moto_Entities);
         typeToAudio.Add(TrafficType.Van, Event.Van_Entities);
         typeToAudio.Add(TrafficType.None, Event.None);
+        typeToAudio.Add(TrafficType.Train, Event.None);
         dicInitialized = true;
     }
 
