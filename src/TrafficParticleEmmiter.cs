@@ -26,6 +26,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
     private ParticleSystem.EmissionModule emitter;
     private float _initialSpeed;
     private bool _emissionAuthorized = false;
+    private bool _removalPending = false;
 
     private ParticleSystem.EmissionModule _emitter;
 
@@ -54,6 +55,10 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
             return;
         }
         RetrieveCarComponents();
+        if (_removalPending)
+        {
+            return;
+        }
         CheckFloor();
 
         _environmentService.OnEnvConfiguration += OnEnvironmentConfiguration;
@@ -92,6 +97,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
             // Without a graphics descriptor there is nothing to emit from, so the component
             // removes itself.
             Destroy(this);
+            _removalPending = true;
         }
     }
 
@@ -156,7 +162,10 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
             _emissionAuthorized = false;
             // The emitter is stopped here as well, because Update returns early once emission is
             // not authorized and would otherwise leave it on.
-            _emitter.enabled = false;
+            if (ObjectUtil.IsNotNull(_dustCloud))
+            {
+                _emitter.enabled = false;
+            }
         }
     }
 }
