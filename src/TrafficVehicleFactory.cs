@@ -12,10 +12,12 @@ public class TrafficVehicleFactory : VehicleFactory.BaseTrafficVehicleFactory
     private TellaDor.Configuration.IConfiguration _configuration;
 
     /// <summary>
-    /// Callbacks are queued in Create order and taken in completion order, which assumes loads
-    /// finish in the order they were requested.
+    /// Callbacks are queued per piece collection in Create order; each is bound to its root when
+    /// that collection's vehicle has loaded.
     /// </summary>
-    private Queue<Action<GameObject>> _onVehicleCreatedAction = new Queue<Action<GameObject>>();
+    private Dictionary<TrafficVehiclePieceCollection, Queue<Action<GameObject>>> _onVehicleCreatedAction = new Dictionary<TrafficVehiclePieceCollection, Queue<Action<GameObject>>>();
+
+    private Dictionary<GameObject, Action<GameObject>> _onVehicleCreatedActionByRoot = new Dictionary<GameObject, Action<GameObject>>();
 
     private List<string> _warninGraphicsDescriptors = new List<string>();
 
@@ -27,7 +29,11 @@ public class TrafficVehicleFactory : VehicleFactory.BaseTrafficVehicleFactory
 
     public void Create(TrafficVehiclePieceCollection vehiclePieceCollection, Action<GameObject> onvehiclecreatedAction)
     {
-        _onVehicleCreatedAction.Enqueue(onvehiclecreatedAction);
+        if (!_onVehicleCreatedAction.ContainsKey(vehiclePieceCollection))
+        {
+            _onVehicleCreatedAction[vehiclePieceCollection] = new Queue<Action<GameObject>>();
+        }
+        _onVehicleCreatedAction[vehiclePieceCollection].Enqueue(onvehiclecreatedAction);
         vehiclePieceCollection.Setup(_gameObjectCreationService, OnVehicleLoaded);
     }
 
@@ -40,6 +46,7 @@ public class TrafficVehicleFactory : VehicleFactory.BaseTrafficVehicleFactory
         this.vehicle = vehicle;
 
         var root = InstantiateRoot();
+        _onVehicleCreatedActionByRoot[root] = _onVehicleCreatedAction[vehicle].Dequeue();
         var physics = InstantiatePhysics();
         var graphics = InstantiateGraphics();
 
@@ -58,8 +65,13 @@ public class TrafficVehicleFactory : VehicleFactory.BaseTrafficVehicleFactory
 
     private void OnVehicleCreatedCallback(GameObject root)
     {
-        // Dequeue throws if a completion arrives with no queued callback.
-        _onVehicleCreatedAction?.Dequeue()(root);
+        // Completions without a registered callback are ignored.
+        Action<GameObject> onVehicleCreatedAction;
+        if (_onVehicleCreatedActionByRoot.TryGetValue(root, out onVehicleCreatedAction))
+        {
+            _onVehicleCreatedActionByRoot.Remove(root);
+            onVehicleCreatedAction(root);
+        }
     }
 
     private void ResolveDescriptors(GameObject root, GameObject physics, GameObject graphics)
@@ -161,8 +173,8 @@ public class TrafficVehicleFactory : VehicleFactory.BaseTrafficVehicleFactory
         {
             string country;
             _configuration.TryGetValue("Configuration_Country", out country);
-            // country stays null if the key is missing, and the Equals call then throws.
-            pedestrianGraphicsDescriptor.CreateRandomPedestrian(OnPedestrianEndSpawn, country.Equals("BH"));
+            // country stays null if the key is missing.
+            pedestrianGraphicsDescriptor.CreateRandomPedestrian(OnPedestrianEndSpawn, "BH".Equals(country));
         }
     }
 
