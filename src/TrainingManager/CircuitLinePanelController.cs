@@ -5,6 +5,7 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using TrainingManager.UI;
@@ -135,11 +136,11 @@ public class CircuitLinePanelController : PanelController, IInitializable
         if (!string.IsNullOrEmpty(lineWidthInputField.text))
         {
             string text = lineWidthInputField.text;
-            // The dot becomes a comma before float.Parse, so parsing follows the current culture;
+            // A comma becomes a dot before float.Parse, so parsing uses the invariant culture;
             // invalid text throws.
-            if (text.Contains("."))
-                text = lineWidthInputField.text.Replace('.', ',');
-            SetLineWidth(float.Parse(text));
+            if (text.Contains(","))
+                text = lineWidthInputField.text.Replace(',', '.');
+            SetLineWidth(float.Parse(text, CultureInfo.InvariantCulture));
         }
     }
 
@@ -168,7 +169,7 @@ public class CircuitLinePanelController : PanelController, IInitializable
 
     public void UpdateSliderOnInputFieldUpdate()
     {
-        float value = float.Parse(alphaInputField.text.Replace('.', ','));
+        float value = float.Parse(alphaInputField.text.Replace(',', '.'), CultureInfo.InvariantCulture);
         // Si ha terminado de editar guardar el valor en la instancia de la línea en edición o si el usuario da click  fuera del input field.
         slider.value = Mathf.Clamp(value, 0f, 1f);
     }
