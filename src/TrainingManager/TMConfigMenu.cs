@@ -103,11 +103,11 @@ namespace TrainingManager
         
         /// <summary>
         /// Reads each template parameter from the scene object whose name equals the parameter key.
-        /// Values are appended to _parameters, which is never cleared here, so repeated calls add
-        /// duplicate entries.
+        /// Values are collected into a fresh _parameters list on each call.
         /// </summary>
         public void ConfigParams(bool configParamsExerciseTemplate)
         {
+            _parameters = new List<Param>();
             foreach (var p in _configuration.ExerciseTemplatesDB[_configuration.ProductExercises[0]].Parameters)
             {
                 //Buscar el componente del sistema de configuración con un nombre igual al del parámetro 
