@@ -341,10 +341,12 @@ namespace TrainingManager
 
         public void StoreGoal()
         {
+            // Empty or non-numeric count text is rejected before anything is stored.
+            int goalCount;
+            if (!int.TryParse(GoalCount.text, out goalCount))
+                return;
             _tmGlobalService.AddOrModifyExerciseLocution(GoalAlias.text, GoalText.text, true);
-            // Convert.ToInt32 throws FormatException on empty or non-numeric count text; the
-            // locution above is already stored by then.
-            _tmGlobalService.TMGoalsManager.AddOrModify(GoalAlias.text, Convert.ToInt32(GoalCount.text));
+            _tmGlobalService.TMGoalsManager.AddOrModify(GoalAlias.text, goalCount);
             // Refresh rebuilds the goal table from the exercise data just modified.
             _goalsController.Refresh();
         }
