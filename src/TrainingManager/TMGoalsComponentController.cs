@@ -77,7 +77,9 @@ public class TMGoalsComponentController : MonoBehaviour
             _dataSources.SelectedGoals.Clear();
         }
         TmExercise exercise = _tmGlobalService.Exercise.TrainingManagerExercise;
-        _dataSources.SelectedGoals = new ObservableList<TMGoal>(exercise.Goals, true);
+        _dataSources.SelectedGoals = exercise.Goals != null
+            ? new ObservableList<TMGoal>(exercise.Goals, true)
+            : new ObservableList<TMGoal>(true);
         TableTmExerciseGoals.DataSource = _dataSources.SelectedGoals;
 
     }
@@ -95,6 +97,11 @@ public class TMGoalsComponentController : MonoBehaviour
 
     public void AcceptGoal()
     {
+        if (_currentSourceGoal == null)
+        {
+            _dialogManager.CloseGoalsDialog();
+            return;
+        }
         // A goal whose alias already exists in the table is not added again; null aliases never
         // count as duplicates.
         if (TableTmExerciseGoals.DataSource.Any(f => f.Alias != null && f.Alias == _currentSourceGoal.Alias))
