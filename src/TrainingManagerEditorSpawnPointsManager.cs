@@ -100,11 +100,11 @@ public class TrainingManagerEditorSpawnPointsManager : ITrainingManagerEditorIte
 
     /// <summary>
     /// Moves the last spawn point to index 0 and marks it initial; it throws on an empty list, and
-    /// any other point already marked initial keeps its flag, which Validate then reports as code
-    /// 5.
+    /// any other point already marked initial loses its flag.
     /// </summary>
     public void SwapLastToFirstAndSetAsInitial(Vector3 eulerAngles) {
         List<TMSpawnPoint> sps = _exerciseTemplate.TrainingManagerExercise.SpawnPoints;
+        foreach (var sp in sps) { sp.InitialSpawnPoint = false; }
         int lastIndex = sps.Count-1;
         TMSpawnPoint spawnPointAux = sps[lastIndex];
         spawnPointAux.InitialSpawnPoint = true;

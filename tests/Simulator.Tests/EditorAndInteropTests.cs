@@ -343,10 +343,16 @@ namespace Simulator.Tests
             editor.AddExerciseGoal(new TMGoal { Alias = "goal_cones", Repetitions = 1 });
             editor.AddExerciseGoal(new TMGoal { Alias = "goal_cones", Repetitions = 2 });
             int sameGoalTwice = editor.ValidateExercise();
+            // The swap makes the last point the only initial one, so the goals' rule is still the first broken.
             editor.TMSpawnPointsManager.SwapLastToFirstAndSetAsInitial(Vector3.zero);
+            int swappedInitialSpawnPoint = editor.ValidateExercise();
+            // The spawn point's own initial toggle (SpawnPointController.SetIsInitial) on the other point.
+            TMSpawnPoint other = editor.Exercise.TrainingManagerExercise.SpawnPoints[1];
+            other.InitialSpawnPoint = true;
+            editor.TMSpawnPointsManager.AddOrModify(other);
             int twoInitialSpawnPoints = editor.ValidateExercise();
 
-            Assert.Equal(new[] { 2, 3, 6, 11, 5 }, new[] { noTitle, noDescription, noSpawnPoint, sameGoalTwice, twoInitialSpawnPoints });
+            Assert.Equal(new[] { 2, 3, 6, 11, 11, 5 }, new[] { noTitle, noDescription, noSpawnPoint, sameGoalTwice, swappedInitialSpawnPoint, twoInitialSpawnPoints });
             // The editor's dialogs show each code's text in the station's language, not its key.
             ILocalizationService texts = ProjectContext.Instance.Container.Resolve<ILocalizationService>();
             Assert.Equal(new[] { "Falta la descripción del ejercicio", "El ejercicio no tiene ningún punto de salida" },
