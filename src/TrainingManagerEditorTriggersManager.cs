@@ -162,16 +162,15 @@ public class TrainingManagerEditorTriggersManager : ITrainingManagerEditorItemsM
     public void AddObject(GameObject gameObject)
     {
         ObjectList.Add(gameObject);
-        // Invoke throws when nothing is subscribed, so a handler must be attached before the first
-        // object is added.
-        TriggerAdded.Invoke();
+        // Listeners are notified only when at least one handler is attached.
+        TriggerAdded?.Invoke();
     }
 
     public void RemoveObject(GameObject gameObject)
     {
         ObjectList.Remove(gameObject);
-        // Raised even when the object was not in the list; it also needs a subscriber.
-        TriggerRemoved.Invoke();
+        // Raised even when the object was not in the list.
+        TriggerRemoved?.Invoke();
     }
 
     /// <summary>
