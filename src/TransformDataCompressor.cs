@@ -461,13 +461,12 @@ public class TransformDataCompressor
         res.y = ConvertByteToFloat(byteVector.y);
         res.z = ConvertByteToFloat(byteVector.z);
 
-        // If the quantized xyz has length squared above 1, z is dropped to zero.
-        res.z = (res.x * res.x + res.y * res.y + res.z * res.z) <= 1 ? res.z : 0;
+        // If the quantized xyz has length squared above 1, w is clamped to zero.
 
-        // w = sqrt(1 - |xyz|²). Abs keeps the root defined when rounding pushes the sum slightly
+        // w = sqrt(1 - |xyz|²). Max keeps the root defined when rounding pushes the sum slightly
         // past 1, and Normalize absorbs the remaining error.
         float f = 1 - (res.x * res.x + res.y * res.y + res.z * res.z);
-        res.w = Mathf.Sqrt(Mathf.Abs(f));
+        res.w = Mathf.Sqrt(Mathf.Max(f, 0f));
 
         return Quaternion.Normalize(res);
     }
