@@ -359,12 +359,8 @@ public class TransformSync : NetAuthorityBehaviour
             }
             else
             {
-                // Children receive the same respawn value as local coordinates.
-                transformsToSync[i].transform.localPosition = respawnPos;
-                if (transformsToSync[i].syncRotation)
-                {
-                    transformsToSync[i].transform.localRotation = respawnRot;
-                }
+                // Children keep their local offsets and follow the root.
+                continue;
             }
         }
         isRespawning = false;
