@@ -110,14 +110,20 @@ namespace UnityEngine.Networking
         }
 
         /// <summary>
-        /// Once the server has received a client update, it relays the targets. Otherwise drag,
-        /// mass, inertia and the live pose are written first, and angular velocity ends both
+        /// Drag, mass and inertia are written first. Once the server has received a client update,
+        /// it then relays the targets; otherwise the live pose follows. Angular velocity ends both
         /// layouts.
         /// </summary>
         private void SerializeMode3D(NetworkWriter writer)
         {
             if (isServer && m_LastClientSyncTime != 0)
             {
+                writer.Write((double)m_RigidBody3D.angularDrag);
+                writer.Write((double)m_RigidBody3D.mass);
+                writer.Write((double)m_RigidBody3D.drag);
+                writer.Write(m_RigidBody3D.inertiaTensor);
+                writer.Write(m_RigidBody3D.inertiaTensorRotation);
+
                 writer.Write(m_TargetSyncPosition);
                 writer.Write(m_RigidBody3D.velocity);
                 writer.Write(m_TargetSyncRotation3D);
@@ -182,6 +188,12 @@ namespace UnityEngine.Networking
             // The authority keeps its own motion, so the values are read and discarded.
             if (hasAuthority)
             {
+                reader.ReadDouble();
+                reader.ReadDouble();
+                reader.ReadDouble();
+                reader.ReadVector3();
+                reader.ReadQuaternion();
+
                 reader.ReadVector3();
                 reader.ReadVector3();
 
@@ -194,6 +206,12 @@ namespace UnityEngine.Networking
             // if there is a custom callback set, validate with that.
             if (isServer && m_ClientMoveCallback3D != null)
             {
+                reader.ReadDouble();
+                reader.ReadDouble();
+                reader.ReadDouble();
+                reader.ReadVector3();
+                reader.ReadQuaternion();
+
                 Vector3 position = reader.ReadVector3();
                 Vector3 velocity = reader.ReadVector3();
                 Quaternion rotation = Quaternion.identity;
