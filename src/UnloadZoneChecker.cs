@@ -122,7 +122,6 @@ public class UnloadZoneChecker : MonoBehaviour
                 _zoneCount = _unloadZoneContainers.Count;
                 return;
             }
-            _isRespawn = false;
         }
     }
 
@@ -149,6 +148,7 @@ public class UnloadZoneChecker : MonoBehaviour
     private void OnRespawn()
     {
         _unloadZoneContainers.Clear();
+        _zoneCount = 0;
         _isRespawn = true;
         IsInLoadingZone = false;
     }
