@@ -35,7 +35,7 @@ public class UnloadZoneContainer : CCargoContainer
     public void AddCargo(float addCargo, CargoType tCargo)
     {
         // Cargo is accepted only when its type matches the zone; the crusher takes any type.
-        if ((tCargo == CargoType.SAND && isSandZone()) || (tCargo == CargoType.ROCK && isRockZone()) || _unloadZone == UnloadZone.Crusher)
+        if ((tCargo == CargoType.SAND && isSandZone()) || (tCargo == CargoType.ROCK && isRockZone()) || ((tCargo == CargoType.SAND || tCargo == CargoType.ROCK) && _unloadZone == UnloadZone.SandAndRock) || _unloadZone == UnloadZone.Crusher)
         {
             // The converted result is discarded, so only the base container state changes here.
             ToTons(base.AddCargo(addCargo, canBeLoadedWhenFull));
