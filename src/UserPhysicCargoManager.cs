@@ -30,13 +30,13 @@ public class UserPhysicCargoManager : PhysicCargoManager, DeformableTerrainsCarg
 
     private void Update()
     {
-        // Reset every frame, so the flag holds only for frames where the mass changed since the
+        // Reset every frame, so the flag holds only for frames where the mass decreased since the
         // previous one.
         IsUnloading = false;
 
         if (mass != prevMass)
         {
-            IsUnloading = true;
+            IsUnloading = mass < prevMass;
             prevMass = mass;
         }
     }

@@ -446,7 +446,7 @@ namespace Simulator.Tests
             detector.ChangeVolume(0.0051f);
             FrameLoop.Step();
             float loaded = bucket.GetCargo();
-            bool unloadingWhileTheMassChanges = shovel.IsUnloading;
+            bool unloadingWhileTheMassGrows = shovel.IsUnloading;
             FrameLoop.Step();
             bool unloadingOnceItHolds = shovel.IsUnloading;
             bucket.SetCargoRatioFromOthers(0.33333f);
@@ -454,12 +454,16 @@ namespace Simulator.Tests
             float setByTheInstructor = bucket.GetCargo();
             detector.ChangeVolume(0.0051f);
             FrameLoop.Step();
+            float reloaded = bucket.GetCargo();
+            detector.ChangeVolume(-0.0051f);
+            FrameLoop.Step();
 
             Assert.Equal(8f, loaded);
-            Assert.True(unloadingWhileTheMassChanges);
+            Assert.False(unloadingWhileTheMassGrows);
             Assert.False(unloadingOnceItHolds);
             Assert.Equal(3333.3f, setByTheInstructor, 1);
-            Assert.Equal(Mathf.Floor(3333.3f + 0.0051f * 1600f), bucket.GetCargo());
+            Assert.Equal(Mathf.Floor(3333.3f + 0.0051f * 1600f), reloaded);
+            Assert.True(shovel.IsUnloading);
         }
 
         [Fact]
