@@ -19,16 +19,18 @@ namespace TellaDor.HUD
         GasolineHandler _gasolineHandler;
         float _engineTemperature;
         float _fillRate;
+        IHScreen _screen;
         #endregion
 
         #region MonoBehaviour Methods
         /// <summary>
         /// Without ready vehicle info, the handler is not built and Initialized stays false, so
-        /// Update never polls.
+        /// Update does not poll until the ready callback builds it.
         /// </summary>
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_TP_Gasoline)descriptor;
+            _screen = screen;
             _needleHandler = new NeedleHandler(5.0f, _telemetryService, coroutineService);
 
             if (_vehicleService.IsServiceReady)
@@ -52,6 +54,17 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+
+            if (_userVehicleHelper != null)
+            {
+                _gasolineHandler = new GasolineHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
+
+                base.InitializeComponent(_screen, _descriptor);
+                Initialized = true;
+
+                if (!ObjectUtil.IsNull(_descriptor.EngineTemperatureNeedle.Pivot))
+                    SetDefaultTempValues();
+            }
         }
         /// <summary>
         /// Scales the temperature needle from the remote vehicle's minimum temperature to its
