@@ -27,6 +27,7 @@ namespace TellaDor.HUD
 
     protected NeedleHandler _needleHandler;
     private VehicleDatabase.UserVehicleHelper _userVehicleHelper;
+    private IHScreen _screen;
 
     #region Electric Econometer
     
@@ -47,6 +48,7 @@ namespace TellaDor.HUD
     public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
     {
       _descriptor = (HDES_ElectricEconometer) descriptor;
+      _screen = screen;
       
       _needleHandler = new NeedleHandler(5.0f, _telemetryService, coroutineService);
       if (_vehicleService.IsServiceReady)
@@ -75,6 +77,14 @@ namespace TellaDor.HUD
     {
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
       _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+      if (_userVehicleHelper != null)
+      {
+        _econometerHandler = new EconometerHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
+        base.InitializeComponent(_screen, _descriptor);
+        Initialized = true;
+        if (!ObjectUtil.IsNull(_descriptor.econometerNeedle.Pivot))
+          SetDefaultEconometerValues();
+      }
     }
 
     private void SetDefaultEconometerValues()
