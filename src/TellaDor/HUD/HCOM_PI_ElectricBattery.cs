@@ -27,6 +27,7 @@ namespace TellaDor.HUD
 
     protected NeedleHandler _needleHandler;
     private VehicleDatabase.UserVehicleHelper _userVehicleHelper;
+    private IHScreen _screen;
 
     #region Electric Battery
     
@@ -47,6 +48,7 @@ namespace TellaDor.HUD
     public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
     {
       _descriptor = (HDES_ElectricBattery) descriptor;
+      _screen = screen;
 
       _needleHandler = new NeedleHandler(5.0f, _telemetryService, coroutineService);
       if (_vehicleService.IsServiceReady)
@@ -70,9 +72,15 @@ namespace TellaDor.HUD
     private void VehicleServiceOnServiceReady(TellaDor.Services.IService service)
     {
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
-      // Remote vehicle data, not local. This handler only stores the helper; the gauge stays
-      // uninitialized until InitializeComponent runs again.
+      // Remote vehicle data, not local. With it the gauge finishes its initialization here.
       _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+      if (_userVehicleHelper != null)
+      {
+        _electricBatteryHandler = new ElectricBatteryHandler(_descriptor, coroutineService, _userVehicleHelper,
+          _needleHandler);
+        base.InitializeComponent(_screen, _descriptor);
+        Initialized = true;
+      }
     }
 
     protected override void SetInitialValues()
