@@ -17,6 +17,7 @@ namespace TellaDor.HUD
 
     protected NeedleHandler _needleHandler;
     private VehicleDatabase.UserVehicleHelper _userVehicleHelper;
+    private IHScreen _screen;
 
     #region Electric Battery
 
@@ -32,6 +33,7 @@ namespace TellaDor.HUD
     public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
     {
       _descriptor = (HDES_ElectricBattery) descriptor;
+      _screen = screen;
 
       _needleHandler = new NeedleHandler(5.0f, databus, coroutineService);
 
@@ -55,13 +57,19 @@ namespace TellaDor.HUD
 
     /// <summary>
     /// One-shot handler: it unsubscribes itself, so a later ready event does not reassign the
-    /// helper. It only stores the helper; InitializeComponent must run again to build the battery
-    /// handler.
+    /// helper. It builds the battery handler and finishes the initialization.
     /// </summary>
     private void VehicleServiceOnServiceReady(TellaDor.Services.IService service)
     {
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
       _userVehicleHelper = _vehicleService.StaticInfo;
+      if (_userVehicleHelper != null)
+      {
+        base.InitializeComponent(_screen, _descriptor);
+        _electricBatteryHandler = new ElectricBatteryHandler(_descriptor, coroutineService, _userVehicleHelper,
+          _needleHandler);
+        Initialized = true;
+      }
     }
 
     protected override void SetInitialValues()
