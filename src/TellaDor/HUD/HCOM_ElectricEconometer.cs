@@ -17,6 +17,7 @@ namespace TellaDor.HUD
 
     protected NeedleHandler _needleHandler;
     private VehicleDatabase.UserVehicleHelper _userVehicleHelper;
+    private IHScreen _screen;
 
     #region Electric Econometer
     
@@ -32,6 +33,7 @@ namespace TellaDor.HUD
     public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
     {
       _descriptor = (HDES_ElectricEconometer) descriptor;
+      _screen = screen;
 
       _needleHandler = new NeedleHandler(5.0f, databus, coroutineService);
 
@@ -61,6 +63,14 @@ namespace TellaDor.HUD
     {
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
       _userVehicleHelper = _vehicleService.StaticInfo;
+      if (_userVehicleHelper != null)
+      {
+        base.InitializeComponent(_screen, _descriptor);
+        _econometerHandler = new EconometerHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
+        Initialized = true;
+        if (_descriptor.econometerNeedle.Pivot != null)
+          SetDefaultEconometerValues();
+      }
     }
 
     protected override void SetInitialValues()
