@@ -14,17 +14,19 @@ namespace TellaDor.HUD
         protected NeedleHandler _needleHandler;
         UserVehicleHelper _userVehicleHelper;
         GasolineHandler _gasolineHandler;
+        IHScreen _screen;
         #endregion
 
         #region MonoBehaviour Methods
         /// <summary>
         /// If the vehicle service is not ready, the base initialization and the handler are
-        /// skipped, and Initialized stays false. The ready callback only stores the helper and does
-        /// not finish initialization.
+        /// skipped, and Initialized stays false until the ready callback finishes the
+        /// initialization.
         /// </summary>
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_TP_Gasoline)descriptor;
+            _screen = screen;
             _needleHandler = new NeedleHandler(5.0f, databus, coroutineService);
 
             if (vehicleService.IsServiceReady)
@@ -50,6 +52,14 @@ namespace TellaDor.HUD
         {
             vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = vehicleService.StaticInfo;
+            if (_userVehicleHelper != null)
+            {
+                base.InitializeComponent(_screen, _descriptor);
+                _gasolineHandler = new GasolineHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
+                Initialized = true;
+                if (_descriptor.EngineTemperatureNeedle.Pivot != null)
+                    SetDefaultTempValues();
+            }
         }
         #endregion
 
