@@ -15,6 +15,7 @@ namespace TellaDor.HUD
   {
     private HDES_ElectricGOIcon _descriptor;
     private VehicleDatabase.UserVehicleHelper _userVehicleHelper;
+    private IHScreen _screen;
 
     private ElectricGOIconHandler _electricGOIconHandler;
 
@@ -32,6 +33,7 @@ namespace TellaDor.HUD
     public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
     {
       _descriptor = (HDES_ElectricGOIcon) descriptor;
+      _screen = screen;
 
       if (_vehicleService.IsServiceReady)
       {
@@ -61,6 +63,12 @@ namespace TellaDor.HUD
     {
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
       _userVehicleHelper = _vehicleService.StaticInfo;
+      if (_userVehicleHelper != null)
+      {
+        base.InitializeComponent(_screen, _descriptor);
+        _electricGOIconHandler = new ElectricGOIconHandler(_descriptor, coroutineService);
+        Initialized = true;
+      }
     }
 
     #endregion
