@@ -114,6 +114,10 @@ namespace VehicleDynamics.ComponentBasedModel
             _materialInitialized = false;
             _environmentService.OnWeather -= OnWeather;
             _environmentService.OnIntensity -= OnIntensity;
+            if (_vehiclePerceptionController != null)
+            {
+                _vehiclePerceptionController.OnCeilingChanged -= OnCeilingChanged;
+            }
             GlassHelper.DisabledOnWeather();
             _glassHelper = null;
         }
@@ -147,6 +151,10 @@ namespace VehicleDynamics.ComponentBasedModel
             }
 
             _initialized = true;
+            if (_environmentService.IsServiceReady)
+            {
+                OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
+            }
         }
 
         public override void OnUpdate()
@@ -160,7 +168,7 @@ namespace VehicleDynamics.ComponentBasedModel
 
         private void OnWeather(EnvironmentParams.TWeather weather)
         {
-            GlassHelper.OnWeather(weather);
+            GlassHelper?.OnWeather(weather);
         }
 
         private void OnIntensity(EnvironmentParams.TIntensity value)
