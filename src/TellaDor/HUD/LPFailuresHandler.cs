@@ -151,7 +151,7 @@ namespace TellaDor.HUD
             {
                 StartCoroutine("Caution");
             }
-            else
+            else if (!IsAnyFailure())
             {
                 _Caution = false;
                 // With no failure, Caution takes the passed state directly and does not blink.
