@@ -208,9 +208,10 @@ namespace TellaDor.HUD
 
             // When a failure is active the method returns early, so the caution lamp is driven
             // only by the blink coroutine and is never set from state.
-            if (IsAnyFailure() && !_Caution)
+            if (IsAnyFailure())
             {
-                StartCoroutine("Caution");
+                if (!_Caution)
+                    StartCoroutine("Caution");
                 return;
             }
             _Caution = false;
