@@ -35,9 +35,9 @@ namespace TellaDor.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // With no passengers service there is no selected stop, so neither event fires and
+            // With no passengers service or no selected stop, neither event fires and
             // CorrectBusStopPosition keeps its previous value.
-            if (ObjectUtil.IsNull(passengersService))
+            if (ObjectUtil.IsNull(passengersService) || ObjectUtil.IsNull(passengersService.GetSelectedBusStop()))
             {
                 return;
             }
