@@ -59,7 +59,7 @@ namespace TellaDor.PlayMaker.Actions
 
 		private bool IsOnABridge()
 		{
-			return _vehiclePerception.isOnABridge;
+			return ObjectUtil.IsNotNull(_vehiclePerception) && _vehiclePerception.isOnABridge;
 		}
 	}
 }
