@@ -54,7 +54,7 @@ namespace TellaDor.PlayMaker.Actions
 
 		private bool IsRoofed()
 		{
-			return _vehiclePerception.IsRoofed;
+			return ObjectUtil.IsNotNull(_vehiclePerception) && _vehiclePerception.IsRoofed;
 		}
 	}
 }
