@@ -74,7 +74,7 @@ namespace TellaDor.PlayMaker.Actions
         {
             // Only bikes in the "P_Traffic" layer and not behind the vehicle count; the distance
             // allows for both own half-width and the cyclist's entityOffset.
-            if (_vehiclePerception.HasEntitiesOfTypesInLowerDistanceNotBehindInLayer(
+            if (ObjectUtil.IsNotNull(_vehiclePerception) && _vehiclePerception.HasEntitiesOfTypesInLowerDistanceNotBehindInLayer(
                     new List<Tags>() { Tags.Bike },
                     distance.Value, _offset, entityOffset.Value,"P_Traffic"))
             {
