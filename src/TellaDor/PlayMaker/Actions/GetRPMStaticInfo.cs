@@ -50,11 +50,14 @@ namespace TellaDor.PlayMaker.Actions
         }
 
         /// <summary>
-        /// There is no readiness check here, so StaticInfo and its nested settings must already
-        /// exist when this runs.
+        /// Nothing is written until the vehicle's StaticInfo exists.
         /// </summary>
         private void DoGetRPMInfo()
         {
+            if (ObjectUtil.IsNull(_vehicleService.StaticInfo))
+            {
+                return;
+            }
             
                 // Each value is cast to float because the source ranges are stored in another
                 // numeric type.
