@@ -29,6 +29,10 @@ public class IgnitionStateAction : FsmStateAction
     /// </summary>
     public override void OnUpdate()
     {
+        if (_ignitionController == null)
+        {
+            return;
+        }
         if (_ignitionController.KeyStatus == IgnitionState.Off && null != Off)
         {
             Fsm.Event(Off);
