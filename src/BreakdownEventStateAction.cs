@@ -19,20 +19,26 @@ public class BreakdownEventStateAction : FsmStateAction
     private void Construct(IVehicleService vehicleService)
     {
         _vehicleService = vehicleService;
-        // The controller is only available once the vehicle is ready, so OnEnter needs that to
-        // have happened first.
+        // The controller is only available once the vehicle is ready; a state entered before
+        // then listens to no breakdowns.
         _vehicleService.SubscribeVehicleReady(HandleVehicleReady);
     }
     
     public override void OnEnter()
     {
         // Subscribed on enter and removed on exit, so events outside the state are ignored.
-        _breakdownController.OnBrokendown += HandleBreakdown;
+        if (_breakdownController != null)
+        {
+            _breakdownController.OnBrokendown += HandleBreakdown;
+        }
     }
 
     public override void OnExit()
     {
-        _breakdownController.OnBrokendown -= HandleBreakdown;
+        if (_breakdownController != null)
+        {
+            _breakdownController.OnBrokendown -= HandleBreakdown;
+        }
     }
 
     protected void HandleBreakdown(Breakdown breakdown)
