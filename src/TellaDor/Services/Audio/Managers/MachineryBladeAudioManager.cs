@@ -71,10 +71,12 @@ namespace TellaDor.Services.Audio.Managers
             }
             else
             {
-                // If the engine stops mid-movement, one shared stop sound plays and both flags
-                // reset.
+                // If the engine stops mid-movement, the running sounds stop, one shared stop sound
+                // plays and both flags reset.
                 if (_armIsPlaying || _shovelIsPlaying)
                 {
+                    StopEvent(ref _currentArmEvent);
+                    StopEvent(_currentShovelEvent);
                     PlayEvent(AudioConstants.Event.SholveArm_Stop, vehicleLinkedObject);
                     _armIsPlaying = false;
                     _shovelIsPlaying = false;
