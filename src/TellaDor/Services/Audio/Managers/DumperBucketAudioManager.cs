@@ -79,7 +79,8 @@ namespace TellaDor.Services.Audio.Managers
                 if (_bucketIsPlaying)
                 {
                     // The stop sound is only played when the engine stops during movement; the
-                    // moving event itself is not stopped here.
+                    // moving event is stopped first.
+                    StopEvent(_currentBucketEvent);
                     PlayEvent(AudioConstants.Event.SholveArm_Stop, model3D);
                     _bucketIsPlaying = false;
                 }
