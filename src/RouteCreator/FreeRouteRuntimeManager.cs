@@ -125,10 +125,9 @@ namespace RouteCreator
             // NameToLayer returns -1 for a missing layer, and 1 << -1 yields a sign-bit mask, so a
             // missing layer name silently changes the mask.
             int p_ground_brakes_stations_landmarks = 1 << LayerMask.NameToLayer("P_Ground");
-            int p_sand_terrain = LayerMask.NameToLayer("P_SandTerrain");
+            int p_sand_terrain = 1 << LayerMask.NameToLayer("P_SandTerrain");
             int p_ground_terrain = 1 << LayerMask.NameToLayer("P_GroundTerrain");
-            // p_sand_terrain is not part of the mask, and the "P_Ground" bit is ORed in twice.
-            groundLayerMask = p_ground_brakes_stations_landmarks | p_ground_brakes_stations_landmarks | p_ground_terrain;
+            groundLayerMask = p_ground_brakes_stations_landmarks | p_sand_terrain | p_ground_terrain;
 
             _vehicleService.SubscribeVehicleReady(() =>
             {
