@@ -4,6 +4,7 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -291,8 +292,8 @@ namespace TrainingManager
         {
             if(!string.IsNullOrEmpty(forcedSpeedInputField.text))
             {
-                string clickmSpeedInput = forcedSpeedInputField.text.Replace('.', ',');
-                SetForcedSpeed(float.Parse(clickmSpeedInput));
+                string clickmSpeedInput = forcedSpeedInputField.text.Replace(',', '.');
+                SetForcedSpeed(float.Parse(clickmSpeedInput, CultureInfo.InvariantCulture));
             }
         }
 
@@ -307,8 +308,8 @@ namespace TrainingManager
         {
             if (!string.IsNullOrEmpty(initialSpeedInputField.text))
             {
-                string clickmSpeedInput = initialSpeedInputField.text.Replace('.', ',');
-                SetInitialSpeed(float.Parse(clickmSpeedInput));
+                string clickmSpeedInput = initialSpeedInputField.text.Replace(',', '.');
+                SetInitialSpeed(float.Parse(clickmSpeedInput, CultureInfo.InvariantCulture));
             }
         }
 
@@ -321,8 +322,8 @@ namespace TrainingManager
         {
             if (!string.IsNullOrEmpty(maxSpeedInputField.text))
             {
-                string clickmSpeedInput = maxSpeedInputField.text.Replace('.', ',');
-                SetMaxSpeed(float.Parse(clickmSpeedInput));
+                string clickmSpeedInput = maxSpeedInputField.text.Replace(',', '.');
+                SetMaxSpeed(float.Parse(clickmSpeedInput, CultureInfo.InvariantCulture));
             }
         }
 
@@ -335,8 +336,8 @@ namespace TrainingManager
         {
             if (!string.IsNullOrEmpty(accelerationInputField.text))
             {
-                string acceleration = accelerationInputField.text.Replace('.', ',');
-                SetAcceleration(float.Parse(acceleration));
+                string acceleration = accelerationInputField.text.Replace(',', '.');
+                SetAcceleration(float.Parse(acceleration, CultureInfo.InvariantCulture));
             }
         }
 
@@ -349,7 +350,7 @@ namespace TrainingManager
         {
             if (!string.IsNullOrEmpty(brakeIntensityInputField.text))
             {
-                float intensity = float.Parse(brakeIntensityInputField.text.Replace(".", ","));
+                float intensity = float.Parse(brakeIntensityInputField.text.Replace(",", "."), CultureInfo.InvariantCulture);
                 // Brake intensity is kept within 0 to 10, e.g. 12 becomes 10 and -3 becomes 0.
                 float clampedIntensity = intensity < 0 ? 0 : intensity > 10 ? 10 : intensity;
                 SetBrakeIntensity(clampedIntensity);
@@ -420,7 +421,7 @@ namespace TrainingManager
         {
             if (!string.IsNullOrEmpty(extraEntitySecondsInputField.text))
             {
-                float seconds = float.Parse(extraEntitySecondsInputField.text.Replace(".", ","));
+                float seconds = float.Parse(extraEntitySecondsInputField.text.Replace(",", "."), CultureInfo.InvariantCulture);
                 // Only negative values are clamped, to 0. There is no upper limit.
                 float clampedSeconds = seconds < 0 ? 0 : seconds;
                 SetExtraEntitySeconds(clampedSeconds);
