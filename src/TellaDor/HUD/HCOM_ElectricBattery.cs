@@ -46,13 +46,7 @@ namespace TellaDor.HUD
         _vehicleService.OnServiceReady += VehicleServiceOnServiceReady;
       }
 
-      if (_userVehicleHelper != null)
-      {
-        base.InitializeComponent(screen, descriptor);
-        _electricBatteryHandler = new ElectricBatteryHandler(_descriptor, coroutineService, _userVehicleHelper,
-          _needleHandler);
-        Initialized = true;
-      }
+      CompleteInitialization();
     }
 
     /// <summary>
@@ -63,6 +57,14 @@ namespace TellaDor.HUD
     {
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
       _userVehicleHelper = _vehicleService.StaticInfo;
+      CompleteInitialization();
+    }
+
+    /// <summary>
+    /// With the vehicle helper, builds the handler and finishes the base initialization.
+    /// </summary>
+    private void CompleteInitialization()
+    {
       if (_userVehicleHelper != null)
       {
         base.InitializeComponent(_screen, _descriptor);

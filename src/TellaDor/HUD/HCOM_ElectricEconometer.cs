@@ -46,9 +46,24 @@ namespace TellaDor.HUD
         _vehicleService.OnServiceReady += VehicleServiceOnServiceReady;
       }
 
+      CompleteInitialization();
+    }
+
+    private void VehicleServiceOnServiceReady(TellaDor.Services.IService service)
+    {
+      _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
+      _userVehicleHelper = _vehicleService.StaticInfo;
+      CompleteInitialization();
+    }
+
+    /// <summary>
+    /// With the vehicle helper, builds the handler and finishes the base initialization.
+    /// </summary>
+    private void CompleteInitialization()
+    {
       if (_userVehicleHelper != null)
       {
-        base.InitializeComponent(screen, descriptor);
+        base.InitializeComponent(_screen, _descriptor);
         _econometerHandler = new EconometerHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
         Initialized = true;
       }
@@ -56,20 +71,6 @@ namespace TellaDor.HUD
       if (_userVehicleHelper != null && _descriptor.econometerNeedle.Pivot != null)
       {
         SetDefaultEconometerValues();
-      }
-    }
-
-    private void VehicleServiceOnServiceReady(TellaDor.Services.IService service)
-    {
-      _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
-      _userVehicleHelper = _vehicleService.StaticInfo;
-      if (_userVehicleHelper != null)
-      {
-        base.InitializeComponent(_screen, _descriptor);
-        _econometerHandler = new EconometerHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
-        Initialized = true;
-        if (_descriptor.econometerNeedle.Pivot != null)
-          SetDefaultEconometerValues();
       }
     }
 

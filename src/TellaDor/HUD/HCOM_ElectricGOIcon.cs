@@ -44,12 +44,7 @@ namespace TellaDor.HUD
         _vehicleService.OnServiceReady += VehicleServiceOnServiceReady;
       }
 
-      if (_userVehicleHelper != null)
-      {
-        base.InitializeComponent(screen, descriptor);
-        _electricGOIconHandler = new ElectricGOIconHandler(_descriptor, coroutineService);
-        Initialized = true;
-      }
+      CompleteInitialization();
     }
 
 
@@ -63,6 +58,14 @@ namespace TellaDor.HUD
     {
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
       _userVehicleHelper = _vehicleService.StaticInfo;
+      CompleteInitialization();
+    }
+
+    /// <summary>
+    /// With the vehicle helper, builds the handler and finishes the base initialization.
+    /// </summary>
+    private void CompleteInitialization()
+    {
       if (_userVehicleHelper != null)
       {
         base.InitializeComponent(_screen, _descriptor);

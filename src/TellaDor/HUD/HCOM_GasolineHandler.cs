@@ -34,15 +34,7 @@ namespace TellaDor.HUD
             else
                 vehicleService.OnServiceReady += VehicleServiceOnServiceReady;
 
-            if (_userVehicleHelper != null)
-            {
-                base.InitializeComponent(screen, descriptor);
-                _gasolineHandler = new GasolineHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
-                Initialized = true;
-            }
-
-            if (_userVehicleHelper != null && _descriptor.EngineTemperatureNeedle.Pivot != null)
-                SetDefaultTempValues();
+            CompleteInitialization();
         }
 
         /// <summary>
@@ -52,14 +44,23 @@ namespace TellaDor.HUD
         {
             vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = vehicleService.StaticInfo;
+            CompleteInitialization();
+        }
+
+        /// <summary>
+        /// With the vehicle helper, builds the handler and finishes the base initialization.
+        /// </summary>
+        private void CompleteInitialization()
+        {
             if (_userVehicleHelper != null)
             {
                 base.InitializeComponent(_screen, _descriptor);
                 _gasolineHandler = new GasolineHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
                 Initialized = true;
-                if (_descriptor.EngineTemperatureNeedle.Pivot != null)
-                    SetDefaultTempValues();
             }
+
+            if (_userVehicleHelper != null && _descriptor.EngineTemperatureNeedle.Pivot != null)
+                SetDefaultTempValues();
         }
         #endregion
 

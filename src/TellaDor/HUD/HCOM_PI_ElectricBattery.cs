@@ -60,13 +60,7 @@ namespace TellaDor.HUD
         _vehicleService.OnServiceReady += VehicleServiceOnServiceReady;
       }
 
-      if (_userVehicleHelper != null)
-      {
-        _electricBatteryHandler = new ElectricBatteryHandler(_descriptor, coroutineService, _userVehicleHelper,
-          _needleHandler);
-        base.InitializeComponent(screen, descriptor);
-        Initialized = true;
-      }
+      CompleteInitialization();
     }
 
     private void VehicleServiceOnServiceReady(TellaDor.Services.IService service)
@@ -74,6 +68,14 @@ namespace TellaDor.HUD
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
       // Remote vehicle data, not local. With it the gauge finishes its initialization here.
       _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+      CompleteInitialization();
+    }
+
+    /// <summary>
+    /// With the vehicle helper, builds the handler and finishes the base initialization.
+    /// </summary>
+    private void CompleteInitialization()
+    {
       if (_userVehicleHelper != null)
       {
         _electricBatteryHandler = new ElectricBatteryHandler(_descriptor, coroutineService, _userVehicleHelper,

@@ -60,30 +60,31 @@ namespace TellaDor.HUD
         _vehicleService.OnServiceReady += VehicleServiceOnServiceReady;
       }
 
-      if (_userVehicleHelper != null)
-      {
-        _econometerHandler = new EconometerHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
-        base.InitializeComponent(screen, descriptor);
-        Initialized = true;
-      }
-
-      if (_userVehicleHelper != null && !ObjectUtil.IsNull(_descriptor.econometerNeedle.Pivot))
-      {
-        SetDefaultEconometerValues();
-      }
+      CompleteInitialization();
     }
     
     private void VehicleServiceOnServiceReady(TellaDor.Services.IService service)
     {
       _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
       _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+      CompleteInitialization();
+    }
+
+    /// <summary>
+    /// With the vehicle helper, builds the handler and finishes the base initialization.
+    /// </summary>
+    private void CompleteInitialization()
+    {
       if (_userVehicleHelper != null)
       {
         _econometerHandler = new EconometerHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
         base.InitializeComponent(_screen, _descriptor);
         Initialized = true;
-        if (!ObjectUtil.IsNull(_descriptor.econometerNeedle.Pivot))
-          SetDefaultEconometerValues();
+      }
+
+      if (_userVehicleHelper != null && !ObjectUtil.IsNull(_descriptor.econometerNeedle.Pivot))
+      {
+        SetDefaultEconometerValues();
       }
     }
 

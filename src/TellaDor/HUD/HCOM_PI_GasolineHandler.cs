@@ -38,16 +38,7 @@ namespace TellaDor.HUD
             else
                 _vehicleService.OnServiceReady += VehicleServiceOnServiceReady;
 
-            if (_userVehicleHelper != null)
-            {
-                _gasolineHandler = new GasolineHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
-
-                base.InitializeComponent(screen, descriptor);
-                Initialized = true;
-            }
-
-            if (_userVehicleHelper != null && !ObjectUtil.IsNull(_descriptor.EngineTemperatureNeedle.Pivot))
-                SetDefaultTempValues();
+            CompleteInitialization();
         }
 
         private void VehicleServiceOnServiceReady(TellaDor.Services.IService service)
@@ -55,16 +46,24 @@ namespace TellaDor.HUD
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
 
+            CompleteInitialization();
+        }
+
+        /// <summary>
+        /// With the vehicle helper, builds the handler and finishes the base initialization.
+        /// </summary>
+        private void CompleteInitialization()
+        {
             if (_userVehicleHelper != null)
             {
                 _gasolineHandler = new GasolineHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
 
                 base.InitializeComponent(_screen, _descriptor);
                 Initialized = true;
-
-                if (!ObjectUtil.IsNull(_descriptor.EngineTemperatureNeedle.Pivot))
-                    SetDefaultTempValues();
             }
+
+            if (_userVehicleHelper != null && !ObjectUtil.IsNull(_descriptor.EngineTemperatureNeedle.Pivot))
+                SetDefaultTempValues();
         }
         /// <summary>
         /// Scales the temperature needle from the remote vehicle's minimum temperature to its

@@ -35,12 +35,7 @@ namespace TellaDor.HUD
             else
                 _vehicleService.OnServiceReady += VehicleServiceOnServiceReady;
 
-            if (_userVehicleHelper != null)
-            {
-                _trailerHandler = new TrailerHandler(_descriptor, _userVehicleHelper);
-                base.InitializeComponent(screen, descriptor);
-                Initialized = true;
-            }
+            CompleteInitialization();
         }
 
         /// <summary>
@@ -50,6 +45,14 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+            CompleteInitialization();
+        }
+
+        /// <summary>
+        /// With the vehicle helper, builds the handler and finishes the base initialization.
+        /// </summary>
+        private void CompleteInitialization()
+        {
             if (_userVehicleHelper != null)
             {
                 _trailerHandler = new TrailerHandler(_descriptor, _userVehicleHelper);
