@@ -179,9 +179,8 @@ public class VPPIntegration : MonoBehaviour
 			if (match.Success)
 			{
 				int index = int.Parse(match.Groups[1].Value);
-				// Contains is case-sensitive, so a lowercase l counts as right even though the
-				// pattern matched it.
-				bool left = match.Groups[2].Value.Contains("L");
+				// The side letter is compared case-insensitively, like the pattern.
+				bool left = match.Groups[2].Value.Equals("L", StringComparison.OrdinalIgnoreCase);
 
 				// If two wheels share an axle number and side, the later one in the list wins.
 				if (index == axle.axleIndex)
