@@ -33,7 +33,7 @@ public class VRUILeapInteractionManager : MonoBehaviour, IFinalizeInExercise
     {
         _hcoms = hcoms;
 
-        // When this fails, indexReference stays null and Update will throw on each raycast.
+        // When this fails, indexReference stays null and Update skips the raycast.
         if (_globalVrService.IsVR() && _sceneVrService.FingerIndexRef!=null)
         {
             indexReference = _sceneVrService.FingerIndexRef?.transform;
@@ -64,7 +64,7 @@ public class VRUILeapInteractionManager : MonoBehaviour, IFinalizeInExercise
     // Update is called once per frame
     void Update()
     {
-        if (_checkInteractivePanel)
+        if (_checkInteractivePanel && indexReference != null)
         {
 
             Raycat3DObjects();
