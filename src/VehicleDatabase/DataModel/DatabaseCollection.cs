@@ -202,9 +202,8 @@ namespace VehicleDatabase.DataModel
                     return GetUniqueName(name);
                 }
 
-                // A name without a trailing digit gets 0 appended and is not checked again, but
-                // the next name generated from it will be.
-                name = name + "0";
+                // A name without a trailing digit gets 0 appended and is checked again.
+                return GetUniqueName(name + "0");
             }
             return name;
         }
