@@ -219,9 +219,9 @@ namespace VehicleDynamics
 			fuelRate = GetFuelRateFromVehicle();
 			fuelRate /= consumptionCorrectionFactor * fuel.AirFuelRatio;
 			fuelRate = Mathf.Max(0, fuelRate);
-			// Uses unscaled time, so the fuel burned per step does not change when Time.timeScale
+			// Uses the fixed physics step, so the fuel burned per step does not change when Time.timeScale
 			// changes.
-			deltaConsumptionInLiters = ConvertGramsToLiters(fuelRate * Time.unscaledDeltaTime, fuel.Density);
+			deltaConsumptionInLiters = ConvertGramsToLiters(fuelRate * Time.fixedDeltaTime, fuel.Density);
 			consumptionInLitersPerHour = ConvertGramsPerSecondsToLitersPerHour(fuelRate, fuel.Density);
 		}
 
