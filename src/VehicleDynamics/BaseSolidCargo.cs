@@ -68,8 +68,10 @@ namespace VehicleDynamics
 
         public override void EmptySuddenly()
         {
-            // Kills no running tween, so a mass tween still in progress keeps writing over this
-            // zero until it finishes.
+            // A mass tween still in progress is killed first so it cannot write over this zero; it
+            // is not completed, so no OnLoadChanged reports the load it was heading for.
+            if (changeMassTween != null) changeMassTween.Kill();
+            IsLoadChanging = false;
             SetMass(0f);
         }
 
