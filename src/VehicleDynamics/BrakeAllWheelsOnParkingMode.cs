@@ -24,7 +24,7 @@ namespace VehicleDynamics
                 gearbox = motorVehicle.Dynamics.GetInteriorComponent<IGearbox>();
             }
 
-            if (ObjectUtil.IsNull(gearbox)) {
+            if (ObjectUtil.IsNull(gearbox) && ObjectUtil.IsNotNull(motorVehicle)) {
                 // When neither has a gearbox, the first sibling vehicle under the same parent that
                 // has one is used.
                 IVehicle[] vehicles = motorVehicle.transform.parent.gameObject.GetComponentsInChildren<IVehicle>(true);
@@ -41,7 +41,7 @@ namespace VehicleDynamics
 
         public void OnFixedUpdate()
         {
-            if (GearboxEnumUtils.ToVPAutomaticGear(gearbox.GetAutomaticMode()) == VehiclePhysics.Gearbox.AutomaticGear.P) {
+            if (ObjectUtil.IsNotNull(gearbox) && GearboxEnumUtils.ToVPAutomaticGear(gearbox.GetAutomaticMode()) == VehiclePhysics.Gearbox.AutomaticGear.P) {
                 wheels.ApplyBrakeTorqueToAllWheels(brakeTorque);
             }
         }
