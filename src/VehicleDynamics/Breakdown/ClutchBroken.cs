@@ -23,7 +23,7 @@ namespace VehicleDynamics.Breakdown
             gearbox = vehicle.GetInteriorComponent<IGearbox>();
             gearPreselector = vehicle.GetInteriorComponent<IGearPreselector>();
                 
-            if (gearPreselector == null && gearbox == null)
+            if (gearbox == null)
             {
                 enabled = false;
             }
@@ -35,8 +35,7 @@ namespace VehicleDynamics.Breakdown
         /// </summary>
         public override void Break()
         {
-            // Assumes a gearbox exists; Setup only disables the fault when both gearbox and
-            // preselector are missing.
+            // Assumes a gearbox exists; Setup disables the fault when the gearbox is missing.
             if (gearbox.IsAutomatic())
             {
                 netService.ClientSendErrorMessage(NetError.BREAKDOWN);
