@@ -110,7 +110,7 @@ namespace VehicleDynamics
 
 		public bool IsShifting()
 		{
-			return true;
+			return false;
 		}
 
 		public GearboxType Type()
