@@ -170,6 +170,7 @@ namespace VehicleDynamics
             // objects that Init creates.
             cargo.Init(vehicleBase);
             cargo.ApplySettings(settings);
+            cargo.OnLoadChanged -= OnCargoLoadChanged;
             cargo.OnLoadChanged += OnCargoLoadChanged;
 
             // Reapplies the last stored percentage with every position reset to Middle, so a
