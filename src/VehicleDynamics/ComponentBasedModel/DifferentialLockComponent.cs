@@ -112,10 +112,14 @@ namespace VehicleDynamics.ComponentBasedModel
         private IEnumerator EngageLongLock(bool engage)
         {
             // Set before the wait so later fixed updates see the change as already in progress; a
-            // toggle during the wait starts a second coroutine, and whichever finishes last writes
-            // the data channel.
+            // toggle during the wait starts a second coroutine, and only a coroutine matching the
+            // latest request writes the data channel.
             _longLockCurrent = engage;
             yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 5f));
+            if (_longLockCurrent != engage)
+            {
+                yield break;
+            }
             // Writes 1 for engaged and 0 for released into the differential channel of the physics
             // data bus.
             _vehicleBase.data.Set(DifferentialChannel, LongLockDataId, Convert.ToInt32(engage));
@@ -128,6 +132,10 @@ namespace VehicleDynamics.ComponentBasedModel
         {
             _frontLockCurrent = engage;
             yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 5f));
+            if (_frontLockCurrent != engage)
+            {
+                yield break;
+            }
             _vehicleBase.data.Set(DifferentialChannel, FrontLockDataId, Convert.ToInt32(engage));
             _frontLockEngaged = engage;
         }
@@ -136,6 +144,10 @@ namespace VehicleDynamics.ComponentBasedModel
         {
             _rearLockCurrent = engage;
             yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 5f));
+            if (_rearLockCurrent != engage)
+            {
+                yield break;
+            }
             _vehicleBase.data.Set(DifferentialChannel, RearLockDataId, Convert.ToInt32(engage));
             _rearLockEngaged = engage;
         }
