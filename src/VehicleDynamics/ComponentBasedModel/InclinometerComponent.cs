@@ -94,7 +94,8 @@ namespace VehicleDynamics.ComponentBasedModel
         public override void OnFixedUpdate()
         {
             // Slope and grade read zero whenever the wheel data is unavailable.
-            if (!_initialized || _vehicleBase.wheelState == null || _vehicleBase.wheelState.Length == 0 || _isRespawnVehicle)
+            if (!_initialized || _vehicleBase.wheelState == null || _vehicleBase.wheelState.Length == 0 || _isRespawnVehicle
+                || _wheelIndexFront < 0 || _wheelIndexRear < 0)
             {
                 Slope = 0;
                 Grade = 0;
