@@ -85,6 +85,12 @@ namespace VehicleDynamics.ComponentBasedModel
         private IEnumerator EngageGearsRatio()
         {
             yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 5f));
+            if (ObjectUtil.IsNull(_vehicleController) || _vehicleController.speed > SpeedLimit ||
+                ObjectUtil.IsNull(_gearbox) || _gearbox.GetAutomaticMode() != GearboxAutomaticGear.N)
+            {
+                _inEngageProcess = false;
+                yield break;
+            }
             // Takes whatever input type is current when the delay ends, not the one requested when
             // the wait began.
             _currentEngagedType = _currentInputType;
