@@ -81,7 +81,7 @@ namespace VehicleDynamics
 
             automaticMode = mode;
 
-            if (IsGearChangeAllowed(mode))
+            if (IsGearChangeAllowed(mode) && GetData(Channel.Input, InputData.AutomaticGear) != (int)Gearbox.AutomaticGear.N)
             {
                 SetData(Channel.Input, InputData.AutomaticGear, mode);
             }
