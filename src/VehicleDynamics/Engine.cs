@@ -8,6 +8,7 @@ namespace VehicleDynamics
         private VehiclePhysics.VehicleBase vehicle;
         private VehiclePhysics.Engine engine;
         private bool fuelRatioBlocked;
+        private float requestedFuelRatio;
 
         public bool CanStall { get; set; }
 
@@ -17,8 +18,10 @@ namespace VehicleDynamics
         /// </summary>
         public void BlockFuelFlow(bool isBlocked)
         {
+            if (!fuelRatioBlocked)
+                requestedFuelRatio = engine.allowedFuelRatio;
             fuelRatioBlocked = isBlocked;
-            SetFuelRatio(engine.allowedFuelRatio, isBlocked);
+            SetFuelRatio(requestedFuelRatio, isBlocked);
         }
 
         public float GetEngineFuelRate()
@@ -28,6 +31,7 @@ namespace VehicleDynamics
 
         public void SetFuelRatio(float ratio)
         {
+            requestedFuelRatio = ratio;
             SetFuelRatio(ratio, fuelRatioBlocked);
         }
 
