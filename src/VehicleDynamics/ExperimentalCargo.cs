@@ -23,15 +23,19 @@ namespace VehicleDynamics
 
         public void Init()
         {
-            parentRb = GetComponentInParent<Rigidbody>();
+            if (rb == null)
+            {
+                parentRb = GetComponentInParent<Rigidbody>();
 
-            rb = gameObject.AddComponent<Rigidbody>();
+                rb = gameObject.AddComponent<Rigidbody>();
+            }
             // These runtime components are kept out of saved scenes and cannot be edited in the
             // Inspector.
             rb.hideFlags = HideFlags.DontSaveInEditor | HideFlags.NotEditable;
             SetMass(mass);
 
-            joint = gameObject.AddComponent<FixedJoint>();
+            if (joint == null)
+                joint = gameObject.AddComponent<FixedJoint>();
             joint.hideFlags = HideFlags.DontSaveInEditor | HideFlags.NotEditable;
             joint.autoConfigureConnectedAnchor = false;
             joint.anchor = Vector3.zero;
