@@ -100,10 +100,11 @@ namespace VehicleDynamics
             chainsWasEnabled = chainsEnabled;
             
             // The snapshot is updated only without chains or when the intensity changed. This
-            // keeps the pre-chain values available for the restore above.
+            // keeps the pre-chain values available for the restore above. The tyre offset is left
+            // out, because it is added again after the restore.
             if (!chainsWasEnabled | changedIntensity)
             {
-                lastGroundMaterial.grip = groundMaterial.grip;
+                lastGroundMaterial.grip = groundMaterial.grip - _gripOffset;
                 lastGroundMaterial.drag = groundMaterial.drag;
             }
         }
