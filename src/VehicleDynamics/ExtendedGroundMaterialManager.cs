@@ -133,14 +133,20 @@ namespace VehicleDynamics
                 // nothing is applied.
                 if (currentWeather == WeatherGroundMaterialData.Weather.Icy)
                 {
-                    UpdateGoundMaterial(WeatherGroundMaterialData.Weather.Chains, 0.5f, true);
+                    if (currentSnowLevel == EnvironmentService.ThicknessSnowMode.Snow0)
+                    {
+                        UpdateGoundMaterial(WeatherGroundMaterialData.Weather.Chains, 0.5f, true);
+                    }
                     currentWeather = WeatherGroundMaterialData.Weather.Chains;
                     currentWeatherIntensity = 0.5f;
                 }
             }
             else
             {
-                UpdateGoundMaterial(lastWeather, 0.5f);
+                if (currentSnowLevel == EnvironmentService.ThicknessSnowMode.Snow0)
+                {
+                    UpdateGoundMaterial(lastWeather, 0.5f);
+                }
                 currentWeather = lastWeather;
                 currentWeatherIntensity = 0.5f;
             }
