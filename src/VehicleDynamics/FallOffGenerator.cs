@@ -240,6 +240,8 @@ namespace VehicleDynamics
 		{
 			if (!checkCollision) return false;
 
+			sign = 1;
+
 			// 123.45 is a squared speed, so the limit is about 11.1 m/s.
 			return vehicle.localImpactVelocity.sqrMagnitude > 123.45f;
 		}
