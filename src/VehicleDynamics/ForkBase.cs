@@ -208,6 +208,10 @@ namespace VehicleDynamics
         public void SetTinesPoint(bool tinesPointsInput)
         {
             TinesLights = tinesPointsInput;
+            if (tinesLights != null)
+            {
+                SetTinesLights();
+            }
         }
 
         /// <summary>
