@@ -41,9 +41,9 @@ namespace VehicleDynamics
             Vector3 forkOffset = fork.GetFork().TransformDirection(_forkOffset);
             descriptor.Fork.position   = fork.GetFork().position + forkOffset;
             descriptor.Fork.rotation   = fork.GetFork().rotation;
-            // Lift is used as normalized time on layer 0 of the mast state captured at
-            // construction.
-            animator.Play(runningMastStateHash, 0, fork.Lift);
+            // Lift is used as normalized time of the mast state captured at construction, on its
+            // layer 1.
+            animator.Play(runningMastStateHash, 1, fork.Lift);
         }
 
         public void OnFixedUpdate()
