@@ -92,7 +92,8 @@ namespace VehicleDynamics
         {
             // Readings are zeroed during a respawn and before setup, so a moving transform gives
             // no false slope.
-            if (!_initialized || _vehicleBase.wheelState == null || _vehicleBase.wheelState.Length == 0 || _isRespawnVehicle)
+            if (!_initialized || _vehicleBase.wheelState == null || _vehicleBase.wheelState.Length == 0 || _isRespawnVehicle
+                || _wheelIndexFront < 0 || _wheelIndexRear < 0)
             {
                 Slope = 0;
                 Grade = 0;
