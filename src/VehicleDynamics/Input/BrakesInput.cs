@@ -30,8 +30,7 @@ namespace VehicleDynamics.Input
             base.Init(v, inputService);
 
             brakes = component;
-            // May be null if the vehicle has no Retarder. The step-up check further down
-            // dereferences it.
+            // May be null if the vehicle has no Retarder; the step-up button then does nothing.
             retarder = vehicle.VehicleBase.GetInternalObject(typeof(Retarder)) as Retarder;
 
             vehicleBase = v.VehicleBase;
@@ -51,7 +50,7 @@ namespace VehicleDynamics.Input
 
         public void SetBrakeToMaximun()
         {
-            SetValue(InputData.Brake, Utils.Float2ODBII(1f, 1000f));
+            SetValue(InputData.Brake, Utils.Float2ODBII(1f, 10000f));
         }
 
         protected virtual void SetBrake()
@@ -84,7 +83,7 @@ namespace VehicleDynamics.Input
             // settings.levels.
             if (IsButtonDown(110))
             {
-                if(brakes.RetarderLevel() < retarder.settings.levels)
+                if(retarder != null && brakes.RetarderLevel() < retarder.settings.levels)
                     brakes.SetNextRetarderLevel();
             }
 
