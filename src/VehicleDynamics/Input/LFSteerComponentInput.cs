@@ -28,7 +28,7 @@ namespace VehicleDynamics.Input
 		public int WheelMode = 451;
 
 		private Vector2 _currentInput = new Vector2(0, 0);
-		private Vector2 _lastInput = new Vector2(1, 0);
+		private Vector2 _lastInput = new Vector2(-1, 0);
 		
 		private bool _mode360;
 		private bool _prevMode360;
@@ -39,15 +39,15 @@ namespace VehicleDynamics.Input
 
 		/// <summary>
 		/// The configured mode is read from the configuration; if the key is missing, wheelLF stays
-		/// 0. The last joystick direction is reset to +X so the first turn is measured from angle
-		/// 0.
+		/// 0. The last joystick direction is reset to -X so the first turn is measured from angle
+		/// 180, the direction of the centred wheel.
 		/// </summary>
 		[Inject]
 		void Construct(IConfiguration configuration)
 		{
 			configuration.TryGetValue("Product_Forklift_WheelMode", out int wheelLF);
 			_forkLiftMode =(LateralForkliftWheelMode)wheelLF;
-			_lastInput = new Vector2(1, 0);
+			_lastInput = new Vector2(-1, 0);
 		}
 
 		public override void Init(IVehicle v, IInputService inputService)
