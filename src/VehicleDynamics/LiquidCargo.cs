@@ -169,7 +169,7 @@ namespace VehicleDynamics
 
         public override Rigidbody CargoBody {
             get {
-                return rb;
+                return Rb;
             }
         }
     }
