@@ -65,6 +65,7 @@ namespace VehicleDynamics
       {
          engine.BlockFuelFlow(IsBlocked);
 
+         var oldStatus = Status;
          if (!IsBlocked)
             Status = KeyStatus;
          else if (KeyStatus == IgnitionState.Ignite) 
@@ -73,6 +74,8 @@ namespace VehicleDynamics
             Status = KeyStatus;
 
          SetBus(Status);
+         if (oldStatus != Status)
+            OnStatusChanged?.Invoke(Status);
       }
 
 
