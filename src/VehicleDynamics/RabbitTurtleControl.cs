@@ -21,8 +21,9 @@ namespace VehicleDynamics
         public void SetVehiclePhysics(VehicleBase vehiclebase)
         {
             this.vehicleController = (VPVehicleController)vehiclebase;
-            // SetMode runs before the conversion, but Rabbit mode does not use the limit.
-            this.SetMode(RabbitTurtleControl.Mode.Rabbit);
+            // The initial mode is set before the conversion, but Rabbit mode does not use the limit.
+            this.CurrentMode = RabbitTurtleControl.Mode.Rabbit;
+            this.OnModeChanged();
             this.turtleSpeedInKmH /= 3.6f;
         }
 
