@@ -18,7 +18,7 @@ namespace VehicleDynamics.Sensor {
         public void Sample() {
 
             // Needs more than 1 m/s in either direction and more than 10% brake input.
-            if (Mathf.Abs(vehicle.speed) > 1f && vehicle.data.Get(Channel.Input, InputData.Brake) > 0.1f) {
+            if (Mathf.Abs(vehicle.speed) > 1f && vehicle.data.Get(Channel.Input, InputData.Brake) / 10000.0f > 0.1f) {
                 brakeInMov = true;
                 return;
             }
