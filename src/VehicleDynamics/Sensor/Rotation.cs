@@ -6,7 +6,7 @@ namespace VehicleDynamics.Sensor {
     public class Rotation : ISensor, IVehiclePhysicsReliant {
 
         /// <summary>
-        /// Normalisation divides by these angles, so none of them may be zero.
+        /// Normalisation divides by these angles; an axis whose angle is zero reads 0.
         /// </summary>
         [Vector3RangeAttribute(30, 180, 30)] public Vector3 maxAngles;
         [Vector3RangeAttribute(0, 1)] public Vector3 nonLinearBias = 0.5f * Vector3.one;
@@ -59,6 +59,10 @@ namespace VehicleDynamics.Sensor {
         private float NormalizeAngle(float angle, float maxAngle, float bias) {
             // The input ratio is not clamped, so angles beyond maxAngle give ratios above 1 before
             // the bias is applied.
+            if (maxAngle == 0f) {
+                return 0f;
+            }
+
             return BiasedRatio.BiasedLerpRaw(angle / maxAngle, bias);
         }
 
