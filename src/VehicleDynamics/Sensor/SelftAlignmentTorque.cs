@@ -62,11 +62,12 @@ namespace VehicleDynamics.Sensor {
 
         public void SetVehiclePhysics(VehicleBase v) {
 
+            var previousVehicle = vehicle;
             vehicle = v;
 
-            // Rebuilt only when the wheel count changes. Otherwise the existing entries keep their
-            // old VehicleBase reference.
-            if (vehicle.wheelState.Length != wheelsData.Count) {
+            // Rebuilt when the vehicle or the wheel count changes, so every entry refers to the
+            // current VehicleBase.
+            if (!ReferenceEquals(previousVehicle, vehicle) || vehicle.wheelState.Length != wheelsData.Count) {
                 InitializeWheelData();
             }
         }
