@@ -98,16 +98,15 @@ namespace VehicleDynamics {
 		}
 
 		/// <summary>
-		/// The differential ratio is passed twice, once as the final ratio and once in the
-		/// gear-ratio slot, so an electric car's top speed divides by its square.
+		/// The single-speed drive has no gearbox, so the gear-ratio slot is passed as 1 and an
+		/// electric car's top speed divides by the differential ratio once.
 		/// </summary>
 		public static float MaxSpeedInKmPerHour(VehiclePhysics.Specialized.VPElectricVehicleController vehicle){
 			var wheelRadius = vehicle.wheelState[0].wheelCol.radius;
 			var diferentialRatio = vehicle.differential.gearRatio;
-			var diferentialRatio2 = vehicle.differential.gearRatio;
 			var maxRpm = vehicle.electricMotor.maxRpm;
 			
-			return MaxSpeedInKmPerHour(wheelRadius, diferentialRatio, diferentialRatio2, maxRpm);
+			return MaxSpeedInKmPerHour(wheelRadius, diferentialRatio, 1f, maxRpm);
 		}
 
 		/// <summary>
