@@ -209,9 +209,15 @@ namespace VehicleDynamics
 			netMessageService.ClientSendMessageToServer(NetMessageType.VEHICLE_TRANSFORM_SYNCS, transItem);
 		}
 		
+		private Coroutine retrySyncsCoroutine;
 		private void OnOtherSyncs(BaseNetMessage message)
 		{
 			MultipleNetIdentityNetMessage remoteSyncs = message as MultipleNetIdentityNetMessage;
+			if (ObjectUtil.IsNotNull(retrySyncsCoroutine))
+			{
+				StopCoroutine(retrySyncsCoroutine);
+				retrySyncsCoroutine = null;
+			}
 			// The remote list is rebuilt only when it is missing or its count changed; a peer
 			// sending the same number of different ids is not rebound.
 			if (ObjectUtil.IsNull(remoteTransformSyncs) || remoteSyncs.instancesId.Count != remoteTransformSyncs.Count)
@@ -219,8 +225,15 @@ namespace VehicleDynamics
 				remoteTransformSyncs = new List<TransformSync>();
 				foreach (NetworkInstanceId id in remoteSyncs.instancesId)
 				{
-                    // Expects every id to resolve to a local object with a TransformSync.
-                    remoteTransformSyncs.Add(ClientScene.FindLocalObject(id).GetComponent<TransformSync>());
+                    // If an id is not spawned locally yet, the message is processed again later.
+                    GameObject remoteObject = ClientScene.FindLocalObject(id);
+                    if (ObjectUtil.IsNull(remoteObject))
+                    {
+                        remoteTransformSyncs = null;
+                        retrySyncsCoroutine = StartCoroutine(RetryOtherSyncs(message));
+                        return;
+                    }
+                    remoteTransformSyncs.Add(remoteObject.GetComponent<TransformSync>());
 				}
 				// Replies with the local list so the peer also binds, in the same way as the
 				// vehicle info exchange.
@@ -229,6 +242,13 @@ namespace VehicleDynamics
 				if (ObjectUtil.IsNotNull(transformCoroutine)) StopCoroutine(transformCoroutine);
 				transformCoroutine = StartCoroutine(SynchronizeTransformInterpolation());
 			}
+		}
+
+		private IEnumerator RetryOtherSyncs(BaseNetMessage message)
+		{
+			yield return null;
+			retrySyncsCoroutine = null;
+			OnOtherSyncs(message);
 		}
 
 		private void OnOtherUnSyncs(BaseNetMessage message)
