@@ -30,16 +30,19 @@ public class VehicleGlassSync : NetAuthorityBehaviour
         // SyncGlass is a struct, so these are plain value copies with no shared references.
         glassStatus = new SyncGlass();
         currentGlassStatus = new SyncGlass();
-        // The renderer, the property block and the windshield manager are set up only on machines
-        // without authority, where the relayed values are applied.
-        if (descriptor.mainSkinnedMesh && !hasAuthority)
+        // The renderer and the property block are set up on every machine; the windshield manager
+        // only on machines without authority, where the relayed values are applied.
+        if (descriptor.mainSkinnedMesh)
         {
             _meshRenderer = descriptor.mainSkinnedMesh;
             _block = new MaterialPropertyBlock();
-            _windshieldManagers = GetComponentInChildren<WindshieldManager>();
-            if (_windshieldManagers)
+            if (!hasAuthority)
             {
-                _windshieldManagers.Init(gameObject);
+                _windshieldManagers = GetComponentInChildren<WindshieldManager>();
+                if (_windshieldManagers)
+                {
+                    _windshieldManagers.Init(gameObject);
+                }
             }
         }
     }
