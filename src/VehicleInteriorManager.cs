@@ -17,6 +17,7 @@ public class VehicleInteriorManager : IVehicleInteriorManager, IDisposable
 {
     private List<VehicleInteriorPreset> presets = new List<VehicleInteriorPreset>();
     private bool _hasInterior = true;
+    private bool _presetsLoaded;
 
     [Inject] private VehicleDynamics.IVehicleService vehicleService;
     [Inject] private IAWSCameraService cameraService;
@@ -86,6 +87,7 @@ public class VehicleInteriorManager : IVehicleInteriorManager, IDisposable
     private void OnBundleLoaded(UnityEngine.Object[] objects)
     {
         LoadPresets(objects);
+        _presetsLoaded = true;
         TryToFinishInitialization();
     }
 
@@ -154,7 +156,7 @@ public class VehicleInteriorManager : IVehicleInteriorManager, IDisposable
         {
             // Matches by case-insensitive name against the preset item name with spaces removed
             // and "_bn" appended.
-            UnityEngine.Transform transform = vehicleInterior.FirstOrDefault(t => t.name.ToLowerInvariant() == interiorData.ToPrefabName().ToLowerInvariant());
+            UnityEngine.Transform transform = vehicleInterior?.FirstOrDefault(t => t.name.ToLowerInvariant() == interiorData.ToPrefabName().ToLowerInvariant());
             if (ObjectUtil.IsNotNull(transform))
             {
                 transform.localPosition = interiorData.localPosition;
@@ -166,8 +168,8 @@ public class VehicleInteriorManager : IVehicleInteriorManager, IDisposable
 
     private bool IsReady()
     {
-        // Presets being non-null does not mean they are loaded, since the list is created at
+        // Presets count as loaded only once the bundle callback has run, since the list is created at
         // construction.
-        return (!_hasInterior) || (ObjectUtil.IsNotNull(vehicleInterior) && ObjectUtil.IsNotNull(presets));
+        return (!_hasInterior) || (ObjectUtil.IsNotNull(vehicleInterior) && _presetsLoaded);
     }
 }
