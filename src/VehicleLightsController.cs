@@ -377,7 +377,8 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
     /// <summary>
     /// Also drives the rotate animation on every check, as a side effect of evaluating the
     /// condition. Automatic mode turns on with ignition On or Drive; otherwise the rotary button
-    /// must be held and the ignition must not be Off.
+    /// must be held and the ignition must not be Off. Without an ignition controller both count
+    /// the ignition as on, as the other light conditions do.
     /// </summary>
     private bool RotaryLightEnabled()
     {
@@ -385,11 +386,11 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
 
         if (_automaticRotaryLight == true)
         {
-            rotaryLightEnabled = ignitionMainVehicle.Status == IgnitionState.On || ignitionMainVehicle.Status == IgnitionState.Drive;
+            rotaryLightEnabled = ignitionMainVehicle == null || ignitionMainVehicle.Status == IgnitionState.On || ignitionMainVehicle.Status == IgnitionState.Drive;
         }
         else
         {
-            rotaryLightEnabled = inputService.GetButton(LightID.Rotary.InputAction) && ignitionMainVehicle.Status != IgnitionState.Off;
+            rotaryLightEnabled = inputService.GetButton(LightID.Rotary.InputAction) && (ignitionMainVehicle == null || ignitionMainVehicle.Status != IgnitionState.Off);
         }
         
         AnimateRotatingLights(rotaryLightEnabled);
@@ -422,7 +423,7 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
             return () => inputService.GetButton(actionId);
         }
 
-        return () => ignitionMainVehicle.Status!=IgnitionState.Off && inputService.GetButton(actionId);
+        return () => (ignitionMainVehicle == null || ignitionMainVehicle.Status!=IgnitionState.Off) && inputService.GetButton(actionId);
     }
 
     private bool IsKeyOn()
