@@ -42,6 +42,10 @@ public class VehicleLightsRuntimeEditor : MonoBehaviour
     
     void OnDestroy()
     {
+	    if (inputService != null)
+	    {
+		    inputService.UnsubscribeButtonPressed(OnButtonPressed, VehicleLightsToolInputName);
+	    }
 	    allLightsByDescriptor.Clear();
 	    allLightsByDescriptor = null;
     }
