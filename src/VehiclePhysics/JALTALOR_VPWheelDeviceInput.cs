@@ -281,9 +281,8 @@ namespace VehiclePhysics
             // dropped.
             var cEngineRpms = vehicle.data.Get(Channel.Vehicle, 1) / 1000;
 
-            // engineSettings is read here before the null check below, so that check only guards
-            // maxRpm.
-            var cOnEngineRpm = Mathf.RoundToInt(engineSettings.idleRpm);
+            // engineSettings may be unassigned; idle rpm then stays 0, like maxRpm below.
+            var cOnEngineRpm = engineSettings != null ? Mathf.RoundToInt(engineSettings.idleRpm) : 0;
 
             float cEngineMaxRpm = 0;
 
