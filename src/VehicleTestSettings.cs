@@ -76,9 +76,11 @@ public class VehicleTestSettings : VehiclePhysics.VehicleBehaviour
 	{
 		if (m_vehicleController != null)
 		{
-			// Restores only the limiter flag; the limit value and the cruise control flag are left
-			// as the last update set them.
+			// Restores the limiter flag and limit value captured at enable and turns cruise
+			// control off, as Disabled mode does.
 			m_vehicleController.speedControl.speedLimiter = m_currentSpeedLimiter;
+			m_vehicleController.speedControl.speedLimit = m_currentSpeedLimit;
+			m_vehicleController.speedControl.cruiseControl = false;
 			m_vehicleController.steeringAids.limitMode = SteeringAids.LimitMode.Disabled;
 		}
 
