@@ -262,7 +262,7 @@ public abstract class WS
         SetFakeResponse(ReadFakeResponse());
 
         // Start of the timeout window checked in CheckResponse.
-        m_StartingTime = Time.time;
+        m_StartingTime = Time.realtimeSinceStartup;
 
         Debug.Log(this.GetType().ToString() + "[" + GetHashCode() + "]" + Censor(GetRequest()) + ": " + RequestSummary());
         Debug.Log(this.GetType().ToString() + "[" + GetHashCode() + "]" + Censor(GetRequest()) + ": " + RequestSummary());
@@ -300,7 +300,10 @@ public abstract class WS
         // The non-threaded call runs only on the first poll after each AsynchronousExecution.
         if (!CallInThread() && firstCheckResponseCalling)
         {            
-            Call();
+            if (GetWSResult() == null)
+            {
+                Call();
+            }
             firstCheckResponseCalling = false;
         }
         WSResult result = GetWSResult();
@@ -321,7 +324,7 @@ public abstract class WS
             else
             {
                 // After m_Timeout (120 s) with no response the result is ErrorOffset() + 15.
-                if (Time.time - m_StartingTime >= m_Timeout)
+                if (Time.realtimeSinceStartup - m_StartingTime >= m_Timeout)
                 {
                     result = new WSResult(ErrorOffset() + m_CallTimeoutReturnCode, "Simulator timeout exceded. Timeout: " + m_Timeout + " sec.\nRequest:\n" + GetRequest() + "\nResponse:\n" + GetResponse(), this);
                     SetWSResult(result);
@@ -607,6 +610,10 @@ public abstract class WS
     {
         if (wsResult == null)
         {
+            lock (this)
+            {
+                m_WSResult = null;
+            }
             return;
         }
         // Error details are resolved before the result is stored, so consumers always see them
