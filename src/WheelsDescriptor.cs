@@ -19,6 +19,7 @@ public class WheelsDescriptor : BaseVehicleDescriptor
         public Axle()
         {
             index = 0;
+            uniqueWheel = new WheelDescriptor();
             leftWheel = new WheelDescriptor();
             rightWheel = new WheelDescriptor();
         }
