@@ -64,7 +64,8 @@ public class WhirlpoolArea : MonoBehaviour
             if (rb == null)
                 rb = other.GetComponentInParent<Rigidbody>();
 
-            isAffectingRigidBody = false;
+            if (other.transform == player)
+                isAffectingRigidBody = false;
         }
     }
 }
