@@ -83,10 +83,18 @@ namespace minimap
 		private void OnDestroy()
 		{
 			StopAllCoroutines();
+			if (cacheItem != null)
+			{
+				Destroy(cacheItem);
+			}
 		}
 
         private void OnEnable()
 		{
+			if (_initialized)
+			{
+				StartCoroutine(UpdatePosition());
+			}
         }
 
         /// <summary>
