@@ -299,7 +299,7 @@ namespace Simulator.Tests
                 Assert.False(engine.IsWorking());
 
                 engine.BlockFuelFlow(false);
-                Assert.Equal(0f, block.allowedFuelRatio);
+                Assert.Equal(1f, block.allowedFuelRatio);
                 engine.SetFuelRatio(1.3f);
                 Assert.Equal(1f, block.allowedFuelRatio);
                 // A stalled engine may stall: it is not working.
