@@ -159,9 +159,8 @@ namespace VehicleDynamics
             FuelRate = GetFuelRateFromVehicle();
             FuelRate = Mathf.Max(0, FuelRate);
 
-            // Uses unscaled time, so consumption continues at real-time pace even when
-            // Time.timeScale changes.
-            DeltaConsumption = BaseFuelTank.ConvertGramsToLiters(FuelRate * Time.unscaledDeltaTime, _fuel.Density);
+            // Uses the fixed physics step, since this runs once per fixed step.
+            DeltaConsumption = BaseFuelTank.ConvertGramsToLiters(FuelRate * Time.fixedDeltaTime, _fuel.Density);
             ConsumptionInLitersPerHour = BaseFuelTank.ConvertGramsPerSecondsToLitersPerHour(FuelRate, _fuel.Density);
         }
         private void CalculateEmissions()
