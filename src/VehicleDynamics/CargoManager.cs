@@ -161,6 +161,7 @@ namespace VehicleDynamics
             // objects that Init creates.
             cargo.Init(vehicleBase);
             cargo.ApplySettings(settings);
+            cargo.OnLoadChanged -= OnCargoLoadChanged;
             cargo.OnLoadChanged += OnCargoLoadChanged;
 
             // Reapplies the stored percentage with every position reset to Middle, so a rebuilt
