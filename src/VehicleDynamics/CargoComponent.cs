@@ -51,7 +51,7 @@ namespace VehicleDynamics
                     return 0.0f;
                 }
 
-                return tare + cargo.Mass;
+                return tare + (cargo != null ? cargo.Mass : 0.0f);
             }
         }
 
