@@ -58,6 +58,7 @@ namespace VehicleDynamics
             // the bus value agree after a key change.
             engine.BlockFuelFlow(IsBlocked);
 
+            var oldStatus = Status;
             if (!IsBlocked)
                Status = KeyStatus;
             else if (engine.Rpm() > rpmThreshold) Status = IgnitionState.Off;
@@ -65,6 +66,8 @@ namespace VehicleDynamics
             else Status = KeyStatus;
 
             SetBus(Status);
+            if (oldStatus != Status)
+               OnStatusChanged?.Invoke(Status);
          }
       }
 
@@ -76,12 +79,15 @@ namespace VehicleDynamics
       {
          engine.BlockFuelFlow(IsBlocked);
 
+         var oldStatus = Status;
          if (!IsBlocked)
             Status = KeyStatus;
          else if (KeyStatus == IgnitionState.Ignite) Status = IgnitionState.Drive;
          else Status = KeyStatus;
 
          SetBus(Status);
+         if (oldStatus != Status)
+            OnStatusChanged?.Invoke(Status);
       }
 
 
