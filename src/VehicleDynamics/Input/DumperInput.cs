@@ -22,8 +22,7 @@ namespace VehicleDynamics.Input
 
         public void SetBrakeToMaximun()
         {
-            // Uses a factor of 1000, unlike the 10000 used on channel 2 elsewhere.
-            SetValue(2, Utils.Float2ODBII(1f, 1000));
+            SetValue(2, Utils.Float2ODBII(1f, 10000));
         }
         public override void Init(IVehicle v, TellaDor.Services.IInputService inputService)
         {
