@@ -47,7 +47,13 @@ namespace Simulator.Tests
             FrameLoop.Run(60);
             Assert.True(Quaternion.Angle(heading, physics.transform.rotation) > 5f);
             PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            // A touch of the brake (5%) is not braking in movement (over 10%); the full brake is.
+            PlayerWorld.Hold("Vehicle_Brake", 0.05f);
+            FrameLoop.Run(2);
+            Assert.False(sensors.BrakeInMovement);
             PlayerWorld.Hold("Vehicle_Brake", 1f);
+            FrameLoop.Run(2);
+            Assert.True(sensors.BrakeInMovement);
             Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
             Assert.Equal(1, gear());
 
