@@ -352,6 +352,11 @@ namespace Simulator.Tests
 
             physic.UpdatePhysicMaterialWithPressureTire(PresureTireCondition.Critic);
             Assert.Equal(1.6f, RoadGripNow(scene), 3);
+            // Chains put on and taken off on ice give back the ice's grip with the tyres' offset once.
+            Ground(scene).UpdateWeather(WeatherGroundMaterialData.Weather.Icy, 1f, true);
+            Ground(scene).UpdateWeatherWithChains(true);
+            Ground(scene).UpdateWeatherWithChains(false);
+            Assert.Equal(0.1f + 0.6f, RoadGripNow(scene), 3);
             environment.SetModifier(TWeather.RAINY);
             Assert.Equal(WetGrip(1 / 3f) + 0.6f, RoadGripNow(scene), 3);
             // Sand pressure acts on sand only.
