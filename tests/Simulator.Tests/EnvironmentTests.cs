@@ -341,6 +341,12 @@ namespace Simulator.Tests
             Assert.Equal(0.85f, RoadGripNow(scene), 3);
             ground.UpdateWeatherWithChains(false);
             Assert.Equal(0.1f, RoadGripNow(scene), 3);
+            // Chains put on and taken off while snow lies leave the snow's grip.
+            ground.UpdateSnowLevel(ThicknessSnowMode.Snow15);
+            ground.UpdateWeatherWithChains(true);
+            Assert.Equal(0.65f, RoadGripNow(scene), 3);
+            ground.UpdateWeatherWithChains(false);
+            Assert.Equal(0.65f, RoadGripNow(scene), 3);
         }
 
         [Fact]
