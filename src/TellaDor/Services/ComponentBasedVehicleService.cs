@@ -449,17 +449,26 @@ namespace TellaDor.Services
             _netMessageService.ClientSendMessageToServer<MultipleNetIdentityNetMessage>(NetMessageType.VEHICLE_TRANSFORM_SYNCS, new MultipleNetIdentityNetMessage(vehicleTransformSyncs.Select(sync => sync.netId).ToList()));
         }
 
+        private Coroutine retrySyncsCoroutine;
         private void OnOtherSyncs(BaseNetMessage message) {
             var msg = message as MultipleNetIdentityNetMessage;
+            if(ObjectUtil.IsNotNull(retrySyncsCoroutine)) {
+                StopCoroutine(retrySyncsCoroutine);
+                retrySyncsCoroutine = null;
+            }
             // The remote list is rebuilt only when its size changes; a message with the same count
             // but different ids is ignored.
             if(ObjectUtil.IsNull(remoteTransformSyncs) || (msg.instancesId.Count != remoteTransformSyncs.Count)) {
                 remoteTransformSyncs = new List<TransformSync>();
                 foreach(var id in msg.instancesId) {
                     var remoteObject = ClientScene.FindLocalObject(id);
-                    if(ObjectUtil.IsNotNull(remoteObject)) {
-                        remoteTransformSyncs.Add(remoteObject.GetComponent<TransformSync>());
+                    // If an id is not spawned locally yet, the message is processed again later.
+                    if(ObjectUtil.IsNull(remoteObject)) {
+                        remoteTransformSyncs = null;
+                        retrySyncsCoroutine = StartCoroutine(RetryOtherSyncs(message));
+                        return;
                     }
+                    remoteTransformSyncs.Add(remoteObject.GetComponent<TransformSync>());
                 }
                 // Answers with the local set so both peers converge, then restarts the
                 // interpolation loop so only one copy runs.
@@ -469,6 +478,12 @@ namespace TellaDor.Services
                 }
                 transformCoroutine = StartCoroutine(SynchronizeTransformInterpolation());
             }
+        }
+
+        private IEnumerator RetryOtherSyncs(BaseNetMessage message) {
+            yield return null;
+            retrySyncsCoroutine = null;
+            OnOtherSyncs(message);
         }
 
         private void OnOtherUnSyncs(BaseNetMessage message) {
