@@ -236,11 +236,24 @@ namespace Simulator.Tests
             Assert.Equal(VehicleDynamics.Breakdown.Id.BrakeFailure, Assert.Single(breakdowns.GetBrokendowns()).Id);
             Assert.True(((VehiclePhysics.VPVehicleController)truck.VehicleBase).brakes.maxBrakeTorque < torque);
 
+            // The instructor's list of synced vehicle parts names one not spawned here yet (the next net id): the vehicle
+            // service binds it once the part spawns and answers with its own list.
+            List<NetworkInstanceId> answer = null;
+            instructor.RegisterHandler((short)NetMessageType.VEHICLE_TRANSFORM_SYNCS, m => answer = m.ReadMessage<MultipleNetIdentityNetMessage>().instancesId);
+            GameObject part = new GameObject("Part");
+            NetworkServer.Spawn(part.AddComponent<NetworkIdentity>().gameObject);
+            instructor.Send((short)NetMessageType.VEHICLE_TRANSFORM_SYNCS, new MultipleNetIdentityNetMessage(new List<NetworkInstanceId> { new NetworkInstanceId(part.GetComponent<NetworkIdentity>().netId.Value + 1) }));
+
             // A traffic command reaches the exercise through the scene's command proxies (PIInputProxyInstaller).
             ITrafficService traffic = scene.Resolve<ITrafficService>();
             Assert.NotEqual(0.33f, traffic.TrafficIntensity);
             instructor.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage((int)ActionControl.TRAFFIC_INTENSITY_LOW));
             Assert.True(FrameLoop.RunUntil(() => traffic.TrafficIntensity == 0.33f, 20));
+            FrameLoop.Run(2);
+            Assert.Null(answer);
+            NetworkServer.Spawn(new GameObject("Trailer").AddComponent<NetworkIdentity>().gameObject);
+            Assert.True(FrameLoop.RunUntil(() => answer != null, 20));
+            Assert.NotEmpty(answer);
         }
 
         [Fact]
