@@ -608,17 +608,9 @@ public abstract class WS
     /// <param name="wsResult">The web service resulting object.</param>
     protected void SetWSResult(WSResult wsResult)
     {
-        if (wsResult == null)
-        {
-            lock (this)
-            {
-                m_WSResult = null;
-            }
-            return;
-        }
         // Error details are resolved before the result is stored, so consumers always see them
         // filled in.
-        if (wsResult.IsError())
+        if (wsResult != null && wsResult.IsError())
         {
             string groupErrorCode;
             string errorCode;

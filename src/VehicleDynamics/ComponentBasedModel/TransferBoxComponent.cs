@@ -62,12 +62,7 @@ namespace VehicleDynamics.ComponentBasedModel
 
         public override void OnFixedUpdate()
         {
-            if (ObjectUtil.IsNull(_vehicleController) || _vehicleController.speed > SpeedLimit)
-            {
-                return;
-            }
-
-            if (ObjectUtil.IsNull(_gearbox) || _gearbox.GetAutomaticMode() != GearboxAutomaticGear.N)
+            if (IsMovingOrOutOfNeutral())
             {
                 return;
             }
@@ -82,11 +77,16 @@ namespace VehicleDynamics.ComponentBasedModel
             StartCoroutine(EngageGearsRatio());
         }
 
+        private bool IsMovingOrOutOfNeutral()
+        {
+            return ObjectUtil.IsNull(_vehicleController) || _vehicleController.speed > SpeedLimit ||
+                   ObjectUtil.IsNull(_gearbox) || _gearbox.GetAutomaticMode() != GearboxAutomaticGear.N;
+        }
+
         private IEnumerator EngageGearsRatio()
         {
             yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 5f));
-            if (ObjectUtil.IsNull(_vehicleController) || _vehicleController.speed > SpeedLimit ||
-                ObjectUtil.IsNull(_gearbox) || _gearbox.GetAutomaticMode() != GearboxAutomaticGear.N)
+            if (IsMovingOrOutOfNeutral())
             {
                 _inEngageProcess = false;
                 yield break;
