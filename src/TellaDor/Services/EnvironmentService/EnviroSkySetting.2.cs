@@ -1,6 +1,0 @@
-using Assets.tellador.CommonTools.Utils;
-using UnityEngine;
-
-namespace TellaDor.Services.EnvironmentService
-{
-}
