@@ -114,13 +114,13 @@ namespace TellaDor.HUD
             var idKeyState = (int)dataBusObject.Value;
             _keyState = (IgnitionState)idKeyState;
             
-            SetActive(_descLightIndicators.MotorFailure, (int)_keyState == 0 && !_isEngineRunning);
+            SetActive(_descLightIndicators.MotorFailure, _keyState == IgnitionState.Drive && !_isEngineRunning);
 
-            SetActive(_descLightIndicators.Battery, (int)_keyState == 0 && !_isEngineRunning);
+            SetActive(_descLightIndicators.Battery, _keyState == IgnitionState.Drive && !_isEngineRunning);
 
-            SetActive(_descLightIndicators.HighTemperature, (int)_keyState == 0 && !_isEngineRunning);
+            SetActive(_descLightIndicators.HighTemperature, _keyState == IgnitionState.Drive && !_isEngineRunning);
 
-            SetActive(_descLightIndicators.OilPressure, (int)_keyState == 0 && !_isEngineRunning);
+            SetActive(_descLightIndicators.OilPressure, _keyState == IgnitionState.Drive && !_isEngineRunning);
         }
 
         /// <summary>
