@@ -165,7 +165,7 @@ namespace TellaDor.HUD
                 HUDTools.SetActive(ledGear.LongGearArrow.gameObject, !isPair && gear != 0 && !(gear < 0));
             }
 
-            var cambio = ((int)(isPair ? gear + 1 : gear) / multiplier);
+            var cambio = ((isPair ? gear + 1 : gear) / multiplier);
             cambio = gear < 0 ? 9 : cambio;
 
             if (gear >= 0)

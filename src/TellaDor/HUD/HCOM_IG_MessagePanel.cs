@@ -40,7 +40,7 @@ namespace TellaDor.HUD
                 // visible at once.
                 if (infractionList.Count > 3)
                 {
-                    GameObject infraction2 = (GameObject)infractionList[0];
+                    GameObject infraction2 = infractionList[0];
                     infractionList.RemoveAt(0);
                     if (infraction2 != null) infraction2.SetActive(false);
                 }

@@ -161,7 +161,7 @@ namespace TellaDor.HUD
       {
         // Telemetry carries flags as floats, so any nonzero value counts as true. Example: 0.5
         // becomes true.
-        bool value = sufficientSpeed == (float) 0 ? false : true;
+        bool value = sufficientSpeed == 0 ? false : true;
         if (value != _sufficientSpeed)
         {
           // The handler stores the flag, so the next frame sees no change. These flags are stored
@@ -172,7 +172,7 @@ namespace TellaDor.HUD
 
       if (_telemetryService.TryGetValue(TelemetryId.SufficientMeanSpeed, out float sufficientMeanSpeed))
       {
-        bool value = sufficientMeanSpeed == (float) 0 ? false : true;
+        bool value = sufficientMeanSpeed == 0 ? false : true;
         if (value != _sufficientMeanSpeed)
         {
           OnSufficientMeanSpeed(value);

@@ -48,7 +48,7 @@ namespace TellaDor.HUD
 
             // The key value is read as a float from telemetry and truncated to an int key state.
             int value = (int)_telemetryService.GetValue(TelemetryId.IgnitionKey);
-            OnIgnitionKey((int)value);
+            OnIgnitionKey(value);
         }
 
         protected override void OnIgnitionKey(int keyState)

@@ -109,7 +109,7 @@ namespace TellaDor.HUD
             {
                 if (!vehicleService.RemoteStaticInfo.TrafficObstacles().Contains(item.id))
                 {
-                    (item.component as MonoBehaviour).transform.parent.gameObject.SetActive(false);
+                    item.component.transform.parent.gameObject.SetActive(false);
                 }
             }
         }

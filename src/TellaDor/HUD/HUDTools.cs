@@ -34,7 +34,7 @@ namespace TellaDor.HUD
 		public static GameObject AddChild (GameObject parent, GameObject prefab)
 		{
 			// With a null parent the instance stays at the prefab's position at the scene root.
-			GameObject go = GameObject.Instantiate(prefab) as GameObject;
+			GameObject go = GameObject.Instantiate(prefab);
 			
 			if (go != null && parent != null)
 			{

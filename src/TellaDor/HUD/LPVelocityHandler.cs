@@ -102,12 +102,12 @@ namespace TellaDor.HUD
                         // A digit character always parses, so i == auxInt leaves exactly one
                         // sprite lit per column when the array covers 0 to 9.
                         int.TryParse(auxString.Substring(1, 1), out auxInt);
-                        SetActive(_descVelocity.Velocimeter.NumbersUnit[i], i == (int)auxInt);
+                        SetActive(_descVelocity.Velocimeter.NumbersUnit[i], i == auxInt);
                     }
                     for (int i = 0; i < _descVelocity.Velocimeter.NumbersTen.Length; i++)
                     {
                         int.TryParse(auxString.Substring(0, 1), out auxInt);
-                        SetActive(_descVelocity.Velocimeter.NumbersTen[i], i == (int)auxInt);
+                        SetActive(_descVelocity.Velocimeter.NumbersTen[i], i == auxInt);
                     }
                 }
             }

@@ -23,7 +23,7 @@ namespace TellaDor.PlayMaker.Actions
 
             FreePracticeScreenData exerciseScreenData = ScriptableObject.CreateInstance<FreePracticeScreenData>();
             // Always uses the first product exercise from the configuration; an empty list throws.
-            IExerciseConfiguration configuration = new ExerciseConfiguration((IExerciseTemplate)Configuration.ExerciseTemplatesDB[this.Configuration.ProductExercises[0]]);
+            IExerciseConfiguration configuration = new ExerciseConfiguration(Configuration.ExerciseTemplatesDB[this.Configuration.ProductExercises[0]]);
 
             exerciseScreenData.ExerciseConfiguration = configuration;
             LoginResponse.Value = exerciseScreenData;

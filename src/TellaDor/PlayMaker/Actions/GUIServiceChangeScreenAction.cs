@@ -23,7 +23,7 @@ namespace TellaDor.PlayMaker.Actions
 			{
 				if (ScreenData.Value != null)
 				{
-					object screenData = (object)ScreenData.Value;
+					object screenData = ScreenData.Value;
 					Debug.Log(logTag + " Changing to " + ScreenNameID);
 					guiService.ChangeScreen(ScreenNameID, screenData);
 				}

@@ -22,7 +22,7 @@ namespace TellaDor.PlayMaker.Actions
 			{
 				if (ScreenData.Value != null)
 				{
-					object screenData = (object)ScreenData.Value;
+					object screenData = ScreenData.Value;
 					Debug.Log(logTag + " Destroy " + ScreenNameID);
 					guiService.DestroyStaticScreen(ScreenNameID);
 				}
