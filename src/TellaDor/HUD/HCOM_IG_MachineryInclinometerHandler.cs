@@ -134,10 +134,8 @@ namespace TellaDor.HUD
                 return Vector2.zero;
             }
 
-            var output = new Vector2();
-
             var maxDimension = 1.0f / Mathf.Max(Mathf.Abs(input.x), Mathf.Abs(input.y));
-            output = (input * maxDimension);
+            var output = (input * maxDimension);
 
             var magnitude = output.x * output.x + output.y * output.y;
 

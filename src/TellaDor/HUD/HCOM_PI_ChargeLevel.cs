@@ -42,7 +42,7 @@ namespace TellaDor.HUD
             if (!Available)
                 return;
 
-            string value = string.Empty;
+            string value;
             float chargeAmountText;
             if (_contextService.OriginalExerciseParameteres.TryGetValue("WEIGHT_CHARGE", out value) && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out chargeAmountText))
             {

@@ -47,7 +47,7 @@ namespace TellaDor.HUD
 
             trafficIntensityDescriptor = (HDES_PI_TrafficIntensity)descriptor;
 
-            string trafficIntensityValueStr = string.Empty;
+            string trafficIntensityValueStr;
             if (_contextService.OriginalExerciseParameteres.TryGetValue("TRAFFIC_INTENSITY", out trafficIntensityValueStr))
             {
                 switch (trafficIntensityValueStr)

@@ -28,7 +28,7 @@ namespace TellaDor.HUD
 				return;
             }
 
-			string valueStr = string.Empty;
+			string valueStr;
 			if (_contextService.OriginalExerciseParameteres.TryGetValue("BREATHALYZER_LEVEL", out valueStr))
 			{
 				switch (valueStr)

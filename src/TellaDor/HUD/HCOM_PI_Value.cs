@@ -98,7 +98,7 @@ namespace TellaDor.HUD
         {
             if(selectable is Toggle toggle && piDescriptor.pressedTime > 0)
             {
-                ((Toggle)selectable).onValueChanged.RemoveAllListeners();
+                toggle.onValueChanged.RemoveAllListeners();
             }
         }
 

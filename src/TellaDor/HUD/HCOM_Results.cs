@@ -229,7 +229,7 @@ namespace TellaDor.HUD
         {
             resultsDescriptor.TimeBar.fillAmount = showTime / this._responseTime;
 
-            string minutesOneDigit, minutesTenDigit, secondsOneDigit, secondsTenDigit = string.Empty;
+            string minutesOneDigit, minutesTenDigit, secondsOneDigit, secondsTenDigit;
             TimeUtils.GetSpritesNameForTime(showTime, out minutesOneDigit, out minutesTenDigit,
                                                        out secondsOneDigit, out secondsTenDigit, "IG_");
             // Until the in-game atlas is available only the time bar updates, not the digit
@@ -262,7 +262,7 @@ namespace TellaDor.HUD
             {
                 // Statistics missing from the stats dictionary keep whatever value the parameter
                 // already held.
-                string value = null;
+                string value;
                 stats.TryGetValue(param.ID, out value);
                 if (value.IsNotNull())
                 {
