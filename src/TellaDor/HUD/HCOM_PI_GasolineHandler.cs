@@ -145,11 +145,11 @@ namespace TellaDor.HUD
             }
 
             if (_descriptor.FuelNeedle.Pivot &&
-               _telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.FillRate, out float value2) &&
-               _fillRate != value2)
+               _telemetryService.TryGetValue(TellaDor.Services.Telemetry.TelemetryId.FillRate, out float fillRate) &&
+               _fillRate != fillRate)
             {
-                _fillRate = value2;
-                OnFillRate(value2);
+                _fillRate = fillRate;
+                OnFillRate(fillRate);
             }
         }
 

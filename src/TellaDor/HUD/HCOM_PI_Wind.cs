@@ -64,7 +64,7 @@ namespace TellaDor.HUD
         /// The direction in this event is ignored. Direction changes come from the physics
         /// service's event instead.
         /// </summary>
-        private void OnWindConfiguration(TIntensity value, TDirection value1)
+        private void OnWindConfiguration(TIntensity value, TDirection direction)
         {
             SetCurrentWindIntensity(value);
         }
