@@ -76,12 +76,11 @@ namespace TellaDor.HUD
         {
             if (_telemetryService.TryGetValue(TelemetryId.BrakePedal, out float value))
             {
-                float temp = value;
                 // An exact float comparison, so even a tiny change in the pedal value restarts the
                 // needle update.
-                if (temp != _brakePedal)
+                if (value != _brakePedal)
                 {
-                    _brakePedal = temp;
+                    _brakePedal = value;
                     _fakeNeedles.SetBrakeNeedle(value, IsEngineRunning, _needleHandler);
                 }
             }

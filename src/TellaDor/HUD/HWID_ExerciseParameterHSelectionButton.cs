@@ -236,9 +236,7 @@ namespace TellaDor.HUD
         /// </summary>
         public void ForceParamPublication(ExerciseParam exerciseParam)
         {
-            ExerciseParam param = exerciseParam;
-
-            SetValues(param);
+            SetValues(exerciseParam);
         }
 
         private void SetCurrentParamValue(ExerciseParamValue currentTP)
