@@ -76,7 +76,7 @@ namespace TellaDor.HUD
 
         private void CheckAvailabilityByScenery()
         {
-            string scene = string.Empty;
+            string scene;
             if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scene))
             {
                 // First throws if the exercise scenario is not listed in the SCENARIO parameter

@@ -106,7 +106,7 @@ namespace TellaDor.HUD
 
         protected override void CheckCategoryAvailability()
         {
-			string scene = string.Empty;
+			string scene;
 			if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scene))
 			{
 				// First throws on an unknown scenario, so the IsNotNull check below never sees

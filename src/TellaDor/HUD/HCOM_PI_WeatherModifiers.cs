@@ -206,7 +206,7 @@ namespace TellaDor.HUD
 
 		private void CheckAvailabilityByScenery()
         {
-			string scene = string.Empty;
+			string scene;
 			// With no SCENARIO parameter, the availability set by CheckCategoryAvailability stays
 			// unchanged. First() throws if no entry matches the scene name.
 			if (contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scene))
