@@ -107,7 +107,7 @@ namespace TellaDor.HUD
 			}
 			// With no buttons, autoClose closes the top popup after closeAt seconds; a closeAt of
 			// 0 closes it on the next frame.
-			if (data.buttons == 0 && data.autoClose)
+			if (data.buttons == PopUp.PopupType.NONE && data.autoClose)
 			{
 				StartCoroutine(AutoClose(data));
 			}
