@@ -17,7 +17,7 @@ namespace TellaDor.HUD
     {
         [Inject] protected IGUIService _guiService;
         [Inject] protected DiContainer _container;
-        [InjectOptional] protected ISimulatorModes gjm;
+        [InjectOptional] protected ISimulatorModes simulatorModes;
 
         /// <summary>
         /// Descriptor type full name to component type names, as the screens use it.

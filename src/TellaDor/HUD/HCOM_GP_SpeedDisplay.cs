@@ -22,7 +22,7 @@ namespace TellaDor.HUD
 			// present, or the game is not in simulation mode; otherwise Update stays idle.
 			if ((_configuration.TryGetValue ("Configuration_SpeedDisplay", out igSpeedDisplay) && igSpeedDisplay == 0) || 
 				_configuration.TryGetValue ("Configuration_HasDashboardScreen", out float hasDashboard) && hasDashboard == 1 ||
-				!gjm.IsSimulationMode()) {
+				!simulatorModes.IsSimulationMode()) {
 
 				UnityEngine.Object.Destroy (gameObject);
 			} else {

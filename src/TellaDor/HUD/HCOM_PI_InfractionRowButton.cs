@@ -38,7 +38,7 @@ namespace TellaDor.HUD
 
             // The click listener is added only in replay; in live sessions rows do not react to
             // clicks.
-            if (gjm.IsReplayMode())
+            if (simulatorModes.IsReplayMode())
             {
                 _currentReplayTime = infractionEventData.Time - TimeBeforeInfraction;
                 _descriptor.button.onClick.AddListener(OnClick);

@@ -24,7 +24,7 @@ namespace TellaDor.HUD
 
             SetInitialValues();
 
-            if (gjm.IsReplayMode())
+            if (simulatorModes.IsReplayMode())
             {
                 InitializeInfractionList();
             }
@@ -127,7 +127,7 @@ namespace TellaDor.HUD
         {
             // Must match the subscriptions in InitializeComponent: the per-infraction callback was
             // only added outside replay.
-            if (!gjm.IsReplayMode())
+            if (!simulatorModes.IsReplayMode())
             {
                 _infractionService.UnSubscribeAnyInfraction(OnInfraction);
             }
