@@ -115,8 +115,8 @@ namespace TellaDor.HUD
             }
             else
             {
-                float fl = 1f / (percentage / 100f);
-                return (float)((needle.MaxValue - needle.MinValue) / fl) + needle.MinValue;
+                float divisor = 1f / (percentage / 100f);
+                return (float)((needle.MaxValue - needle.MinValue) / divisor) + needle.MinValue;
             }
         }
     }

@@ -57,17 +57,17 @@ namespace TellaDor.HUD
         {
             // Uses root.numMonitors, while the dropdown is filled from the configured
             // _numMonitors, so the two counts can differ.
-            for (int a = 0; a < root.numMonitors; a++)
+            for (int monitor = 0; monitor < root.numMonitors; monitor++)
             {
                 // Only the selected monitor is reset through the sliders, so its labels and
                 // transform refresh. Other monitors are reset directly on the root.
-                if (a == monitorDropdown.value)
+                if (monitor == monitorDropdown.value)
                 {
-                    ResetMonitorValue(a);
+                    ResetMonitorValue(monitor);
                 }
                 else
                 {
-                    root.resetConfigurationMonitor(a);
+                    root.resetConfigurationMonitor(monitor);
                 }
             }
         }
