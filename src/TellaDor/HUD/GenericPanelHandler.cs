@@ -39,11 +39,6 @@ namespace TellaDor.HUD
             get { return vehicleService; }
         }
 
-        protected IVehicleService gxn
-        {
-            get { return vehicleService; }
-        }
-
         protected IVehicleService simulation
         {
             get { return vehicleService; }

@@ -56,8 +56,8 @@ namespace TellaDor.HUD
             
             base.InitializeComponent(screen, descriptor);
             
-            _doorCollection = gxn.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IDoorCollection>();
-            _rampControl = gxn.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IRampControl>();
+            _doorCollection = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IDoorCollection>();
+            _rampControl = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IRampControl>();
 
             Initialized = true;
         }

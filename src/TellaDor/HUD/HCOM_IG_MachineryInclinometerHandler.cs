@@ -34,20 +34,20 @@ namespace TellaDor.HUD
             
             base.InitializeComponent(screen, descriptor);
 
-            if (gxn.IsServiceReady)
+            if (vehicleService.IsServiceReady)
             {
                 CheckInclinometer();
             }
             else
             {
-                gxn.OnServiceReady += OnVehicleServiceReady;
+                vehicleService.OnServiceReady += OnVehicleServiceReady;
             }
         }
 
         private void OnVehicleServiceReady(TellaDor.Services.IService service)
         {
             // Unsubscribes first so the check runs only once.
-            gxn.OnServiceReady -= OnVehicleServiceReady;
+            vehicleService.OnServiceReady -= OnVehicleServiceReady;
             CheckInclinometer();
         }
 
@@ -62,7 +62,7 @@ namespace TellaDor.HUD
         private void CheckInclinometer()
         {
             Initialized = true;
-            _inclinometer = gxn.MainVehicle.Dynamics.GetInteriorComponent<IInclinometer>();
+            _inclinometer = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IInclinometer>();
 
             // A vehicle without an enabled inclinometer removes this panel.
             if (_inclinometer == null || !_inclinometer.IsInclinometerEnabled)

@@ -21,19 +21,19 @@ namespace TellaDor.HUD
             
             base.InitializeComponent(screen, descriptor);
 
-            if (gxn.IsServiceReady)
+            if (vehicleService.IsServiceReady)
             {
                 CheckInclinometer();
             }
             else
             {
-                gxn.OnServiceReady += OnVehicleServiceReady;
+                vehicleService.OnServiceReady += OnVehicleServiceReady;
             }
         }
 
         private void OnVehicleServiceReady(TellaDor.Services.IService service)
         {
-            gxn.OnServiceReady -= OnVehicleServiceReady;
+            vehicleService.OnServiceReady -= OnVehicleServiceReady;
             CheckInclinometer();
         }
 
@@ -43,7 +43,7 @@ namespace TellaDor.HUD
         private void CheckInclinometer()
         {
             Initialized = true;
-            _inclinometer = gxn.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IInclinometer>();
+            _inclinometer = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IInclinometer>();
 
             if (_inclinometer == null || !_inclinometer.IsInclinometerEnabled)
             {

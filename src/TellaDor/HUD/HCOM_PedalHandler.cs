@@ -19,7 +19,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _pedalHandler = new PedalHandler(_pedalDescriptor);
-            mainVehicleInput = gxn.MainVehicle.Dynamics.GetInteriorComponent<IVehicleInput>();
+            mainVehicleInput = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleInput>();
 
             _pedalDescriptor.TargetTransform.gameObject.SetActive(false);
             _pedalDescriptor.FillImage.color = _pedalDescriptor.NeutralColor;

@@ -27,7 +27,7 @@ namespace TellaDor.HUD
         /// </summary>
         protected override void SetInitialValues()
         {
-            _auxCamerasDescriptor = gxn.MainVehicle.GetComponentInVehicle<AuxCamerasDescriptor>();
+            _auxCamerasDescriptor = vehicleService.MainVehicle.GetComponentInVehicle<AuxCamerasDescriptor>();
 
             for (var i = 0; i < _auxCamerasDescriptor.AuxCameras.Count; i++)
             {
