@@ -882,10 +882,10 @@ namespace TellaDor.HUD
             telemetryDescriptor.MaqSimDumperPanel.WorkLightsImage.CrossFadeAlpha((workLights) ? 1 : 0, 0, false);
             telemetryDescriptor.MaqSimDumperPanel.WarningImage.CrossFadeAlpha((_globalTelemetryService.GetValue(TelemetryId.WarningLights)), 0, false);
 
-            int telemetryValue1 = (int)_globalTelemetryService.GetValue(TelemetryId.AutomaticGear);
+            int automaticGear = (int)_globalTelemetryService.GetValue(TelemetryId.AutomaticGear);
             // Automatic gear value 4 is shown as "F"; every other value is shown by its
             // GearboxAutomaticGear name.
-            telemetryDescriptor.GearText.text = (telemetryValue1 == 4) ? "F" : ((GearboxAutomaticGear)telemetryValue1).ToString();
+            telemetryDescriptor.GearText.text = (automaticGear == 4) ? "F" : ((GearboxAutomaticGear)automaticGear).ToString();
 
             if (_globalTelemetryService.TryGetValue(TelemetryId.RpmNormalized, out value))
             {
@@ -901,11 +901,11 @@ namespace TellaDor.HUD
             telemetryDescriptor.MaqSimDumperPanel.SpeedValueText.text = $"{_globalTelemetryService.GetValue(TelemetryId.Velocity):0.00}";
 
             // CargoInVehicle is scaled by 0.001 and truncated, so 12500 shows "12 t".
-            int telemetryValue2 = (int)(0.001 * _globalTelemetryService.GetValue(TelemetryId.CargoInVehicle));
-            telemetryDescriptor.MaqSimDumperPanel.LoadValueText.text = $"{telemetryValue2.ToString() + " t"}";
+            int cargoInVehicle = (int)(0.001 * _globalTelemetryService.GetValue(TelemetryId.CargoInVehicle));
+            telemetryDescriptor.MaqSimDumperPanel.LoadValueText.text = $"{cargoInVehicle.ToString() + " t"}";
 
-            int telemetryValue3 = (int)_globalTelemetryService.GetValue(TelemetryId.CargoUnloaded);
-            telemetryDescriptor.MaqSimDumperPanel.UnloadValueText.text = $"{telemetryValue3.ToString() + " t"}";
+            int cargoUnloaded = (int)_globalTelemetryService.GetValue(TelemetryId.CargoUnloaded);
+            telemetryDescriptor.MaqSimDumperPanel.UnloadValueText.text = $"{cargoUnloaded.ToString() + " t"}";
 
             // DumpPosition is used as 0..1 for the bucket side-view rotation, and the same value
             // times 51 gives the degrees text; 0.5 shows 25º.
