@@ -883,9 +883,9 @@ namespace TellaDor.HUD
             telemetryDescriptor.MaqSimDumperPanel.WarningImage.CrossFadeAlpha((_globalTelemetryService.GetValue(TelemetryId.WarningLights)), 0, false);
 
             int automaticGear = (int)_globalTelemetryService.GetValue(TelemetryId.AutomaticGear);
-            // Automatic gear value 4 is shown as "F"; every other value is shown by its
+            // Automatic gear D is shown as "F"; every other value is shown by its
             // GearboxAutomaticGear name.
-            telemetryDescriptor.GearText.text = (automaticGear == 4) ? "F" : ((GearboxAutomaticGear)automaticGear).ToString();
+            telemetryDescriptor.GearText.text = (automaticGear == (int)GearboxAutomaticGear.D) ? "F" : ((GearboxAutomaticGear)automaticGear).ToString();
 
             if (_globalTelemetryService.TryGetValue(TelemetryId.RpmNormalized, out value))
             {
