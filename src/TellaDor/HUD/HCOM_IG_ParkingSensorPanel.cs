@@ -138,13 +138,13 @@ namespace TellaDor.HUD
         public override void HideComponent()
         {
             Animation animation = parkingSensorDescriptor.ParkingSensorHeader.gameObject.GetComponent<Animation>();
-            Animation animation2 = parkingSensorDescriptor.ParkingSensorBody.gameObject.GetComponent<Animation>();
+            Animation bodyAnimation = parkingSensorDescriptor.ParkingSensorBody.gameObject.GetComponent<Animation>();
             (animation)["sliding_parkingSensor"].time = animation["sliding_parkingSensor"].length;
-            (animation2)["slidingBody_parkingSensor"].time = animation2["slidingBody_parkingSensor"].length;
+            (bodyAnimation)["slidingBody_parkingSensor"].time = bodyAnimation["slidingBody_parkingSensor"].length;
             (animation)["sliding_parkingSensor"].speed = -1f;
-            (animation2)["slidingBody_parkingSensor"].speed = -1f;
+            (bodyAnimation)["slidingBody_parkingSensor"].speed = -1f;
             animation.Play();
-            animation2.Play();
+            bodyAnimation.Play();
             isDeactived = true;
         }
 

@@ -180,8 +180,8 @@ namespace TellaDor.PlayMaker.Actions
                         // with an error.
                         foreach (Param param in Configuration.ExerciseTemplatesDB[Configuration.ProductExercises[0]].Parameters)
                         {
-                            var result2 = template.Parameters.FirstOrDefault(x => x.key == param.key);
-                            if (result2 == null)
+                            var templateParam = template.Parameters.FirstOrDefault(x => x.key == param.key);
+                            if (templateParam == null)
                             {
                                 lastInteropResult.Message = "Unsupported exercise";
                                 Debug.LogError(logTag + lastInteropResult.Message);
@@ -191,17 +191,17 @@ namespace TellaDor.PlayMaker.Actions
                             // Keeps only values present in both lists, in product order. For
                             // example, product [DAY, NIGHT] and template [NIGHT, DUSK] give
                             // [NIGHT], which becomes the selected value below.
-                            result2.values = param.values.Intersect(result2.values).ToArray();
+                            templateParam.values = param.values.Intersect(templateParam.values).ToArray();
                             // An empty overlap means the product cannot run this exercise, so the
                             // flow stops with an error.
-                            if (result2.values.Length < 1)
+                            if (templateParam.values.Length < 1)
                             {
                                 lastInteropResult.Message = "Unsupported exercise";
                                 Debug.LogError(logTag + lastInteropResult.Message);
                                 nextEvent = eventError;
                                 return;
                             }
-                            result2.value = result2.values[0];
+                            templateParam.value = templateParam.values[0];
                         }
 
 
