@@ -77,7 +77,7 @@ public class MapSystemInput : BasicPIInputProxy {
   }
 
   private void NotifyChange(string message) {
-    var data = ScriptableObject.CreateInstance<PopUpData>() as PopUpData;
+    var data = ScriptableObject.CreateInstance<PopUpData>();
     data.message = message;
     data.autoClose = true;
     // The popup closes on its own after closeAt, which is 1, and it does not hide the screen

@@ -253,7 +253,7 @@ public static class MathUtils
 
     public static float Truncate(float value, int digits)
     {
-        float mult = Mathf.Pow(10.0f, (float)digits);
+        float mult = Mathf.Pow(10.0f, digits);
 
         // Rounds to the nearest value rather than cutting off, so Truncate(1.236f, 2) gives 1.24.
         return Mathf.Round(mult * value) / mult;

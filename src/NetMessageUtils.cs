@@ -61,7 +61,7 @@ public static class NetMessageUtils
     {
         // Done in long arithmetic so that length times bytes cannot overflow int, for example
         // int.MaxValue * 2.
-        long remaining = (long)reader.Length - reader.Position;
+        long remaining = reader.Length - reader.Position;
         if (remaining < 0 || (long)length * minBytesPerElement > remaining)
         {
             throw new System.IndexOutOfRangeException("NetworkReader: array length " + length + " out of range");

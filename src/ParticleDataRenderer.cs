@@ -68,7 +68,7 @@ public class ParticleDataRenderer : MonoBehaviour
             TimeStampsQueue = new Queue<float>();
 
             // One batch per 1024 particles, rounded up; 2500 particles need 3 batches.
-            matrices = new Matrix4x4[Mathf.CeilToInt((float)maxParticles / (float)RENDERER_LIMIT_SIZE)][];
+            matrices = new Matrix4x4[Mathf.CeilToInt((float)maxParticles / RENDERER_LIMIT_SIZE)][];
             for (int i = 0; i < matrices.Length; i++)
             {
                 matrices[i] = new Matrix4x4[RENDERER_LIMIT_SIZE];

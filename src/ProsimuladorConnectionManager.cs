@@ -19,6 +19,6 @@ public class ProsimuladorConnectionManager : IConnectionManager
     public string GetGroupErrorCode()
     {
         // Error group is the ProSimulador failure code as decimal text.
-        return ((int)REMOTE_FAILURE_COD.PROSIMULADOR).ToString();
+        return REMOTE_FAILURE_COD.PROSIMULADOR.ToString();
     }
 }

@@ -210,7 +210,7 @@ public class RuntimeOnGUIUtils
     {
         GUILayout.BeginHorizontal(GUI.skin.box);
         GUILayout.Label(title, GUILayout.Width(150));
-        string stringValue = GUILayout.TextField(GUILayout.HorizontalSlider((float)value, minValue, maxValue, GUILayout.Width(width)).ToString(format), GUILayout.Width(50));        
+        string stringValue = GUILayout.TextField(GUILayout.HorizontalSlider(value, minValue, maxValue, GUILayout.Width(width)).ToString(format), GUILayout.Width(50));        
         GUILayout.EndHorizontal();
 
         int.TryParse(stringValue, out outValue);

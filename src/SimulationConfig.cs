@@ -111,12 +111,12 @@ public sealed class SimulationConfig : ISimulationConfig
         DefaultConfiguration.Add("Product_Hud_Position_Configuration", new Param("Product_Hud_Position_Configuration", "FourScreenHudSimulatorConfiguration", Param.ParamAccesibleType.PUBLIC));
         DefaultConfiguration.Add("Product_Hud_Position_Configuration_VR", new Param("Product_Hud_Position_Configuration_VR", string.Empty, Param.ParamAccesibleType.PUBLIC));
         // A null default makes the string TryGetValue return false until an override sets a value.
-        DefaultConfiguration.Add("Product_Audiobank", new Param("Product_Audiobank", (string)null, Param.ParamAccesibleType.PRIVATE));
+        DefaultConfiguration.Add("Product_Audiobank", new Param("Product_Audiobank", null, Param.ParamAccesibleType.PRIVATE));
         DefaultConfiguration.Add("Product_CommonAudiobank", new Param("Product_CommonAudiobank", "Common_Bank", Param.ParamAccesibleType.PUBLIC));
         DefaultConfiguration.Add("Product_GUIManagerConfig", new Param("Product_GUIManagerConfig", "GUIManagerConfig", Param.ParamAccesibleType.PRIVATE));
-        DefaultConfiguration.Add("Product_Infraction_Filter", new Param("Product_Infraction_Filter", (string)null, Param.ParamAccesibleType.PRIVATE));
-        DefaultConfiguration.Add("Product_Camera_Settings", new Param("Product_Camera_Settings", (string)null, Param.ParamAccesibleType.PRIVATE));
-        DefaultConfiguration.Add("Product_ResultsTime", new Param("Product_ResultsTime", (string)null, Param.ParamAccesibleType.PUBLIC));
+        DefaultConfiguration.Add("Product_Infraction_Filter", new Param("Product_Infraction_Filter", null, Param.ParamAccesibleType.PRIVATE));
+        DefaultConfiguration.Add("Product_Camera_Settings", new Param("Product_Camera_Settings", null, Param.ParamAccesibleType.PRIVATE));
+        DefaultConfiguration.Add("Product_ResultsTime", new Param("Product_ResultsTime", null, Param.ParamAccesibleType.PUBLIC));
         DefaultConfiguration.Add("Product_Has_DeformableSurface", new Param("Product_Has_DeformableSurface", "false", Param.ParamAccesibleType.PRIVATE));
         DefaultConfiguration.Add("Product_Instructor_Collisions_Available", new Param("Product_Instructor_Collisions_Available", "true", Param.ParamAccesibleType.PRIVATE));
         DefaultConfiguration.Add("Product_Instructor_Positioning_Available", new Param("Product_Instructor_Positioning_Available", "true", Param.ParamAccesibleType.PRIVATE));

@@ -21,6 +21,6 @@ public class SocratesConnectionManager : IConnectionManager
     public string GetGroupErrorCode()
     {
         // Error group is the SOCRATES failure code as decimal text.
-        return ((int)REMOTE_FAILURE_COD.SOCRATES).ToString();
+        return REMOTE_FAILURE_COD.SOCRATES.ToString();
     }
 }

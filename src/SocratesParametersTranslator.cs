@@ -151,7 +151,7 @@ public static class SocratesParametersTranslator
         {
             // The code is in hundredths: "1250" becomes "12.50", with the decimal separator of the
             // current culture.
-            text = $"{(float)result / 100f:0.00}";
+            text = $"{result / 100f:0.00}";
         }
 
         return text;

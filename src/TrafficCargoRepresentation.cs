@@ -31,7 +31,7 @@ public class TrafficCargoRepresentation : MonoBehaviour
 			// Rock dumpers freeze on the clip's first or last frame and are not updated by cargo
 			// afterwards.
 			this._mVisualCargo.speed = 0f;
-			this._mVisualCargo.Play("Cargo", 0, (float)((!this.invertAnimation) ? 0 : 1));
+			this._mVisualCargo.Play("Cargo", 0, (!this.invertAnimation) ? 0 : 1);
 			this._updateAnimation = false;
 			break;
 		case UnloadZone.Sand:

@@ -7,7 +7,7 @@ public static class TriangleJointHandler {
         var triangles = model.GetComponentsInChildren<TriangleJointDescriptor>();
         // Pairs joints with bindings by their order in the hierarchy, so both sets must appear in
         // the same order.
-        var triangleBindings = ((MonoBehaviour)vehicle).GetComponentsInChildren<NorvoVia.BindLocalRotation>();
+        var triangleBindings = vehicle.GetComponentsInChildren<NorvoVia.BindLocalRotation>();
 
         if (triangles.Length != triangleBindings.Length)
             Debug.LogError("BindLocalRotation must have the same number of appearances as TriangleJointDescriptor.");
