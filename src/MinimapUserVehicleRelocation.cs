@@ -158,10 +158,9 @@ public class MinimapUserVehicleRelocation : MonoBehaviour
     /// <summary>
     /// Finds the nearest point in the road where to relocate the vehicle which is clicked
     /// </summary>
-    void FindNearestPoint(Vector3 ray, ref string info)
+    void FindNearestPoint(Vector3 point, ref string info)
     {
-        // Despite the name, this holds plain distances, not squared ones.
-        float minDistanceSquared = Mathf.Infinity;
+        float minDistance = Mathf.Infinity;
 
         for (int i = 0; i < _iTSManager.lanes.Length; i++)
         {
@@ -177,32 +176,32 @@ public class MinimapUserVehicleRelocation : MonoBehaviour
             // with the lane end, so the pair always gives the travel direction.
             for (int j = 0; j < lane.middlePoints.Count; j++)
             {
-                float v = Vector3.Distance(lane.middlePoints[j], ray);
+                float distance = Vector3.Distance(lane.middlePoints[j], point);
 
 
                 if (j < lane.middlePoints.Count - 1)
                 {
-                    CompareDistances(v, ref minDistanceSquared, lane.middlePoints[j], lane.middlePoints[j + 1]);
+                    CompareDistances(distance, ref minDistance, lane.middlePoints[j], lane.middlePoints[j + 1]);
                 }
                 else
                 {
-                    CompareDistances(v, ref minDistanceSquared, lane.middlePoints[j], lane.EndPoint);
+                    CompareDistances(distance, ref minDistance, lane.middlePoints[j], lane.EndPoint);
                 }
             }
 
 
-            float start = Vector3.Distance(lane.StartingPoint, ray);
+            float start = Vector3.Distance(lane.StartingPoint, point);
             // Assumes every non-pedestrian lane has at least one middle point; an empty list
             // throws here.
-            CompareDistances(start, ref minDistanceSquared, lane.StartingPoint, lane.middlePoints[0]);
+            CompareDistances(start, ref minDistance, lane.StartingPoint, lane.middlePoints[0]);
 
 
-            float end = Vector3.Distance(lane.EndPoint, ray);
+            float end = Vector3.Distance(lane.EndPoint, point);
             // The lane end is a candidate only when a connector exists to supply the next point,
             // and that connector's first middle point is used.
             if (lane.connectors.Length != 0)
             {
-                CompareDistances(end, ref minDistanceSquared, lane.EndPoint, lane.connectors[0].middlePoints[0]);
+                CompareDistances(end, ref minDistance, lane.EndPoint, lane.connectors[0].middlePoints[0]);
             }
         }
     }

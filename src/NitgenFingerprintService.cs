@@ -177,14 +177,14 @@ public class NitgenFingerprintService : IFingerprintService, IGlobalService, ISe
         try
         {
             string path = FileNamesPaths.GetApplicationDataPath() + "/Fingerprint/reader.ok";
-            bool n = File.Exists(path);
-            if (n)
+            bool readerWorking = File.Exists(path);
+            if (readerWorking)
             {
                 File.Delete(path);
             }
             if (this.IsWorkingAnswerReceived != null)
             {
-                this.IsWorkingAnswerReceived(n);
+                this.IsWorkingAnswerReceived(readerWorking);
             }
         }
         catch (Exception ex)

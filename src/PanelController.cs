@@ -89,9 +89,9 @@ public class PanelController : MonoBehaviour , IBeginDragHandler, IDragHandler, 
         }
     }
 
-    public void EnablePanel(bool e)
+    public void EnablePanel(bool value)
     {
-        panel.SetActive(e);
+        panel.SetActive(value);
     }
     public void EnablePanelRecursively(bool value)
     {

@@ -73,12 +73,12 @@ public class VehicleTextureDescriptor : BaseDescriptor
         /// <summary>
         /// Sets the pivot, prefab index, random flag and Y position, in that order.
         /// </summary>
-        public MyList(Transform child, int v, bool r, int p)
+        public MyList(Transform child, int goToInstantiate, bool randomPositionEnable, int objectPositionY)
         {
             this._transformPivot = child;
-            this._goToInstantiate = v;
-            this._randomPositionEnable = r;
-            this._objectPositionY = p;
+            this._goToInstantiate = goToInstantiate;
+            this._randomPositionEnable = randomPositionEnable;
+            this._objectPositionY = objectPositionY;
         }
 
         public Transform TransformPivot
