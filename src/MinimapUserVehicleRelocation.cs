@@ -207,11 +207,9 @@ public class MinimapUserVehicleRelocation : MonoBehaviour
     }
     private bool IsAPedestrianLane(TSLaneInfo lane)
     {
-        TSLaneInfo.VehicleType b = lane.vehicleType;
-        TSLaneInfo.VehicleType a = TSLaneInfo.VehicleType.Pedestrians;
         // vehicleType is a flag set, so any lane that allows pedestrians is skipped, even if
         // vehicles share it.
-        return (a & b) > 0;
+        return (TSLaneInfo.VehicleType.Pedestrians & lane.vehicleType) > 0;
     }
     /// <summary>
     /// Compares this point with candidates

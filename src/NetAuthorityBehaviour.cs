@@ -90,8 +90,7 @@ public abstract class NetAuthorityBehaviour : NetworkBehaviour
 
     protected bool ReadDirtyBit(NetworkReader reader, bool initialState)
     {
-        var num = reader.ReadPackedUInt32();
-        if (num == 0U) return false;
+        if (reader.ReadPackedUInt32() == 0U) return false;
         return true;
     }
 

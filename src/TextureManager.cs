@@ -64,8 +64,7 @@ public class TextureManager {
         // The file is named after the surface object, so two surfaces with the same name overwrite
         // each other's file.
         var path = GetPath(deformableSurface.name);
-        var f = deformableSurface.Data.MapsQuality;
-        StoreTexture(path, deformableSurface.DeformRt, f);
+        StoreTexture(path, deformableSurface.DeformRt, deformableSurface.Data.MapsQuality);
 
         // Recorded once per name so the network send does not transmit the same file twice.
         if(!_loadedTexturesFiles.Contains(deformableSurface.name))
@@ -78,8 +77,7 @@ public class TextureManager {
     public void LoadTexture(DeformableSurface deformableSurface)
     {   
         string path = GetPath(deformableSurface.name);       
-        var f = deformableSurface.Data.MapsQuality;
-        LoadTexture(path, deformableSurface.DeformRt, f);
+        LoadTexture(path, deformableSurface.DeformRt, deformableSurface.Data.MapsQuality);
 
     }
 

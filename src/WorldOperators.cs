@@ -62,9 +62,6 @@ public static class WorldOperators
 	public static float plane(Vector3 point, Vector3 NE, Vector3 NW, Vector3 SE, Vector3 SW, float height)
 	{
 		Vector3 vector = new Vector3(NE.x, NE.y - height / 2f, NE.z);
-		Vector3 vector2 = new Vector3(NW.x, NW.y - height / 2f, NW.z);
-		Vector3 vector3 = new Vector3(SE.x, SE.y - height / 2f, SE.z);
-		Vector3 vector4 = new Vector3(SW.x, SW.y - height / 2f, SW.z);
 		Vector3 a = NW - NE;
 		Vector3 b = SE - NE;
 		a.Normalize();
