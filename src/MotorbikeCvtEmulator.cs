@@ -44,7 +44,7 @@ public class MotorbikeCvtEmulator : VehicleBehaviour
 
 	public override void FixedUpdateVehicle()
 	{
-		m_controller.finalTransmissionRatio = GetRatio(vehicle.speed * 3.6f);
+		m_controller.finalTransmissionRatio = GetRatio(vehicle.speed * VehicleDynamics.Utils.MeterPerSecond2KilometerPerHour);
 	}
 
 

@@ -119,7 +119,7 @@ public class TrafficAudioManager : BaseAudioManager
 
         // CarSpeed converts to km/h with 3.6; at 200 km/h or more k stays 0, giving rpm well above
         // the first band.
-        float carSpeedKilos = trafficData.CarSpeed * 3.6f;
+        float carSpeedKilos = trafficData.CarSpeed * VehicleDynamics.Utils.MeterPerSecond2KilometerPerHour;
         int k = 0;
         if (carSpeedKilos < 30)
             k = 0;

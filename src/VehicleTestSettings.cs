@@ -104,14 +104,14 @@ public class VehicleTestSettings : VehiclePhysics.VehicleBehaviour
 			if (speedControl == SpeedControl.Cruise)
 			{
 				// Converts km/h to m/s: 100 km/h / 3.6 = 27.8 m/s.
-				m_vehicleController.speedControl.cruiseSpeed = speedInKph / 3.6f;	// set speed value in meters/second
+				m_vehicleController.speedControl.cruiseSpeed = speedInKph / VehicleDynamics.Utils.MeterPerSecond2KilometerPerHour;	// set speed value in meters/second
 				m_vehicleController.speedControl.cruiseControl = true;
 				// Cruise and limiter are set as opposites so the two never run at the same time.
 				m_vehicleController.speedControl.speedLimiter = false;
 			}
 			else if (speedControl == SpeedControl.Limit)
 			{
-				m_vehicleController.speedControl.speedLimit = speedInKph / 3.6f;	// set speed value in meters/second
+				m_vehicleController.speedControl.speedLimit = speedInKph / VehicleDynamics.Utils.MeterPerSecond2KilometerPerHour;	// set speed value in meters/second
 				m_vehicleController.speedControl.speedLimiter = true;
 				m_vehicleController.speedControl.cruiseControl = false;
 			}
