@@ -26,8 +26,8 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
     private bool is_PI_Operation;
     private float LoadLevelInDumperSinceLastOperation;
     private float LoadLevelInLoadZoneSinceLastOperation;
-    private NetworkMessageID networkMessageId;
-    private NetworkMessageID networkMessageId2;
+    private NetworkMessageID initialStatusMessageId;
+    private NetworkMessageID unloadCargoMessageId;
     float sendRate = 10f; 
     public float CargoInVehicle { get; private set; }
     public float SandUnloadedOnDumper { get; private set; }
@@ -99,8 +99,8 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
         }
         else
         {
-            networkMessageId=  netService.RegisterClientMessageHandler<TellaDor.Services.Network.Messages.UnloadZonesStatusNetMessage>(NetMessageType.UNLOAD_CARGO_INITIALSTATUS, ZonesDataReceived);
-            networkMessageId2= netService.RegisterClientMessageHandler<TellaDor.Services.Network.Messages.UnloadZonesStatusNetMessage>(NetMessageType.UNLOAD_CARGO, ZonesDataReceived);
+            initialStatusMessageId=  netService.RegisterClientMessageHandler<TellaDor.Services.Network.Messages.UnloadZonesStatusNetMessage>(NetMessageType.UNLOAD_CARGO_INITIALSTATUS, ZonesDataReceived);
+            unloadCargoMessageId= netService.RegisterClientMessageHandler<TellaDor.Services.Network.Messages.UnloadZonesStatusNetMessage>(NetMessageType.UNLOAD_CARGO, ZonesDataReceived);
             netService.ClientSendMessageToServer(NetMessageType.UNLOAD_CARGO_INITIALSTATUS);
         }
     }
@@ -352,8 +352,8 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
         }
         else
         {
-            netService.UnRegisterClientMessageHandler(networkMessageId);
-            netService.UnRegisterClientMessageHandler(networkMessageId2);
+            netService.UnRegisterClientMessageHandler(initialStatusMessageId);
+            netService.UnRegisterClientMessageHandler(unloadCargoMessageId);
         }
     }
 

@@ -5,7 +5,7 @@ public class TSEventTriggerSuddenBrake : TSEventTrigger
 {
     public float stopTime = 10f;
 
-    WaitForSeconds w1;
+    WaitForSeconds stopWait;
 
     private void OnTriggerEnter()
     {
@@ -21,7 +21,7 @@ public class TSEventTriggerSuddenBrake : TSEventTrigger
 
         // Built once from stopTime, so changing stopTime after Awake does not change the hold
         // time.
-        w1 = new WaitForSeconds(stopTime);
+        stopWait = new WaitForSeconds(stopTime);
     }
 
     public override void InitializeMe()
@@ -52,7 +52,7 @@ public class TSEventTriggerSuddenBrake : TSEventTrigger
 
         tAI.GetComponent<TSSimpleCar>().OnAIUpdate(0, 1,0, false);
 
-        yield return w1;
+        yield return stopWait;
 
         EnableCarAI();
 
