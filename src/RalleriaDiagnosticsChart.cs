@@ -39,8 +39,7 @@ public class RalleriaDiagnosticsChart : PerformanceChart
 	{
 		// Various stats
 
-		float ye = vehicle.cachedRigidbody.angularVelocity.y;
-		angularSpeed.Write(ye);
+		angularSpeed.Write(vehicle.cachedRigidbody.angularVelocity.y);
 
 		// Channel 1, element 0 is divided by 1000 to give m/s.
 		float metersPerSecond = vehicle.data.Get(1)[0] / 1000f;
