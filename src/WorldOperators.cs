@@ -70,8 +70,7 @@ public static class WorldOperators
 		// collinear.
 		Vector3 normalized = new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		normalized.Normalize();
-		float num = Vector3.Dot(normalized, vector - point);
-		return num / normalized.magnitude;
+		return Vector3.Dot(normalized, vector - point) / normalized.magnitude;
 	}
 
 }
