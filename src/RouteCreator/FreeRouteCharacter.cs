@@ -716,7 +716,7 @@ namespace RouteCreator
             // 14.688, which rounds to 14.7 km/h.
             decimal round = decimal.Round((decimal)_characterSpeed.magnitude * (decimal)3.6, 1);
             // Example: lower 5 and upper 22 give a middle of 13.5.
-            decimal middle = decimal.Round(((decimal)(lowerValueInKmh + upperValueInKmh) / (decimal)2), 1);
+            decimal middle = decimal.Round(((decimal)(lowerValueInKmh + upperValueInKmh) / 2), 1);
 
             bool isInbetweenRange = round > (decimal)lowerValueInKmh && round < (decimal)upperValueInKmh;
 

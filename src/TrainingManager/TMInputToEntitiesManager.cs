@@ -126,9 +126,9 @@ public class TMInputToEntitiesManager : MonoBehaviour, IInitializable
         if (isInitialized && isPerformingOperations)
             return;
 
-        if (inputService.GetButtonDown((int)KeyboardKey.Mouse0))
+        if (inputService.GetButtonDown(KeyboardKey.Mouse0))
         {
-            TryToNotify((int)KeyboardKey.Mouse0);
+            TryToNotify(KeyboardKey.Mouse0);
             return;
         }
     }

@@ -195,7 +195,7 @@ namespace Unity {
             ushort num = (ushort)value.Length;
             writer.Write(num);
             for (ushort num2 = 0; num2 < value.Length; num2 += 1) {
-                writer.Write(value[(int)num2]);
+                writer.Write(value[num2]);
             }
         }
 
@@ -212,7 +212,7 @@ namespace Unity {
             ushort num = (ushort)value.Length;
             writer.Write(num);
             for (ushort num2 = 0; num2 < value.Length; num2 += 1) {
-                writer.Write(value[(int)num2]);
+                writer.Write(value[num2]);
             }
         }
 

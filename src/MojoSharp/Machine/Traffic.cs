@@ -154,7 +154,7 @@ namespace MojoSharp.Machine
         [ClassMethod("HideMethod", "string routeName", "Stops traffic route")]
         public void StopTrafficRoute()
         {
-            string route = (string) Stack.PopString();
+            string route = Stack.PopString();
             MainThread.Execute(() =>
             {
                 tm.GetStep<RouteTMStep>().StopTrafficRoute(route);

@@ -33,7 +33,7 @@ namespace TellaDor.Configuration
 			{
 				// The lookup table is rebuilt on every assignment, which is how XmlSerializer
 				// fills it on load; keys first, then aliases.
-				_parameters = ((IEnumerable<ExerciseParam>)value).ToList ();
+				_parameters = value.ToList ();
 				if (_parametersDictionary == null)
 					_parametersDictionary = new Dictionary<string, ExerciseParam>();
                 _parametersDictionary.Clear();
@@ -60,7 +60,7 @@ namespace TellaDor.Configuration
 		[XmlArrayItem]
 		public List<ParamCategory> Categories {
 			get { return _categories; }
-			set { _categories = ((IEnumerable<ParamCategory>)value).ToList (); }
+			set { _categories = value.ToList (); }
 		}
 
 		[XmlIgnore]

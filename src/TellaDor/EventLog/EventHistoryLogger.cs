@@ -80,7 +80,7 @@ namespace TellaDor.EventLog
             if (localization == null)
                 return;
             HistoryLog log = infraction.Category == Category.Efficiency
-                ? (HistoryLog)new EfficiencyHistoryLog(infraction, localization)
+                ? new EfficiencyHistoryLog(infraction, localization)
                 : new SecurityHistoryLog(infraction, localization);
             infractionHistoryLog.Add(log);
         }

@@ -70,7 +70,7 @@ namespace Assets.tellador.CommonTools.Utils
         #region External methods
 
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() =>
-            (IEnumerator<KeyValuePair<TKey, TValue>>) MyDictionary.GetEnumerator();
+            MyDictionary.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
