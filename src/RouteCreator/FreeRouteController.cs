@@ -250,8 +250,6 @@ namespace RouteCreator
             bool PartialPercentagesSum = (_routePartialPercents.ToList().Sum() - 1) < 0.001f;
             bool partialsAreCorrect = _nodesInserted || (RoutesCreatorUtilities.PathLength(routeData.ControlPath) == RoutesCreatorUtilities.PathLength(routeData.LineRendererPath));
 
-            float p1p2sum = _routePartialPaths.ToList().Sum();
-
             // Exact float equality, so rounding between the two sums can make this check fail.
             bool rpPathsSum = (_routePartialPaths.ToList().Sum()) == _pathLength;
             bool itweendPartialsMatch = false;

@@ -571,7 +571,6 @@ namespace RouteCreator
             Vector3 userVehicleLocalExtents = _vehicleService.MainVehicle.GetComponentInVehicle<EncapsulateColliderUtility>().localBounds.extents;
 
             Vector3 localExtents = targetType == TargetType.uv ? userVehicleLocalExtents : _freeRoutes[routeName].character.meshExtents;
-            Transform entityTransform = targetType == TargetType.uv ? _userVehicleTransform : _freeRoutes[routeName].character.transform;
             float yOffset = 0;
             points[0] = new Vector3(0, yOffset, localExtents.z);
             points[1] = new Vector3((localExtents.x * -1f) / 2, yOffset, localExtents.z);
@@ -680,7 +679,6 @@ namespace RouteCreator
             Vector3 dir = endpoint - origin;
             Vector3 up = targetType == TargetType.uv ? _userVehicleTransform.up : _freeRoutes[routeIndex].character.transform.up;
             Vector3 forward = targetType == TargetType.uv ? _userVehicleTransform.forward : _freeRoutes[routeIndex].character.transform.forward;
-            Vector3 sourceColliderToMeshCenterDistance = targetType == TargetType.uv ? _vMainSkinnedMesh.bounds.center : Vector3.zero;
             // Projects the direction onto the horizontal plane of the source, so height
             // differences do not change the angle.
             Vector3 b = dir - Vector3.Dot(dir, up) * up;

@@ -80,9 +80,8 @@ namespace MojoSharp.Machine
         public void IsPlaying()
         {
             var routeName = Stack.PopString();
-            bool isPlaying = false;
             // Read directly on the script thread, not through MainThread.
-            isPlaying = _frRuntimeManager.IsPlaying(routeName);
+            bool isPlaying = _frRuntimeManager.IsPlaying(routeName);
  
             Stack.Push(isPlaying);
         }

@@ -166,7 +166,7 @@ namespace MojoSharp.Machine
                     success = false;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 success = false;
             }
@@ -428,7 +428,7 @@ namespace MojoSharp.Machine
                         keyNotReadNames.Add(key);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     keyNotReadNames.Add(key);
                 }
@@ -471,7 +471,7 @@ namespace MojoSharp.Machine
                         keyNotReadNames.Add(key);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     keyNotReadNames.Add(key);
                 }

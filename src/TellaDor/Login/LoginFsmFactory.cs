@@ -23,9 +23,7 @@ namespace TellaDor.Login
         /// </summary>
         public GameObject CreateLoginFSM(string product, string country)
         {
-            GameObject instance = null;
-
-            instance = Object.Instantiate(Resources.Load("UserInstructorLoginFSM") as GameObject);
+            GameObject instance = Object.Instantiate(Resources.Load("UserInstructorLoginFSM") as GameObject);
             Container.InjectGameObject(instance);
             return instance;
         }

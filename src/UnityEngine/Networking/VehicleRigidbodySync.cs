@@ -214,8 +214,7 @@ namespace UnityEngine.Networking
 
                 Vector3 position = reader.ReadVector3();
                 Vector3 velocity = reader.ReadVector3();
-                Quaternion rotation = Quaternion.identity;
-                rotation = reader.ReadQuaternion();
+                Quaternion rotation = reader.ReadQuaternion();
 
                 if (m_ClientMoveCallback3D(ref position, ref velocity, ref rotation))
                 {
