@@ -639,7 +639,7 @@ namespace RouteCreator
 
             float nodeSpeed = routeData.initialSpeed;
 
-            var rotationValue = 0f;
+            var finalSpeed = 0f;
             for (int i = 0; i < routeData.nodes.NodeCount - 1; i++)
             {
                 var node = routeData.nodes[i];
@@ -654,13 +654,13 @@ namespace RouteCreator
                         // Constant-acceleration kinematics: v = sqrt(v0² + 2ad) and t = (v −
                         // v0)/a. For example, v0 = 0, a = 2, d = 25 gives v = 10 and t = 5 s.
                         // Braking beyond zero speed gives NaN.
-                        rotationValue = Mathf.Sqrt(Mathf.Pow(nodeSpeed, 2) + 2f * node.AccelerationInms2 * distanceBetweenNodes);
+                        finalSpeed = Mathf.Sqrt(Mathf.Pow(nodeSpeed, 2) + 2f * node.AccelerationInms2 * distanceBetweenNodes);
 
-                        timeForNode = (rotationValue - nodeSpeed) / node.AccelerationInms2;
+                        timeForNode = (finalSpeed - nodeSpeed) / node.AccelerationInms2;
 
                         routeTime += timeForNode;
 
-                        nodeSpeed = rotationValue;
+                        nodeSpeed = finalSpeed;
                     }
                     else
                     {
