@@ -283,7 +283,7 @@ namespace TellaDor {
 		/// </summary>
 		private string SetParameter(string key, Dictionary<string, string> parameters)
 		{
-			string value = null;
+			string value;
 			if (!parameters.TryGetValue (key, out value)) {
 				return null;
 			}

@@ -65,10 +65,10 @@ namespace FENVENIA.PerformanceDebugger.Windows
             {
                 // ElementAt walks the keys each call, which is fine for at most eight mirrors.
                 var rv = rearViews.Keys.ElementAt(i);
-                var scaleFactor = rearViews[rv];
+                float scaleFactor;
 
-                var translation = rv.transform.localPosition;
-                var rotation = rv.transform.localEulerAngles;
+                Vector3 translation;
+                Vector3 rotation;
 
                 RuntimeOnGUIUtils.PrintTitle(rv.name.Replace("_bn", ""));
                 RuntimeOnGUIUtils.PrintSlider("Scale", rearViews[rv], 0, 2, out scaleFactor, width: 100);

@@ -18,9 +18,9 @@ namespace FENVENIA.PerformanceDebugger.VR.Windows
         /// </summary>
         protected void PrintWindow()
         {
-            int dropFrameCount = 0;
-            int presents = 0;
-            float gpuTime = 0f;
+            int dropFrameCount;
+            int presents;
+            float gpuTime;
 
             XRStats.TryGetDroppedFrameCount(out dropFrameCount);
             XRStats.TryGetFramePresentCount(out presents);
