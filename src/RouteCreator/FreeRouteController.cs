@@ -1268,8 +1268,7 @@ namespace RouteCreator
 
         Vector3 GetPointOnPath(Transform[] path, float percent)
         {
-            Vector3 point = RoutesCreatorUtilities.PointOnPath(path, percent);
-            return point;
+            return RoutesCreatorUtilities.PointOnPath(path, percent);
         }
 
         float SumOfElementsUntilSelfNodeIncluded(float[] array, int node)

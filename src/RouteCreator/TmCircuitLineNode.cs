@@ -217,8 +217,7 @@ namespace RouteCreator
         {
             if (simMode.IsTrainingManagerMode())
             {
-                var line = _lineManager.GetLineFromLineId(BelongingLineId);
-                return line;
+                return _lineManager.GetLineFromLineId(BelongingLineId);
             }
             else
             {
