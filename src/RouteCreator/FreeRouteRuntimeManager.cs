@@ -356,8 +356,8 @@ namespace RouteCreator
 
             _freeRoutes[routeName].routeData.nodes[currentNode].ForceVehicleSpeed = true;
             // km/h to m/s: 72 / 3.6 = 20.
-            double speedInSquareNano = speed / 3.6f;
-            _freeRoutes[routeName].routeData.nodes[currentNode].forcedSpeed = (float)speedInSquareNano;
+            double speedInMs = speed / 3.6f;
+            _freeRoutes[routeName].routeData.nodes[currentNode].forcedSpeed = (float)speedInMs;
 
             if (!_freeRoutes[routeName].IsPlaying)
                 _freeRoutes[routeName].IsPlaying = true;
@@ -369,9 +369,9 @@ namespace RouteCreator
             int currentNode = _freeRoutes[routeName].mainCharCurrenNode;
             SetNextNodesAsPrevious(routeName, currentNode);
 
-            float speedInSquareNano = speed / 3.6f;
+            float speedInMs = speed / 3.6f;
 
-            _freeRoutes[routeName].routeData.nodes[currentNode].MaxSpeed = speedInSquareNano;
+            _freeRoutes[routeName].routeData.nodes[currentNode].MaxSpeed = speedInMs;
         }
 
         public void SetRouteAcceleration(string routeName, float accel)
