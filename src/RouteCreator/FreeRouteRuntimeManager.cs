@@ -237,7 +237,7 @@ namespace RouteCreator
         public float GetInitialSpeed(string routeName)
         {
             //converting from m/s to kh
-            return _freeRoutes[routeName].routeData.initialSpeed * 3.6f;
+            return _freeRoutes[routeName].routeData.initialSpeed * Utils.MeterPerSecond2KilometerPerHour;
         }
         public void SetInititalSpeed(string routeName, float initSpeed)
         {
@@ -356,7 +356,7 @@ namespace RouteCreator
 
             _freeRoutes[routeName].routeData.nodes[currentNode].ForceVehicleSpeed = true;
             // km/h to m/s: 72 / 3.6 = 20.
-            double speedInMs = speed / 3.6f;
+            double speedInMs = speed / Utils.MeterPerSecond2KilometerPerHour;
             _freeRoutes[routeName].routeData.nodes[currentNode].forcedSpeed = (float)speedInMs;
 
             if (!_freeRoutes[routeName].IsPlaying)
@@ -369,7 +369,7 @@ namespace RouteCreator
             int currentNode = _freeRoutes[routeName].mainCharCurrenNode;
             SetNextNodesAsPrevious(routeName, currentNode);
 
-            float speedInMs = speed / 3.6f;
+            float speedInMs = speed / Utils.MeterPerSecond2KilometerPerHour;
 
             _freeRoutes[routeName].routeData.nodes[currentNode].MaxSpeed = speedInMs;
         }
@@ -426,14 +426,14 @@ namespace RouteCreator
         public float GetEntitySpeed(string routeName)
         {
             //converting ms to kmh
-            float kmSpeed = (float)Math.Round(_freeRoutes[routeName].character.speed.magnitude * 3.6f, 1);
+            float kmSpeed = (float)Math.Round(_freeRoutes[routeName].character.speed.magnitude * Utils.MeterPerSecond2KilometerPerHour, 1);
             return kmSpeed;
         }
 
         public float getEntityMaxSpeed(string routeName)
         {
             var currentNode = _freeRoutes[routeName].mainCharCurrenNode;
-            float kmSpeed = _freeRoutes[routeName].routeData.nodes[currentNode].MaxSpeed * 3.6f;
+            float kmSpeed = _freeRoutes[routeName].routeData.nodes[currentNode].MaxSpeed * Utils.MeterPerSecond2KilometerPerHour;
             return kmSpeed;
         }
 
