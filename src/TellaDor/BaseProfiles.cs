@@ -162,8 +162,8 @@ namespace TellaDor
 			}
 			set
 			{
-				// Enum value 0 maps to "0" and every other value maps to "1".
-				GenderCode = (int)value == 0 ? "0" : "1";
+				// MALE maps to "0" and every other value maps to "1".
+				GenderCode = value == GenderEnum.MALE ? "0" : "1";
 			}
 		}
 

@@ -782,7 +782,7 @@ namespace TrainingManager
             int entityTypeIndex = (int)_frManager.GetSelectedRoute().character.type;
             // Type index 4 shares dropdown entry 1, so both types show as the same option, which
             // holds vehicle and logsimVehicle entries together.
-            entityTypeIndex = entityTypeIndex == 4 ? 1 : entityTypeIndex;
+            entityTypeIndex = entityTypeIndex == (int)AssetType.logsimVehicle ? (int)AssetType.vehicle : entityTypeIndex;
             entitytypeDropdown.value = entityTypeIndex;
 
             entityDropdown.value = IndexFromPrefabName();
