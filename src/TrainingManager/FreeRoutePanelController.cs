@@ -212,10 +212,10 @@ namespace TrainingManager
         public void SetEntityFromDropDownSelection()
         {
             string id = entityDropdown.options[entityDropdown.value].text;
-            // Despite its name, this flag is true when the chosen prefab differs from the current
-            // character, so the entity is only replaced on a real change.
-            bool sameEnity = (PrefabNameFromId(id) != _frManager.GetSelectedRoute().character.gameObject.name);
-            if (!string.IsNullOrEmpty(id) && sameEnity)
+            // True when the chosen prefab differs from the current character, so the entity is
+            // only replaced on a real change.
+            bool entityChanged = (PrefabNameFromId(id) != _frManager.GetSelectedRoute().character.gameObject.name);
+            if (!string.IsNullOrEmpty(id) && entityChanged)
             {
                 // Vehicle coroutines are stopped before the character is swapped, so none keep
                 // running on the replaced entity.
