@@ -153,9 +153,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
                 if (GUILayout.Button("Save Current Calibration"))
                 {
-                    VRCalibrationSettings d = GameObject.FindObjectOfType<VRCalibrationSettings>();
-                    if(ObjectUtil.IsNotNull(d))
-                        SaveCalibrationWithSettings(d);
+                    VRCalibrationSettings settings = GameObject.FindObjectOfType<VRCalibrationSettings>();
+                    if(ObjectUtil.IsNotNull(settings))
+                        SaveCalibrationWithSettings(settings);
                     else
                         SaveCalibration();
                 }
