@@ -184,13 +184,13 @@ namespace Zenject
         {
             bool shared = info.Scope == ScopeTypes.Singleton && !addComponent;
             var go = shared ? c.SingletonPrefab(key) : null;
-            if (go != null) return Required(t == typeof(GameObject) ? (object)go : ZenUnity.GetComponentInChildren(go, t), t, ctx);
+            if (go != null) return Required(t == typeof(GameObject) ? go : ZenUnity.GetComponentInChildren(go, t), t, ctx);
             object result = null;
             go = c.ClonePrefab(prefab, c.ParentFor(info, ctx), info.GameObjectName, addComponent ? null : t, args, clone =>
             {
                 if (shared) c.SetSingletonPrefab(key, clone);
                 if (addComponent) return;
-                result = Required(t == typeof(GameObject) ? (object)clone : ZenUnity.GetComponentInChildren(clone, t), t, ctx);
+                result = Required(t == typeof(GameObject) ? clone : ZenUnity.GetComponentInChildren(clone, t), t, ctx);
                 done(result);
             });
             return addComponent ? c.AddAndInject(go, t, args, done) : result;

@@ -126,7 +126,7 @@ namespace UnityEngine.Networking
             byte a2 = ReadByte();
             if (a0 == 249) return 2288 + 256 * (ulong)a1 + a2;
             int n = a0 - 247;
-            ulong v = (ulong)a1 | ((ulong)a2 << 8);
+            ulong v = a1 | ((ulong)a2 << 8);
             for (int i = 2; i < n; i++) v |= (ulong)ReadByte() << (8 * i);
             return v;
         }
