@@ -160,7 +160,6 @@ namespace UnityEngine
     {
         public static Plane[] CalculateFrustumPlanes(Camera camera)
         {
-            Vector3 o = camera.transform != null ? camera.transform.position : new Vector3(0f, 0f, 0f);
             Vector3[] n = camera.FrustumCorners(camera.nearClipPlane), f = camera.FrustumCorners(camera.farClipPlane);
             return new[] { new Plane(n[0], n[1], f[1]), new Plane(n[2], n[3], f[3]), new Plane(n[3], n[0], f[0]), new Plane(n[1], n[2], f[2]),
                            new Plane(n[0], n[3], n[2]), new Plane(f[0], f[1], f[2]) };
