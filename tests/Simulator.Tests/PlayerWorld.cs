@@ -119,7 +119,7 @@ namespace Simulator.Tests
         /// </summary>
         public static void Hold(string actionName, float value)
         {
-            CustomController controller = (CustomController)OnGUIControllerForRewired.Instance.GetCurrentController();
+            CustomController controller = OnGUIControllerForRewired.Instance.GetCurrentController();
             ControllerElementIdentifier axis = controller.AxisElementIdentifiers.FirstOrDefault(e => e.name == actionName);
             if (axis != null)
             {

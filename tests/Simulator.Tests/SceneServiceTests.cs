@@ -456,7 +456,7 @@ namespace Simulator.Tests
             FrameLoop.Step();
             bool hidden = shown == null;
             screens.ShowScreen(SpecialScreenID.Results, 100f, 50f, 640f, 360f);
-            ((ISceneService)screens).OnExerciseEndInScene();
+            screens.OnExerciseEndInScene();
             FrameLoop.Step();
 
             Assert.True(screens.IsServiceReady);
@@ -676,7 +676,7 @@ namespace Simulator.Tests
             ((MonoInstaller)installer).InstallBindings();
 
             IPassengersService passengers = scene.Resolve<IPassengersService>();
-            ((ISceneService)passengers).InitializeInScene(null);
+            passengers.InitializeInScene(null);
 
             Assert.IsType<BasicPassengersService>(passengers);
             Assert.Same(passengers, scene.Resolve<ISceneService>());
