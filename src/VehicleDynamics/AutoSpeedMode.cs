@@ -187,7 +187,7 @@ namespace VehicleDynamics
 				break;
 			case PreselectionAutoSpeedMode.Retarder:
 				// Data values are stored ×10000, so 1000 corresponds to 0.1.
-				if ((float)VPvehicle.data.Get(0, 1) / 10000f >= 0.1f)
+				if (VPvehicle.data.Get(0, 1) / 10000f >= 0.1f)
 				{
 					SetMode(AutoSpeedModeSwitch);
 				}

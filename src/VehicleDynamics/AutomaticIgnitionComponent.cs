@@ -106,7 +106,7 @@ namespace VehicleDynamics
         {
             // Status is read back from the bus, so changes written by the physics side are picked
             // up on refresh.
-            var ign = (int)this._vehicleBase.data.Get(InputsChannel, IgnitionInput);
+            var ign = this._vehicleBase.data.Get(InputsChannel, IgnitionInput);
             Status = (IgnitionState)ign;
         }
 

@@ -48,17 +48,17 @@ namespace VehicleDynamics
 			vehicle = v;
 			this.frontArm = frontArm;
 			this.backArm = backArm;
-			cargoManager = ((Component)v).GetComponentInChildren<CargoManager>();
+			cargoManager = v.GetComponentInChildren<CargoManager>();
 			FindCargoAndAnchors(v);
 			// Starts with the front seat, the enum default, so the back arm begins disabled.
 			backArm.Enabled = false;
-			_platform = ((Component)v).GetComponentInChildren<BaseForcefeedbackHardwareConnection>();
+			_platform = v.GetComponentInChildren<BaseForcefeedbackHardwareConnection>();
 		}
 
 		private void FindCargoAndAnchors(Vehicle v)
 		{
-			cargoManager = ((Component)v).GetComponentInChildren<CargoManager>();
-			CargoAnchorSwitcher[] componentsInChildren = ((Component)v).GetComponentsInChildren<CargoAnchorSwitcher>();
+			cargoManager = v.GetComponentInChildren<CargoManager>();
+			CargoAnchorSwitcher[] componentsInChildren = v.GetComponentsInChildren<CargoAnchorSwitcher>();
 			// Sorted by local z, highest first, so index 0 is the front anchor; at least two
 			// switchers are required.
 			Array.Sort(componentsInChildren, SortCargoAnchorSwitcher);
@@ -68,8 +68,8 @@ namespace VehicleDynamics
 
 		private int SortCargoAnchorSwitcher(CargoAnchorSwitcher a, CargoAnchorSwitcher b)
 		{
-			float z = ((Component)vehicle).transform.InverseTransformPoint(((Component)a).transform.position).z;
-			float z2 = ((Component)vehicle).transform.InverseTransformPoint(((Component)b).transform.position).z;
+			float z = vehicle.transform.InverseTransformPoint(a.transform.position).z;
+			float z2 = vehicle.transform.InverseTransformPoint(b.transform.position).z;
 			// Never returns 0, so equal positions give an arbitrary order.
 			if (z > z2)
 			{

@@ -19,7 +19,7 @@ namespace VehicleDynamics
 
 		public static Dumper CreateIfDumper(Vehicle vehicle)
 		{
-			DumperControl component = ((Component)vehicle.VehicleBase).GetComponent<DumperControl>();
+			DumperControl component = vehicle.VehicleBase.GetComponent<DumperControl>();
 			if (component != null)
 			{
 				IEngine interiorComponent = vehicle.GetInteriorComponent<IEngine>();
@@ -47,7 +47,7 @@ namespace VehicleDynamics
 			dumperControl.input = (engine.IsWorking() ? input : 0f);
 		}
 
-		public Quaternion DumpLocalRotation => ((Component)dumperControl.dumpBodyJoint).transform.localRotation;
+		public Quaternion DumpLocalRotation => dumperControl.dumpBodyJoint.transform.localRotation;
 
 		public float DumpPosition => dumperControl.position;
 

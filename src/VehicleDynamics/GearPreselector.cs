@@ -73,7 +73,7 @@ namespace VehicleDynamics
         private void SetGear()
         {
             // Writes straight to the input bus, bypassing the IGearbox controllers.
-            vehicle.data.bus[(int)Channel.Input][(int)InputData.ManualGear] = preselectedGear;
+            vehicle.data.bus[Channel.Input][InputData.ManualGear] = preselectedGear;
             ResetPreseletedGear();
         }
 
@@ -191,31 +191,31 @@ namespace VehicleDynamics
 
         public int GetGear()
         {
-            return vehicle.data.bus[(int)Channel.Vehicle][(int)VehicleData.GearboxGear];
+            return vehicle.data.bus[Channel.Vehicle][VehicleData.GearboxGear];
         }
 
         public bool IsGearboxShifting()
         {
-            return vehicle.data.bus[(int)Channel.Vehicle][(int)VehicleData.GearboxShifting] == 1;
+            return vehicle.data.bus[Channel.Vehicle][VehicleData.GearboxShifting] == 1;
         }
 
         private float GetClutch()
         {
-            return vehicle.data.bus[(int)Channel.Input][(int)InputData.Clutch] / 10000f;
+            return vehicle.data.bus[Channel.Input][InputData.Clutch] / 10000f;
         }
 
         private bool IsAnyBrake()
         {
             // Brake inputs use the 0..10000 scale, so above 1000 means more than 10% applied.
-            bool isFootBrake = vehicle.data.bus[(int)Channel.Input][(int)InputData.Brake] > 1000;
-            bool isHandBrake = vehicle.data.bus[(int)Channel.Input][(int)InputData.Handbrake] > 1000;
+            bool isFootBrake = vehicle.data.bus[Channel.Input][InputData.Brake] > 1000;
+            bool isHandBrake = vehicle.data.bus[Channel.Input][InputData.Handbrake] > 1000;
 
             return isFootBrake || isHandBrake;
         }
 
         private bool IsStopped()
         {
-            return (Mathf.Abs(vehicle.data.bus[(int)Channel.Vehicle][(int)VehicleData.Speed])) < 1;
+            return (Mathf.Abs(vehicle.data.bus[Channel.Vehicle][VehicleData.Speed])) < 1;
         }
 
         private bool IsReady()

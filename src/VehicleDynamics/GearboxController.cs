@@ -223,7 +223,7 @@ namespace VehicleDynamics
             // gearbox. In D, the shift instead opens a temporary manual window.
             if ((int)automatic != 0)
             {
-                if ((Gearbox.AutomaticGear)automatic == Gearbox.AutomaticGear.D)
+                if (automatic == Gearbox.AutomaticGear.D)
                 {
                     this.secuencialTemporalModeCoroutine = this.coroutineService.StartCoroutine(this, this.ActiveSecuencialTemporalModeFromAutomatic(shift));
                 }

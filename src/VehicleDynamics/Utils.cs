@@ -29,7 +29,7 @@ namespace VehicleDynamics {
 		/// reads back as 12.345.
 		/// </summary>
 		public static float ODBII2Float(int ODBIIValueFormat, float resolution = 1000f){
-			return ((float) ODBIIValueFormat)/resolution;
+			return ODBIIValueFormat/resolution;
 		}
 
 		/// <summary>

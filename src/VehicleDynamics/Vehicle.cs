@@ -78,7 +78,7 @@ namespace VehicleDynamics
             AddInteriorComponent(typeof(IVehicleSizeQuery), vehicleSize);
 
             vehicleTransform = new VehicleTransform();
-            InjectVehiclePhysics((IVehiclePhysicsReliant)vehicleTransform);
+            InjectVehiclePhysics(vehicleTransform);
             AddInteriorComponent(typeof(IVehicleTransform), vehicleTransform);
 
             vehicleInput = new VehicleInput();

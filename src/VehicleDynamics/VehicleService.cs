@@ -491,7 +491,7 @@ namespace VehicleDynamics
 
 				VehicleFactory.TrailerFactory newFactory = _vehicleFactoryService.TrailerFactories[i];
 				var trailer = newFactory.InstantiateRoot();
-				trailer.Initialize(transform, newFactory, parentTransform, factory, motorVehicle as BaseUserVehicle);
+				trailer.Initialize(transform, newFactory, parentTransform, factory, motorVehicle);
 				trailers[i] = trailer;
 
 				vehicles.Add(trailer);

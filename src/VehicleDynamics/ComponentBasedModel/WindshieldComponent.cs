@@ -71,13 +71,13 @@ namespace VehicleDynamics.ComponentBasedModel
                 _environmentService.OnServiceReady += OnEnvironmentServiceReady;
             }
 
-            if (((IService)_vehicleService).IsServiceReady)
+            if (_vehicleService.IsServiceReady)
             {
                 OnVehicleServiceReady(null);
             }
             else
             {
-                ((IService)_vehicleService).OnServiceReady += OnVehicleServiceReady;
+                _vehicleService.OnServiceReady += OnVehicleServiceReady;
             }
         }
 
