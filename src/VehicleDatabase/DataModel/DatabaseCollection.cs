@@ -268,7 +268,7 @@ namespace VehicleDatabase.DataModel
         public override IEnumerable<int> GetIds()
         {
             // The collection itself is the id list, so entries are the ids.
-            return (IEnumerable<int>)this;
+            return this;
         } 
         
         public override int GetIdByIndex(int index)
