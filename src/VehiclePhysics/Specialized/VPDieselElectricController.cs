@@ -468,10 +468,10 @@ public class VPDieselElectricController: VehicleBase
 
 		outputData[1] = (int)(m_engine.sensorRpm * 1000);		// Engine rpm
 
-		outputData[2] = (int) (m_engine.sensorStalled ? 1 : 0);
-		outputData[3] = (int) (m_engine.sensorWorking ? 1 : 0);
-		outputData[4] = (int) (m_engine.sensorStarting ? 1 : 0);
-		outputData[5] = (int) (m_engine.sensorRpmLimiter ? 1 : 0);
+		outputData[2] = m_engine.sensorStalled ? 1 : 0;
+		outputData[3] = m_engine.sensorWorking ? 1 : 0;
+		outputData[4] = m_engine.sensorStarting ? 1 : 0;
+		outputData[5] = m_engine.sensorRpmLimiter ? 1 : 0;
 
 		outputData[7] = (int)(m_engine.sensorFlywheelTorque * 1000);
         outputData[8] = (int)(m_engine.sensorPower * 1000);

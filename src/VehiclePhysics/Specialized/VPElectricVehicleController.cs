@@ -257,7 +257,7 @@ public class VPElectricVehicleController : PlatformVehicleBase
 
 		outputData[0]         = (int)(speed * 1000.0f);		// Speed
 		// Reports stalled only when the key is not off and the motor is inactive.
-		outputData[2] = (int)((inputData[9] < 0) || m_motorActive ? 0 : 1);
+		outputData[2] = (inputData[9] < 0) || m_motorActive ? 0 : 1;
 		outputData[4] = (inputData[9] > 0) ? 1 : 0;
 		outputData[3] = m_motorActive ? 1 : 0;
 
