@@ -221,7 +221,7 @@ namespace VehicleDynamics
 
             // Selector 0 is treated as the non-automatic case and a shift goes straight to the
             // gearbox. In D, the shift instead opens a temporary manual window.
-            if ((int)automatic != 0)
+            if (automatic != Gearbox.AutomaticGear.M)
             {
                 if (automatic == Gearbox.AutomaticGear.D)
                 {
