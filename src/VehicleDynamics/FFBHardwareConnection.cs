@@ -275,12 +275,9 @@ namespace VehicleDynamics
         {
             float speedInKmPerHour = mainVehicleSensorController.SpeedInKmPerHour;
             
-            float selfAlignmentSpringModifierNormalized = 0f; 
-                
-                
             // Speed is scaled linearly up to 200 km/h and clamped; 50 km/h gives 0.25, and 250
             // gives 1.
-            selfAlignmentSpringModifierNormalized = speedInKmPerHour >= 200f
+            float selfAlignmentSpringModifierNormalized = speedInKmPerHour >= 200f
                 ? 1f
                 : MathUtils.Scale(speedInKmPerHour, 0, 200f, 0f, 1f);
             

@@ -35,8 +35,7 @@ namespace VehicleDynamics.Breakdown{
 
         protected int GetWheelIndex(int axleIndex, WheelPosition wheelPosition = WheelPosition.Default)
         {
-            int wheelIndex = vehicleBase.GetWheelIndex(axleIndex, wheelPosition.Translate2VehicleBaseWheelPos());
-            return wheelIndex;
+            return vehicleBase.GetWheelIndex(axleIndex, wheelPosition.Translate2VehicleBaseWheelPos());
         }
 
         protected float GetWheelRadius(int wheelIndex)

@@ -267,8 +267,7 @@ namespace VehicleDynamics.ComponentBasedModel {
         /// For example, with the Road limit 30.5556 the threshold is 36.667 m/s, about 132 km/h.
         /// </summary>
         private bool IsSpeedExceeded20Percent(float exceededMaxSpeed) {
-            float _20Percent = 0F;
-            _20Percent = exceededMaxSpeed + (exceededMaxSpeed * 0.20f);
+            float _20Percent = exceededMaxSpeed + (exceededMaxSpeed * 0.20f);
             return (currentSpeed > _20Percent);
         }
 

@@ -103,12 +103,11 @@ namespace VehicleDynamics.Input
 
 			_prevMode360 = _mode360;
 
-			float delta = 0;
 			component.DeltaAngle = 0;
 
 			float torsavexWheel = -inputService.GetAxis(WheelAxis);
 			
-			delta = CalculateTorsavexDeltaIncrement(torsavexWheel);
+			float delta = CalculateTorsavexDeltaIncrement(torsavexWheel);
 			delta *= wheelMultiplier;
 			
 			if (_mode360)
