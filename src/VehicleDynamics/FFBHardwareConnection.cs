@@ -129,9 +129,8 @@ namespace VehicleDynamics
 
         void UpdatePlatformVibration()
         {
-            // The value is already normalized despite the variable name.
-            float speedInKmPerHour = mainVehicleSensorController.SpeedNormalized;
-            hardwareConnection.RumbleOnIgnitionSituation(speedInKmPerHour > RollingSpeedPercent ? speedInKmPerHour : 0f);
+            float speedNormalized = mainVehicleSensorController.SpeedNormalized;
+            hardwareConnection.RumbleOnIgnitionSituation(speedNormalized > RollingSpeedPercent ? speedNormalized : 0f);
         }
         
         void UpdateRotation()

@@ -33,12 +33,12 @@ namespace VehicleDynamics
         {
             Vector3 rotation = mainVehicleSensorController.RotationNormalized;
             Vector3 localAcceleration = mainVehicleSensorController.LocalAccelerationForPlatform;
-            float speedInKph = mainVehicleSensorController.SpeedNormalized;
+            float speedNormalized = mainVehicleSensorController.SpeedNormalized;
             // The engine rumble is muted while the rider has fallen off.
             float engineVibration = fallOffController.IsFallOff? 0f : mainVehicleSensorController.EngineVibrationNormalized;
             
             // Normalized speed drives the self-aligning torque directly.
-            hardwareConnection.UpdateSelfAligningTorque(speedInKph);
+            hardwareConnection.UpdateSelfAligningTorque(speedNormalized);
             hardwareConnection.SetPlatformAcceleration(localAcceleration);
             hardwareConnection.SetPlatformRotation(rotation);
             hardwareConnection.RumbleOnSmoothTerrain(engineVibration);
