@@ -43,11 +43,11 @@ namespace ResourceSystem.AssetBundleSystem.Tellador {
             configuration.TryGetValue("Configuration_ProductModel", out product);
 
             string[] products;
-            bool producValuto = configuration.TryGetValue(key, out products);
+            bool productsLoaded = configuration.TryGetValue(key, out products);
 
             // Without the compatible-products key, no product variants are produced, and only the
             // country and common variants remain.
-            if (!producValuto) {
+            if (!productsLoaded) {
                 Debug.LogWarning($"{this} No está configurada la variable {key}");
                 return null;
             }
