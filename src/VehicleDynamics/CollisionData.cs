@@ -23,7 +23,7 @@ namespace VehicleDynamics
 
         public CollisionData(float speedMeterPerSeconds, Collider lastCollider, Vector3 contactPoint)
         {
-            speedInKmPerHour = speedMeterPerSeconds * 3.6f;
+            speedInKmPerHour = speedMeterPerSeconds * Utils.MeterPerSecond2KilometerPerHour;
             // Exactly 50 km/h counts as Hard; 49.9 km/h is Soft.
             type = speedInKmPerHour >= HardCollisionSpeed ? CollisionType.Hard : CollisionType.Soft;
             LastContactedCollider = lastCollider;

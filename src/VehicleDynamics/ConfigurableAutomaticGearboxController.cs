@@ -166,7 +166,7 @@ namespace VehicleDynamics
         {
             var speed = System.Math.Abs(VPvehicle.speed);
             // The limit is in km/h and the vehicle speed in m/s, hence the division by 3.6.
-            if (speed < settings.maxSpeedInKmHourForDirectionGearSwitch / 3.6f)
+            if (speed < settings.maxSpeedInKmHourForDirectionGearSwitch / Utils.MeterPerSecond2KilometerPerHour)
             {
                 if (automaticMode != GetData(Channel.Input, InputData.AutomaticGear))
                 {

@@ -147,7 +147,7 @@ namespace VehicleDynamics
         private bool IsGearChangeAllowed(int newMode)
         {
             // The speed limit comes from the vehicle in km/h and is converted to m/s.
-            if (System.Math.Abs(VPvehicle.speed) < VPvehicle.gearChangeMaxSpeedKph / 3.6f)
+            if (System.Math.Abs(VPvehicle.speed) < VPvehicle.gearChangeMaxSpeedKph / Utils.MeterPerSecond2KilometerPerHour)
             {
                 if(automaticMode != GetData(Channel.Input, InputData.AutomaticGear))
                 {

@@ -27,7 +27,7 @@ namespace VehicleDynamics
 		/// Expressed in m/s; 120 km/h / 3.6 ≈ 33.3 m/s.
 		/// </summary>
 		[SerializeField]
-		private float maxSpeed = 120 / 3.6f;
+		private float maxSpeed = 120 / Utils.MeterPerSecond2KilometerPerHour;
 
 		[SerializeField]
 		public bool checkFallOff = true;

@@ -32,7 +32,7 @@ namespace VehicleDynamics
 
 		protected override float GetVehicleSpeed() => Utils.SpeedInMeterPerSecond(vehicle);
 
-		protected override float GetVehicleSpeedInKmPerHour() => Utils.SpeedInMeterPerSecond(vehicle) * 3.6f;
+		protected override float GetVehicleSpeedInKmPerHour() => Utils.SpeedInMeterPerSecond(vehicle) * Utils.MeterPerSecond2KilometerPerHour;
 
 		/// <summary>
 		/// Fuel is counted only while the vehicle is not off.

@@ -180,7 +180,7 @@ namespace VehicleDynamics
             
             SufficientSpeed = _speed >= _minSpeed;
 
-            float kmPerHour = _speed * 3.6f;
+            float kmPerHour = _speed * Utils.MeterPerSecond2KilometerPerHour;
             if (SufficientSpeed)
             {
                     

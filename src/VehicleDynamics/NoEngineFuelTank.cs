@@ -73,7 +73,7 @@ namespace VehicleDynamics
 
         protected override float GetVehicleSpeed() => Utils.SpeedInMeterPerSecond(vehicle);
 
-        protected override float GetVehicleSpeedInKmPerHour() => Utils.SpeedInMeterPerSecond(vehicle) * 3.6f;
+        protected override float GetVehicleSpeedInKmPerHour() => Utils.SpeedInMeterPerSecond(vehicle) * Utils.MeterPerSecond2KilometerPerHour;
 
         protected override bool IsVehicleOn() => ignitionController.Status != IgnitionState.Off;
 

@@ -24,7 +24,7 @@ namespace VehicleDynamics
             // The initial mode is set before the conversion, but Rabbit mode does not use the limit.
             this.CurrentMode = RabbitTurtleControl.Mode.Rabbit;
             this.OnModeChanged();
-            this.turtleSpeedInKmH /= 3.6f;
+            this.turtleSpeedInKmH /= Utils.MeterPerSecond2KilometerPerHour;
         }
 
         public void SetMode(RabbitTurtleControl.Mode newMode)

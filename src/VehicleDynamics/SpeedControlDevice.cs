@@ -24,19 +24,19 @@ namespace VehicleDynamics
         /// <summary>
         /// Speeds here are in m/s: 3 km/h / 3.6 is about 0.83 m/s of margin below the limit.
         /// </summary>
-        protected const float SPEED_LIMIT_WARNING_DIFF = 3f /3.6f;
+        protected const float SPEED_LIMIT_WARNING_DIFF = 3f /Utils.MeterPerSecond2KilometerPerHour;
 
-        protected const float SPEED_LIMIT_INCREASE = 1f / 3.6f;
-        protected const float SPEED_LIMIT_INCREASE_MULT = 5f / 3.6f;
+        protected const float SPEED_LIMIT_INCREASE = 1f / Utils.MeterPerSecond2KilometerPerHour;
+        protected const float SPEED_LIMIT_INCREASE_MULT = 5f / Utils.MeterPerSecond2KilometerPerHour;
 
-        protected const float CRUISE_SPEED_INCREASE = 1f / 3.6f;
-        protected const float CRUISE_SPEED_INCREASE_CONTINUOUS = 5f / 3.6f;
+        protected const float CRUISE_SPEED_INCREASE = 1f / Utils.MeterPerSecond2KilometerPerHour;
+        protected const float CRUISE_SPEED_INCREASE_CONTINUOUS = 5f / Utils.MeterPerSecond2KilometerPerHour;
 
         /// <summary>
         /// 20 km/h is about 5.56 m/s; slower targets are rejected and adjusted speeds are clamped
         /// up to it.
         /// </summary>
-        protected const float MIN_VALID_SPEED = 20f / 3.6f;
+        protected const float MIN_VALID_SPEED = 20f / Utils.MeterPerSecond2KilometerPerHour;
         protected const float ZERO = 0.001f;
 
         #region State vars
@@ -72,9 +72,9 @@ namespace VehicleDynamics
             get
             {
                 if (CurrentMode == Mode.SpeedLimiter)
-                    return SpeedLimit * 3.6f;
+                    return SpeedLimit * Utils.MeterPerSecond2KilometerPerHour;
                 else if (CurrentMode == Mode.CruiseControl)
-                    return CruiseSpeed * 3.6f;
+                    return CruiseSpeed * Utils.MeterPerSecond2KilometerPerHour;
                 else
                     return 0;
             }

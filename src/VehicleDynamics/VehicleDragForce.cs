@@ -10,7 +10,7 @@ namespace VehicleDynamics
         /// <summary>
         /// 5 km/h in m/s, about 1.39. Below it drag is scaled down.
         /// </summary>
-        public float minSpeed = 5f / 3.6f;
+        public float minSpeed = 5f / Utils.MeterPerSecond2KilometerPerHour;
 
         private VehicleBase vehicle;
 

@@ -31,7 +31,7 @@ namespace VehicleDynamics
 
 		public float SpeedInKilometersPerHour()
 		{
-			return this.SpeedInMeterPerSecond() * 3.6f;
+			return this.SpeedInMeterPerSecond() * Utils.MeterPerSecond2KilometerPerHour;
 		}
 
 		public void AddRelativeForce(Vector3 forceVector)

@@ -42,7 +42,7 @@ namespace VehicleDynamics.Sensor
 
             // The maximum is stored in m/s so it matches the sampled speed; the default 50 km/h
             // gives 13.89 m/s.
-            maxSpeed = Utils.MaxSpeedInKmPerHour(vehicle, defaultMaxSpeedKmH) / 3.6f;
+            maxSpeed = Utils.MaxSpeedInKmPerHour(vehicle, defaultMaxSpeedKmH) / Utils.MeterPerSecond2KilometerPerHour;
 
             mean = new TinyMean();
         }
@@ -60,8 +60,8 @@ namespace VehicleDynamics.Sensor
                 meanSpeed = mean.Mean;
             }
 
-            speedKmPerHour = speed * 3.6f;
-            meanSpeedKmPerHour = meanSpeed * 3.6f;
+            speedKmPerHour = speed * Utils.MeterPerSecond2KilometerPerHour;
+            meanSpeedKmPerHour = meanSpeed * Utils.MeterPerSecond2KilometerPerHour;
             speedNormalized = speed / maxSpeed;
             localVelocity = vehicle.transform.InverseTransformDirection(rb.velocity);
         }
