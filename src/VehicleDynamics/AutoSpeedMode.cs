@@ -96,14 +96,14 @@ namespace VehicleDynamics
 				break;
 			case PreselectionAutoSpeedMode.Cruise:
 			{
-					float num2 = (TargetSpeed = TargetSpeed + 1f);
-					ModifySpeed(num2);
+					float newTargetSpeed = (TargetSpeed = TargetSpeed + 1f);
+					ModifySpeed(newTargetSpeed);
 					break;
 				}
 			case PreselectionAutoSpeedMode.Retarder:
 			{
-					float num = (TargetSpeed = TargetSpeed + 1f);
-					ModifySpeed(num);
+					float newTargetSpeed = (TargetSpeed = TargetSpeed + 1f);
+					ModifySpeed(newTargetSpeed);
 					break;
 				}
 			}

@@ -34,11 +34,11 @@ namespace VehicleDynamics
 		/// </summary>
 		public static BackhoeLoader CreateIfBackhoeLoader(Vehicle v)
 		{
-			IWheelLoader interiorComponent = v.GetInteriorComponent<IWheelLoader>();
-			IExcavator interiorComponent2 = v.GetInteriorComponent<IExcavator>();
-			if (interiorComponent != null && interiorComponent2 != null)
+			IWheelLoader frontArm = v.GetInteriorComponent<IWheelLoader>();
+			IExcavator backArm = v.GetInteriorComponent<IExcavator>();
+			if (frontArm != null && backArm != null)
 			{
-				return new BackhoeLoader(v, interiorComponent, interiorComponent2);
+				return new BackhoeLoader(v, frontArm, backArm);
 			}
 			return null;
 		}

@@ -19,11 +19,11 @@ namespace VehicleDynamics
 
 		public static Dumper CreateIfDumper(Vehicle vehicle)
 		{
-			DumperControl component = vehicle.VehicleBase.GetComponent<DumperControl>();
-			if (component != null)
+			DumperControl dumperControl = vehicle.VehicleBase.GetComponent<DumperControl>();
+			if (dumperControl != null)
 			{
-				IEngine interiorComponent = vehicle.GetInteriorComponent<IEngine>();
-				return new Dumper(component, interiorComponent);
+				IEngine engine = vehicle.GetInteriorComponent<IEngine>();
+				return new Dumper(dumperControl, engine);
 			}
 			return null;
 		}
@@ -40,9 +40,9 @@ namespace VehicleDynamics
 		{
 			// Dump speed rises with engine rpm: ×1 at idle up to ×1.4 at max rpm, applied to the
 			// rates captured at construction.
-			float num = MathUtils.Scale(engine.Rpm(), engine.IdleRpm, engine.MaxRpm, 1f, 1.4f);
-			dumperControl.contractRate = initialDumpContractRate * num;
-			dumperControl.extendRate = initialDumpExtendRate * num;
+			float powerBoostModifier = MathUtils.Scale(engine.Rpm(), engine.IdleRpm, engine.MaxRpm, 1f, 1.4f);
+			dumperControl.contractRate = initialDumpContractRate * powerBoostModifier;
+			dumperControl.extendRate = initialDumpExtendRate * powerBoostModifier;
 			// With the engine off, input is forced to 0 so the body does not move.
 			dumperControl.input = (engine.IsWorking() ? input : 0f);
 		}

@@ -30,10 +30,10 @@ namespace VehicleDynamics
 			public float GetSteerAngle(float speedNorm)
 			{
 				speedNorm = Mathf.Min(1f, speedNorm);
-				float num = 1f - speedNorm;
-				float num2 = NorvoVia.BiasedRatio.BiasedLerpRaw(num, bias) * maxAngle;
-				cachedValue = num2;
-				return num2;
+				float inverseSpeedNorm = 1f - speedNorm;
+				float steerAngle = NorvoVia.BiasedRatio.BiasedLerpRaw(inverseSpeedNorm, bias) * maxAngle;
+				cachedValue = steerAngle;
+				return steerAngle;
 			}
 		}
 
@@ -227,8 +227,8 @@ namespace VehicleDynamics
 			}
 			// Lean adds a front steer in degrees, divided by maxSteerAngle to match the normalized
 			// steer value.
-			float num = LeanInput * maxSteerFrontAngleForInclinationHelp * inclinationCurve.Evaluate(speed / maxSpeed) / motorcycle.maxSteerAngle;
-			steerRawValue += num;
+			float leanSteer = LeanInput * maxSteerFrontAngleForInclinationHelp * inclinationCurve.Evaluate(speed / maxSpeed) / motorcycle.maxSteerAngle;
+			steerRawValue += leanSteer;
 			SetData(0, 0, steerRawValue);
 		}
 

@@ -126,13 +126,13 @@ namespace VehicleDynamics.ComponentBasedModel
                 // becomes -10, and the sign is flipped on return.
                 float value = _vehicleBase.transform.rotation.eulerAngles.z;
                 if (value > 180) value -= 360;
-                float num = value;
-                if (num < 0)
-                    num = num * (-1);
+                float absoluteAngle = value;
+                if (absoluteAngle < 0)
+                    absoluteAngle = absoluteAngle * (-1);
                 // Reading the property also updates the running maximum as a side effect, so the
                 // maximum only advances when Rolling is read.
-                if (num > MaxRolling)
-                    MaxRolling = num;
+                if (absoluteAngle > MaxRolling)
+                    MaxRolling = absoluteAngle;
                 if (MaxRolling > 180)
                     MaxRolling = 180;
                 return -1 * value;
@@ -145,10 +145,10 @@ namespace VehicleDynamics.ComponentBasedModel
             {
                 float value = _vehicleBase.transform.rotation.eulerAngles.x;
                 if (value > 180) value -= 360;
-                float num = value;
-                if (num < 0) num = num * (-1);
-                if (num > MaxPitching)
-                    MaxPitching = num;
+                float absoluteAngle = value;
+                if (absoluteAngle < 0) absoluteAngle = absoluteAngle * (-1);
+                if (absoluteAngle > MaxPitching)
+                    MaxPitching = absoluteAngle;
                 if (MaxPitching > 180)
                     MaxPitching = 180;
                 return -1 * value;
