@@ -40,7 +40,7 @@ namespace VehicleDynamics
 		{
 			// Dump speed rises with engine rpm: ×1 at idle up to ×1.4 at max rpm, applied to the
 			// rates captured at construction.
-			float powerBoostModifier = MathUtils.Scale(engine.Rpm(), engine.IdleRpm, engine.MaxRpm, 1f, 1.4f);
+			float powerBoostModifier = MathUtils.Scale(engine.Rpm(), engine.IdleRpm, engine.MaxRpm, 1f, MaxRpmPowerBoostModifier);
 			dumperControl.contractRate = initialDumpContractRate * powerBoostModifier;
 			dumperControl.extendRate = initialDumpExtendRate * powerBoostModifier;
 			// With the engine off, input is forced to 0 so the body does not move.
