@@ -81,12 +81,12 @@ namespace VehicleDynamics.Input
         /// </summary>
         private FanSpeedState GetFanSpeedStatus()
         {
-            bool state1 = inputService.GetButton(fanSpeed0);
-            bool state0 = inputService.GetButton(fanSpeed1);
+            bool fanSpeed0Pressed = inputService.GetButton(fanSpeed0);
+            bool fanSpeed1Pressed = inputService.GetButton(fanSpeed1);
 
-            if (!state1 && !state0) return FanSpeedState.zero;
-            if (!state1 && state0) return FanSpeedState.one;
-            if (state1 && !state0) return FanSpeedState.two;
+            if (!fanSpeed0Pressed && !fanSpeed1Pressed) return FanSpeedState.zero;
+            if (!fanSpeed0Pressed && fanSpeed1Pressed) return FanSpeedState.one;
+            if (fanSpeed0Pressed && !fanSpeed1Pressed) return FanSpeedState.two;
             return FanSpeedState.three;
         }
 

@@ -47,13 +47,13 @@ namespace VehicleDynamics.Input
         /// </summary>
         protected IgnitionState GetKeyStatus()
         {
-            bool pressed = inputService.GetButton(key1Button);
-            bool pressed1 = inputService.GetButton(key2Button);
-            if (!pressed)
+            bool key1Pressed = inputService.GetButton(key1Button);
+            bool key2Pressed = inputService.GetButton(key2Button);
+            if (!key1Pressed)
             {
                 return IgnitionState.Off;
             }
-            else if(!pressed1)
+            else if(!key2Pressed)
             {
                 return IgnitionState.Drive;
             }
