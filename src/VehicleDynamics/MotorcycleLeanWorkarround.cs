@@ -234,8 +234,7 @@ namespace VehicleDynamics
 
 		private void SetData(int channel, int id, float value)
 		{
-			int value2 = Utils.Float2ODBII(value);
-			motorcycle.data.Set(channel, id, value2);
+			motorcycle.data.Set(channel, id, Utils.Float2ODBII(value));
 		}
 
 		private void UpdateRearWheel()
