@@ -3,7 +3,7 @@ using static TellaDor.Services.Statistics.StatisticId;
 public class StatistCounter: Statist
 {
     protected int counter;
-    protected object bvs = 0;
+    protected object lastValue = 0;
 
     public StatistCounter(string header, DataBusKey key) : base(header, key)
     {
@@ -11,7 +11,7 @@ public class StatistCounter: Statist
 
     protected override void OnChangedValue(DataBusObject obj)
     {
-        bvs = obj.Value;
+        lastValue = obj.Value;
         //EXCEPCIÓ PK AL INICIAR LA CLAU RETORNA UN CANVI A "GearNumberOfChanges" i surt amb un més.
         if (obj.Id.key.Equals(GearNumberOfChanges.Header) && (int)obj.Value==0)
         {
