@@ -43,7 +43,7 @@ public class CameraInstaller : JALTALORMonoInstaller
         }
         else 
         {
-            var services = (CustomServicesDefinition)JALTALORMonoInstaller.CustomServicesDefinition(Container);
+            var services = JALTALORMonoInstaller.CustomServicesDefinition(Container);
             if (services != null && !string.IsNullOrEmpty(services.RearviewServiceImpl))
             {
                 impl = Type.GetType(services.RearviewServiceImpl);

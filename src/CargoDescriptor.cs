@@ -35,7 +35,7 @@ public class CargoDescriptor: OptionalGameObjectsDescriptor
 			return;
 		}
 
-		cargo = (ICargo) v.GetInteriorComponent<ICargo>();
+		cargo = v.GetInteriorComponent<ICargo>();
 		cargo.OnLoadChanged += OnLoadChanged;
 		
         MaterialDescriptor[] moneyDescriptors = gameObject.GetComponentsInChildren<MaterialDescriptor>(true);

@@ -53,7 +53,7 @@ public class DoorsHandler : BaseVehicleDescriptor
         // the same condition.
         _vehicleService.OnCompletedSpawn += OnCompletedVehicleSpawned;
         _vehicleService.OnStartSpawn += GoToIdleAnimation;
-        doors = (IDoorCollection)v.GetInteriorComponent<IDoorCollection>();
+        doors = v.GetInteriorComponent<IDoorCollection>();
         doors.OnDoorToggled += OnToggled;
     }
 

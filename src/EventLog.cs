@@ -255,7 +255,7 @@ public class EventHistoryLog : EventHistory {
 	/// Body stays null here; subclasses fill it.
 	/// </summary>
 	public EventHistoryLog (int id, float time){
-		this.Id 	   = ((int)id).ToString("000");
+		this.Id 	   = id.ToString("000");
 		TimeSpan t 	   = TimeSpan.FromSeconds(time);
 		this.Time 	   = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
 	}
@@ -272,7 +272,7 @@ public class EnvironmentHistoryLog : EventHistoryLog {
 	}
 
 	public EnvironmentHistoryLog (int id, string val, float time, ILocalizationService localization){
-		this.Id        = ((int)id).ToString("000");
+		this.Id        = id.ToString("000");
 		TimeSpan t 	   = TimeSpan.FromSeconds(time);
 		this.Time 	   = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
 		this.Body 	   = localization.Get(val);
@@ -290,7 +290,7 @@ public class SceneryCargoHistoryLog : EventHistoryLog {
 	}
 
 	public SceneryCargoHistoryLog (int id, float val, float time){
-		this.Id        = ((int)id).ToString("000");
+		this.Id        = id.ToString("000");
 		TimeSpan t 	   = TimeSpan.FromSeconds(time);
 		this.Time 	   = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
 		// Value formatted with two decimals, for example 3.456 becomes "3.46".

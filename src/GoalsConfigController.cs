@@ -140,7 +140,7 @@ public class GoalsConfigController : MonoBehaviour
     {
       // Requests beyond maxGoals are silently ignored.
       if (goalList.Count < maxGoals){
-        GameObject goal = Instantiate(goalPrefab, goalsParentPanel.transform) as GameObject;  //Instance
+        GameObject goal = Instantiate(goalPrefab, goalsParentPanel.transform);  //Instance
         // Injection is done by hand because Instantiate alone does not run Zenject injection on
         // the new row.
         diContainer.InjectGameObject(goal);

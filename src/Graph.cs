@@ -74,7 +74,7 @@ public class Graph : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        GameObject graphobj = Instantiate(emptygraphPrefab, this.transform, false) as GameObject;
+        GameObject graphobj = Instantiate(emptygraphPrefab, this.transform, false);
         graph = graphobj.GetComponent<WMG_Axis_Graph>();
 
         // Hide the Legend

@@ -129,7 +129,7 @@ public class InfractionsConfigController : MonoBehaviour
   /// <param name="isNew">Whether the infraction is being created by the user</param>
   public void AddInfractionPrefab(string id, int points = 1, bool isNew = true){
     if (infractionList.Count < maxInfractions){
-        GameObject infraction = Instantiate(infractionPrefab, infractionsParentPanel.transform) as GameObject;
+        GameObject infraction = Instantiate(infractionPrefab, infractionsParentPanel.transform);
         infraction.transform.SetSiblingIndex(infractionList.Count);
         // The dropdown is filled with titles not yet chosen by other rows, so each infraction can
         // be picked only once.
