@@ -53,10 +53,9 @@ public class AWSCameraInstaller : JALTALORMonoInstaller
         // Binding Camera Factory
         Container.BindIFactory<LogicCameraSetting, CamParams, ILogicCamera>().FromFactory<LogicCameraFactory>();
 
-        var isAlgorix = false;
         // The AGX template is used only when "Algorix_Enabled" is present and true; otherwise the
         // standard template is used.
-        if (Configuration.TryGetValue("Algorix_Enabled", out isAlgorix) && isAlgorix)
+        if (Configuration.TryGetValue("Algorix_Enabled", out bool isAlgorix) && isAlgorix)
             Container.BindInstance(logicCameraTemplateAGX).WhenInjectedInto<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>();
         else
             Container.BindInstance(logicCameraTemplate).WhenInjectedInto<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>();

@@ -96,9 +96,7 @@ public static class AppQuit
     /// </summary>
     public static string AppRoot()
     {
-        string rootDir = string.Empty;
         DirectoryInfo parent = (new DirectoryInfo(Application.dataPath)).Parent;
-        rootDir = parent.FullName.Replace("/", "\\");
-        return rootDir;
+        return parent.FullName.Replace("/", "\\");
     }
 }

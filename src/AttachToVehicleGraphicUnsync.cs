@@ -79,10 +79,7 @@ public class AttachToVehicleGraphicUnsync : NetAuthorityBehaviour {
     // Overheat smoke sits at the descriptor's smokePosition, but only when both the parent
     // descriptor and this object's tag match.
     if(ObjectUtil.IsNotNull(parent.GetComponent<OverHeatSmokeDescriptor>()) && GetComponent<MultiTag>().Tags.Contains(Tags.OverheatSmokeParticle)) {
-      Vector3 localPosition = Vector3.zero;
-
-      localPosition = parent.GetComponent<OverHeatSmokeDescriptor>().smokePosition;
-      SetParent(parent, localPosition);
+      SetParent(parent, parent.GetComponent<OverHeatSmokeDescriptor>().smokePosition);
       return;
     }
 

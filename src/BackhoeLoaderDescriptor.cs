@@ -41,7 +41,7 @@ public class BackhoeLoaderDescriptor : MachineryDescriptor
             LoaderBoomCylinder, LoaderBucketCylinder, LoaderBoomBellcrank, LoaderShovelBellcrank };
         
         ValidateMsg = string.Empty;
-        string ObjectsToCheckMsg = string.Empty;
+        string ObjectsToCheckMsg;
         foreach (var objectToCheck in objectsToCheck)
         {
             if (ValidationUtils.AreThereNullFields(objectToCheck, out ObjectsToCheckMsg))

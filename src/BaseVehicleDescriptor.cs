@@ -26,7 +26,7 @@ public abstract class BaseVehicleDescriptor : MonoBehaviour, IValidation
     public virtual bool ValidateDescriptor()
     {
         ValidateMsg = string.Empty;
-        string ObjectsToCheckMsg = string.Empty;
+        string ObjectsToCheckMsg;
         bool AreThereNullFields = ValidationUtils.AreThereNullFields(this, out ObjectsToCheckMsg);
         if (AreThereNullFields)
         {

@@ -33,7 +33,7 @@ public class ExcavatorDescriptor : MachineryDescriptor
         var objectsToCheck = new object[] { boomCylinder, armCylinder, bucketCylinder, bellcrank };
         
         ValidateMsg = string.Empty;
-        string ObjectsToCheckMsg = string.Empty;
+        string ObjectsToCheckMsg;
         foreach(var objectToCheck in objectsToCheck)
         {
             if (ValidationUtils.AreThereNullFields(objectToCheck, out ObjectsToCheckMsg))

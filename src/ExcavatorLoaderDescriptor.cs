@@ -36,7 +36,7 @@ public class ExcavatorLoaderDescriptor : MachineryDescriptor
         var objectsToCheck = new object[] { boomToArmUpCylinder, boomToArmDownCylinder, boomToSwingCylinder, bucketToBoomCylinder };
         
         ValidateMsg = string.Empty;
-        string ObjectsToCheckMsg = string.Empty;
+        string ObjectsToCheckMsg;
         foreach(var objectToCheck in objectsToCheck)
         {
             if (ValidationUtils.AreThereNullFields(objectToCheck, out ObjectsToCheckMsg))

@@ -60,7 +60,7 @@ public static class ExcavatorSettingsFileUtils
         string json = reader.ReadLine();
         reader.Close();
 
-        ExcavatorDynamicsSettings excavatorDynamicSettings = new ExcavatorDynamicsSettings();
+        ExcavatorDynamicsSettings excavatorDynamicSettings;
         try
         {
             excavatorDynamicSettings = JsonUtility.FromJson<ExcavatorDynamicsSettings>(json);

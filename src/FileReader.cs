@@ -212,11 +212,10 @@ public class FileReader {
 
             if (!line.StartsWith("#") && !string.IsNullOrEmpty(line))
             {
-                string key = null;
                 string value = "";
 
                 string[] content = line.Split('=');
-                key = content[0].Trim();
+                string key = content[0].Trim();
 
                 if (content.Length > 1)
                 {

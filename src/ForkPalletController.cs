@@ -127,7 +127,6 @@ public class ForkPalletController : MonoBehaviour
 				{
 					hasFlagCon = true;
 					ContactPoint contact = collision.contacts[i];
-					var distance = contact.separation;
 					collisionNormal = contact.normal.normalized;
 					colliderList.Add(collision.gameObject);
 				}

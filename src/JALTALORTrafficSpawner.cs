@@ -221,10 +221,6 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
     /// </summary>
     public override GameObject InstantiateVehicle(GameObject gameObject)
     {
-        var carTSAI = gameObject.GetComponent<JALTALORTrafficAI>();
-        var carJALTALORNav = gameObject.GetComponent<JALTALORTrafficNavigator>();
-        var carComponent = gameObject.GetComponent<JALTALORTrafficSimpleCar>();
-
         if (_container != null && !initializeOnStart)
         {
             return _container.InstantiatePrefab(gameObject);
@@ -245,7 +241,6 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
         var carJALTALORNav = car.GetComponent<JALTALORTrafficNavigator>();
         var simpleCar = car.GetComponent<JALTALORTrafficSimpleCar>();
         var carWheels = car.GetComponentsInChildren<JALTALORTrafficSimpleCar_Wheel>();
-        var carAudioManager = car.GetComponentInChildren<TrafficAudioManager>();
         var pedestrianWheels = car.GetComponentsInChildren<JALTALORTrafficPedestrian_Wheel>();
 
         if (ObjectUtil.IsNotNull(simpleCar))
@@ -469,7 +464,6 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
 
                 var carTsai = carOriginal.GetComponent<JALTALORTrafficAI>();
                 var carNav = carOriginal.GetComponent<JALTALORTrafficNavigator>();
-                var carSC = carOriginal.GetComponent<JALTALORTrafficSimpleCar>();
 
                 // The source object is activated so that initialization and the bounds measurement
                 // see live components; it stays inactive until Enable(true).

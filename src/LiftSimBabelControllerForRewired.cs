@@ -47,10 +47,8 @@ public class LiftSimBabelControllerForRewired : AbstractBabelControllerForRewire
     /// from centre.
     /// </summary>
     private void SetForkInputs() {
-        float fork = 0;
-        float retractable = 0;
-        fork = BabelInput.GetAxisValue(BabelSignal.ForkLift);
-        retractable = BabelInput.GetAxisValue(BabelSignal.RetractableForkLift);
+        float fork = BabelInput.GetAxisValue(BabelSignal.ForkLift);
+        float retractable = BabelInput.GetAxisValue(BabelSignal.RetractableForkLift);
         rewiredController.SetAxisValue("Lift", GetMax(fork, retractable));
         fork = BabelInput.GetAxisValue(BabelSignal.ForkTilt);
         retractable = BabelInput.GetAxisValue(BabelSignal.RetractableForkTilt);

@@ -53,12 +53,10 @@ public class LogSimFFBabelControllerForRewired : AbstractBabelControllerForRewir
     /// flips make lever and joystick agree on direction.
     /// </summary>
     private void SetForkInputs() {
-        float fork = 0;
-        float joystick = 0;
-        fork = ScaleVal(BabelInput.GetAxisValue(BabelSignal.ForkLift));
+        float fork = ScaleVal(BabelInput.GetAxisValue(BabelSignal.ForkLift));
         // The stick is inverted, so pushing the right stick forward (high raw value) lowers the
         // lift.
-        joystick = -1f*ScaleVal(BabelInput.GetAxisValue(BabelSignal.RightStickY));
+        float joystick = -1f*ScaleVal(BabelInput.GetAxisValue(BabelSignal.RightStickY));
         rewiredController.SetAxisValue("Lift", Mathf.Abs(fork ) > Mathf.Abs(joystick) ? fork : joystick);
 
         fork = -1 * ScaleVal(BabelInput.GetAxisValue(BabelSignal.ForkTilt));
