@@ -119,8 +119,7 @@ public class ConeInteraction : MonoBehaviour
     /// </summary>
     private Rigidbody GetVehicleRigidbody(Collider other)
     {
-        Rigidbody vehicleRigidbody = null;
-        vehicleRigidbody = other.gameObject.GetComponent<Rigidbody>();
+        Rigidbody vehicleRigidbody = other.gameObject.GetComponent<Rigidbody>();
 
         if (vehicleRigidbody != null) return vehicleRigidbody;
 
@@ -176,9 +175,7 @@ public class ConeInteraction : MonoBehaviour
     /// </summary>
     private void KnockDown(Rigidbody vehicleRb)
     {
-        var vehicleRbVelocity = vehicleRb.velocity;
-
-        rb.velocity = vehicleRbVelocity * 1.5f;
+        rb.velocity = vehicleRb.velocity * 1.5f;
         rb.AddRelativeTorque(userVehicle.right * 20f);
         rb.AddRelativeTorque(userVehicle.forward * 20f);
         knockedDown = ConeStatus.KNOCKED;

@@ -8,8 +8,7 @@ public class DragForce : BaseDragForce {
     private ColliderGroup colliderGroup;
 
     private void Awake() {
-        Rigidbody r = GetComponent<Rigidbody>();
-        SetRigidbody(r);
+        SetRigidbody(GetComponent<Rigidbody>());
         Init();
         colliderGroup = new ColliderGroup(gameObject);
     }

@@ -323,9 +323,7 @@ public static class FileManager
 
     public static string readRawFile(string path)
     {
-        var lines = File.ReadAllText(path);
-
-        return lines;
+        return File.ReadAllText(path);
 
     }
 
@@ -410,9 +408,7 @@ public static class FileManager
 
         var sep = new string[] { "\n" };
 
-        var Lines = lines.Split(sep, System.StringSplitOptions.None);
-
-        return Lines;
+        return lines.Split(sep, System.StringSplitOptions.None);
 
     }
 

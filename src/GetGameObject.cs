@@ -14,8 +14,7 @@ public class GetGameObject : FsmStateAction
     public override void OnEnter()
     {
         // Throws if the stored object is null or not a Component.
-        GameObject gObject = ((Component)component.Value).gameObject;
-        storeGameObject.Value = gObject;
+        storeGameObject.Value = ((Component)component.Value).gameObject;
         Finish();
     }
 }
