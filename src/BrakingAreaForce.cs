@@ -32,11 +32,11 @@ public class BrakingAreaForce : MonoBehaviour
             _perceptionController.OnEmergencyArea += OnEmergencyArea;
         }
     }
-    private void OnEmergencyArea(bool obj)
+    private void OnEmergencyArea(bool inEmergencyArea)
     {
         // Every enter or exit resets the factor, so each new area starts braking gently again.
         _currentForceFactor = initForceFactor;
-        _brakingForce = obj;
+        _brakingForce = inEmergencyArea;
     }
 
     private void UnsubscribeToPerception()
