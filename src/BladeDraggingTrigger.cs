@@ -11,7 +11,7 @@ public class BladeDraggingTrigger : MonoBehaviour
     private int pGroundLayer;
     private int pGroundTerrainLayer;
 
-    private int isDragging;
+    private int groundContactCount;
 
     public void Start()
     {
@@ -28,12 +28,12 @@ public class BladeDraggingTrigger : MonoBehaviour
         }
 
         // Fires only on the 0 to 1 transition.
-        if (isDragging == 0)
+        if (groundContactCount == 0)
         {
             onDragging?.Invoke(true);
         }
         
-        isDragging++;
+        groundContactCount++;
     }
     
     public void OnTriggerExit(Collider otherCollider)
@@ -44,16 +44,16 @@ public class BladeDraggingTrigger : MonoBehaviour
             return;
         }
         
-        isDragging--;
+        groundContactCount--;
 
         // Clamped because an exit can arrive without a counted enter, for example after OnDisable
         // reset the count.
-        if (isDragging < 0)
+        if (groundContactCount < 0)
         {
-            isDragging = 0;
+            groundContactCount = 0;
         }
         
-        if (isDragging == 0)
+        if (groundContactCount == 0)
         {
             onDragging?.Invoke(false);
         }
@@ -65,15 +65,15 @@ public class BladeDraggingTrigger : MonoBehaviour
     /// </summary>
     public void OnDisable()
     {
-        if (isDragging > 0)
+        if (groundContactCount > 0)
         {
             onDragging?.Invoke(false);
-            isDragging = 0;
+            groundContactCount = 0;
         }
     }
 
     public bool IsDragging()
     {
-        return isDragging > 0;
+        return groundContactCount > 0;
     }
 }
