@@ -32,7 +32,7 @@ public static class BabelInput
 	/// </summary>
 	private static bool IsStartCodeValid(int code)
 	{
-		return code == 1 || code == -4;
+		return code == (int)InitStatusCode.Ok || code == (int)InitStatusCode.AlreadyInit;
 	}
 
 	public static void CloseBabel()

@@ -116,7 +116,7 @@ public class CrossingEntityMovement : MonoBehaviour, IInitializable
         if (!_stop)
         {
             // km/h to m/s: 36 km/h / 3.6 = 10 m/s, scaled by the subclass correction factor.
-            float moveSpeed = kmhSpeed / 3.6f;
+            float moveSpeed = kmhSpeed / VehicleDynamics.Utils.MeterPerSecond2KilometerPerHour;
 
             moveSpeed = moveSpeed * GetCorrectiveSpeedValue();
 
