@@ -146,12 +146,12 @@ public class AttachToPickupVehicleSync : NetAuthorityBehaviour {
         TransformUtils.AddChildAndResetItsLocalPositionAndRotation(localSceneObject.transform.parent,
             chainsDescriptor.GetSplashCollider.transform);
 
-        var transform1 = transform;
+        var chainsRoot = transform;
         // The root of the chains object follows the vehicle model at zero local offset and
         // rotation.
-        transform1.parent           = localSceneObject.transform;
-        transform1.localPosition    = Vector3.zero;
-        transform1.localRotation    = Quaternion.identity;
+        chainsRoot.parent           = localSceneObject.transform;
+        chainsRoot.localPosition    = Vector3.zero;
+        chainsRoot.localRotation    = Quaternion.identity;
     }
 
     #endregion
