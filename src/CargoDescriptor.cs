@@ -38,8 +38,8 @@ public class CargoDescriptor: OptionalGameObjectsDescriptor
 		cargo = v.GetInteriorComponent<ICargo>();
 		cargo.OnLoadChanged += OnLoadChanged;
 		
-        MaterialDescriptor[] moneyDescriptors = gameObject.GetComponentsInChildren<MaterialDescriptor>(true);
-        foreach (MaterialDescriptor mD in moneyDescriptors)
+        MaterialDescriptor[] materialDescriptors = gameObject.GetComponentsInChildren<MaterialDescriptor>(true);
+        foreach (MaterialDescriptor mD in materialDescriptors)
             CreatorTemplates.Instantiate(mD.gameObject, Mode.Simulation);
 
         UpdateGraphicalFeedback();
