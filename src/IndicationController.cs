@@ -21,7 +21,7 @@ public class IndicationController : AssetController
     [Header("Indication")] [SerializeField]
     private Toggle verticalToggle;
 
-    public static float VerticalDistanceToFloor => 3f;
+    public static float VerticalDistanceToFloor => verticalDistanceToFloor;
 
     [SerializeField] private const float verticalDistanceToFloor = 3f;
     [SerializeField] private TMP_Dropdown colorDropdown;
