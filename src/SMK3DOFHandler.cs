@@ -207,7 +207,7 @@ public class SMK3DOFHandler
     catch
     {
       // Any failure loading or calling the library is reported as NotUsed (0).
-      Init3DOFCode = 0;
+      Init3DOFCode = (int)InitStatusCode.NotUsed;
       IsActive = false;
     }
 
@@ -217,7 +217,7 @@ public class SMK3DOFHandler
 
   static bool IsStartCodeValid(int code)
   {
-    return code == 1 || code == -4;
+    return code == (int)InitStatusCode.Ok || code == (int)InitStatusCode.AlreadyInit;
   }
 
   /// <summary>
