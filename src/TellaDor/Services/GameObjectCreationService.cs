@@ -46,11 +46,11 @@ namespace TellaDor.Services
             if (CheckInstance())
             {
                 if (OnServiceFailed != null)
-                    OnServiceFailed((ISceneService)this, (int)ExceptionTypes.SceneServiceManager_ERROR, (int)ErrorNumbers.ERROR_SSM_SERVICE_HAS_ALREADY_BEEN_INSTANCED, string.Format("Service {0} has been instanced twice", ServiceName));
+                    OnServiceFailed(this, (int)ExceptionTypes.SceneServiceManager_ERROR, (int)ErrorNumbers.ERROR_SSM_SERVICE_HAS_ALREADY_BEEN_INSTANCED, string.Format("Service {0} has been instanced twice", ServiceName));
                 return;
             }
             RegisterNetMessages();
-            OnServiceReady((ISceneService)this);            
+            OnServiceReady(this);            
         }
         public void FinalizeInScene()
         {

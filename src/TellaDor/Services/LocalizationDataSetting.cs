@@ -72,7 +72,7 @@ namespace TellaDor.Services
                 return null;
             }
 
-            return dataProduct.GetSetting<T>() as T;
+            return dataProduct.GetSetting<T>();
         }
 
         public LocalizationDataModifier GetDataModifier(LocalizationParams.TLocalization product)

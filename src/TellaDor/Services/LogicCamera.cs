@@ -345,7 +345,7 @@ namespace TellaDor.Services
             var settedLayers = new Dictionary<LOGIC_CAMERA_LAYER_TYPE, bool>(3) {{LOGIC_CAMERA_LAYER_TYPE.LAYER_ENVIRONMENT, false}};
             for (int i = 0; i < setting.CameraLayersWithNumber.Count; i++)
             {
-                var cameraLayer = (LogicCameraLayer) setting.CameraLayersWithNumber[i].layer;
+                var cameraLayer = setting.CameraLayersWithNumber[i].layer;
                 EnableCameras(setting, cameraLayer, settedLayers);
             }
             DeactivatedCameras(settedLayers);
@@ -525,7 +525,7 @@ namespace TellaDor.Services
 		    
             for (int i = 0; i < setting.CameraLayersWithNumber.Count; i++)
             {
-                var cameraLayer = (LogicCameraLayer) setting.CameraLayersWithNumber[i].layer;
+                var cameraLayer = setting.CameraLayersWithNumber[i].layer;
                 var numberOfCameras = setting.CameraLayersWithNumber[i].numberOfCameras;
                 CreateLayer(null, cameraLayer, numberOfCameras, setting.IncludeAudioSource, setting.AudioSourcePosition, setting.ScreenConfigurations);
             }

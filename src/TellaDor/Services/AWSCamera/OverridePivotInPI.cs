@@ -48,7 +48,7 @@ namespace TellaDor.Services.AWSCamera
 			// vehicle service reports ready.
 			if (_vehicleService.IsServiceReady)
 			{
-				vehicleGO = ((PICameraPivotDescritor)_vehicleService.MainVehicle.GetComponentInVehicle<PICameraPivotDescritor>()).transform.GetChild(0).gameObject;
+				vehicleGO = _vehicleService.MainVehicle.GetComponentInVehicle<PICameraPivotDescritor>().transform.GetChild(0).gameObject;
 			}
 			else
 			{
@@ -65,7 +65,7 @@ namespace TellaDor.Services.AWSCamera
 		{
 			// Unsubscribes first so this handler runs only once.
 			_vehicleService.OnServiceReady -= HandleOnServiceReady;
-			vehicleGO = ((PICameraPivotDescritor)_vehicleService.MainVehicle.GetComponentInVehicle<PICameraPivotDescritor>()).transform.GetChild(0).gameObject;
+			vehicleGO = _vehicleService.MainVehicle.GetComponentInVehicle<PICameraPivotDescritor>().transform.GetChild(0).gameObject;
 		}
 
 		private void HandleOnCameraPivotChanged(ILogicCamera logicCamera, Pivot pivot, PIVOT_TYPE type)

@@ -543,13 +543,13 @@ namespace TellaDor.Services.DeformableTerrains
             var xPosWithoutOffset = posX - transform.position.x;
             xPosWithoutOffset += _sizeData.SampleSizeX / 2;
 
-            xPosWithoutOffset /= (float)_sizeData.SampleSizeX;
+            xPosWithoutOffset /= _sizeData.SampleSizeX;
             sampleX = Mathf.FloorToInt(xPosWithoutOffset);
 
             var zPosWithoutOffset = posZ - transform.position.z;
             zPosWithoutOffset += _sizeData.SampleSizeZ / 2;
 
-            zPosWithoutOffset /= (float)_sizeData.SampleSizeZ;
+            zPosWithoutOffset /= _sizeData.SampleSizeZ;
             sampleZ = Mathf.FloorToInt(zPosWithoutOffset);
 
             xOffset = (posX - transform.position.x) / _sizeData.SampleSizeX - sampleX;

@@ -166,7 +166,7 @@ namespace TellaDor.Services.Passengers
                 return;
             }
 
-            ((IPassengersWithHandicapped) bus).RequestStop(passengerType);
+            bus.RequestStop(passengerType);
 
             if (OnUnboardPassengersRequest != null)
                 OnUnboardPassengersRequest(passengerType);
@@ -239,7 +239,7 @@ namespace TellaDor.Services.Passengers
 
         public bool IsStopRequested(PassengerType type)
         {
-            return ((IPassengersWithHandicapped) bus).IsStopRequested(type);
+            return bus.IsStopRequested(type);
         }
 
         public bool IsUploadStopRequested(PassengerType type)

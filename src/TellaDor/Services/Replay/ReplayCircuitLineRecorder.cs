@@ -63,7 +63,7 @@ namespace TellaDor.Services.Replay
 
             float[] floatPositions = GetFloatArray(GetLinePoints());
 
-            float[] floatAll = new float[(int)len];
+            float[] floatAll = new float[len];
             floatColor.CopyTo(floatAll, 0);
             // Positions start at slot 5, right after the width and four colour channels.
             floatPositions.CopyTo(floatAll, 5);

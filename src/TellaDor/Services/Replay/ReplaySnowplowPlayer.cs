@@ -28,7 +28,7 @@ namespace TellaDor.Services.Replay {
          }
 
          // Snow0 turns the snow off; every other mode turns it on.
-         bool enabled = (int)newValue != (int)ThicknessSnowMode.Snow0;
+         bool enabled = newValue != ThicknessSnowMode.Snow0;
 
          _envComponents.DeformableSurfaceEnvironment.OnThicknessSnow(enabled, newValue);
       }

@@ -83,15 +83,15 @@ namespace TellaDor.Services.TrainingManager
                     // Assets, log sim assets, indications and pallets are loaded by name through
                     // the creation service, not from the passed prefab instance.
                     newObject = InstantiateTMObject(prefab.name, ground, q);
-                    id = CreateAsset(TMItemType.Asset, prefab, ((Component)assetsPanelPrefab).gameObject, newObject, ground);
+                    id = CreateAsset(TMItemType.Asset, prefab, assetsPanelPrefab.gameObject, newObject, ground);
                     break;
                 case TMItemType.LogSimAsset:
                     newObject = InstantiateTMObject(prefab.name, ground, q);
-                    id = CreateAsset(TMItemType.LogSimAsset, prefab, ((Component)logSimAssetsPanelPrefab).gameObject, newObject, ground);
+                    id = CreateAsset(TMItemType.LogSimAsset, prefab, logSimAssetsPanelPrefab.gameObject, newObject, ground);
                     break;
                 case TMItemType.Indication:
                     newObject = InstantiateTMObject(prefab.name, ground, q);
-                    id = CreateAsset(TMItemType.Indication, prefab, ((Component)indicationsPanelPrefab).gameObject, newObject, ground);
+                    id = CreateAsset(TMItemType.Indication, prefab, indicationsPanelPrefab.gameObject, newObject, ground);
                     break;
                 case TMItemType.Pallet:
                     newObject = InstantiateTMObject(prefab.name, ground, q);
@@ -203,7 +203,7 @@ namespace TellaDor.Services.TrainingManager
         private void RestoreSpawnPoints()
         {
             List<TMSpawnPoint> sps = tmGlobalService.Exercise.TrainingManagerExercise.SpawnPoints;
-            GameObject prefab = ((Component)spawnPointPrefab).gameObject;
+            GameObject prefab = spawnPointPrefab.gameObject;
             for (int i = 0; i < sps.Count; i++)
             {
                 // Unlike CreateItem, restore uses the saved angle and the serialized prefab, and
@@ -229,7 +229,7 @@ namespace TellaDor.Services.TrainingManager
         private void RestoreTriggers()
         {
             List<TMTrigger> triggers = tmGlobalService.Exercise.TrainingManagerExercise.Triggers;
-            GameObject prefab = ((Component)triggerPrefab).gameObject;
+            GameObject prefab = triggerPrefab.gameObject;
 
             for (int i = 0; i < triggers.Count; i++)
             {
@@ -280,7 +280,7 @@ namespace TellaDor.Services.TrainingManager
 
                 // Indications are told apart from assets only by the TM_Indication tag on the root
                 // object, since both are stored in the same asset list.
-                var panel = go.CompareTag("TM_Indication") ? ((Component)indicationsPanelPrefab).gameObject : ((Component)assetsPanelPrefab).gameObject;
+                var panel = go.CompareTag("TM_Indication") ? indicationsPanelPrefab.gameObject : assetsPanelPrefab.gameObject;
 
                 AddOptionsPanel(panel, assets[i].Id, go.transform);
 
@@ -308,7 +308,7 @@ namespace TellaDor.Services.TrainingManager
             {
                 GameObject assetInstance = InstantiateTMObject(assets[i].Prefab, assets[i].Position, Quaternion.Euler(assets[i].Angle));
                 assetInstance.name = assets[i].Prefab + "_" + assets[i].Id.ToString();
-                GameObject panel = ((Component)logSimAssetsPanelPrefab).gameObject;
+                GameObject panel = logSimAssetsPanelPrefab.gameObject;
                 AddOptionsPanel(panel, assets[i].Id, assetInstance.transform);
 
                 LogSimAssetController controller = assetInstance.GetComponentInChildren<LogSimAssetController>();

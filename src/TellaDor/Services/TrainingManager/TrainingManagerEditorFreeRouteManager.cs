@@ -545,7 +545,7 @@ namespace TellaDor.Services.TrainingManager
             if (value == true)
             {
                 var entityName = frc.GetRandomEntityName(frc.character.type,
-                frc.character.isVehicle ? (RandomVehicleList)frc.routeData.extraEntitiesRandomizeList : 0);
+                frc.character.isVehicle ? frc.routeData.extraEntitiesRandomizeList : 0);
                 frc.SetEntity(entityName);
                 frc.SetExtraEntitiesForTMModePlayRoute();
             }
@@ -591,7 +591,7 @@ namespace TellaDor.Services.TrainingManager
            {
                 frc.routeData.extraEntitiesRandomizeList = (RandomVehicleList)value;
                 var entityName = frc.GetRandomEntityName(frc.character.type,
-                frc.character.isVehicle ? (RandomVehicleList)frc.routeData.extraEntitiesRandomizeList : 0);
+                frc.character.isVehicle ? frc.routeData.extraEntitiesRandomizeList : 0);
                 frc.SetEntity(entityName);
            }
         }

@@ -156,7 +156,7 @@ namespace TellaDor.Services.TrainingManager
             // DTD processing is prohibited and no resolver is set, so the XML cannot pull in
             // external entities.
             XmlReader reader = XmlReader.Create(fs, new XmlReaderSettings() { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
-            exerciseLocutions = ((TMExerciseLocutions)serializer.Deserialize(reader)) as TMExerciseLocutions;
+            exerciseLocutions = (TMExerciseLocutions)serializer.Deserialize(reader);
             // The stream is closed only on success; a deserialization error leaves the file handle
             // open.
             fs.Close();

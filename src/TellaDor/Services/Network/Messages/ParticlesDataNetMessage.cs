@@ -64,7 +64,7 @@ namespace TellaDor.Services.Network.Messages {
             var maxTransforms = reader.ReadInt16();
             var transforms = new TransformDataCompressor.CompressedTransformsData[maxTransforms];
             for (var i = 0; i < maxTransforms; i++) {
-                transforms[i].Id = (short) reader.ReadInt16();
+                transforms[i].Id = reader.ReadInt16();
                 // The position delta, rotation and scale come back as bytes, so each written field
                 // must be byte-sized for the stream to stay aligned.
                 transforms[i].deltaPosition.x = reader.ReadByte();
