@@ -902,8 +902,7 @@ namespace TellaDor.Services
 			TypeHudElementsCache = new Dictionary<string, UnityEngine.Object>(prefabsNames.Length);
 			for (int i = 0; i < prefabsNames.Length; i++)
 			{
-				UnityEngine.Object currentPrefab = null;
-				currentPrefab = Resources.Load<UnityEngine.Object>(prefabsNames[i]);
+				UnityEngine.Object currentPrefab = Resources.Load<UnityEngine.Object>(prefabsNames[i]);
 
 				//This get the lists of clases that share the cached file we are processing
 				List<string> currentClassList = _PrefabNameToType[currentPrefab.name];
@@ -958,8 +957,6 @@ namespace TellaDor.Services
 				screenRegistry.Add(node.Attributes["id"].Value,
 					new ProxyScreen(this, node.Attributes["prefabs"].Value.Split(',')));
 			}
-			XmlNodeList atlases = guiManagerConfig.SelectNodes("/guimanager/atlases/atlas");
-
 			XmlNodeList popups = guiManagerConfig.SelectNodes("/guimanager/popups/popup");
 
 			popupRegistry = new Dictionary<string, ProxyPopup>(popups.Count);

@@ -896,7 +896,6 @@ namespace TellaDor.Services
 	        
             for (int i = 0; i < setting.CameraLayersWithNumber.Count; i++)
             {
-	            var cameraLayerNumberCameras = setting.CameraLayersWithNumber[i];
 		        cameraLayerTypeToCameraLayerNumberCameras.Add(++layerChildIndex,i);
 	        }
 

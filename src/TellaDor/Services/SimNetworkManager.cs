@@ -436,8 +436,6 @@ namespace TellaDor.Services
                 string.Format("{0}:{1}:{2}:{3}:{4}", networkAddress.PadRight(20, ' '), networkPort.ToString().PadRight(5, ' '),
                     discoveryName.PadRight(30, ' '), discoveryStatus.PadRight(20, ' '), serialNumber.PadRight(120, ' '));
 
-            var numBroadcastData = networkDiscovery.broadcastData.Length;
-            
             Debug.Log(string.Format("Starting discovery with discovery message [{0}]",
                 networkDiscovery.broadcastData));
             

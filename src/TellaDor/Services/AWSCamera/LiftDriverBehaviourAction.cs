@@ -57,8 +57,6 @@ namespace TellaDor.Services.AWSCamera
 				if (resetLocalRotation.Value) go.transform.localRotation = Quaternion.identity;
 			}
 
-			object cameraBehaviourDataValue = cameraBehaviourData.Value;
-
 			// At least two child cameras are needed, because index 1 is always read below.
 			cameras = go.GetComponentsInChildren<Camera>();
 			currentCamera = cameras[indexCamera];

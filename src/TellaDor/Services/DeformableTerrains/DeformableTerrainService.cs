@@ -370,7 +370,7 @@ namespace TellaDor.Services.DeformableTerrains
         private IEnumerator SendMeshesStatus(NetworkMessage netmsg)
         {
             DeformableTerrainStatusNetMessage msg = new DeformableTerrainStatusNetMessage();
-            DeformableTerrainStatusData status = new DeformableTerrainStatusData();
+            DeformableTerrainStatusData status;
 
             //Create initial status
             status = GetDeformableTerrainStatus(true);
@@ -415,8 +415,7 @@ namespace TellaDor.Services.DeformableTerrains
         {
             
             DeformableTerrainStatusNetMessage msg = new DeformableTerrainStatusNetMessage();
-            DeformableTerrainStatusData status = new DeformableTerrainStatusData();
-            status = GetDeformableTerrainStatus();
+            DeformableTerrainStatusData status = GetDeformableTerrainStatus();
             if (status != null)
             {
                 msg.Data = status;
@@ -704,8 +703,7 @@ namespace TellaDor.Services.DeformableTerrains
 
         public void NotifyTileModified(int terrainId, int tileindex)
         {
-            DeformableTerrainStatusData status = new DeformableTerrainStatusData();
-            status = GetDeformableTerrainStatus();
+            DeformableTerrainStatusData status = GetDeformableTerrainStatus();
             OnTileModifiedCompressed(new TileModifiedEventArgs(status.VertexesCompressed));
         }
 

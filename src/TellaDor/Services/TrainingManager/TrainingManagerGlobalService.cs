@@ -149,7 +149,7 @@ namespace TellaDor.Services.TrainingManager
 
         private static TMExerciseLocutions LoadLocutionsFromFile(string path)
         {
-            TMExerciseLocutions exerciseLocutions = new TMExerciseLocutions();
+            TMExerciseLocutions exerciseLocutions;
 
             XmlSerializer serializer = new XmlSerializer(typeof(TMExerciseLocutions), new XmlRootAttribute() { ElementName = "TMExerciseLocutions" });
             FileStream fs = new FileStream(path, FileMode.Open);
