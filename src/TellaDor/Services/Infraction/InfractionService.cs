@@ -256,7 +256,7 @@ namespace TellaDor.Services.Infraction
                 IEnumerable<IInfraction> filteredInfractions = allInfractions.Where(x => exerciseInfractions.Select(inf => inf.ID).Contains(((int)x.infractionId).ToString("000")));
 
                 if (exerciseInfractions.Any(inf => variantCollision.Contains(inf.ID))) { 
-                    if (exerciseInfractions.All(colgen => colgen.ID != 32.ToString("000"))) {
+                    if (exerciseInfractions.All(inf => inf.ID != 32.ToString("000"))) {
                         foreach (InfractionMonobehaviour allinfraction in allInfractions) {
                             if (((int)allinfraction.infractionId).ToString("D3") == 32.ToString("D3")) {
                                 filteredInfractions = filteredInfractions.Concat(new InfractionMonobehaviour[] { allinfraction });
