@@ -90,7 +90,7 @@ namespace TellaDor.Services.Infraction
         /// IDs as three-digit strings, such as "036", so they compare directly with the exercise
         /// IDs. Any of these in the exercise also turns on infraction 032.
         /// </summary>
-        string[] variantCollision = { 36.ToString("000"),33.ToString("000"), 38.ToString("000") , 37.ToString("000"), 317.ToString("000") };
+        string[] variantCollision = { ((int)InfractionId.AnimalCollision).ToString("000"),((int)InfractionId.TrafficVehicleCollision).ToString("000"), ((int)InfractionId.BikeCollision).ToString("000") , ((int)InfractionId.PedestrianCollision).ToString("000"), ((int)InfractionId.InstructorCollision).ToString("000") };
 
         public InfractionService(ServiceHelper serviceHelper) : base(serviceHelper)
         {
@@ -256,9 +256,9 @@ namespace TellaDor.Services.Infraction
                 IEnumerable<IInfraction> filteredInfractions = allInfractions.Where(x => exerciseInfractions.Select(inf => inf.ID).Contains(((int)x.infractionId).ToString("000")));
 
                 if (exerciseInfractions.Any(inf => variantCollision.Contains(inf.ID))) { 
-                    if (exerciseInfractions.All(inf => inf.ID != 32.ToString("000"))) {
+                    if (exerciseInfractions.All(inf => inf.ID != ((int)InfractionId.Collision).ToString("000"))) {
                         foreach (InfractionMonobehaviour allinfraction in allInfractions) {
-                            if (((int)allinfraction.infractionId).ToString("D3") == 32.ToString("D3")) {
+                            if (((int)allinfraction.infractionId).ToString("D3") == ((int)InfractionId.Collision).ToString("D3")) {
                                 filteredInfractions = filteredInfractions.Concat(new InfractionMonobehaviour[] { allinfraction });
                                 break;
                             }
