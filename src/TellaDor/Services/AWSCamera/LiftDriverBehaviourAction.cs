@@ -34,8 +34,7 @@ namespace TellaDor.Services.AWSCamera
 		{
 			// The fork visual is read once at injection, so the main vehicle must already exist at
 			// that point.
-			IFork czr = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IFork>();
-			target = czr.GetVisual();
+			target = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IFork>().GetVisual();
 
 			if (context.OriginalExerciseParameteres["VEHICLE_TYPE"].Equals("STILL_FMX_20"))
 			{

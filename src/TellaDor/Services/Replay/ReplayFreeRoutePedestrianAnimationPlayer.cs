@@ -45,8 +45,7 @@ namespace TellaDor.Services.Replay
                 return;
             }
 
-            ReplayFloatData tmp = RecordData.Get(index);
-            animator.SetFloat(animSpeed, tmp.Value);
+            animator.SetFloat(animSpeed, RecordData.Get(index).Value);
         }
 
         public override void Pause()
