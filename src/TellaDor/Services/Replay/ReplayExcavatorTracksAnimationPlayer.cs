@@ -24,17 +24,17 @@ namespace TellaDor.Services.Replay
 
         public override void Play(int index)
         {
-            ReplayMultipleAnimationFloatData tmp = RecordData.Get(index);
+            ReplayMultipleAnimationFloatData data = RecordData.Get(index);
             // Skips setting the animators when the frame equals the one last applied.
-            if (tmp.Equals(_lastData))
+            if (data.Equals(_lastData))
             {
                 return;
             }
-            _lastData = tmp;
+            _lastData = data;
             // Index 0 is the left track and index 1 the right track, matching the order the
             // recorder inserts them in.
-            _descriptor.leftTrack.SetFloat("Speed", tmp.Status[0]);
-            _descriptor.rightTrack.SetFloat("Speed", tmp.Status[1]);
+            _descriptor.leftTrack.SetFloat("Speed", data.Status[0]);
+            _descriptor.rightTrack.SetFloat("Speed", data.Status[1]);
         }
 
         public override void LoadDefaultData(BinaryReader reader)

@@ -53,14 +53,14 @@ namespace TellaDor.Services.Replay {
 
             // Each record starts with an int frame index, and a value of -1 ends the list; every
             // pose block has to be read fully before the next index.
-            int midex = reader.ReadInt32();
-            while (midex != -1) {
+            int index = reader.ReadInt32();
+            while (index != -1) {
                 var data = new ReplayMultipleTransformData(_length);
                 data.Read(reader);
 
-                RecordData.Add(midex, data);
+                RecordData.Add(index, data);
 
-                midex = reader.ReadInt32();
+                index = reader.ReadInt32();
             }
 
             // Closes the timeline at lastIndex so frames after the last change still map to a

@@ -70,14 +70,14 @@ namespace TellaDor.Services.Replay {
 
             // Reads frame index and pose pairs until the -1 terminator, then closes the timeline
             // at lastIndex.
-            int midex = reader.ReadInt32();
-            while (midex != -1) {
+            int index = reader.ReadInt32();
+            while (index != -1) {
                 var data = new ReplayMultipleTransformData(_length);
                 data.Read(reader);
 
-                RecordData.Add(midex, data);
+                RecordData.Add(index, data);
 
-                midex = reader.ReadInt32();
+                index = reader.ReadInt32();
             }
 
             RecordData.FinishTimeline(lastIndex);

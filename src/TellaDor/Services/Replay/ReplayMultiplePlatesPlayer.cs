@@ -47,14 +47,14 @@ namespace TellaDor.Services.Replay {
             LoadDefaultData(reader);
 
             // Frame index and data pairs until the -1 terminator.
-            int midex = reader.ReadInt32();
-            while (midex != -1) {
+            int index = reader.ReadInt32();
+            while (index != -1) {
                 var data = new ReplayMultipleIntData(_length);
                 data.Read(reader);
 
-                RecordData.Add(midex, data);
+                RecordData.Add(index, data);
                 
-                midex = reader.ReadInt32();
+                index = reader.ReadInt32();
             }
 
             RecordData.FinishTimeline(lastIndex);
