@@ -19,7 +19,7 @@ public class BasicPersistentService : IPersistentService
     public event ServiceReady           OnServiceReady;
     public event ServiceInitializationFailed   OnServiceFailed;
 
-    private string m_ServiceName = "BasicPersistentService";
+    private string m_ServiceName = SERVICE_NAME;
     private bool m_IsServiceReady = false;
 
     StreamWriter file;
