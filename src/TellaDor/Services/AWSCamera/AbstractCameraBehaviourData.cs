@@ -38,8 +38,7 @@ namespace TellaDor.Services.AWSCamera
         public ICameraBehaviourData Copy()
         {
             // Shallow copy: the copy shares its Target and Pivot references with the source.
-            var copy = (AbstractCameraBehaviourData)MemberwiseClone();
-            return copy;
+            return (AbstractCameraBehaviourData)MemberwiseClone();
         }
 
         /// <summary>

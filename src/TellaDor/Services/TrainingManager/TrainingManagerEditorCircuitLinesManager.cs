@@ -371,8 +371,7 @@ namespace TellaDor.Services.TrainingManager
             // The line ID is parsed from the last '_' segment of the node's name and the node ID
             // from the second. A name such as "Node_3_1" gives node 3 on line 1. Names in any
             // other format throw.
-            int lastPart =  int.Parse(parts[parts.Length - 1]);
-            return lastPart;
+            return int.Parse(parts[parts.Length - 1]);
         }
         public int GetNodeIdFromSelectedNode()
         {
@@ -382,8 +381,7 @@ namespace TellaDor.Services.TrainingManager
                 return -1;
             }
             string[] parts = _selectedNode.gameObject.name.Split('_');
-            int nodeIdPart = int.Parse(parts[1]);
-            return nodeIdPart;
+            return int.Parse(parts[1]);
         }
         
         public RouteCreator.CircuitLineController getLineFromSelectedNodeTransform()

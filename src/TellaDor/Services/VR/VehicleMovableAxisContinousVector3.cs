@@ -28,8 +28,7 @@ namespace TellaDor.Services.VR
         {
             // There is no clamp here, but Vector3.Lerp clamps its t value to the range 0 to 1.
             var val = MathUtils.Scale(value, bottomValue.inputValue, topValue.inputValue, 0, 1);
-            var interpVal = Vector3.Lerp(bottomValue.graphicValue, topValue.graphicValue, val);
-            return interpVal;
+            return Vector3.Lerp(bottomValue.graphicValue, topValue.graphicValue, val);
         }
     }
 }

@@ -24,8 +24,7 @@ namespace TellaDor.Services.VR
             // With a bottom input of 0 and a top input of 1, an input of 0.25 gives a pose a
             // quarter of the way from the bottom pose.
             var val = MathUtils.Scale(value, _descriptor.BottomValue.inputValue, _descriptor.TopValue.inputValue, 0, 1);
-            var interpVal = Vector3.Lerp(_descriptor.BottomValue.graphicValue, _descriptor.TopValue.graphicValue, val);
-            return interpVal;
+            return Vector3.Lerp(_descriptor.BottomValue.graphicValue, _descriptor.TopValue.graphicValue, val);
         }
 
         public VehicleMovableAxisContinousVector3Component(IInputService inputService, VehicleMovableDescriptor descriptor) : base(inputService, descriptor)
