@@ -21,12 +21,12 @@ namespace TellaDor.Services.Network.Messages {
 
         public override void Serialize(NetworkWriter writer) {
             try {
-                var maxTransforms = Data.zonesData.GetLength(0);
+                var zoneCount = Data.zonesData.GetLength(0);
                 // The zone count goes out as an Int16, and each zone is an Int32 id followed by a
                 // float value.
-                writer.Write((short) maxTransforms);
+                writer.Write((short) zoneCount);
 
-                for (var i = 0; i < maxTransforms; i++) {
+                for (var i = 0; i < zoneCount; i++) {
                     writer.Write(Data.zonesData[i].id);
                     writer.Write(Data.zonesData[i].value);
                 }
@@ -39,13 +39,13 @@ namespace TellaDor.Services.Network.Messages {
         public override void Deserialize(NetworkReader reader) {
 
             // A negative count read here makes the array allocation throw.
-            var maxTransforms = reader.ReadInt16();
-            var transforms = new UnloadZonesStatusData.ZoneData[maxTransforms];
-            for (var i = 0; i < maxTransforms; i++) {
-                transforms[i].id = reader.ReadInt32();
-                transforms[i].value = reader.ReadSingle();
+            var zoneCount = reader.ReadInt16();
+            var zones = new UnloadZonesStatusData.ZoneData[zoneCount];
+            for (var i = 0; i < zoneCount; i++) {
+                zones[i].id = reader.ReadInt32();
+                zones[i].value = reader.ReadSingle();
             }
-            Data.zonesData = transforms;
+            Data.zonesData = zones;
         }
         #endregion
     }
