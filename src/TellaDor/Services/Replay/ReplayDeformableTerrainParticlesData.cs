@@ -106,16 +106,16 @@ namespace TellaDor.Services.Replay
 
         public override bool Equals(object obj)
         {
-            var test = obj as ReplayDeformableTerrainParticlesData;
+            var castObj = obj as ReplayDeformableTerrainParticlesData;
             
-            if (ObjectUtil.IsNull(test))
+            if (ObjectUtil.IsNull(castObj))
             {
                 return false;
             }
 
             // Two snapshots count as equal when their timestamps match; the particle contents are
             // not compared.
-            if (test.Data.timeStamp != Data.timeStamp)
+            if (castObj.Data.timeStamp != Data.timeStamp)
                 return false;
 
             return true;
