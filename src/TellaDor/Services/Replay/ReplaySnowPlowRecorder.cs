@@ -41,13 +41,11 @@ namespace TellaDor.Services.Replay {
       private void OnEnvEvent(IEnvironmentEvent environmentEvent, bool isEnabled) {
          // The event's own arguments are ignored, and only the mode current at that moment is
          // stored.
-         var d = new ReplayEnumData((short)_deformableSurfaceEnvironment.ThicknessSnowDefault);
-         data = d;
+         data = new ReplayEnumData((short)_deformableSurfaceEnvironment.ThicknessSnowDefault);
       }
 
       protected override void DoRecord() {
-         var d = data;
-         currentData = d;
+         currentData = data;
          data.Write(Writer);
       }
 

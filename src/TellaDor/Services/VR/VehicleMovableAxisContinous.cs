@@ -51,8 +51,7 @@ namespace TellaDor.Services.VR
             }
 
             // Inputs at or below 0.05 count as resting and show the original colour.
-            var c = value <= 0.05f ? initialColor : feedbackColor;
-            feedbackRenderer.sharedMaterial.color = c;
+            feedbackRenderer.sharedMaterial.color = value <= 0.05f ? initialColor : feedbackColor;
         }
 
         /// <summary>

@@ -66,8 +66,7 @@ namespace TellaDor.Services.VR
             }
 
             // The same threshold of 0.05 is used here.
-            var c = value <= 0.05f ? _initialColor : _descriptor.FeedbackColor;
-            _descriptor.FeedbackRenderer.sharedMaterial.color = c;
+            _descriptor.FeedbackRenderer.sharedMaterial.color = value <= 0.05f ? _initialColor : _descriptor.FeedbackColor;
         }
 
         private float GetScaledValue(float value)
