@@ -164,8 +164,8 @@ namespace TellaDor.Services.DeformableTerrains
         private INetworkMessageService netService;
         [Inject] private ISimulatorModes simMode;
         private NetworkMessageID networkMessageId;
-        private NetworkMessageID networkMessageId2;
-        private NetworkMessageID networkMessageId3;
+        private NetworkMessageID tileModifiedMessageId;
+        private NetworkMessageID particlesDataMessageId;
         private SceneryCargoManager sceneryCargoManager;
 
         public ISceneryCargoManager GetCargoManager()
@@ -275,8 +275,8 @@ namespace TellaDor.Services.DeformableTerrains
                 sceneryCargoManager.InitializedByService(this,netService,false);
                     
                 networkMessageId = netService.RegisterClientMessageHandler<DeformableTerrainStatusNetMessage>(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, InitialStatusReceived);
-                networkMessageId2 = netService.RegisterClientMessageHandler<DeformableTerrainStatusNetMessage>(NetMessageType.DEFORMABLEMESH_TILEMODIFIED, TileModifiedReceived);
-                networkMessageId3 = netService.RegisterClientMessageHandler<ParticlesDataNetMessage>(NetMessageType.PARTICLES_DATA_RESPONSE, ParticlesDataReceived);
+                tileModifiedMessageId = netService.RegisterClientMessageHandler<DeformableTerrainStatusNetMessage>(NetMessageType.DEFORMABLEMESH_TILEMODIFIED, TileModifiedReceived);
+                particlesDataMessageId = netService.RegisterClientMessageHandler<ParticlesDataNetMessage>(NetMessageType.PARTICLES_DATA_RESPONSE, ParticlesDataReceived);
                 
                 _terrainManager.OnTerrainLoaded += OnTerrainRegisteredClient;
             }
@@ -296,8 +296,8 @@ namespace TellaDor.Services.DeformableTerrains
             if (simMode.IsInstructorMode())
             {
                 netService.UnRegisterClientMessageHandler(networkMessageId);
-                netService.UnRegisterClientMessageHandler(networkMessageId2);
-                netService.UnRegisterClientMessageHandler(networkMessageId3);
+                netService.UnRegisterClientMessageHandler(tileModifiedMessageId);
+                netService.UnRegisterClientMessageHandler(particlesDataMessageId);
             }else if (simMode.IsSimulationMode())
             {
                 netService.UnRegisterServerMessageHandler(NetMessageType.DEFORMABLEMESH_INITIALSTATUS);
