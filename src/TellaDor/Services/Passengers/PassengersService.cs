@@ -389,8 +389,7 @@ namespace TellaDor.Services.Passengers
                 data.status = passenger.gameObject.activeInHierarchy;
                 datasID.Add(data);
             }
-            var message2 = new PiecesPassengersNetMessage(datasID, datasID.Count);
-            networkMessageService.ServerSendMessageToOthers(NetMessageType.PIECES_PASSENGERS_RESPONSE, message2);
+            networkMessageService.ServerSendMessageToOthers(NetMessageType.PIECES_PASSENGERS_RESPONSE, new PiecesPassengersNetMessage(datasID, datasID.Count));
         }
 
         #endregion
