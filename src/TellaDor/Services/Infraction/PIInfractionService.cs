@@ -20,7 +20,7 @@ namespace TellaDor.Services.Infraction
         private bool _displayInfractions;
         private NetworkMessageID _networkMessageId;
         private NetworkMessageID _infractionMaxPointsMessageId;
-        private NetworkMessageID _networkMessageId1;
+        private NetworkMessageID _infractionPointsMessageId;
 
         private event Action<InfractionEventData> OnAnyInfraction;
         private event Action<InfractionPointsData> OnInfractionPoints;
@@ -59,7 +59,7 @@ namespace TellaDor.Services.Infraction
                 NetMessageType.INFRACTION_MAXPOINTS_RESPONSE,
                 ReceiveInfractionMaxPointsSync
             );
-            _networkMessageId1 = _netService.RegisterClientMessageHandler<InfractionPointsNetMessage>(
+            _infractionPointsMessageId = _netService.RegisterClientMessageHandler<InfractionPointsNetMessage>(
                 NetMessageType.INFRACTION_POINTS_EVENT,
                 OnNotifyInfractionPoints);
 
@@ -72,7 +72,7 @@ namespace TellaDor.Services.Infraction
         {
             _netService.UnRegisterClientMessageHandler(_networkMessageId);
             _netService.UnRegisterClientMessageHandler(_infractionMaxPointsMessageId);
-            _netService.UnRegisterClientMessageHandler(_networkMessageId1);
+            _netService.UnRegisterClientMessageHandler(_infractionPointsMessageId);
         }
 
         private void OnNotifyInfraction(BaseNetMessage message)
