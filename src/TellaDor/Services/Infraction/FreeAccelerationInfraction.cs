@@ -49,14 +49,13 @@ namespace TellaDor.Services.Infraction
             }
 
             bool isThrottle = input.Throttle() > 0.05f;
-            // Despite its name, this flag is true when the gearbox is in neutral.
-            bool isGearEngaged = gearbox.Gear() == 0;
+            bool isInNeutral = gearbox.Gear() == 0;
             // A shift passes through neutral, so throttle during a shift is left to the gear-shift
             // check.
             bool isShifting = gearbox.IsShifting();
             bool isEngineWorking = engine.IsWorking();
 
-            bool infraction = (isEngineWorking && isThrottle && isGearEngaged) && !isShifting;
+            bool infraction = (isEngineWorking && isThrottle && isInNeutral) && !isShifting;
             flankedFreeAcceleration.Update(infraction);
         }
 

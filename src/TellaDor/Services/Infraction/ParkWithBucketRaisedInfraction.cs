@@ -41,9 +41,8 @@ namespace TellaDor.Services.Infraction
         {
             if(!_initialized)
                 return;
-            // Despite the name, this is true while moving faster than 1 m/s.
-            bool carStopped = vehicleRB.SpeedInMeterPerSecond() > 1f;
-            bool handbreakWithStop = input.IsHandbrake() && !carStopped ;
+            bool isMoving = vehicleRB.SpeedInMeterPerSecond() > 1f;
+            bool handbreakWithStop = input.IsHandbrake() && !isMoving ;
             // Bucket counts as raised from 0.05 of its travel. The non-short-circuit & evaluates
             // both sides.
             bool parkWithBucketRaised = dumper.DumpPosition >= 0.05f & handbreakWithStop;
