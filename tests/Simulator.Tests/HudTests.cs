@@ -226,5 +226,25 @@ namespace Simulator.Tests
 
             Assert.Throws<SMKException>(() => gui.CreateHUDElement(typeof(HWID_ConfigurationParameterHSelectionButton).ToString(), gui.GetUIRoot()));
         }
+
+        [Fact]
+        public void AScreenPrefabSavedInactiveLeavesNoObjectBehindOnEachBroadcast()
+        {
+            IGUIService gui = StartedGuiService();
+            Resources.Register("InactiveScreen", () =>
+            {
+                GameObject screen = new GameObject("InactiveScreen", typeof(RectTransform), typeof(HSCR_Empty));
+                screen.SetActive(false);
+                return screen;
+            });
+            ProxyScreen proxy = new ProxyScreen(gui, new[] { "InactiveScreen" });
+
+            proxy.ShowScreen(null);
+            proxy.HideScreen();
+            FrameLoop.Step();
+
+            Assert.Empty(proxy.screens);
+            Assert.DoesNotContain(Object.FindObjectsOfType<HSCR_Empty>(true), screen => screen.name.StartsWith("InactiveScreen"));
+        }
     }
 }

@@ -216,8 +216,8 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
-        /// Returns null, and caches nothing, when the service gives no object or an inactive one.
-        /// Otherwise the screen is initialized before it is stored.
+        /// Returns null, and caches nothing, when the service gives no object or an inactive one
+        /// (which is destroyed). Otherwise the screen is initialized before it is stored.
         /// </summary>
         private AbstractHScreen CreateScreen(string prefabName)
         {
@@ -236,6 +236,10 @@ namespace TellaDor.HUD
                 {
                     canShowMessageScreens.Add(messageScreen);
                 }
+            }
+            else if (screenGO != null)
+            {
+                GameObject.Destroy(screenGO);
             }
 
             return screen;
