@@ -202,6 +202,24 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AComponentRegisteredWithItsScreenIsShownAgainByItsId()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);
+            lights.FullBeamLights = Lamp(lights);
+            bus.Write(DataBusKey.IgnitionKey, 0);
+            bus.Write(DataBusKey.FullBeamLights, true);
+            screen.InitializeScreen();
+            screen.ShowScreen(null);
+            HCOM_BP_LightsHandler handler = lights.GetComponent<HCOM_BP_LightsHandler>();
+
+            screen.RegisterComponent(handler);
+            lights.FullBeamLights.color = Color.clear;
+            screen.ShowComponent(handler.ComponentID);
+
+            Assert.Equal(1f, lights.FullBeamLights.color.a);
+        }
+
+        [Fact]
         public void TurningTheKeyLightsEveryLampForTheLampTestThenShowsTheBusAndTheKeyOffDarkensThem()
         {
             AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);

@@ -94,7 +94,7 @@ namespace TellaDor.HUD
 
         /// <summary>
         /// Returns a new list on every call, so adding to it never changes the registry. It is null
-        /// until _ComponentsRegistry is assigned.
+        /// until a component is registered.
         /// </summary>
         protected List<IHComponent> components
         {
@@ -346,7 +346,10 @@ namespace TellaDor.HUD
 
         public virtual void RegisterComponent(IHComponent component)
         {
-            components.Add((AbstractHComponent) component);
+            if (_ComponentsRegistry == null)
+                _ComponentsRegistry = new Dictionary<string, IHComponent>();
+
+            _ComponentsRegistry[component.ComponentID] = component;
         }
 
         /// <summary>
