@@ -3,6 +3,8 @@ using TellaDor;
 using TellaDor.Exceptions;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
+using TellaDor.Services.Telemetry;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -217,6 +219,46 @@ namespace Simulator.Tests
             screen.ShowComponent(handler.ComponentID);
 
             Assert.Equal(1f, lights.FullBeamLights.color.a);
+        }
+
+        [Fact]
+        public void TheInstructorsAsrEngagedLampShownWithTheKeyOnStaysLitOnceTheEngineStarts()
+        {
+            DiContainer project = PlayerWorld.ProjectContainer();
+            INetworkService net = project.Resolve<INetworkService>();
+            INetworkMessageService messages = project.Resolve<INetworkMessageService>();
+            net.GlobalInitialization();
+            messages.GlobalInitialization();
+            net.StartNetwork();
+            DiContainer scene = project.CreateSubContainer();
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.BindInterfacesTo<PITelemetryService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.Resolve<ITelemetryService>().InitializeInScene(null);
+            System.Action<float, float> send = (ignitionKey, engineRunning) =>
+            {
+                TelemetryNetMessage telemetry = new TelemetryNetMessage();
+                telemetry.AddData(TelemetryId.IgnitionKey.Id, ignitionKey);
+                telemetry.AddData(TelemetryId.EngineRunning.Id, engineRunning);
+                // ASR present and engaged.
+                telemetry.AddData(TelemetryId.Asr.Id, 2f);
+                messages.ServerSendMessageToAll(NetMessageType.TELEMETRY, telemetry);
+            };
+            send(0f, 0f);
+            GameObject panel = new GameObject("Panel", typeof(RectTransform));
+            HDES_TP_AbsAsrOthers lamps = panel.AddComponent<HDES_TP_AbsAsrOthers>();
+            lamps.ASR = Lamp(lamps);
+            lamps.ASREngaged = Lamp(lamps);
+            HCOM_PI_AbsAsrOthers component = scene.InstantiateComponent<HCOM_PI_AbsAsrOthers>(panel);
+            component.InitializeComponent(null, lamps);
+            component.ShowComponent(null);
+            FrameLoop.Step();
+            Assert.Equal(1f, lamps.ASREngaged.color.a);
+
+            send(0f, 1f);
+            FrameLoop.Step();
+
+            Assert.Equal(1f, lamps.ASREngaged.color.a);
+            Assert.Equal(0f, lamps.ASR.color.a);
         }
 
         [Fact]

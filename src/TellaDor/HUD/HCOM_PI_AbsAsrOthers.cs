@@ -61,8 +61,8 @@ namespace TellaDor.HUD
             if (ObjectUtil.IsNotNull(_descriptor.ASR)) SetActive(_descriptor.ASR, !this.GetValue(TelemetryId.Asr, state));
             if (ObjectUtil.IsNotNull(_descriptor.ABS)) SetActive(_descriptor.ABS, !this.GetValue(TelemetryId.Abs, state));
             if (ObjectUtil.IsNotNull(_descriptor.ESP)) SetActive(_descriptor.ESP, !this.GetValue(TelemetryId.Esp, state));
-            if (ObjectUtil.IsNotNull(_descriptor.ASREngaged)) SetActive(_descriptor.ASREngaged, false);
-            if (ObjectUtil.IsNotNull(_descriptor.ESPEngaged)) SetActive(_descriptor.ESPEngaged, false);
+            if (ObjectUtil.IsNotNull(_descriptor.ASREngaged)) SetActive(_descriptor.ASREngaged, this.GetValue(TelemetryId.Asr, 0f) == 2);
+            if (ObjectUtil.IsNotNull(_descriptor.ESPEngaged)) SetActive(_descriptor.ESPEngaged, this.GetValue(TelemetryId.Esp, 0f) == 2);
             if (ObjectUtil.IsNotNull(_descriptor.Belt)) SetActive(_descriptor.Belt, !this.GetValue(TelemetryId.Belt, state));
             if (ObjectUtil.IsNotNull(_descriptor.DifferentialLock))
                 SetActive(_descriptor.DifferentialLock, this.GetValue(TelemetryId.DifferentialLock, state));
@@ -195,8 +195,8 @@ namespace TellaDor.HUD
 
         private void CheckAsr()
         {
-            // The cached value updates even when the engine and key gate hides both lamps, so the
-            // lamps stay hidden until the value changes again.
+            // The cached value updates even when the engine and key gate hides both lamps; the
+            // lamps come back through DisplayIndicators when the panel lights again.
             if (!_telemetryService.TryGetValue(TelemetryId.Asr, out float asr) || asr == _asr) return;
             _asr = asr;
             if (IsEngineRunning || KeyState == 0 && !IsEngineRunning)
