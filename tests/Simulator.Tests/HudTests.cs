@@ -37,8 +37,13 @@ namespace Simulator.Tests
         /// </summary>
         private static AbstractHScreen DashboardScreen<T>(out T descriptor, out IDataBusService bus) where T : AbstractHComponentDescriptor
         {
+            return DashboardScreen(out descriptor, out bus, out _);
+        }
+
+        private static AbstractHScreen DashboardScreen<T>(out T descriptor, out IDataBusService bus, out DiContainer scene) where T : AbstractHComponentDescriptor
+        {
             StartedGuiService();
-            DiContainer scene = ProjectContext.Instance.Container.CreateSubContainer();
+            scene = ProjectContext.Instance.Container.CreateSubContainer();
             // One live bus at a time, as one simulation scene at a time holds it.
             foreach (LiveDataBusService former in Object.FindObjectsOfType<LiveDataBusService>())
             {
@@ -219,6 +224,29 @@ namespace Simulator.Tests
             screen.ShowComponent(handler.ComponentID);
 
             Assert.Equal(1f, lights.FullBeamLights.color.a);
+        }
+
+        [Fact]
+        public void AMachineryGaugeBarIsFilledByTheValuesShareOfItsRangeAboveItsMinimum()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_BHP_Indicators gauges, out IDataBusService bus, out DiContainer scene);
+            foreach (string needle in new[] { "FuelNeedle", "WaterTemperatureNeedle", "HydraulicOilTemperatureNeedle" })
+            {
+                typeof(HDES_BHP_Indicators).GetField(needle).SetValue(gauges, new AbstractHComponentDescriptor.Needle { Pivot = new GameObject(needle).transform, MaxValue = 1f, MaxValueRotation = -180f });
+            }
+            gauges.FuelBar = new FilledBar { MinValue = 0.2f, MaxValue = 1f, MaxRotationValue = 1f, BarMask = Lamp(gauges) };
+            gauges.WaterTemperatureBar = new FilledBar { MinValue = 50f, MaxValue = 100f, MaxRotationValue = 1f, BarMask = Lamp(gauges) };
+            gauges.HydraulicOilTemperatureBar = gauges.WaterTemperatureBar;
+            bus.Write(DataBusKey.IgnitionKey, 0);
+            BHPIndicatorsHandler handler = scene.InstantiateComponent<BHPIndicatorsHandler>(gauges.gameObject);
+            handler.InitializeComponent(screen, gauges);
+            handler.ShowComponent(null);
+
+            bus.Write(DataBusKey.FillRate, 0.6f);
+
+            // The mask hides the empty part: a value halfway through the range leaves half the bar masked.
+            Assert.Equal(0.5f, gauges.FuelBar.BarMask.fillAmount, 3);
+            Assert.Equal(0.5f, gauges.WaterTemperatureBar.BarMask.fillAmount, 3);
         }
 
         [Fact]

@@ -230,9 +230,7 @@ namespace TellaDor.HUD
                 float value = (float)dataBusObject.Value;
                 float minValue = bar.MinValue;
                 float maxValue = bar.MaxValue;
-                // The percentage uses the range width but does not subtract minValue, so it is
-                // only exact when MinValue is 0.
-                float percent = value / (maxValue - minValue);
+                float percent = (value - minValue) / (maxValue - minValue);
                 bar.BarMask.fillAmount = MathUtils.Scale(1 - percent, 0, 1, bar.MinRotationValue, bar.MaxRotationValue);
             }
         }
