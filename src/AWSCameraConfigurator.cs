@@ -202,11 +202,12 @@ public class AWSCameraConfigurator : MonoBehaviour
 
     public void RestoreValues()
     {
+        // Moving the sliders also fires their listeners, which write the slider values (clamped
+        // to their range) to the camera, so the initial pose is written after them.
+        SetValues(_initialPosition, _initialRotation);
+
         _cameraService.MainCamera.localPosition = _initialPosition;
         _cameraService.MainCamera.localEulerAngles = _initialRotation;
-
-        // Moving the sliders also fires their listeners, which write the same pose again.
-        SetValues(_initialPosition, _initialRotation);
     }
 
     void SetValues(Vector3 t, Vector3 r)

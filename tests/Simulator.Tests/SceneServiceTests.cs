@@ -659,6 +659,33 @@ namespace Simulator.Tests
             Assert.Null(pivots.GetPivotsByType(PIVOT_SOURCE.REMOTE, external));
             Assert.Equal(new TellaDor.Services.AWSCamera.Pivot[] { null, null }, remote);
         }
+
+        [Fact]
+        public void TheCameraConfiguratorsResetPutsBackACameraTiltedBeyondItsSliders()
+        {
+            IAWSCameraService cameras = PlayerWorld.LoadExercise("FREE_PRACTICE").Resolve<IAWSCameraService>();
+            // Tilted 10 degrees up, read back as 350.
+            cameras.MainCamera.localEulerAngles = new Vector3(-10f, 0f, 0f);
+            Vector3 pose = cameras.MainCamera.localEulerAngles;
+            GameObject service = ((Component)cameras).gameObject;
+            new GameObject("ConfiguratorCanvas").transform.SetParent(service.transform);
+            AWSCameraConfigurator configurator = service.AddComponent<AWSCameraConfigurator>();
+            foreach (System.Reflection.FieldInfo field in typeof(AWSCameraConfigurator).GetFields())
+            {
+                field.SetValue(configurator, new GameObject(field.Name).AddComponent(field.FieldType));
+            }
+            foreach (UnityEngine.UI.Slider slider in new[] { configurator.sliderTransformX, configurator.sliderTransformY, configurator.sliderTransformZ })
+            {
+                slider.minValue = -10f;
+                slider.maxValue = 10f;
+            }
+            ProjectContext.Instance.Container.Inject(configurator);
+
+            configurator.sliderRotationX.value = 5f;
+            configurator.resetAll.onClick.Invoke();
+
+            Assert.Equal(pose.x, cameras.MainCamera.localEulerAngles.x, 3);
+        }
             // 30 passengers and bus stops
 
         [Fact]
