@@ -60,11 +60,11 @@ namespace MojoSharp.Machine
             // Stack order is the reverse of the documented parameters; seconds is pushed last.
             float seconds = Stack.PopNumber();
             float framesPerSecond = Stack.PopNumber();
+            string name = Stack.PopString();
             float height = Stack.PopNumber();
             float width = Stack.PopNumber();
             float yPos = Stack.PopNumber();
             float xPos = Stack.PopNumber();
-            string name = Stack.PopString();
             MainThread.Execute(() =>
             {
                 specialScreen.ShowScreen(SpecialScreenID.Gif, xPos, yPos, width, height, name, framesPerSecond, seconds);
