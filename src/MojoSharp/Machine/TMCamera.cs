@@ -19,11 +19,9 @@ namespace MojoSharp.Machine
         [ClassMethod("void", "int camera", "Set camera view to the desired external camera. Use values within [0, 7] for automotive, [0, 10] for logsim Selrozo, [0, 7] for logsim Still")]
         public void SetExternal()
         {
+            int cameraIndex = (int)Stack.PopNumber();
             MainThread.Execute(() =>
             {
-                // The pop happens inside the main-thread callback, so it runs whenever that
-                // callback runs rather than before this method returns.
-                int cameraIndex = (int)Stack.PopNumber();
                 cameraService.SetCamera(TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL, cameraIndex);
             });
         }
