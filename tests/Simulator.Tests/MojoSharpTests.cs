@@ -104,6 +104,36 @@ namespace Simulator.Tests
             Assert.True(play.Wait(0));
         }
 
+        /// <summary>
+        /// A script run on a machine of TM_YARD's loaded scene (injected as the exercise's smart objects inject theirs), its
+        /// queued work done by the scene's frames: a gif called with its arguments in the documented order shows at its
+        /// place and size with its frame rate; two external cameras asked in a row leave the camera at the second one.
+        /// </summary>
+        [Fact]
+        public void ScriptsGifShowsAtItsPlaceAndItsLastExternalCameraIsTheOneShown()
+        {
+            string path = System.IO.Path.Combine(Player.Program.FindDataPath(), "StreamingAssets", "TrainingManager", "TM_YARD", "TM_YARD.tm");
+            Zenject.DiContainer scene = PlayerWorld.LoadExercise(path);
+            VirtualMachine vm = new VirtualMachine();
+            vm.Init();
+            vm.Inject(scene);
+            Machines.Add(vm);
+            TellaDor.Services.IAWSCameraService cameras = scene.Resolve<TellaDor.Services.IAWSCameraService>();
+            TellaDor.Services.PivotHandler pivots = scene.Resolve<TellaDor.Services.PivotHandler>();
+            var external = TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL;
+
+            vm.RunUnthreaded(new Compiler().Compile("HelpScreens.PlayGif(10, 20, 300, 200, \"intro\", 12, 3)\n" +
+                                                    "TMCamera.SetExternal(1)\nTMCamera.SetExternal(0)"));
+            FrameLoop.Run(2);
+
+            GifPlayer gif = Object.FindObjectOfType<GifPlayer>();
+            RectTransform place = gif.GetComponent<RectTransform>();
+            Assert.Equal(new Vector2(10f, 20f), place.anchoredPosition);
+            Assert.Equal(new Vector2(300f, 200f), place.sizeDelta);
+            Assert.Equal(12f, gif.Fps);
+            Assert.Equal(pivots.GetPivotInPosition(0, TellaDor.Services.PIVOT_SOURCE.LOCAL, external).gameObject, cameras.CurrentPivot);
+        }
+
         [Fact]
         public void UnknownClassMethodIsASyntaxError()
         {
