@@ -30,11 +30,11 @@ public abstract class SocratesWS : WS
     }
 
     /// <summary>
-    /// Every code, 0 included, counts as an error here.
+    /// Any nonzero code counts as an error here; 0 is success.
     /// </summary>
     public override bool IsError(int errorCode)
     {
-        return true;
+        return (errorCode != 0);
     }
 
     protected override void GetError(int internalErrorCode, string internalErrorMessage, out string groupErrorCode, out string errorCode, out string errorMessage, out bool hasToInterrupt)

@@ -472,6 +472,41 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The exam system's login: off (web services below level 2) it completes at once with code 0; on, the server's
+        /// answer (here canned, as the configuration names one) gives its return code: 0 is a success, another an error.
+        /// </summary>
+        [Fact]
+        public void ExamSystemCallsThatReturnZeroSucceedAndOtherCodesAreErrors()
+        {
+            DiContainer project = ProjectContainer();
+            TellaDor.Configuration.Configuration configuration = (TellaDor.Configuration.Configuration)project.Resolve<TellaDor.Configuration.IConfiguration>();
+            Func<string, WSResult> answered = code =>
+            {
+                configuration.LoadConfigurationParams(new Dictionary<string, TellaDor.Configuration.Param>
+                {
+                    { "Configuration_EnableWebservices", new TellaDor.Configuration.Param("Configuration_EnableWebservices", "2") },
+                    { "SocratesLogin_Response", new TellaDor.Configuration.Param("SocratesLogin_Response", "<LOGIN_RESPONSE><RETURN_CODE>" + code + "</RETURN_CODE></LOGIN_RESPONSE>") },
+                });
+                return SocratesLogin(project).SynchronousExecution();
+            };
+
+            WSResult disabled = SocratesLogin(project).SynchronousExecution();
+            WSResult accepted = answered("0");
+            WSResult refused = answered("104");
+
+            Assert.Equal((0, false), (disabled.GetReturnCode(), disabled.IsError()));
+            Assert.Equal((0, false), (accepted.GetReturnCode(), accepted.IsError()));
+            Assert.Equal((104, true), (refused.GetReturnCode(), refused.IsError()));
+        }
+
+        private static SocratesLoginWS SocratesLogin(DiContainer project)
+        {
+            SocratesLoginWS login = new SocratesLoginWS { RequestMessage = new LoginRequest { StudentCPF = "11144477735" } };
+            project.Inject(login);
+            return login;
+        }
+
+        /// <summary>
         /// The server names a scheduled exercise's settings by number; the login and exercise-info actions put them in the
         /// context under the simulator's names (reachable only with a server that answers, so the rule is taken alone).
         /// </summary>
