@@ -55,13 +55,14 @@ public class UDPClient
 
     public void SendMessage(string message, string ip, int port)
     {
-        // Opens a new socket for every call. For repeated sends, use InitSendParams and
-        // SendMessageBinary instead.
+        // Opens a new socket for every call and closes it once sent. For repeated sends, use
+        // InitSendParams and SendMessageBinary instead.
         Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
         byte[] msg = Encoding.ASCII.GetBytes(message);
 
         IPEndPoint newEndPoint = new IPEndPoint(IPAddress.Parse(ip), port);
         sock.SendTo(msg, newEndPoint);
+        sock.Close();
     }
 
     public void InitSendParams(string address, int port)

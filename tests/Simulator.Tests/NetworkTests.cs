@@ -360,6 +360,30 @@ namespace Simulator.Tests
             }
         }
 
+        /// <summary>
+        /// Each answer over UDP goes out on a socket of its own, which is closed once sent: twenty answers leave the process
+        /// with no more sockets open than before.
+        /// </summary>
+        [Fact]
+        public void SimulatorsUdpAnswersLeaveNoSocketOpen()
+        {
+            SimNetworkManager net = (SimNetworkManager)ProjectContainer().Resolve<INetworkService>();
+            net.GlobalInitialization();
+            Func<int> sockets = () => Directory.GetFiles("/proc/self/fd").Count(fd =>
+            {
+                try { return new FileInfo(fd).LinkTarget?.StartsWith("socket:") == true; }
+                catch (IOException) { return false; }
+            });
+
+            int before = sockets();
+            for (int answer = 0; answer < 20; answer++)
+            {
+                net.SendUdpMessage("TESTLAND", "127.0.0.1");
+            }
+
+            Assert.Equal(before, sockets());
+        }
+
         [Fact]
         public void AnInstructorListsTheSessionTheSimulatorAnnouncesAndDropsItWhenTheAnnouncementsStop()
         {
