@@ -133,6 +133,26 @@ namespace Simulator.Tests
             Assert.True((float)bus.Read(DataBusKey.TimeSession).Value > 0f);
         }
 
+        /// <summary>
+        /// A vehicle with a rotating light container and a snowplow (as DataBusWriter makes its writer): the extended lights
+        /// writer publishes the snowplow's emergency lights along with its rotary lights.
+        /// </summary>
+        [Fact]
+        public void ExtendedLightsWriterOfASnowplowWithRotatingLightsPublishesItsEmergencyLights()
+        {
+            DiContainer scene = LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
+            VehicleDynamics.IVehicleService vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            vehicles.MainVehicle.Model3D.AddComponent<SelectionRotatingLightContainerDescriptor>();
+            vehicles.MainVehicle.Model3D.AddComponent<SnowPlowDescriptor>();
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            List<object> emergency = new List<object>();
+            bus.SubscribeOnWriteValue(DataBusKey.SnowplowEmergencyLights, data => emergency.Add(data.Value));
+
+            ExtendedLightsWriter.Create(bus, vehicles, scene.Resolve<IVehicleLightsController>()).Write();
+
+            Assert.Equal(new object[] { false }, emergency);
+        }
+
         [Fact]
         public void GlobalAudioSetsTheSoundEnginesParametersGloballyAndOnAnObject()
         {

@@ -15,6 +15,8 @@ namespace TellaDor.Services.Bus {
         private static bool hasEmergencyLights;
 
         public static ExtendedLightsWriter Create(IDataBusService bus, IVehicleService vehicle, IVehicleLightsController lightController) {
+            // The flag is set for this vehicle before the writer that reads it is built.
+            hasEmergencyLights = vehicle.MainVehicle.Model3D.GetComponent<SnowPlowDescriptor>() != null;
             // A writer is built only when the model has a rotating light container.
             if (vehicle.MainVehicle.Model3D.GetComponent<SelectionRotatingLightContainerDescriptor>() != null)
             {
@@ -22,8 +24,6 @@ namespace TellaDor.Services.Bus {
             }
             else
             {
-                // The flag is updated only on this branch, where no writer is returned.
-                hasEmergencyLights = vehicle.MainVehicle.Model3D.GetComponent<SnowPlowDescriptor>() != null;
                 return null;
             }
         }
