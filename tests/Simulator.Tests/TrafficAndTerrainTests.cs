@@ -278,6 +278,40 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// SimulationScene with the debug traffic (DebugTrafficInstaller, with the traffic installer's prefabs, in its place),
+        /// brought up outside the replay after the truck: the service hangs the player finder on the truck and gets ready.
+        /// </summary>
+        [Fact]
+        public void DebugTrafficServiceHangsThePlayerFinderOnTheTruckAndGetsReady()
+        {
+            ExerciseOutcomeTests.ProjectContainer(("SCENARIO", "Testland"));
+            typeof(Player.Scenes).GetMethod("BuildTestland", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { default(UnityEngine.SceneManagement.Scene) });
+            UnityEngine.Object.FindObjectOfType<TSMainManager>().lanes = new[] { Lane(50f, 41) };
+            SceneContext scene = ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(), (container, simulation) =>
+            {
+                container.BindInterfacesTo<SpawnPointService>().FromComponentInNewPrefab(simulation.spawnPointService).AsSingle();
+                container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
+                container.BindInterfacesTo<GlobalSceneryService>().FromComponentInNewPrefabResource("SceneryService").AsSingle();
+                TrafficInstaller traffic = simulation.GetComponent<TrafficInstaller>();
+                DebugTrafficInstaller debug = simulation.gameObject.AddComponent<DebugTrafficInstaller>();
+                debug.settings = new DebugTrafficInstaller.Settings { encapsulateColliderPrefab = traffic.settings.encapsulateColliderPrefab, PlayerFinder = traffic.settings.PlayerFinder };
+                Player.SceneBuilder.Set(debug, "_trafficService", Player.SceneBuilder.Prefab("DebugTrafficService", "TellaDor.Services.DebugTrafficService"));
+                Player.SceneBuilder.Set(debug, "_trafficVehiclesFactory", ((GameObject)Player.SceneBuilder.Get(traffic, "_trafficVehiclesFactory")).GetComponent<TrafficVehicleFactoryService>());
+                List<MonoInstaller> installers = simulation.GetComponent<SceneContext>().Installers;
+                installers[installers.IndexOf(traffic)] = debug;
+            }, typeof(ISceneryService), typeof(IDataBusService), typeof(IVehicleConfigurationParserService), typeof(IGameObjectCreationService),
+                typeof(IPhysicEnvironmentService), typeof(ISpawnPointService), typeof(IVehicleFactoryService), typeof(VehicleDynamics.IVehicleService),
+                typeof(IVehicleSpawnerService), typeof(ITrafficVehicleFactoryService), typeof(ITrafficService));
+            IOrchestrator orchestrator = scene.Container.Resolve<IOrchestrator>();
+
+            Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
+            Assert.IsType<DebugTrafficService>(scene.Container.Resolve<ITrafficService>());
+            Assert.True(scene.Container.Resolve<ITrafficService>().IsServiceReady);
+            Assert.NotNull(scene.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.GetComponentInChildren<JALTALORTrafficPlayerFinder>());
+        }
+
+        /// <summary>
         /// The player finder of the scene's traffic installer (which the traffic service hangs on the user vehicle): it takes
         /// the nearest point of a lane that runs the vehicle's way, follows it point by point, and finds nothing on a lane
         /// driven against, on a pedestrian lane or farther than its reach.

@@ -682,6 +682,7 @@ namespace TellaDor.Services
             {
                 EncapsulateColliderUtility ecu = _encapsuleColliderFactory.Create();
                 _playerFinder = _playerFinderFactory.Create();
+                _playerReservePoints = _playerFinder.gameObject.AddComponent<SMKPlayerReservePoints>();
                 ecu.gameObject.transform.position = Vector3.zero;
                 ecu.gameObject.transform.rotation = Quaternion.identity;
                 _vehicleService.MainVehicle.AddChild(ecu.transform);
@@ -725,7 +726,7 @@ namespace TellaDor.Services
                 _vehicleService.MainVehicle.AddChild(_playerFinder.transform);
 
                 _playerFinder.LaneChanged += OnPointChanged;
-                // _playerReservePoints must be assigned before this method runs, since these
+                // _playerReservePoints was added to the player finder above, since these
                 // subscriptions dereference it.
                 _playerReservePoints.StopConnectorFound += OnStopConnectorFound;
                 _playerReservePoints.TrafficLightFound += OnTrafficLightFound;
