@@ -84,14 +84,10 @@ namespace TellaDor.Cargo
     }
 
 
-    /// <summary>
-    /// Its PrefabName is the heavy wrapped constant, the same one
-    /// PalletPackagesMergedHeavyWrappedDescriptor returns.
-    /// </summary>
     [DisallowMultipleComponent]
     public class PalletPackagesMergedNormalWrappedDescriptor : BasePalletDescriptor
     {
-        public override string PrefabName => PALLET_HEAVY_MERGEDBOXES_WRAPPED_NAME;
+        public override string PrefabName => PALLET_NORMAL_MERGEDBOXES_WRAPPED_NAME;
         /// <summary>
         /// Shares this placeholder name with the unwrapped normal-weight pallet.
         /// </summary>
