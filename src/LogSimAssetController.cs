@@ -34,7 +34,7 @@ public class LogSimAssetController : ItemController
 
     public override void DeleteItem()
     {
-        _tmSceneService.DeleteItem(gameObject.transform.parent.gameObject, TMItemType.Asset, _logSimAsset.Guid);
+        _tmSceneService.DeleteItem(gameObject.transform.parent.gameObject, TMItemType.LogSimAsset, _logSimAsset.Guid);
     }
 
     public override void DeleteAndDestroyItem()
