@@ -78,9 +78,9 @@ namespace VehicleDynamics
         public void SetAutomaticMode(GearboxAutomaticGear _mode)
         {
             if(_isBlocked) return;
-            // A mode missing from automaticGears sets the index to -1, and Gear() and
-            // GetAutomaticMode() would then index out of range.
-            this.automaticGearsIndex=automaticGears.IndexOf(_mode);
+            // A mode missing from automaticGears is ignored, so the selector keeps its position.
+            var index=automaticGears.IndexOf(_mode);
+            if(index>=0) this.automaticGearsIndex=index;
         }
 
         public void ShiftSecuencialGear(int shift)
