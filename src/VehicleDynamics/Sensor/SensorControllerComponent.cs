@@ -166,9 +166,10 @@ namespace VehicleDynamics.Sensor
         public float EngineTemperature => engineTemp;
         public float OilTemperature => oilTemp;
         /// <summary>
-        /// Returns the oil temperature field.
+        /// Derived from the oil temperature clamped to 14..20, as in SensorController: from 5 (at 20)
+        /// to about 7.14 (at 14).
         /// </summary>
-        public float OilPressure => oilTemp;
+        public float OilPressure => 1.0f / Mathf.Clamp(oilTemp, 14, 20) * 100;
         public float BrakePressure => 0f;
         public bool EngineIdling => false;
         public bool EngineInertia => false;
