@@ -354,9 +354,10 @@ public class VPCxcOutput: VehicleBehaviour
 		// fill brakes/clutch/throttle driver position
 		const int BrakeIndex = 2, ClutchIndex = 4, ThrottleIndex = 1;
 		int[] driverData = vehicle.data.Get(Channel.Driver);
-        m_genericData.brakePosition = Mathf.Clamp01(driverData[BrakeIndex]);
-        m_genericData.clutchPosition = Mathf.Clamp01(driverData[ClutchIndex]);
-		m_genericData.throttlePosition = Mathf.Clamp01(driverData[ThrottleIndex]);
+        // Pedals are integers in ten-thousandths, as on the input channel: 5000 is half pressed.
+        m_genericData.brakePosition = Mathf.Clamp01(driverData[BrakeIndex] / 10000.0f);
+        m_genericData.clutchPosition = Mathf.Clamp01(driverData[ClutchIndex] / 10000.0f);
+		m_genericData.throttlePosition = Mathf.Clamp01(driverData[ThrottleIndex] / 10000.0f);
 		
 		// fill position
 		Vector3 position = vehicle.cachedTransform.position;
