@@ -397,6 +397,46 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void ExcavatorAutoLevelingTurnsTheBucketByTheAngleTheBoomAloneRises()
+        {
+            // The loader control on the truck's body, as the wheel loader's is: a boom 3 m up and forward to the arm's root, an
+            // arm 2 m down and 3 m forward to the bucket's pivot; auto leveling in level-cylinder mode from the start.
+            IUserVehicle truck = Truck();
+            GameObject rig = new GameObject("ExcavatorRig");
+            rig.transform.SetParent(truck.Dynamics.VehicleBase.transform, false);
+            Transform Anchor(string name, Vector3 at) { GameObject a = new GameObject(name); a.transform.SetParent(rig.transform, false); a.transform.localPosition = at; return a.transform; }
+            VehiclePhysics.Specialized.ExcavatorLoaderControl control = rig.AddComponent<VehiclePhysics.Specialized.ExcavatorLoaderControl>();
+            control.boomJoint = new GameObject("Boom").AddComponent<VehiclePhysics.VPVehicleJoint>();
+            control.armJoint = new GameObject("Arm").AddComponent<VehiclePhysics.VPVehicleJoint>();
+            control.rearBucketJoint = new GameObject("Bucket").AddComponent<VehiclePhysics.VPVehicleJoint>();
+            control.boomJoint.thisAnchor = control.boomJoint.otherAnchor = Anchor("BoomRoot", new Vector3(0f, 1f, 2f));
+            control.armJoint.otherAnchor = Anchor("ArmRoot", new Vector3(0f, 4f, 5f));
+            control.rearBucketJoint.otherAnchor = Anchor("BucketPivot", new Vector3(0f, 2f, 8f));
+            control.enableAutoLeveling = true;
+            try
+            {
+                // Engaged after its first step with the vehicle on (the truck's body is switched off and on as the scene loads).
+                Assert.True(FrameLoop.RunUntil(() => control.autoLeveling, 60));
+                float boom = control.boomPosition, arm = control.armPosition, bucket = control.rearBucketPosition;
+
+                // The operator moves the boom only: the bucket turns (over its 150 degrees) as far as the boom (over its 100).
+                control.boomInput = 1f;
+                FrameLoop.Run(30);
+                Assert.True(control.boomPosition > boom + 0.05f);
+                Assert.Equal(arm, control.armPosition, 3);
+                Assert.Equal((control.boomPosition - boom) * 100f, (control.rearBucketPosition - bucket) * 150f, 0.1f);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(rig);
+                UnityEngine.Object.Destroy(control.boomJoint.gameObject);
+                UnityEngine.Object.Destroy(control.armJoint.gameObject);
+                UnityEngine.Object.Destroy(control.rearBucketJoint.gameObject);
+                FrameLoop.Run(1);
+            }
+        }
+
+        [Fact]
         public void BreakdownsBreakAndRepairTheTruckByIdAndTheDisabledOnesAreLeftOut()
         {
             IUserVehicle truck = Truck();

@@ -492,14 +492,14 @@ public class ExcavatorLoaderControl: VehicleBehaviour
 		// If the input is outside the range, clamp it but maintain the direction to the provided input vector
 		Vector2 input = Vector2.ClampMagnitude(new Vector2(m_effectiveBoomInput, m_effectiveArmInput), 1.0f);
 
-		// Drive the boom by the pass through input
-
-		ApplyInput(ref m_boomPosition, input.x, boomContractRate, boomExtendRate);
-
-		// Backup current arm and bucket positions
+		// Backup current boom and arm positions
 
 		float oldBoomPosition = m_boomPosition;
 		float oldArmPosition = m_armPosition;
+
+		// Drive the boom by the pass through input
+
+		ApplyInput(ref m_boomPosition, input.x, boomContractRate, boomExtendRate);
 
 		// Set the target vector relative to the current bucket position, because it can be trimmed or over extended while in manual control mode
 
