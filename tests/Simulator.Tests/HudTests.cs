@@ -250,6 +250,32 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void TheKeyTurnedOffBringsTheMachineryTemperatureNeedlesBackToTheirOwnRest()
+        {
+            AbstractHScreen screen = DashboardScreen(out HDES_BHP_Indicators gauges, out IDataBusService bus, out DiContainer scene);
+            // The fuel gauge reads from 0.2 (reserve), the temperature gauges from 0; all sweep 0 to -180 degrees.
+            gauges.FuelNeedle = new AbstractHComponentDescriptor.Needle { Pivot = new GameObject("FuelNeedle").transform, MinValue = 0.2f, MaxValue = 1f, MaxValueRotation = -180f };
+            gauges.WaterTemperatureNeedle = new AbstractHComponentDescriptor.Needle { Pivot = new GameObject("WaterTemperatureNeedle").transform, MaxValue = 1f, MaxValueRotation = -180f };
+            gauges.HydraulicOilTemperatureNeedle = new AbstractHComponentDescriptor.Needle { Pivot = new GameObject("HydraulicOilTemperatureNeedle").transform, MaxValue = 1f, MaxValueRotation = -180f };
+            gauges.FuelBar = new FilledBar { MaxValue = 1f, MaxRotationValue = 1f, BarMask = Lamp(gauges) };
+            gauges.WaterTemperatureBar = new FilledBar { MaxValue = 100f, MaxRotationValue = 1f, BarMask = Lamp(gauges) };
+            gauges.HydraulicOilTemperatureBar = gauges.WaterTemperatureBar;
+            BHPIndicatorsHandler handler = scene.InstantiateComponent<BHPIndicatorsHandler>(gauges.gameObject);
+            handler.InitializeComponent(screen, gauges);
+            handler.ShowComponent(null);
+
+            // The key on sweeps the temperature needles up; the key off brings them back to within the 0.1 degrees where they stop.
+            bus.Write(DataBusKey.IgnitionKey, 0);
+            FrameLoop.RunFor(3f);
+            Assert.True(Mathf.Abs(Mathf.DeltaAngle(0f, gauges.WaterTemperatureNeedle.Pivot.localEulerAngles.z)) > 90f);
+            bus.Write(DataBusKey.IgnitionKey, -1);
+            FrameLoop.RunFor(3f);
+
+            Assert.InRange(Mathf.DeltaAngle(0f, gauges.WaterTemperatureNeedle.Pivot.localEulerAngles.z), -0.1f, 0.1f);
+            Assert.InRange(Mathf.DeltaAngle(0f, gauges.HydraulicOilTemperatureNeedle.Pivot.localEulerAngles.z), -0.1f, 0.1f);
+        }
+
+        [Fact]
         public void TheInstructorsAsrEngagedLampShownWithTheKeyOnStaysLitOnceTheEngineStarts()
         {
             DiContainer project = PlayerWorld.ProjectContainer();
