@@ -316,6 +316,43 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void TheInstructorsMachineryPanelShowsTheFloatingDumpApartFromTheRotaryLight()
+        {
+            DiContainer project = PlayerWorld.ProjectContainer();
+            INetworkService net = project.Resolve<INetworkService>();
+            INetworkMessageService messages = project.Resolve<INetworkMessageService>();
+            net.GlobalInitialization();
+            messages.GlobalInitialization();
+            net.StartNetwork();
+            DiContainer scene = project.CreateSubContainer();
+            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
+            scene.BindInterfacesTo<PITelemetryService>().FromNewComponentOnNewGameObject().AsSingle();
+            scene.Resolve<ITelemetryService>().InitializeInScene(null);
+            GameObject panel = new GameObject("Panel", typeof(RectTransform));
+            HDES_PI_MachineryVehicleTelemetry icons = panel.AddComponent<HDES_PI_MachineryVehicleTelemetry>();
+            icons.RotaryLightsImage = Lamp(icons);
+            icons.FloatingDumpImage = Lamp(icons);
+            icons.SpeedSlider = new GameObject("Speed", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+            HCOM_PI_MachineryVehicleTelemetry component = scene.InstantiateComponent<HCOM_PI_MachineryVehicleTelemetry>(panel);
+            component.InitializeComponent(null, icons);
+            System.Action<float, float> send = (rotaryLight, floatingMode) =>
+            {
+                TelemetryNetMessage telemetry = new TelemetryNetMessage();
+                telemetry.AddData(TelemetryId.RotaryLight.Id, rotaryLight);
+                telemetry.AddData(TelemetryId.FloatingMode.Id, floatingMode);
+                messages.ServerSendMessageToAll(NetMessageType.TELEMETRY, telemetry);
+                FrameLoop.Step();
+            };
+
+            // The rotary light on with the dump held; then the floating dump on with the light off.
+            send(1f, 0f);
+            System.Func<Image, bool> lit = icon => icon.canvasRenderer.GetColor().a > 0f;
+            Assert.Equal((true, false), (lit(icons.RotaryLightsImage), lit(icons.FloatingDumpImage)));
+            send(0f, 1f);
+            Assert.Equal((false, true), (lit(icons.RotaryLightsImage), lit(icons.FloatingDumpImage)));
+        }
+
+        [Fact]
         public void TurningTheKeyLightsEveryLampForTheLampTestThenShowsTheBusAndTheKeyOffDarkensThem()
         {
             AbstractHScreen screen = DashboardScreen(out HDES_BP_Lights lights, out IDataBusService bus);

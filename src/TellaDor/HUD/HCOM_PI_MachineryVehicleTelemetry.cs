@@ -196,9 +196,8 @@ namespace TellaDor.HUD
             UpdateIndicatorStatus(telemetryDescriptor.LowBeamImage, TelemetryId.DipLights);
             UpdateIndicatorStatus(telemetryDescriptor.HighBeamImage, TelemetryId.HighBeam);
             UpdateIndicatorStatus(telemetryDescriptor.RotaryLightsImage, TelemetryId.RotaryLight);
-            // The floating dump icon reads the RotaryLight value, so it always matches the rotary
-            // lights icon.
-            UpdateIndicatorStatus(telemetryDescriptor.FloatingDumpImage, TelemetryId.RotaryLight);
+            // The floating dump state comes in the FloatingMode value.
+            UpdateIndicatorStatus(telemetryDescriptor.FloatingDumpImage, TelemetryId.FloatingMode);
             UpdateIndicatorStatus(telemetryDescriptor.BucketLockedImage, TelemetryId.BucketLocked);
             UpdateIndicatorStatus(telemetryDescriptor.InputsBlockedImage, TelemetryId.InputsBlocked);
             UpdateIndicatorStatus(telemetryDescriptor.SwingBlockedImage, TelemetryId.SwingBlocked);
