@@ -180,9 +180,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             GUILayout.BeginHorizontal();
             GUILayout.Label("Display: " + allCameras[index].targetDisplay);
-            // The slider yields 1..8 and the cast truncates, so targetDisplay 0 cannot be chosen
-            // here, and 8 is reached only at the far end.
-            allCameras[index].targetDisplay = (int)GUILayout.HorizontalSlider(allCameras[index].targetDisplay, 1, 8);
+            // The slider yields 0..7, the indexes of the eight displays, and the cast truncates,
+            // so 7 is reached only at the far end.
+            allCameras[index].targetDisplay = (int)GUILayout.HorizontalSlider(allCameras[index].targetDisplay, 0, 7);
             GUILayout.Label("Eyes: " + allCameras[index].stereoTargetEye);
             if (GUILayout.Button("Change Eyes"))
             {
