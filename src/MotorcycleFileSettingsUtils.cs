@@ -23,6 +23,10 @@ public static class MotorcycleFileSettingsUtils
         public float maxSteerBackAngle;
         public float maxVisualInclination;
         public float maxSpeedForTurning;
+        /// <summary>
+        /// A file written before the deadzone was saved leaves it at the lean controller's default.
+        /// </summary>
+        public float inclinationDeadzone = 0.1f;
         public float bodyInclinationMultiplier;
         public float headInclinationMultiplier;
         public float headPitchDeadzone;
@@ -53,7 +57,8 @@ public static class MotorcycleFileSettingsUtils
 
     /// <summary>
     /// Every listed target field is overwritten from the file, so a field missing from the JSON
-    /// becomes zero, false or null rather than keeping its current value.
+    /// becomes zero, false or null (the inclination deadzone 0.1) rather than keeping its current
+    /// value.
     /// </summary>
     public static void LoadFromJSON(string fileName,VPTwoWheelController vp,MotorcycleLeanWorkarround leanController,
         BodyLeanHandler visualInclination,FallOffGenerator fallOffGenerator)
@@ -70,6 +75,7 @@ public static class MotorcycleFileSettingsUtils
         leanController.maxSteerBackAngle = motorcycleSettings.maxSteerBackAngle;
         visualInclination.maxLean= motorcycleSettings.maxVisualInclination;
         leanController.MaxSpeed = motorcycleSettings.maxSpeedForTurning;
+        leanController.inclinationDeadzone = motorcycleSettings.inclinationDeadzone;
         leanController.bodyInclinationMultiplier = motorcycleSettings.bodyInclinationMultiplier;
         leanController.headInclinationMultiplier = motorcycleSettings.headInclinationMultiplier;
         leanController.headPitchDeadzone = motorcycleSettings.headPitchDeadzone;

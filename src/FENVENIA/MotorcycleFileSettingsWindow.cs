@@ -406,6 +406,7 @@ namespace FENVENIA
 
                     saveData.maxVisualInclination = visualInclination.maxLean;
                     saveData.maxSpeedForTurning = leanController.MaxSpeed;
+                    saveData.inclinationDeadzone = leanController.inclinationDeadzone;
 
                     saveData.bodyInclinationMultiplier = leanController.bodyInclinationMultiplier;
                     saveData.headInclinationMultiplier = leanController.headInclinationMultiplier;
