@@ -361,6 +361,37 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// An instructor station whose net mode is written in lower case (the network service reads it in any case): its UDP
+        /// listens on the instructor's port and writes to the simulator's.
+        /// </summary>
+        [Fact]
+        public void AnInstructorStationsLowerCaseNetModeHearsTheSimulatorOnTheInstructorsUdpPort()
+        {
+            DiContainer project = ProjectContainer();
+            ((TellaDor.Configuration.Configuration)project.Resolve<TellaDor.Configuration.IConfiguration>()).LoadConfigurationParams(
+                new Dictionary<string, TellaDor.Configuration.Param> { { "Configuration_NetMode", new TellaDor.Configuration.Param("Configuration_NetMode", "client") } });
+            SimNetworkManager net = (SimNetworkManager)project.Resolve<INetworkService>();
+            net.GlobalInitialization();
+            Assert.True(net.IsServiceReady && net.IsClient());
+            List<(string, string)> heard = new List<(string, string)>();
+            net.OnUdpMessageReceived += (message, ip) => { lock (heard) heard.Add((message, ip)); };
+
+            // The simulator's socket: it listens on its own port and writes to the instructor's.
+            using (System.Net.Sockets.UdpClient simulator = new System.Net.Sockets.UdpClient(7778))
+            {
+                simulator.Client.ReceiveTimeout = 5000;
+                byte[] answer = System.Text.Encoding.ASCII.GetBytes("10.0.0.7;TESTLAND");
+                simulator.Send(answer, answer.Length, "127.0.0.1", 7779);
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (heard) return heard.Count > 0; }, 5000));
+                Assert.Equal(("TESTLAND", "10.0.0.7"), heard[0]);
+
+                net.SendUdpMessage("SCENARIO", "127.0.0.1");
+                System.Net.IPEndPoint from = null;
+                Assert.Equal(NetUtils.GetLocalIPAddress() + ";SCENARIO", System.Text.Encoding.ASCII.GetString(simulator.Receive(ref from)));
+            }
+        }
+
+        /// <summary>
         /// Each answer over UDP goes out on a socket of its own, which is closed once sent: twenty answers leave the process
         /// with no more sockets open than before.
         /// </summary>

@@ -130,8 +130,8 @@ namespace TellaDor.Services
         public event Action<string, string> OnUdpMessageReceived;
 
         /// <summary>
-        /// Must run after configuration is injected. Only the value "CLIENT" selects the PI port;
-        /// any other or missing mode listens on the simulator port.
+        /// Must run after configuration is injected. Only the value "CLIENT", in any case, as
+        /// SetNetworkInfo reads it, selects the PI port; any other mode listens on the simulator port.
         /// </summary>
         private void InitUdpCommunication()
         {
@@ -139,7 +139,7 @@ namespace TellaDor.Services
             _configuration.TryGetValue("Configuration_NetMode", out mode);
             
             // The listen port is the opposite of the send port chosen in SendUdpMessage.
-            int port = mode == "CLIENT" ? PIPortUdp : SimPortUdp   ;
+            int port = mode.ToUpper() == "CLIENT" ? PIPortUdp : SimPortUdp   ;
             udpClient = new UDPClient();
             udpClient.StartListener(port);
             udpClient.OnMessageReceived += Receive;
@@ -160,7 +160,7 @@ namespace TellaDor.Services
             string mode;
             _configuration.TryGetValue("Configuration_NetMode", out mode);
 
-            int port = mode == "CLIENT" ? SimPortUdp : PIPortUdp ;
+            int port = mode.ToUpper() == "CLIENT" ? SimPortUdp : PIPortUdp ;
             
             message = string.Format("{0};{1}", NetUtils.GetLocalIPAddress(), message);
             udpClient.SendMessage(message, ip, port);
