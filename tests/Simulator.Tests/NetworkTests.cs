@@ -294,6 +294,11 @@ namespace Simulator.Tests
                 command.OnPointerClick(null);
                 Assert.True(FrameLoop.RunUntil(() => commands.Count > 0, 20));
                 Assert.Equal(42, commands[0]);
+
+                // The simulator drops the station: the station hears the disconnect and is no longer connected.
+                NetworkServer.DisconnectAll();
+                Assert.True(FrameLoop.RunUntil(() => disconnected.Count > 1, 20));
+                Assert.False(net.IsConnected());
             }
             finally
             {

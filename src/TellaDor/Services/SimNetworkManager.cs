@@ -215,14 +215,16 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// The order matters. Handler 1000 is unregistered first, then subscribers are told, the
-        /// connection's players are destroyed, and the FSM gets gDisconnected last.
+        /// The order matters. Handler 1000 is unregistered and Connection cleared first, then
+        /// subscribers are told, the connection's players are destroyed, and the FSM gets
+        /// gDisconnected last.
         /// </summary>
         public override void OnClientDisconnect(NetworkConnection conn)
         {
             base.OnClientDisconnect(conn);
             Debug.Log(string.Format("OnClientDisconnect [{0}]", conn.address));
             conn.UnregisterHandler(1000);
+            Connection = null;
             
             if (ObjectUtil.IsNotNull(OnClientDisconnected))
                 OnClientDisconnected(conn);
