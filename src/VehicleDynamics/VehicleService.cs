@@ -32,6 +32,7 @@ namespace VehicleDynamics
 		private NetworkInstanceId currentRemoteMotorVehicle;
 		private NetworkInstanceId currentRemoteGraphicVehicle;
 		private RemoteVehicleHelper remoteMotorVehicleHelper;
+		private readonly HashSet<NetworkInstanceId> answeredRemoteVehicles = new HashSet<NetworkInstanceId>();
 
 		public event Action OnRemoteVehicle;
 		
@@ -101,6 +102,15 @@ namespace VehicleDynamics
 			// below.
 			if( ObjectUtil.IsNotNull( currentRemoteMotorVehicle ) && currentRemoteMotorVehicle == msg.InstanceId )
 				return;
+
+			// With three or more users, another user's vehicle does not replace the one bound: it
+			// is answered once, so that user can bind this vehicle, and the exchange still ends.
+			if( ObjectUtil.IsNotNull( remoteMotorVehicle ) && ObjectUtil.IsNotNull( remoteGraphicVehicle ) )
+			{
+				if( answeredRemoteVehicles.Add( msg.InstanceId ) )
+					SendMotorVehicle();
+				return;
+			}
 
 			remoteMotorVehicle = ClientScene.FindLocalObject( msg.InstanceId );
 			remoteGraphicVehicle = ClientScene.FindLocalObject( msg.InstanceGraphicId );

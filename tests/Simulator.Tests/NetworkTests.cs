@@ -256,6 +256,47 @@ namespace Simulator.Tests
             Assert.NotEmpty(answer);
         }
 
+        /// <summary>
+        /// Three users in the free-practice exercise: two instructors join the simulator, each with its vehicle spawned,
+        /// and each announces its vehicle again as its vehicle service answers the other's announcement. The simulator's
+        /// vehicle service keeps the first instructor's vehicle as its remote and answers each instructor once.
+        /// </summary>
+        [Fact]
+        public void WithTwoInstructorsTheVehicleServiceKeepsTheFirstRemoteVehicleAndAnswersEachInstructorOnce()
+        {
+            DiContainer scene = LoadExercise("FREE_PRACTICE");
+            INetworkService net = ProjectContext.Instance.Container.Resolve<INetworkService>();
+            VehicleDynamics.IVehicleService vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            NetworkClient first = Instructor(net);
+            NetworkClient second = Instructor(net);
+            List<NetworkInstanceId> instructorVehicles = new List<NetworkInstanceId>();
+            MotorVehicleInitNetMessage Vehicle(string name)
+            {
+                GameObject motor = new GameObject(name, typeof(NetworkIdentity));
+                GameObject graphic = new GameObject(name + "Graphic", typeof(NetworkIdentity));
+                NetworkServer.Spawn(motor);
+                NetworkServer.Spawn(graphic);
+                instructorVehicles.Add(motor.GetComponent<NetworkIdentity>().netId);
+                return new MotorVehicleInitNetMessage(motor.GetComponent<NetworkIdentity>().netId, graphic.GetComponent<NetworkIdentity>().netId,
+                    vehicles.StaticInfo.MenuKey, 0, new List<VehicleDynamics.Breakdown.Id>());
+            }
+            MotorVehicleInitNetMessage firstVehicle = Vehicle("FirstInstructorVehicle");
+            MotorVehicleInitNetMessage secondVehicle = Vehicle("SecondInstructorVehicle");
+            // The simulator's answers (its own vehicle's info) that reach the first instructor.
+            int answers = 0;
+            first.RegisterHandler((short)NetMessageType.VEHICLE_INFO, m => { if (!instructorVehicles.Contains(m.ReadMessage<MotorVehicleInitNetMessage>().InstanceId)) answers++; });
+            FrameLoop.Run(2);
+
+            foreach ((NetworkClient instructor, MotorVehicleInitNetMessage info) in new[] { (first, firstVehicle), (second, secondVehicle), (first, firstVehicle), (second, secondVehicle) })
+            {
+                instructor.Send((short)NetMessageType.VEHICLE_INFO, info);
+                FrameLoop.Run(5);
+                Assert.Equal("FirstInstructorVehicleGraphic", vehicles.RemoteMotorVehicle.GraphicVehicle.name);
+            }
+
+            Assert.Equal(2, answers);
+        }
+
         [Fact]
         public void AnInstructorStationEndsAWrongAddressInItsDisconnectHandlingAndSendsItsCommandsAsPiEvents()
         {
