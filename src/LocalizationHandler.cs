@@ -205,15 +205,16 @@ public class LocalizationHandler
     {
         referencedKey = key;
         referencedValue = value;
+        HashSet<string> visitedKeys = new HashSet<string> { key };
 
-        // Follows chains such as "{b}" to b's text. A braced value naming no known key is kept as
-        // literal text.
+        // Follows chains such as "{b}" to b's text. A braced value naming no known key, or a key
+        // already met on the chain, is kept as literal text.
         while (!string.IsNullOrEmpty(referencedValue) &&
                referencedValue.Length > 2 && referencedValue.Substring(0, 1) == "{" && referencedValue.Substring(referencedValue.Length - 1, 1) == "}")
         {
             // este truco es para dejar tal cual los textos de la forma {XXX}
             string newReferencedKey = referencedValue.Substring(1, referencedValue.Length - 2).ToLower();
-            if (!dictionary.ContainsKey(newReferencedKey))
+            if (!dictionary.ContainsKey(newReferencedKey) || !visitedKeys.Add(newReferencedKey))
             {
                 break;
             }

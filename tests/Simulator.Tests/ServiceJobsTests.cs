@@ -240,6 +240,21 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void LocalizationKeepsTextsThatReferToThemselvesOrEachOtherAsTheyAre()
+        {
+            ILocalizationService localization = ProjectContainer().Resolve<ILocalizationService>();
+            localization.GlobalInitialization();
+
+            bool added = System.Threading.Tasks.Task.Run(() =>
+                localization.AddText(new Dictionary<string, string> { { "self", "{self}" }, { "ping", "{pong}" }, { "pong", "{ping}" } }))
+                .Wait(TimeSpan.FromSeconds(10));
+
+            Assert.True(added);
+            Assert.Equal("{self}", localization.Get("self"));
+            Assert.Equal("Código de error", localization.Get("ERROR_CODE"));
+        }
+
+        [Fact]
         public void TrafficIntensitySetsTheSpawnersShareUnlessLockedAndZeroTakesTheCarsOff()
         {
             FrameLoop.Reset();
