@@ -371,5 +371,26 @@ namespace Simulator.Tests
             environment.SetModifier(TWeather.SUNNY);
             Assert.Equal(1f, RoadGripNow(scene), 3);
         }
+
+        /// <summary>
+        /// The spawn for the vehicle that the environment's scene brings up: a student starts at the zone's first point that
+        /// allows students, passing over a point that forbids both roles.
+        /// </summary>
+        [Fact]
+        public void AStudentSpawnsAtTheFirstPointOfTheZoneThatAllowsStudents()
+        {
+            SceneContext scene = Scene();
+            SpawnPointService spawn = (SpawnPointService)scene.Container.Resolve<ISpawnPointService>();
+            SpawnZoneDescriptor zone = spawn.GetAvaliableSpawnPoints()[1];
+            SpawnPointDescriptor closed = Assert.Single(zone.GetSpawnPoints());
+            closed.instructorCanSpawn = false;
+            closed.studentCanSpawn = false;
+            GameObject point = new GameObject("OpenSpawnPoint");
+            point.transform.SetParent(zone.transform);
+            SpawnPointDescriptor open = point.AddComponent<SpawnPointDescriptor>();
+            open.vehicles = closed.vehicles.ToList();
+
+            Assert.Same(open, spawn.GetSpawnPointByIndex(1));
+        }
     }
 }

@@ -136,10 +136,10 @@ namespace TellaDor.Services
         /// </summary>
         public SpawnPointDescriptor GetSpawnPointByIndex(int index)
         {
-            // A point qualifies if either role flag matches: an instructor can use a point marked
-            // studentCanSpawn == false even when instructorCanSpawn is false.
+            // A point qualifies if it allows the current role: instructorCanSpawn in instructor
+            // mode, studentCanSpawn otherwise.
             var spawn = spawnZones[index].GetSpawnPoints().FirstOrDefault(spawn =>
-                          (spawn.instructorCanSpawn == isPi || spawn.studentCanSpawn == !isPi) &&
+                          (isPi ? spawn.instructorCanSpawn : spawn.studentCanSpawn) &&
                           spawn.vehicles.Exists(vehicle => vehicle.name.Equals(selectedVehicle) && vehicle.canSpawn));
             
             if (spawn.IsNull())
@@ -172,7 +172,7 @@ namespace TellaDor.Services
 
             // Unlike GetSpawnPointByIndex, there is no fallback here, so this can return null.
             var spawn = spawnZones[nearestIndex].GetSpawnPoints().FirstOrDefault(spawn =>
-                (spawn.instructorCanSpawn == isPi || spawn.studentCanSpawn == !isPi) &&
+                (isPi ? spawn.instructorCanSpawn : spawn.studentCanSpawn) &&
                 spawn.vehicles.Exists(vehicle => vehicle.name.Equals(selectedVehicle) && vehicle.canSpawn));
 
             return spawn;
