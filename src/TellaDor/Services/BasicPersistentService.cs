@@ -95,6 +95,7 @@ public class BasicPersistentService : IPersistentService
 	    {
 	        Debug.LogException(e);
 		    Debug.LogError("Error initializing service " + ServiceName);
+		    OnServiceFailed?.Invoke(this, ErrorCodes.GROUP_SERVICES, ServiceHelper.INITIALIZATION_ERROR, e.Message);
 	    }
     }
 
