@@ -308,7 +308,16 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => orchestrator.OrchestratorReady, 600));
             Assert.IsType<DebugTrafficService>(scene.Container.Resolve<ITrafficService>());
             Assert.True(scene.Container.Resolve<ITrafficService>().IsServiceReady);
-            Assert.NotNull(scene.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.GetComponentInChildren<JALTALORTrafficPlayerFinder>());
+            JALTALORTrafficPlayerFinder finder = scene.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.GetComponentInChildren<JALTALORTrafficPlayerFinder>();
+            Assert.NotNull(finder);
+            // A plain car asked for behind the truck, on the lane's 30th point, is told as a car.
+            List<TVehicleType> spawned = new List<TVehicleType>();
+            DebugTrafficService debugTraffic = (DebugTrafficService)scene.Container.Resolve<ITrafficService>();
+            debugTraffic.OnVehicledSpawned += spawned.Add;
+            finder.laneFound = 0;
+            finder.pointFound = 30;
+            debugTraffic.SpawnVehicleByDistance(TrafficVehicleInfo.Id.Focus, 10f);
+            Assert.Equal(new[] { TVehicleType.car }, spawned);
         }
 
         /// <summary>

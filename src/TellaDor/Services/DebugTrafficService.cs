@@ -541,7 +541,7 @@ namespace TellaDor.Services
                 if (isEmergencyCar)
                     action = OnEmergencySpawn;
                 _trafficVehicleFactoryService.Create(vehicleId, action);
-                if (OnVehicledSpawned != null) OnVehicledSpawned(TVehicleType.emergency);
+                if (OnVehicledSpawned != null) OnVehicledSpawned(isEmergencyCar ? TVehicleType.emergency : TVehicleType.car);
             }
         }
 
