@@ -279,7 +279,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// SimulationScene with the debug traffic (DebugTrafficInstaller, with the traffic installer's prefabs, in its place),
-        /// brought up outside the replay after the truck: the service hangs the player finder on the truck and gets ready.
+        /// brought up outside the replay after the truck: the service hangs the player finder on the truck and gets ready; a car
+        /// spawned behind the truck and an accident ahead of it are then told as what they are.
         /// </summary>
         [Fact]
         public void DebugTrafficServiceHangsThePlayerFinderOnTheTruckAndGetsReady()
@@ -318,6 +319,18 @@ namespace Simulator.Tests
             finder.pointFound = 30;
             debugTraffic.SpawnVehicleByDistance(TrafficVehicleInfo.Id.Focus, 10f);
             Assert.Equal(new[] { TVehicleType.car }, spawned);
+            // An accident asked for ahead of the truck puts the setting's crash on the road and is told as an accident.
+            List<string> obstacles = new List<string>();
+            debugTraffic.OnSpawnAccident += () => obstacles.Add("accident");
+            debugTraffic.OnSpawnBrokenCar += () => obstacles.Add("broken car");
+            TrafficSetting setting = scene.Container.Resolve<TellaDor.Configuration.IConfiguration>().GetSetting<TrafficSetting>();
+            setting.CrashPrefab = new GameObject("Crash");
+            setting.BrokenCarPrefab = new GameObject("BrokenCar");
+            finder.pointFound = 10;
+            debugTraffic.SpawnAccidentByDifficulty(TDifficulty.Medium);
+            FrameLoop.Step();
+            Assert.Equal(new[] { "accident" }, obstacles);
+            Assert.Equal(new Vector3(50f, 0f, 150f), GameObject.Find("Crash(Clone)").transform.position);
         }
 
         /// <summary>

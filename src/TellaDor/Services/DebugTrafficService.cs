@@ -480,9 +480,9 @@ namespace TellaDor.Services
                 {
                     // The key must match the spawned object's name once the clone suffix is
                     // removed, or OnNetSpawn destroys the object.
-                    _netSpawningObjects[_trafficSetting.CrashPrefab.name] = new TargetTransform(position.Value, rotation.Value);
-                    _gameObjectCreationService.NetCreate(_trafficSetting.CrashPrefab, OnNetSpawn);
-                    if (OnSpawnAccident != null) OnSpawnAccident();
+                    _netSpawningObjects[_trafficSetting.BrokenCarPrefab.name] = new TargetTransform(position.Value, rotation.Value);
+                    _gameObjectCreationService.NetCreate(_trafficSetting.BrokenCarPrefab, OnNetSpawn);
+                    if (OnSpawnBrokenCar != null) OnSpawnBrokenCar();
                 }
             }
 
@@ -494,9 +494,9 @@ namespace TellaDor.Services
                 GetPositionAndRotationInFrontOf(100, out position, out rotation);
                 if (position != null && rotation != null)
                 {
-                    _netSpawningObjects[_trafficSetting.BrokenCarPrefab.name] = new TargetTransform(position.Value, rotation.Value);
-                    _gameObjectCreationService.NetCreate(_trafficSetting.BrokenCarPrefab, OnNetSpawn);
-                    if (OnSpawnBrokenCar != null) OnSpawnBrokenCar();
+                    _netSpawningObjects[_trafficSetting.CrashPrefab.name] = new TargetTransform(position.Value, rotation.Value);
+                    _gameObjectCreationService.NetCreate(_trafficSetting.CrashPrefab, OnNetSpawn);
+                    if (OnSpawnAccident != null) OnSpawnAccident();
                 }
             }
             public void SpawnAccidentByDistance(float distance)
@@ -506,9 +506,9 @@ namespace TellaDor.Services
                 GetPositionAndRotationInFrontOf(distance, out position, out rotation);
                 if (position != null && rotation != null)
                 {
-                    _netSpawningObjects[_trafficSetting.BrokenCarPrefab.name] = new TargetTransform(position.Value, rotation.Value);
-                    _gameObjectCreationService.NetCreate(_trafficSetting.BrokenCarPrefab, OnNetSpawn);
-                    if (OnSpawnBrokenCar != null) OnSpawnBrokenCar();
+                    _netSpawningObjects[_trafficSetting.CrashPrefab.name] = new TargetTransform(position.Value, rotation.Value);
+                    _gameObjectCreationService.NetCreate(_trafficSetting.CrashPrefab, OnNetSpawn);
+                    if (OnSpawnAccident != null) OnSpawnAccident();
                 }
             }
             public void SpawnBrokenCarByDistance(float distance)
@@ -518,9 +518,9 @@ namespace TellaDor.Services
                 GetPositionAndRotationInFrontOf(distance, out position, out rotation);
                 if (position != null && rotation != null)
                 {
-                    _netSpawningObjects[_trafficSetting.CrashPrefab.name] = new TargetTransform(position.Value, rotation.Value);
-                    _gameObjectCreationService.NetCreate(_trafficSetting.CrashPrefab, OnNetSpawn);
-                    if (OnSpawnAccident != null) OnSpawnAccident();
+                    _netSpawningObjects[_trafficSetting.BrokenCarPrefab.name] = new TargetTransform(position.Value, rotation.Value);
+                    _gameObjectCreationService.NetCreate(_trafficSetting.BrokenCarPrefab, OnNetSpawn);
+                    if (OnSpawnBrokenCar != null) OnSpawnBrokenCar();
                 }
             }
 
