@@ -218,6 +218,22 @@ namespace Simulator.Tests
             return System.Array.ConvertAll(ids, AkSoundEngine.GetEventIDFromPlayingID);
         }
 
+        /// <summary>
+        /// An exercise that starts in heavy rain: driving on Testland's road above half its limit is counted as speeding in
+        /// extreme weather.
+        /// </summary>
+        [Fact]
+        public void ADriveOnTheRoadInTheHeavyRainTheExerciseStartsWithIsCountedAsSpeedingInExtremeWeather()
+        {
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"), ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
+            IInfractionService infractions = scene.Resolve<IInfractionService>();
+            VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
+            // The truck drives north on the road's northbound lane.
+            physics.transform.position = new Vector3(10f, physics.transform.position.y, 0f);
+
+            Assert.True(FrameLoop.RunUntil(() => infractions.Count(InfractionId.SpeedLimitExtremeWeather) > 0, 30 * 60));
+        }
+
         [Fact]
         public void ADriveOverTheTrucksSpeedLimitIsCountedAndTheResultsHoldItWithTheDistanceTheDrivingTimeAndTheCollisionsAcceleration()
         {

@@ -49,9 +49,9 @@ namespace TellaDor.Services.Infraction
         public override void Init()
         {
             _vehicleService.SubscribeVehicleReady(OnVehicleReady);
-            // Only later weather changes are picked up here; the current configuration is not
-            // applied at Init.
             _environmentService.OnEnvConfiguration += EnviroConfigHandler;
+            // Applies the current weather now, because the event only fires on later changes.
+            EnviroConfigHandler(_environmentService.EnvironmentConfig);
         }
 
         private void Update()
