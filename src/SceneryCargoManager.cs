@@ -334,7 +334,7 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
     /// </summary>
     public void Dispose()
     {
-        for (int i = 0; i < unloadZonesList.Count; i++)
+        for (int i = unloadZonesList.Count - 1; i >= 0; i--)
         {
             UnsubscribeToCargoOperations(unloadZonesList[i]);
         }
