@@ -283,7 +283,7 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
             TimeInSeconds = _timeInSeconds,
         };
 
-        LoadCycles.Add(cycle);
+        LoadCycles?.Add(cycle);
     }
 
     private void ResetCounters()
