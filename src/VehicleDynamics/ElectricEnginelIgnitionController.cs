@@ -68,6 +68,7 @@ namespace VehicleDynamics
             SetBus(Status);
             if (oldStatus != Status)
                OnStatusChanged?.Invoke(Status);
+            OnKeyStatusChange?.Invoke(KeyStatus);
          }
       }
 

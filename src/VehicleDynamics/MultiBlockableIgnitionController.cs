@@ -54,6 +54,7 @@ namespace VehicleDynamics
          {
             KeyStatus = newStatus;
             OnStatusChange();
+            OnKeyStatusChange?.Invoke(KeyStatus);
          }
       }
 
