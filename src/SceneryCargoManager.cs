@@ -223,7 +223,7 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
 
     private void OnUserVehicleCargoRatioVariation(float prevRatio, float newRatio)
     {
-        if(newRatio > prevRatio)
+        if(newRatio > _maxCargoRatio)
         {
             _maxCargoRatio = newRatio;
         }

@@ -321,6 +321,31 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// A load cycle of the loading practice keeps the largest share of the bucket that its load filled: 3 t taken (0.6
+        /// of the 5 t bucket, as the bucket's cargo manager sets its container to the mass it counts), 2 t spilt, 1 t more
+        /// taken and the rest tipped out close one cycle whose largest share is 0.6.
+        /// </summary>
+        [Fact]
+        public void ALoadCycleKeepsTheLargestShareOfTheBucketThoughPartOfTheLoadWasSpiltAndMoreTaken()
+        {
+            PlayerWorld.DestroyProjectContext();
+            PlayerWorld.StartedWith("-Configuration_ProductModel", "CONSTRUSIM");
+            DiContainer scene = PlayerWorld.LoadExercise("LOADING_PRACTICE", ("SESSION_TIME", "45"));
+            IDeformableTerrainsOperationsService terrain = scene.Resolve<IDeformableTerrainsOperationsService>();
+            VehicleCargoContainer bucket = UnityEngine.Object.FindObjectOfType<VehicleCargoContainer>();
+
+            bucket.SetCargo(3000f);
+            bucket.SetCargo(1000f);
+            bucket.SetCargo(2000f);
+            bucket.SetCargo(0f);
+            Assert.True(FrameLoop.RunUntil(() => terrain.GetLoadCycles().Count == 1, 300));
+
+            LoadCycle cycle = terrain.GetLoadCycles()[0];
+            Assert.Equal(3000f, cycle.MaxPayload);
+            Assert.Equal(0.6f, cycle.MaxCargoRatio, 3);
+        }
+
+        /// <summary>
         /// Holds the loader's axis of that action up until its position is at the top.
         /// </summary>
         private static void Raise(string action, Func<float> position)
