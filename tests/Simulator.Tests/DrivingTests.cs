@@ -206,6 +206,39 @@ namespace Simulator.Tests
             Assert.True(FrameLoop.RunUntil(() => Playing(truck).Contains(AkSoundEngine.GetIDFromString("Piloto_Error")), 20));
         }
 
+        [Fact]
+        public void TheRocksLoopStopsWhenTheTruckSlowsDownOnRocksAndPlaysAgainWhenItSpeedsUpOnThem()
+        {
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"));
+            GameObject truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+            VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
+            Assert.True(FrameLoop.RunUntil(() => physics.speed > 2f, 300));
+            // The truck's wheels run over rocks (the ground's material under them, as the vehicle physics finds it), and the
+            // terrains' sounds (with the truck's vehicle-physics audio, whose skid limits they read) are added to the scene.
+            PhysicMaterial rocks = new PhysicMaterial("GravelRock");
+            foreach (VehiclePhysics.VehicleBase.WheelState wheel in physics.wheelState)
+            {
+                wheel.groundMaterial = new VehiclePhysics.GroundMaterial { physicMaterial = rocks };
+            }
+            physics.gameObject.AddComponent<VehiclePhysics.VPAudio>();
+            GameObject terrains = new GameObject("Terrains");
+            terrains.AddComponent<TellaDor.Services.Audio.Managers.PickupTerrainsAudioManager>()._gravelRockMaterial = rocks;
+            scene.InjectGameObject(terrains);
+            uint ridging = AkSoundEngine.GetIDFromString("CarRidging_On");
+            Assert.True(FrameLoop.RunUntil(() => Playing(truck).Contains(ridging), 10));
+
+            // Braked to a stop on the rocks, the loop stops; off the brake and on the throttle over the same rocks, it plays again.
+            PlayerWorld.Hold("Vehicle_Throttle", 0f);
+            PlayerWorld.Hold("Vehicle_Brake", 1f);
+            Assert.True(FrameLoop.RunUntil(() => physics.speed < 0.1f, 300));
+            FrameLoop.Run(2);
+            Assert.DoesNotContain(ridging, Playing(truck));
+            PlayerWorld.Hold("Vehicle_Brake", 0f);
+            PlayerWorld.Hold("Vehicle_Throttle", 1f);
+            Assert.True(FrameLoop.RunUntil(() => physics.speed > 2f, 300));
+            Assert.Contains(ridging, Playing(truck));
+        }
+
         /// <summary>
         /// The events that the sound engine plays on an object.
         /// </summary>

@@ -105,12 +105,17 @@ namespace TellaDor.Services.Audio.Managers
 				StopEvent(ref skidEvent);
 			}
 
-			// Below 3 km/h rock and wading loops stop even when the surface is unchanged, because
-			// CalculateFloor only reacts to a change of material.
+			// Below 3 km/h rock and wading loops stop even when the surface is unchanged. Their
+			// surface is forgotten, since CalculateFloor only reacts to a change of material, so the
+			// loop starts again once the vehicle speeds up on it.
 			if (vehicle.VehicleRigidbody.SpeedInKilometersPerHour() < 3)
 			{
 				StopEvent(ref rocksEvent);
 				StopEvent(ref wadingEvent);
+				if (_lastMaterial == _gravelRockMaterial || _lastMaterial == _middleWadingMaterial || _lastMaterial == _deepWadingMaterial || _lastMaterial == _mudMaterial)
+				{
+					_lastMaterial = null;
+				}
 			}
 
 		}
@@ -129,11 +134,11 @@ namespace TellaDor.Services.Audio.Managers
 
 			var wheelStates = vehicleWheels.WheelStates();
 
-			foreach (VehicleBase.WheelState wheelState in wheelStates)
+			foreach (IWheelState wheelState in wheelStates)
 			{
 				if (wheelState.grounded)
 				{
-					currentSkidIntensity += Mathf.InverseLerp(vpAudio.wheels.skidMinSlip, vpAudio.wheels.skidMaxSlip, wheelState.combinedTireSlip * wheelState.normalizedLoad);
+					currentSkidIntensity += Mathf.InverseLerp(vpAudio.wheels.skidMinSlip, vpAudio.wheels.skidMaxSlip, wheelState.combinedTireSlip * wheelState.normalizedload);
 				}
 			}
 
