@@ -600,6 +600,57 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The deformable terrain drawn by its own mesh renderer: a sample dug lower shows at its new height in metres, and
+        /// with the visual merge on, a particle touching the terrain (at its middle, or at its corner, where the merge's
+        /// kernel reaches past the edge) raises the mesh under it while it touches, and no longer once no particle does.
+        /// </summary>
+        [Fact]
+        public void TheTerrainsMeshShowsItsDugHeightsAndRaisesWhereParticlesTouchItWhileTheyDo()
+        {
+            FrameLoop.Reset();
+            GameObject managerObject = new GameObject("DeformableTerrainsManager");
+            managerObject.SetActive(false);
+            Obi.ObiSolver solver = managerObject.AddComponent<Obi.ObiSolver>();
+            solver.maxParticles = 64;
+            managerObject.AddComponent<Obi.ObiEmitter>().EmitterMaterial = ScriptableObject.CreateInstance<Obi.ObiEmitterMaterial>();
+            Manager manager = managerObject.AddComponent<Manager>();
+            managerObject.SetActive(true);
+            GameObject terrainObject = new GameObject("Pit");
+            terrainObject.SetActive(false);
+            TerrainData heights = new TerrainData { heightmapResolution = 33, size = new Vector3(16f, 10f, 16f) };
+            terrainObject.AddComponent<Terrain>().terrainData = heights;
+            terrainObject.AddComponent<TerrainCollider>().terrainData = heights;
+            terrainObject.AddComponent<Obi.ObiCollider>();
+            terrainObject.AddComponent<UnityTerrainWrapper>();
+            DeformableTerrain terrain = terrainObject.AddComponent<DeformableTerrain>();
+            terrain.mergeMinParticleRadius = 0.1f;
+            TerrainRenderer renderer = terrainObject.AddComponent<TerrainRenderer>();
+            terrainObject.SetActive(true);
+            manager.RegisterTerrain(terrain);
+            Mesh mesh = (Mesh)Player.SceneBuilder.Get(((List<TerrainRendererPatch>)Player.SceneBuilder.Get(renderer, "_patches"))[0], "_mesh");
+            Func<int, int, float> meshHeight = (x, z) => mesh.vertices[z * 33 + x].y;
+
+            // A sample dug to 3 m (0.3 of the terrain's 10 m height).
+            ITerrainSetOperation setHeight = new DeformableTerrain.SetHeightOperation();
+            TerrainSetOperationData dig = new TerrainSetOperationData(5, 5, 3f, false);
+            terrain.ExecuteSetOperation(ref setHeight, ref dig);
+            Assert.True(FrameLoop.RunUntil(() => Math.Abs(meshHeight(5, 5) - 3f) < 0.001f, 10), meshHeight(5, 5).ToString());
+
+            // Particles touch the terrain at its middle and at its corner; then none does.
+            renderer.enableVisualMerge = true;
+            terrain.enableMerge = false;
+            solver.positions[0] = terrain.GetPositionFromSample(16, 16, true);
+            solver.positions[1] = terrain.GetPositionFromSample(0, 0, true);
+            Manager.ContactData[] contacts = { new Manager.ContactData(terrain, 0f, 0), new Manager.ContactData(terrain, 0f, 0) };
+            terrain.NotifyParticlesImpact(manager, contacts, new[] { 0, 1 }, 0, 1);
+            Func<bool> raised = () => meshHeight(16, 16) > terrain.GetNewHeight(16, 16, false) + 0.01f && meshHeight(0, 0) > terrain.GetNewHeight(0, 0, false) + 0.01f;
+            Assert.True(FrameLoop.RunUntil(raised, 10), meshHeight(16, 16) + " " + meshHeight(0, 0));
+            terrain.NotifyParticlesImpact(manager, contacts, new[] { 0, 1 }, 0, -1);
+            Func<bool> flat = () => Math.Abs(meshHeight(16, 16) - terrain.GetNewHeight(16, 16, false)) < 0.001f && Math.Abs(meshHeight(0, 0) - terrain.GetNewHeight(0, 0, false)) < 0.001f;
+            Assert.True(FrameLoop.RunUntil(flat, 10), meshHeight(16, 16) + " " + meshHeight(0, 0));
+        }
+
+        /// <summary>
         /// A dumper that carries the cargo away: the deformable terrain service (bound as its installer binds it) takes a
         /// parked car of the scene's traffic and puts it at the start of the lane, heading along it, and takes it off the
         /// road when it has done its job; with every traffic car on the road there is none to take.

@@ -71,7 +71,7 @@ namespace TellaDor.Services.DeformableTerrains
             {
                 for (int col = 0; col < _terrainSizeData.NumSamplesZ; col++)
                 {
-                    _heights[row, col] = _terrain.GetHeight(row, col);
+                    _heights[row, col] = _terrain.GetHeight(row, col, false);
                 }
             }
             // Patches read heights from the terrain itself, so they are built before any
@@ -119,7 +119,7 @@ namespace TellaDor.Services.DeformableTerrains
                     // x.
                     int z = sampleID / _terrainSizeData.NumSamplesX;
                     int x = sampleID % _terrainSizeData.NumSamplesX;
-                    _heights[x, z] = _terrain.GetNewHeight(x, z);
+                    _heights[x, z] = _terrain.GetNewHeight(x, z, false);
                     _isDirty = true;
                     SetAffectedPatchesDirty(x, z);
                 }
@@ -167,6 +167,12 @@ namespace TellaDor.Services.DeformableTerrains
             {
                 for (int col = 0; col < _terrainSizeData.NumSamplesZ; col++)
                 {
+                    // The patches that show an offset must be rebuilt without it.
+                    if (_visualHeights[row, col] != 0f)
+                    {
+                        _isDirty = true;
+                        SetAffectedPatchesDirty(row, col);
+                    }
                     _visualHeights[row, col] = 0f;
                 }
             }
@@ -236,10 +242,16 @@ namespace TellaDor.Services.DeformableTerrains
 
         private void AddVisualOffset(int x, int z, float value)
         {
-            // Only a positive offset marks the renderer dirty.
-            if (!_isDirty && value > 0.0f)
+            // The kernel reaches past the terrain's edge, where there is no sample to offset.
+            if (x < 0 || z < 0 || x >= _terrainSizeData.NumSamplesX || z >= _terrainSizeData.NumSamplesZ)
+            {
+                return;
+            }
+            // Only a positive offset marks the renderer and the patches that hold the sample dirty.
+            if (value > 0.0f)
             {
                 _isDirty = true;
+                SetAffectedPatchesDirty(x, z);
             }
             _visualHeights[x, z] += value * visualMergeScale;
         }
@@ -257,7 +269,7 @@ namespace TellaDor.Services.DeformableTerrains
             {
                 foreach (TerrainRendererPatch patch in _patches)
                 {
-                    patch.UpdateMesh(ref _heights);
+                    patch.UpdateMesh(ref _heights, _visualHeights);
                 }
                 _isDirty = false;
             }

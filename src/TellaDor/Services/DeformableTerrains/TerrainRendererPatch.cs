@@ -55,7 +55,7 @@ namespace TellaDor.Services.DeformableTerrains
             PushDataToMesh();
         }
 
-        public void UpdateMesh(ref float[,] heights)
+        public void UpdateMesh(ref float[,] heights, float[,] offsets)
         {
             // Skips rebuilding patches the renderer did not mark, though it calls UpdateMesh on
             // all of them.
@@ -69,7 +69,7 @@ namespace TellaDor.Services.DeformableTerrains
                 for (int x = 0; x < _resolutionX; x++)
                 {
                     Vector3 vec = _vertices[v];
-                    vec.y = heights[x + _startX, z + _startZ];
+                    vec.y = heights[x + _startX, z + _startZ] + offsets[x + _startX, z + _startZ];
                     _vertices[v] = vec;
                     v++;
                 }
