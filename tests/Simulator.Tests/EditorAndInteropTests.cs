@@ -566,29 +566,13 @@ namespace Simulator.Tests
             Assert.Equal(0.5f, Assert.Single(clearedLevels)[Array.IndexOf(cargo.GetUnloadZoneContainers.ToArray(), rockDumper)]);
             Assert.Equal(0f, rockDumper.GetCargo());
             Assert.Equal(0, cargo.LoadCyclesCounter);
-        }
 
-        /// <summary>
-        /// Disposed at the scene's end, the cargo manager lets go of every unload zone of the scenery: what is unloaded in
-        /// any of them afterwards is counted no more.
-        /// </summary>
-        [Fact]
-        public void DisposedCargoManagerCountsNothingMoreInAnyZone()
-        {
-            DiContainer project = ProjectContainer();
-            UnloadZoneContainer crusher = Zone(UnloadZone.Crusher, 0f);
-            UnloadZoneContainer rockDumper = Zone(UnloadZone.RockDumper, 10000f);
-            UnloadZoneContainer rocks = Zone(UnloadZone.Rocks, 10000f);
-            SceneryCargoManager cargo = new GameObject("DeformableTerrainService").AddComponent<SceneryCargoManager>();
-            FrameLoop.Step();
-            cargo.InitializedByService(null, project.Resolve<INetworkMessageService>(), true);
-
+            // Disposed at the scene's end, it lets go of every zone: what is unloaded afterwards is counted no more.
             cargo.Dispose();
             crusher.AddCargo(2000f, CargoType.ROCK);
             rockDumper.AddCargo(1500f, CargoType.ROCK);
             rocks.AddCargo(700f, CargoType.ROCK);
-
-            Assert.Equal(new[] { 0f, 0f, 0f }, new[] { cargo.MaterialUnloadedOnCrusher, cargo.RocksUnloadedOnDumper, cargo.RocksUnloadedOnGround });
+            Assert.Equal(new[] { 2f, 1.5f, 0.7f }, new[] { cargo.MaterialUnloadedOnCrusher, cargo.RocksUnloadedOnDumper, cargo.RocksUnloadedOnGround });
             Assert.Empty(cargo.GetUnloadZoneContainers);
         }
 

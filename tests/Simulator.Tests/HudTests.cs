@@ -275,12 +275,15 @@ namespace Simulator.Tests
             Assert.InRange(Mathf.DeltaAngle(0f, gauges.HydraulicOilTemperatureNeedle.Pivot.localEulerAngles.z), -0.1f, 0.1f);
         }
 
-        [Fact]
-        public void TheInstructorsAsrEngagedLampShownWithTheKeyOnStaysLitOnceTheEngineStarts()
+        /// <summary>
+        /// The instructor's scene with its telemetry service, on a started host network whose message service sends the
+        /// simulator's telemetry.
+        /// </summary>
+        static DiContainer InstructorTelemetryScene(out INetworkMessageService messages)
         {
             DiContainer project = PlayerWorld.ProjectContainer();
             INetworkService net = project.Resolve<INetworkService>();
-            INetworkMessageService messages = project.Resolve<INetworkMessageService>();
+            messages = project.Resolve<INetworkMessageService>();
             net.GlobalInitialization();
             messages.GlobalInitialization();
             net.StartNetwork();
@@ -288,6 +291,13 @@ namespace Simulator.Tests
             scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
             scene.BindInterfacesTo<PITelemetryService>().FromNewComponentOnNewGameObject().AsSingle();
             scene.Resolve<ITelemetryService>().InitializeInScene(null);
+            return scene;
+        }
+
+        [Fact]
+        public void TheInstructorsAsrEngagedLampShownWithTheKeyOnStaysLitOnceTheEngineStarts()
+        {
+            DiContainer scene = InstructorTelemetryScene(out INetworkMessageService messages);
             System.Action<float, float> send = (ignitionKey, engineRunning) =>
             {
                 TelemetryNetMessage telemetry = new TelemetryNetMessage();
@@ -318,16 +328,7 @@ namespace Simulator.Tests
         [Fact]
         public void TheInstructorsMachineryPanelShowsTheFloatingDumpApartFromTheRotaryLight()
         {
-            DiContainer project = PlayerWorld.ProjectContainer();
-            INetworkService net = project.Resolve<INetworkService>();
-            INetworkMessageService messages = project.Resolve<INetworkMessageService>();
-            net.GlobalInitialization();
-            messages.GlobalInitialization();
-            net.StartNetwork();
-            DiContainer scene = project.CreateSubContainer();
-            scene.Bind<VehicleDynamics.IVehicleService>().FromInstance(new GameObject("VehicleService").AddComponent<VehicleDynamics.VehicleService>());
-            scene.BindInterfacesTo<PITelemetryService>().FromNewComponentOnNewGameObject().AsSingle();
-            scene.Resolve<ITelemetryService>().InitializeInScene(null);
+            DiContainer scene = InstructorTelemetryScene(out INetworkMessageService messages);
             GameObject panel = new GameObject("Panel", typeof(RectTransform));
             HDES_PI_MachineryVehicleTelemetry icons = panel.AddComponent<HDES_PI_MachineryVehicleTelemetry>();
             icons.RotaryLightsImage = Lamp(icons);

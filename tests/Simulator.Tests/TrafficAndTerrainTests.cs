@@ -562,22 +562,7 @@ namespace Simulator.Tests
         public void ReplayedTerrainValuesSetTheRecordedHeightOnTheSampleTheyName()
         {
             DiContainer project = ExerciseOutcomeTests.ProjectContainer();
-            GameObject managerObject = new GameObject("DeformableTerrainsManager");
-            managerObject.SetActive(false);
-            managerObject.AddComponent<Obi.ObiSolver>().maxParticles = 64;
-            managerObject.AddComponent<Obi.ObiEmitter>().EmitterMaterial = ScriptableObject.CreateInstance<Obi.ObiEmitterMaterial>();
-            managerObject.AddComponent<Manager>();
-            managerObject.SetActive(true);
-            GameObject terrainObject = new GameObject("Pit");
-            terrainObject.SetActive(false);
-            TerrainData heights = new TerrainData { heightmapResolution = 33, size = new Vector3(16f, 10f, 16f) };
-            terrainObject.AddComponent<Terrain>().terrainData = heights;
-            terrainObject.AddComponent<TerrainCollider>().terrainData = heights;
-            terrainObject.AddComponent<Obi.ObiCollider>();
-            terrainObject.AddComponent<UnityTerrainWrapper>();
-            DeformableTerrain terrain = terrainObject.AddComponent<DeformableTerrain>();
-            terrain.mergeMinParticleRadius = 0.1f;
-            terrainObject.SetActive(true);
+            DeformableTerrain terrain = Pit(out _, out _);
             SceneContext scene = ExerciseOutcomeTests.Scene(ExerciseOutcomeTests.InfractionsPrefab(),
                 (container, simulation) => container.BindInterfacesTo<DeformableTerrainService>().FromComponentInNewPrefab(TerrainServicePrefab()).AsSingle(),
                 typeof(IDataBusService), typeof(IDeformableTerrainsOperationsService));
@@ -600,20 +585,17 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The deformable terrain drawn by its own mesh renderer: a sample dug lower shows at its new height in metres, and
-        /// with the visual merge on, a particle touching the terrain (at its middle, or at its corner, where the merge's
-        /// kernel reaches past the edge) raises the mesh under it while it touches, and no longer once no particle does.
+        /// A 16 m by 16 m pit, 10 m high, sampled 33 by 33, made deformable, with the particle solver's manager beside it;
+        /// the given components are added to the pit before it wakes.
         /// </summary>
-        [Fact]
-        public void TheTerrainsMeshShowsItsDugHeightsAndRaisesWhereParticlesTouchItWhileTheyDo()
+        static DeformableTerrain Pit(out Obi.ObiSolver solver, out Manager manager, params Type[] components)
         {
-            FrameLoop.Reset();
             GameObject managerObject = new GameObject("DeformableTerrainsManager");
             managerObject.SetActive(false);
-            Obi.ObiSolver solver = managerObject.AddComponent<Obi.ObiSolver>();
+            solver = managerObject.AddComponent<Obi.ObiSolver>();
             solver.maxParticles = 64;
             managerObject.AddComponent<Obi.ObiEmitter>().EmitterMaterial = ScriptableObject.CreateInstance<Obi.ObiEmitterMaterial>();
-            Manager manager = managerObject.AddComponent<Manager>();
+            manager = managerObject.AddComponent<Manager>();
             managerObject.SetActive(true);
             GameObject terrainObject = new GameObject("Pit");
             terrainObject.SetActive(false);
@@ -624,8 +606,25 @@ namespace Simulator.Tests
             terrainObject.AddComponent<UnityTerrainWrapper>();
             DeformableTerrain terrain = terrainObject.AddComponent<DeformableTerrain>();
             terrain.mergeMinParticleRadius = 0.1f;
-            TerrainRenderer renderer = terrainObject.AddComponent<TerrainRenderer>();
+            foreach (Type component in components)
+            {
+                terrainObject.AddComponent(component);
+            }
             terrainObject.SetActive(true);
+            return terrain;
+        }
+
+        /// <summary>
+        /// The deformable terrain drawn by its own mesh renderer: a sample dug lower shows at its new height in metres, and
+        /// with the visual merge on, a particle touching the terrain (at its middle, or at its corner, where the merge's
+        /// kernel reaches past the edge) raises the mesh under it while it touches, and no longer once no particle does.
+        /// </summary>
+        [Fact]
+        public void TheTerrainsMeshShowsItsDugHeightsAndRaisesWhereParticlesTouchItWhileTheyDo()
+        {
+            FrameLoop.Reset();
+            DeformableTerrain terrain = Pit(out Obi.ObiSolver solver, out Manager manager, typeof(TerrainRenderer));
+            TerrainRenderer renderer = terrain.GetComponent<TerrainRenderer>();
             manager.RegisterTerrain(terrain);
             Mesh mesh = (Mesh)Player.SceneBuilder.Get(((List<TerrainRendererPatch>)Player.SceneBuilder.Get(renderer, "_patches"))[0], "_mesh");
             Func<int, int, float> meshHeight = (x, z) => mesh.vertices[z * 33 + x].y;
