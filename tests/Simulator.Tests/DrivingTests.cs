@@ -252,19 +252,22 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// An exercise that starts in heavy rain: driving on Testland's road above half its limit is counted as speeding in
-        /// extreme weather.
+        /// An exercise that starts in heavy rain, moderate rain or on ice: driving on Testland's road above that weather's
+        /// share of its limit is counted as speeding in that weather.
         /// </summary>
-        [Fact]
-        public void ADriveOnTheRoadInTheHeavyRainTheExerciseStartsWithIsCountedAsSpeedingInExtremeWeather()
+        [Theory]
+        [InlineData("RAINY", "HIGH", InfractionId.SpeedLimitExtremeWeather)]
+        [InlineData("RAINY", "MODERATE", InfractionId.SpeedLimitModerateWeather)]
+        [InlineData("ICY", "LOW", InfractionId.SpeedLimitOnIcyTrack)]
+        public void ADriveOnTheRoadInTheBadWeatherTheExerciseStartsWithIsCountedAsSpeedingInThatWeather(string weather, string intensity, InfractionId speeding)
         {
-            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"), ("WEATHER_TYPE", "RAINY"), ("WEATHER_INTENSITY", "HIGH"));
+            DiContainer scene = PlayerWorld.LoadExercise("FREE_PRACTICE", ("SESSION_TIME", "1800"), ("WEATHER_TYPE", weather), ("WEATHER_INTENSITY", intensity));
             IInfractionService infractions = scene.Resolve<IInfractionService>();
             VehiclePhysics.VehicleBase physics = PlayerWorld.StartDriving(scene);
             // The truck drives north on the road's northbound lane.
             physics.transform.position = new Vector3(10f, physics.transform.position.y, 0f);
 
-            Assert.True(FrameLoop.RunUntil(() => infractions.Count(InfractionId.SpeedLimitExtremeWeather) > 0, 30 * 60));
+            Assert.True(FrameLoop.RunUntil(() => infractions.Count(speeding) > 0, 30 * 60));
         }
 
         [Fact]

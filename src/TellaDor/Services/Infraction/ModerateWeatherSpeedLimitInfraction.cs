@@ -43,6 +43,8 @@ namespace TellaDor.Services.Infraction
             // Update returns early.
             _vehicleService.SubscribeVehicleReady(OnVehicleReady);
             _environmentService.OnEnvConfiguration += EnviroConfigHandler;
+            // Applies the current weather now, because the event only fires on later changes.
+            EnviroConfigHandler(_environmentService.EnvironmentConfig);
         }
 
         void Update()

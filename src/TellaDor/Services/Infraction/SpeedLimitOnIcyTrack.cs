@@ -35,6 +35,8 @@ namespace TellaDor.Services.Infraction
     {
       _vehicleService.SubscribeVehicleReady(OnVehicleReady);
       _environmentService.OnEnvConfiguration += EnviroConfigHandler;
+      // Applies the current weather now, because the event only fires on later changes.
+      EnviroConfigHandler(_environmentService.EnvironmentConfig);
     }
     
     private void EnviroConfigHandler(IEnvironmentConfiguration environmentconfiguration)
