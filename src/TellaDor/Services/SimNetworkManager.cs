@@ -130,16 +130,13 @@ namespace TellaDor.Services
         public event Action<string, string> OnUdpMessageReceived;
 
         /// <summary>
-        /// Must run after configuration is injected. Only the value "CLIENT", in any case, as
-        /// SetNetworkInfo reads it, selects the PI port; any other mode listens on the simulator port.
+        /// Must run after SetNetworkInfo. Only the client mode selects the PI port; any other mode
+        /// listens on the simulator port.
         /// </summary>
         private void InitUdpCommunication()
         {
-            string mode;
-            _configuration.TryGetValue("Configuration_NetMode", out mode);
-            
             // The listen port is the opposite of the send port chosen in SendUdpMessage.
-            int port = mode.ToUpper() == "CLIENT" ? PIPortUdp : SimPortUdp   ;
+            int port = IsClient() ? PIPortUdp : SimPortUdp   ;
             udpClient = new UDPClient();
             udpClient.StartListener(port);
             udpClient.OnMessageReceived += Receive;
@@ -157,10 +154,7 @@ namespace TellaDor.Services
 
         public void SendUdpMessage(string message, string ip)
         {
-            string mode;
-            _configuration.TryGetValue("Configuration_NetMode", out mode);
-
-            int port = mode.ToUpper() == "CLIENT" ? SimPortUdp : PIPortUdp ;
+            int port = IsClient() ? SimPortUdp : PIPortUdp ;
             
             message = string.Format("{0};{1}", NetUtils.GetLocalIPAddress(), message);
             udpClient.SendMessage(message, ip, port);

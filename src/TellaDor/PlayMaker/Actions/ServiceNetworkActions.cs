@@ -14,8 +14,6 @@ namespace TellaDor.PlayMaker.Actions
 		[Inject]
 		INetworkService networkService;
 		[Inject]
-		IConfiguration configuration;
-		[Inject]
 		IContextService context;
 		[Inject]
 		ISimFleetService simfleet;
@@ -35,13 +33,11 @@ namespace TellaDor.PlayMaker.Actions
 		}
 	
 		/// <summary>
-		/// The name is "PI" when NetMode is "CLIENT" in any case, and the current student's name otherwise.
+		/// The name is "PI" on a client station, and the current student's name otherwise.
 		/// </summary>
 		IEnumerator ChangeDiscovery()
 		{
-			string jaltalorName;
-			configuration.TryGetValue("Configuration_NetMode", out jaltalorName);
-			string name = jaltalorName.ToUpper() == "CLIENT" ? "PI" : context.CurrentStudent.Name;
+			string name = networkService.IsClient() ? "PI" : context.CurrentStudent.Name;
             // Discovery is stopped first and given 0.25 s before restarting, so that the new name
             // and status are announced instead of the old ones. The action finishes another 0.25 s
             // after the restart.

@@ -243,7 +243,7 @@ namespace TellaDor.Services.DeformableTerrains
         private void AddVisualOffset(int x, int z, float value)
         {
             // The kernel reaches past the terrain's edge, where there is no sample to offset.
-            if (x < 0 || z < 0 || x >= _terrainSizeData.NumSamplesX || z >= _terrainSizeData.NumSamplesZ)
+            if (!NeighbourUtils.IsInsideTerrain(ref _terrainSizeData, x, z))
             {
                 return;
             }
