@@ -49,6 +49,19 @@ namespace Simulator.Tests
 
             Assert.Equal(12f, float.Parse(manager.Context.Variables.Get("result")));
             Assert.Equal("lap True", manager.Context.Variables.Get("label"));
+
+            // On a device whose locale writes decimals with a comma, a script's dotted coordinates keep their value.
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                vm.RunUnthreaded(new Compiler().Compile("global result\nresult = Operations.Distance(\"(0,0,0)\", \"(1.5,2,0)\")"));
+                Assert.Equal(2.5f, float.Parse(manager.Context.Variables.Get("result")));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using MojoSharp.Context;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace MojoSharp.Machine
@@ -62,8 +63,8 @@ namespace MojoSharp.Machine
         }
 
         /// <summary>
-        /// Accepts "x,y,z" with optional parentheses, e.g. "(1,2,3)"; parsing uses the current
-        /// culture.
+        /// Accepts "x,y,z" with optional parentheses, e.g. "(1,2,3)"; the numbers are read with a
+        /// dot as the decimal separator, whatever the culture.
         /// </summary>
         private Vector3 StringToVector3(string sVector)
         {
@@ -78,9 +79,9 @@ namespace MojoSharp.Machine
 
             // store as a Vector3
             Vector3 result = new Vector3(
-                float.Parse(sArray[0]),
-                float.Parse(sArray[1]),
-                float.Parse(sArray[2]));
+                float.Parse(sArray[0], CultureInfo.InvariantCulture),
+                float.Parse(sArray[1], CultureInfo.InvariantCulture),
+                float.Parse(sArray[2], CultureInfo.InvariantCulture));
 
             return result;
         }
