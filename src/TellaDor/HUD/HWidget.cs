@@ -38,8 +38,8 @@ namespace TellaDor.HUD
 		public virtual object DataObject { get; set; }
 
 		/// <summary>
-		/// The getter reads the button's interactable state, and the setter stores the value as
-		/// interactable.
+		/// A locked widget's button is not interactable; the getter reads the lock back from the
+		/// button.
 		/// </summary>
 		public bool Locked
 		{
@@ -47,14 +47,14 @@ namespace TellaDor.HUD
 			{
 				// Throws NullReferenceException when the GameObject has no Button, while the
 				// setter checks for it.
-				return UIButtonComponent.IsInteractable();
+				return !UIButtonComponent.IsInteractable();
 			}
 			set
 			{
 				_locked = value;
 				if (UIButtonComponent != null)
 				{
-					UIButtonComponent.interactable = _locked;
+					UIButtonComponent.interactable = !_locked;
 				}
 			}
 		}
