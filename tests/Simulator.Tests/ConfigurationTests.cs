@@ -156,6 +156,24 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void FileInstallerBindsTheInterfaceThatTheProductFileNamesToItsImplementation()
+        {
+            string data = StationData();
+            string product = Path.Combine(data, "configuration", "products", "bindings.xml");
+            File.WriteAllText(product, "<product><bindings><InterfaceToSingleBindingDefinition " +
+                "interfaceType=\"TellaDor.SimulatorModes.ISimulatorModes\" " +
+                "implementationType=\"TellaDor.SimulatorModes.SimulatorModes\" /></bindings></product>");
+            File.WriteAllText(Path.Combine(data, "configuration", "products", "SimFleetConfig.xml"),
+                Params("Configuration", "ProductConfigPath=" + product));
+            DiContainer container = new DiContainer();
+            container.Bind<IConfiguration>().FromInstance(Initialized());
+
+            container.Instantiate<FileInstaller>().InstallBindings();
+
+            Assert.IsType<SimulatorModes>(container.Resolve<ISimulatorModes>());
+        }
+
+        [Fact]
         public void VersionIsThePublicPartOfTheStationsVersionFileOrSaysNoneWasFound()
         {
             string data = StationData();

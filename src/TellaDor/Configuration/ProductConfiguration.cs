@@ -18,13 +18,14 @@ namespace TellaDor.Configuration
 	{
 		/// <summary>
 		/// Each concrete binding type needs its own XmlArrayItem so the serializer can write and
-		/// read the interface-typed array.
+		/// read the array; its type is the bindings' base class, as the serializer takes no
+		/// interface.
 		/// </summary>
 		[XmlArrayItem(Type = typeof(ToSingleBindingDefinition))]
 		[XmlArrayItem(Type = typeof(ToSinglePrefabBindingDefinition))]
 		[XmlArrayItem(Type = typeof(InterfaceToSingleBindingDefinition))]
 		[XmlArrayItem(Type = typeof(InterfaceToSinglePrefabBindingDefinition))]
-		public IBindingDefinition[]	bindings;
+		public ToSingleBindingDefinition[]	bindings;
 		
 		public static ProductConfiguration Load(string path)
 		{
