@@ -387,22 +387,30 @@ namespace Simulator.Tests
         {
             SimNetworkManager net = (SimNetworkManager)ProjectContainer().Resolve<INetworkService>();
             net.GlobalInitialization();
-            List<(string, string)> heard = new List<(string, string)>();
-            net.OnUdpMessageReceived += (message, ip) => { lock (heard) heard.Add((message, ip)); };
 
             // The instructor station's socket: it listens on its own port and writes to the simulator's.
-            using (System.Net.Sockets.UdpClient instructor = new System.Net.Sockets.UdpClient(7779))
-            {
-                instructor.Client.ReceiveTimeout = 5000;
-                byte[] ask = System.Text.Encoding.ASCII.GetBytes("10.0.0.9;SCENARIO");
-                instructor.Send(ask, ask.Length, "127.0.0.1", 7778);
-                Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (heard) return heard.Count > 0; }, 5000));
-                Assert.Equal(("SCENARIO", "10.0.0.9"), heard[0]);
+            ExchangeUdpMessages(net, 7779, 7778, "SCENARIO", "TESTLAND");
+        }
 
-                net.SendUdpMessage("TESTLAND", "127.0.0.1");
+        /// <summary>
+        /// The other station's socket listens on its port and sends "address;message" to the service's port: the service
+        /// hears the message from that address, and its answer reaches the socket with this machine's address.
+        /// </summary>
+        private static void ExchangeUdpMessages(SimNetworkManager net, int peerPort, int servicePort, string message, string answer)
+        {
+            List<(string, string)> heard = new List<(string, string)>();
+            net.OnUdpMessageReceived += (text, ip) => { lock (heard) heard.Add((text, ip)); };
+            using (System.Net.Sockets.UdpClient peer = new System.Net.Sockets.UdpClient(peerPort))
+            {
+                peer.Client.ReceiveTimeout = 5000;
+                byte[] sent = System.Text.Encoding.ASCII.GetBytes("10.0.0.9;" + message);
+                peer.Send(sent, sent.Length, "127.0.0.1", servicePort);
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (heard) return heard.Count > 0; }, 5000));
+                Assert.Equal((message, "10.0.0.9"), heard[0]);
+
+                net.SendUdpMessage(answer, "127.0.0.1");
                 System.Net.IPEndPoint from = null;
-                string answer = System.Text.Encoding.ASCII.GetString(instructor.Receive(ref from));
-                Assert.Equal(NetUtils.GetLocalIPAddress() + ";TESTLAND", answer);
+                Assert.Equal(NetUtils.GetLocalIPAddress() + ";" + answer, System.Text.Encoding.ASCII.GetString(peer.Receive(ref from)));
             }
         }
 
@@ -419,22 +427,9 @@ namespace Simulator.Tests
             SimNetworkManager net = (SimNetworkManager)project.Resolve<INetworkService>();
             net.GlobalInitialization();
             Assert.True(net.IsServiceReady && net.IsClient());
-            List<(string, string)> heard = new List<(string, string)>();
-            net.OnUdpMessageReceived += (message, ip) => { lock (heard) heard.Add((message, ip)); };
 
             // The simulator's socket: it listens on its own port and writes to the instructor's.
-            using (System.Net.Sockets.UdpClient simulator = new System.Net.Sockets.UdpClient(7778))
-            {
-                simulator.Client.ReceiveTimeout = 5000;
-                byte[] answer = System.Text.Encoding.ASCII.GetBytes("10.0.0.7;TESTLAND");
-                simulator.Send(answer, answer.Length, "127.0.0.1", 7779);
-                Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (heard) return heard.Count > 0; }, 5000));
-                Assert.Equal(("TESTLAND", "10.0.0.7"), heard[0]);
-
-                net.SendUdpMessage("SCENARIO", "127.0.0.1");
-                System.Net.IPEndPoint from = null;
-                Assert.Equal(NetUtils.GetLocalIPAddress() + ";SCENARIO", System.Text.Encoding.ASCII.GetString(simulator.Receive(ref from)));
-            }
+            ExchangeUdpMessages(net, 7778, 7779, "TESTLAND", "SCENARIO");
         }
 
         /// <summary>
